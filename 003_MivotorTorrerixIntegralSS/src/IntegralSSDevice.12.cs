@@ -1,0 +1,806 @@
+namespace Mivotor.Torrerix.IntegralSS
+{
+    using Mivotor.Torrerix.DDK;
+    using Mivotor.Torrerix.Symbols;
+    using System;
+    using System.Diagnostics;
+    using System.Linq;
+    using System.Runtime.InteropServices;
+
+    internal partial class IntegralSSDevice
+    {
+        /// <summary>
+        /// Runs on each poll after the error status update, so IsCalibrationFail already reflects
+        /// errors reported in this same poll. The unit counts as finished when it reports direct
+        /// control while the driver still holds OPMODE_CALIB.
+        /// </summary>
+        internal void CheckWellnessDone()
+        {
+            if (IsCalibrationRunning == false)
+            {
+                return;
+            }
+            // 0x20 bytes is enough for the 2-byte mode word read here.
+            byte[] buffer = new byte[0x20];
+            this.Driver.Comm.SendGetCmd(9, buffer, 2, 1);
+            // The mode word is read from the first two bytes, little-endian as BitConverter reads
+            // it on this platform.
+            WellnessOperation result = (WellnessOperation)BitConverter.ToUInt16(buffer, 0);
+            this.Driver.Comm.SendGetCmd(10, buffer, 2, 1);
+            if (result != WellnessOperation.OPMODE_DIRECTCTRL)
+            {
+                return;
+            }
+            // Switching m_OpMode back first means the completion steps below run only once per
+            // calibration, even if the unit keeps reporting direct control on later polls.
+            if (this.m_OpMode == WellnessOperation.OPMODE_CALIB)
+            {
+                this.m_OpMode = WellnessOperation.OPMODE_DIRECTCTRL;
+                // Results are read back only when no calibration-range error was seen during the
+                // run. The flag is then cleared either way so the next calibration starts clean.
+                if (this.IsCalibrationFail == false)
+                {
+                    this.GetCalibrationData();
+                }
+                this.IsCalibrationFail = false;
+                if (this.IsCalibrationDone == true)
+                {
+                    this.SetCalibrationStatus(global::Mivotor.Torrerix.IntegralSS.Properties.Resources.MSG_CAL_CALIBRATION_DONE, INVALID_COMMAND);
+                }
+            }
+        }
+        /// <summary>
+        /// Reads back the result of whichever calibration WellnessCmd names and stores it with the
+        /// current date. A WellnessCmd value that matches no case does nothing.
+        /// </summary>
+        private void GetCalibrationData()
+        {
+            byte[] buffer = new byte[0x20];
+            float num2;
+            DateTime now = DateTime.Now;
+            // ToBinary packs the DateTime into 64 bits; on little-endian hardware bytes 4..7 are
+            // its upper 32 bits, so lDate keeps only that high half and drops the low 32 bits of
+            // ticks. Every value stored in this pass gets this one timestamp.
+            uint lDate = BitConverter.ToUInt32(BitConverter.GetBytes(now.ToBinary()), 4);
+            // A SEHException from the native comm layer drops the connection; any other exception
+            // is only logged. Because each read stands alone, a failure can leave one value of a
+            // pair (offset or slope) updated and the other not.
+            try
+            {
+                // Every case reads a 4-byte float at offset 0 of the reply. Only the debug log
+                // reads anything past that.
+                switch (this.WellnessCmd)
+                {
+                    case (uint)IntegralSPCommand.LOADING_PUMP_CALIB:
+                        // The pump results are taken only once IsCalibrationDone is set, while the
+                        // heater, cooler and sensor results are taken whenever the read succeeds.
+                        if (this.Driver.Comm.SendGetCmd(50, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                // Bytes 4..7 still hold the upper half of the date word the unit
+                                // returned. Zeroing bytes 0..3, which held the float, rebuilds a
+                                // 64-bit value with an empty low half, the same form as lDate.
+                                for (int df = 0; df < 4; df++)
+                                {
+                                    buffer[df] = 0;
+                                }
+                                DateTime time2 = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
+                                string message = String.Format("Loading pump cal value = {0}, date = {1}", num2, time2.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x132, 0x133, 308, 10, num2, lDate);
+                            this.UpdateLoadPumpCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.DILUTION_PUMP_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x3b, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                for (int df = 0; df < 4; df++)
+                                {
+                                    buffer[df] = 0;
+                                }
+                                DateTime time3 = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
+                                string message = String.Format("Dilution pump cal value = {0}, date = {1}", num2, time3.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x13b, 0x13c, 0x13d, 11, num2, lDate);
+                            this.UpdateDilutePumpCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.VESSEL_HEATER_CALIB:
+                        // The offset and slope reads do not depend on each other. If the offset
+                        // read fails, the slope read is still tried, and the reverse.
+                        if (this.Driver.Comm.SendGetCmd(0x47, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                // Here the debug log builds a DateTime straight from the 32-bit
+                                // word at offset 4, not from a rebuilt 64-bit value as the pump
+                                // cases do.
+                                DateTime time4 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vessel Heater offset value = {0}, date = {1}", num2, time4.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x147, 0x149, 0x14b, 6, num2, lDate);
+                            this.UpdateVesselHeaterOffsetCalSymbol();
+                        }
+                        if (this.Driver.Comm.SendGetCmd(0x48, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time5 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vessel Heater slope value = {0}, date = {1}", num2, time5.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x148, 330, 0x14c, 7, num2, lDate);
+                            this.UpdateVesselHeaterSlopeCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.VIAL_COOLER_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x52, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time6 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vial Cooler offset value = {0}, date = {1}", num2, time6.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x152, 0x154, 0x156, 8, num2, lDate);
+                            this.UpdateVialCoolerOffsetCalSymbol();
+                        }
+                        if (this.Driver.Comm.SendGetCmd(0x53, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time7 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vial Cooler slope value = {0}, date = {1}", num2, time7.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x153, 0x155, 0x157, 9, num2, lDate);
+                            this.UpdateVialCoolerSlopeCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.PRESSURE_SENSOR_GAIN_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x81, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time8 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Pressure slope value = {0}, date = {1}", num2, time8.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x181, 0x183, 0x185, 1, num2, lDate);
+                            this.UpdatePressuteTransSlopeCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.PRESSURE_SENSOR_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x80, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time9 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Pressure offset value = {0}, date = {1}", num2, time9.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x180, 0x182, 0x184, 0, num2, lDate);
+                            this.UpdatePressuteTransOffsetCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.FLOW_SENSOR1_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x5c, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time10 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("FlowSensor1 slope = {0}, date = {1}", num2, time10.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x15c, 350, 0x160, 3, num2, lDate);
+                            this.UpdateFlowSensorSlopeCalSymbol(0);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.FLOW_SENSOR1_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x5b, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time11 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Flow Sensor 1 offset value = {0}, date = {1}", num2, time11.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x15b, 0x15d, 0x15f, 2, num2, lDate);
+                            this.UpdateFlowSensorOffsetCalSymbol(0);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.FLOW_SENSOR2_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x65, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time12 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("FlowSensor2 slope = {0}, date = {1}", num2, time12.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x165, 0x167, 0x169, 5, num2, lDate);
+                            this.UpdateFlowSensorSlopeCalSymbol(1);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.FLOW_SENSOR2_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(100, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time13 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Flow Sensor 2 offset value = {0}, date = {1}", num2, time13.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x164, 0x166, 0x168, 4, num2, lDate);
+                            this.UpdateFlowSensorOffsetCalSymbol(1);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT1_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x8f, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time14 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 1 offset value = {0}, date = {1}", num2, time14.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x18f, 0x191, 0x193, 12, num2, lDate);
+                            this.UpdateAnalogInputOffsetCalSymbol(0);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT1_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x90, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time15 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 1 slope value = {0}, date = {1}", num2, time15.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(400, 0x192, 0x194, 13, num2, lDate);
+                            this.UpdateAnalogInputSlopeCalSymbol(0);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT2_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(150, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time16 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 2 offset value = {0}, date = {1}", num2, time16.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x196, 0x198, 410, 14, num2, lDate);
+                            this.UpdateAnalogInputOffsetCalSymbol(1);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT2_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x97, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time17 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 2 slope value = {0}, date = {1}", num2, time17.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x197, 0x199, 0x19b, 15, num2, lDate);
+                            this.UpdateAnalogInputSlopeCalSymbol(1);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT3_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x9d, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time18 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 3 offset value = {0}, date = {1}", num2, time18.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x19d, 0x19f, 0x1a1, 16, num2, lDate);
+                            this.UpdateAnalogInputOffsetCalSymbol(2);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT3_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0x9e, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time19 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 3 slope value = {0}, date = {1}", num2, time19.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x19e, 0x1a0, 0x1a2, 0x11, num2, lDate);
+                            this.UpdateAnalogInputSlopeCalSymbol(2);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT4_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xa4, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time20 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 4 offset value = {0}, date = {1}", num2, time20.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(420, 0x1a6, 0x1a8, 0x12, num2, lDate);
+                            this.UpdateAnalogInputOffsetCalSymbol(3);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ANALOG_INPUT4_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xa5, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time21 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 4 slope value = {0}, date = {1}", num2, time21.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x1a5, 0x1a7, 0x1a9, 0x13, num2, lDate);
+                            this.UpdateAnalogInputSlopeCalSymbol(3);
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xc4, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time22 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Ambient temperature offset value = {0}, date = {1}", num2, time22.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x1c4, 0x1c6, 0x1c8, 20, num2, lDate);
+                            this.UpdateAmbientOffsetCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xc5, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time23 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Ambient temperature slope value = {0}, date = {1}", num2, time23.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x1c5, 0x1c7, 0x1c9, 0x15, num2, lDate);
+                            this.UpdateAmbientSlopeCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_OFFSET_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xca, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time24 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Enclosure temperature offset value = {0}, date = {1}", num2, time24.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x1ca, 460, 0x1ce, 0x16, num2, lDate);
+                            this.UpdateEnclosureOffsetCalSymbol();
+                        }
+                        break;
+
+                    case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_SLOPE_CALIB:
+                        if (this.Driver.Comm.SendGetCmd(0xcb, buffer, m_CalibrationDataSize, 1))
+                        {
+                            num2 = BitConverter.ToSingle(buffer, 0);
+                            if (this.DebugMode)
+                            {
+                                DateTime time25 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Enclosure temperature slope value = {0}, date = {1}", num2, time25.ToShortDateString());
+                                AuditMessage(AuditLevel.Normal, message);
+                            }
+                            this.UpdateWellnessData(0x1cb, 0x1cd, 0x1cf, 0x17, num2, lDate);
+                            this.UpdateEnclosureSlopeCalSymbol();
+                        }
+                        break;
+                }
+            }
+            catch (SEHException exception)
+            {
+                this.Device.AuditMessage(AuditLevel.Abort, exception.Message);
+                this.Device.AuditMessage((AuditLevel)(-64), exception.StackTrace);
+                this.Driver.Comm.Disconnect();
+            }
+            catch (Exception exception2)
+            {
+                this.Device.AuditMessage(AuditLevel.Normal, exception2.Message);
+            }
+        }
+        /// <summary>
+        /// Runs under the driver's data lock so the polled state and the command handlers do not
+        /// interleave. The first poll after a connect only initialises module variables; queue
+        /// processing and status polling start on the next poll.
+        /// </summary>
+        internal void ProcessDeviceTask()
+        {
+            lock (this.Driver.DataLock)
+            {
+                if (this.IsConnected)
+                {
+                    if (!this.m_InitializeModule)
+                    {
+                        this.m_InitializeModule = true;
+                        this.InitModuleVariables();
+                    }
+                    else
+                    {
+                        // The order matters. Queued commands go out first, then status, then
+                        // errors (which may set IsCalibrationFail), then calibration completion,
+                        // which depends on that flag.
+                        this.ProcessCommandQueue();
+                        this.UpdateDeviceStatus();
+                        this.UpdateDeviceErrorStatus();
+                        this.CheckWellnessDone();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves all active errors to inactive before the read, so only codes the unit reports
+        /// again become active. If the read fails nothing is reported and the clear counters do not
+        /// advance, so the errors stay inactive without counting toward a clear.
+        /// </summary>
+        internal void UpdateDeviceErrorStatus()
+        {
+            byte[] buffer = new byte[400];
+            this.TakeSnapshot();
+            if (this.Driver.Comm.SendGetCmd(0x200, buffer, 400))
+            {
+                this.AddErrorsFromBuffer(buffer);
+                this.ReportError();
+            }
+        }
+
+        private void TakeSnapshot()
+        {
+            for (int i = 0; i < this.m_VecActiveErrors.Count; i++)
+            {
+                ModuleErrorCount item = (ModuleErrorCount)this.m_VecActiveErrors[i];
+                this.m_VecInactiveErrors.Add(item);
+            }
+            this.m_VecActiveErrors.Clear();
+        }
+
+        /// <summary>
+        /// The layout is a 2-byte count followed by 4-byte entries: a 2-byte code, then a 2-byte
+        /// severity. The count is capped by the buffer size; for a 400-byte buffer that is (400 -
+        /// 2) / 4 = 99 entries. A count of 0 adds nothing.
+        /// </summary>
+        private void AddErrorsFromBuffer(byte[] errorBuffer)
+        {
+            ushort length = BitConverter.ToUInt16(errorBuffer, 0);
+            int maxEntries = (errorBuffer.Length - 2) / 4;
+            for (int i = 0; (i < length) && (i < maxEntries); i++)
+            {
+                ushort errorCode = BitConverter.ToUInt16(errorBuffer, 2 + (i * 4));
+                ushort severityCode = BitConverter.ToUInt16(errorBuffer, (2 + (i * 4)) + 2);
+                this.AddError(errorCode, severityCode);
+            }
+        }
+
+
+        /// <summary>
+        /// An inactive entry with the same code is moved back to active with its repeat count
+        /// raised and its clear streak reset. Only codes never seen before get a new entry. Entries
+        /// are never removed from the two lists, so a code keeps its history for the whole session.
+        /// </summary>
+        private void AddError(ushort errorCode, ushort serverity)
+        {
+            bool flag = false;
+            for (int i = 0; (i < this.m_VecInactiveErrors.Count) && !flag; i++)
+            {
+                ModuleErrorCount item = (ModuleErrorCount)this.m_VecInactiveErrors[i];
+                if (item.ErrorCode == errorCode)
+                {
+                    item.RepeatCount++;
+                    item.ClearCount = 0;
+                    this.m_VecActiveErrors.Add(item);
+                    this.m_VecInactiveErrors.RemoveAt(i);
+                    flag = true;
+                }
+            }
+            if (!flag)
+            {
+                // Code 0 and codes at or above m_MaxErrorCode are logged as unknown. Otherwise
+                // code N takes message N-1, so the bound against the message table's length keeps
+                // the index in range.
+                if ((errorCode > 0) && (errorCode < this.m_MaxErrorCode) && (errorCode <= this.m_ErrorMessages.Length))
+                {
+                    this.m_VecActiveErrors.Add(new ModuleErrorCount(errorCode, this.m_ErrorMessages[errorCode - 1], 1, serverity));
+                }
+                else
+                {
+                    string message = String.Format(global::Mivotor.Torrerix.IntegralSS.Properties.Resources.MSG_Unknow_ErrorCode, errorCode);
+                    AuditMessage(AuditLevel.Normal, message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// An active error is written to the audit trail on each poll until its repeat count passes
+        /// m_MaxRepeats, after which it is no longer repeated. A severity value outside the listed
+        /// cases is not logged, but it is still counted.
+        /// </summary>
+        private void ReportError()
+        {
+            for (int i = 0; i < this.m_VecActiveErrors.Count; i++)
+            {
+                ModuleErrorCount item = (ModuleErrorCount)this.m_VecActiveErrors[i];
+                // While a calibration is running, any active error in the calibration error code
+                // ranges marks the run as failed. CheckWellnessDone then skips reading the results
+                // back.
+                if ((this.IsCalibrationRunning && (((item.ErrorCode >= m_Error23PressureOffset) && (item.ErrorCode <= m_Error34AnalogInput4Slope)) || ((item.ErrorCode >= m_Error3CAmbientTemperature) && (item.ErrorCode <= m_Error3FEnclosureTemperature)))))
+                {
+                    this.IsCalibrationFail = true;
+                }
+                if (item.RepeatCount <= m_MaxRepeats)
+                {
+                    switch (((DeviceErrorCode)item.ServerityCode))
+                    {
+                        case DeviceErrorCode.ES_INFORMATIONAL:
+                            AuditMessage(AuditLevel.Normal, item.StrMessage);
+                            break;
+
+                        case DeviceErrorCode.ES_WARNING:
+                            AuditMessage(AuditLevel.Warning, item.StrMessage);
+                            break;
+
+                        case DeviceErrorCode.ES_ERROR:
+                            AuditMessage(AuditLevel.Error, item.StrMessage);
+                            break;
+
+                        case DeviceErrorCode.ES_SERIOUS:
+                        case DeviceErrorCode.ES_CRITICAL:
+                            AuditMessage(AuditLevel.Abort, item.StrMessage);
+                            break;
+                    }
+                }
+            }
+            // An inactive error has to be absent for m_MinClears polls in a row before it counts
+            // as cleared. Resetting RepeatCount to 0 makes the clear message appear only once, and
+            // if the code comes back it starts again at a repeat count of 1.
+            for (int i = 0; i < this.m_VecInactiveErrors.Count; i++)
+            {
+                ModuleErrorCount item = (ModuleErrorCount)this.m_VecInactiveErrors[i];
+                if (item.RepeatCount > 0)
+                {
+                    item.ClearCount++;
+                    if (item.ClearCount >= m_MinClears)
+                    {
+                        item.RepeatCount = 0;
+                        string message = String.Format(global::Mivotor.Torrerix.IntegralSS.Properties.Resources.MSG_Clear_Error, item.StrMessage);
+                        AuditMessage(AuditLevel.Normal, message);
+                    }
+                }
+            }
+        }
+
+
+    internal void SetCalibrationCommand(ushort cmdID, float value, ulong date)
+        {
+            byte[] arrayVal = new byte[sizeof(float)];
+            arrayVal = BitConverter.GetBytes(value);
+            byte[] dateValue = new byte[sizeof(uint)];
+            dateValue = BitConverter.GetBytes(date);
+            byte[] localValue = new byte[sizeof(float) + sizeof(uint)];
+            for (int i = 0; i < localValue.Length; i++)
+            {
+                if (i < localValue.Length / 2)
+                {
+                    localValue[i] = arrayVal[i];
+                }
+                else
+                {
+                    localValue[i] = dateValue[i - localValue.Length / 2];
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each ref argument is left unchanged when its parameter is missing or has no value, so
+        /// callers should set defaults first. The Value parameter is narrowed from double to float.
+        /// </summary>
+        internal void GetCommandParameter(CommandEventArgs args, ICommand cmd, ref float fVal, ref ulong lVal)
+        {
+            IDoubleParameterValue flowVal = args.ParameterValue(cmd.FindParameter("Value")) as IDoubleParameterValue;
+            if (flowVal != null)
+            {
+                if (flowVal.Value != null)
+                {
+                    fVal = (float)flowVal.Value;
+                }
+            }
+            IIntParameterValue vVal = args.ParameterValue(cmd.FindParameter("Date")) as IIntParameterValue;
+            if (vVal != null)
+            {
+                if (vVal.Value != null)
+                {
+                    lVal = (ulong)vVal.Value;
+                }
+            }
+        }
+
+            internal Mivotor.Torrerix.DDK.IDDK DDK
+        {
+            [DebuggerStepThrough]
+            get
+            {
+                return this.m_DDK;
+            }
+        }
+
+
+        internal Mivotor.Torrerix.Symbols.IDevice Device
+        {
+            [DebuggerStepThrough]
+            get
+            {
+                return this.m_CmDevice;
+            }
+        }
+
+        /// <summary>
+        /// A calibration counts as running whenever WellnessCmd holds anything other than
+        /// INVALID_COMMAND.
+        /// </summary>
+        internal bool IsCalibrationRunning
+        {
+            get
+            {
+                return (INVALID_COMMAND != this.WellnessCmd);
+            }
+        }
+
+
+        /// <summary>
+        /// Any valid command ID marks a calibration as started (calibration mode, not done).
+        /// INVALID_COMMAND ends it and marks it done. The message is audited in both cases.
+        /// </summary>
+        private void SetCalibrationStatus(string message, uint cmdID)
+        {
+            this.WellnessCmd = cmdID;
+            this.Device.AuditMessage(AuditLevel.Normal, message);
+            if (INVALID_COMMAND != cmdID)
+            {
+                this.m_OpMode = WellnessOperation.OPMODE_CALIB;
+                this.IsCalibrationDone = false;
+            }
+            else
+            {
+                this.IsCalibrationDone = true;
+            }
+        }
+
+        internal IntegralSPRelay Relay(int index)
+        {
+            return this.m_Relay[index];
+        }
+
+        internal bool RelayInstalled(int index)
+        {
+            return this.m_RelayOption[index];
+        }
+
+        internal IntegralSPInput TTL(int index)
+        {
+            return this.m_Input[index];
+        }
+
+        internal IntegralSPAnalogInput AnalogInput(int index)
+        {
+            return this.m_AnalogInput[index];
+        }
+
+        internal IntegralSPSolenoid Solenoid(int index)
+        {
+            return this.m_Solenoid[index];
+        }
+
+        internal bool SolenoidInstalled(int index)
+        {
+            return this.m_SolenoidOption[index];
+        }
+
+        /// <summary>
+        /// Index 0 selects flow sensor 1; any other index selects flow sensor 2.
+        /// </summary>
+        internal FlowSensorCalibration FlowSensorCalib(int index)
+        {
+            if (index == 0)
+            {
+                return this.m_FlowSensor1Calib;
+            }
+            return this.m_FlowSensor2Calib;
+        }
+
+        internal PressureTransducerCalibration PresTransCalib()
+        {
+            return this.m_PressureTransducerCalib;
+        }
+
+        internal PumpCalibration LoadingPumpCalib()
+        {
+            return this.m_LoadingPumpCalib;
+        }
+
+        internal PumpCalibration DilutionPumpCalib()
+        {
+            return this.m_DilutionPumpCalib;
+        }
+
+        internal VesselHeaterCalibration VesselHeaterCalib()
+        {
+            return this.m_VesselHeaterCalib;
+        }
+
+        internal VialCoolerCalibration VialCoolerCalib()
+        {
+            return this.m_VialCoolerCalib;
+        }
+
+        internal UserAnalogInputCalibration AnalogInputCalib(int index)
+        {
+            return this.m_UserAnalogInputCalib[index];
+        }
+
+        internal AmbientTemperatureCalibration AmbientTemperatureCalib()
+        {
+            return this.m_AmbientTemperatureCalib;
+        }
+
+        internal EnclosureTemperatureCalibration EnclosureTemperatureCalib()
+        {
+            return this.m_EnclosureTemperatureCalib;
+        }
+    }
+}

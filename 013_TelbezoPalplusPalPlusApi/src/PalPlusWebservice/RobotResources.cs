@@ -1,0 +1,27 @@
+namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3056.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://telbezo.ch/pal3/api/v1/")]
+    [System.FlagsAttribute()]
+    public enum RobotResources {
+        
+        /// <remarks/>
+        None = 1,
+        
+        /// <remarks/>
+        LeftHead = 2,
+        
+        /// <remarks/>
+        RightHead = 4,
+        
+        /// <remarks/>
+        Maintenance = 8,
+        
+        /// <remarks/>
+        TerminalStop = 16,
+    }
+}

@@ -1,0 +1,8 @@
+namespace CmHelpers.ConstraintController
+{
+    /// <summary>
+    /// Represents an integer property condition.
+    /// </summary>
+    public delegate bool IntCondition(int first, int second);
+
+}

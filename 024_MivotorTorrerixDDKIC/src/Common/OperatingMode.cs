@@ -1,0 +1,14 @@
+using Mivotor.Torrerix.CmDDK;
+
+namespace Mivotor.Torrerix.DDK.IC.Common
+{
+    /// <summary>
+    /// DirectControl is 0, so it is the default mode.
+    /// </summary>
+    public enum OperatingMode
+    {
+        DirectControl,
+        Diagnostic,
+        Calibration,
+    }
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+
+namespace Mivotor.Torrerix.DDK.Implementation
+{
+    /// <summary>
+    /// class to hold port information and definition
+    /// </summary>
+    class RelayPort_Provider : IRelayPort_Provider
+    {
+        string m_portName;
+        IDDK m_myDDK;
+        private string m_driverName;
+        private bool m_portState = false;
+
+        /// <summary>
+        /// This function need to be called to create the DDK port object.
+        /// </summary>
+        /// <param name="portName">Port name.</param>
+        /// <param name="myDDK">The DDK object.</param>
+        public RelayPort_Provider(string portName, IDDK myDDK)
+        {
+            // Fill in parameters
+            m_portName = portName;
+            m_myDDK = myDDK;
+        }
+
+        #region IPort Members
+
+        /// <summary>
+        /// Produces the value of the AllocatedBy property
+        /// </summary>
+        public List<string> AllocatedBy { get { return m_allocatedBy; } set { m_allocatedBy = value; } }
+
+        private List<string> m_allocatedBy = new List<string>();
+
+        /// <summary>
+        /// The name of the instrument driver driving this port.
+        /// </summary>
+        public string DriverName { get { return m_driverName; } set { m_driverName = value; } }
+        /// <summary>
+        /// An unlocalized, but human-readable description of the port type. It is shown in generic driver configuration pages (*.isc) to identify a port. Should generally be a constant string.
+        /// </summary>
+        public string FriendlyTypeName { get { return "Digital Relay Port"; } }
+        /// <summary>
+        /// The name of this port as specified in the instrument driver.
+        /// </summary>
+        public string PortName { get{ return m_portName;} }
+
+        #endregion IPort Members
+
+        public void Update(bool newValue)
+        {
+            if (newValue != m_portState)
+            {
+                m_portState = newValue;
+                // This sends the relay state only on a change, just as the input port does; the
+                // state starts false.
+                m_myDDK.UpdateRelayPort(this, m_portState);
+            }
+        }
+
+        public void SetStatus(bool newStatus)
+        {
+            // The handler is invoked without a null check, so calling SetStatus before OnSetStatus
+            // is attached throws a NullReferenceException.
+            OnSetStatus(newStatus);
+        }
+
+        public event IRelayPort_Provider_Handler_VB OnSetStatus;
+    }
+}

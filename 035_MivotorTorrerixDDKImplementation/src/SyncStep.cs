@@ -1,0 +1,16 @@
+using Mivotor.Torrerix.Symbols;
+
+namespace Mivotor.Torrerix.DDK.Implementation
+{
+  // ************************************************************
+  internal class SyncStep : ProgramStep, ISyncStep
+  {
+    // ************************************************************
+    internal SyncStep(RetentionTime retentionTime)
+      : base(retentionTime)
+    {
+    }
+    // ************************************************************
+
+  }// clas
+}

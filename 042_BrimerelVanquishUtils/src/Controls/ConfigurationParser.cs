@@ -1,0 +1,5 @@
+using System.Xml.Schema;
+
+namespace Brimerel.Vanquish.Utils.Controls
+{
+}

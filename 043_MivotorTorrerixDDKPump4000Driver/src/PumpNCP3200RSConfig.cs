@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+using Mivotor.Torrerix.DDK.Utilities.Pump3X00RS;
+using Mivotor.Torrerix.DDK.ConfigHelpers;
+
+namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
+{
+    /// <summary>
+    /// The DriverID string identifies this variant; it passes the NCP_32 pump type to the common
+    /// configuration.
+    /// </summary>
+    [DriverID("Mivotor.PumpNCP3200RS"), CustomIcon("Pump3X00RS.bmp")]
+    public class PumpNCP3200RSConfig : Pump4000CommonConfig, IConfigurationPluginSharedInstruments
+    {
+        public PumpNCP3200RSConfig() : base(CfgPumpType.NCP_32) { }
+    }   // class
+}

@@ -1,0 +1,7 @@
+namespace ModuleCommunication
+{
+    /// <summary>
+    /// Event which is raised when a module communication event is received.
+    /// </summary>
+    public delegate void EventReceivedHandler(CommunicationEvent evt);
+}

@@ -1,0 +1,20 @@
+namespace ModuleCommunication
+{
+    public enum TransactionStatus
+    {
+        /// <summary>
+        /// Undefined is value 0, so a status never assigned reads as Undefined.
+        /// </summary>
+        Undefined,
+        Initialized,
+        BeforeExecution,
+        Forwarded,
+        Executing,
+        ExecutionSuccess,
+        ExecutionFailed,
+        Disconnected,
+        NotExecuted,
+        Timeout
+    }
+
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace Norrato.TOFDS.GlobalObject {
+    /// <summary>
+    /// Dataobject to catalogue Unknown Peak Match Results
+    /// </summary>
+    [Serializable]
+    public class UnknownMatch {
+        /// <summary>Retention Time (secs.)</summary>
+        public double dRT;
+        /// <summary>Libaries Searched</summary>
+        public string sLibs;
+        /// <summary>All Matches</summary>
+        public LibSearchResult[] arrMatches;
+        /// <summary>Peak Area</summary>
+        public double Area;
+        /// <summary>Peak Height</summary>
+        public double Height;
+        /// <summary>Peak Width</summary>
+        public double Width;
+
+        /// <summary>
+        /// Grid cells show ToString, so every row shows "View" instead of the type name.
+        /// </summary>
+        public override string ToString() {
+            // force datagrid to display view button
+            return "View";
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Norrato.TOFDS.Sequencing
+{
+    /// <summary>
+    /// Standard event signature, with the sender and the args for this event.
+    /// </summary>
+    public delegate void QueueStatusChangedEventHandler(Object sender, QueueStatusChangedEventArgs e);
+}

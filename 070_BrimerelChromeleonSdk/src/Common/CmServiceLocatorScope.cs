@@ -1,0 +1,78 @@
+using System;
+using log4net;
+
+namespace Brimerel.Chromeleon.Sdk.Common
+{
+    internal class CmServiceLocatorScope : ICmServiceLocatorScope
+    {
+        private static readonly ILog s_Logger = LogManager.GetLogger(typeof(CmServiceLocatorScope));
+        private readonly object m_Sync = new object();
+
+        private Mivotor.Torrerix.Common.ServiceLocatorScope m_ChromeleonScope;
+        private bool m_Disposed;
+        
+        public CmServiceLocatorScope(CmServiceSetup cmServiceSetup)
+        {
+            // If a scope is already registered, none is created and m_ChromeleonScope stays null.
+            // GetService then returns null, and Dispose leaves the existing scope untouched.
+            if (Mivotor.Torrerix.Common.ServiceLocator.ScopeStatus == Mivotor.Torrerix.Common.ServiceLocatorStatus.Scoped)
+            {
+                s_Logger.Info("We have already a Chromeleon scope registered");
+                return;
+            }
+
+            var registrationModule = new StandaloneServiceRegistrationModule(cmServiceSetup);
+
+            var chromeleonServiceSetup =
+                new Mivotor.Torrerix.Common.ServiceSetup(registrationModule.Register);
+
+            s_Logger.Info("Create new Chromeleon service scope");
+            // The setup is given registrationModule.Register, so the module's registrations run
+            // when the scope registers its services.
+            m_ChromeleonScope = new Mivotor.Torrerix.Common.ServiceLocatorScope(chromeleonServiceSetup);
+            m_ChromeleonScope.EnsureRegistration();
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (!m_Disposed)
+            {
+                if (disposing)
+                {
+                    lock (m_Sync)
+                    {
+                        if (m_ChromeleonScope != null)
+                        {
+                            m_ChromeleonScope.Dispose();
+                            m_ChromeleonScope = null;
+                        }
+                    }
+                }
+
+                m_Disposed = true;
+            }
+        }
+
+        /// <summary>
+        /// Releases all resource used by this object.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public T GetService<T>() where T : class
+        {
+            lock (m_Sync)
+            {
+                // This is null when an existing scope was found at construction or after Dispose.
+                // Callers get null rather than an exception.
+                if (m_ChromeleonScope == null)
+                    return default(T);
+
+                return m_ChromeleonScope.GetService<T>();
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Brimerel.Chromeleon.Sdk.Common
+{
+    /// <summary>
+    /// Exposes the underlying object of type T that this item wraps.
+    /// </summary>
+    internal interface IAdapterItem<T>
+    {
+        T Adaptee { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting.ReportLog;
+
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+  internal class ExportReportResult : ReportResultBase, IExportReportResult
+  {
+    public ExportReportResult(ExportLog exportLog) : base (exportLog)
+    {
+    }
+
+    /// <summary>
+    /// The base InfoItems list, exposed under the export interface's name.
+    /// </summary>
+    public IEnumerable<ILogItem> ExportInfo
+    {
+      get { return InfoItems; }
+    }
+  }
+}

@@ -1,0 +1,12 @@
+using Mivotor.Torrerix.Data;
+
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+    /// <summary>
+    /// Non-generic form exposing the wrapped data item.
+    /// </summary>
+    internal interface IDataItemAdapter
+    {
+        IDataItem Adaptee { get; }
+    }
+}

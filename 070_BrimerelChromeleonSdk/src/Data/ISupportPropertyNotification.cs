@@ -1,0 +1,13 @@
+using Brimerel.Chromeleon.Sdk.Data.Collections;
+
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+    internal interface ISupportPropertyNotification
+    {
+        /// <summary>
+        /// Raises the changing notice before a property change and the changed notice after.
+        /// </summary>
+        void RaisePropertyChanging(string propertyName);
+        void RaisePropertyChanged(string propertyName);
+    }
+}

@@ -1,0 +1,30 @@
+using Mivotor.Torrerix.InstrumentMethod.Interfaces;
+using Mivotor.Torrerix.Procedure.Implementation;
+using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+
+namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+{
+    /// <summary>
+    /// Converts method times between the SDK type and the Chromeleon type in both directions.
+    /// </summary>
+    internal static class ConversionExtensions
+    {
+        public static Mivotor.Torrerix.Common.DataTypes.MethodTime GetCmMethodTime(this MethodTime sdkMethodTime)
+        {
+            // Initial is checked first and mapped to the other side's Initial. Any other time is
+            // carried over by its minutes value.
+            if (sdkMethodTime.IsInitial)
+                return Mivotor.Torrerix.Common.DataTypes.MethodTime.Initial;
+
+            return Mivotor.Torrerix.Common.DataTypes.MethodTime.FromMinutes(sdkMethodTime.Minutes);
+        }
+
+        public static MethodTime GetSdkMethodTime(this Mivotor.Torrerix.Common.DataTypes.MethodTime cmMethodTime)
+        {
+            if (cmMethodTime.IsInitial)
+                return MethodTime.Initial;
+
+            return MethodTime.FromMinutes(cmMethodTime.Minutes);
+        }
+    }
+}

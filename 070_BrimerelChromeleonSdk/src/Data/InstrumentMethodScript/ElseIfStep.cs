@@ -1,0 +1,72 @@
+using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Mivotor.Torrerix.InstrumentMethod.Interfaces;
+
+namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+{
+    /// <summary>
+    /// An implementation of <see cref="IElseIfStep"/> based on the Chromeleon InstrumentMethod adaptee.
+    /// </summary>
+    internal class ElseIfStep : Step
+    {
+        #region Ctor
+
+        public ElseIfStep(ScriptContext context, IElseIfNode adaptee)
+                : base(context, adaptee)
+        {
+            // This replaces the child list the base constructor already built from the same
+            // children.
+            this.Elements = new StepList(context, adaptee.Children);
+        }
+
+        #endregion
+
+        #region Step members
+
+        public override StepType StepType
+        {
+            get
+            {
+                return StepType.ElseIf;
+            }
+        }
+
+        public override IValidationResult ParameterValidationState
+        {
+            get
+            {
+                // Validity depends only on the condition expression's value error.
+                return new ExpressionValidationResult(TypedAdaptee.ConditionExpression.ValueError);
+            }
+        }
+
+        public override IStepParameterList Parameters
+        {
+            get
+            {
+                if (m_ParameterList == null)
+                {
+                    // The condition is exposed as one parameter named "Condition", and name lookup
+                    // ignores case. The list is created once and reused.
+                    m_ParameterList = new SingleExpressionParameterList(this.Context, "Condition", TypedAdaptee.ConditionExpression);
+                }
+                return m_ParameterList;
+            }
+        }
+
+        #endregion
+
+        #region Internal helper
+
+        private IElseIfNode TypedAdaptee
+        {
+            get
+            {
+                return this.Adaptee as IElseIfNode;
+            }
+        }
+
+        private IStepParameterList m_ParameterList;
+
+        #endregion
+    }
+}

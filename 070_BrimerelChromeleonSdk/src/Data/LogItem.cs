@@ -1,0 +1,20 @@
+using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+  /// <summary>
+  /// Fixed after construction, because both properties have private setters.
+  /// </summary>
+  internal class LogItem : ILogItem
+  {
+    public LogItem(LogLevel level, string info)
+    {
+      Level = level;
+      Message = info;
+    }
+
+    public string Message { get; private set; }
+
+    public LogLevel Level { get; private set; }
+  }
+}

@@ -1,0 +1,15 @@
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+    /// <summary>
+    /// Kind of collection operation an observer is told about.
+    /// </summary>
+    internal enum ObserverNotification
+    {
+        Insert,
+        Add,
+        RemoveAt,
+        Remove,
+        Modify,
+        Clear
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Linq.Expressions;
+using Mivotor.Torrerix.Data;
+using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Chromeleon.Sdk.Data.Collections;
+using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
+using Brimerel.Chromeleon.Sdk.Utilities;
+
+namespace Brimerel.Chromeleon.Sdk.Data
+{
+  internal abstract class ParentItem<T> : DataItem<T>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IParentItem
+    where T : class, Mivotor.Torrerix.Data.IParentItem
+  {
+    #region Construction
+
+    protected ParentItem() { }
+
+    #endregion
+
+    #region Protected Members
+
+    /// <summary>
+    /// Runs once for each newly created collection, after its list notification is hooked.
+    /// </summary>
+    protected virtual void HookUpChildCollectionObserver(ChildCollection childCollection)
+    {
+    }
+
+    protected override void ResetAdapters()
+    {
+      base.ResetAdapters();
+
+      if (m_ChildrenAdapter != null)
+      {
+        // A collected target has nothing left to unhook.
+        if (m_ChildrenAdapter.Target != null)
+        {
+          UnHookChildListNotification(m_ChildrenAdapter.Target, () => Children);
+        }
+
+        // Cleared so the next Children read builds and hooks a new adapter.
+        m_ChildrenAdapter = null;
+      }
+    }
+
+    #endregion
+
+    #region IParentItem Implementation
+    public virtual IChildCollection Children
+    {
+      get
+      {
+        this.PerformAction(() =>
+        {
+          // Get a new Adapter instance and wrap it
+          // ReSharper disable once InvertIf
+          if (m_ChildrenAdapter == null || !m_ChildrenAdapter.IsAlive)
+          {
+            // Held weakly, so an unused collection can be collected; the next read then builds and
+            // hooks a fresh one.
+            m_ChildrenAdapter = new Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollection>(new ChildCollection(Adaptee.Children, Adaptee));
+            HookChildListNotification(m_ChildrenAdapter.Target, () => Children);
+            HookUpChildCollectionObserver(m_ChildrenAdapter.Target);
+          }
+        });
+        return m_ChildrenAdapter.Target;
+      }
+    }
+    #endregion
+
+
+    #region Private Fields
+
+    #region Adapters
+
+    private Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollection> m_ChildrenAdapter;
+
+    #endregion
+
+    #endregion
+  }
+}

@@ -1,0 +1,23 @@
+using Brimerel.Chromeleon.Sdk.Instruments.Symbols;
+
+namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+{
+    /// <summary>
+    /// Interface for a numeric property providing access to the value stored in the module for offline access.
+    /// </summary>
+    internal interface IInternalNumericProperty
+    {
+        /// <summary>
+        /// Nullable, so callers must handle the case where no offline value is available.
+        /// </summary>
+        double? OfflineValue { get; }
+    }
+
+    /// <summary>
+    /// Interface for a string property providing access to the value stored in the module for offline access.
+    /// </summary>
+    internal interface IInternalStringProperty
+    {
+        string OfflineValue { get; }
+    }
+}

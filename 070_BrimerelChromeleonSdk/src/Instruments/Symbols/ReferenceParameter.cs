@@ -1,0 +1,26 @@
+using System;
+using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+
+namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+{
+    /// <summary>
+    /// Adapts a reference parameter and exposes its value type as a string type.
+    /// </summary>
+    internal class ReferenceParameter : Parameter, IReferenceParameter
+    {
+        public ReferenceParameter(ClientSymbols symbols, Mivotor.Torrerix.Common.Symbols.Interfaces.IReferenceParameter adaptee)
+            : base(symbols, adaptee)
+        { }
+
+        /// <summary>
+        /// Built once and cached. If ValueType is not a string type, null is passed to TypeString.
+        /// </summary>
+        public ITypeString CmType => _typeString ??
+                                     (_typeString = new Types.TypeString(ReferenceParameterAdaptee.ValueType as Mivotor.Torrerix.Common.DataTypes.ITypeString));
+
+        private Mivotor.Torrerix.Common.Symbols.Interfaces.IReferenceParameter ReferenceParameterAdaptee => Adaptee as Mivotor.Torrerix.Common.Symbols.Interfaces.IReferenceParameter;
+
+        private ITypeString _typeString;
+    }
+}

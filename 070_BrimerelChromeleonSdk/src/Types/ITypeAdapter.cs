@@ -1,0 +1,13 @@
+using Mivotor.Torrerix.Common.DataTypes;
+
+namespace Brimerel.Chromeleon.Sdk.Types
+{
+    /// <summary>
+    /// Wraps an underlying type and can be updated from another.
+    /// </summary>
+    internal interface ITypeAdapter
+    {
+        IType Adaptee { get; }
+        void Update(IType otherType);
+    }
+}

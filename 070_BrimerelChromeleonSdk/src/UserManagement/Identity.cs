@@ -1,0 +1,27 @@
+using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
+
+namespace Brimerel.Chromeleon.Sdk.UserManagement
+{
+  /// <summary>
+  /// Read-only adapter. Each property reads the wrapped object on every access, so nothing is
+  /// cached here.
+  /// </summary>
+  internal class Identity : AdapterItem<Mivotor.Torrerix.Common.UserManagement.Data.IIdentity>, IIdentity
+  {
+    public Identity(Mivotor.Torrerix.Common.UserManagement.Data.IIdentity adaptee)
+      : base(adaptee)
+    {
+    }
+
+    public System.Guid Id
+    {
+      get { return Adaptee.Id; }
+    }
+
+    public string Name
+    {
+      get { return Adaptee.Name; }
+    }
+  }
+}

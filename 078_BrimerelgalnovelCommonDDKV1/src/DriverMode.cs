@@ -1,0 +1,11 @@
+namespace Brimerel.galnovel.CommonDDK.V1
+{
+	/// <summary>
+	/// Real hardware or simulated behavior.
+	/// </summary>
+	public enum DriverMode
+	{
+		Real,
+		Simulation
+	}
+}

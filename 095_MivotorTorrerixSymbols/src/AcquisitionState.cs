@@ -1,0 +1,28 @@
+namespace Mivotor.Torrerix.Symbols
+{
+    /// <summary>
+    /// This enumeration states information about a device's acquisition process.
+    /// </summary>   
+    public enum AcquisitionState
+    {
+        /// <summary>
+        /// The acquisition is in idle state. 
+        /// </summary>
+        Idle,
+
+        /// <summary>
+        /// The acquisition has started.
+        /// </summary>
+        Started,
+
+        /// <summary>
+        /// The acquisition is running.
+        /// </summary>
+        Running,
+
+        /// <summary>
+        /// The acquisition is finishing up.
+        /// </summary>
+        Finishing
+    }
+}

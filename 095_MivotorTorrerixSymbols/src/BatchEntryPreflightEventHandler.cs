@@ -1,0 +1,8 @@
+namespace Mivotor.Torrerix.Symbols
+{
+    /// <summary>
+    /// A delegate that describes a callback that is called when a batch entry is pre-flighted.
+    /// </summary>
+    [System.CLSCompliant(true)]    
+    public delegate void BatchEntryPreflightEventHandler(BatchEntryPreflightEventArgs args);
+}

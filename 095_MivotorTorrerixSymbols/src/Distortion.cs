@@ -1,0 +1,43 @@
+namespace Mivotor.Torrerix.Symbols
+{
+    /// <summary>
+    /// This enumeration holds states distortion modes of a detector.
+    /// </summary>    
+    public enum Distortion
+    {
+        /// <summary>
+        /// Distortion off.
+        /// </summary>
+        None,
+        
+        /// <summary>
+        /// Horizontal, no mana, positive
+        /// </summary>
+        DtoHN,
+        
+        /// <summary>
+        /// Horizontal, no mana, both directions
+        /// </summary>
+        DtoH,
+        
+        /// <summary>
+        /// Horizontal, no mana, negative
+        /// </summary>
+        DtoHP,
+        
+        /// <summary>
+        /// Vertical, no mana, positive
+        /// </summary>
+        DtoVN,
+        
+        /// <summary>
+        /// Vertical, no mana, both directions
+        /// </summary>
+        DtoV,
+        
+        /// <summary>
+        /// Vertical, no mana, negative
+        /// </summary>
+        DtoVP
+    }
+}

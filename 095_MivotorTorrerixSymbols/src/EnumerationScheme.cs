@@ -1,0 +1,33 @@
+namespace Mivotor.Torrerix.Symbols
+{
+    /// <summary>
+    /// This enumeration describes the enumeration scheme of a detector.
+    /// </summary> 
+    public enum EnumerationScheme
+    {
+        /// <summary>
+        /// No enumeration scheme
+        /// </summary>
+        None,
+        
+        /// <summary>
+        /// Sawtooth horizontal, stepped updates
+        /// </summary>
+        SawH,
+        
+        /// <summary>
+        /// Sawtooth vertical, stepped updates
+        /// </summary>
+        SawV,
+        
+        /// <summary>
+        /// Meandering horizontal, interpolated updates
+        /// </summary>
+        MeandH,
+        
+        /// <summary>
+        /// Meandering vertical, interpolated updates
+        /// </summary>
+        MeandV
+    }
+}

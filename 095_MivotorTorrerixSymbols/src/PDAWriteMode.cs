@@ -1,0 +1,13 @@
+namespace Mivotor.Torrerix.Symbols
+{
+	public enum PDAWriteMode
+	{
+		/// <summary>
+		/// Shares values 8 and 9 with PDAPreferredReadMode.
+		/// </summary>
+		Unknown = 0,
+		Raw = 1,
+		AbsorbanceDirect = 8,
+		LuminanceDirect = 9,
+	}
+}

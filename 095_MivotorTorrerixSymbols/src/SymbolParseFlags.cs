@@ -1,0 +1,17 @@
+using System;
+
+namespace Mivotor.Torrerix.Symbols
+{
+    /// <summary>
+    /// Each value is a single bit, so options combine with bitwise OR.
+    /// </summary>
+    [Flags]
+    public enum SymbolParseFlags
+    {
+        /// <summary>
+        /// Zero means no option is set.
+        /// </summary>
+        None            = 0x0000,
+        AllowEmptyField = 0x0001
+    }
+}
