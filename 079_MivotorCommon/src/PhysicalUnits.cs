@@ -349,11 +349,11 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("mol/m³",   Resource.MolPerMeter3 , Unit.MolPerMeter3   , Unit.MolPerMeter3  , 1),
             new PhysicalUnitDescription("mM",       Resource.MilliMolar   , Unit.MilliMolar     , Unit.MolPerMeter3  , 1),
             new PhysicalUnitDescription("RIU/s",    Resource.RIUPerSec    , Unit.RIUPerSec      , Unit.RIUPerSec     , 1),
-            new PhysicalUnitDescription("nRIU/h",   Resource.NanoRIUPerHour, Unit.NanoRIUPerHour, Unit.RIUPerSec     , 3.6e-6),
+            new PhysicalUnitDescription("nRIU/h",   Resource.NanoRIUPerHour, Unit.NanoRIUPerHour, Unit.RIUPerSec     , 1.0/1e9/3600),
             new PhysicalUnitDescription("kg/m³",    Resource.KiloGramPerMeter3, Unit.KiloGramPerMeter3, Unit.KiloGramPerMeter3 , 1),
-            new PhysicalUnitDescription("g/ml",     Resource.GramPerMilliLiter, Unit.GramPerMilliLiter, Unit.KiloGramPerMeter3 , 1.0/1e3),
+            new PhysicalUnitDescription("g/ml",     Resource.GramPerMilliLiter, Unit.GramPerMilliLiter, Unit.KiloGramPerMeter3 , 1e3),
             new PhysicalUnitDescription("m³/s²",    Resource.Meter3PerSec2, Unit.Meter3PerSec2, Unit.Meter3PerSec2, 1),
-            new PhysicalUnitDescription("ml/min²",  Resource.MilliLiterPerMin2, Unit.MilliLiterPerMin2, Unit.Meter3PerSec2, 0.0036),
+            new PhysicalUnitDescription("ml/min²",  Resource.MilliLiterPerMin2, Unit.MilliLiterPerMin2, Unit.Meter3PerSec2, 1.0/1.0e6/3600),
             new PhysicalUnitDescription("rpm",      Resource.RevolutionsPerMin, Unit.RevolutionsPerMin, Unit.Hertz, 0.01666667),
             new PhysicalUnitDescription("ml/h",     Resource.MilliLiterPerHour, Unit.MilliLiterPerHour, Unit.Meter3PerSec, 1.0/1.0e6/3600),
             new PhysicalUnitDescription("\"",       Resource.Inch         , Unit.Inch           , Unit.Meter         , 0.0254),
@@ -371,8 +371,8 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("µL/min", Resource.MicroLiterAltPerMin, Unit.MicroLiterAltPerMin, Unit.Meter3PerSec, 1.0 / 1.0e9 / 60),
             new PhysicalUnitDescription("µL/s", Resource.MicroLiterAltPerSec, Unit.MicroLiterAltPerSec, Unit.Meter3PerSec, 1.0 / 1.0e9),
             new PhysicalUnitDescription("mL/min", Resource.MilliLiterAltPerMin, Unit.MilliLiterAltPerMin, Unit.Meter3PerSec, 1.0 / 1.0e6 / 60),
-            new PhysicalUnitDescription("g/mL", Resource.GramPerMilliLiterAlt, Unit.GramPerMilliLiterAlt, Unit.KiloGramPerMeter3, 1.0 / 1.0e3),
-            new PhysicalUnitDescription("mL/min²", Resource.MilliLiterAltPerMin2, Unit.MilliLiterAltPerMin2, Unit.Meter3PerSec2, 0.0036),
+            new PhysicalUnitDescription("g/mL", Resource.GramPerMilliLiterAlt, Unit.GramPerMilliLiterAlt, Unit.KiloGramPerMeter3, 1.0e3),
+            new PhysicalUnitDescription("mL/min²", Resource.MilliLiterAltPerMin2, Unit.MilliLiterAltPerMin2, Unit.Meter3PerSec2, 1.0 / 1.0e6 / 3600),
             new PhysicalUnitDescription("mL/h", Resource.MilliLiterAltPerHour, Unit.MilliLiterAltPerHour, Unit.Meter3PerSec, 1.0 / 1.0e6 / 3600),
             new PhysicalUnitDescription("nL", Resource.NanoLiterAlt, Unit.NanoLiterAlt, Unit.Meter3, 1.0 / 1.0e12),
             new PhysicalUnitDescription("nL/min", Resource.NanoLiterAltPerMin, Unit.NanoLiterAltPerMin, Unit.Meter3PerSec, 1.0 / 1.0e12 / 60),
@@ -388,8 +388,8 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("signal/s", Resource.DC_Slope, Unit.dc_slope, Unit.dc_slope, 1),
             new PhysicalUnitDescription("signal/s²", Resource.DC_Curve, Unit.dc_curve, Unit.dc_curve, 1),
             new PhysicalUnitDescription("mV/pH", Resource.MilliVoltPerpH, Unit.MilliVoltPerpH, Unit.MilliVoltPerpH, 1),
-            new PhysicalUnitDescription("µl/min²", Resource.MicroLiterPerMin2, Unit.MicroLiterPerMin2, Unit.Meter3PerSec2, 3.6e-6),
-            new PhysicalUnitDescription("µL/min²", Resource.MicroLiterAltPerMin2, Unit.MicroLiterAltPerMin2, Unit.Meter3PerSec2, 3.6e-6),
+            new PhysicalUnitDescription("µl/min²", Resource.MicroLiterPerMin2, Unit.MicroLiterPerMin2, Unit.Meter3PerSec2, 1.0/1.0e9/3600),
+            new PhysicalUnitDescription("µL/min²", Resource.MicroLiterAltPerMin2, Unit.MicroLiterAltPerMin2, Unit.Meter3PerSec2, 1.0/1.0e9/3600),
             new PhysicalUnitDescription("mAU/V", Resource.MilliAUPerVolt, Unit.MilliAUPerVolt, Unit.MilliAUPerVolt, 1),
 
             new PhysicalUnitDescription("d", Resource.Day, Unit.Day, Unit.Second, 86400),
@@ -407,7 +407,7 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("kJ", Resource.KiloJoule, Unit.KiloJoule, Unit.Joule, 1e3),
             new PhysicalUnitDescription("MJ", Resource.MegaJoule, Unit.MegaJoule, Unit.Joule, 1e6),
 
-            new PhysicalUnitDescription("rps",  Resource.RevolutionsPerSec  , Unit.RevolutionsPerSec, Unit.RevolutionsPerMin, 60),
+            new PhysicalUnitDescription("rps",  Resource.RevolutionsPerSec  , Unit.RevolutionsPerSec, Unit.Hertz, 1),
             new PhysicalUnitDescription("°C/hour", Resource.DegreesPerHour  , Unit.DegreesPerHour   , Unit.KelvinPerMinute   , 1.0/60.0),
             new PhysicalUnitDescription("°C/s"  ,  Resource.DegreesPerSec   , Unit.DegreesPerSec    , Unit.KelvinPerMinute   , 60),
             new PhysicalUnitDescription("µS/hour", Resource.Micro_S_PerHour , Unit.Micro_S_PerHour  , Unit.Micro_S_PerHour , 1),
@@ -447,7 +447,7 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("psi/min", Resource.PsiPerMin, Unit.PsiPerMinute, Unit.BarPerMinute, 0.0689475729), // bar/min = 0.0689475729 psi/min
             new PhysicalUnitDescription("K/min", Resource.KelvinPerMinute, Unit.KelvinPerMinute, Unit.KelvinPerMinute, 1),
             new PhysicalUnitDescription("mmHg", Resource.MillimeterMercury, Unit.MillimeterMercury, Unit.Pascal, 133.322368),
-            new PhysicalUnitDescription("cm³", Resource.Centimeter3, Unit.Centimeter3, Unit.Meter3, 1 / 100.0),
+            new PhysicalUnitDescription("cm³", Resource.Centimeter3, Unit.Centimeter3, Unit.Meter3, 1 / 1.0e6),
             new PhysicalUnitDescription("l/min", Resource.LiterPerMin, Unit.LiterPerMin, Unit.Meter3PerSec, 1.0 / 1.0e3 / 60),
             new PhysicalUnitDescription("L/min", Resource.LiterAltPerMin, Unit.LiterAltPerMin, Unit.Meter3PerSec, 1.0 / 1.0e3 / 60),
             new PhysicalUnitDescription("sec", Resource.SecondAlt, Unit.SecondAlt, Unit.Second, 1),
@@ -789,7 +789,10 @@ namespace Mivotor.Common
             {
                 return value;
             }
-            IsConvertible(from, to);
+            if (!IsConvertible(from, to))
+            {
+                throw new System.ArgumentException("Arguments aren't convertible.");
+            }
 
             // Offsets are ignored, so 100 °C becomes 180 °F. Non-temperature units give the same
             // result as Convert.

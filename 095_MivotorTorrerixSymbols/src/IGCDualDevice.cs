@@ -3,11 +3,6 @@ using System;
 namespace Mivotor.Torrerix.Symbols
 {
 	/// <summary>
-	/// Returns true when the programs compare as equal; it is used for EqualProgramsCallback.
-	/// </summary>
-	public delegate bool CompareProgramsEventHandler();
-
-	/// <summary>
 	/// A dual GC device is a single device that serves two instruments, each with its own
 	/// description, and holds the shared operation, sharing and timeout properties.
 	/// </summary>

@@ -3,31 +3,6 @@ using System.Xml.Serialization;
 namespace Mivotor.Torrerix.Symbols
 {
 	/// <summary>
-	/// Enumeration of Chromeleon symbol types.
-	/// The symbol type is determined by the associated C++ class.
-	/// </summary>
-	[System.CLSCompliant( true )]
-	public enum SymbolType
-	{
-		/// <summary>
-		/// Chromeleon device.
-		/// </summary>
-		Device,
-		/// <summary>
-		/// Device or driver property.
-		/// </summary>
-		Property,
-		/// <summary>
-		/// Driver.
-		/// </summary>
-		Driver,
-		/// <summary>
-		/// GC Device.
-		/// </summary>
-		GCDualDevice
-	}
-
-	/// <summary>
 	/// Object reperesentaion of a Chromeleon symbol, that exists for every driver and device
 	/// or property that is a point that may be controlled by time programs.
 	/// </summary>

@@ -105,27 +105,6 @@ namespace Mivotor.Torrerix.Symbols
 	}
 
 	/// <summary>
-	/// Treatment of singularities, i.e. two actions on the same property happen at the same time stamp.
-	/// Because At present requests for default values are not passed by the instrument tree to teh instruemnt
-	/// observer there is no difference between returning all default values and all non-observable default values.
-	/// This means that in most cases - if there are no master/slave relationships behind as with mass specs and
-	/// nets AD converter concepts - the actually sent value is evaluated.
-	/// </summary>
-	public enum TimeTableSingularityTreatment
-	{
-		/// <summary>
-		/// Return the value at the end of the table entry
-		/// but if two prior entries have the same exact time
-		/// stamp, return the prior value
-		/// </summary>
-		PassOverSingularity,
-		/// <summary>
-		/// Return the initial value UNLESS its existence is hidden behind an init that happens at exactly the same time
-		/// </summary>
-		PreferInitialValue
-	}
-
-	/// <summary>
 	/// KeyHolder for property entries
 	/// </summary>
 	public interface ITimeTableEntry

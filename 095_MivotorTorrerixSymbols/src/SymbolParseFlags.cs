@@ -12,6 +12,10 @@ namespace Mivotor.Torrerix.Symbols
         /// Zero means no option is set.
         /// </summary>
         None            = 0x0000,
-        AllowEmptyField = 0x0001
+        AllowEmptyField = 0x0001,
+        /// <summary>
+        /// The name the client-side types use for AllowEmptyField.
+        /// </summary>
+        AllowEmpty      = AllowEmptyField
     }
 }
