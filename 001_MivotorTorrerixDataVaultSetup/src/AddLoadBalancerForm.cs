@@ -82,10 +82,10 @@ namespace Mivotor.Torrerix.DataVaultSetup
 		{
 			if (m_HelpManager == null)
 			{
-				m_HelpManager = new Chromeleon.Help.HelpManager();
+				m_HelpManager = new Torrerix.Help.HelpManager();
 			}
 
-			m_HelpManager.DisplayTopicId(this, Chromeleon.Help.HelpTopicId.DataVaultManager_AddLoadBalancerDialog);
+			m_HelpManager.DisplayTopicId(this, Torrerix.Help.HelpTopicId.DataVaultManager_AddLoadBalancerDialog);
 		}
 
 		#endregion

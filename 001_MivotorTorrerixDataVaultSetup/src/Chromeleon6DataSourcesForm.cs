@@ -94,10 +94,10 @@ namespace Mivotor.Torrerix.DataVaultSetup
 		{
 			if (m_HelpManager == null)
 			{
-				m_HelpManager = new Chromeleon.Help.HelpManager();
+				m_HelpManager = new Torrerix.Help.HelpManager();
 			}
 
-			m_HelpManager.DisplayTopicId(this, Chromeleon.Help.HelpTopicId.DataVaultManager_Chromeleon6DataSources);
+			m_HelpManager.DisplayTopicId(this, Torrerix.Help.HelpTopicId.DataVaultManager_Chromeleon6DataSources);
 		}
 
 		#endregion

@@ -147,7 +147,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
             hardwareListNodeAttribute.Value = "end";
             hardwareListNode.Attributes.Append(hardwareListNodeAttribute);
 
-            this.m_SendReceive.SendReceive(hardwareListNode.OuterXml, ref response);
+            this.m_SendReceive.SendReceive(hardwareListNode.OuterXml, out response);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
             hardwareListNodeAttribute.Value = pBrowseState.ToString().ToLower(CultureInfo.InvariantCulture);
             hardwareListNode.Attributes.Append(hardwareListNodeAttribute);
 
-            m_SendReceive.SendReceive(hardwareListNode.OuterXml, ref response);
+            m_SendReceive.SendReceive(hardwareListNode.OuterXml, out response);
             // A null or malformed response throws here, and the error reaches
             // GetConnectedHardwareCompleted, which stops polling.
             document.LoadXml(response);

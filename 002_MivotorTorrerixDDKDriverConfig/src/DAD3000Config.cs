@@ -222,7 +222,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			string responseMessage = "";
 
 			Trace.Write("Firmware Download Started");
-			m_SendReceive.SendReceive(downloadNode.OuterXml, ref responseMessage);
+			m_SendReceive.SendReceive(downloadNode.OuterXml, out responseMessage);
 
 			// The download command has already been sent by now; cancelling only marks the result
 			// as cancelled and cannot stop the download.
@@ -334,7 +334,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
 			XmlNode command = xmlDoc.CreateNode(XmlNodeType.Element, "GetFirmwareList", "");
 			xmlDoc.AppendChild(command);
-			m_SendReceive.SendReceive(command.OuterXml, ref responseMessage);
+			m_SendReceive.SendReceive(command.OuterXml, out responseMessage);
 
 			if (bgw.CancellationPending)
 			{
@@ -504,7 +504,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
 			XmlNode command = xmlDoc.CreateNode(XmlNodeType.Element, "GetVirtualModeFiles", "");
 
-			m_SendReceive.SendReceive(command.OuterXml, ref responseMessage);
+			m_SendReceive.SendReceive(command.OuterXml, out responseMessage);
 
 			// Cancellation is checked only after the blocking SendReceive call has returned, so
 			// the command is always sent even when the form has already closed.

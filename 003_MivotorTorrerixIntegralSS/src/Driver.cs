@@ -8,6 +8,7 @@ namespace Mivotor.Torrerix.IntegralSS
     using System.Diagnostics;
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.IntegralSS.Properties;
+    using Mivotor.Torrerix.CmUsbTcpCommImp;
 
     [DriverID("Mivotor.Integral.SS")]
     public class Driver : IDriver, IDriverSendReceive, IDisposable

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.IntegralSS.Properties;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 
 namespace Mivotor.Torrerix.IntegralSS

@@ -1,4 +1,5 @@
 using System.Linq;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 
 namespace Mivotor.Torrerix.IntegralSS

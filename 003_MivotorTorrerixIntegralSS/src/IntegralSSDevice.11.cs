@@ -1,6 +1,6 @@
 using System;
 using Mivotor.Torrerix.Symbols;
-using Mivotor.Torrerix.UsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 using System.Runtime.InteropServices;
 

@@ -251,7 +251,7 @@ namespace Mivotor.CouloChemIII.Config
 
             // This blocks the worker thread until the driver answers; the dialog is already closed
             // by then.
-            m_SendReceive.SendReceive( downloadStringElem.OuterXml, ref result );
+            m_SendReceive.SendReceive( downloadStringElem.OuterXml, out result );
 
             // The flag is looked at only after SendReceive has returned, so a cancel never keeps
             // the command from reaching the driver; it only marks the run as cancelled.
@@ -365,7 +365,7 @@ namespace Mivotor.CouloChemIII.Config
             doc.AppendChild( getFirmwareListElem );
 
             // Send the command to the driver
-            m_SendReceive.SendReceive( getFirmwareListElem.OuterXml, ref result );
+            m_SendReceive.SendReceive( getFirmwareListElem.OuterXml, out result );
 
             if (worker.CancellationPending)
             {
@@ -519,7 +519,7 @@ namespace Mivotor.CouloChemIII.Config
             // element is still the empty element.
             XmlNode getVrtFileElem = doc.CreateNode( XmlNodeType.Element, "GetVirtualModeFiles", "" );
 
-            m_SendReceive.SendReceive( getVrtFileElem.OuterXml, ref result );
+            m_SendReceive.SendReceive( getVrtFileElem.OuterXml, out result );
 
             if (worker.CancellationPending)
             {

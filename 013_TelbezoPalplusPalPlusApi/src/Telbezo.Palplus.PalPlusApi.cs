@@ -7,7 +7,6 @@ namespace Telbezo.Palplus.PalPlusApi
     using Telbezo.Palplus.Base.ParameterFramework;
     using Telbezo.Palplus.Base.Session;
     using Telbezo.Palplus.Base.Units;
-    using Telbezo.Palplus.PalPlusApi.PalPlusWebservice;
     
     
     /// <summary>

@@ -1,6 +1,5 @@
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.Symbols.Extensions;
-using Mivotor.Torrerix.Symbols.HWEnvironment;
 
 
 namespace CmHelpers

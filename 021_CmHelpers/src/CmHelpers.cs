@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Xml.Serialization;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
-using UnitConversion;
+using static CmHelpers.UnitConversion;
 
 namespace CmHelpers
 {

@@ -1,5 +1,4 @@
 using Mivotor.Torrerix.Symbols;
-using Mivotor.Torrerix.Symbols.HWEnvironment;
 
 namespace CmHelpers
 {

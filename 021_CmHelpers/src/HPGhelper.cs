@@ -1,6 +1,5 @@
 using System;
 using Mivotor.Torrerix.Symbols;
-using CmDDK;
 
 namespace CmHelpers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
-using CmDDK;
-using UnitConversion = CmDDK.UnitConversion;
+using UnitConversion = CmHelpers.UnitConversion;
 
 namespace CmHelpers
 {

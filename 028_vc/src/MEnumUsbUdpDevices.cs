@@ -2,10 +2,12 @@ using System;
 using System.Runtime.InteropServices;
 
 #nullable disable
+namespace Mivotor.Torrerix.CmUsbTcpCommImp;
+
 /// <summary>
-/// Owns a 36-byte native enumerator; it exposes no members beyond its lifetime management.
+/// Owns a 36-byte native enumerator; the device search is in MEnumUsbUdpDevices.Query.cs.
 /// </summary>
-public sealed class MEnumUsbUdpDevices : IDisposable
+public sealed partial class MEnumUsbUdpDevices : IDisposable
 {
   private unsafe CEnumUsbUdpDevices* m_pC;
 

@@ -2,11 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 
 #nullable disable
+namespace Mivotor.Torrerix.CmUsbTcpCommImp;
+
 /// <summary>
 /// Managed owner of a native 1056-byte scanner object; the native memory is released only through
 /// Dispose, as there is no finalizer.
 /// </summary>
-public sealed class MScanSRecHexFile : IDisposable
+public sealed partial class MScanSRecHexFile : IDisposable
 {
   public unsafe CScanSRecHexFile* m_pC;
 

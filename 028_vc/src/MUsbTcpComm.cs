@@ -2,11 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 
 #nullable disable
+namespace Mivotor.Torrerix.CmUsbTcpCommImp;
+
 /// <summary>
 /// Managed owner of a native 48-byte communication object; every call forwards to it and then keeps
 /// this object alive until the call returns.
 /// </summary>
-public sealed class MUsbTcpComm : IDisposable
+public sealed partial class MUsbTcpComm : IDisposable
 {
   private unsafe CUsbTcpComm* m_pC;
 

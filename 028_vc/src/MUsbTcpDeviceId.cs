@@ -2,10 +2,12 @@ using System;
 using System.Runtime.InteropServices;
 
 #nullable disable
+namespace Mivotor.Torrerix.CmUsbTcpCommImp;
+
 /// <summary>
 /// Managed owner of a native 20-byte device-id record holding three string pointers and two ints.
 /// </summary>
-public sealed class MUsbTcpDeviceId : IDisposable
+public sealed partial class MUsbTcpDeviceId : IDisposable
 {
   public unsafe usbTcpDeviceIdST* m_pC;
 

@@ -391,12 +391,12 @@ namespace Agilent.G1888HS
 
 			//Fixed injection volume
 			m_Volume = ConfigLoopVolume;
-			string temperatureUnit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.DegC_Tunit);
-			string timeUnit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.Sec_Tunit);
+			string temperatureUnit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.PhysUnit_Celsius);
+			string timeUnit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.PhysUnit_Second);
 			// Minimum and maximum are both the loop volume, so the only legal injection volume is
 			// the configured loop volume.
 			ITypeDouble injectVolumeType = cmDDK.CreateDouble(m_Volume, m_Volume, 0); //fixed value! must be scale 0
-			injectVolumeType.Unit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.ul_Vunit);
+			injectVolumeType.Unit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.PhysUnit_MicroLiter);
 
 			ITypeInt injectPositionType = cmDDK.CreateInt(1, 70);
 
@@ -509,7 +509,7 @@ namespace Agilent.G1888HS
 			m_VialSizeType = cmDDK.CreateInt(10, 20);
 			int[] vialSizeList = {10, 20};
 			m_VialSizeType.LegalValues = vialSizeList;
-			m_VialSizeType.Unit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.ml_unit);
+			m_VialSizeType.Unit = unitConversion.PhysUnitName(UnitConversion.PhysUnitEnum.PhysUnit_MilliLiter);
 
 			//Tray Position
 			m_CurrentTrayPositionType = cmDDK.CreateInt(0, 70);

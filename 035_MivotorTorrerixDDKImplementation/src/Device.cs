@@ -10,7 +10,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
     using Mivotor.Torrerix.Symbols;
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.DDK.Implementation.Properties;
-    using SharedFifo;
+    using SharedFifoAPI;
 
     /// <summary>
     /// The basic class for systems, modules and structs.

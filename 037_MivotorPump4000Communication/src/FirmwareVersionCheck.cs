@@ -3,6 +3,7 @@ using System.Reflection;
 using System.IO;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Pump4000Communication.Properties;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Pump4000Communication
 {

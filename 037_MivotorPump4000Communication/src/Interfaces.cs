@@ -1,5 +1,6 @@
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Pump4000Utils;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Pump4000Communication
 {

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Pump4000Communication
 {

@@ -181,7 +181,7 @@ namespace Mivotor.Corona.Config
             XmlAttribute attribute = messageDocument.CreateAttribute("state");
             attribute.Value = "end";
             browseNode.Attributes.Append(attribute);
-            this.m_SendReceive.SendReceive(browseNode.OuterXml, ref result);
+            this.m_SendReceive.SendReceive(browseNode.OuterXml, out result);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Mivotor.Corona.Config
             attribute.Value = actState.ToString().ToLower();
             browseNode.Attributes.Append(attribute);
 
-            this.m_SendReceive.SendReceive(browseNode.OuterXml, ref resultXml);
+            this.m_SendReceive.SendReceive(browseNode.OuterXml, out resultXml);
             // The reply must have a HardwareList root with Hardware children, and each child needs
             // Address, SerialNumber, ServerName and Ethernet. A missing child or a null reply
             // throws. That arrives as e.Error in the completed handler and stops polling.

@@ -88,7 +88,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       stateNode.Value = "end";
       rootNode.Attributes.Append(stateNode);
 
-      m_SendReceive.SendReceive(rootNode.OuterXml, ref resultString);
+      m_SendReceive.SendReceive(rootNode.OuterXml, out resultString);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       rootNode.Attributes.Append(stateNode);
 
       // Send the command
-      m_SendReceive.SendReceive(rootNode.OuterXml, ref resultString);
+      m_SendReceive.SendReceive(rootNode.OuterXml, out resultString);
 
       // Handle the response
       commandDoc.LoadXml(resultString);

@@ -292,7 +292,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 			fileElement.AppendChild(versionElement);
 			root.AppendChild(fileElement);
 			System.Diagnostics.Trace.Write("Firmware Download Started");
-			m_SendReceive.SendReceive(root.OuterXml, ref receivedData);
+			m_SendReceive.SendReceive(root.OuterXml, out receivedData);
 
 			// Cancellation is only checked after SendReceive returns, so the request has already
 			// reached the driver. The completed handler logs exactly that.
@@ -381,7 +381,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 			string receivedData = null;
 			XmlNode root = doc.CreateNode(XmlNodeType.Element, "GetFirmwareList", "");
 			doc.AppendChild(root);
-			m_SendReceive.SendReceive(root.OuterXml, ref receivedData);
+			m_SendReceive.SendReceive(root.OuterXml, out receivedData);
 
 			// As in DownloadFirmware, the request is already sent by the time cancellation is
 			// seen.
@@ -1899,7 +1899,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 			XmlNode root = doc.CreateNode(XmlNodeType.Element, "IsAcquiring", "");
 			// Asks the driver whether acquisition is running. If the reply cannot be parsed, the
 			// error propagates; an unreadable flag is ignored and the download proceeds.
-			m_SendReceive.SendReceive(root.OuterXml, ref receiveMessage);
+			m_SendReceive.SendReceive(root.OuterXml, out receiveMessage);
 			XmlDocument returnDoc = new XmlDocument();
 			returnDoc.LoadXml(receiveMessage);
 			XmlNode isAquiringNode = returnDoc.SelectSingleNode("IsAcquiring");
@@ -2455,7 +2455,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 				XmlDocument doc = new XmlDocument();
 				XmlNode root = doc.CreateNode( XmlNodeType.Element, "GetViscosities", "" );
 				doc.AppendChild( root );
-				m_SendReceive.SendReceive( root.OuterXml, ref xmlString );
+				m_SendReceive.SendReceive( root.OuterXml, out xmlString );
 			}
 			catch
 			{
@@ -2685,7 +2685,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 
 				string receivedData = null;
 				// Any non-empty reply is treated as an error text and shown to the user.
-				m_SendReceive.SendReceive(root.OuterXml, ref receivedData);
+				m_SendReceive.SendReceive(root.OuterXml, out receivedData);
 				if(!string.IsNullOrEmpty(receivedData))
 				{
 					MessageBox.Show(string.Format(Resources.ErrorViscosityUpdateFailed, receivedData), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -3199,7 +3199,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 			addressNode.InnerText = selectedAddress;
 			root.AppendChild( addressNode );
 			doc.AppendChild( root );
-			m_SendReceive.SendReceive( root.OuterXml, ref receiveMessage );
+			m_SendReceive.SendReceive( root.OuterXml, out receiveMessage );
 			XmlDocument returnDoc = new XmlDocument();
 			// The reply is parsed once here only to fail early on malformed XML.
 			// P4000ActConfiguration parses it again.

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.DDK.HelpTopics;
+using static Mivotor.Torrerix.DDK.HelpTopics;
 
 namespace Agilent.G1888HSConfig
 {
@@ -132,7 +132,7 @@ namespace Agilent.G1888HSConfig
             string currentCOMPort = m_COMPortNode.InnerText;
             // The driver answers each List... request with one '#'-separated string. For example,
             // "COM1#COM2" gives two entries.
-            m_SendReceive.SendReceive("ListComPorts", ref response);
+            m_SendReceive.SendReceive("ListComPorts", out response);
             m_PortNames = response.Split(new[] { '#' });
             if (m_PortNames != null)
             {
@@ -155,7 +155,7 @@ namespace Agilent.G1888HSConfig
 
             string gcHResponse = null;
             string currentGCHandshakeMode = m_GCHandshakeNode.InnerText;
-            m_SendReceive.SendReceive("ListGCHandshake", ref gcHResponse);
+            m_SendReceive.SendReceive("ListGCHandshake", out gcHResponse);
             m_GCHandshakeModes = gcHResponse.Split(new[] { '#' });
             if (m_GCHandshakeModes != null)
             {
@@ -178,7 +178,7 @@ namespace Agilent.G1888HSConfig
 
             string puResponse = null;
             string currentPressureUnit = m_PressureUnitNode.InnerText;
-            m_SendReceive.SendReceive("ListPressureUnit", ref puResponse);
+            m_SendReceive.SendReceive("ListPressureUnit", out puResponse);
             m_PressureUnits = puResponse.Split(new[] { '#' });
             if (m_PressureUnits != null)
             {
@@ -198,7 +198,7 @@ namespace Agilent.G1888HSConfig
 
             string isResponse = null;
             string currentInjector = m_InjectorNode.InnerText;
-            m_SendReceive.SendReceive("ListInjectorSides", ref isResponse);
+            m_SendReceive.SendReceive("ListInjectorSides", out isResponse);
             m_Injector = isResponse.Split(new[] { '#' });
             if (m_Injector != null)
             {
@@ -218,7 +218,7 @@ namespace Agilent.G1888HSConfig
 
             string lvResponse = null;
             string currentLoopVolume = m_LoopVolumeNode.InnerText;
-            m_SendReceive.SendReceive("ListLoopVolumes", ref lvResponse);
+            m_SendReceive.SendReceive("ListLoopVolumes", out lvResponse);
             m_LoopVolume = lvResponse.Split(new[] { '#' });
             if (m_LoopVolume != null)
             {
@@ -318,7 +318,7 @@ namespace Agilent.G1888HSConfig
         /// </summary>
         private TopicId GetCurrentHelpTopic()
         {
-            return TopicId.DRVCfg_Diag;
+            return TopicId.HID_DDK_G1888HSCONFIG_GENERAL;
         }
 
         private void G1888HSConfig_Load(object sender, EventArgs e)
@@ -335,7 +335,7 @@ namespace Agilent.G1888HSConfig
 
             string isResponse = null;
 
-            m_SendReceive.SendReceive("TestConnection" + "#" + textBoxNetworkAddress.Text, ref isResponse);
+            m_SendReceive.SendReceive("TestConnection" + "#" + textBoxNetworkAddress.Text, out isResponse);
 
             textBoxTest.Text = isResponse;
         }

@@ -111,6 +111,7 @@ namespace ModuleCommunication
             }
             TimeSpan 
                 ts = DateTime.UtcNow - start;
+            Console.WriteLine("{0} -> {1}: {2} data set(s) in {3} bytes, parsed 1000 times in {4:F0} ms", dataSetType, d, dataSets.Count, data.Length, ts.TotalMilliseconds);
         }
 
         /// <summary>

@@ -14,7 +14,11 @@ namespace ModuleCommunication
         ExecutionFailed,
         Disconnected,
         NotExecuted,
-        Timeout
+        Timeout,
+        /// <summary>
+        /// Waits to be executed later; times out like BeforeExecution and Forwarded.
+        /// </summary>
+        Later
     }
 
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace ModuleCommunication
 {

@@ -10,6 +10,7 @@ using System.Runtime.InteropServices;
 
 using Mivotor.Torrerix.Symbols;
 using Microsoft.Win32;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 
 /// <summary>

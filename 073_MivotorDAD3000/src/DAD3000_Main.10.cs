@@ -6,7 +6,7 @@ using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
 using Mivotor.DAD3000.Properties;
 using System.Resources;
-using Mivotor.Torrerix.CmUsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.DAD3000
 {

@@ -1,7 +1,7 @@
 using Mivotor.Torrerix.Symbols;					// Chromeleon symbol table interface
 using Mivotor.Torrerix.Acquisition.Common;			// Chromeleon DDK interface
 using Mivotor.DAD3000.Properties;
-using CMUsbTcpComm;							        // USB communication
+using Mivotor.Torrerix.CmUsbTcpCommImp;							        // USB communication
 using CmHelpers;
 
 namespace Mivotor.DAD3000

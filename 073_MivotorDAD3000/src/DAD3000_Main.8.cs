@@ -1,7 +1,7 @@
 #pragma warning restore 1591
 
 using System;
-using Mivotor.UsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.DeviceTool;
 using Mivotor.DAD3000.Properties;

@@ -3,7 +3,7 @@ using Mivotor.Torrerix.Symbols;
 using CmHelpers;
 using CmSymbols;
 using CmSymbolsExtensions;
-using CmUsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.DAD3000
 {

@@ -10,6 +10,7 @@ using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using CmHelpers;
 using Mivotor.DAD3000.Properties;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 
 namespace Mivotor.DAD3000

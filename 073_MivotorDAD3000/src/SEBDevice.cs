@@ -1,5 +1,5 @@
 using CmHelpers;
-using CmUsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.DAD3000.SensorExpansionBoard;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Common.AdminConsole;
+using Brimerel.Torrerix.Common.AdminConsole;
 
 namespace Mivotor.AdminConsole
 {

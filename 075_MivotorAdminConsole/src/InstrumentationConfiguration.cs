@@ -1,6 +1,6 @@
 using Mivotor.Common.Utilities;
 using System.Xml.Linq;
-using Brimerel.Chromeleon.Instrumentation.Configuration;
+using Brimerel.Torrerix.Instrumentation.Configuration;
 
 namespace Mivotor.AdminConsole
 {

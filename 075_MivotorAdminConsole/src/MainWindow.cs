@@ -22,7 +22,7 @@ using Mivotor.Torrerix.UserInterface.CommonControls.AboutForm;
 using Mivotor.Torrerix.UserInterface.DiscoveryControls;
 using Mivotor.Common.Controls;
 using Syncfusion.Windows.Forms;
-using Brimerel.Chromeleon.Common.AdminConsole;
+using Brimerel.Torrerix.Common.AdminConsole;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Common.UserManagement.Data;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Mivotor.AdminConsole.Properties;
-using Brimerel.Chromeleon.Common.AdminConsole;
+using Brimerel.Torrerix.Common.AdminConsole;
 
 namespace Mivotor.AdminConsole
 {

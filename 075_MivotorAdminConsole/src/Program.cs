@@ -7,7 +7,7 @@ using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Discovery.Client;
 using Mivotor.Torrerix.UserManager.UserInterface;
 using Mivotor.Common.Controls;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 
 namespace Mivotor.AdminConsole
 {
@@ -46,7 +46,7 @@ namespace Mivotor.AdminConsole
 					string appName = Mivotor.AdminConsole.Properties.Resources.NAME_APPLICATION;
 					IDiscoveryAccess discovery;
 					try {
-						LogonData.ApplicationType = Chromeleon.Common.UserManagement.Logon.UserManagementApplicationType.AdminConsole;
+						LogonData.ApplicationType = Mivotor.Torrerix.Common.UserManagement.Logon.UserManagementApplicationType.AdminConsole;
 						LogonData.ShortApplicationName = Mivotor.AdminConsole.Properties.Resources.NAME_APPLICATION_SHORT;
 						// A cancelled or failed logon ends the program without opening the main
 						// window.

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml;
-using Mivotor.Torrerix.AcquisitionControl;
+using Mivotor.Torrerix.DDK;
 
 namespace Mivotor.Torrerix.DDK.Implementation
 {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using Brimerel.Vanquish.Communication.Properties;
 using Mivotor.Torrerix.Symbols;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Brimerel.Vanquish.Communication
 {

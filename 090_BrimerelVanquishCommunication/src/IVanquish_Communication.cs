@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Brimerel.Vanquish.Utils;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Brimerel.Vanquish.Communication
 {

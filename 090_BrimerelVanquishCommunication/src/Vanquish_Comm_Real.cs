@@ -9,6 +9,7 @@ using System.Threading;
 using Mivotor.Torrerix.Symbols;
 using Brimerel.Vanquish.Utils;
 using Brimerel.Vanquish.Utils.PropertyHandling;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Brimerel.Vanquish.Communication
 {

@@ -13,7 +13,7 @@ namespace Mivotor.Torrerix.ASE350Driver
     using Mivotor.Torrerix.ASE350Driver.Properties;
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.Symbols;
-    using Mivotor.Torrerix.UsbTcpComm;
+    using Mivotor.Torrerix.CmUsbTcpCommImp;
 
     internal class ASE350Device
     {

@@ -12,6 +12,7 @@ using Mivotor.Torrerix.ASE350Common;
 using Mivotor.Torrerix.ASE350Driver.Properties;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 using PhysUnitEnum = CmHelpers.UnitConversion.PhysUnitEnum;
 
 namespace Mivotor.Torrerix.ASE350Driver

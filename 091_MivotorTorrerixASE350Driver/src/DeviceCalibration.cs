@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using Mivotor.Torrerix.ASE350Common;
-using Mivotor.Torrerix.CmUsbTcpComm;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using Define = Mivotor.Torrerix.ASE350Common.Define;

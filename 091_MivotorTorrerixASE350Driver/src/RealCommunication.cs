@@ -9,6 +9,7 @@ using Mivotor.Torrerix.Symbols;
 
 using Mivotor.Torrerix.ASE350Common;
 using Mivotor.Torrerix.ASE350Driver.Properties;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Torrerix.ASE350Driver
 {

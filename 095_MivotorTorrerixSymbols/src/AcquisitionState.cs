@@ -23,6 +23,15 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// The acquisition is finishing up.
         /// </summary>
-        Finishing
+        Finishing,
+        /// <summary>
+        /// The acquisition waits for its trigger.
+        /// </summary>
+        Waiting,
+        // Further names the DDK runtime uses for the states above.
+        Preparing = Started,
+        AcquisitionStarted = Running,
+        InsideRun = Running,
+        WaitingForTrigger = Waiting
     }
 }

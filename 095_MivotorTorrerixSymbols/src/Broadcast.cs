@@ -268,6 +268,45 @@ namespace Mivotor.Torrerix.Symbols
         /// Sent when a DS pump device has changed the current run stage.
         /// Expected Response: none
         /// </summary>
-        StageChanged
+        StageChanged,
+
+        /// <summary>
+        /// The instrument has become idle.
+        /// </summary>
+        InstrumentIdle,
+
+        /// <summary>
+        /// The preflight that runs beside a running sample has ended.
+        /// </summary>
+        RuntimePreflightEnd,
+
+        // Further names the drivers and the DDK runtime use for the broadcasts above.
+        Run = Hold,
+        BroadcastHoldStart = Hold,
+        Ready = Continue,
+        BroadcastHoldEnd = Continue,
+        InjectVerify = Inject,
+        AutoInject = Inject,
+        BroadcastInject = Inject,
+        RunReady = InjectResponse,
+        BroadcastPauseEnd = InjectResponse,
+        InjectionValveMoved = InjValveChanged,
+        BroadcastInject2 = InjValveChanged,
+        Abort = AbortRequested,
+        Stop = BatchStopRequestImmediately,
+        BroadcastStop = BatchStopRequestImmediately,
+        StopAtEndRun = BatchStopRequestAfterCurrentSample,
+        PauseSampler = BatchPauseRequestAfterCurrentSample,
+        DiagnosticsStopped = DiagnosticsFinished,
+
+        /// <summary>
+        /// Stands for no broadcast.
+        /// </summary>
+        Invalid = -1,
+
+        /// <summary>
+        /// Stands for whichever broadcast.
+        /// </summary>
+        Any = -2
     }
 }

@@ -18,6 +18,9 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// The custom variable contains string data.
         /// </summary>
-        String
+        String,
+        // Further names the DDK runtime uses for the types above.
+        Number = Numeric,
+        Text = String
     }
 }

@@ -38,6 +38,10 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// Vertical, no mana, negative
         /// </summary>
-        DtoVP
+        DtoVP,
+        /// <summary>
+        /// Octagonal: the corners of the rectangle are cut off.
+        /// </summary>
+        Octagonal
     }
 }

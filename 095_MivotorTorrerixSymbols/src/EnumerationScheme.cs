@@ -28,6 +28,11 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// Meandering vertical, interpolated updates
         /// </summary>
-        MeandV
+        MeandV,
+        // Further names the DDK runtime uses for the schemes above.
+        byRows = SawH,
+        byColumns = SawV,
+        byRowsSnake = MeandH,
+        byColumnsSnake = MeandV
     }
 }

@@ -47,5 +47,6 @@ namespace Mivotor.Torrerix.Symbols
 		Matrix = 6,
 		Spiked = 7,
 		Unspiked = 8,
+		Blank = Blankrun,
 	}
 }

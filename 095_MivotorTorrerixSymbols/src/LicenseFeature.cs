@@ -19,6 +19,14 @@ namespace Mivotor.Torrerix.Symbols
 		/// but before they are connected, allowing drivers to fundamental changes in some symbol properties.
 		/// </summary>
 		InstrumentClassUpdate	= 3,
+		/// <summary>
+		/// The signal of a detector channel.
+		/// </summary>
+		DetectorSignal			= 4,
+		// Further names the DDK runtime uses for the features above.
+		Acquire3D				= Acquisition3D,
+		ICS2000Grad				= ICS2000Gradient,
+		Brimerel_TSQ_Quantum	= BrimerelMS
 		
 	}
 }

@@ -12,5 +12,9 @@ namespace Mivotor.Torrerix.Symbols
 		Absorbance = 5,
 		AbsorbanceDirect = 8,
 		LuminanceDirect = 9,
+		/// <summary>
+		/// The first derivative of the absorbance.
+		/// </summary>
+		FirstDerivative = 6
 	}
 }

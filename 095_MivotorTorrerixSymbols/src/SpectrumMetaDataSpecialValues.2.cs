@@ -35,6 +35,11 @@ namespace Mivotor.Torrerix.Symbols
 		/// <summary>
 		/// Order sets the implicit values; keep it.
 		/// </summary>
-		SignalStatus
+		SignalStatus,
+		// Further names CmHelpers uses for the keywords above.
+		SpectrumType = Background,
+		Sensitivity = Sens,
+		Speed = Scan,
+		PMT = Pmt
 	}
 }

@@ -17,6 +17,12 @@ namespace Mivotor.Torrerix.Symbols
 	/// <summary>
 	/// Count comes after the commands and equals their number, 6.
 	/// </summary>
-	Count 
+	Count,
+	// Further names the DDK runtime uses for the IDs above.
+	AcquisitionOn = AcqOn,
+	AcquisitionOnCommand = AcqOn,
+	AcquisitionOff = AcqOff,
+	AcquisitionOffCommand = AcqOff,
+	NumCmds = Count
   }
 }

@@ -175,7 +175,46 @@ namespace Mivotor.Torrerix.Symbols
 		/// Count gets the implicit value 75, one past LoggingLevel. It is not the number of IDs,
 		/// since 55 to 71 are unused. Adding an entry before it changes its value.
 		/// </summary>
-		Count
+		Count,
+
+		/// <summary>The detector type of a device, a string.</summary>
+		DetType								= 76,
+
+		/// <summary>Stands for no standard ID.</summary>
+		Unknown								= -1,
+
+		// Further names the drivers, CmHelpers and the DDK runtime use for the IDs above.
+		SignalProperty						= Signal,
+		SignalFactorProperty				= SignalFactor,
+		TimeStepFactorProperty				= TimeStepFactor,
+		TimeStepDivisorProperty				= TimeStepDivisor,
+		AcquisitionStateProperty			= AcquisitionState,
+		RetentionProperty					= Retention,
+		StepProperty						= Step,
+		MaxAutoStepProperty					= MaxAutoStep,
+		AverageProperty						= Average,
+		ReferenceWavelength					= RefWavelength,
+		ReferenceBandwidth					= RefBandwidth,
+		MinimumWavelength					= MinWavelength,
+		MaximumWavelength					= MaxWavelength,
+		NominalValue						= Nominal,
+		StdSetValue							= Nominal,
+		StdGetValue							= Value,
+		ActFlow								= Value,
+		StdLowerLimit						= LowerLimit,
+		StdUpperLimit						= UpperLimit,
+		InjVol								= Volume,
+		InjPosNum							= Position,
+		TrayInfo							= TrayDescription,
+		RackLayoutDescription				= TrayDescription,
+		Description							= TrayDescription,
+		GCDualOp							= DualOperation,
+		GCDualShare							= Sharable,
+		GCDualStatus1						= InstrumentStatus1,
+		GCDualStatus2						= InstrumentStatus2,
+		GCDualTimeout						= DualTimeout,
+		LogLevel							= LoggingLevel,
+		NumProps							= Count
 	}
 
 	#endregion

@@ -58,6 +58,24 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// A PDA device data channel.
         /// </summary>
-        PDAChannel
+        PDAChannel,
+        /// <summary>
+        /// The input of a command.
+        /// </summary>
+        CommandInput,
+        /// <summary>
+        /// The output of a command.
+        /// </summary>
+        CommandOutput,
+        /// <summary>
+        /// The error of a command.
+        /// </summary>
+        CommandError,
+        // Names the DDK runtime uses: the root of the symbols, and the property kinds it writes
+        // into the symbol table (its int properties as Property, its string properties as
+        // Int64Property).
+        Root = SymbolTable,
+        Property = IntProperty,
+        Int64Property = StringProperty
     }
 }

@@ -59,6 +59,18 @@ namespace Mivotor.Torrerix.Symbols
 		/// AtSingularityAverageTreatment: singularity is considered as a range between values,
 		/// return the average of the min and max in this range
 		/// </summary>
-		Average
+		Average,
+		/// <summary>
+		/// The name the DDK runtime uses for First: the earliest entry at the time.
+		/// </summary>
+		UsePrevious = First,
+		/// <summary>
+		/// The name the DDK runtime uses for Last: the latest entry at the time.
+		/// </summary>
+		UseCurrent = Last,
+		UseMin = Min,
+		UseMax = Max,
+		UseMiddle = Mid,
+		UseAverage = Average
 	};
 }

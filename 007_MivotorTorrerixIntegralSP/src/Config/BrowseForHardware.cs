@@ -86,7 +86,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
             attribute.Value = AttributeValueEnd;
             node.Attributes.Append(attribute);
 
-            m_SendReceive.SendReceive(node.OuterXml, ref reply);
+            m_SendReceive.SendReceive(node.OuterXml, out reply);
         }
 
         private void OnGetConnectedHardware(object sender, DoWorkEventArgs e)
@@ -108,7 +108,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
             attribute.Value = browseState.ToString().ToLower();
             requestNode.Attributes.Append(attribute);
 
-            m_SendReceive.SendReceive(requestNode.OuterXml, ref reply);
+            m_SendReceive.SendReceive(requestNode.OuterXml, out reply);
             // The reply must have a HardwareList root whose Hardware children each hold Address,
             // SerialNumber, ServerName and Ethernet.
             xmlDoc.LoadXml(reply);

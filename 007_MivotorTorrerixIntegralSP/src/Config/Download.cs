@@ -94,7 +94,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
             progressBar.Value = 0; 
             // Fields are joined by '#', e.g. "StartDownloadFW#<address>#<full file path>".
             message = m_StartDownload + "#" + m_UsbAddress + "#" + m_FileName;
-            m_SendReceive.SendReceive( message, ref reply );
+            m_SendReceive.SendReceive( message, out reply );
             // Only "ABORT" fails the start. Any other reply counts as started.
             if(reply != m_DownloadAbort)
             {
@@ -103,7 +103,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
                 // "OK".
                 do
                 {
-                    m_SendReceive.SendReceive(m_Download, ref reply);
+                    m_SendReceive.SendReceive(m_Download, out reply);
                     // Capped at Maximum, so exchanges beyond the KiB count leave the bar full
                     // instead of throwing.
                     if (progressBar.Value < progressBar.Maximum)
@@ -118,12 +118,12 @@ namespace Mivotor.Torrerix.IntegralSP.Config
                 {
                     ShowDownloadStatus(StringResource.MSG_DownloadWaitRestart);
 
-                    m_SendReceive.SendReceive( m_EndDownload, ref reply );
+                    m_SendReceive.SendReceive( m_EndDownload, out reply );
                     // The reply to EndDownloadFW is shown as it is.
                     labelDownloadStatus.Text = reply;
 
                     message = m_GetDownloadFW + "#" + m_UsbAddress;
-                    m_SendReceive.SendReceive(message, ref reply);
+                    m_SendReceive.SendReceive(message, out reply);
                     // On "ABORT", FirmwareVersion keeps its previous value.
                     if (reply != m_DownloadAbort)
                     {

@@ -1,9 +1,5 @@
 namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ServiceModel.XmlSerializerFormatAttribute()]
-    [System.Xml.Serialization.XmlSerializerAssemblyAttribute()]
     internal partial class PalPlusMachineWebserviceSoapClient : System.ServiceModel.ClientBase<PalPlusMachineWebserviceSoap>, PalPlusMachineWebserviceSoap {
         
         /// <remarks/>

@@ -2,10 +2,6 @@
 
 namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice
 {
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.ServiceModel.XmlSerializerFormatAttribute()]
-    [System.Xml.Serialization.XmlSerializerAssemblyAttribute()]
     internal partial class PalPlusMachineWebserviceSoapClient : System.ServiceModel.ClientBase<PalPlusMachineWebserviceSoap>, PalPlusMachineWebserviceSoap {
             private void OnGetMachineObjectByNamePathCompleted(object state) {
                 if ((this.GetMachineObjectByNamePathCompleted != null)) {

@@ -1,8 +1,4 @@
 namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
-    [System.ServiceModel.XmlSerializerFormatAttribute()]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Xml.Serialization.XmlSerializerAssemblyAttribute()]
     internal partial class PalPlusMachineWebserviceSoapClient : System.ServiceModel.ClientBase<PalPlusMachineWebserviceSoap>, PalPlusMachineWebserviceSoap {
         
     #region Restart

@@ -2,26 +2,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
 {
     using System;
 
-    /// <summary>
-    /// Represents the state of the connection to the web service.
-    /// </summary>
-    public enum ConnectionState
-    {
-        /// <summary>
-        /// The connection to the web service is closed.
-        /// </summary>
-        Disconnected,
-
-        /// <summary>
-        /// A connection attempt is being made.
-        /// </summary>
-        Connecting,
-
-        /// <summary>
-        /// A connection has been established.
-        /// </summary>
-        Connected
-    }
+    // enum ConnectionState stands in ConnectionState.2.cs (the fuller copy, the one the code uses).
 
     /// <summary>
     /// Carries both the state being left and the state being entered, so a handler can react to a

@@ -26,6 +26,11 @@ using RobotAxis = Telbezo.Palplus.Base.RobotAxis;
 using RobotPart = Telbezo.Palplus.Base.RobotPart;
 using RobotResources = Telbezo.Palplus.Base.RobotResources;
 using TeachingMode = Telbezo.Palplus.Base.TeachingMode;
+using AccessLevels = Telbezo.Palplus.Base.AccessLevels;
+using SystemFeature = Telbezo.Palplus.Base.SystemFeature;
+using ToolTeachingAdapterAction = Telbezo.Palplus.Base.ToolTeachingAdapterAction;
+using StackDrawerMagnetPlateLocation = Telbezo.Palplus.Base.StackDrawerMagnetPlateLocation;
+using ParameterFragment = Telbezo.Palplus.Base.ParameterFramework.ParameterFragment;
 
 namespace Telbezo.Palplus.PalPlusApi.Remote
 {

@@ -10,6 +10,7 @@ using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.PalPlusApi.PalPlusWebservice;
 using Telbezo.Palplus.PalPlusApi.Remote;
+using RobotResources = Telbezo.Palplus.PalPlusApi.PalPlusWebservice.RobotResources;
 
 namespace Telbezo.Palplus.PalPlusApi.Routing
 {

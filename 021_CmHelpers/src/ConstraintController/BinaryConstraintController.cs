@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Symbols;
-using CmSymbolsExtensions;
 
 namespace CmHelpers.ConstraintController
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using Mivotor.Torrerix.Symbols;
-using Mivotor.ProCon.Symbols;
 
 using CmHelpers.Properties;
 

@@ -5,7 +5,6 @@ using System.Globalization;
 using CmHelpers.Properties;
 
 using Mivotor.Torrerix.Symbols;
-using Mivotor.ProCon.Symbols;
 
 namespace CmHelpers.ConstraintController
 {

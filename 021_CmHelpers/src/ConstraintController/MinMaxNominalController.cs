@@ -4,7 +4,6 @@ using System;
 using CmHelpers.Properties;
 
 using Mivotor.Torrerix.Symbols;
-using Mivotor.ProCon.Symbols;
 
 namespace CmHelpers.ConstraintController
 {

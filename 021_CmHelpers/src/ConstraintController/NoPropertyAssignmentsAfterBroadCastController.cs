@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Collections.Generic;
 
 using Mivotor.Torrerix.Symbols;
-using Mivotor.ProCon.Symbols;
 
 using CmHelpers.Properties;
 

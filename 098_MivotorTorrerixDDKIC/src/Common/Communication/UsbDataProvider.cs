@@ -1,5 +1,6 @@
 using Mivotor.Torrerix.Symbols;
 using System;
+using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Torrerix.DDK.IC.Common.Communication
 {

@@ -8,6 +8,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
   using Mivotor.Torrerix.DDK.IC.Common;
   using Mivotor.Torrerix.DDK.IC.Symbols;
   using Mivotor.Torrerix.Symbols;
+  using Mivotor.Torrerix.CmUsbTcpCommImp;
 
   /// <summary>
   /// Data provider over a USB link. It owns the connection and the device id and disposes both.

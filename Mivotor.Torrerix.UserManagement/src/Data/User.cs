@@ -1,0 +1,24 @@
+using System;
+
+namespace Mivotor.Torrerix.Common.UserManagement.Data
+{
+    /// <summary>
+    /// A user known to user management.
+    /// </summary>
+    [Serializable]
+    public sealed class User
+    {
+        public User(string name, string fullName)
+        {
+            Name = name;
+            FullName = fullName;
+        }
+
+        /// <summary>
+        /// The logon name.
+        /// </summary>
+        public string Name { get; private set; }
+
+        public string FullName { get; private set; }
+    }
+}

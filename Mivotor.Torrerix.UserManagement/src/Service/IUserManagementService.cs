@@ -1,0 +1,35 @@
+using Mivotor.Torrerix.Common.UserManagement.Data;
+using Mivotor.Torrerix.Common.UserManagement.Logon;
+
+namespace Mivotor.Torrerix.Common.UserManagement.Service
+{
+    /// <summary>
+    /// The user-management server, as discovery names it to this machine.
+    /// </summary>
+    public interface IUserManagementService
+    {
+        /// <summary>
+        /// True when users log on by name and password (user mode).
+        /// </summary>
+        bool IsUserModeEnabled { get; }
+
+        PolicySettings Policies { get; }
+
+        /// <exception cref="LogonException">The name or password is wrong.</exception>
+        LogonUserData Logon(string userName, string password, UserManagementApplicationType applicationType);
+
+        /// <summary>
+        /// True when <paramref name="password"/> is the password of <paramref name="userName"/>.
+        /// </summary>
+        bool CheckPassword(string userName, string password);
+
+        void Logoff(LogonUserData logon, string comment);
+
+        /// <summary>
+        /// The profile setting <paramref name="key"/> of a user as written, or null when there is none.
+        /// </summary>
+        string ReadUserProfileSetting(string userName, string key);
+
+        void WriteUserProfileSetting(string userName, string key, string value);
+    }
+}

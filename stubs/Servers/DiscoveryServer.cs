@@ -1,0 +1,51 @@
+// Stand-in for the discovery service: it serves this machine only and names the stand-ins of this folder as
+// the user-management server and the licence server. The domain controller (here: the user-management
+// server) is online while its user list can be read.
+using System;
+using System.Net;
+using Brimerel.Torrerix.Common.LicenseManagement;
+using Mivotor.Torrerix.Common.UserManagement.Service;
+using Mivotor.Torrerix.Discovery.Client;
+using Mivotor.Torrerix.Discovery.Interfaces;
+
+namespace Stubs.Servers
+{
+    public sealed class DiscoveryServer : IDiscoveryService
+    {
+        private readonly bool m_ServesThisMachine;
+
+        public DiscoveryServer(DiscoverySource source)
+        {
+            m_ServesThisMachine = IsThisMachine(source.FactoryType == FactoryType.Url ? new Uri(source.Path).Host : source.Path);
+        }
+
+        public bool IsDomainControllerOnline
+        {
+            get { return m_ServesThisMachine && UserManagementServer.Instance.IsAvailable; }
+        }
+
+        public T GetService<T>() where T : class
+        {
+            if (!m_ServesThisMachine)
+            {
+                return null;
+            }
+            if (typeof(T) == typeof(IUserManagementService))
+            {
+                return (T)(object)UserManagementServer.Instance;
+            }
+            if (typeof(T) == typeof(ILicenseServer))
+            {
+                return (T)(object)new LicenseServer();
+            }
+            return null;
+        }
+
+        private static bool IsThisMachine(string host)
+        {
+            return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(host, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase)
+                || (IPAddress.TryParse(host, out IPAddress address) && IPAddress.IsLoopback(address));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the Syncfusion WinForms controls, built on plain WinForms.
+// BrushInfo describes a background (one colour or a two-colour gradient); the stand-in's
+// controls keep it and paint with its first colour.
+using System.Drawing;
+
+namespace Syncfusion.Drawing
+{
+    public enum GradientStyle
+    {
+        None,
+        Horizontal,
+        Vertical,
+        BackwardDiagonal
+    }
+
+    public class BrushInfo
+    {
+        public BrushInfo(Color color)
+            : this(GradientStyle.None, color, color)
+        {
+        }
+
+        public BrushInfo(GradientStyle style, Color color, Color gradientColor)
+        {
+            Style = style;
+            BackColor = color;
+            GradientColor = gradientColor;
+        }
+
+        public GradientStyle Style { get; }
+
+        public Color BackColor { get; }
+
+        public Color GradientColor { get; }
+    }
+}
