@@ -85,7 +85,7 @@ namespace SharedFifoAPI
             try
             {
                 Close(false);
-                m_path = global::Win32.NamedEvent.SharedFilePath(name, ".fifo");
+                m_path = Win32API.NamedEvent.SharedFilePath(name, ".fifo");
                 if (File.Exists(m_path))
                     File.Delete(m_path);
                 m_file = new FileStream(m_path, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
@@ -114,7 +114,7 @@ namespace SharedFifoAPI
         public SharedFifo_Result Open(string name, int timeout)
         {
             Close(false);
-            string path = global::Win32.NamedEvent.SharedFilePath(name, ".fifo");
+            string path = Win32API.NamedEvent.SharedFilePath(name, ".fifo");
             var stopwatch = Stopwatch.StartNew();
             while (true)
             {

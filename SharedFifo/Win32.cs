@@ -30,7 +30,7 @@ namespace Win32API
         {
             try
             {
-                return AddHandle(new global::Win32.NamedEvent(name, manualReset, initialState));
+                return AddHandle(new NamedEvent(name, manualReset, initialState));
             }
             catch (Exception)
             {
@@ -40,7 +40,7 @@ namespace Win32API
 
         public static bool SetEvent(IntPtr handle)
         {
-            var namedEvent = GetHandle(handle) as global::Win32.NamedEvent;
+            var namedEvent = GetHandle(handle) as NamedEvent;
             if (namedEvent == null)
                 return false;
             namedEvent.Set();
@@ -100,7 +100,7 @@ namespace Win32API
 
         private static bool IsSignalled(object target)
         {
-            var namedEvent = target as global::Win32.NamedEvent;
+            var namedEvent = target as NamedEvent;
             if (namedEvent != null)
                 return namedEvent.TryTake();
 
@@ -150,7 +150,7 @@ namespace Win32API
     }
 }
 
-namespace Win32
+namespace Win32API
 {
     using System;
     using System.IO;

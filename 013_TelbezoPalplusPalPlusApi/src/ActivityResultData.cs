@@ -7,7 +7,6 @@ using System.Text;
 using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Base.ParameterFramework;
-using Telbezo.Palplus.Base.Resources;
 using Telbezo.Palplus.Base.Units;
 
 namespace Telbezo.Palplus.PalPlusApi

@@ -1,5 +1,4 @@
 using System;
-using Telbezo.Palplus.PalPlusApi.Interface;
 
 namespace Telbezo.Palplus.PalPlusApi
 {

@@ -999,7 +999,9 @@ namespace Telbezo.Palplus.PalPlusApi
     {
         None = 0,
         Controller,
-        ParkSlot
+        ParkSlot,
+        PhysicalInRc = Controller,
+        PhysicalParkable = ParkSlot
     }
 }
 namespace Telbezo.Palplus.PalPlusApi.Offline

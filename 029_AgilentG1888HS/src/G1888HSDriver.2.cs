@@ -201,7 +201,7 @@ namespace Agilent.G1888HS
       switch (mCommand)
       {
         case "ListComPorts":
-          outputString = CommLAN;
+          outputString = ListComPorts();
           break;
         case "ListGCHandshake":
           // The order of each returned list is the order the choices are offered in the

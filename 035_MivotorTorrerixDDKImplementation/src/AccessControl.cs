@@ -26,5 +26,18 @@ namespace Mivotor.Torrerix.DDK.Implementation
 		ExecuteOnDemandManualTune = 65536,
 		ExecuteAutoTuneWithinSequence = 131072,
 		OverrideFailedDiagnostics = 262144,
+		// The names of the same rights as IUserInfo asks for them (RunContextImpl).
+		MayAcquire = Acquisition,
+		MayControlBatch = Batch,
+		MayControlForeignBatch = ControlForeignBatch,
+		MayChangePerformanceLimit = ChangePerformanceLimit,
+		MayChangeQualificationInterval = ChangeQualificationInterval,
+		MayOverrideQualification = OverrideQualification,
+		MayApproveQualification = ApproveQualification,
+		MayExecuteManualInject = ManualInjection,
+		MayExecuteOnDemandAutoTune = ExecuteOnDemandAutoTune,
+		MayExecuteOnDemandManualTune = ExecuteOnDemandManualTune,
+		MayExecuteAutoTuneWithinSequence = ExecuteAutoTuneWithinSequence,
+		MayOverrideFailedDiagnostics = OverrideFailedDiagnostics,
 	}
 }

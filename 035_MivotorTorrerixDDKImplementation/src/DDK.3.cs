@@ -573,7 +573,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
                             // Reduce spamming of the sys log by just displaying this for the first instrument.
                             if (fifoElement.DeviceIndex == 0)
                             {
-                                Guid guid = args.SequencePreflight.InstrumentID;
+                                InstrumentID guid = (InstrumentID)args.SequencePreflight.InstrumentID;
                                 LoggerImpl.LogDDKMessage(LogLevel.FinerDebug, "DDK:Sequence", "Sequence Start on instrument " + this.GetInstrumentName(guid), false);
                             }
                             device.HandleSequenceStart(args);
@@ -595,7 +595,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
                                 // Reduce spamming of the sys log by just displaying this for the first instrument.
                                 if (fifoElement.DeviceIndex == 0)
                                 {
-                                    Guid guid = args.SequencePreflight.InstrumentID;
+                                    InstrumentID guid = (InstrumentID)args.SequencePreflight.InstrumentID;
                                     LoggerImpl.LogDDKMessage(LogLevel.FinerDebug, "DDK:Sequence", "Sequence Change on instrument " + this.GetInstrumentName(guid), false);
                                 }
                                 device.HandleSequenceChange(oldargs, args);
@@ -611,7 +611,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
                             // Reduce spamming of the sys log by just displaying this for the first instrument.
                             if (fifoElement.DeviceIndex == 0)
                             {
-                                Guid guid = oldargs.SequencePreflight.InstrumentID;
+                                InstrumentID guid = (InstrumentID)oldargs.SequencePreflight.InstrumentID;
                                 LoggerImpl.LogDDKMessage(LogLevel.FinerDebug, "DDK:Sequence", "Sequence End on instrument " + this.GetInstrumentName(guid), false);
                             }
                             device.HandleSequenceEnd(oldargs);

@@ -125,7 +125,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
         return foundCommand;
       return null;
     }
-    internal bool WriteToReplyFifo(FifoElement fifoElement, string text, int devIdx)
+    internal bool WriteToReplyFifo(FifoElement fifoElement, string text, int devIdx = -1)
     {
       bool result;
       // The lock covers both the write and the overflow bookkeeping, so the counter and the

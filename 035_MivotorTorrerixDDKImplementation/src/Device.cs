@@ -1350,7 +1350,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             }
         }
 
-        private string ParseDriverIDAttribute(Type driverClass)
+        private string ParseDriverIDAttribute(System.Type driverClass)
         {
             // The result is empty when the driver class has no DriverID attribute. In that case no
             // DriverID property is created.

@@ -9,6 +9,8 @@ using Mivotor.Common;
 
 namespace Mivotor.Torrerix.DDK.Implementation
 {
+    using PhysicalUnits = Mivotor.Common.PhysicalUnits;
+
     /// <summary>
     /// Utility Class to handler nominal flow,actuel flow and solvent composition ramps
     /// This class handles program states: direct commands, latch, sync and hold/continue/stop
@@ -611,10 +613,10 @@ namespace Mivotor.Torrerix.DDK.Implementation
                 bool performLogging = true;
                 switch (m_FlowUnit)
                 {
-                    case PhysicalUnits.Unit.ML_PER_HOUR: // consumption in ml, flow in ml/h
-                    case PhysicalUnits.Unit.MILLILITER_PER_HOUR:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MILLILITER);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.ML_PER_HOUR);
+                    case PhysicalUnits.Unit.MilliLiterPerHour: // consumption in ml, flow in ml/h
+                    case PhysicalUnits.Unit.MilliLiterAltPerHour:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiter);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiterPerHour);
                         // The first converter scales the integrated volume (flow unit × minutes)
                         // into the volume unit shown. The second converter turns the final flow
                         // into the ml/h or µmol/min shown. Example for µl/s: 2 µl/s × 3.6 = 7.2
@@ -623,42 +625,40 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         secondConverter = 1;
                         break;
 
-                    case PhysicalUnits.Unit.ML_PER_MINUTE:
-                    case PhysicalUnits.Unit.MILLILITER_PER_MINUTE:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MILLILITER);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.ML_PER_HOUR);
+                    case PhysicalUnits.Unit.MilliLiterPerMin:
+                    case PhysicalUnits.Unit.MilliLiterAltPerMin:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiter);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiterPerHour);
                         firstConverter = 1;
                         secondConverter = 60.0;
                         break;
 
-                    case PhysicalUnits.Unit.UL_PER_MINUTE: // consumption in ul, flow in ml/h
-                    case PhysicalUnits.Unit.MICROLITER_PER_MINUTE:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MICROLITER);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.ML_PER_HOUR);
+                    case PhysicalUnits.Unit.MicroLiterPerMin: // consumption in ul, flow in ml/h
+                    case PhysicalUnits.Unit.MicroLiterAltPerMin:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroLiter);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiterPerHour);
                         firstConverter = 1;
                         secondConverter = 0.06; // 60 / 1000
                         break;
 
-                    case PhysicalUnits.Unit.UL_PER_SECOND:
-                    case PhysicalUnits.Unit.MICROLITER_PER_SECOND:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MICROLITER);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.ML_PER_HOUR);
+                    case PhysicalUnits.Unit.MicroLiterPerSec:
+                    case PhysicalUnits.Unit.MicroLiterAltPerSec:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroLiter);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MilliLiterPerHour);
                         firstConverter = 60.0;
                         secondConverter = 3.6; // 3600 / 1000
                         break;
 
-                    case PhysicalUnits.Unit.UMOL_PER_MINUTE:
-                    case PhysicalUnits.Unit.MICROMOLE_PER_MINUTE:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MICROMOLE);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.UMOL_PER_MINUTE);
+                    case PhysicalUnits.Unit.MicroMolePerMin:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroMole);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroMolePerMin);
                         firstConverter = 1;
                         secondConverter = 1;
                         break;
 
-                    case PhysicalUnits.Unit.UMOL_PER_SECOND:
-                    case PhysicalUnits.Unit.MICROMOLE_PER_SECOND:
-                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MICROMOLE);
-                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.UMOL_PER_MINUTE);
+                    case PhysicalUnits.Unit.MicroMolePerSec:
+                        unitName1 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroMole);
+                        unitName2 = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.MicroMolePerMin);
                         firstConverter = 60.0;
                         secondConverter = 60.0;
                         break;
@@ -682,7 +682,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         lastFlow * finalPercentage[i] / 100.0 * secondConverter,
                         unitName2);
                     m_ownerDevice.AuditMessage(
-                        unchecked((Devices.AuditLevel)(int)Info.Informational), 
+                        unchecked((Devices.AuditLevel)(int)Devices.AuditLevel.Information), 
                         informationMsg);
                 }
             }
@@ -1381,7 +1381,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         return (int)m_curveProperty.Value;
                     }
                 }
-                return (int)Curve.Linear;
+                return (int)Devices.GradientCurve.Linear;
             }
         }
 

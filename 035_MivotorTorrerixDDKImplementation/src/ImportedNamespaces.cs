@@ -1,5 +1,6 @@
 // Namespaces that files of this part import but of which they use no type; the assemblies behind them are not
 // among the parts. Declaring them (empty) lets those using directives and aliases stand as they are.
+namespace Win32 { }
 namespace Mivotor.PhysicalUnits { }
 namespace Mivotor.Torrerix.PhysicalUnits { }
 namespace Mivotor.Common.Chromeleon.Symbols { }

@@ -7,6 +7,8 @@ using Mivotor.Common;
 
 namespace Mivotor.Torrerix.DDK.Implementation
 {
+  using PhysicalUnits = Mivotor.Common.PhysicalUnits;
+
   public class PDAChannel : SpectralChannel, IPDAChannel
   {
     private PDAPreferredReadMode m_preferredReadMode = PDAPreferredReadMode.FirstDerivative;
@@ -183,7 +185,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
       // The wavelength unit is set on the shared type before any property is created from it. The
       // reference wavelength copies this unit so that both report in nanometers.
-      m_WavelengthType.Unit = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.Nanometer);
+      m_WavelengthType.Unit = PhysicalUnits.GetLocalizedName(PhysicalUnits.Unit.NanoMeter);
       m_ReferenceWavelengthType.Unit = m_WavelengthType.Unit;
 
       // Properties need the types assigned above, so this call has to stay last.

@@ -12,7 +12,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
   /// A storage container that contains all information regarding
   /// the current run status.
   /// </summary>
-  internal class RunContextImpl : IRunContext, IUserInfo, IMethodStageInfo
+  internal class RunContextImpl : IRunContext, IUserInfo, IMethodStageInfo, IRunContextInternal
   {
     /// <summary>
     /// Context handle supplied by the host at construction; exposed read-only through PfContext.
@@ -81,7 +81,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
       set { m_useCount = value; }
     }
 
-    internal RetentionTime ProgramTimeInternal
+    public RetentionTime ProgramTimeInternal
     {
       set { m_ProgramTime = value; }
     }

@@ -115,7 +115,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
       }
       set
       {
-        throw new NotSupportedException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtWavelengthException);
+        throw new NotSupportedException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtWavelengthException);
       }
     }
 
@@ -132,7 +132,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
       }
       set
       {
-        throw new NotSupportedException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtWavelengthException);
+        throw new NotSupportedException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtWavelengthException);
       }
     }
 
@@ -140,20 +140,20 @@ namespace Mivotor.Torrerix.DDK.Implementation
     {
       // throw an exception if the min/max data is not set.
       if (!_xmin.HasValue || !_xmax.HasValue)
-        throw new System.InvalidOperationException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoMinMaxException);
+        throw new System.InvalidOperationException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoMinMaxException);
 
       // throw exceptions for quantity/unit parameters
       if (String.IsNullOrEmpty(this.ScanAxisUnit))
-        throw new System.InvalidOperationException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoScanAxisUnitSpecified);
+        throw new System.InvalidOperationException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoScanAxisUnitSpecified);
 
       if (String.IsNullOrEmpty(this.Unit))
-        throw new System.InvalidOperationException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoAxisUnitSpecified);
+        throw new System.InvalidOperationException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoAxisUnitSpecified);
 
       if (String.IsNullOrEmpty(this.ScanAxisQuantity))
-        throw new System.InvalidOperationException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoScanAxisQuantitySpecified);
+        throw new System.InvalidOperationException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoScanAxisQuantitySpecified);
 
       if (String.IsNullOrEmpty(this.SignalQuantity))
-        throw new System.InvalidOperationException(Chromeleon.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoSignalQuantitySpecified);
+        throw new System.InvalidOperationException(Torrerix.DDK.Implementation.Properties.Resources.SpectrumWriterExtNoSignalQuantitySpecified);
 
       XmlDocument doc = new XmlDocument();
       XmlNode root = doc.CreateElement("SpectrumHeader");

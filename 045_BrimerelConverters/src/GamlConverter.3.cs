@@ -21,7 +21,7 @@ namespace Brimerel.Converters
 
                 // Looking the name up in the toolkit's list of sample set methods before fetching
                 // means an unknown name produces no parameters at all rather than an exception.
-                var ssmMethodToolkit = (MillenniumToolkit.Method)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("EBFFA170-4CC3-11D1-BCBB-E9DD1155C6A5")));
+                var ssmMethodToolkit = new MillenniumToolkit.Method();
                 var ssmMethodNames = ssmMethodToolkit.Names(MillenniumToolkit.mtkMethodType.mtkSampleSetMethod);
 
                 // Names comes back as DBNull rather than an empty array when there are no sample
@@ -47,7 +47,7 @@ namespace Brimerel.Converters
                 if (true == addedSampleSetMethod)
                 {
                     // Sample Set Method
-                    var sampleSetMethod = (MillenniumToolkit.SampleSetMethod)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("9C75C7F2-0380-11D1-8737-0020AFEE2C2A")));
+                    var sampleSetMethod = new MillenniumToolkit.SampleSetMethod();
                     sampleSetMethod.Name = sampleSetMethodName;
                     sampleSetMethod.Fetch();
 

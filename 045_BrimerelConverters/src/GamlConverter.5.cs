@@ -175,10 +175,10 @@ namespace Brimerel.Converters
                 Trace fgl3dTrace = _experiment.Traces.AddNew();
                 Parameters fglParms = fgl3dTrace.Parameters;
                 fgl3dTrace.Technique = GamlTechType.Chromatography;
-                fglParms.Add(typeof(GamlParameters), "Channel", mtkChannel.Get("Channel"), "Channel", "Channel");
-                fglParms.Add(typeof(GamlParameters), "ChannelId", mtkChannel.Get("ChannelId"), "Channel", "Channel ID");
-                fglParms.Add(typeof(GamlParameters), "ChannelDescription", mtkChannel.Get("ChannelDescription"), "Channel", "Channel Description");
-                fglParms.Add(typeof(GamlParameters), "DetUnits", mtkChannel.Get("DetUnits"), "Channel", "Detector Units");
+                GamlParameters.Add(fglParms, "Channel", mtkChannel.Get("Channel"), "Channel", "Channel");
+                GamlParameters.Add(fglParms, "ChannelId", mtkChannel.Get("ChannelId"), "Channel", "Channel ID");
+                GamlParameters.Add(fglParms, "ChannelDescription", mtkChannel.Get("ChannelDescription"), "Channel", "Channel Description");
+                GamlParameters.Add(fglParms, "DetUnits", mtkChannel.Get("DetUnits"), "Channel", "Detector Units");
 
                 // Name the trace
                 if (mtkChannelType == mtkChannelType.mtkChannel2d || mtkChannelType == mtkChannelType.mtkChannel2dDerived)

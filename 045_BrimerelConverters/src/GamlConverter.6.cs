@@ -1,6 +1,7 @@
 using System;
 using MillenniumToolkit;
 using Brimerel.GamlIO.Library;
+using Brimerel.GamlIO.Library.Model;
 
 namespace Brimerel.Converters
 {
@@ -18,7 +19,7 @@ namespace Brimerel.Converters
 
             try
             {
-                Peaks mtkPeaks = mtkResult.Peaks;
+                MillenniumToolkit.Peaks mtkPeaks = mtkResult.Peaks;
 
                 // check if any peaks are defined for this result
                 if (mtkPeaks.Count == 0)

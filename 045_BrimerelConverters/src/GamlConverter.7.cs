@@ -44,7 +44,7 @@ namespace Brimerel.Converters
 
                 string value = processMethod.Name;
 
-                GamlParameters.Add(parameters, value, "Name", "LCProcMethod", "Process Method Name");
+                GamlParameters.Add(parameters, "Name", value, "LCProcMethod", "Process Method Name");
 
                 string fieldName;
 
@@ -87,7 +87,7 @@ namespace Brimerel.Converters
                         // so they stay apart from the known set.
                         string parameterType = Utils.IsKnownParameter(item) ? "NameGroupObj" : "NameGroupObj_Custom";
 
-                        GamlParameters.Add(parameters, namegroup.Get(item, 0), item, parameterType);
+                        GamlParameters.Add(parameters, item, namegroup.Get(item, 0), parameterType);
                     }
                 }
 

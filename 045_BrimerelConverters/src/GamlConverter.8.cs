@@ -301,7 +301,7 @@ namespace Brimerel.Converters
         }
         #region GetFromPeak Method
 
-        private object GetPeakField(Peak mtkPeak, string fieldName)
+        private object GetPeakField(MillenniumToolkit.Peak mtkPeak, string fieldName)
         {
             object result;
 

@@ -121,13 +121,11 @@ namespace Brimerel.Converters
         private void DoLogin(string databaseName, string projectName, string userName, string password)
         {
             _dbg.Trace4("[DoLogin] Start");
-            // The toolkit project object is created once from its class id and reused on later
-            // calls to this instance.
+            // The toolkit project object (COM class 19F37CF2-C7C2-11D0-8714-0020AFEE2C2A) is created
+            // once and reused on later calls to this instance.
             if (_mtkProject == null)
             {
-                var myGuid = new Guid("19F37CF2-C7C2-11D0-8714-0020AFEE2C2A");
-                object myObject = Activator.CreateInstance(Marshal.GetTypeFromCLSID(myGuid));
-                _mtkProject = (MillenniumToolkit.Project)myObject;
+                _mtkProject = new MillenniumToolkit.Project();
             }
             _mtkProject.Login(databaseName, projectName, userName, password);
             _dbg.Trace4("[DoLogin] Finish");

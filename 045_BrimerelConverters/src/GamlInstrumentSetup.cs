@@ -24,10 +24,9 @@ namespace Brimerel.Converters
 
 			try
 			{
-				// The toolkit object is created from its COM class id rather than with new, so the
-				// toolkit must be registered on the machine.
-				var mtkInstrumentMethod = (InstrumentMethod) Activator.CreateInstance(
-					Marshal.GetTypeFromCLSID(new Guid("FBA8E39B-E141-11D2-9231-00104B279F41")));
+				// The toolkit object (COM class FBA8E39B-E141-11D2-9231-00104B279F41) needs the toolkit
+				// on the machine.
+				var mtkInstrumentMethod = new InstrumentMethod();
 				// The id arrives as long but the toolkit takes an int; ids above int.MaxValue make
 				// Convert throw an OverflowException, which lands in the catch below.
 				mtkInstrumentMethod.FetchById(Convert.ToInt32(mtkInstrumentMethodId));

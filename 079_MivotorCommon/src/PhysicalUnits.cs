@@ -217,6 +217,10 @@ namespace Mivotor.Common
             Dalton,
             NanoMeterPerSec,
             MPaPerMinute,
+            // amounts of substance (the eluent consumption of the DDK's flow ramp handler)
+            MicroMole,
+            MicroMolePerMin,
+            MicroMolePerSec,
             //List of physical units with its symbols and non localized strings.
             //This list is given by firmware team and only firmware team has right to update it.
             Last //Last physical unit
@@ -462,6 +466,9 @@ namespace Mivotor.Common
             new PhysicalUnitDescription("Da", Resource.Dalton, Unit.Dalton, Unit.KiloGram, 1.67377e-27),
             new PhysicalUnitDescription("nm/s", Resource.NanoMeterPerSec, Unit.NanoMeterPerSec, Unit.MeterPerSec, 1.0e-9),
             new PhysicalUnitDescription("MPa/min", Resource.MegaPascalPerMinute, Unit.MPaPerMinute, Unit.BarPerMinute, 10),
+            new PhysicalUnitDescription("µmol", Resource.MicroMole, Unit.MicroMole, Unit.MicroMole, 1),
+            new PhysicalUnitDescription("µmol/min", Resource.MicroMolePerMin, Unit.MicroMolePerMin, Unit.MicroMolePerMin, 1),
+            new PhysicalUnitDescription("µmol/s", Resource.MicroMolePerSec, Unit.MicroMolePerSec, Unit.MicroMolePerMin, 60),
         };
 
 

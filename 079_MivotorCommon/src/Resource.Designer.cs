@@ -424,6 +424,24 @@ namespace Mivotor.Common {
             }
         }
         
+        internal static string MicroMole {
+            get {
+                return ResourceManager.GetString("MicroMole", resourceCulture);
+            }
+        }
+        
+        internal static string MicroMolePerMin {
+            get {
+                return ResourceManager.GetString("MicroMolePerMin", resourceCulture);
+            }
+        }
+        
+        internal static string MicroMolePerSec {
+            get {
+                return ResourceManager.GetString("MicroMolePerSec", resourceCulture);
+            }
+        }
+        
         internal static string MeqPerCol {
             get {
                 return ResourceManager.GetString("MeqPerCol", resourceCulture);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brimerel.GamlIO.Library.Model;
 
 namespace Brimerel.GamlIO.Library
 {

@@ -14,6 +14,10 @@ namespace Brimerel.GamlIO.Library
         private Parameters _parameters;
         private bool _collectDateSet;
 
+        /// <summary>
+        /// Callback through which a caller is told the progress of a long operation (percent done).
+        /// </summary>
+        public delegate void ProgressFunction(int percentComplete);
 
         /// <summary>
         /// Define an empty Experiment.

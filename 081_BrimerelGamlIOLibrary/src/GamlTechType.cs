@@ -21,6 +21,10 @@ namespace Brimerel.GamlIO.Library
         TechRaman       = 11,      // Raman Spectroscopy
         TechThermal     = 12,      // Thermohysics
         TechUvvis       = 13,      // Ultra-Violet/Visible Spectroscopy
-        TechXray        = 14       // X-Ray Spectroscopy
+        TechXray        = 14,      // X-Ray Spectroscopy
+        // Names used by the converter (part 045) for the same techniques
+        Chromatography  = TechChrom,
+        PDA             = TechPda,
+        MS              = TechMs
     }
 }

@@ -8,6 +8,8 @@ namespace Brimerel.GamlIO.Library
         TraceEven           = 0,       // X Values are equally spaced
         TraceXyy            = 1,       // X Values are shared (only one set in file)
         TraceXyxy           = 2,       // Each Y Value Set has its own X Value Set
-        TraceUndefined      = 3       // Undefined
+        TraceUndefined      = 3,      // Undefined
+        Trace1d             = TraceEven, // Evenly spaced X values (name used by Trace)
+        Trace1dms           = TraceXyy   // Shared X values, not evenly spaced (name used by Trace)
     }
 }

@@ -81,6 +81,9 @@ namespace Brimerel.GamlIO.Library
         UnitMicrovolts          = 65,      // Microvolts
         UnitPercent             = 66,      // Percent
         UnitPsi                 = 67,      // Psi
-        UnitTesla               = 68       // Tesla
+        UnitTesla               = 68,      // Tesla
+        // Names used by the converter (part 045) for the same units
+        Minutes                 = UnitMinutes,
+        nm                      = UnitNanometers
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Xml;
+using Brimerel.GamlIO.Library.Model;
 // ReSharper disable UnusedMember.Local
 
 namespace Brimerel.GamlIO.Library

@@ -6,6 +6,7 @@ using System.Net;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using Brimerel.GamlIO.Library.Model;
 using GSpcIOLib;
 
 namespace Brimerel.GamlIO.Library
@@ -1702,11 +1703,12 @@ namespace Brimerel.GamlIO.Library
 				integrityValue = fileAsString.Substring(integrityValueLocation, 40);
 			}
 
-			// now seek to the end
-			gamlFile.Seek(-1024, SeekOrigin.End);
-			if (gamlFile.Read(cntBuffer, 0, cntBuffer.Length) > 0)
+			// now seek to the end (the last 1KB, or the whole of a smaller file)
+			var tailLength = (int) Math.Min(cntBuffer.Length, gamlFile.Length);
+			gamlFile.Seek(-tailLength, SeekOrigin.End);
+			if (gamlFile.Read(cntBuffer, 0, tailLength) > 0)
 			{
-				var fileAsString = Encoding.UTF8.GetString(cntBuffer, 0, cntBuffer.Length);
+				var fileAsString = Encoding.UTF8.GetString(cntBuffer, 0, tailLength);
 				endOfGamlSection = fileAsString.IndexOf("</gaml>", StringComparison.OrdinalIgnoreCase);
 				if (endOfGamlSection > 0)
 				{
@@ -1715,7 +1717,7 @@ namespace Brimerel.GamlIO.Library
 					// For example, with a file of 5000 bytes and an index of 1000 just past the
 					// '>', the result is 5000 - (1024 - 1000) = 4976, so the 24 bytes that follow
 					// are excluded.
-					endOfGamlSection = (int) gamlFile.Length - (1024 - endOfGamlSection);
+					endOfGamlSection = (int) gamlFile.Length - (tailLength - endOfGamlSection);
 				}
 			}
 

@@ -31,7 +31,8 @@ namespace Mivotor.Torrerix.Symbols
         // Further names the DDK runtime uses for the states above.
         Preparing = Started,
         AcquisitionStarted = Running,
-        InsideRun = Running,
+        // a spectral channel counts 1 as running (SpectralChannel.OnAcqOff)
+        InsideRun = Started,
         WaitingForTrigger = Waiting
     }
 }

@@ -26,6 +26,8 @@ namespace Stubs.InstrumentController
         private const int ReplyTimeout = 30000;
         /// <summary>The DDK's own name for a run context that does not exist: the command is a direct one.</summary>
         private const int NoRunContext = -1;
+        /// <summary>The DDK's value for an int property without a value (a double one has double.MaxValue).</summary>
+        private const int InvalidInt = int.MaxValue;
 
         private readonly string m_DriverID;
         private readonly string m_Name;

@@ -212,7 +212,7 @@ namespace Stubs.InstrumentController
                 if (IsDouble)
                     return 8;
                 if (IsString)
-                    return Size;
+                    return (Size + 1) * 2;
                 return 4;
             }
         }

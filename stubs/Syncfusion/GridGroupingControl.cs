@@ -231,11 +231,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
 
     public class GridSelectedRecordsCollection
     {
-        private readonly GridGroupingControl m_Grid;
-
-        internal GridSelectedRecordsCollection(GridGroupingControl grid)
+        internal GridSelectedRecordsCollection()
         {
-            m_Grid = grid;
         }
 
         public void Add(Record record)
@@ -251,7 +248,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         internal GridTable(GridGroupingControl grid)
         {
             m_Grid = grid;
-            SelectedRecords = new GridSelectedRecordsCollection(grid);
+            SelectedRecords = new GridSelectedRecordsCollection();
         }
 
         public Group TopLevelGroup { get; internal set; } = new Group(null, null);

@@ -1,5 +1,5 @@
 // Stand-in for the Syncfusion WinForms controls, built on plain WinForms.
-// Office2007Form is a plain Form; its Office colour scheme is only kept.
+// Office2007Form is a plain Form; the Office colour schemes and looks are only kept.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -17,10 +17,7 @@ namespace Syncfusion.Windows.Forms
 
         public Color GroupBarBorderColor => SystemColors.ControlDark;
     }
-}
 
-namespace Syncfusion.Windows.Forms
-{
     public enum Office2007Theme
     {
         Managed,
@@ -31,10 +28,7 @@ namespace Syncfusion.Windows.Forms
     {
         Office2010
     }
-}
 
-namespace Syncfusion.Windows.Forms
-{
     public enum OfficeScrollBars
     {
         None,

@@ -28,6 +28,7 @@ namespace DriverKit.Tests
             var device = new Mock<IDevice>();
             var mode = new Mock<IIntProperty>().SetupAllProperties();
             var nominal = new Mock<IDoubleProperty>().SetupAllProperties();
+            nominal.SetupGet(p => p.ValueType).Returns(doubleType.Object);
             device.Setup(d => d.CreateProperty("Mode", "the mode", intType.Object)).Returns(mode.Object);
             device.Setup(d => d.CreateStandardProperty(StandardPropertyID.Nominal, doubleType.Object)).Returns(nominal.Object);
 
@@ -135,12 +136,12 @@ namespace DriverKit.Tests
             var nominal = DoubleProperty(device.Object, "Nominal", "nm");
             new MinMaxNominalController(lower.Object, upper.Object, nominal.Object).Activate();
 
-            device.Raise(d => d.OnPreflightEnd += null, new PreflightEventArgs(Program(
-                Assignment(lower.Object, 200), Assignment(upper.Object, 300), Assignment(nominal.Object, 250))));
+            device.Raise(d => d.OnPreflightEnd += null, new object[] { new PreflightEventArgs(Program(
+                Assignment(lower.Object, 200), Assignment(upper.Object, 300), Assignment(nominal.Object, 250))) });
             device.Verify(d => d.AuditMessage(It.IsAny<AuditLevel>(), It.IsAny<string>()), Times.Never());
 
-            device.Raise(d => d.OnPreflightEnd += null, new PreflightEventArgs(Program(
-                Assignment(lower.Object, 200), Assignment(upper.Object, 300), Assignment(nominal.Object, 350))));
+            device.Raise(d => d.OnPreflightEnd += null, new object[] { new PreflightEventArgs(Program(
+                Assignment(lower.Object, 200), Assignment(upper.Object, 300), Assignment(nominal.Object, 350))) });
             device.Verify(d => d.AuditMessage(AuditLevel.Warning, It.Is<string>(m => m.Contains("Nominal") && m.Contains("UpperLimit"))), Times.Once());
             device.Verify(d => d.AuditMessage(It.IsAny<AuditLevel>(), It.IsAny<string>()), Times.Once());
         }
@@ -161,7 +162,7 @@ namespace DriverKit.Tests
             runContext.SetupGet(r => r.IsReadyCheck).Returns(true);
             runContext.SetupGet(r => r.CustomData).Returns(new FlowHandlerRunContext(1));
             Action<double, double, double> ramp = (from, to, minutes) => flow.Raise(p => p.OnPreflightSetRamp += null,
-                new SetDoubleRampEventArgs(flow.Object, from, to, runContext.Object, new RetentionTime(0.5), new RetentionTime(minutes)));
+                new object[] { new SetDoubleRampEventArgs(flow.Object, from, to, runContext.Object, new RetentionTime(0.5), new RetentionTime(minutes)) });
 
             // 0.5 -> 2.5 ml/min over 4 min is 0.5 ml/min², within the maximum of 1
             ramp(0.5, 2.5, 4.0);

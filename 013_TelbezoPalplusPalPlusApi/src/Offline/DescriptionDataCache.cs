@@ -13,7 +13,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 {
     internal class DescriptionDataCache : IXmlSerializable
     {
-        private const string CacheNamespace = "http://instrument.example/pal3/api/v1/";
+        private const string CacheNamespace = "http://telbezo.ch/pal3/api/v1/";
 
         private static string _dataCacheFolder;
 

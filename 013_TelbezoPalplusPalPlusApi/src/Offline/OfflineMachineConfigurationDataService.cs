@@ -11,7 +11,6 @@ using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Base.Mathematics;
 using Telbezo.Palplus.Base.ParameterFramework;
 using Telbezo.Palplus.Base.Units;
-using Telbezo.Palplus.PalPlusApi.LibComponents;
 using Telbezo.Palplus.Resources;
 using NLog;
 

@@ -4,12 +4,9 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
 
     using Telbezo.Palplus.Base;
     using Telbezo.Palplus.Base.Exceptions;
-    using Telbezo.Palplus.Base.Globalization;
     using Telbezo.Palplus.Base.Mathematics;
     using Telbezo.Palplus.Base.Messaging;
     using Telbezo.Palplus.Base.ParameterFramework;
-    using Telbezo.Palplus.Base.Remote;
-    using Telbezo.Palplus.Base.Threading;
     using Telbezo.Palplus.Base.Units;
     using Telbezo.Palplus.PalPlusApi.PalPlusWebservice;
     using Telbezo.Palplus.Resources;
@@ -20,6 +17,10 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
     using System.Xml;
     using AccessLevels = Telbezo.Palplus.Base.AccessLevels;
     using Vector = Telbezo.Palplus.Base.Mathematics.Vector;
+    using Exceptions = Telbezo.Palplus.Base.Exceptions;
+    using Cuboid = Telbezo.Palplus.Base.Mathematics.Cuboid;
+    using RobotResources = Telbezo.Palplus.Base.RobotResources;
+    using SystemMessageSeverity = Telbezo.Palplus.Base.Messaging.SystemMessageSeverity;
 
     #endregion
 

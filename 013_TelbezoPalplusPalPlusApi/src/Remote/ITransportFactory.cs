@@ -19,7 +19,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
         /// <summary>
         /// Returns an uri to the given host, port and path using this transport factory.
         /// </summary>
-        Uri GetEndpointUri(string host, int port, string path);
+        Uri GetEndpointUri(string host, int port, string path = null);
         
         /// <summary>
         /// Creates the transport binding for the given transport type.

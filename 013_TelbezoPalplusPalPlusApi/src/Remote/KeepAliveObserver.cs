@@ -6,6 +6,7 @@ using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.Exceptions;
 using NLog;
 using Telbezo.Palplus.PalPlusApi.PalPlusWebservice;
+using Notification = Telbezo.Palplus.Base.Notification;
 
 namespace Telbezo.Palplus.PalPlusApi.Remote
 {

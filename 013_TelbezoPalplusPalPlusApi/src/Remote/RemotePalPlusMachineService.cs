@@ -133,6 +133,14 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
         }
 
         /// <inheritdoc/>
+        public RobotResources GetLockResource(Guid clientId)
+        {
+            // The web service has no call of its own for this; its state description carries the
+            // locked resources.
+            return GetStateDescription().LockedResources;
+        }
+
+        /// <inheritdoc/>
         public void ResolveAlarm(Messaging.ISystemMessage message, Messaging.MessageAction alarmAction)
         {
             if (message == null)

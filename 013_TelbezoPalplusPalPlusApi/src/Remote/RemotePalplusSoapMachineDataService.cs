@@ -10,7 +10,6 @@ using Telbezo.Palplus.Base.Messaging;
 using Telbezo.Palplus.Base.ParameterFramework;
 using Telbezo.Palplus.PalPlusApi.Offline;
 using Telbezo.Palplus.PalPlusApi.PalPlusWebservice;
-using Telbezo.Palplus.PalPlusApi.Activity.Data;
 using Vector = Telbezo.Palplus.Base.Mathematics.Vector;
 using RobotResources = Telbezo.Palplus.Base.RobotResources;
 using ToolTeachingAdapterAction = Telbezo.Palplus.Base.ToolTeachingAdapterAction;

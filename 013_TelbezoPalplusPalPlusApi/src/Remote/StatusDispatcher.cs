@@ -4,8 +4,6 @@ using System.Linq;
 
 using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.Exceptions;
-using Telbezo.Palplus.PalPlusResources;
-using Telbezo.Palplus.PalPlusResources.StatusChannel;
 
 using NLog;
 

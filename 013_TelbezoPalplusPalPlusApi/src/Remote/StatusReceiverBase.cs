@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Telbezo.Palplus.Base;
-using Telbezo.Palplus.PalPlusResources.StatusChannel;
 
 namespace Telbezo.Palplus.PalPlusApi.Remote {
 	/// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Telbezo.Palplus.PalPlusResources.StatusChannel;
 
 namespace Telbezo.Palplus.PalPlusApi.Remote {
 	/// <summary>

@@ -10,6 +10,10 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
         /// </summary>
         Http,
         /// <summary>
+        /// The web service over HTTP; another name of <see cref="Http"/>.
+        /// </summary>
+        WebService = Http,
+        /// <summary>
         /// Selects the native .NET NetTcp binding provided by the Windows Communication Foundation.
         /// </summary>
         NetTcp

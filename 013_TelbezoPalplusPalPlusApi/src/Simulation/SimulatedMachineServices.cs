@@ -12,7 +12,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     using Telbezo.Palplus.Base.PlugInSystem;
     using Telbezo.Palplus.Base.Session;
     using Telbezo.Palplus.Base.Units;
-    using Telbezo.Palplus.Base.Wcf;
     using Telbezo.Palplus.PalPlusApi.Offline;
     using NLog;
 

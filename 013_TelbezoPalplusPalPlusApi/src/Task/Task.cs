@@ -24,6 +24,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
         internal enum TaskProcessingState
         {
             Processing,
+            Queued = Processing,
             WaitingForChildren,
             WaitingForContinuations,
             Closed

@@ -6,13 +6,7 @@ using System.Threading;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Description;
-using Telbezo.Palplus.Base.Task;
-using Telbezo.Palplus.Base.Core.Base.Services;
-using Telbezo.Palplus.Base.Logger;
 using Telbezo.Palplus.Base.Exceptions;
-using Telbezo.Palplus.Base.Core.Base;
-using Telbezo.Palplus.Base.PalPlus;
-using Telbezo.Palplus.Base.Core;
 
 namespace Telbezo.Palplus.PalPlusApi.Task
 {

@@ -13,7 +13,10 @@ namespace GSpcIOLib
         /// </summary>
         spcFileTypeEven,
         spcFileTypeXYY,
-        spcFileTypeXYXY
+        spcFileTypeXYXY,
+        // Names the callers use for the evenly spaced single file (first and last X only)
+        spcFileTypeGeneral = spcFileTypeEven,
+        ftSPCData_SingleFile_YY = spcFileTypeEven
     }
 
     [TypeIdentifier("134659c3-ff30-11d3-8276-00104b7530e1", "GSpcIOLib.spcTechType")]

@@ -887,6 +887,81 @@ namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
         }
     }
 
+    public partial class GetPalBusDevicesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+
+        public GetPalBusDevicesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public PalBusDeviceType[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((PalBusDeviceType[])(this.results[0]));
+            }
+        }
+    }
+
+    public partial class GetPalBusDevicesWithIdentificationCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+
+        public GetPalBusDevicesWithIdentificationCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public DeviceDataWithIdendtification[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((DeviceDataWithIdendtification[])(this.results[0]));
+            }
+        }
+    }
+
+    public partial class GetCandidatesForDeviceFunctionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+
+        public GetCandidatesForDeviceFunctionCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public ReferenceType[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((ReferenceType[])(this.results[0]));
+            }
+        }
+    }
+
+    public partial class GetMissingDevicesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+
+        public GetMissingDevicesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public ReferenceType[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((ReferenceType[])(this.results[0]));
+            }
+        }
+    }
+
+    public partial class GetCandidatesForMissingDeviceCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+
+        public GetCandidatesForMissingDeviceCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public ReferenceType[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((ReferenceType[])(this.results[0]));
+            }
+        }
+    }
+
     public partial class GetDateTimeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
 

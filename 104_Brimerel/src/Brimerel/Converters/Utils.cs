@@ -1310,5 +1310,51 @@ namespace Brimerel.Converters
 					return valueObject.ToString();
 			}
 		}
+		/// <summary>
+		/// The Y unit of a channel from its detector unit text, as a GAML unit and an axis label: "AU" gives
+		/// UnitAbsorbance and "AU", "mV" UnitMillivolts and "mV"; other texts go through the GAML library's own
+		/// unit names ("Millivolts"...), and an unknown one gives UnitUnknown with the text as its label. The rate
+		/// is the channel's sampling rate in points per second as stored (0 when not stored); the time span of
+		/// the channel, startX to endX in minutes, does not change it.
+		/// </summary>
+		public static void GetSamplingRateUnit(float startX, float endX, float samplingRate, string unit,
+			out Brimerel.GamlIO.Library.GamlUnits zUnit, out string yLabel, out float rate)
+		{
+			yLabel = (unit ?? string.Empty).Trim();
+			rate = samplingRate > 0 ? samplingRate : 0;
+			switch (yLabel.Replace("\u00b5", "u"))
+			{
+				case "AU":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitAbsorbance;
+					break;
+				case "mAU":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitMiilliabsorbance;
+					break;
+				case "uAU":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitMicroabsorbance;
+					break;
+				case "V":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitVolts;
+					break;
+				case "mV":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitMillivolts;
+					break;
+				case "uV":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitMicrovolts;
+					break;
+				case "A":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitAmperes;
+					break;
+				case "mA":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitMilliamps;
+					break;
+				case "%":
+					zUnit = Brimerel.GamlIO.Library.GamlUnits.UnitPercent;
+					break;
+				default:
+					zUnit = Brimerel.GamlIO.Library.Utils.GetUnitFromStr(yLabel);
+					break;
+			}
+		}
 	}
 }

@@ -1,0 +1,6 @@
+// Namespaces that files of this part import but of which they use no type; the assemblies behind them are not
+// among the parts. Declaring them (empty) lets those using directives stand as they are.
+namespace FusionCommon { }
+namespace ICService { }
+namespace NativeDataAccess { }
+namespace Brimerel.ChromQual.Framework { }

@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Base.Messaging;
+using Telbezo.Palplus.Base.ParameterFramework;
+using Telbezo.Palplus.PalPlusApi;
+using Telbezo.Palplus.PalPlusApi.Offline;
+using EventMessageType = Telbezo.Palplus.PalPlusApi.PalPlusWebservice.EventMessageType;
+using GetEventMessagesRequest = Telbezo.Palplus.PalPlusApi.PalPlusWebservice.GetEventMessagesRequest;
+using StatusSubscriptionType = Telbezo.Palplus.PalPlusApi.PalPlusWebservice.StatusSubscriptionType;
+using Telbezo.Palplus.PalPlusApi.Remote;
+using Telbezo.Palplus.PalPlusApi.Routing;
+using Telbezo.Palplus.PalPlusApi.Serialization;
+using Telbezo.Palplus.PalPlusApi.Simulation;
+using Xunit;
+
+namespace Robot.Tests
+{
+  /// <summary>
+  /// Part 013, the client kit of the robot autosampler, run by its own simulation with the offline
+  /// configuration shipped beside it (OfflineConfiguration.xml: a tray, an agitator, two activities).
+  /// </summary>
+  public class RobotKitTests
+  {
+    private static readonly string Configuration = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OfflineConfiguration.xml");
+
+    private static IServiceFactory Simulated()
+    {
+      var factory = PalPlusMachineServiceFactory.CreateSimulatedOffline(TimeSpan.FromMilliseconds(10));
+      factory.GetService<IMachineOfflineService>().ReadConfiguration(new FilePalPlusDataProvider(Configuration));
+      return factory;
+    }
+
+    private static IMachineObjectData Object(IServiceFactory factory, string name)
+    {
+      return factory.GetService<IMachineDataService>().GetMachineObjectByName(name).Single();
+    }
+
+    // J1: the kit checks over HTTP whether a robot answers and speaks its protocol version.
+    [Fact]
+    public void RemoteServiceChecksTheRobotsProtocolVersion()
+    {
+      var remote = PalPlusMachineServiceFactory.CreateRemote(TransportProtocol.Http, Guid.NewGuid(), new RemoteSettings())
+        .GetService<IMachineRemoteService>();
+      string information;
+      using (var robot = new LoopbackRobot(ProtocolVersions.RemotePalPlusMachineService_Version))
+      {
+        Assert.Equal(ClientCheckResult.Success, remote.CheckAvailability("127.0.0.1", robot.Port, null));
+      }
+      using (var robot = new LoopbackRobot(new Version(0, 1, 1)))
+      {
+        Assert.Equal(ClientCheckResult.ProtocolMismatch, remote.CheckAvailability("127.0.0.1", robot.Port, null, out information));
+        Assert.Contains("0.1.1", information);
+      }
+      Assert.Equal(ClientCheckResult.ServerOffline, remote.CheckAvailability("127.0.0.1", LoopbackRobot.FreePort(), null));
+    }
+
+    // J2: machine objects are browsed and edited: found by name, created from a description with its
+    // defaults, renamed, copied and placed under a parent.
+    [Fact]
+    public void MachineObjectsAreBrowsedAndEdited()
+    {
+      var factory = Simulated();
+      var data = factory.GetService<IMachineDataService>();
+      Assert.Equal(new[] { "Agitator 1", "Tray 1" }, data.GetMachineObjects().Select(o => o.Name).OrderBy(n => n));
+      Assert.Equal(6, Object(factory, "Tray 1").GetValue<int>("Rows"));
+      Assert.Equal("ITemperatureControl", data.GetMachineObjectDescription("AgitatorDescription").Capabilities.Single());
+
+      var changes = new List<MachineObjectChangedType>();
+      data.MachineObjectChanged += (s, e) => changes.Add(e.ChangedType);
+      var name = data.GenerateObjectName(MachineObjectReference.FromDescription("TrayDescription"));
+      Assert.Equal("Tray 2", name);
+      var tray = data.CreateMachineObject(MachineObjectReference.FromObject("TrayDescription", name, Guid.NewGuid()), Object(factory, "Agitator 1").GetReference());
+      Assert.Equal(8, tray.GetValue<int>("Rows"));
+      Assert.Equal("Agitator 1", data.GetMachineObjectParent(tray, ParameterFragment.Basic).Name);
+      Assert.Contains(MachineObjectChangedType.Created, changes);
+
+      Assert.True(factory.GetService<IMachineMaintenanceService>().RenameMachineObject(tray.GetReference(), "Tray B"));
+      Assert.Single(data.GetMachineObjectByName("Tray B"));
+      Assert.Single(data.GetMachineObjects(MachineObjectReference.FromDescription("TrayDescription")));
+      Assert.Equal(2, data.GetMachineObjects(MachineObjectReference.FromDescription("TrayDescription"), ParameterFragment.All, true).Count());
+      Assert.Single(data.GetMachineObjects(MachineObjectReference.FromCapability("ITemperatureControl")));
+    }
+
+    // J3: an activity runs in an activity session and returns its output; a client locks a robot arm.
+    [Fact]
+    public void ActivityRunsInASessionAndArmsAreLocked()
+    {
+      var factory = Simulated();
+      var data = factory.GetService<IMachineDataService>();
+      var client = Guid.NewGuid();
+      factory.GetService<IMachineLocalService>().OpenClientSession(client, Telbezo.Palplus.Base.Session.ClientLocation.Local, "Operator", "test");
+      var control = factory.GetService<IMachineControlService>();
+      Assert.True(control.LockResource(client, RobotResources.LeftHead));
+      Assert.Equal(RobotResources.LeftHead, control.GetLockResource(client));
+
+      var activity = data.GetActivityDescription("ReadBarcode").Create();
+      activity.SetValue("Target", Object(factory, "Tray 1").GetReference());
+      using (var session = factory.GetService<IMachineExecutionService>().BeginActivitySession(client, RobotResources.LeftHead, "test"))
+      {
+        var result = session.EndExecuteActivity(session.BeginExecuteActivity(activity, null));
+        Assert.False(result.HasFailed);
+        Assert.StartsWith("TELBEZO_", (string)result.GetValue("ReturnValue"));
+        Assert.Equal("Tray 1", result.GetValue<MachineObjectReference>("Target").ObjectName);
+      }
+    }
+
+    // J4: a data-logging subscription receives the robot's status packets, and the mediator writes
+    // temperature packets into the machine object and reports the change.
+    [Fact]
+    public void StatusPacketsReachSubscribersAndMachineObjects()
+    {
+      var factory = PalPlusMachineServiceFactory.CreateSimulatedRemoteOffline(TimeSpan.Zero, false);
+      factory.GetService<IMachineOfflineService>().ReadConfiguration(new FilePalPlusDataProvider(Configuration));
+      factory.GetService<IMachineRemoteService>().Connect("127.0.0.1", 64000, "Operator", "test");
+      var agitator = Object(factory, "Agitator 1");
+      var simulation = factory.GetService<ISimulationService>();
+      var packets = new List<DataLoggingPacket>();
+      factory.GetService<IMachineStatusService>().AddDataLoggingSubscription(Guid.NewGuid(), new StatusSubscriptionData(DataLoggerEndpoint.CreateLocal(p => packets.Add((DataLoggingPacket)p)), SubscriptionTopics.ActualTemperatures));
+      simulation.TestEmitActualTemperature(agitator, 323.15);
+      Assert.Equal(323.15, (double)packets.Single().Data, 6);
+      Assert.Equal(agitator.ObjectId, packets.Single().ObjectId);
+
+      DataLogMachineObjectEventArgs update = null;
+      var updated = new ManualResetEvent(false);
+      factory.GetService<IDataLogsToEventsMediator>().MachineObjectChangedDataLogReceive += (s, e) => { update = e; updated.Set(); };
+      simulation.TestEmitDataLoggingPackage(new DataLoggingPacket { ObjectId = agitator.ObjectId, ParameterName = "ActualTemperature", Data = 333.15, Topic = SubscriptionTopics.Temperatures, TimeStamp = DateTime.Now });
+      Assert.True(updated.WaitOne(5000));
+      Assert.Equal("ActualTemperature", update.ParameterName);
+      Assert.Equal(60.0, update.ModifiedMachineObject.GetQuantity("ActualTemperature").Value - 273.15, 6);
+    }
+
+    // J5: the event broker hands each client the messages of the event types it enabled.
+    [Fact]
+    public void EventBrokerDeliversEnabledEventTypes()
+    {
+      var factory = Simulated();
+      var local = factory.GetService<IMachineLocalService>();
+      var client = Guid.NewGuid();
+      local.OpenClientSession(client, Telbezo.Palplus.Base.Session.ClientLocation.Remote, "Operator", "test");
+      var broker = new EventBroker(local);
+      Assert.Throws<ArgumentOutOfRangeException>(() => broker.EnableEventTypesForClient(client, new[] { "NoSuchEvent" }));
+      broker.EnableEventTypesForClient(client, new[] { EventTypes.SequenceStarted });
+
+      broker.PublishMessage(new EventMessage<EventArgs>(EventTypes.SequenceStarted));
+      Assert.Single(broker.ReceiveMessages(client, () => false, -1));
+      Assert.Empty(broker.ReceiveMessages(Guid.Empty, () => false, -1));
+    }
+
+    // J6: maintenance: system messages are kept once per id, settings are stored, no devices are missing.
+    [Fact]
+    public void MaintenanceKeepsMessagesAndSettings()
+    {
+      var factory = Simulated();
+      var maintenance = factory.GetService<IMachineMaintenanceService>();
+      var message = new SystemMessage("m1", SystemMessageSeverity.Warning, SystemMessageDisplayMode.DisplayAutoClose, new MessageAction("OK", "ok"), new[] { new MessageAction("OK", "ok") }, "MessageNoIOInterface", new object[0]);
+      maintenance.EmitSystemMessage(message);
+      maintenance.EmitSystemMessage(message);
+      Assert.Single(factory.GetService<IMachineControlService>().GetSystemMessages());
+      Assert.Equal("No reference point was found.", message.GetLocalizedMessage());
+
+      var settings = maintenance.GetSystemSettings();
+      settings.DeviceName = "Robot A";
+      maintenance.SetSystemSettings(settings);
+      Assert.Equal("Robot A", maintenance.GetSystemSettings().DeviceName);
+      Assert.Empty(maintenance.GetMissingDevices());
+    }
+
+    // J7: an offline configuration is written to a file and read back (plain and gzip).
+    [Fact]
+    public void OfflineConfigurationIsWrittenAndReadBack()
+    {
+      var source = Simulated();
+      var path = Path.GetTempFileName();
+      try
+      {
+        source.GetService<IMachineOfflineService>().WriteConfiguration(new FilePalPlusDataProvider(path));
+        var copy = PalPlusMachineServiceFactory.CreateOffline();
+        copy.GetService<IMachineOfflineService>().ReadConfiguration(new FilePalPlusDataProvider(path));
+        Assert.True(copy.GetService<IMachineOfflineService>().IsLoaded);
+        Assert.Equal("TRAY-0001", Object(copy, "Tray 1").GetValue<string>("Barcode"));
+        Assert.Equal(353.15, Object(copy, "Agitator 1").GetValue<double>("MaxTemperature"), 6);
+        Assert.NotNull(copy.GetService<IMachineDataService>().GetActivityDescription("ReadBarcode"));
+        Assert.Equal("Simulated robot", copy.GetService<IMachineDataService>().GetSystemInformation().Name);
+
+        using (var zipped = new MemoryStream())
+        {
+          using (var provider = new GZipOfflineDataProvider(zipped))
+          {
+            source.GetService<IMachineOfflineService>().WriteConfiguration(provider);
+          }
+          var fromZip = PalPlusMachineServiceFactory.CreateOffline();
+          fromZip.GetService<IMachineOfflineService>().ReadConfiguration(new GZipOfflineDataProvider(new MemoryStream(zipped.ToArray())));
+          Assert.Equal(2, fromZip.GetService<IMachineDataService>().GetMachineObjects().Count());
+        }
+      }
+      finally
+      {
+        File.Delete(path);
+      }
+    }
+
+    // J8: the simulated remote service connects through its offline context and reports the state.
+    [Fact]
+    public void SimulatedRemoteServiceConnects()
+    {
+      var factory = PalPlusMachineServiceFactory.CreateSimulatedRemoteOffline(TimeSpan.Zero, true);
+      var remote = factory.GetService<IMachineRemoteService>();
+      var states = new List<ConnectionState>();
+      remote.ConnectionStateChanged += (s, e) => states.Add(e.State);
+      remote.Connect("127.0.0.1", 64000, "Operator", "test");
+      Assert.Equal(ConnectionState.Connected, states.Last());
+      Assert.True(remote.IsConnected);
+      Assert.Equal("Operator", factory.GetService<IMachineLocalService>().GetClients().Single().Role);
+      remote.Disconnect();
+      Assert.Equal(ConnectionState.Disconnected, states.Last());
+      Assert.Empty(factory.GetService<IMachineLocalService>().GetClients());
+    }
+
+    // J9: the routing host relays the robot's data logging to "soap" subscribers and serves the
+    // events its eventing host, open on the loopback, has queued.
+    [Fact]
+    public void RouterRelaysDataLoggingAndEvents()
+    {
+      var factory = Simulated();
+      var transport = RemoteMachineServiceFactory.CreateTransport(TransportProtocol.Http);
+      var eventing = new EventingService(transport);
+      var router = new RouterService(new ConnectedController(transport), eventing) { StatusService = factory.GetService<IMachineStatusService>() };
+      try
+      {
+        eventing.Start(new IPEndPoint(IPAddress.Loopback, LoopbackRobot.FreePort()));
+        var id = router.AddDataLoggingSubscription(Guid.NewGuid(), new StatusSubscriptionType { address = "soap://127.0.0.1", topicId = (int)SubscriptionTopics.ActualTemperatures });
+        Assert.Equal(-1, router.AddDataLoggingSubscription(Guid.NewGuid(), new StatusSubscriptionType { address = "udp://127.0.0.1", topicId = 2 }));
+        factory.GetService<ISimulationService>().TestEmitActualTemperature(Object(factory, "Agitator 1"), 320.0);
+        var packet = router.GetDataLoggingUpdate(id).Packet.Single();
+        Assert.Equal("ActualTemperature", packet.name);
+        Assert.Equal(320.0, (double)packet.Items[0], 6);
+
+        eventing.OnEventAvailable(new EventMessageType { id = 0, type = EventTypes.SystemAlarmsChanged });
+        eventing.OnEventAvailable(new EventMessageType { id = 1, type = EventTypes.MachineObjectChanged });
+        Assert.Equal(1, router.GetEventMessageId());
+        Assert.Equal(EventTypes.MachineObjectChanged, router.GetEventMessages(new GetEventMessagesRequest { currentId = 0 }).GetEventMessagesResult.Single().type);
+      }
+      finally
+      {
+        eventing.Stop();
+      }
+    }
+
+    // J10: API objects survive the kit's own XML serializer, and types are found by name.
+    [Fact]
+    public void SerializerRoundTripsApiObjects()
+    {
+      var factory = Simulated();
+      var serializer = new PalPlusDataContractSerializer();
+      var tray = Object(factory, "Tray 1");
+      Func<object, object> roundTrip = value =>
+      {
+        using (var stream = new MemoryStream())
+        {
+          serializer.WriteObject(stream, value);
+          stream.Position = 0;
+          return serializer.ReadObject(stream);
+        }
+      };
+      Assert.Equal(tray.ObjectId, ((IMachineObjectData)roundTrip(tray)).ObjectId);
+      Assert.Equal(tray.GetReference(), roundTrip(tray.GetReference()));
+      Assert.Equal(new[] { "a", "b" }, (List<string>)roundTrip(new List<string> { "a", "b" }));
+      Assert.Equal(typeof(MachineObjectReference), TypeHelper.GetType(typeof(MachineObjectReference).FullName));
+    }
+
+    /// <summary>
+    /// The host's routing controller: connected, with one transport each way.
+    /// </summary>
+    private sealed class ConnectedController : IRoutingController
+    {
+      private readonly ITransportFactory transport;
+
+      public ConnectedController(ITransportFactory transport)
+      {
+        this.transport = transport;
+      }
+
+      public Guid ClientId { get; } = Guid.NewGuid();
+
+      public ConnectionState ConnectionState => ConnectionState.Connected;
+
+      public bool AllowMaintenanceAccess(bool verifyLock) => true;
+
+      public ITransportFactory GetIncomingTransport() => transport;
+
+      public ITransportFactory GetOutgoingTransport() => transport;
+    }
+  }
+}
