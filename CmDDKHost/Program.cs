@@ -8,6 +8,7 @@
 namespace Mivotor.Torrerix.DDK.Host
 {
     using System;
+    using System.IO;
     using System.Threading;
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.DDK.Implementation;
@@ -29,7 +30,10 @@ namespace Mivotor.Torrerix.DDK.Host
             string name = args[1];
             string instrumentName = args.Length > 2 ? args[2] : name;
 
-            IDDKLogger logger = new LoggerImpl(Console.Error);
+            // the driver's log: <temp>/CmDDKHost/<driverID>_<name>.log
+            string logFile = Path.Combine(Path.GetTempPath(), "CmDDKHost", driverID + "_" + name + ".log");
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
+            IDDKLogger logger = new LoggerImpl(new StreamWriter(logFile, true));
             object plugin = new CmDDKLoader(logger).CreateInstance(DriverItemType, driverID);
             IDriver driver = plugin as IDriver;
             if (driver == null)
@@ -50,7 +54,7 @@ namespace Mivotor.Torrerix.DDK.Host
             IntPtr startupEvent = Win32.CreateEvent(Win32.Null, false, false, "DDKHost7_" + driverID + "|" + name);
             Win32.SetEvent(startupEvent);
             Win32.CloseHandle(startupEvent);
-            Console.WriteLine("CmDDKHost: driver {0} ({1}) serves '{2}'.", driverID, driver.GetType().FullName, name);
+            Console.WriteLine("CmDDKHost: driver {0} ({1}) serves '{2}'; log: {3}", driverID, driver.GetType().FullName, name, logFile);
 
             shutDown.WaitOne();
             return 0;

@@ -10,6 +10,11 @@ namespace Mivotor.Torrerix.DDK
     {
         IDevice CreateDevice(string name, string helpText);
 
+        /// <summary>
+        /// A detector signal: its data go to the instrument controller once acquisition is on.
+        /// </summary>
+        IChannel CreateChannel(string name, string helpText, IType signalType);
+
         ITypeDouble CreateDouble(double min, double max, int digits);
 
         ITypeInt CreateInt(int min, int max);

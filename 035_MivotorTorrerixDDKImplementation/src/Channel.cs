@@ -536,7 +536,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
     private DateTime m_acqOnTime;
     private DateTime m_acqOffTime;
     private Int32 m_totalReceivedDataPoints;
-    private RetentionTime m_acqOnRetention;
+    private RetentionTime m_acqOnRetention = new RetentionTime(); // initial until the first acq-on; data before it only update signal and retention
     private NoiseDriftCalculator m_NoiseDriftCalculator;
     private PumpRippleCalculator m_PumpRippleCalculator;
     private LinearityCalculator m_LinearityCalculator;

@@ -4,3 +4,4 @@ namespace FusionCommon { }
 namespace ICService { }
 namespace NativeDataAccess { }
 namespace Brimerel.ChromQual.Framework { }
+namespace Brimerel.GamlIO.Numerics { }

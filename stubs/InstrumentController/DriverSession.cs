@@ -121,7 +121,10 @@ namespace Stubs.InstrumentController
                 throw new InvalidOperationException("The driver did not load.");
             m_Print(string.Format("driver host started: {0} '{1}' in process {2}", m_DriverID, m_Name, reply.Element.DeviceIndex));
 
+            // a driver without a configuration of its own gets an empty one
             string configuration = GetConfiguration();
+            if (configuration.Length == 0)
+                configuration = "<Configuration><Driver /></Configuration>";
             configuration = Configure(configuration, parameters);
             reply = Request(m_CommandFifo, WithText(new FifoElement(FifoElement_Type.GetConfig, (int)FifoConfiguration_Command.SetConfiguration, 0), configuration), configuration,
                 received => received.Fifo == m_CommandFifo

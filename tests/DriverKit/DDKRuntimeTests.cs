@@ -24,6 +24,7 @@ namespace DriverKit.Tests
         public IIntProperty Speed;
         public IDoubleProperty Temperature;
         public ICommand Home;
+        public IChannel Signal;
         public double? InterpolatedTemperature;
         public bool Exited;
 
@@ -53,6 +54,8 @@ namespace DriverKit.Tests
             group.SetEllipsoidForm(2.5, 2.5);
             group.AddArc(40, 17.75, 17.75, 17, 270, 9).AddEnumeration("%p%", 1, 1);
             Device.WriteInjectionTrayDescription(rack.Description);
+
+            Signal = ddk.CreateChannel("Signal", "detector signal", ddk.CreateInt(-100000, 100000));
         }
 
         public void Exit()
@@ -110,7 +113,7 @@ namespace DriverKit.Tests
         }
 
         /// <summary>Reads the FIFO until an element matches; the others are dropped.</summary>
-        public Tuple<FifoElement, string> Expect(string fifo, Func<FifoElement, string, bool> match)
+        public Tuple<FifoElement, string, byte[]> Expect(string fifo, Func<FifoElement, string, bool> match)
         {
             var stopwatch = Stopwatch.StartNew();
             while (stopwatch.ElapsedMilliseconds < 10000)
@@ -122,7 +125,7 @@ namespace DriverKit.Tests
                 byte[] data = null;
                 Fifos[fifo].Read(ref element, ref text, ref data);
                 if (match(element, text))
-                    return Tuple.Create(element, text);
+                    return Tuple.Create(element, text, data);
             }
             throw new TimeoutException("nothing matching arrived on " + fifo + Name);
         }
@@ -209,8 +212,25 @@ namespace DriverKit.Tests
             Assert.Equal("Speed set to 42", Controller.Expect("Audit7_", (e, t) => e.Type == FifoElement_Type.AuditMessage && t.StartsWith("Speed")).Item2);
 
             ICommand home = Controller.Driver.Home;
-            Controller.Send("Command7_", new ExecCommandFE { DeviceIndex = home.Device.Index, Index = home.Index, Context = -1 }, "");
+            Controller.Send("Command7_", new ExecCommandFE { DeviceIndex = home.Device.Index, Index = home.Index, Context = -1 });
             Assert.Equal((int)AuditLevel.Information, Controller.Expect("Audit7_", (e, t) => t == "Homing").Item1.Subtype);
+        }
+
+        [Fact]
+        public void ChannelData_FlowsFromAcquisitionOnToTheEndOfData()
+        {
+            IChannel signal = Controller.Driver.Signal;
+            Controller.Send("Command7_", new ExecCommandFE { DeviceIndex = signal.Index, Index = signal.AcquisitionOnCommand.Index, Context = -1 });
+            Controller.Expect("Reply7_", (e, t) => e is SetIntPropertyFE && e.DeviceIndex == signal.Index
+                && e.Index == signal.AcquisitionStateProperty.Offset && ((SetIntPropertyFE)e).Value == (int)AcquisitionState.Preparing);
+
+            signal.UpdateData(0, new[] { 5, -6 });
+            byte[] data = Controller.Expect("Reply7_", (e, t) => e is IntDataFE && e.DeviceIndex == signal.Index).Item3;
+            Assert.Equal(new[] { 5, -6 }, new[] { BitConverter.ToInt32(data, 0), BitConverter.ToInt32(data, 4) });
+
+            Controller.Send("Command7_", new ExecCommandFE { DeviceIndex = signal.Index, Index = signal.AcquisitionOffCommand.Index, Context = -1 });
+            signal.NoMoreData();
+            Controller.Expect("Reply7_", (e, t) => e.Type == FifoElement_Type.NoMoreData && e.DeviceIndex == signal.Index);
         }
 
         [Fact]
@@ -267,6 +287,10 @@ namespace DriverKit.Tests
             string[] files = controller.Fifos.Values.Select(f => f.FilePath).ToArray();
             controller.Dispose();
             Assert.True(controller.Driver.Exited);
+            // the FIFOs are deleted right after the shutdown reply
+            var stopwatch = Stopwatch.StartNew();
+            while (files.Any(File.Exists) && stopwatch.ElapsedMilliseconds < 5000)
+                System.Threading.Thread.Sleep(10);
             Assert.DoesNotContain(files, File.Exists);
         }
     }

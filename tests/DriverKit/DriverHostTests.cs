@@ -17,14 +17,13 @@ namespace DriverKit.Tests
     [DriverID("DriverKit.Tests.HostTestDriver")]
     public class HostTestDriver : IDriver
     {
-        private IDDK m_DDK;
+        private IDevice m_Device;
 
         public string Configuration { get; set; }
 
         public void Init(IDDK ddk)
         {
-            m_DDK = ddk;
-            ddk.CreateDevice("Probe", "test device");
+            m_Device = ddk.CreateDevice("Probe", "test device");
         }
 
         public void Exit()
@@ -33,7 +32,7 @@ namespace DriverKit.Tests
 
         public void Connect()
         {
-            m_DDK.AuditMessage(AuditLevel.Information, "probe connected");
+            m_Device.AuditMessage(AuditLevel.Information, "probe connected");
         }
 
         public void Disconnect()

@@ -202,7 +202,7 @@ namespace Brimerel.Converters
       // command-line arguments in this fixed order.
       var startInfo = new ProcessStartInfo
       {
-        FileName = assemblyLocation + "\\gcvtEmpower3App.exe",
+        FileName = Path.Combine(assemblyLocation, "gcvtEmpower3App.exe"),
         CreateNoWindow = true,  
         WindowStyle = ProcessWindowStyle.Hidden,  
         Arguments = string.Format("\"{0}\" \"{1}\" \"{2}\" \"{3}\" \"{4}\" \"{5}\" \"{6}\" \"{7}\" \"{8}\"",
@@ -241,8 +241,8 @@ namespace Brimerel.Converters
           throw new COMException(message);
         }
         // Only a negative exit code counts as failure, and the text the helper wrote to standard
-        // output becomes the error message.
-        if (process.ExitCode < 0)
+        // output becomes the error message. On Unix an exit status is one byte, so -2 arrives as 254.
+        if ((Environment.OSVersion.Platform == PlatformID.Unix ? (sbyte)process.ExitCode : process.ExitCode) < 0)
         {
           string errorMessage = stream.ReadToEnd();
           if (string.IsNullOrEmpty(errorMessage))
