@@ -6,7 +6,7 @@ using BrimerelFisher.CommonCore.Data.Business;
 using BrimerelFisher.CommonCore.Data;
 using BrimerelFisher.CommonCore.Data.Interfaces;
 using BrimerelFisher.PepFindAlg.ProteinDigester;
-using BrimerelFisher.CommonCore.PlotCore;
+using BrimerelFisher.CommonCore.MassSpecPlot;
 
 namespace AlgorithmsLayer
 {
@@ -320,7 +320,7 @@ namespace AlgorithmsLayer
             SelectedInstrumentModel = parameters.SelectedInstrumentModel;
 
             _ionsUsed = new IonsUsed();
-            _ionsUsed.SetIonsUsed(BrimerelFisher.CommonCore.Data.FragmentType.Automatic, _selectedSampleType);
+            _ionsUsed.SetIonsUsed(FragmentType.Automatic, _selectedSampleType);
             _charge = 0;
             _lowMass = 100;
             _highMass = 3000;
@@ -355,7 +355,7 @@ namespace AlgorithmsLayer
             _selectedSampleType = MassAnalyzerSampleType.Peptide;
             _spectralPredictionMethod = SpectralPredictionMethod.Kinetic;
             _ionsUsed = new IonsUsed();
-            _ionsUsed.SetIonsUsed(BrimerelFisher.CommonCore.Data.FragmentType.Automatic, _selectedSampleType);
+            _ionsUsed.SetIonsUsed(FragmentType.Automatic, _selectedSampleType);
         }
 
 

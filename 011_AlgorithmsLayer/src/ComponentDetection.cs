@@ -246,7 +246,7 @@ namespace AlgorithmsLayer
         digester.CleavageSites = arrayCleaveFlags;
         digester.CleavageNoSites = arrayNoCleaveFlags;
         digester.MissedCleavageSites = parameters.MissedCleavagesSites;
-        digester.TypeOfEnzyme = parameters.SelectedEnzymeSelectivity;
+        digester.TypeOfEnzyme = (EnzymeSelectivity)parameters.SelectedEnzymeSelectivity;
 
         // Digest the protein
 

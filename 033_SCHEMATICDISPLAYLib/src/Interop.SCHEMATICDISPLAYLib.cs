@@ -342,7 +342,7 @@ namespace SCHEMATICDISPLAYLib
 	[Guid("C09C52A0-E7E7-4B90-8BC6-C74EDAAF33CF")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FLicensed | TypeLibTypeFlags.FControl)]
-	public class SchematicDisplayClass : _DSchematicDisplay, SchematicDisplay, _DSchematicDisplayEvents_Event
+	public partial class SchematicDisplayClass : _DSchematicDisplay, SchematicDisplay, _DSchematicDisplayEvents_Event
 	{
 		/// <summary>
 		/// Most members return a short status from the control rather than throwing, so callers

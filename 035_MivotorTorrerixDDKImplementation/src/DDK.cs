@@ -14,7 +14,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
     using Win32API;
     using SharedFifoAPI;
     using Mivotor.Common;
-    using Mivotor.Common.Chromeleon.Symbols;
+    using Mivotor.Common.Torrerix.Symbols;
     using Mivotor.Torrerix.DDK.Implementation.Properties;
     using Mivotor.Torrerix.Symbols;
     using Mivotor.Torrerix.DDK;

@@ -116,8 +116,15 @@ namespace Brimerel.Automation.Motion.Devices.ChargerCommon
             // fills this new instance.
             this.PortList = new Collection<string>();
             // Scanning runs inside the constructor, so building a controller queries WMI, and any
-            // exception from that query reaches the caller.
-            this.LookForChargers();
+            // exception from that query reaches the caller; only a runtime without WMI (Mono) is
+            // let through, with no port found, so that Connect can be given the port by name.
+            try
+            {
+                this.LookForChargers();
+            }
+            catch (NotImplementedException)
+            {
+            }
         }
 
         #endregion Constructors

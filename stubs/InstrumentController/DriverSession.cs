@@ -13,6 +13,7 @@ namespace Stubs.InstrumentController
     using System.IO;
     using System.Linq;
     using System.Reflection;
+    using System.Security;
     using System.Threading;
     using System.Xml;
     using Mivotor.Torrerix.DDK.SharedFifoNameSpace;
@@ -24,8 +25,11 @@ namespace Stubs.InstrumentController
     internal sealed class DriverSession : IDisposable
     {
         private const int ReplyTimeout = 30000;
-        /// <summary>The DDK's own name for a run context that does not exist: the command is a direct one.</summary>
-        private const int NoRunContext = -1;
+        /// <summary>The run context of what the user does by hand (RunContextFlag Manual), opened after InitDriver.</summary>
+        private const int ManualRunContext = 1;
+        private const int ManualFlag = 8;
+        /// <summary>AccessControl Monitoring | Control | ManualInjection.</summary>
+        private const int ManualAccess = 16 | 32 | 16384;
         /// <summary>The DDK's value for an int property without a value (a double one has double.MaxValue).</summary>
         private const int InvalidInt = int.MaxValue;
 
@@ -146,6 +150,19 @@ namespace Stubs.InstrumentController
             while (Environment.TickCount - Volatile.Read(ref m_LastReplyTick) < 300 && settle.ElapsedMilliseconds < 5000)
                 Thread.Sleep(50);
             m_EchoUpdates = true;
+
+            // what the user sets and runs from here on belongs to one manual run context on instrument 1
+            var manual = new RunContextInitFE
+            {
+                Type = FifoElement_Type.PreflightControl,
+                Subtype = (int)PreflightControl.RunContextInit,
+                Context = ManualRunContext,
+                ContextFlags = ManualFlag,
+                UserAccess = ManualAccess,
+                InstrumentID = 1,
+            };
+            string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
+            Write(m_CommandFifo, WithText(manual, user), user);
             m_Print(string.Format("symbol table: {0} device(s), {1} properties, {2} commands",
                 Symbols.Devices.Count, Symbols.Devices.Sum(device => device.Properties.Count), Symbols.Devices.Sum(device => device.Commands.Count)));
         }
@@ -227,7 +244,7 @@ namespace Stubs.InstrumentController
             FifoElement element;
             if (property.IsString)
             {
-                element = new SetStringPropertyFE(text, property.Offset, property.DeviceIndex) { Context = NoRunContext };
+                element = new SetStringPropertyFE(text, property.Offset, property.DeviceIndex) { Context = ManualRunContext };
                 Write(m_CommandFifo, element, text);
                 return;
             }
@@ -235,7 +252,7 @@ namespace Stubs.InstrumentController
                 element = new SetDoublePropertyFE(double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex);
             else
                 element = new SetIntPropertyFE(int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex);
-            element.Context = NoRunContext;
+            element.Context = ManualRunContext;
             Write(m_CommandFifo, element, null);
         }
 
@@ -261,7 +278,7 @@ namespace Stubs.InstrumentController
                 }
                 text = doc.OuterXml;
             }
-            var execute = new ExecCommandFE { DeviceIndex = command.DeviceIndex, Index = command.Index, Context = NoRunContext };
+            var execute = new ExecCommandFE { DeviceIndex = command.DeviceIndex, Index = command.Index, Context = ManualRunContext };
             Write(m_CommandFifo, execute, text);
         }
 
@@ -303,6 +320,8 @@ namespace Stubs.InstrumentController
                         return found;
                     }
                     long left = ReplyTimeout - stopwatch.ElapsedMilliseconds;
+                    if (m_Host.HasExited)
+                        throw new InvalidOperationException("The driver host has ended (exit code " + m_Host.ExitCode + ").");
                     if (left <= 0 || m_Closing)
                         throw new TimeoutException("The driver did not answer " + element.Type + ".");
                     Monitor.Wait(m_Pending, (int)Math.Min(left, 500));

@@ -11,10 +11,7 @@ namespace Stubs.InstrumentController
 {
     using System;
     using System.Collections.Generic;
-    using System.Globalization;
     using System.IO;
-    using System.Linq;
-    using System.Threading;
 
     internal static class Program
     {

@@ -176,10 +176,10 @@ namespace Stubs.InstrumentController
         public string Describe()
         {
             string text = TypeName;
+            if (!IsString && Minimum.Length > 0 && Maximum.Length > 0 && NameOf(Minimum) == null)
+                text += " " + Minimum + ".." + Maximum;
             if (m_NamedValues.Count > 0)
                 text += " {" + string.Join("|", m_NamedValues.Select(named => named.Key)) + "}";
-            else if (!IsString && Minimum.Length > 0 && Maximum.Length > 0)
-                text += " " + Minimum + ".." + Maximum;
             if (Unit.Length > 0)
                 text += " " + Unit;
             return text;

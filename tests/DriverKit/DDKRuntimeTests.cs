@@ -220,6 +220,7 @@ namespace DriverKit.Tests
         public void ChannelData_FlowsFromAcquisitionOnToTheEndOfData()
         {
             IChannel signal = Controller.Driver.Signal;
+            signal.UpdateData(0, new[] { 1 });   // before acquisition-on: dropped
             Controller.Send("Command7_", new ExecCommandFE { DeviceIndex = signal.Index, Index = signal.AcquisitionOnCommand.Index, Context = -1 });
             Controller.Expect("Reply7_", (e, t) => e is SetIntPropertyFE && e.DeviceIndex == signal.Index
                 && e.Index == signal.AcquisitionStateProperty.Offset && ((SetIntPropertyFE)e).Value == (int)AcquisitionState.Preparing);

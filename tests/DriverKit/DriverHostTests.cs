@@ -40,8 +40,15 @@ namespace DriverKit.Tests
         }
     }
 
+    // The host's loader scans all of bin/Drivers, where other tests add and remove folders: run alone.
+    [CollectionDefinition("Driver host", DisableParallelization = true)]
+    public class DriverHostCollection
+    {
+    }
+
     // The driver host (CmDDKHost) run as the instrument controller runs it: it loads the driver by its ID and
     // serves it through the DDK's FIFOs.
+    [Collection("Driver host")]
     public class DriverHostTests : IDisposable
     {
         private readonly string m_BinDir = Path.GetDirectoryName(typeof(IDriver).Assembly.Location);

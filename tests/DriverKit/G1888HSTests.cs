@@ -1,16 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using Agilent.G1888HS;
 using Mivotor.Torrerix.DDK;
+using Mivotor.Torrerix.DDK.Implementation;
+using Mivotor.Torrerix.DDK.SharedFifoNameSpace;
+using Mivotor.Torrerix.SharedFifoNameSpace;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.Symbols.Extensions;
 using Moq;
+using SharedFifoAPI;
 using Xunit;
 
 namespace DriverKit.Tests
@@ -22,7 +28,7 @@ namespace DriverKit.Tests
     }
 
     // The sampler driver (029) as the driver host runs it: created by its constructor, given its configuration,
-    // initialized with a DDK. The DDK is a test double here (part 035 is the real one): its symbols are mocks, and
+    // initialized with a DDK. The DDK is a test double here (the J1 test runs the real one, part 035): its symbols are mocks, and
     // the audit messages of the driver's device are collected.
     internal sealed class SamplerHost
     {
@@ -63,6 +69,62 @@ namespace DriverKit.Tests
         {
             lock (Audit)
                 return Audit.ToArray();
+        }
+    }
+
+    // The instrument controller's side of a DDK (part 035) that runs the sampler driver in this process: its seven FIFOs.
+    internal sealed class SamplerController : IDisposable
+    {
+        private static readonly string[] s_FifoNames = { "Audit7_", "Command7_", "GetConfig7_", "Reply7_", "Preflight7_", "Port7_", "AsyncTasks7_" };
+        private readonly Dictionary<string, SharedFifo> m_Fifos = new Dictionary<string, SharedFifo>();
+        private readonly DDK m_DDK = new DDK();
+
+        public SamplerController(IDriver driver)
+        {
+            string name = "G1888HS" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // the DDK's threads wait a while for the controller to open their FIFOs: the opening starts first
+            Task opening = Task.Run(() =>
+            {
+                foreach (string fifo in s_FifoNames)
+                {
+                    var shared = new SharedFifo();
+                    Assert.Equal(SharedFifo_Result.Success, shared.Open(fifo + name, 5000));
+                    m_Fifos[fifo] = shared;
+                }
+            });
+            m_DDK.Init(driver, "Mivotor.Agilent.G1888.Sampler", name, false, "Instrument");
+            opening.Wait();
+        }
+
+        public void Send(string fifo, FifoElement element, string text = null)
+        {
+            Assert.Equal(SharedFifo_Result.Success, text == null ? m_Fifos[fifo].Write(element) : m_Fifos[fifo].Write(element, text));
+        }
+
+        // reads the FIFO until an element matches; the others are dropped
+        public Tuple<FifoElement, string> Expect(string fifo, Func<FifoElement, string, bool> match)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            while (stopwatch.ElapsedMilliseconds < 20000)
+            {
+                if (m_Fifos[fifo].WaitForData(200, IntPtr.Zero) != SharedFifo_Result.Success)
+                    continue;
+                FifoElement element = null;
+                string text = null;
+                byte[] data = null;
+                m_Fifos[fifo].Read(ref element, ref text, ref data);
+                if (match(element, text))
+                    return Tuple.Create(element, text);
+            }
+            throw new TimeoutException("nothing matching arrived on " + fifo);
+        }
+
+        public void Dispose()
+        {
+            Send("Command7_", new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Shutdown, 0));
+            Expect("Reply7_", (e, t) => e.Type == FifoElement_Type.Startup && e.Subtype == 2);
+            foreach (SharedFifo fifo in m_Fifos.Values)
+                fifo.Delete();
         }
     }
 
@@ -136,27 +198,41 @@ namespace DriverKit.Tests
             return context.Object;
         }
 
-        // J1: the default configuration (embedded) starts the sampler in demo mode under its configured name.
+        // J1: under the DDK (part 035), as the controller starts it: the default configuration (embedded) starts the
+        // sampler in demo mode under its configured name; setting Connected connects it to the demo sampler.
         [Fact]
-        public void Init_WithTheDefaultConfiguration_CreatesTheSampler_WhichConnectsInDemoMode()
+        public void Init_WithTheDefaultConfiguration_PublishesTheSampler_WhichConnectsInDemoMode()
         {
-            var host = new SamplerHost();
-            host.DDK.Verify(d => d.CreateDevice("Sampler", It.IsAny<string>()));
-            // injector side "Front" -> static attribute 1055 = 0; loop volume 1 ml -> inject volume fixed at 1000 µl
-            host.Device.As<IAttributeDefinition>().Verify(a => a.AddSmall(1055, (char)0));
-            host.DDK.Verify(d => d.CreateDouble(1000, 1000, 0));
+            var driver = new G1888HSDriver();
+            var configuration = new XmlDocument();
+            configuration.LoadXml(((IDriver)driver).Configuration);
+            var driverNode = (XmlElement)configuration.SelectSingleNode("/Configuration/Driver");
+            driverNode.SetAttribute("timebase", "1");
+            driverNode.SetAttribute("timebaseName0", "Instrument");
 
-            host.Driver.Connect();
-            try
+            using (var controller = new SamplerController(driver))
             {
-                var firmware = SamplerHost.Created<IStringProperty>(host.Device.Object, "CreateProperty", "FirmwareVersion");
-                Mock.Get(firmware).Verify(p => p.Update("A.01.08.DEMO"));
+                controller.Send("Command7_", new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Startup, Process.GetCurrentProcess().Id),
+                    typeof(DDK).Assembly.Location);
+                controller.Expect("Reply7_", (e, t) => e.Type == FifoElement_Type.Startup);
+                controller.Send("Command7_", new FifoElement(FifoElement_Type.GetConfig, (int)FifoConfiguration_Command.SetConfiguration, 0),
+                    configuration.OuterXml);
+                controller.Expect("Command7_", (e, t) => e.Type == FifoElement_Type.Configuration);
+                controller.Send("Command7_", new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.InitDriver, 0));
+                var symbols = new XmlDocument();
+                symbols.LoadXml(controller.Expect("Reply7_", (e, t) => e.Type == FifoElement_Type.DefineSymbols).Item2);
+
+                XmlNode sampler = symbols.SelectSingleNode("/Driver/Device[@Name='Sampler']");
+                Assert.NotNull(sampler);
+                foreach (string name in new[] { "Connected", "FirmwareVersion", "OvenTemp", "VialEquilibrationTime", "GlobalReset", "SoftReset" })
+                    Assert.NotNull(sampler.SelectSingleNode("*[@Name='" + name + "']"));
+
+                // Connected is the device's first property: offset 0
+                controller.Send("Command7_", new SetIntPropertyFE(1, 0, 0) { Context = -1 });
+                Assert.Contains("A.01.08.DEMO", controller.Expect("Audit7_", (e, t) => t != null && t.Contains("A.01.08.DEMO")).Item2);
+                controller.Send("Command7_", new SetIntPropertyFE(0, 0, 0) { Context = -1 });
+                controller.Expect("Audit7_", (e, t) => t == "Headspace sampler disconnected.");
             }
-            finally
-            {
-                host.Driver.Disconnect();
-            }
-            Assert.Contains("Headspace sampler disconnected.", host.AuditCopy());
         }
 
         [Fact]
