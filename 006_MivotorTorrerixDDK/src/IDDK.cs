@@ -43,5 +43,25 @@ namespace Mivotor.Torrerix.DDK
         void FireSetFlowRate(IPumpFlowPort_Provider port, float flValue);
 
         void FirePumpMessage(IPumpFlowPort_Provider port, PumpFlowPort_MessageEN pumpMsg);
+
+        /// <summary>
+        /// Offers an input port of the driver to other drivers (from IPortProvidingDriver.InitPorts).
+        /// </summary>
+        IInputPort_Provider CreateInputPort(IPortProvidingDriver driver, string portName);
+
+        /// <summary>
+        /// Asks the host for a port of another driver, named "driver\port".
+        /// </summary>
+        IPort_User AllocatePort(IPortUsingDriver driver, PortTypes portType, string portIdentifier);
+
+        /// <summary>
+        /// Reports the diagnostics runs of the driver's devices to the host.
+        /// </summary>
+        IDiagnostics Diagnostics { get; }
+
+        /// <summary>
+        /// Hands a tune report to the host, which files it with the instrument.
+        /// </summary>
+        void SaveTuneReport(System.IO.Stream reportReader, TuneReportMetaData metaData);
     }
 }

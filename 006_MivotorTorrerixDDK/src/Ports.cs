@@ -86,6 +86,10 @@ namespace Mivotor.Torrerix.DDK
 
     public interface IInputPort_Provider : IPort_Provider
     {
+        /// <summary>
+        /// Sends a changed state of the input to the drivers that allocated it.
+        /// </summary>
+        void Update(bool newValue);
     }
 
     public interface IRelayPort_Provider : IPort_Provider

@@ -370,7 +370,8 @@ namespace AlgorithmsLayer
     /// <summary>
     /// Reads deamidation result files: files whose name contains "Summary" are summaries (with a
     /// header line: new format, else old), ".raw" files are listed as raw files, every other
-    /// file is the data of one peptide.
+    /// file is the data of one peptide (old format when it has the abundance widths or the time
+    /// table, else new).
     /// </summary>
     public DeamidationResults ReadDeamidationResults(List<string> filenames)
     {
@@ -396,9 +397,13 @@ namespace AlgorithmsLayer
         }
         else
         {
-          using (var reader = File.OpenText(filename))
+          // The old peptide format carries the abundance profile and the time table; the new one
+          // only the fitted peak.
+          string text = File.ReadAllText(filename);
+          bool oldFormat = text.Contains("Peak Width (abundance=") || text.Contains("Time,Original Peptide");
+          using (var reader = new StringReader(text))
           {
-            results.ListDeamidationPeptideData.Add(ParseDeamidationPeptideFileNewFormat(reader));
+            results.ListDeamidationPeptideData.Add(oldFormat ? ParseDeamidationPeptideFileOldFormat(reader) : ParseDeamidationPeptideFileNewFormat(reader));
           }
         }
       }

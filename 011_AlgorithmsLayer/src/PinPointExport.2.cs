@@ -224,8 +224,13 @@ namespace AlgorithmsLayer
                 endTime = time;
             }
             int proteinId = proteins == null ? 0 : proteins.IndexOf(feature.ProteinId) + 1;
-            return new PeptideInfo(peptide, sequence, modificationText, formula ?? "", "", mass, startTime, endTime, charge, feature.Index, 0, proteinId,
+            var info = new PeptideInfo(peptide, sequence, modificationText, formula ?? "", "", mass, startTime, endTime, charge, feature.Index, 0, proteinId,
                 isNucleotide, feature.Comment ?? "", modifications);
+            if (time == 0.0)
+                return info;
+
+            // Only the copy constructor takes a retention time; it leaves the lists to be set.
+            return new PeptideInfo(info, mass, time, 0) { Modifications = modifications, Isotopes = new List<double>() };
         }
     }
 }

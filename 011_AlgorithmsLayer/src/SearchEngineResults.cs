@@ -117,7 +117,7 @@ namespace AlgorithmsLayer
                 if (s.StartsWith("CometVersion"))
                 {
                     fields = s.Split(new char[] { '\t' });
-                    if (fields.Length > 0)
+                    if (fields.Length > 3)
                     {
                         // The fourth tab field of the CometVersion line is taken as the FASTA path
                         // used later.

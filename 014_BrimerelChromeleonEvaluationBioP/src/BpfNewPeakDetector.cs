@@ -27,9 +27,9 @@ namespace Brimerel.Chromeleon.Evaluation.BioPharmaFinder
 		{
 			var detectComponentParameters = ReadParameters();
 
-			// The working folder must already exist here; createIfNotExist is false, so the folder
-			// is not created for this run.
-			using (var massAnalyzer = new MassAnalyzerAccess(m_WorkingFolder, createIfNotExist: false))
+			// The working folder is kept after the run (no clean-up), so the result file stays in
+			// it for the caller.
+			using (var massAnalyzer = new MassAnalyzerAccess(m_WorkingFolder, cleanUpWorkingFolder: false))
 			{
 				massAnalyzer.DetectComponents(m_InputFiles, detectComponentParameters);
 			}

@@ -105,7 +105,11 @@ namespace Mivotor.Torrerix.DDK.Implementation
             if (Owner != null && Owner.Type == SymbolType.Property)
                 // A Command-Output or -error is hidden behind a Property.
                 return Owner.Owner;
-            return Owner; // Enable, Disable or Ready.
+            // A struct's symbols belong to the struct's device (a struct gets no device events).
+            ISymbol owner = Owner;
+            while (owner != null && owner.Type == SymbolType.Struct)
+                owner = owner.Owner;
+            return owner; // Enable, Disable or Ready.
         }
 
         internal DDK MyDDKImpl

@@ -57,8 +57,8 @@ namespace BrimerelFisher.PepFindAlg.ProteinDigester
 
     /// <summary>
     /// A peptide of a digest: its sequence, 1-based start and end in its protein, the protein's
-    /// number (1-based, in target order) and length, mass, missed cleavages, the residues before
-    /// and after it, and the repeat and isomer traits the caller assigns.
+    /// number (1-based, in target order) and length, mass, missed cleavages, and the repeat and
+    /// isomer traits the caller assigns.
     /// </summary>
     public class Peptide
     {
@@ -83,10 +83,6 @@ namespace BrimerelFisher.PepFindAlg.ProteinDigester
         public double Mass { get; set; }
 
         public int MissedCleavages { get; set; }
-
-        public char PreAminoAcid { get; set; }
-
-        public char PostAminoAcid { get; set; }
 
         public int RepeatCount { get; set; }
 
@@ -168,7 +164,7 @@ namespace BrimerelFisher.PepFindAlg.ProteinDigester
         }
 
         /// <summary>The neutral mass of a sequence: residues plus one water.</summary>
-        public double PeptideMass(string sequence)
+        private double PeptideMass(string sequence)
         {
             int column = _massType == MassType.Monoisotopic ? 0 : 1;
             double mass = _massType == MassType.Monoisotopic ? WaterMonoisotopic : WaterAverage;
@@ -260,9 +256,7 @@ namespace BrimerelFisher.PepFindAlg.ProteinDigester
                     ProteinNumber = proteinNumber,
                     ProteinLength = length,
                     Mass = mass,
-                    MissedCleavages = boundaries.Count(b => b > span.Item1 && b < span.Item2),
-                    PreAminoAcid = span.Item1 > 0 ? sequence[span.Item1 - 1] : '-',
-                    PostAminoAcid = span.Item2 < length ? sequence[span.Item2] : '-'
+                    MissedCleavages = boundaries.Count(b => b > span.Item1 && b < span.Item2)
                 });
             }
         }

@@ -493,6 +493,11 @@ namespace AlgorithmsLayer
                 feature.Area += 0.5 * (chromatogram.Intensities[a] + chromatogram.Intensities[b]) * (chromatogram.Times[b] - chromatogram.Times[a]);
             }
             int apex = inside.OrderByDescending(i => chromatogram.Intensities[i]).First();
+            if (chromatogram.Intensities[apex] <= 0)
+            {
+                // Nothing of the m/z in the window: area and height stay 0, the times as they were.
+                return;
+            }
             feature.Height = chromatogram.Intensities[apex];
             feature.RetentionTime = chromatogram.Times[apex];
             feature.ApexScan = chromatogram.Scans[apex];

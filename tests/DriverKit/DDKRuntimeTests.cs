@@ -83,11 +83,17 @@ namespace DriverKit.Tests
         public static readonly string[] FifoNames = { "Audit7_", "Command7_", "GetConfig7_", "Reply7_", "Preflight7_", "Port7_", "AsyncTasks7_" };
         public readonly Dictionary<string, SharedFifo> Fifos = new Dictionary<string, SharedFifo>();
         public readonly DDK DDK = new DDK();
-        public readonly RuntimeTestDriver Driver = new RuntimeTestDriver();
+        public readonly RuntimeTestDriver Driver;
         public readonly string Name = "RuntimeTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        public ControllerSide()
+        public ControllerSide() : this(new RuntimeTestDriver(), "DriverKit.Tests.RuntimeTestDriver")
         {
+        }
+
+        /// <summary>The DDK of another test driver (Driver stays null).</summary>
+        public ControllerSide(IDriver driver, string driverID)
+        {
+            Driver = driver as RuntimeTestDriver;
             // every DDK thread gives the controller one second to open its FIFO, so the opening starts first
             Task opening = Task.Run(() =>
             {
@@ -98,7 +104,7 @@ namespace DriverKit.Tests
                     Fifos[fifo] = shared;
                 }
             });
-            DDK.Init(Driver, "DriverKit.Tests.RuntimeTestDriver", Name, false, "Instrument");
+            DDK.Init(driver, driverID, Name, false, "Instrument");
             opening.Wait();
         }
 

@@ -54,6 +54,19 @@ namespace Transport.Tests
       Assert.True(condition());
     }
 
+    /// <summary>The text of a dump file; empty while the transport still holds it open.</summary>
+    private static string Dump(string directory, string file)
+    {
+      try
+      {
+        return File.ReadAllText(Path.Combine(directory, file));
+      }
+      catch (IOException)
+      {
+        return "";
+      }
+    }
+
     // J1: the manager finds formatter and transport by their names and connects through them.
     [Fact]
     public void ManagerChainsFormatterAndTransportByName()
@@ -179,9 +192,11 @@ namespace Transport.Tests
         {
           Exchange(manager, module, new CommandTransaction("Lamp"), "Lamp=OK");
           module.Unplug();
-          WaitFor(() => !manager.IsConnected());
-          Assert.Contains("sent: 0001~Lamp", File.ReadAllText(Path.Combine(dumps, "SentMessages.txt")));
-          Assert.Contains("Disconnect reason: ReadFailure", File.ReadAllText(Path.Combine(dumps, "ReceivedMessages.txt")));
+          // the link is closed first; then the reader writes the reason into each dump file and closes it, the sent one last
+          WaitFor(() => Dump(dumps, "SentMessages.txt").Contains("Disconnect reason: ReadFailure"));
+          Assert.False(manager.IsConnected());
+          Assert.Contains("sent: 0001~Lamp", Dump(dumps, "SentMessages.txt"));
+          Assert.Contains("Disconnect reason: ReadFailure", Dump(dumps, "ReceivedMessages.txt"));
         }
         finally
         {

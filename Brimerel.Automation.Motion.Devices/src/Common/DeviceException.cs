@@ -9,14 +9,6 @@ namespace Brimerel.Automation.Motion.Devices.Common
     public class DeviceException : Exception
     {
         /// <summary>
-        /// Initializes a new instance of the DeviceException class.
-        /// </summary>
-        public DeviceException()
-            : base("The device did not carry out the request.")
-        {
-        }
-
-        /// <summary>
         /// Initializes a new instance of the DeviceException class with a message.
         /// </summary>
         /// <param name="message">What went wrong.</param>

@@ -49,11 +49,7 @@ namespace BrimerelFisher.CommonCore.Data.Business
 
         public double BasePeakIntensity { get; set; }
 
-        public double TIC { get; set; }
-
         public bool IsCentroidScan { get; set; }
-
-        public string ScanType { get; set; }
     }
 
     /// <summary>
@@ -69,19 +65,6 @@ namespace BrimerelFisher.CommonCore.Data.Business
             Flags = new PeakOptions[0];
             SegmentSizes = new int[0];
             Ranges = new Range[0];
-        }
-
-        /// <summary>A one-segment scan over the given readings.</summary>
-        public static SegmentedScan FromReadings(double[] positions, double[] intensities, double lowMass, double highMass)
-        {
-            return new SegmentedScan
-            {
-                Positions = positions,
-                Intensities = intensities,
-                Flags = new PeakOptions[positions.Length],
-                SegmentSizes = new[] { positions.Length },
-                Ranges = new[] { new Range(lowMass, highMass) }
-            };
         }
 
         public int SegmentCount
@@ -104,19 +87,6 @@ namespace BrimerelFisher.CommonCore.Data.Business
 
         public Range[] Ranges { get; set; }
 
-        /// <summary>Sum of the intensities whose position lies in [low, high].</summary>
-        public double SumIntensities(double low, double high)
-        {
-            double sum = 0;
-            for (int i = 0; i < PositionCount; i++)
-            {
-                if (Positions[i] >= low && Positions[i] <= high)
-                {
-                    sum += Intensities[i];
-                }
-            }
-            return sum;
-        }
     }
 
     /// <summary>
@@ -135,8 +105,6 @@ namespace BrimerelFisher.CommonCore.Data.Business
             Charges = new double[0];
             Flags = new PeakOptions[0];
         }
-
-        public int ScanNumber { get; set; }
 
         public int Length
         {

@@ -43,11 +43,6 @@ namespace BrimerelFisher.CommonCore.Data.Business
             get { return Intensities; }
             set { Intensities = value; }
         }
-
-        public int Length
-        {
-            get { return Times.Length; }
-        }
     }
 
     /// <summary>

@@ -57,11 +57,6 @@ namespace BrimerelFisher.CommonCore.Element
                 return isotopes;
             }
         }
-
-        public double MonoisotopicMass(string symbol)
-        {
-            return this[symbol].OrderByDescending(i => i.Abundance).First().Mass;
-        }
     }
 
     /// <summary>Algorithm used to centroid a simulated profile.</summary>
@@ -90,8 +85,8 @@ namespace BrimerelFisher.CommonCore.Element
     /// Simulates the isotope pattern of a formula or peptide. The composition is FormulaToSimulate
     /// (element symbols with counts, e.g. "C6H12O6"; with IsPeptide, one-letter amino acids) plus
     /// water when AddWater is set and, for positive charges, the Adduct once. A positive charge z
-    /// then adds z-1 protons and removes one electron per charge, a negative charge removes |z|
-    /// protons, charge 0 gives neutral masses. Fine isotopes closer than m/ResolvingPower are
+    /// then takes one electron from the adduct and adds z-1 protons ([M+zH]z+ for adduct "H"), a
+    /// negative charge removes |z| protons, charge 0 gives neutral masses. Fine isotopes closer than m/ResolvingPower are
     /// merged into one centroid; centroids below 0.01 % of the largest are dropped. Results are in
     /// increasing m/z.
     /// </summary>
@@ -211,7 +206,8 @@ namespace BrimerelFisher.CommonCore.Element
             int z = Math.Abs(Charge);
             if (Charge > 0)
             {
-                shift = (Charge - 1) * ProtonMass - Charge * ElectronMass;
+                // The adduct gives up one electron, each further charge is a proton.
+                shift = (Charge - 1) * ProtonMass - ElectronMass;
             }
             else if (Charge < 0)
             {

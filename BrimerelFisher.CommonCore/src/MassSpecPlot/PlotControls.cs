@@ -26,8 +26,8 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
             get { return null; }
         }
 
-        /// <summary>Draws headings and plot into a rectangle of any Graphics (screen or bitmap).</summary>
-        public void DrawPlot(Graphics graphics, Rectangle bounds)
+        /// <summary>Draws headings and plot into a rectangle.</summary>
+        private void DrawPlot(Graphics graphics, Rectangle bounds)
         {
             graphics.FillRectangle(Brushes.White, bounds);
             Rectangle plotArea = DrawTopHeadings(graphics, bounds);
@@ -36,17 +36,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
                 Plot.Draw(graphics, plotArea, Font);
             }
             DrawCornerHeading(graphics, plotArea);
-        }
-
-        /// <summary>Renders the control at its size into a new bitmap.</summary>
-        public Bitmap RenderToBitmap()
-        {
-            var bitmap = new Bitmap(System.Math.Max(1, Width), System.Math.Max(1, Height));
-            using (var graphics = Graphics.FromImage(bitmap))
-            {
-                DrawPlot(graphics, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
-            }
-            return bitmap;
         }
 
         /// <summary>Tells the control that new data is in place, so it is drawn again.</summary>

@@ -154,7 +154,7 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             float lineHeight = font.GetHeight(graphics);
             float charWidth = graphics.MeasureString("0", font).Width * 0.6f;
-            var area = new RectangleF(bounds.Left + 6 * charWidth, bounds.Top + lineHeight, bounds.Width - 6 * charWidth - RightSpace(charWidth), bounds.Height - 3 * lineHeight);
+            var area = new RectangleF(bounds.Left + 6 * charWidth, bounds.Top + lineHeight, bounds.Width - 6 * charWidth - RightSpace(charWidth), bounds.Height - 3.4f * lineHeight);
             if (area.Width <= 10 || area.Height <= 10)
             {
                 return;
@@ -556,11 +556,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
 
         public string SubTitle { get; private set; }
 
-        public XYPoint[] Curve
-        {
-            get { return _curve; }
-        }
-
         /// <summary>Axis titles: x is the amount with its units, y the response title and label.</summary>
         public void SetAxesLabels(string units, string xTemplate, string yTemplate, string xLabel, string yLabel)
         {
@@ -617,7 +612,7 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             float lineHeight = font.GetHeight(graphics);
             float charWidth = graphics.MeasureString("0", font).Width * 0.6f;
-            var area = new RectangleF(bounds.Left + 8 * charWidth, bounds.Top + lineHeight, bounds.Width - 10 * charWidth, bounds.Height - 3 * lineHeight);
+            var area = new RectangleF(bounds.Left + 8 * charWidth, bounds.Top + lineHeight, bounds.Width - 10 * charWidth, bounds.Height - 3.4f * lineHeight);
             if (area.Width <= 10 || area.Height <= 10)
             {
                 return;

@@ -226,12 +226,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot
             _ranges[segment] = new DoubleRange(low, high);
         }
 
-        /// <summary>The mass range of a segment; the scan's range when none was set.</summary>
-        public DoubleRange GetSegmentMassRange(int segment)
-        {
-            return _ranges[segment] ?? new DoubleRange(LowMass, HighMass);
-        }
-
         /// <summary>All readings of all segments in order.</summary>
         public IEnumerable<PeaksPoint> AllReadings()
         {
@@ -575,11 +569,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot
         public Font Font { get; set; }
 
         public Create LateCreate { get; set; }
-
-        public IList<TextItem> Items
-        {
-            get { return _items.AsReadOnly(); }
-        }
 
         public void ClearMessages()
         {

@@ -10,7 +10,8 @@ namespace BrimerelFisher.CommonCore.PeakDetect
     /// Finds the peaks of a chromatogram. The baseline is the 10th percentile of the intensities,
     /// the noise the RMS deviation from it of the points below the median. Every local maximum
     /// whose height above the baseline reaches MinimumSignalToNoise times the noise is a peak; its
-    /// edges are where the signal stops falling on either side (or reaches the baseline), and its
+    /// edges are where the signal stops falling on either side (or comes within the noise, at
+    /// least 0.5 % of the peak height, of the baseline), and its
     /// area is the trapezoid sum of the height above the baseline between them.
     /// </summary>
     public class Integrator
@@ -63,13 +64,16 @@ namespace BrimerelFisher.CommonCore.PeakDetect
                     continue;
                 }
 
+                // The edges end where the signal stops falling or comes within the noise (at
+                // least 0.5 % of the height) of the baseline.
+                double edge = Math.Max(noise, 0.005 * height);
                 int left = i;
-                while (left > 0 && left > lastRight && values[left - 1] <= values[left] && values[left] > baseline)
+                while (left > 0 && left > lastRight && values[left - 1] <= values[left] && values[left] - baseline > edge)
                 {
                     left--;
                 }
                 int right = i;
-                while (right < n - 1 && values[right + 1] <= values[right] && values[right] > baseline)
+                while (right < n - 1 && values[right + 1] <= values[right] && values[right] - baseline > edge)
                 {
                     right++;
                 }
