@@ -1069,7 +1069,9 @@ namespace Agilent.G1888HS
 				if (m_StatusText == StTextRunning)
 					return false;	// abort connect because gc is started
 
-				// start the worker thread
+				// start the worker thread; its stop flag is cleared before it starts, so a disconnect
+				// that comes before the thread runs is not undone by it
+				ThreadBreak = false;
 				m_WorkerThread = new Thread(new ThreadStart(WorkerThreadBody));
 				m_WorkerThread.Name = "G1888 worker thread";
 				m_WorkerThread.Start();
@@ -3188,8 +3190,6 @@ namespace Agilent.G1888HS
 		//--------WorkerThreadBody---------------
 		private void WorkerThreadBody()
 		{
-			ThreadBreak = false;
-
 			while (!ThreadBreak)
 			{
 				// After a soft reset the worker only counts down m_ResetCounter, one tick per
