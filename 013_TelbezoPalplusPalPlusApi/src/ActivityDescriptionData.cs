@@ -92,11 +92,6 @@ namespace Telbezo.Palplus.PalPlusApi
             get { return this.visibility; }
         }
 
-        public ActivityCharacteristics Characteristics
-        {
-            get { return this.characteristics; }
-        }
-
         public bool HasOutput
         {
             get { return this.outputParameterDescriptions.Count > 0; }

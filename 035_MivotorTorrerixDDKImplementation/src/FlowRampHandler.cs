@@ -10,6 +10,7 @@ using Mivotor.Common;
 namespace Mivotor.Torrerix.DDK.Implementation
 {
     using PhysicalUnits = Mivotor.Common.PhysicalUnits;
+    using RampHandlerResources = CmHelpers.Properties.RampHandlerResources;
 
     /// <summary>
     /// Utility Class to handler nominal flow,actuel flow and solvent composition ramps

@@ -5,8 +5,7 @@
 // symbols, set properties, run commands and open the driver's configuration plug-in. Audit messages, property
 // values and data from the driver are printed as they arrive.
 //
-//   InstrumentController.exe <driverID> [--name <name>] [--instrument <name>] [--param "<parameter>=<value>"]...
-//                            [--script <file>] [-c "<command>"]...
+//   InstrumentController.exe <driverID> [--param "<parameter>=<value>"]... [--script <file>] [-c "<command>"]...
 namespace Stubs.InstrumentController
 {
     using System;
@@ -29,7 +28,7 @@ namespace Stubs.InstrumentController
         [STAThread]
         private static int Main(string[] args)
         {
-            string driverID = null, name = null, instrument = "Instrument1", script = null;
+            string driverID = null, script = null;
             var parameters = new List<KeyValuePair<string, string>>();
             var commands = new List<string>();
             try
@@ -38,12 +37,6 @@ namespace Stubs.InstrumentController
                 {
                     switch (args[i])
                     {
-                        case "--name":
-                            name = args[++i];
-                            break;
-                        case "--instrument":
-                            instrument = args[++i];
-                            break;
                         case "--param":
                             string[] pair = args[++i].Split(new[] { '=' }, 2);
                             if (pair.Length != 2)
@@ -69,14 +62,13 @@ namespace Stubs.InstrumentController
             catch (Exception exception) when (exception is ArgumentException || exception is IndexOutOfRangeException)
             {
                 Console.Error.WriteLine(exception.Message);
-                Console.Error.WriteLine("usage: InstrumentController.exe <driverID> [--name <name>] [--instrument <name>] [--param \"<parameter>=<value>\"]... [--script <file>] [-c \"<command>\"]...");
+                Console.Error.WriteLine("usage: InstrumentController.exe <driverID> [--param \"<parameter>=<value>\"]... [--script <file>] [-c \"<command>\"]...");
                 return 2;
             }
-            // the instance name defaults to the last part of the driver ID
-            if (name == null)
-                name = driverID.Substring(driverID.LastIndexOf('.') + 1);
+            // the instance name is the last part of the driver ID
+            string name = driverID.Substring(driverID.LastIndexOf('.') + 1);
 
-            using (var session = new DriverSession(driverID, name, instrument, Print))
+            using (var session = new DriverSession(driverID, name, "Instrument1", Print))
             {
                 try
                 {

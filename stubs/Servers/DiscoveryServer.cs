@@ -2,8 +2,8 @@
 // the user-management server and the licence server. The domain controller (here: the user-management
 // server) is online while its user list can be read.
 using System;
-using System.Net;
 using Brimerel.Torrerix.Common.LicenseManagement;
+using Mivotor.Common.Utilities;
 using Mivotor.Torrerix.Common.UserManagement.Service;
 using Mivotor.Torrerix.Discovery.Client;
 using Mivotor.Torrerix.Discovery.Interfaces;
@@ -16,7 +16,7 @@ namespace Stubs.Servers
 
         public DiscoveryServer(DiscoverySource source)
         {
-            m_ServesThisMachine = IsThisMachine(source.FactoryType == FactoryType.Url ? new Uri(source.Path).Host : source.Path);
+            m_ServesThisMachine = UriHelper.IsHostLocal(source.FactoryType == FactoryType.Url ? new Uri(source.Path).Host : source.Path);
         }
 
         public bool IsDomainControllerOnline
@@ -39,13 +39,6 @@ namespace Stubs.Servers
                 return (T)(object)new LicenseServer();
             }
             return null;
-        }
-
-        private static bool IsThisMachine(string host)
-        {
-            return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(host, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase)
-                || (IPAddress.TryParse(host, out IPAddress address) && IPAddress.IsLoopback(address));
         }
     }
 }

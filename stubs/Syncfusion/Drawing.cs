@@ -22,15 +22,9 @@ namespace Syncfusion.Drawing
 
         public BrushInfo(GradientStyle style, Color color, Color gradientColor)
         {
-            Style = style;
             BackColor = color;
-            GradientColor = gradientColor;
         }
 
-        public GradientStyle Style { get; }
-
         public Color BackColor { get; }
-
-        public Color GradientColor { get; }
     }
 }

@@ -61,9 +61,6 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     {
         public string MappingName { get; set; }
 
-        /// <summary>Text of the column header; the MappingName when not set.</summary>
-        public string HeaderText { get; set; }
-
         public int Width { get; set; }
 
         public bool AllowGroupByColumn { get; set; } = true;
@@ -191,8 +188,6 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                                                         ?? new GridColumnDescriptor { MappingName = visible.Name });
             }
         }
-
-        internal static string HeaderOf(GridColumnDescriptor column) => string.IsNullOrEmpty(column.HeaderText) ? column.MappingName : column.HeaderText;
     }
 
     public class GridTableCellStyleInfo : GridStyleInfo
@@ -476,7 +471,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             m_Descriptors.Clear();
             GridTableDescriptor descriptor = TableDescriptor;
             m_Header.Visible = TopLevelGroupOptions.ShowColumnHeaders;
-            m_Header.Text = string.Join(" | ", descriptor.ShownColumns.Select(GridTableDescriptor.HeaderOf));
+            m_Header.Text = string.Join(" | ", descriptor.ShownColumns.Select(column => column.MappingName));
 
             var topLevelGroup = new Group(null, null);
             IList items = ListBindingHelper.GetList(m_DataSource) as IList ?? new object[0];
@@ -498,12 +493,10 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                     categories = groupBy.SortDirection == ListSortDirection.Ascending
                         ? categories.OrderBy(group => group.Key == null ? string.Empty : Convert.ToString(group.Key))
                         : categories.OrderByDescending(group => group.Key == null ? string.Empty : Convert.ToString(group.Key));
-                    GridColumnDescriptor groupColumn = descriptor.Columns.FirstOrDefault(column => column.MappingName == groupBy.Name);
-                    string caption = groupColumn != null ? GridTableDescriptor.HeaderOf(groupColumn) : groupBy.Name;
                     foreach (var category in categories)
                     {
                         var group = new Group(groupBy.Name, category.Key);
-                        group.Node = new TreeNode(caption + ": " + Convert.ToString(category.Key)) { Tag = group };
+                        group.Node = new TreeNode(groupBy.Name + ": " + Convert.ToString(category.Key)) { Tag = group };
                         topLevelGroup.GroupList.Add(group);
                         Tree.Nodes.Add(group.Node);
                         foreach (object item in category)

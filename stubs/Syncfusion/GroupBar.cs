@@ -17,12 +17,6 @@ namespace Syncfusion.Windows.Forms.Tools
 
     public class GroupBarItemSelectionChangingEventArgs : CancelEventArgs
     {
-        public GroupBarItemSelectionChangingEventArgs(int newSelected)
-        {
-            NewSelected = newSelected;
-        }
-
-        public int NewSelected { get; }
     }
 
     public delegate void GroupBarItemSelectionChangingEventHandler(object sender, GroupBarItemSelectionChangingEventArgs args);
@@ -139,7 +133,7 @@ namespace Syncfusion.Windows.Forms.Tools
                     return;
                 }
 
-                var args = new GroupBarItemSelectionChangingEventArgs(value);
+                var args = new GroupBarItemSelectionChangingEventArgs();
                 GroupBarItemSelectionChanging?.Invoke(this, args);
                 if (args.Cancel)
                 {

@@ -43,6 +43,27 @@ namespace Syncfusion.Grouping
         public virtual Record ParentRecord => null;
 
         public Record GetRecord() => ParentRecord;
+
+        public bool IsExpanded
+        {
+            get { return Node != null && Node.IsExpanded; }
+            set
+            {
+                if (Node == null)
+                {
+                    return;
+                }
+
+                if (value)
+                {
+                    Node.Expand();
+                }
+                else
+                {
+                    Node.Collapse();
+                }
+            }
+        }
     }
 
     public class Group : Element
@@ -63,27 +84,6 @@ namespace Syncfusion.Grouping
 
         public ReadOnlyCollection<Record> Records => new ReadOnlyCollection<Record>(RecordList);
 
-        public bool IsExpanded
-        {
-            get { return Node != null && Node.IsExpanded; }
-            set
-            {
-                if (Node == null)
-                {
-                    return;
-                }
-
-                if (value)
-                {
-                    Node.Expand();
-                }
-                else
-                {
-                    Node.Collapse();
-                }
-            }
-        }
-
         internal List<Group> GroupList { get; } = new List<Group>();
 
         internal List<Record> RecordList { get; } = new List<Record>();
@@ -99,27 +99,6 @@ namespace Syncfusion.Grouping
         public override Record ParentRecord => this;
 
         public ReadOnlyCollection<NestedTable> NestedTables => new ReadOnlyCollection<NestedTable>(NestedTableList);
-
-        public bool IsExpanded
-        {
-            get { return Node != null && Node.IsExpanded; }
-            set
-            {
-                if (Node == null)
-                {
-                    return;
-                }
-
-                if (value)
-                {
-                    Node.Expand();
-                }
-                else
-                {
-                    Node.Collapse();
-                }
-            }
-        }
 
         internal object Item { get; }
 

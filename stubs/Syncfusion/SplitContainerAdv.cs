@@ -16,7 +16,7 @@ namespace Syncfusion.Windows.Forms.Tools
         {
             base.Panel1.Controls.Add(m_Panel1);
             base.Panel2.Controls.Add(m_Panel2);
-            base.SplitterMoved += (sender, e) => SplitterMoved?.Invoke(this, new Events.SplitterMoveEventArgs(e.SplitX, e.SplitY));
+            base.SplitterMoved += (sender, e) => SplitterMoved?.Invoke(this, new Events.SplitterMoveEventArgs());
         }
 
         public new SplitterPanelAdv Panel1 => m_Panel1;
@@ -104,14 +104,5 @@ namespace Syncfusion.Windows.Forms.Tools.Events
 
     public class SplitterMoveEventArgs : System.EventArgs
     {
-        public SplitterMoveEventArgs(int splitX, int splitY)
-        {
-            SplitX = splitX;
-            SplitY = splitY;
-        }
-
-        public int SplitX { get; }
-
-        public int SplitY { get; }
     }
 }

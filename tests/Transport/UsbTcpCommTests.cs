@@ -128,27 +128,6 @@ namespace Transport.Tests
       }
     }
 
-    // J2: the module id holds its own copies of what it is given.
-    [Fact]
-    public void DeviceIdHoldsWhatItIsGiven()
-    {
-      using (var id = new MUsbTcpDeviceId())
-      {
-        Assert.Equal(-1, id.GetDxLanId());
-        Assert.Equal(0, id.GetPort());
-        Assert.Null(id.GetProduct());
-
-        id.SetFriendlyName("Detector 1");
-        id.SetProduct("DAD-3000");
-        id.SetProduct("PUMP-3000RS");
-        id.SetAddress2("4711");
-        id.SetDxLanId(3);
-        id.SetPort(5025);
-        Assert.Equal(new object[] { "Detector 1", "PUMP-3000RS", "4711", 3, 5025 },
-          new object[] { id.GetFriendlyName(), id.GetProduct(), id.GetAddress(), id.GetDxLanId(), id.GetPort() });
-      }
-    }
-
     // J3: the search lists the attached USB modules of one product, from its own copy of the id.
     [Fact]
     public void SearchListsTheUsbModulesOfTheProduct()

@@ -12,8 +12,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
     {
         public PeaksPointArray Points { get; set; }
 
-        public int TraceNumber { get; set; }
-
         public bool Sticks { get; set; }
 
         public string RightTitle { get; set; }
@@ -416,7 +414,7 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
         /// <summary>Adds a trace; sticks draws each reading as a line from the axis.</summary>
         public void AddTrace(PeaksPointArray points, int traceNumber, bool sticks, string rightTitle, string topTitle)
         {
-            AddPlotTrace(new PlotTrace { Points = points, TraceNumber = traceNumber, Sticks = sticks, RightTitle = rightTitle, TopTitle = topTitle });
+            AddPlotTrace(new PlotTrace { Points = points, Sticks = sticks, RightTitle = rightTitle, TopTitle = topTitle });
         }
 
         protected override float RightSpace(float charWidth)
@@ -489,7 +487,7 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
                 var points = new PeaksPointArray();
                 points.PointsArray(scans[i].AllReadings().ToArray());
                 string title = titles != null && i < titles.Length ? titles[i] : null;
-                AddPlotTrace(new PlotTrace { Points = points, TraceNumber = i, Sticks = scans[i].IsCentroid, TopTitle = title });
+                AddPlotTrace(new PlotTrace { Points = points, Sticks = scans[i].IsCentroid, TopTitle = title });
             }
             if (scans.Length > 0 && scans.All(s => s.HighMass > s.LowMass))
             {
@@ -548,18 +546,11 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
 
         public Color BorderColor { get; private set; }
 
-        public bool BorderSelectable { get; private set; }
-
-        public string Units { get; private set; }
-
         public string Title { get; private set; }
-
-        public string SubTitle { get; private set; }
 
         /// <summary>Axis titles: x is the amount with its units, y the response title and label.</summary>
         public void SetAxesLabels(string units, string xTemplate, string yTemplate, string xLabel, string yLabel)
         {
-            Units = units;
             XAxisTitle = string.IsNullOrEmpty(units) ? "Amount" + xLabel : "Amount [" + units + "]" + xLabel;
             YAxisTitle = yTemplate + yLabel;
         }
@@ -579,7 +570,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
         {
             ShowBorder = show;
             BorderColor = color;
-            BorderSelectable = selectable;
         }
 
         /// <summary>The data range: from 0 to 5 % beyond the largest amount and response of all points.</summary>
@@ -595,7 +585,6 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
         public void SetOrnamentation(string title, string subTitle, string xUnits, string yTitle)
         {
             Title = title;
-            SubTitle = subTitle;
             if (!string.IsNullOrEmpty(yTitle))
             {
                 YAxisTitle = yTitle;

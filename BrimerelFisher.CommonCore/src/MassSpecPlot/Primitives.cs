@@ -378,8 +378,7 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot
     }
 
     /// <summary>
-    /// One piece of label text for a peak; centred above the peak unless left aligned, HasSmallText
-    /// for flags written in a smaller font.
+    /// One piece of label text for a peak; HasSmallText for flags written in a smaller font.
     /// </summary>
     public class TextLabelData
     {
@@ -390,15 +389,9 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot
         public TextLabelData(string text, bool centred, bool leftAligned)
         {
             Text = text;
-            Centred = centred;
-            LeftAligned = leftAligned;
         }
 
         public string Text { get; private set; }
-
-        public bool Centred { get; private set; }
-
-        public bool LeftAligned { get; private set; }
 
         public bool HasSmallText { get; set; }
     }

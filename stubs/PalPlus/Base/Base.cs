@@ -187,7 +187,6 @@ namespace Telbezo.Palplus.Base
             this.OperationState = operationState;
             this.ReservationMode = reservationMode;
             this.LockedResources = lockedResources;
-            this.PendingActions = pendingActions;
         }
 
         public MachineOperationState OperationState { get; private set; }
@@ -195,8 +194,6 @@ namespace Telbezo.Palplus.Base
         public AccessMode ReservationMode { get; private set; }
 
         public RobotResources LockedResources { get; private set; }
-
-        public MachineStatePendingAction PendingActions { get; private set; }
 
         public IDictionary<RobotResources, ActivityState> ActivityStates
         {
@@ -236,7 +233,6 @@ namespace Telbezo.Palplus.Base
             this.LocalizationKey = localizationKey;
             this.Message = message;
             this.Arguments = arguments ?? new object[0];
-            this.DisplayDurationMs = displayDurationMs;
         }
 
         public StatusMessage(Guid context, string localizationKey, string message, params object[] arguments)
@@ -251,8 +247,6 @@ namespace Telbezo.Palplus.Base
         public string Message { get; private set; }
 
         public object[] Arguments { get; private set; }
-
-        public int DisplayDurationMs { get; private set; }
 
         public override string ToString()
         {
@@ -319,19 +313,10 @@ namespace Telbezo.Palplus.Base
     {
         public DeviceIdentification(string vendor, string productCode, string serialNumber, string revision)
         {
-            this.Vendor = vendor;
-            this.ProductCode = productCode;
             this.SerialNumber = serialNumber;
-            this.Revision = revision;
         }
 
-        public string Vendor { get; private set; }
-
-        public string ProductCode { get; private set; }
-
         public string SerialNumber { get; private set; }
-
-        public string Revision { get; private set; }
     }
 
     /// <summary>

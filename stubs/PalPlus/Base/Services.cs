@@ -95,9 +95,6 @@ namespace Telbezo.Palplus.Base.Messaging
         {
             this.Id = id;
             this.MessageSeverity = severity;
-            this.ErrorCode = errorCode;
-            this.DisplayMode = displayMode;
-            this.DefaultAction = defaultAction;
             this.AvailableActions = (actions ?? new MessageAction[0]).ToList();
             this.LocalizationKey = localizationKey;
             this.Arguments = arguments ?? new object[0];
@@ -106,12 +103,6 @@ namespace Telbezo.Palplus.Base.Messaging
         public string Id { get; private set; }
 
         public SystemMessageSeverity MessageSeverity { get; private set; }
-
-        public PalError ErrorCode { get; private set; }
-
-        public SystemMessageDisplayMode DisplayMode { get; private set; }
-
-        public MessageAction DefaultAction { get; private set; }
 
         public IEnumerable<MessageAction> AvailableActions { get; private set; }
 

@@ -357,20 +357,6 @@ namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
     }
 
     [XmlType(Namespace="http://telbezo.ch/pal3/api/v1/")]
-    public partial class ParametersType {
-        [XmlElement("IntParameter", typeof(IntParameterType))]
-        [XmlElement("FloatParameter", typeof(FloatParameterType))]
-        [XmlElement("DoubleParameter", typeof(DoubleParameterType))]
-        [XmlElement("BooleanParameter", typeof(BooleanParameterType))]
-        [XmlElement("StringParameter", typeof(StringParameterType))]
-        [XmlElement("DateTimeParameter", typeof(DateTimeParameterType))]
-        [XmlElement("ReferenceParameter", typeof(ReferenceParameterType))]
-        [XmlElement("PositionParameter", typeof(PositionParameterType))]
-        [XmlElement("CuboidParameter", typeof(CuboidParameterType))]
-        public ParameterType[] Items;
-    }
-
-    [XmlType(Namespace="http://telbezo.ch/pal3/api/v1/")]
     public partial class MachineObjectTypeParameters {
         [XmlElement("IntParameter", typeof(IntParameterType))]
         [XmlElement("FloatParameter", typeof(FloatParameterType))]
