@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using Microsoft.Win32;
 using Mivotor.Torrerix.DDK;
@@ -92,7 +93,9 @@ namespace Parts.Tests
         [Fact]
         public void TopicIds_AreDistinctAndWithinTheAcceptedRange()
         {
-            var values = (int[])Enum.GetValues(typeof(HelpTopics.TopicId));
+            // the HID_ names are the topics; the other names are the callers' aliases of them
+            var values = Enum.GetNames(typeof(HelpTopics.TopicId)).Where(n => n.StartsWith("HID_"))
+                .Select(n => (int)Enum.Parse(typeof(HelpTopics.TopicId), n)).ToArray();
             Assert.Equal(values.Length, new System.Collections.Generic.HashSet<int>(values).Count);
             Assert.All(values, v => Assert.InRange(v, 0, 0xFFFFFF));
         }

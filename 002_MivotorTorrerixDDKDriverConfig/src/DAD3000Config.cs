@@ -105,10 +105,10 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			InitializeWorkers();
 
 			// carries all parameters for the expansion board sub-config
-			m_SebSignalList = new BindingList<PropertyRepository>();
+			m_SebSignalList = new PropertyRepositoryList();
 
 			// list of all signals of the detector
-			m_SignalList = new BindingList<PropertyRepository>();
+			m_SignalList = new PropertyRepositoryList();
 
 			// list of all available virtual files read from a device is binding list by design
 			m_VirtualFileList = new BindingList<VirtualFile>();

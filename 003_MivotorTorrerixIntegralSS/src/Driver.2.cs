@@ -870,7 +870,9 @@ namespace Mivotor.Torrerix.IntegralSS
         /// </summary>
         DemoModeOff,
         DemoModeRead,
-        DemoModeWrite
+        DemoModeWrite,
+        // The name IntegralSSDevice.Init uses for the mode that reads options from the hardware.
+        Disabled = DemoModeOff
     }
 
     // Union definition for 8 bytes

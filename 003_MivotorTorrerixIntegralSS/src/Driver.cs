@@ -11,7 +11,7 @@ namespace Mivotor.Torrerix.IntegralSS
     using Mivotor.Torrerix.CmUsbTcpCommImp;
 
     [DriverID("Mivotor.Integral.SS")]
-    public class Driver : IDriver, IDriverSendReceive, IDisposable
+    public partial class Driver : IDriver, IDriverSendReceive, IDisposable
     {
         /// <summary> Contains the default configuration of the driver. </summary>
 

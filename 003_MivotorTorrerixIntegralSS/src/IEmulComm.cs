@@ -441,7 +441,7 @@ namespace Mivotor.Torrerix.IntegralSS
     {
       if (rspData != null)
       {
-        int solenoidOption = Driver.Main.SolenoidValveOption;
+        bool[] solenoidOption = Driver.Main.SolenoidValveOption;
         uint output = 0;
         for (int i = Driver.Constants.MainSolenoidTotalCount - 1; i >= 0; i--)
         {

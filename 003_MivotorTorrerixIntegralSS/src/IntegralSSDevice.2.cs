@@ -6,7 +6,6 @@ using System.Resources;
 using System.Runtime;
 using System.Security;
 using System.Windows;
-using Mivotor.Resources.Localization;
 using Mivotor.CmDevice.DDK;
 using Mivotor.Torrerix.Symbols;
 using static Mivotor.Torrerix.IntegralSS.Properties.Resources;
@@ -204,9 +203,6 @@ namespace Mivotor.Torrerix.IntegralSS {
                 // Abort, AbortRequested, BatchStoppedImmediately and BatchStopRequestImmediately
                 // all stop preparation. Stops after the current sample or sequence only log, so
                 // the queued prep for the next sample is kept.
-                case Broadcast.Abort:
-                    BatchStop();
-                    break;
                 case Broadcast.AbortRequested:
                     AuditMessage(AuditLevel.Normal, "Broadcast.AbortRequested");
                     BatchStop();
@@ -343,8 +339,6 @@ namespace Mivotor.Torrerix.IntegralSS {
                     if (DebugMode) {
                         AuditMessage(AuditLevel.Normal, "Broadcast.PeakParkEnd");
                     }
-                    break;
-                case Broadcast.Ready:
                     break;
                 case Broadcast.ReleaseExclusiveAccess:
                     if (DebugMode) {

@@ -641,12 +641,6 @@ namespace Mivotor.Torrerix.IntegralSS
         int m_PollIndex;
         // option string used to store which valve installed, and stores the valve type
         string m_OptionString;
-        // store the option information for the rotary valves
-        readonly bool[] m_RotaryOption = new bool[3];
-        // store the option information for the relays
-        readonly bool[] m_RelayOption = new bool[9];
-        // store the option information for the solenoids
-        readonly bool[] m_SolenoidOption = new bool[10];
         //Status of the device
         bool m_IsConnected;
 

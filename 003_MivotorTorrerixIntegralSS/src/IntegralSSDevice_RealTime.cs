@@ -8,6 +8,7 @@ using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.IntegralSS.Properties;
+using IDecimalProperty = Mivotor.Torrerix.Symbols.IDoubleProperty;
 
 namespace Mivotor.Torrerix.IntegralSS
 {

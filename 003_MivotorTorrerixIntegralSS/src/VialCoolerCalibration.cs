@@ -37,13 +37,12 @@ namespace Mivotor.Torrerix.IntegralSS
             
 
             /// <summary>
-            /// The driver is kept in the readonly field and also passed to the Driver member
-            /// defined in another part of this class.
+            /// The driver is kept in the readonly field that the Driver member defined in another
+            /// part of this class returns.
             /// </summary>
             public VialCoolerCalibration(Driver driver)
             {
                 m_Driver = driver;
-                this.Driver = driver;
             }
         }
     }

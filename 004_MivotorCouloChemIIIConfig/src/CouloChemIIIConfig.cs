@@ -12,7 +12,8 @@ using System.Text.RegularExpressions;
 using Mivotor.CouloChemIII.Config.Properties;
 
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.DDK.HelpTopics;
+using static Mivotor.Torrerix.DDK.HelpTopics;
+using Mivotor.Torrerix.DDK.DriverConfig;
 using System.Text;
 using System.Diagnostics;
 
@@ -130,9 +131,9 @@ namespace Mivotor.CouloChemIII.Config
             // InitializeEvents, after the pages have been filled.
             InitializeWorkers();
 
-            m_SignalList = new BindingList<PropertyRepository>();
-            m_RelayList = new BindingList<PropertyRepository>();
-            m_InputList = new BindingList<PropertyRepository>();
+            m_SignalList = new PropertyRepositoryList();
+            m_RelayList = new PropertyRepositoryList();
+            m_InputList = new PropertyRepositoryList();
 
             m_VirtualFileList = new BindingList<VirtualFile>();
             m_FirmwareFileList = new BindingList<FirmwareFile>();

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Extensions;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.GcComponents;
-using Mivotor.DDK.V2.Symbols.Client;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin.Properties;
 using Mivotor.Torrerix.Help;
 
@@ -64,7 +64,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             m_PlugIn = plugIn;
         }
         /// <summary>
-        /// See <see cref="Mivotor.Chromeleon.DDK.V2.InstrumentMethodEditor.IInitPage.Initialize"/> for more information.
+        /// See <see cref="Mivotor.Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IInitPage.Initialize"/> for more information.
         /// </summary>
         /// <param name="page">The wrapper that holds this control.</param>
         /// <param name="editMethod">The current edited method.</param>

@@ -8,6 +8,7 @@ using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Extensions;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.GcComponents;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.Grid;
+using GcRampGrid = Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.Grid.GcRampGrid;
 using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls;
 using Mivotor.Torrerix.DDK.V2.Symbols;
 using Mivotor.Torrerix.DDK.V2.Symbols.Client;

@@ -48,8 +48,8 @@ namespace Mivotor.Torrerix.DDK
     }
 
     /// <summary>
-    /// The host's answer to IDDK.RequestPropertyValue: "instrument\device\property\value", in
-    /// the form the request was sent.
+    /// The host's answer to IDDK.RequestPropertyValue: "instrument\device\property\value\unit", in
+    /// the form the request was sent (the unit after the last backslash).
     /// </summary>
     public class RequestPropertyValueArgs : EventArgs
     {
@@ -60,7 +60,24 @@ namespace Mivotor.Torrerix.DDK
             DeviceName = parts.Length > 1 ? parts[1] : string.Empty;
             PropertyName = parts.Length > 2 ? parts[2] : string.Empty;
             Value = parts.Length > 3 ? parts[3] : string.Empty;
+            Found = parts.Length > 3;
+            int unit = Value.LastIndexOf('\\');
+            if (unit >= 0)
+            {
+                Unit = Value.Substring(unit + 1);
+                Value = Value.Substring(0, unit);
+            }
         }
+
+        /// <summary>
+        /// False when the host's answer names no value: the property was not found.
+        /// </summary>
+        public bool Found { get; private set; }
+
+        /// <summary>
+        /// The unit of the value; empty when the host's answer carries none.
+        /// </summary>
+        public string Unit { get; private set; } = string.Empty;
 
         public string Instrument { get; private set; }
 

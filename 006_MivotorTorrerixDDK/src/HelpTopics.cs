@@ -96,6 +96,8 @@ namespace Mivotor.Torrerix.DDK
             HID_DDK_THERMOSURVEYORPLUSASUI_TEMPERATURES = (0x10 * 0 + 0x2D), // 0x2D
 
             HID_DDK_USB_BROWSEFORHARDWARE = (0x10 * 0 + 0x2E), // 0x2E
+            // the name the hardware browser of the configuration helpers (002) uses
+            BrowseHardware = HID_DDK_USB_BROWSEFORHARDWARE,
 
             // GC7890A Configurations
             HID_DDK_GC7890CONFIG_GENERAL = (0x10 * 0 + 0x2F), // 0x2F
@@ -135,6 +137,17 @@ namespace Mivotor.Torrerix.DDK
             HID_DDK_CONFIG_HELPERS_INSTRUMENTS = (0x10 * 0 + 0x4B), // 0x4B
 
             HID_DDK_GC7890CONFIG_TIMEBASE = (0x10 * 0 + 0x4E), // 0x4E
+            // the names the GC 7890 configuration (020) gives its pages
+            GC7890_GeneralTab = HID_DDK_GC7890CONFIG_GENERAL,
+            GC7890_InletTab = HID_DDK_GC7890CONFIG_INLET,
+            GC7890_OvenTab = HID_DDK_GC7890CONFIG_OVEN,
+            GC7890_ColumnTab = HID_DDK_GC7890CONFIG_COLUMN,
+            GC7890_DetectorTab = HID_DDK_GC7890CONFIG_DETECTOR,
+            GC7890_ALSTab = HID_DDK_GC7890CONFIG_SAMPLER,
+            GC7890_OptionTab = HID_DDK_GC7890CONFIG_OPTION,
+            GC7890_AuxPressureTab = HID_DDK_GC7890CONFIG_AUX_PRESSURE,
+            GC7890_Valve = HID_DDK_GC7890CONFIG_VALVE,
+            GC7890_Timebase = HID_DDK_GC7890CONFIG_TIMEBASE,
 
             HID_DDK_FLD3000CONFIG_GENERAL = (0x10 * 0 + 0x4F),
             HID_DDK_FLD3000CONFIG_DETECTOR = (0x10 * 0 + 0x50),
@@ -159,6 +172,12 @@ namespace Mivotor.Torrerix.DDK
             HID_DDK_COULOCHEMIIICONFIG_SIGNALS = (0x10 * 0 + 0x5D),
             HID_DDK_COULOCHEMIIICONFIG_RELAYS = (0x10 * 0 + 0x5E),
             HID_DDK_COULOCHEMIIICONFIG_INPUTS = (0x10 * 0 + 0x5F),
+            // the names the electrochemical detector's configuration (004) gives its pages
+            CouloChemIIICfgGeneral = HID_DDK_COULOCHEMIIICONFIG_GENERAL,
+            CouloChemIIICfgDetector = HID_DDK_COULOCHEMIIICONFIG_DETECTOR,
+            CouloChemIIICfgSignals = HID_DDK_COULOCHEMIIICONFIG_SIGNALS,
+            CouloChemIIICfgRelays = HID_DDK_COULOCHEMIIICONFIG_RELAYS,
+            CouloChemIIICfgInputs = HID_DDK_COULOCHEMIIICONFIG_INPUTS,
 
             HID_DDK_CORONACONFIG_GENERAL = (0x10 * 0 + 0x60),
             HID_DDK_CORONACONFIG_DETECTOR = (0x10 * 0 + 0x61),
@@ -349,6 +368,8 @@ namespace Mivotor.Torrerix.DDK
             HID_DDK_URG9000INSTRUMENT = (0x10 * 0 + 0x202),
 
             HID_DDK_AFC3000CONFIG = (0x10 * 0 + 0x203),
+            // the name the fraction collector's configuration (080) uses
+            AFC3000PluginInitialConfiguration = HID_DDK_AFC3000CONFIG,
             HID_DDK_LEGACYMASSSPECCONFIGURATION_GENERAL = (0x10 * 0 + 0x204),
 
             /// <summary>
@@ -397,6 +418,10 @@ namespace Mivotor.Torrerix.DDK
             // ICS6000 DDKH in single file
             HID_DDK_ICS6000_CDM_IC_Settings = 0x258, // 600
             HID_DDK_ICS6000_CDM_IC_SharedInstruments = 0x259, // 601
+            // the CDM dialog's general page has no topic of its own: it opens the settings topic
+            CDM_General = HID_DDK_ICS6000_CDM_IC_Settings,
+            CDM_Settings = HID_DDK_ICS6000_CDM_IC_Settings,
+            CDM_SharedInstruments = HID_DDK_ICS6000_CDM_IC_SharedInstruments,
 
             HID_DDK_GATESHEAD_CONFIG_GENERAL = 0x25A,
             HID_DDK_HERA_CONFIG_GENERAL = 0x25B,
@@ -411,6 +436,39 @@ namespace Mivotor.Torrerix.DDK
             /// in HelpManager.
             /// </summary>
             HID_DDK_PUMP4000CONFIG_GENERAL_GATESHEAD = 0x260, // 608
+
+            // the names the extraction-module configuration (038) gives its two pages: the options page has
+            // its own id, the general page the one just before it
+            FamilyConfigurationASE350GeneralTopic = HIDD_PROP_ICS_GENERAL,
+            FamilyConfigurationASE350OptionsTopic = HIDD_PROP_ASE350_OPTIONS,
+
+            // the light-scattering detector's configuration dialog (022)
+            ELSDConfiguration = 0x261,
+
+            // the pages of the diode-array detector's configuration dialog (002)
+            TaPaGeneral = HID_DDK_DAD3000CONFIG_GENERAL,
+            TaPaDetector = HID_DDK_DAD3000CONFIG_DETECTOR,
+            TaPaSignals = HID_DDK_DAD3000CONFIG_SIGNALS,
+            TaPaPcm = HID_DDK_DAD3000CONFIG_PCM,
+
+            // the names the pump configuration dialogs (043) and their controls (010) give their pages
+            DGS_CmHelpers_IsocraticPumpLimitsDLG = HID_DDK_CONFIG_HELPERS_PUMP_LIMITS,
+            DGS_CmHelpers_IsocraticPumpSolventsDLG = HID_DDK_CONFIG_HELPERS_PUMP_SOLVENTS,
+            PumpConfigurationDialog_General = HID_DDK_PUMP4000CONFIG_GENERAL,
+            PumpConfigurationDialog_Pump = HID_DDK_PUMP4000CONFIG_DEVICES,
+            PumpConfigurationDialog_NCP_Pump = HID_DDK_PUMP4000CONFIG_NANO_PUMP,
+            PumpConfigurationDialog_Limits = HID_DDK_CONFIG_HELPERS_PUMP_LIMITS,
+            PumpConfigurationDialog_Solvents = HID_DDK_CONFIG_HELPERS_PUMP_SOLVENTS,
+            PumpConfigurationDialog_EluentConsumption = HID_DDK_PUMP4000CONFIG_BOTTLES,
+            PumpConfigurationDialog_ColumnOven = HID_DDK_PUMP4000CONFIG_OVEN,
+            PumpConfigurationDialog_Column = HID_DDK_PUMP4000CONFIG_COLUMN,
+            PumpConfigurationDialog_Signals = HID_DDK_PUMP4000CONFIG_SIGNALS,
+            PumpConfigurationDialog_Relays = HID_DDK_PUMP4000CONFIG_RELAYS,
+            PumpConfigurationDialog_Inputs = HID_DDK_PUMP4000CONFIG_INPUTS,
+            PumpConfigurationDialog_NCP_Pro_Flow = HID_DDK_PUMP4000CONFIG_VISCOSITIES,
+            ML_APM_MivotorUltiMate3000_Pump4000TypeBasedPump = HID_DDK_USB_BROWSEFORHARDWARE,
+            // the browse dialog of the Vanquish library (042)
+            TheBrowseForHardwareDialogBox = HID_DDK_USB_BROWSEFORHARDWARE,
 
         }
     }

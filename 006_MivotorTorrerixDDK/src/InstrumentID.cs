@@ -39,7 +39,9 @@ namespace Mivotor.Torrerix.DDK
         InstrumentID13 = Instrument13,
         InstrumentID14 = Instrument14,
         InstrumentID15 = Instrument15,
-        InstrumentID16 = Instrument16
+        InstrumentID16 = Instrument16,
+        // no instrument (042's PropertyObserver refuses it)
+        NONE = 0
     }
 
     /// <summary>

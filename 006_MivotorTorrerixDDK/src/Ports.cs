@@ -18,7 +18,9 @@ namespace Mivotor.Torrerix.DDK
         Bolt,
         MicrobeADC,
         Serial,
-        LeakSensors
+        LeakSensors,
+        // the name the pump configuration dialogs (043) give the samplers' purge ports
+        PurgePorts = SamplerPurge
     }
 
     /// <summary>
@@ -154,6 +156,10 @@ namespace Mivotor.Torrerix.DDK
 
     public interface IPumpFlowPort_User : IPort_User
     {
+        /// <summary>
+        /// The flow the pump that provides the port delivers now.
+        /// </summary>
+        float GetFlowRate();
     }
 
     public interface ISamplerPurgePort_User : IPort_User

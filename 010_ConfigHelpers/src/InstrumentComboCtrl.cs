@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.DDK.HelpTopics;
+using static Mivotor.Torrerix.DDK.HelpTopics;
 using ConfigHelpers.Properties;
 
 

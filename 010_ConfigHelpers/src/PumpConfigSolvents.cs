@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Xml;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.DDK.HelpTopics;
+using static Mivotor.Torrerix.DDK.HelpTopics;
 
 namespace ConfigHelpers
 {

@@ -211,23 +211,23 @@ namespace Mivotor.DDK.V2.PumpG13XX.EditorPlugIn
 		#endregion
 
 		#region Components
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibilityLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStrokeLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxSolventLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine m_SeparatorLineLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibilityLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStrokeLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelSolventLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibilityLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStrokeLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxSolventLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine m_SeparatorLineLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibilityLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStrokeLeftPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelSolventLeftPump;
         private System.Windows.Forms.Label m_LabelCompressibilityLeftPump;
         private System.Windows.Forms.Label m_LabelStrokeLeftPump;
         private System.Windows.Forms.Label m_LabelSolventLeftPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibilityRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStrokeRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxSolventRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine m_SeparatorLineRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibilityRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStrokeRightPump;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelSolventRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibilityRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStrokeRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxSolventRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine m_SeparatorLineRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibilityRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStrokeRightPump;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelSolventRightPump;
         private System.Windows.Forms.Label m_LabelCompressibilityRightPump;
         private System.Windows.Forms.Label m_LabelStrokeRightPump;
         private System.Windows.Forms.Label m_LabelSolventRightPump;

@@ -22,7 +22,7 @@ namespace Mivotor.DDK.V2.PumpG13XX.EditorPlugIn
         /// </summary>
         public void Initialize( IPage page, IEditMethod editMethod )
         {
-            ( page as IPageHelpSupport ).TopicId = Chromeleon.Help.HelpTopicId.PumpG13xxHPGPages;
+            ( page as IPageHelpSupport ).TopicId = Mivotor.Torrerix.Help.HelpTopicId.PumpG13xxHPGPages;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Mivotor.DDK.V2.PumpG13XX.EditorPlugIn
             this.m_RangeLabelPrimaryChannel = new System.Windows.Forms.Label();
             this.m_LabelPrimaryChannel = new System.Windows.Forms.Label();
             this.m_ComboBoxCompressibility = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox();
-            this.m_RangeLabelCompressibility = new Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
+            this.m_RangeLabelCompressibility = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
             this.m_LabelCompressibility = new System.Windows.Forms.Label();
             this.m_ComboBoxStroke = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox();
             this.m_LabelStroke = new System.Windows.Forms.Label();
@@ -115,11 +115,11 @@ namespace Mivotor.DDK.V2.PumpG13XX.EditorPlugIn
         private System.Windows.Forms.ComboBox m_ComboBoxPrimaryChannel;
         private System.Windows.Forms.Label m_RangeLabelPrimaryChannel;
         private System.Windows.Forms.Label m_LabelPrimaryChannel;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibility;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibility;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxCompressibility;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelCompressibility;
         private System.Windows.Forms.Label m_LabelCompressibility;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStroke;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxStroke;
         private System.Windows.Forms.Label m_LabelStroke;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStroke;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeLabelStroke;
     }
 }

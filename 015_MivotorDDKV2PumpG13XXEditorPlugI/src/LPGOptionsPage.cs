@@ -19,7 +19,7 @@ namespace Mivotor.DDK.V2.PumpG13XX.EditorPlugIn
 
 		public void Initialize(IPage page, IEditMethod editMethod)
 		{
-            (page as IPageHelpSupport).TopicId = Chromeleon.Help.HelpTopicId.PumpG13xxPages;
+            (page as IPageHelpSupport).TopicId = Mivotor.Torrerix.Help.HelpTopicId.PumpG13xxPages;
             // PrimaryChannel may be missing from the symbol tree. Then its combo box, range label
             // and caption are hidden rather than left unbound.
             IProperty primaryChannel = page.Component.Symbol.Child( "PrimaryChannel" ) as IProperty;

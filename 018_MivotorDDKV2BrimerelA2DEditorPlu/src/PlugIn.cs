@@ -29,7 +29,7 @@ namespace Mivotor.DDK.V2.Brimerel.A2D.EditorPlugIn
             m_DetectorComponent.Detector.Channels.AddChannelsOfDevice(m_DetectorComponent.Detector.Symbol);
 
             // Channel page doesn't work for non-existent channels.
-            if (m_DetectorComponent.Detector.Symbol.ChildrenOfType(Chromeleon.DDK.V2.Symbols.Client.SymbolType.DeviceChannel).Any())
+            if (m_DetectorComponent.Detector.Symbol.ChildrenOfType(Mivotor.Torrerix.DDK.V2.Symbols.Client.SymbolType.DeviceChannel).Any())
                 AddPageToEditorAndWizard(new ChannelPage(m_DetectorComponent.Detector), Resources.PageCaptionChannels, deviceModel, deviceView, plugIn);
 
             AddPageToEditorAndWizard(new TimeTablePage(m_DetectorComponent.Detector), Resources.PageCaptionTimeTable, deviceModel, deviceView, plugIn);

@@ -7,6 +7,7 @@ using GC7890Client;
 using GC7890ConfigHelper;
 using GC7890Config.Tools;
 using GC7890Toolbox;
+using InstrumentID = Mivotor.Torrerix.DDK.InstrumentID;
 
 namespace GC7890Config
 {
@@ -329,9 +330,9 @@ namespace GC7890Config
             idMap.Add(TimebaseLocation.BackTimebase, (InstrumentID)config.BackInstrument);
 
             bool first = true;
-            foreach(int value in Enum.GetValues(typeof(TimebaseLocation)))
+            foreach(int value in idMap.Keys)
             {
-                // TimebaseLocation is treated as a bit set: each enum value whose bit is in
+                // TimebaseLocation is treated as a bit set: each timebase whose bit is in
                 // location adds one instrument name, so a location with both front and back bits
                 // yields two names joined by the culture's list separator, e.g. "Instr1, Instr2"
                 // where the separator is a comma.
@@ -341,9 +342,6 @@ namespace GC7890Config
                         first = false;
                     else
                         instrumentList += System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator + " ";
-                    // Only the front and back timebases are in idMap, so any other
-                    // TimebaseLocation value whose bit overlaps location throws
-                    // KeyNotFoundException here.
                     instrumentList += instrumentInfo.GetInstrumentName(idMap[(TimebaseLocation)value]);
                 }
             }

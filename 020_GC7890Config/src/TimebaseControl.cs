@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using GC7890ConfigHelper;
-using Paths = Mivotor.Torrerix.DDK.InstrumentDataPath;
 namespace GC7890Config
 {
     public class TimebaseControl : System.Windows.Forms.UserControl

@@ -15,6 +15,11 @@ namespace CmHelpers {
         /// </summary>
         df_asDate,
 
+        // names the library of the Vanquish driver family (042) uses
+        StandardDateFormat = df_asISO,
+        Date = df_asDate,
+        NoTime = df_asDate,
+
     }
 
 }

@@ -28,6 +28,10 @@ namespace CmHelpers {
         /// </summary>
         if_inDecimalHours,
 
+        // names the library of the Vanquish driver family (042) uses
+        DddColonHhColonMiColonSeManySeconds = if_inDays,
+        TotalHoursMiSe = if_inDecimalHours,
+
     }
 
 }

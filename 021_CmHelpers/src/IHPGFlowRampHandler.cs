@@ -156,6 +156,8 @@ namespace CmHelpers
         /// <summary>
         /// Counter of prediction downwards
         /// </summary>
-        Downwards
+        Downwards,
+        // name the library of the Vanquish driver family (042) uses for a counter that counts up
+        Main = Upwards
     }
 }

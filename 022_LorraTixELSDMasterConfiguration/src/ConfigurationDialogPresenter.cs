@@ -111,7 +111,7 @@ namespace LorraTix.ELSD.Master.Configuration
             var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             // Demo files are looked up in a DemoFiles folder beside this assembly;
             // Directory.GetFiles throws if that folder is absent.
-            var directory    = Path.Combine(assemblyPath, @"DemoFiles\");
+            var directory    = Path.Combine(assemblyPath, "DemoFiles");
             return Directory.GetFiles(directory, "*.txt");
         }
 

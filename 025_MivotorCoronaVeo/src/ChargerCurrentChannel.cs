@@ -76,7 +76,7 @@ namespace Mivotor.CoronaVeo
         {
             // Reports the factor in its stored form, a thousandth of the value passed to Create.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

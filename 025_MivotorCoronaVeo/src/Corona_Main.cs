@@ -1717,7 +1717,7 @@ namespace Mivotor.CoronaVeo
                   // "1" maps to relay 0. A missing relay is skipped.
                   uint ich = uint.Parse(items[2], CultureInfo.InvariantCulture) - 1;
                   int contactState = int.Parse(items[3], CultureInfo.InvariantCulture);
-                  IRelay relay = Driver.Relay(ich);
+                  Corona_Relay relay = Driver.Relay(ich);
                   if (relay != null)
                   {
                     relay.State = contactState;
@@ -1729,7 +1729,7 @@ namespace Mivotor.CoronaVeo
 
               case "FLOW":
                 {
-                  IChannel channel0 = Driver.Channel(0);
+                  Corona_CadChannel channel0 = Driver.Channel(0);
                   if (channel0 != null)
                   {
                     int flow = int.Parse(items[2], CultureInfo.InvariantCulture);
@@ -3230,7 +3230,7 @@ namespace Mivotor.CoronaVeo
     /// </summary>
     private void CheckDeviceReady(PreflightEventArgs e)
     {
-      IChannel channel = Driver.Channel(0);
+      Corona_CadChannel channel = Driver.Channel(0);
       if (e.RunContext.IsReadyCheck)
       {
         if (channel != null && channel.DetectorFlowState == 0)

@@ -745,7 +745,7 @@ namespace Mivotor.CoronaVeo
                 // any download starts, but after the timer has already begun.
                 dp.usbPort = int.Parse(strUsbID, CultureInfo.InvariantCulture);
                 System.Threading.ThreadPool.QueueUserWorkItem(ThreadProc, dp);
-                parentNode = xmlSend.CreateNode(XmlNodeType.Element, "Success", "");
+                XmlNode parentNode = xmlSend.CreateNode(XmlNodeType.Element, "Success", "");
                 xmlSend.AppendChild(parentNode);
                 outputString = xmlSend.OuterXml;
                 return;

@@ -76,7 +76,7 @@ namespace Mivotor.CoronaVeo
         {
             // The published factor is a thousandth of the Create argument.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

@@ -75,7 +75,7 @@ namespace Mivotor.CoronaVeo
         {
             // Publishes a thousandth of the Create argument, the form the factor is stored in.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

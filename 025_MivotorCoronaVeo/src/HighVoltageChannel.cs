@@ -75,7 +75,7 @@ namespace Mivotor.CoronaVeo
         {
             // Reports the factor as stored, a thousandth of the Create argument.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

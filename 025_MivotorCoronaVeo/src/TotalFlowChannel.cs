@@ -78,7 +78,7 @@ namespace Mivotor.CoronaVeo
         {
             // Publishes the stored factor, which is a thousandth of the value passed to Create.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

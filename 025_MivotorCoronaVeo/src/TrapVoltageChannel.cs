@@ -75,7 +75,7 @@ namespace Mivotor.CoronaVeo
         {
             // The value published is a thousandth of the factor handed to Create.
             Device.SignalFactorProperty.Update(m_signalFactor);
-            Device.AcquisitionStateProperty.Update((int)ChannelAcquisitionState.Idle);
+            Device.AcquisitionStateProperty.Update((int)AcquisitionState.Idle);
         }
 
         internal void Disconnect()

@@ -454,7 +454,7 @@ namespace Mivotor.FLD3000.ConfigHelper
             /// A new default config uses this value for both ConfigVersion and BaseVersion. The
             /// upgrade loop also stops when it reaches this value.
             /// </summary>
-            public static int DefaultVersion { get { return VERSION_3; } }
+            public static int DefaultVersion { get { return VERSION_6; } }
 
             public static FLD3000Configuration GetDefaultConfiguration()
             {
@@ -629,5 +629,6 @@ namespace Mivotor.FLD3000.ConfigHelper
             private const int VERSION_3 = 3;
             private const int VERSION_4 = 4;
             private const int VERSION_5 = 5;
+            private const int VERSION_6 = 6;
         }
 }

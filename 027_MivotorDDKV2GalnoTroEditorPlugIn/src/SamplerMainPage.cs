@@ -9,8 +9,6 @@ using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.Symbols;
 using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
-using Mivotor.Torrerix.LanguageDictionary;
-using Mivotor.Torrerix.Diagnostics;
 
 namespace Mivotor.DDK.V2.GalnoTro.EditorPlugIn
 {

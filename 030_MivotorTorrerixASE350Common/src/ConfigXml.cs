@@ -25,6 +25,15 @@ namespace Mivotor.Torrerix.ASE350Common
         Type,
         USBAddress,
         Version,
+        // the nodes the configuration dialog (038) writes and the driver (091) reads
+        Config,
+        AutosamplerFamily,
+        SystemInformation,
+        FirmwareVersion,
+        Option,
+        SolventA,
+        SolventB,
+        SolventC,
     }
 
     public enum PressureUnitType
@@ -33,6 +42,8 @@ namespace Mivotor.Torrerix.ASE350Common
         MPa,
         bar,
         ATM,
+        kPa,
+        Bar = bar,
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace Mivotor.Torrerix.ASE350Common
     /// <summary>
     /// Shared constants, labels, limits, defaults and the firmware age check.
     /// </summary>
-    public class Define
+    public partial class Define
     {
         #region Constants
         public const string ASE350DriverID = "Mivotor.ASE350";

@@ -67,6 +67,8 @@ namespace Mivotor.DDK.V2.Bravino.EditorPlugIn
         {
             m_Page = page;
             m_Page.Enabled = m_PageEnabled;
+            // the gradient control hosted on this page edits the page's steps
+            m_GradientPageControl.Initialize(page, editMethod);
 
             // A handler is added on each Initialize call.
             m_Page.Component.PageEnterEvent += OnPageEnterEvent;

@@ -263,9 +263,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
             CheckCreateStandardProperty(id);
 
             // TrayInfo is stored under a different name from its enum name. Every other standard
-            // ID uses its enum name as the property name.
+            // ID uses its first enum name as the property name.
             return InternalCreateProperty(
-                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : id.ToString()),
+                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : StandardPropertyNames.Of(id)),
                 "",
                 symType);
         }
@@ -276,7 +276,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             CheckCreateStandardProperty(id);
 
             return InternalCreateProperty(
-                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : id.ToString()),
+                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : StandardPropertyNames.Of(id)),
                 "",
                 symType);
         }
@@ -287,7 +287,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             CheckCreateStandardProperty(id);
 
             IStringProperty prop = InternalCreateProperty(
-                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : id.ToString()),
+                (id == StandardPropertyID.TrayInfo ? "_TrayDescription" : StandardPropertyNames.Of(id)),
                 "",
                 symType);
 

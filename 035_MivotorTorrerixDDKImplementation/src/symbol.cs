@@ -256,7 +256,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
             XmlAttribute levelAttr = doc.CreateAttribute("Level");
             // A combination of flags is written as the enum's comma-separated names.
-            levelAttr.InnerText = m_auditLevel.ToString();
+            levelAttr.InnerText = StandardPropertyNames.Of(m_auditLevel);
             m_xmlNode.Attributes.Append(levelAttr);
 
             XmlAttribute immattr = doc.CreateAttribute("ImmediateNotReady");

@@ -9,8 +9,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Mivotor.Torrerix.ASE350Common;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.DDK.HelpTopics;
-using Mivotor.Torrerix.Resources;
+using static Mivotor.Torrerix.DDK.HelpTopics;
 #endregion Using directives
 
 namespace Mivotor.Torrerix.ASE350Config {
@@ -200,7 +199,7 @@ namespace Mivotor.Torrerix.ASE350Config {
             m_ConfigXml.SetNodeValue(Node.Option, Node.Name, m_ComboBoxPressureUnit.Text);
             // Both the unit's display text and its index are saved. FillOptionPage restores the
             // selection from the index, so the text alone would not be enough.
-            m_ConfigXml.SetNodeValue(Node.Option, Node.PressureUnitType, m_ComboBoxPressureUnit.SelectedIndex.ToString());
+            m_ConfigXml.SetNodeValue(Node.PressureUnit, Node.Type, m_ComboBoxPressureUnit.SelectedIndex.ToString());
             m_ConfigXml.SetNodeValue(Node.VialTrayInsert, m_CheckBoxTrayInsert.Checked ? Define.True : Define.False);
             m_ConfigXml.SetNodeValue(Node.SolventA, m_TextBoxSolventTypeA.Text);
             m_ConfigXml.SetNodeValue(Node.SolventB, m_TextBoxSolventTypeB.Text);

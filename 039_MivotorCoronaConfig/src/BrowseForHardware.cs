@@ -408,7 +408,7 @@ namespace Mivotor.Corona.Config
             // The help manager may be null, and then F1 does nothing.
             if (this.m_helpManager != null)
             {
-                this.m_helpManager.CallHelpSystem(this.Handle, HelpTopics.TopicId.BrowseForHardwareDialog);
+                this.m_helpManager.CallHelpSystem(this.Handle, HelpTopics.TopicId.HID_DDK_USB_BROWSEFORHARDWARE);
             }
         }
 

@@ -55,9 +55,9 @@ namespace Mivotor.Corona.Config
 			InitializeComponent();
 			InitializeWorkers();
 
-			m_SignalList = new BindingList<PropertyRepository>();
-			m_RelayList = new BindingList<PropertyRepository>();
-			m_InputList = new BindingList<PropertyRepository>();
+			m_SignalList = new PropertyRepositoryList();
+			m_RelayList = new PropertyRepositoryList();
+			m_InputList = new PropertyRepositoryList();
 			m_VirtualFileList = new BindingList<VirtualFile>();
 			m_FirmwareFileList = new BindingList<FirmwareFile>();
 
@@ -930,17 +930,17 @@ namespace Mivotor.Corona.Config
 			switch (taCo_ConfigOptions.SelectedTab.Name)
 			{
 				case "taPa_General":
-					return HelpTopics.TopicId.DlgGeneral;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_GENERAL;
 				case "taPa_Detector":
-					return HelpTopics.TopicId.DlgDetector;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_DETECTOR;
 				case "taPa_Signals":
-					return HelpTopics.TopicId.DlgSignals;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_SIGNALS;
 				case "taPa_Relays":
-					return HelpTopics.TopicId.DlgRelays;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_RELAYS;
 				case "taPa_Inputs":
-					return HelpTopics.TopicId.DlgInputs;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_INPUTS;
 				default:
-					return HelpTopics.TopicId.DlgGeneral;
+					return HelpTopics.TopicId.HID_DDK_CORONACONFIG_GENERAL;
 			}
 		}
 		private bool CheckCadChannels(

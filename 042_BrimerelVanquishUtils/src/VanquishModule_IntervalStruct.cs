@@ -111,7 +111,7 @@ namespace Brimerel.Vanquish.Utils
                 m_prop_Operator = new Vanquish_PropertyString(symbolOperator);
                 if (m_prop_Operator != null)
                 {
-                    m_prop_Operator.InitSymbol(commLink, m_perfCounterCfg.structInternalName, 2, writeable : true, encodingMode : m_EncodingMode);
+                    m_prop_Operator.InitSymbol(commLink, m_perfCounterCfg.structInternalName, 2, readOnly : false, encodingMode : m_EncodingMode);
                     m_parameterQueue.Enqueue(m_prop_Operator);
                 }
             }

@@ -95,7 +95,7 @@ namespace Brimerel.Vanquish.Utils
             m_prop_ChangeDate = new Vanquish_PropertyString(changeDate);
             if (m_prop_ChangeDate != null)
             {
-                m_prop_ChangeDate.InitSymbol(commLink, @"<T>" + m_perfCounterCfg.structInternalName, index: 0, isReadOnly: true);
+                m_prop_ChangeDate.InitSymbol(commLink, @"<T>" + m_perfCounterCfg.structInternalName, index: 0, readOnly: true);
                 m_parameterQueue.Enqueue(m_prop_ChangeDate);
                 AttachCMPredPerformanceAttributes.AddDateFormatAttribute(m_prop_ChangeDate.Property, EDateFormat.StandardDateFormat);
             }
@@ -126,13 +126,13 @@ namespace Brimerel.Vanquish.Utils
 
             //Create the Vanquish property for warning level, interfacing with its Chromeleon Symbol
             m_prop_Warning = new Vanquish_PropertyDouble(warningProp);
-            m_prop_Warning.InitSymbol(commLink, m_perfCounterCfg.structInternalName, index: 5, isReadOnly: false, defaultValue: 0.0, factor: m_perfCounterCfg.factor);
+            m_prop_Warning.InitSymbol(commLink, m_perfCounterCfg.structInternalName, index: 5, readOnly: false, offset: 0.0, factor: m_perfCounterCfg.factor);
             m_parameterQueue.Enqueue(m_prop_Warning);
             //Add the validator for preflight
             m_prop_Warning.PreflightValueToUpdate += PerfLimits_PreflightValueToUpdate;
 
             m_prop_Limit = new Vanquish_PropertyDouble(upperControlProp);
-            m_prop_Limit.InitSymbol(commLink, m_perfCounterCfg.structInternalName, index: 6, isReadOnly: false, defaultValue: 0.0, factor: m_perfCounterCfg.factor);
+            m_prop_Limit.InitSymbol(commLink, m_perfCounterCfg.structInternalName, index: 6, readOnly: false, offset: 0.0, factor: m_perfCounterCfg.factor);
             m_parameterQueue.Enqueue(m_prop_Limit);
             //Add the validator
             m_prop_Limit.PreflightValueToUpdate += PerfLimits_PreflightValueToUpdate;
@@ -210,7 +210,7 @@ namespace Brimerel.Vanquish.Utils
 
             if (package.IsStatusFromProperty(m_perfCounterCfg.structInternalName))
             {
-                int? lastResetValue = VanquishUtilities.GetIntParameterFromResponse(package.Response, indexOfValue: 3);
+                int? lastResetValue = VanquishUtilities.GetIntParameterFromResponse(package.Response, index: 3);
                 m_valueLastReset = lastResetValue != null ? (double)(lastResetValue.Value / m_perfCounterCfg.factor) : (double?)null;
             }
             else if (package.IsStatusFromProperty(m_perfCounterCfg.checkedPropertyInternalName))

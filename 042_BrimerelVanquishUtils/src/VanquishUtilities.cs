@@ -29,7 +29,8 @@ namespace Brimerel.Vanquish.Utils
             ModuleAddressEmpty,
             FirmwareDownload,
             VirtualFileListEmpty,
-            VirtualFileListError
+            VirtualFileListError,
+            PortNotSelected
         }
 
 

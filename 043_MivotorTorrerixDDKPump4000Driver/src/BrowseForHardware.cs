@@ -22,7 +22,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
     private BindingList<Hardware> m_HardwareList;
     private bool m_HardwareMerged = true;
     private Hardware m_SelectedHardware = null;
-    private ChromeleonHelpers.HelpManager m_helpManager;
+    private HelpManager m_helpManager;
     #endregion
 
     #region Construction
@@ -36,7 +36,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
     /// </summary>
     /// <param name="actSendReceive">Interface to send and receive messages from the driver.</param>
     /// <param name="hlpManager">The help manager used for the online help.</param>
-    public BrowseForHardware(IConfigSendReceive actSendReceive, ChromeleonHelpers.HelpManager hlpManager)
+    public BrowseForHardware(IConfigSendReceive actSendReceive, HelpManager hlpManager)
       : this()
     {
       this.DialogResult = DialogResult.Cancel;
@@ -349,7 +349,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
     private void BrowseForHardware_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
     {
       if (m_helpManager != null)
-        m_helpManager.CallHelpSystem(this.Handle, ChromeleonHelpers.HelpTopics.TopicId.ML_APM_MivotorUltiMate3000_Pump4000TypeBasedPump);
+        m_helpManager.CallHelpSystem(this.Handle, HelpTopics.TopicId.ML_APM_MivotorUltiMate3000_Pump4000TypeBasedPump);
     }
   }
 

@@ -12,7 +12,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 		/// The resource name must match the assembly's generated Resources class, or every lookup
 		/// returns null.
 		/// </summary>
-		private static ResourceManager m_ResourceManager= new ResourceManager("Mivotor.Chromeleon.DDK.Pump4000DriverConfig.Properties.Resources",Assembly.GetExecutingAssembly());
+		private static ResourceManager m_ResourceManager= new ResourceManager("Mivotor.Torrerix.DDK.Pump4000DriverConfig.Properties.Resources",Assembly.GetExecutingAssembly());
 
 		private ConfigResourceManager()
 		{			

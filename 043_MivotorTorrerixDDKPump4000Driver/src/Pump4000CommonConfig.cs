@@ -142,14 +142,14 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 			InitializeComponent();
 			InitializeWorkers();
 
-			m_SignalList			= new BindingList<PropertyRepository>();
-			m_DebugSignalList		= new BindingList<PropertyRepository>();
-			m_ServiceSignalList		= new BindingList<PropertyRepository>();
-			m_RelayList				= new BindingList<PropertyRepository>();
-			m_InputList				= new BindingList<PropertyRepository>();
-			m_ColumnsList           = new BindingList<PropertyRepository>();
+			m_SignalList			= new PropertyRepositoryList();
+			m_DebugSignalList		= new PropertyRepositoryList();
+			m_ServiceSignalList		= new PropertyRepositoryList();
+			m_RelayList				= new PropertyRepositoryList();
+			m_InputList				= new PropertyRepositoryList();
+			m_ColumnsList           = new PropertyRepositoryList();
 			m_FirmwareFileList		= new BindingList<FirmwareFile>();
-			m_viscosityList			= new BindingList<PropertyRepository>();
+			m_viscosityList			= new PropertyRepositoryList();
 
 			m_PumpDeviceName = new String[2];
 			m_HelpManager = new HelpManager();

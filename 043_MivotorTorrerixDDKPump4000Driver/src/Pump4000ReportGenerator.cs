@@ -53,7 +53,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
             configDoc.LoadXml(configParser.XML);
 
             //resource handling for internationalization
-            m_resManager = new ResourceManager("Mivotor.Chromeleon.DDK.Pump4000DriverConfig.Properties.Resources", this.GetType().Assembly);
+            m_resManager = new ResourceManager("Mivotor.Torrerix.DDK.Pump4000DriverConfig.Properties.Resources", this.GetType().Assembly);
         }
 
 
@@ -319,7 +319,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
                 int valveL = m_ConfigurationParser.IntDeviceParameter("OvenDevice", "ValveL", 0);
                 string Rval = Enum.GetName(typeof(Pump4000_SupportedValveTypes), valveR);
                 string Lval = Enum.GetName(typeof(Pump4000_SupportedValveTypes), valveL);
-                ResourceManager valueMng = new ResourceManager("Mivotor.Chromeleon.DDK.Pump4000DriverConfig.Properties.Resources", this.GetType().Assembly);
+                ResourceManager valueMng = new ResourceManager("Mivotor.Torrerix.DDK.Pump4000DriverConfig.Properties.Resources", this.GetType().Assembly);
                 if (valueMng != null)
                 {
                     configReport.AppendLine(String.Format("\t\t\t" + Properties.Resources.ReportValveType, Properties.Resources.ReportLeft, valueMng.GetString("Pump4000_ValveType_" + Lval)));

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
-using Mivotor.Torrerix.DDK.Utilities.Pump3X00RS;
-using Mivotor.Torrerix.DDK.ConfigHelpers;
+using Mivotor.Pump4000Utils;
+using ConfigHelpers;
 
 namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 {

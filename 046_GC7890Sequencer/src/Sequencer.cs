@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Timers;
+using InstrumentID = Mivotor.Torrerix.Symbols.RunContext_InstrumentID;
 
 namespace GC7890Sequencer
 {
@@ -552,8 +553,8 @@ namespace GC7890Sequencer
                     {
                         TerminationTimeoutEvent(TERMINATION_TIMEOUT_HALF_CANCELLED);
                     }
-                    string cancelledInstrumentName = m_DeviceManager.GetInstrumentName(m_InjectCounter.CancelledInstrument);
-                    string runningInstrumentName = m_DeviceManager.GetInstrumentName(m_InjectCounter.RunningInstrument);
+                    string cancelledInstrumentName = m_DeviceManager.GetInstrumentName((Mivotor.Torrerix.DDK.InstrumentID)m_InjectCounter.CancelledInstrument);
+                    string runningInstrumentName = m_DeviceManager.GetInstrumentName((Mivotor.Torrerix.DDK.InstrumentID)m_InjectCounter.RunningInstrument);
                     AuditMessage(AuditLevel.Message, string.Format(SequencerResources.WARN_SINGLE_INSTRUMENT_CANCELLED, cancelledInstrumentName, runningInstrumentName));
                 }
             }

@@ -218,7 +218,7 @@ namespace GC7890Communication
             }
 
             // Each call is a network round trip that re-sends the stored license request.
-            LicenseResponse resp = this.m_GC7890.RequestLicense(this.m_LicenseRequest);
+            RequestLicenseResponse resp = this.m_GC7890.RequestLicense(this.m_LicenseRequest);
 
             if (!resp.OwnershipGranted)
             {

@@ -16,6 +16,10 @@ namespace GC7890Communication
         Tray = 0,
         Front = 1,
         Back = 2,
+        // the names the driver (040) uses: the sampler's own steps run on the tray, the injector towers left/right
+        Injector = Tray,
+        Left = Front,
+        Right = Back,
     }
 
     /// <summary>

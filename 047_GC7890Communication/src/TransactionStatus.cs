@@ -46,6 +46,9 @@ namespace GC7890Communication
         /// <summary>
         /// Transaction is posted but is not executed because there is no connection...
         /// </summary>
-        NotExecuted
+        NotExecuted,
+        // the names the driver (040) uses for ExecutionSuccess
+        Success = ExecutionSuccess,
+        OK = ExecutionSuccess,
     };
 }

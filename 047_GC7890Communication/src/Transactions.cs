@@ -618,6 +618,13 @@ namespace GC7890Communication
             AlsAbort,
             PrepareSamples,
             Prepare,
+            // the names the driver (040) and the sequencer (046) use for the same commands
+            RunStop = StopRun,
+            PostRunStop = StopRun,
+            HALT_INJECT = AlsAbort,
+            Advance = PrepareSamples,
+            Inject = ContinueInjection,
+            Prepared = Prepare,
         } ;
 
         private Type m_Command;

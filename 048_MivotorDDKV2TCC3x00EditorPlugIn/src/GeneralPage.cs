@@ -76,7 +76,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 			(page as IPageHelpSupport).TopicId = (HelpTopicId) TCC3xxx.HelpTopicId.Info_TempControlControl;
 			// Ties the enabled state of the controls listed below to the step controller of the
 			// check box bound to "TempCtrl".
-			m_EnableController = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.EnableController(page.Component, (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_TempControlCheckBox.Controller);
+			m_EnableController = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.EnableController(page.Component, (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_TempControlCheckBox.Controller);
 			m_EnableController.ControlledItems.AddRange(new System.Windows.Forms.Control[] {
 																							  this.m_TextBoxLowerLimit,
 																							  this.m_TextBoxUpperLimit,
@@ -119,7 +119,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                 m_PccReadyTempDeltaController = new PropertyStepTextController(page.Component, m_TextBoxReadyTempDeltaPcc, page.Component.Symbol.Child("Cooler_ReadyTempDelta") as IProperty);
                 // The cooler check box's controller drives enabling for the cooler section, the
                 // same way the main check box does for the oven fields.
-                m_PccEnableController = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.EnableController(page.Component, (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_EnablePccTempController);
+                m_PccEnableController = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.EnableController(page.Component, (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_EnablePccTempController);
                 m_PccEnableController.ControlledItems.AddRange(new Control[] {
                 																			 this.m_TextBoxLowerLimitPcc,
                 																			 this.m_TextBoxUpperLimitPcc,
@@ -142,11 +142,11 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                 // value controllers. The main section registers controls alone.
                 m_PccEnableController.ControlledComponents.AddRange(
                 	new IEditorComponent[] {
-                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_PccTemperatureController.LowerLimitController).EditorComponent,
-                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_PccTemperatureController.UpperLimitController).EditorComponent,
-                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_PccTemperatureController.NominalValueController).EditorComponent,
-                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_PccEqTimeController).EditorComponent,
-                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PropertyStepController) m_PccReadyTempDeltaController).EditorComponent});
+                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_PccTemperatureController.LowerLimitController).EditorComponent,
+                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_PccTemperatureController.UpperLimitController).EditorComponent,
+                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_PccTemperatureController.NominalValueController).EditorComponent,
+                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_PccEqTimeController).EditorComponent,
+                							   ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepController) m_PccReadyTempDeltaController).EditorComponent});
             }
             else
             {

@@ -11,7 +11,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
     /// <summary>
     /// Summary description for ColumnPage.
     /// </summary>
-    public class ColumnPage : UserControl, Chromeleon.DDK.V2.InstrumentMethodEditor.IInitPage
+    public class ColumnPage : UserControl, Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IInitPage
     {
         #region Windows Form Designer generated code
         /// <summary>
@@ -22,7 +22,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ColumnPage));
             this.m_ColumnGrid = new Syncfusion.Windows.Forms.Grid.GridControl();
-            this.m_ColumnPropertyView1 = new Chromeleon.DDK.V2.InstrumentMethodEditor.InternalComponents.ColumnPropertyView();
+            this.m_ColumnPropertyView1 = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.ColumnPropertyView();
             ((System.ComponentModel.ISupportInitialize)(this.m_ColumnGrid)).BeginInit();
             this.SuspendLayout();
             // 
@@ -48,9 +48,9 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             // 
             resources.ApplyResources(this.m_ColumnPropertyView1, "m_ColumnPropertyView1");
             this.m_ColumnPropertyView1.GridLines = true;
-            this.m_ColumnPropertyView1.MinimumPropertyAuditLevel = ((Chromeleon.DDK.V2.Symbols.AuditLevel)((((Chromeleon.DDK.V2.Symbols.AuditLevel.Standard | Chromeleon.DDK.V2.Symbols.AuditLevel.Application)
-                        | Chromeleon.DDK.V2.Symbols.AuditLevel.System)
-                        | Chromeleon.DDK.V2.Symbols.AuditLevel.ComSystem)));
+            this.m_ColumnPropertyView1.MinimumPropertyAuditLevel = ((Mivotor.Torrerix.DDK.V2.Symbols.Client.AuditLevel)((((Mivotor.Torrerix.DDK.V2.Symbols.Client.AuditLevel.Standard | Mivotor.Torrerix.DDK.V2.Symbols.Client.AuditLevel.Application)
+                        | Mivotor.Torrerix.DDK.V2.Symbols.Client.AuditLevel.System)
+                        | Mivotor.Torrerix.DDK.V2.Symbols.Client.AuditLevel.ComSystem)));
             this.m_ColumnPropertyView1.Name = "m_ColumnPropertyView1";
             this.m_ColumnPropertyView1.ShowItemToolTips = true;
             this.m_ColumnPropertyView1.UseCompatibleStateImageBehavior = false;
@@ -81,24 +81,24 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                 }
             }
         }
-        public void Initialize(Chromeleon.DDK.V2.InstrumentMethodEditor.IPage page, Chromeleon.DDK.V2.InstrumentMethodEditor.IEditMethod editMethod)
+        public void Initialize(Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IPage page, Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IEditMethod editMethod)
         {
-            ((Chromeleon.DDK.V2.InstrumentMethodEditor.Extensions.IPageHelpSupport)page).TopicId = Chromeleon.Help.HelpTopicIds.TCC.ColumnsPage03705;
+            ((Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Extensions.IPageHelpSupport)page).TopicId = Mivotor.Torrerix.Help.HelpTopicIds.TCC.ColumnsPage03705;
 
             m_Page = page;
             m_Page.Component.PageEnterEvent += Component_PageEnterEvent;
             m_EditMethod = editMethod;
 
-            foreach (Chromeleon.DDK.V2.Symbols.Client.ISymbol symbol in page.Component.Symbol.Children.Where(symbol => symbol.IsColumn()))
+            foreach (Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol symbol in page.Component.Symbol.Children.Where(symbol => symbol.IsColumn()))
             {
-                Chromeleon.DDK.V2.Symbols.Client.ISymbol activeSymbol = symbol.Child("ActiveColumn");
-                Chromeleon.DDK.V2.Symbols.Client.ISymbol systemPressureSymbol = symbol.Child("SystemPressure");
+                Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol activeSymbol = symbol.Child("ActiveColumn");
+                Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol systemPressureSymbol = symbol.Child("SystemPressure");
 
                 // Populate a list with columns for future use
                 // Lists are synchronected
                 m_Columns.Add(symbol);
-                m_ActiveColumnStepLinks.Add(editMethod.CreateStepLink(activeSymbol, page.Component, Chromeleon.DDK.V2.InstrumentMethodEditor.SeparationMethodStage.Component));
-                m_SystemPressureStepLinks.Add(editMethod.CreateStepLink(systemPressureSymbol, page.Component, Chromeleon.DDK.V2.InstrumentMethodEditor.SeparationMethodStage.Component));
+                m_ActiveColumnStepLinks.Add(editMethod.CreateStepLink(activeSymbol, page.Component, Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SeparationMethodStage.Component));
+                m_SystemPressureStepLinks.Add(editMethod.CreateStepLink(systemPressureSymbol, page.Component, Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SeparationMethodStage.Component));
             }
 
             // Fill grid
@@ -108,9 +108,9 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             CreateSystemPressureChoiceList();
         }
 
-        private void Component_PageEnterEvent(object sender, Chromeleon.DDK.V2.InstrumentMethodEditor.PageEnterArgs e)
+        private void Component_PageEnterEvent(object sender, Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PageEnterArgs e)
         {
-            if (m_EditMethod.Mode == Chromeleon.DDK.V2.InstrumentMethodEditor.EditMode.Create && m_FirstVisited)
+            if (m_EditMethod.Mode == Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.EditMode.Create && m_FirstVisited)
             {
                 // Try to find the first pump and use it
                 string defaultSystemPressureDeviceName = null;
@@ -120,10 +120,10 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                     defaultSystemPressureDeviceName = m_Page.Component.SystemComponent.PumpSubsystem.Pumps.First().DeviceSymbol.Name;
                 }
 
-                foreach (Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink stepLink in m_SystemPressureStepLinks)
+                foreach (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink stepLink in m_SystemPressureStepLinks)
                 {
                     stepLink.PropertySymbolValue.AllowNullValue = true;
-                    ((Chromeleon.DDK.V2.Symbols.IStringSymbolValue)stepLink.PropertySymbolValue).Value = defaultSystemPressureDeviceName;
+                    ((Mivotor.Torrerix.DDK.V2.Symbols.IStringSymbolValue)stepLink.PropertySymbolValue).Value = defaultSystemPressureDeviceName;
                 }
             }
 
@@ -149,19 +149,19 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             csi.CheckBoxOptions.IndetermValue = "";
             csi.CheckBoxOptions.CheckedValue = "Yes";
             csi.CheckBoxOptions.UncheckedValue = "No";
-            csi.TriState = (m_EditMethod.Mode == Chromeleon.DDK.V2.InstrumentMethodEditor.EditMode.Modify);
+            csi.TriState = (m_EditMethod.Mode == Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.EditMode.Modify);
             csi.CellValueType = typeof(string);
 
             // Configure pump combo box column
             Syncfusion.Windows.Forms.Grid.GridStyleInfo psi = m_ColumnGrid.ColStyles[2];
             psi.CellType = "ComboBox";
             psi.ShowButtons = Syncfusion.Windows.Forms.Grid.GridShowButtons.ShowOnCellHover;
-            psi.DropDownStyle = (m_EditMethod.Mode == Chromeleon.DDK.V2.InstrumentMethodEditor.EditMode.Create ? Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Editable : Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Exclusive);
+            psi.DropDownStyle = (m_EditMethod.Mode == Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.EditMode.Create ? Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Editable : Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Exclusive);
             psi.CellValueType = typeof(string);
             psi.ChoiceList = m_SystemPressureChoiceList;
 
             int rIndex = 0;
-            foreach (Chromeleon.DDK.V2.Symbols.Client.ISymbol sym in m_Columns)
+            foreach (Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol sym in m_Columns)
             {
                 rIndex++;
 
@@ -173,7 +173,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
         private void CreateSystemPressureChoiceList()
         {
-            foreach (Chromeleon.DDK.V2.InstrumentMethodEditor.IPumpDescription pd in m_Page.Component.SystemComponent.PumpSubsystem.Pumps)
+            foreach (Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IPumpDescription pd in m_Page.Component.SystemComponent.PumpSubsystem.Pumps)
             {
                 m_SystemPressureChoiceList.Add(pd.DeviceSymbol.Name);
             }
@@ -188,7 +188,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
             if (e.ColIndex == 1 && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
             {
-                Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
+                Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
 
                 if (step != null)
                 {
@@ -199,7 +199,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
             if (e.ColIndex == 2 && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
             {
-                Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
+                Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
 
                 if (step != null && step.PropertySymbolValue != null)
                 {
@@ -215,7 +215,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
             if (e.ColIndex == 1 && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
             {
-                Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
+                Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
 
                 if (step != null && step.PropertySymbolValue != null)
                 {
@@ -225,7 +225,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
             if (e.ColIndex == 2 && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
             {
-                Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
+                Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
 
                 if (step != null && step.PropertySymbolValue != null)
                 {
@@ -234,17 +234,17 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             }
         }
 
-        private static Mivotor.Torrerix.DDK.V2.Symbols.NumericFormatInfo m_NumericPropertyFormatOptions = new Chromeleon.DDK.V2.Symbols.NumericFormatInfo();
+        private static Mivotor.Torrerix.DDK.V2.Symbols.NumericFormatInfo m_NumericPropertyFormatOptions = new Mivotor.Torrerix.DDK.V2.Symbols.NumericFormatInfo();
         private const int ColumnColumn = 0;
         private const int ActiveColumn = 1;
         private const int SystemPressureColumn = 2;
 
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.IPage m_Page = null;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.IEditMethod m_EditMethod = null;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IPage m_Page = null;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IEditMethod m_EditMethod = null;
 
-        private System.Collections.Generic.List<Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink> m_ActiveColumnStepLinks = new System.Collections.Generic.List<Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink>();
-        private System.Collections.Generic.List<Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink> m_SystemPressureStepLinks = new System.Collections.Generic.List<Chromeleon.DDK.V2.InstrumentMethodEditor.IStepLink>();
-        private System.Collections.Generic.List<Chromeleon.DDK.V2.Symbols.Client.ISymbol> m_Columns = new System.Collections.Generic.List<Chromeleon.DDK.V2.Symbols.Client.ISymbol>();
+        private System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink> m_ActiveColumnStepLinks = new System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink>();
+        private System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink> m_SystemPressureStepLinks = new System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink>();
+        private System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol> m_Columns = new System.Collections.Generic.List<Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol>();
 
         private System.Collections.Specialized.StringCollection m_SystemPressureChoiceList = new System.Collections.Specialized.StringCollection();
 
@@ -282,19 +282,19 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
 
         private System.ComponentModel.IContainer components;
         private Syncfusion.Windows.Forms.Grid.GridControl m_ColumnGrid;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.InternalComponents.ColumnPropertyView m_ColumnPropertyView1;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.ColumnPropertyView m_ColumnPropertyView1;
     }
 
     internal static class ExtensionMethods
     {
-        public static bool IsColumn(this Chromeleon.DDK.V2.Symbols.Client.ISymbol symbol)
+        public static bool IsColumn(this Mivotor.Torrerix.DDK.V2.Symbols.Client.ISymbol symbol)
         {
             if (symbol == null)
             {
                 throw new ArgumentNullException();
             }
 
-            return symbol is Chromeleon.DDK.V2.Symbols.Client.IDevice && symbol.Child("ActiveColumn") != null && symbol.Child("SystemPressure") != null;
+            return symbol is Mivotor.Torrerix.DDK.V2.Symbols.Client.IDevice && symbol.Child("ActiveColumn") != null && symbol.Child("SystemPressure") != null;
         }
     }
 }

@@ -17,7 +17,15 @@ namespace GC7890Toolbox
             Volume            =  4,
             Distance          =  5,
             Time              =  6,
-            Voltage           =  7
+            Voltage           =  7,
+            // the names the GC driver (040) uses
+            NOT_A_VALID_UNIT  = UnitNotFoundError,
+            PRESSURE          = Pressure,
+            TEMPERATURE       = Temperature,
+            FLOW              = Flow,
+            VOLUME            = Volume,
+            DISTANCE          = Distance,
+            TIME              = Time
         }
 
         /// <summary>
@@ -48,7 +56,16 @@ namespace GC7890Toolbox
             Second            = 19,
             Minute            = 20,
             MilliVolt         = 21,
-            Volt              = 22
+            Volt              = 22,
+            // the units the GC's web service reports values in, and the driver's names for psi and mm
+            GC_Base_PressureUnit    = DynePerSquareCm,
+            GC_Base_TemperatureUnit = Celcius,
+            GC_Base_FlowUnit        = MilliLiterPerMin,
+            GC_Base_VolumeUnit      = MicroLiter,
+            GC_Base_DistanceUnit    = Micron,
+            GC_Base_TimeUnit        = Minute,
+            UnitPsi                 = Psi,
+            UnitMillimeter          = MilliMeter
         }
 
         /// <summary>

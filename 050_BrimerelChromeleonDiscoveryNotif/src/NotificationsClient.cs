@@ -5,9 +5,9 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http.Connections.Client;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Logging;
-using Brimerel.Chromeleon.Discovery.Common.Auth;
-using Brimerel.Chromeleon.Discovery.Data;
-using Brimerel.Chromeleon.Discovery.Data.Shared;
+using Brimerel.Torrerix.Discovery.Common.Auth;
+using Brimerel.Torrerix.Discovery.Data;
+using Brimerel.Torrerix.Discovery.Data.Shared;
 
 namespace Brimerel.Chromeleon.Discovery.Notifications.Client
 {

@@ -9,7 +9,7 @@ namespace Mivotor.DDK.V2.ECD3000RS.EditorPlugIn
   /// <summary>
   /// The editor uses this plug-in for the driver with the ID given here.
   /// </summary>
-  [Chromeleon.DDK.V2.Driver.DriverID("Mivotor.ECD3000RS")]
+  [Mivotor.Torrerix.DDK.V2.Driver.DriverID("Mivotor.ECD3000RS")]
   public class PlugIn : IInitEditorPlugIn
   {
     private BasicDetectorComponent m_DetectorComponent;

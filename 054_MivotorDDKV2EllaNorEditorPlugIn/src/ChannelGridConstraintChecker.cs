@@ -23,7 +23,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			this.m_ChannelGrid.PropertyValueChanged += this.ChannelGrid_PropertyValueChanged;
 		}
 
-		public void AddSymbolValues(IList<string> propertyList)
+		public void AddSymbolValues(params string[] propertyList)
 		{
 			this.m_PropertyNames = propertyList;
 			IChannelEditor channelEditor = this.m_ChannelGrid.ChannelsEditors[this.m_ChannelIndex];

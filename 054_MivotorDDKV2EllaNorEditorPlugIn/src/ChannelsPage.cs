@@ -68,7 +68,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			m_EditMethod = editMethod;
 
 			// initialize the page visibility and update them when this property is changed
-			m_Detector.SelectedChanged += new EventHandler<EventArgs>(m_Detector_SelectedChanged);
+			m_Detector.SelectedChanged += new EventHandler(m_Detector_SelectedChanged);
 			// Page visibility and enabling follow the detector selection, here and in
 			// m_Detector_SelectedChanged.
 			m_Page.Visible = m_Detector.Selected;
@@ -200,7 +200,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 				// that has a Wavelength symbol. If none has one, the 190 and 800 defaults stay.
 				foreach (IChannelDescription channelDesc in m_Detector.Channels)
 				{
-					INumericProperty symbol = channelDesc.Symbol.Children["Wavelength"] as INumericProperty;
+					INumericProperty symbol = channelDesc.Symbol.Child("Wavelength") as INumericProperty;
 					if (symbol != null)
 					{
 						ITypeNumeric range = symbol.DataType;
@@ -221,10 +221,10 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 
 			if (m_3DFieldEditor != null)
 			{
-				m_3DFieldEditor.ActivatedChanged += new EventHandler<EventArgs>(the3dChannelEditor_ActivatedChanged);
+				m_3DFieldEditor.ActivatedChanged += new EventHandler(the3dChannelEditor_ActivatedChanged);
 			}
 
-			INumericProperty minWavelengthSymbol = m_3DFieldChannel.Symbol.Children["MinWavelength"] as INumericProperty;
+			INumericProperty minWavelengthSymbol = m_3DFieldChannel.Symbol.Child("MinWavelength") as INumericProperty;
 			ITypeNumeric minType = minWavelengthSymbol.DataType;
 			// The lower device limit is the minimum of MinWavelength and the upper one is the
 			// maximum of MaxWavelength.
@@ -233,14 +233,14 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 				m_DeviceMinWavelength = minType.Range.Minimum;
 			}
 
-			INumericProperty maxWavelengthSymbol = m_3DFieldChannel.Symbol.Children["MaxWavelength"] as INumericProperty;
+			INumericProperty maxWavelengthSymbol = m_3DFieldChannel.Symbol.Child("MaxWavelength") as INumericProperty;
 			ITypeNumeric maxType = maxWavelengthSymbol.DataType;
 			if (maxType != null)
 			{
 				m_DeviceMaxWavelength = maxType.Range.Maximum;
 			}
 
-			INumericProperty bunchwidth = m_3DFieldChannel.Symbol.Children["BunchWidth"] as INumericProperty;
+			INumericProperty bunchwidth = m_3DFieldChannel.Symbol.Child("BunchWidth") as INumericProperty;
 
 			m_3DFieldMinWavelengthController = new PropertyStepTextController(m_Page.Component, m_TextBox3DMinWaveLength, minWavelengthSymbol);
 			m_3DFieldMaxWavelengthController = new PropertyStepTextController(m_Page.Component, m_TextBox3DMaxWaveLength, maxWavelengthSymbol);

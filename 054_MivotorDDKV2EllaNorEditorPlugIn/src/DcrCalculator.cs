@@ -186,7 +186,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			double lastValue = double.NegativeInfinity;
 			// Reversed so DCR values ascend. lastValue drops adjacent repeats, such as the two
 			// 12.5 entries in M10. The leading empty item comes before them.
-			foreach (DcrRecord record in m_DcrRecords.Reverse())
+			foreach (DcrRecord record in Enumerable.Reverse(m_DcrRecords))
 			{
 				if (record.Dcr >= m_TypeDcr.Range.Minimum &&
 					record.Dcr <= m_TypeDcr.Range.Maximum &&

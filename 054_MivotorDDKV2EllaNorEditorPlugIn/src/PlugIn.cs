@@ -33,7 +33,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 					// only added for data acquisition.
 					if (channelWavelength != null || channelMinWavelength != null)
 					{
-						IChannelEditor channelEditor = basicDetectorComponent.Detector.Channels.Add(channel);
+						IChannelDescription channelEditor = basicDetectorComponent.Detector.Channels.Add(channel);
 
 						// Only the first editor channel starts active; later ones start active
 						// only if they have a MinWavelength child.

@@ -531,7 +531,7 @@ namespace Mivotor.Corona
 					catch( Exception e )
 					{
 						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.Error, e.Message);
-						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.InDepth, Properties.Resources.Exception_writer_thread + e.StackTrace);
+						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.Debug, Properties.Resources.Exception_writer_thread + e.StackTrace);
 						Stop();
 						m_comm.Driver.DDK.Disconnect();		// this will kill us
 					}
@@ -637,7 +637,7 @@ namespace Mivotor.Corona
 					catch( Exception e )
 					{
 						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.Error, e.Message);
-						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.InDepth, Properties.Resources.Exception_reader_thread + e.StackTrace);
+						m_comm.Driver.Main.Device.AuditMessage(AuditLevel.Debug, Properties.Resources.Exception_reader_thread + e.StackTrace);
 						Stop();
 						m_comm.Driver.DDK.Disconnect();		// this will kill us
 					}

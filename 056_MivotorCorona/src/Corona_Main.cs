@@ -33,7 +33,7 @@ namespace Mivotor.Corona
 
             // Create a string property for model number.
             ITypeString modelNoType = DDK.CreateString(16);
-            m_prop_modelNo = Device.CreateStandardProperty(StandardPropertyID.cpidMODELNO, modelNoType);
+            m_prop_modelNo = Device.CreateStandardProperty(StandardPropertyID.ModelNo, modelNoType);
             if (Driver.Cfg.IsCorona())
             {
                 m_prop_modelNo.Update("Corona");
@@ -66,17 +66,17 @@ namespace Mivotor.Corona
         {
             switch (args.Broadcast)
             {
-                case Broadcast.cbcAcqOn:
+                case Broadcast.AcqOn:
                     // Integer division gives 333 ms, about three polls per second. Each poll
                     // queues temperature and waste queries.
                     Driver.PollIntervalMs = 1000 / 3; // ~333 during acq
                     break;
 
-                // Any of these broadcasts returns polling to 2 s. Only cbcAcqOn speeds it up.
-                case Broadcast.cbcAcqOff:
-                case Broadcast.cbcDisconnecting:
-                case Broadcast.cbcOffline:
-                case Broadcast.cbcNotBusy:
+                // Any of these broadcasts returns polling to 2 s. Only AcqOn speeds it up.
+                case Broadcast.AcqOff:
+                case Broadcast.Disconnecting:
+                case Broadcast.Offline:
+                case Broadcast.NotBusy:
                     Driver.PollIntervalMs = 2000; // out of acq
                     break;
             } // switch
@@ -95,12 +95,12 @@ namespace Mivotor.Corona
             ITypeString type3 = DDK.CreateString(257); // 256+1 chars
             m_prop_NotReadyCauses = Device.CreateProperty("NotReadyCauses", Properties.Resources.hidNotReadyCauses, type3);
             // Not audited, because CalculateReady rewrites it after almost every reply.
-            m_prop_NotReadyCauses.AuditLevel = AuditLevel.cplNot; // no audit 
+            m_prop_NotReadyCauses.AuditLevel = AuditLevel.None; // no audit 
 
             // DemoFileName
             ITypeString type11 = DDK.CreateString(129);
             m_prop_demoFileName = Device.CreateProperty("DemoFileName", Properties.Resources.demo_file_name, type11);
-            m_prop_demoFileName.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_demoFileName.AuditLevel = AuditLevel.Expert;
             m_prop_demoFileName.OnSetProperty += new SetPropertyEventHandler(On_DemoFileName);
         }
 
@@ -112,14 +112,14 @@ namespace Mivotor.Corona
             acqStateInfo.AddNamedValue("On", 1);
 
             m_prop_acqState = Device.CreateProperty("AcqState", Properties.Resources.hidAcqState, acqStateInfo);
-            m_prop_acqState.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_acqState.AuditLevel = AuditLevel.Service;
             // using modify event (rather than using IProperty::Writeable) so that property is disabled (not just hidden) when offline            
             m_prop_acqState.OnSetProperty += new SetPropertyEventHandler(On_AcqState);
 
             // generic serial command string
             m_cmd_CmdString = Device.CreateCommand("CmdString", Properties.Resources.hidCmdString);
             m_cmd_CmdString.OnCommand += new CommandEventHandler(On_CmdString);
-            m_cmd_CmdString.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_CmdString.AuditLevel = AuditLevel.Service;
 
             ITypeString paramType = DDK.CreateString(256);
             IParameter stringParam = m_cmd_CmdString.AddParameter("String", Properties.Resources.hidString, paramType);
@@ -131,7 +131,7 @@ namespace Mivotor.Corona
             // manufacturing engine factors
             ITypeDouble intEngineGasPressFactorType = DDK.CreateDouble(-9999, 9999, 3);
             m_prop_manufGasPressureFactor = Device.CreateProperty("ManufGasPressureFactor", Properties.Resources.hidManufGasPressureFactor, intEngineGasPressFactorType);
-            m_prop_manufGasPressureFactor.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_manufGasPressureFactor.AuditLevel = AuditLevel.Service;
             m_prop_manufGasPressureFactor.Writeable = false;
             m_prop_manufGasPressureFactor.Update(0.0000);
             // The manufacturing factors are read-only. They are filled only from ENGINE,UNITY
@@ -140,46 +140,46 @@ namespace Mivotor.Corona
 
             ITypeDouble intEngineGasFlowRatioType = DDK.CreateDouble(-9999, 9999, 3);
             m_prop_manufGasFlowRatio = Device.CreateProperty("ManufGasFlowRatio", Properties.Resources.hidManufGasFlowRatio, intEngineGasFlowRatioType);
-            m_prop_manufGasFlowRatio.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_manufGasFlowRatio.AuditLevel = AuditLevel.Service;
             m_prop_manufGasFlowRatio.Writeable = false;
             m_prop_manufGasFlowRatio.Update(0.0000);
             m_prop_manufGasFlowRatio.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             ITypeDouble intEngineGasTotalFlowType = DDK.CreateDouble(-9999, 9999, 3);
             m_prop_manufGasTotalFlow = Device.CreateProperty("ManufGasTotalFlow", Properties.Resources.hidManufGasTotalFlow, intEngineGasTotalFlowType);
-            m_prop_manufGasTotalFlow.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_manufGasTotalFlow.AuditLevel = AuditLevel.Service;
             m_prop_manufGasTotalFlow.Writeable = false;
             m_prop_manufGasTotalFlow.Update(0.0000);
             m_prop_manufGasTotalFlow.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_ResetFactors = Device.CreateCommand("ManufResetFactors", Properties.Resources.hidManufResetFactors);
             m_cmd_ResetFactors.OnCommand += new CommandEventHandler(On_ResetFactors);
-            m_cmd_ResetFactors.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_ResetFactors.AuditLevel = AuditLevel.Service;
             m_cmd_ResetFactors.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_SetFactors = Device.CreateCommand("ManufSetFactors", Properties.Resources.hidManufSetFactors);
             m_cmd_SetFactors.OnCommand += new CommandEventHandler(On_SetFactors);
-            m_cmd_SetFactors.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_SetFactors.AuditLevel = AuditLevel.Service;
             m_cmd_SetFactors.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_ResetSvcLog = Device.CreateCommand("ManufResetSvcLog", Properties.Resources.hidManufResetSvcLog);
             m_cmd_ResetSvcLog.OnCommand += new CommandEventHandler(On_ResetSvcLog);
-            m_cmd_ResetSvcLog.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_ResetSvcLog.AuditLevel = AuditLevel.Service;
             m_cmd_ResetSvcLog.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_ClearErrorLog = Device.CreateCommand("ManufClearErrorLog", Properties.Resources.hidManufClearErrorLog);
             m_cmd_ClearErrorLog.OnCommand += new CommandEventHandler(On_ClearErrorLog);
-            m_cmd_ClearErrorLog.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_ClearErrorLog.AuditLevel = AuditLevel.Service;
             m_cmd_ClearErrorLog.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_SetFilterDate = Device.CreateCommand("ManufSetFilterDate", Properties.Resources.hidManufSetFilterData);
             m_cmd_SetFilterDate.OnCommand += new CommandEventHandler(On_SetFilterDate);
-            m_cmd_SetFilterDate.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_SetFilterDate.AuditLevel = AuditLevel.Service;
             m_cmd_SetFilterDate.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
 
             m_cmd_SetPMDate = Device.CreateCommand("ManufSetPMDate", Properties.Resources.hidManufSetPMDate);
             m_cmd_SetPMDate.OnCommand += new CommandEventHandler(On_SetPMDate);
-            m_cmd_SetPMDate.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_cmd_SetPMDate.AuditLevel = AuditLevel.Service;
             m_cmd_SetPMDate.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltra() && !Driver.Cfg.IsCoronaUltraRS();
         }
 
@@ -290,7 +290,7 @@ namespace Mivotor.Corona
             m_prop_DCR = Device.CreateProperty("Data_Collection_Rate", Properties.Resources.hidData_Collection_Rate, type1);
             // Starting rate of 10 Hz, until a DATA,SET reply with a known code replaces it.
             m_prop_DCR.Update(10.0);
-            m_prop_DCR.AuditLevel = AuditLevel.cplkUserDemoServiceAppExp;
+            m_prop_DCR.AuditLevel = AuditLevel.Advanced;
             m_prop_DCR.OnSetProperty += new SetPropertyEventHandler(On_DCR);
         }
 
@@ -300,21 +300,21 @@ namespace Mivotor.Corona
             ITypeInt type2 = DDK.CreateInt(0, 1);
             type2.AddNamedValue("NotReady", 0);
             type2.AddNamedValue("Ready", 1);
-            m_prop_ready = Device.CreateStandardProperty(StandardPropertyID.cpidREADY, type2);
+            m_prop_ready = Device.CreateStandardProperty(StandardPropertyID.Ready, type2);
             // Starts ready. CalculateReady replaces this as soon as a reply is parsed.
             m_prop_ready.Update(1); // assume ready, until preflight / go-ready check fails
 
             // FirmwareVersion
             ITypeString fvType = DDK.CreateString(9);   // 8 chars + terminating zero
             m_prop_FirmwareVersion = Device.CreateProperty("FirmwareVersion", Properties.Resources.hidFirmwareVersion, fvType);
-            m_prop_FirmwareVersion.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_FirmwareVersion.AuditLevel = AuditLevel.Expert;
 
             // SerialNumber 
             // There's no point in letting the user edit the serial number because the software in the module enforces the serial number, 
             // and thus if the user changes it from the actual settting in the module, the driver will always say it's 'unexpected'. 
             ITypeString snType = DDK.CreateString(17);
-            m_prop_SerialNumber = Device.CreateStandardProperty(StandardPropertyID.cpidSERIALNUMBER, snType);
-            m_prop_SerialNumber.AuditLevel = AuditLevel.cplkUserDemoServiceAppExp;
+            m_prop_SerialNumber = Device.CreateStandardProperty(StandardPropertyID.SerialNo, snType);
+            m_prop_SerialNumber.AuditLevel = AuditLevel.Advanced;
 
             // GasState
             ITypeInt type4 = DDK.CreateInt(0, 1);
@@ -329,46 +329,46 @@ namespace Mivotor.Corona
             type5.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuPSI);
             m_prop_gasPressure = Device.CreateProperty("GasPressure", Properties.Resources.hidGasPressure, type5);
-            m_prop_gasPressure.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_gasPressure.AuditLevel = AuditLevel.Service;
 
             // TotalFlow
             ITypeDouble type5b = DDK.CreateDouble(-1.0, 1.0, 2);
             m_prop_totalFlow = Device.CreateProperty("TotalFlow", Properties.Resources.hidTotalFlow, type5b);
-            m_prop_totalFlow.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_totalFlow.AuditLevel = AuditLevel.Service;
 
             // GasFlowRatio
             ITypeDouble type5a = DDK.CreateDouble(-1.0, 1.0, 2);
             m_prop_gasFlowRatio = Device.CreateProperty("GasFlowRatio", Properties.Resources.hidGasFlowRatio, type5a);
-            m_prop_gasFlowRatio.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_gasFlowRatio.AuditLevel = AuditLevel.Service;
 
             // CoronaVoltage
             ITypeDouble type6 = DDK.CreateDouble(-1.0, 1.0, 2);
             type6.Unit = "kV";
             m_prop_highVoltageAppliedVolts = Device.CreateProperty("CoronaVoltage", Properties.Resources.hidCoronaVoltage, type6);
-            m_prop_highVoltageAppliedVolts.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_highVoltageAppliedVolts.AuditLevel = AuditLevel.Service;
 
             // CoronaCurrent
             ITypeDouble type7 = DDK.CreateDouble(-1.0, 1.0, 2);
             type7.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuUA);
             m_prop_highVoltageCurrent = Device.CreateProperty("CoronaCurrent", Properties.Resources.hidCoronaCurrent, type7);
-            m_prop_highVoltageCurrent.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_highVoltageCurrent.AuditLevel = AuditLevel.Service;
 
             // TrapVoltage
             ITypeDouble type8 = DDK.CreateDouble(-1.0, 1.0, 2);
             type8.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuV);
             m_prop_trapVoltage = Device.CreateProperty("TrapVoltage", Properties.Resources.hidTrapVoltage, type8);
-            m_prop_trapVoltage.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_trapVoltage.AuditLevel = AuditLevel.Service;
 
             // LastErrorText
             ITypeString lastErrorText = DDK.CreateString(256);
             m_prop_LastErrorText = Device.CreateProperty("LastErrorText", Properties.Resources.hidLastErrorText, lastErrorText);
-            m_prop_LastErrorText.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_LastErrorText.AuditLevel = AuditLevel.Service;
 
             ITypeInt lastErrorCode = DDK.CreateInt(0, 255);
             m_prop_LastErrorCode = Device.CreateProperty("LastErrorCode", Properties.Resources.hidLastErrorCode, lastErrorCode);
-            m_prop_LastErrorCode.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_LastErrorCode.AuditLevel = AuditLevel.Service;
 
             // WasteLevel
             ITypeInt wasteLevelType = DDK.CreateInt(0, 3);
@@ -379,7 +379,7 @@ namespace Mivotor.Corona
             m_prop_wasteLevel = Device.CreateProperty("WasteLevel", Properties.Resources.hidWasteLevel, wasteLevelType);
             // Starts as Disabled (3) until a BOTTLE,LEVEL reply arrives.
             m_prop_wasteLevel.Update(3); // default for no response
-            m_prop_wasteLevel.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_wasteLevel.AuditLevel = AuditLevel.Expert;
             m_prop_wasteLevel.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltraRS();
 
             // WasteStatus
@@ -388,7 +388,7 @@ namespace Mivotor.Corona
             wasteStatusType.AddNamedValue("Enabled", 1);
             m_prop_wasteBottleStatus = Device.CreateProperty("WasteStatus", Properties.Resources.hidWasteBottleStatus, wasteStatusType);
             m_prop_wasteBottleStatus.Update(0); // default for disabled
-            m_prop_wasteBottleStatus.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_wasteBottleStatus.AuditLevel = AuditLevel.Service;
             m_prop_wasteBottleStatus.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltraRS();
 
             // PowerFunction
@@ -396,7 +396,7 @@ namespace Mivotor.Corona
             m_prop_powerFunction = Device.CreateProperty("PowerFunction", Properties.Resources.hidPowerFunction, powerFunctionType);
             m_prop_powerFunction.OnSetProperty += new SetPropertyEventHandler(On_SetPowerFunction);
             m_prop_powerFunction.Update(1);
-            m_prop_powerFunction.AuditLevel = AuditLevel.cplkUserDemoServiceAppExp;
+            m_prop_powerFunction.AuditLevel = AuditLevel.Advanced;
             m_prop_powerFunction.ExcludeFromSymbolTable = !Driver.Cfg.IsCoronaUltraRS();
             m_prop_powerFunction.ImmediateNotReady = true;
 
@@ -413,7 +413,7 @@ namespace Mivotor.Corona
             tempCtrlType.AddNamedValue("Off", 0);
             tempCtrlType.AddNamedValue("On", 1);
             m_prop_TempCtrl = Device.CreateProperty("TempCtrl", Properties.Resources.hidTempCtrl, tempCtrlType);
-            m_prop_TempCtrl.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_TempCtrl.AuditLevel = AuditLevel.Expert;
             m_prop_TempCtrl.Update(1); // default 'On'
             m_prop_TempCtrl.OnSetProperty += new SetPropertyEventHandler(On_SetTempCtrl);
             m_prop_TempCtrl.ExcludeFromSymbolTable = !Driver.Cfg.IsThermalOrganizerConfigured();
@@ -424,7 +424,7 @@ namespace Mivotor.Corona
             waitForTempCtrlType.AddNamedValue("No", 0);
             waitForTempCtrlType.AddNamedValue("Yes", 1);
             m_prop_WaitForTempReady = Device.CreateProperty("WaitForTempReady", Properties.Resources.hidWaitForTempReady, waitForTempCtrlType);
-            m_prop_WaitForTempReady.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_WaitForTempReady.AuditLevel = AuditLevel.Expert;
             m_prop_WaitForTempReady.Update(1); // default 'Yes'
             m_prop_WaitForTempReady.OnSetProperty += new SetPropertyEventHandler(On_SetWaitForTempReady);
             m_prop_WaitForTempReady.ExcludeFromSymbolTable = !Driver.Cfg.IsThermalOrganizerConfigured();
@@ -435,7 +435,7 @@ namespace Mivotor.Corona
             tempType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuDEGC);
             m_prop_Temperature = Device.CreateProperty("Temperature", Properties.Resources.hidTemperature, tempType);
-            m_prop_Temperature.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Temperature.AuditLevel = AuditLevel.Expert;
             m_prop_Temperature.ExcludeFromSymbolTable = !Driver.Cfg.IsThermalOrganizerConfigured();
 
             // TemperatureNominal
@@ -443,7 +443,7 @@ namespace Mivotor.Corona
             tempNominalType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuDEGC);
             m_prop_Temperature_Nominal = Device.CreateProperty("TemperatureNominal", Properties.Resources.hidTemperature_Nominal, tempNominalType);
-            m_prop_Temperature_Nominal.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Temperature_Nominal.AuditLevel = AuditLevel.Expert;
             m_prop_Temperature_Nominal.Update(32);
             m_prop_Temperature_Nominal.OnSetProperty += new SetPropertyEventHandler(On_SetTemperature_Nominal);
             m_prop_Temperature_Nominal.ExcludeFromSymbolTable = !Driver.Cfg.IsThermalOrganizerConfigured();
@@ -477,7 +477,7 @@ namespace Mivotor.Corona
                 tempStatusType.AddNamedValue("OverTemp", 8);
             }
             m_prop_Temperature_Status = Device.CreateProperty("ThermalOrganizerStatus", Properties.Resources.hidTempStatus, tempStatusType);
-            m_prop_Temperature_Status.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_Temperature_Status.AuditLevel = AuditLevel.Service;
             m_prop_Temperature_Status.ExcludeFromSymbolTable = !Driver.Cfg.IsThermalOrganizerConfigured();
         }
 
@@ -488,7 +488,7 @@ namespace Mivotor.Corona
             tempCtrlType.AddNamedValue("Off", 0);
             tempCtrlType.AddNamedValue("On", 1);
             m_prop_Nebulizer_TempCtrl = Device.CreateProperty("Nebulizer_TempCtrl", Properties.Resources.hidTempCtrl, tempCtrlType);
-            m_prop_Nebulizer_TempCtrl.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Nebulizer_TempCtrl.AuditLevel = AuditLevel.Expert;
             m_prop_Nebulizer_TempCtrl.Update(1); // default 'On'
             m_prop_Nebulizer_TempCtrl.OnSetProperty += new SetPropertyEventHandler(On_SetNebulizer_TempCtrl);
             m_prop_Nebulizer_TempCtrl.ExcludeFromSymbolTable = !Driver.Cfg.HasThermalNebulizer();
@@ -499,7 +499,7 @@ namespace Mivotor.Corona
             waitForTempType.AddNamedValue("No", 0);
             waitForTempType.AddNamedValue("Yes", 1);
             m_prop_Nebulizer_WaitForTempReady = Device.CreateProperty("Nebulizer_WaitForTempReady", Properties.Resources.hidWaitForTempReady, waitForTempType);
-            m_prop_Nebulizer_WaitForTempReady.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Nebulizer_WaitForTempReady.AuditLevel = AuditLevel.Expert;
             m_prop_Nebulizer_WaitForTempReady.Update(1); // default 'Yes'
             m_prop_Nebulizer_WaitForTempReady.OnSetProperty += new SetPropertyEventHandler(On_SetNebulizer_WaitForTempReady);
             m_prop_Nebulizer_WaitForTempReady.ExcludeFromSymbolTable = !Driver.Cfg.HasThermalNebulizer();
@@ -510,7 +510,7 @@ namespace Mivotor.Corona
             tempType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuDEGC);
             m_prop_Nebulizer_Temperature = Device.CreateProperty("Nebulizer_Temperature", Properties.Resources.hidTemperature, tempType);
-            m_prop_Nebulizer_Temperature.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Nebulizer_Temperature.AuditLevel = AuditLevel.Expert;
             m_prop_Nebulizer_Temperature.ExcludeFromSymbolTable = !Driver.Cfg.HasThermalNebulizer();
 
             // Nebulizer_TemperatureNominal - Ultra and Ultra RS have a wider range
@@ -527,7 +527,7 @@ namespace Mivotor.Corona
             tempNominalType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuDEGC);
             m_prop_Nebulizer_Temperature_Nominal = Device.CreateProperty("Nebulizer_TemperatureNominal", Properties.Resources.hidTemperature_Nominal, tempNominalType);
-            m_prop_Nebulizer_Temperature_Nominal.AuditLevel = AuditLevel.cplkUserDemoService;
+            m_prop_Nebulizer_Temperature_Nominal.AuditLevel = AuditLevel.Expert;
             m_prop_Nebulizer_Temperature_Nominal.Update(30);
             m_prop_Nebulizer_Temperature_Nominal.OnSetProperty += new SetPropertyEventHandler(On_SetNebulizer_Temperature_Nominal);
             // Unlike the other nebulizer items, the setpoint is also hidden on the Corona plus.
@@ -560,7 +560,7 @@ namespace Mivotor.Corona
                 tempStatusType.AddNamedValue("OverTemp", 8);
             }
             m_prop_Nebulizer_Temperature_Status = Device.CreateProperty("NebulizerStatus", Properties.Resources.hidNebulizerStatus, tempStatusType);
-            m_prop_Nebulizer_Temperature_Status.AuditLevel = AuditLevel.cplkSrvcOnly;
+            m_prop_Nebulizer_Temperature_Status.AuditLevel = AuditLevel.Service;
             m_prop_Nebulizer_Temperature_Status.ExcludeFromSymbolTable = !Driver.Cfg.HasThermalNebulizer();
         }
 
@@ -661,7 +661,7 @@ namespace Mivotor.Corona
                 var tooLong = (DateTime.Now - m_mostRecentDataTime).TotalMinutes > max;
                 if (tooLong) {
                     var msg = String.Format(CultureInfo.InvariantCulture, Properties.Resources.err_data_timeout, max);
-                    Device.AuditMessage(AuditLevel.cplAbort, msg);
+                    Device.AuditMessage(AuditLevel.Abort, msg);
                     Driver.NoMoreData(); // this requisitions the data channel(s).
                     m_mostRecentDataTime = DateTime.Now; // reset timer: Start again from zero until we receive another data point                       
                 }
@@ -741,7 +741,7 @@ namespace Mivotor.Corona
         /// </summary>
         internal void AbortConnect(string message)
         {
-            Device.AuditMessage(AuditLevel.cplAbort, message);
+            Device.AuditMessage(AuditLevel.Abort, message);
             m_SendQueue.Clear();
             m_SendQueue = null;
         }
@@ -809,7 +809,7 @@ namespace Mivotor.Corona
                 // respond sympathetically
                 string message = String.Format(CultureInfo.CurrentCulture,
                                 Properties.Resources.unknown_response, response);
-                Device.AuditMessage(AuditLevel.cplWarning, message);
+                Device.AuditMessage(AuditLevel.Warning, message);
             }
         }
 
@@ -899,13 +899,13 @@ namespace Mivotor.Corona
                                     switch (int.Parse(resp[3]))
                                     {
                                         case 0:
-                                            Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufRawModeOff);
+                                            Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufRawModeOff);
                                             break;
                                         case 1:
-                                            Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufRawModeOn);
+                                            Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufRawModeOn);
                                             break;
                                         default:
-                                            Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufUnexpected);
+                                            Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufUnexpected);
                                             break;
                                     }
                                     break;
@@ -937,7 +937,7 @@ namespace Mivotor.Corona
                             }
                             else if (code == 1000)
                             {
-                                Device.AuditMessage(AuditLevel.cplNormal, Properties.Resources.msg_SelftestCompleted);
+                                Device.AuditMessage(AuditLevel.Information, Properties.Resources.msg_SelftestCompleted);
                             }
 
                             int modecode = int.Parse(resp[3]);
@@ -984,7 +984,7 @@ namespace Mivotor.Corona
                                     if (value == 0)
                                     {
                                         // If the temperature isn't being read, then it also isn't valid.
-                                        m_prop_Temperature.Update();
+                                        m_prop_Temperature.Update(null);
                                     }
                                     CalculateReady();
                                     break;
@@ -1012,7 +1012,7 @@ namespace Mivotor.Corona
                                     if (value == 0)
                                     {
                                         // If the temperature isn't being read, then it also isn't valid.
-                                        m_prop_Nebulizer_Temperature.Update();
+                                        m_prop_Nebulizer_Temperature.Update(null);
                                     }
                                     CalculateReady();
                                     break;
@@ -1095,7 +1095,7 @@ namespace Mivotor.Corona
                                                         break;
                                                 }
                                             }
-                                            Device.AuditMessage(AuditLevel.cplkSrvcOnly, message);
+                                            Device.AuditMessage(AuditLevel.Service, message);
                                         }
                                         else
                                         {
@@ -1138,7 +1138,7 @@ namespace Mivotor.Corona
                                                     break;
                                             }
                                         }
-                                        Device.AuditMessage(AuditLevel.cplkSrvcOnly, message);
+                                        Device.AuditMessage(AuditLevel.Service, message);
                                         break;
                                     default:
                                         throw (new FormatException());
@@ -1150,7 +1150,7 @@ namespace Mivotor.Corona
                             switch (resp[2])
                             {
                                 case "FACT":
-                                    Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufSaveFactors);
+                                    Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufSaveFactors);
                                     break;
                                 default:
                                     throw (new FormatException());
@@ -1303,15 +1303,15 @@ namespace Mivotor.Corona
                                 case "CLEAR_ERROR":
                                     if (resp.Length > 3)
                                     {
-                                        Device.AuditMessage(AuditLevel.cplkSrvcOnly, String.Format(CultureInfo.InvariantCulture, Properties.Resources.msg_ManufServiceLogSectorClearedFormatted, resp[3]));
+                                        Device.AuditMessage(AuditLevel.Service, String.Format(CultureInfo.InvariantCulture, Properties.Resources.msg_ManufServiceLogSectorClearedFormatted, resp[3]));
                                     }
                                     else
                                     {
-                                        Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufServiceLogSectorCleared);
+                                        Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufServiceLogSectorCleared);
                                     }
                                     break;
                                 case "ERASE":
-                                    Device.AuditMessage(AuditLevel.cplkSrvcOnly, Properties.Resources.msg_ManufErrorLogCleared);
+                                    Device.AuditMessage(AuditLevel.Service, Properties.Resources.msg_ManufErrorLogCleared);
                                     break;
                                 default:
                                     break;
@@ -1392,7 +1392,7 @@ namespace Mivotor.Corona
             if (m_previousTimestampMs != null && v < m_previousTimestampMs)
             {
                 string err = String.Format(CultureInfo.InvariantCulture, Properties.Resources.warn_timestamp, response, m_previousTimestampMs, v);
-                Device.AuditMessage(AuditLevel.cplkSrvcOnly, err);
+                Device.AuditMessage(AuditLevel.Service, err);
             }
             m_previousTimestampMs = v;
 
@@ -1406,7 +1406,7 @@ namespace Mivotor.Corona
                 // exactly one hour, however long the gap was.
                 m_hours++; // modulo wrapped, must be next hour
                 string warn = String.Format(CultureInfo.InvariantCulture, Properties.Resources.warn_minutewrap, response, m_previousMinutes.Value, m, m_hours);
-                Device.AuditMessage(AuditLevel.cplkSrvcOnly, warn);
+                Device.AuditMessage(AuditLevel.Service, warn);
             }
             m_previousMinutes = m;
 
@@ -1522,7 +1522,7 @@ namespace Mivotor.Corona
 
                 if (tempStatus == 0)
                 {
-                    m_prop_Temperature.Update(); // If the temperature isn't being read it also isn't valid, so overwrite whatever we previously had
+                    m_prop_Temperature.Update(null); // If the temperature isn't being read it also isn't valid, so overwrite whatever we previously had
                 }
                 else
                 {
@@ -1539,7 +1539,7 @@ namespace Mivotor.Corona
 
                 if (nebTempStatus == 0)
                 {
-                    m_prop_Nebulizer_Temperature.Update(); // If the temperature isn't being read it also isn't valid, so overwrite whatever we previously had
+                    m_prop_Nebulizer_Temperature.Update(null); // If the temperature isn't being read it also isn't valid, so overwrite whatever we previously had
                 }
                 else
                 {
@@ -1570,7 +1570,7 @@ namespace Mivotor.Corona
             // The level stays cplAbort unless a case lowers it. That means 210, 215, 220 and 225
             // are audited at abort level without stopping acquisition, and only the 10002 and
             // 29000-29008 group calls NoMoreData.
-            AuditLevel level = AuditLevel.cplAbort;
+            AuditLevel level = AuditLevel.Abort;
             bool PrefixMessageWithID = false;
             switch (id)
             {
@@ -1578,7 +1578,7 @@ namespace Mivotor.Corona
                 case 0:
                 case 1:
                 case 2:
-                    level = AuditLevel.cplError;
+                    level = AuditLevel.Error;
                     PrefixMessageWithID = true;
                     break;
 
@@ -1605,7 +1605,7 @@ namespace Mivotor.Corona
                 case 29006: // Pressure error
                 case 29007: // Flow error
                 case 29008: // Trap sensor open
-                    level = AuditLevel.cplAbort;
+                    level = AuditLevel.Abort;
                     this.Driver.NoMoreData();
                     if (Driver.Channel(0) != null)
                     {
@@ -1737,7 +1737,7 @@ namespace Mivotor.Corona
         {
             if (Driver.IsAcqRunning())
             {
-                Device.AuditMessage(AuditLevel.cplWarning,
+                Device.AuditMessage(AuditLevel.Warning,
                     Properties.Resources.warn_CannotChangeDCR);
                 return;
             }
@@ -1992,7 +1992,7 @@ namespace Mivotor.Corona
                         int wasteBottleStatus = System.Convert.ToInt32(m_prop_wasteBottleStatus.Value);
                         if (wasteBottleStatus == 0) // monitor disabled
                         {
-                            Device.AuditMessage(AuditLevel.cplWarning, Properties.Resources.warn_WasteCheckDisabled);  // warning
+                            Device.AuditMessage(AuditLevel.Warning, Properties.Resources.warn_WasteCheckDisabled);  // warning
                         }
                         else
                         {
@@ -2005,13 +2005,13 @@ namespace Mivotor.Corona
                                     case 0: // below half full
                                         break;
                                     case 1: // half to full
-                                        Device.AuditMessage(AuditLevel.cplWarning, Properties.Resources.warn_CheckWasteLevel);   // warning
+                                        Device.AuditMessage(AuditLevel.Warning, Properties.Resources.warn_CheckWasteLevel);   // warning
                                         break;
                                     case 2: // over full
-                                        Device.AuditMessage(AuditLevel.cplError, Properties.Resources.err_WasteLevelTooHigh);  // error
+                                        Device.AuditMessage(AuditLevel.Error, Properties.Resources.err_WasteLevelTooHigh);  // error
                                         break;
                                     case 3: // unable to determine level
-                                        Device.AuditMessage(AuditLevel.cplWarning, Properties.Resources.warn_CannotDetermineWasteLevel);   // warning
+                                        Device.AuditMessage(AuditLevel.Warning, Properties.Resources.warn_CannotDetermineWasteLevel);   // warning
                                         break;
                                     default:
                                         throw (new FormatException(Properties.Resources.err_UnknownWasteLevelCode));
@@ -2023,7 +2023,7 @@ namespace Mivotor.Corona
                     // If flow is off for the detector, warn it
                     if (Driver.Channel(0) != null && Driver.Channel(0).DetectorFlowState == 0)
                     {
-                        Device.AuditMessage(AuditLevel.cplWarning, Properties.Resources.warn_NebulizerFlowOff);
+                        Device.AuditMessage(AuditLevel.Warning, Properties.Resources.warn_NebulizerFlowOff);
                     }
                 } // Corona Ultra RS checks
             }
@@ -2067,7 +2067,7 @@ namespace Mivotor.Corona
                     var dpv = value as IDoublePropertyValue;
                     if (!dpv.Value.HasValue)
                     {
-                        Device.AuditMessage(AuditLevel.cplWarning,
+                        Device.AuditMessage(AuditLevel.Warning,
                             Properties.Resources.Cannot_perform_ready_check);
                         return;
                     }
@@ -2086,7 +2086,7 @@ namespace Mivotor.Corona
         {
             if (!currentDCR.HasValue && !allowEmpty)
             {
-                Device.AuditMessage(AuditLevel.cplWarning,
+                Device.AuditMessage(AuditLevel.Warning,
                     Properties.Resources.Cannot_perform_ready_check);
                 return;
             }
@@ -2137,19 +2137,19 @@ namespace Mivotor.Corona
             {
                 if (Driver.Cfg.IsCoronaUltraRS())
                 {
-                    Device.AuditMessage(AuditLevel.cplWarning,
+                    Device.AuditMessage(AuditLevel.Warning,
                         Properties.Resources.recommended_DCRs_ultra_RS);
                 }
                 else if (Driver.Cfg.IsCoronaUltra())
                 {
                    
-                    Device.AuditMessage(AuditLevel.cplWarning,
+                    Device.AuditMessage(AuditLevel.Warning,
                         Properties.Resources.recommended_DCRs_ultra);
                 }
                 else
                 {
                     
-                    Device.AuditMessage(AuditLevel.cplWarning,
+                    Device.AuditMessage(AuditLevel.Warning,
                         Properties.Resources.recommended_DCRs);
                 }
             }
@@ -2205,7 +2205,7 @@ namespace Mivotor.Corona
             // 0 = below half full, 1 = half to full, 2 = over full
             if (1 == newLevel && 0 == m_PrevWasteLevelValue)
             {
-                Device.AuditMessage(AuditLevel.cplWarning, Properties.Resources.warn_ShouldEmptyWasteBottle);
+                Device.AuditMessage(AuditLevel.Warning, Properties.Resources.warn_ShouldEmptyWasteBottle);
                 m_PrevWasteLevelValue = 1;
             }
             else if (newLevel == 2)
@@ -2214,7 +2214,7 @@ namespace Mivotor.Corona
                 // until the next Connect.
                 if ((0 == m_PrevWasteLevelValue) || (1 == m_PrevWasteLevelValue))
                 {
-                    Device.AuditMessage(AuditLevel.cplAbort, Properties.Resources.abort_WasteLevelTooHigh);
+                    Device.AuditMessage(AuditLevel.Abort, Properties.Resources.abort_WasteLevelTooHigh);
                     m_PrevWasteLevelValue = 2;
                 }
             }

@@ -4,8 +4,8 @@ namespace Mivotor.Corona
     using System.Reflection;
     using System.Xml;
     using register = Mivotor.Torrerix.DDK.DriverIDAttribute;
-    using table = Chromeleon.DDK;
-    using columns = Chromeleon.Symbols;
+    using table = Mivotor.Torrerix.DDK;
+    using columns = Mivotor.Torrerix.Symbols;
     using System.IO;
 
     /// <summary>
@@ -510,7 +510,7 @@ namespace Mivotor.Corona
 
         #region Browse for hardware
         //-------------------------------------------------------------------------
-        void Chromeleon.DDK.IDriverSendReceive.OnSendReceive(
+        void Mivotor.Torrerix.DDK.IDriverSendReceive.OnSendReceive(
             table::IDDK cmDDK, string inputString, out string outputString)
         {
             // used to interpret the response

@@ -31,13 +31,13 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
             System.Windows.Forms.Label m_LabelStartSettings;
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ChannelsPage));
             this.m_CheckBoxEditAcqTimes = new System.Windows.Forms.CheckBox();
-            this.m_ChannelsGrid = new Chromeleon.DDK.V2.InstrumentMethodEditor.Components.ChannelGridControl();
+            this.m_ChannelsGrid = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.ChannelGridControl();
             this.m_ComboBoxPeakWidth = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox();
             this.m_LabelPeakWidth = new System.Windows.Forms.Label();
             this.m_ComboBoxScanMode = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox();
             this.m_LabelScanMode = new System.Windows.Forms.Label();
-            this.m_RangeScanMode = new Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
-            this.m_RangePeakWidth = new Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
+            this.m_RangeScanMode = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
+            this.m_RangePeakWidth = new Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel();
             m_LabelStartSettings = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -117,13 +117,13 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
 
         #endregion
 
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.ChannelGridControl m_ChannelsGrid;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.ChannelGridControl m_ChannelsGrid;
         private System.Windows.Forms.CheckBox m_CheckBoxEditAcqTimes;
         private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxPeakWidth;
         private System.Windows.Forms.Label m_LabelPeakWidth;
         private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox m_ComboBoxScanMode;
         private System.Windows.Forms.Label m_LabelScanMode;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeScanMode;
-        private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangePeakWidth;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangeScanMode;
+        private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel m_RangePeakWidth;
     }
 }

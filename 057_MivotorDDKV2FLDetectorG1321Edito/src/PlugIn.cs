@@ -63,7 +63,7 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
 		{
 			// Detection channels go to the detector, FL field channels nowhere, and all other
 			// channels to data acquisition. Symbols at or below audit level -32 are skipped.
-			IList<ISymbol> systemChildren = plugIn.Symbol.ChildrenOfType(SymbolType.System);
+			IEnumerable<ISymbol> systemChildren = plugIn.Symbol.ChildrenOfType(SymbolType.System);
 			foreach (ISymbol symbol in systemChildren)
 			{
 				if (symbol.AuditLevel <= (AuditLevel)(-32))

@@ -230,6 +230,12 @@ namespace Mivotor.AFC3000
 				// timer starts last, so it only runs while the port is open.
 				m_SerialPort.NewLine = CR;
 				m_SerialPort.DataReceived += m_SerialPort_ReceivedEvent;
+				// Mono's SerialPort never raises DataReceived: there a reader thread hands what arrives to
+				// the same handler.
+				if (Type.GetType("Mono.Runtime") != null)
+				{
+					new Thread(PollReceived) { IsBackground = true, Name = "AFC3000 receiver" }.Start(m_SerialPort);
+				}
 
 				// start timer to autopoll for data
 				m_DataPollTimer.Enabled = true;
@@ -379,6 +385,27 @@ namespace Mivotor.AFC3000
 			finally
 			{
 				m_ReadBufferMutex.ReleaseMutex();
+			}
+		}
+
+
+		private void PollReceived(object port)
+		{
+			SerialPort serialPort = (SerialPort)port;
+			try
+			{
+				while (serialPort.IsOpen)
+				{
+					if (serialPort.BytesToRead > 0)
+						m_SerialPort_ReceivedEvent(serialPort, null);
+					else
+						Thread.Sleep(10);
+				}
+			}
+			catch (Exception ex)
+			{
+				// the port was closed or disposed while it was read
+				Trace.WriteLine("Exception caught.", ex.ToString());
 			}
 		}
 

@@ -123,7 +123,7 @@ namespace Mivotor.AFC3000
         /// Initializes the driver.
         /// </summary>
         /// <param name="cmDDK">Driver Development Kit Interface.</param>
-        public void Init(Chromeleon.DDK.IDDK cmDDK) 
+        public void Init(IDDK cmDDK) 
         {
             // Save the DDK interface.
             m_DDK = cmDDK;
@@ -369,8 +369,8 @@ namespace Mivotor.AFC3000
             catch (Exception e)
             {
                 // DDK is set at the start of Init, before this method can run.
-                DDK.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, "Exception when creating dump output: " + e.Message);
-                DDK.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, e.StackTrace);
+                DDK.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, "Exception when creating dump output: " + e.Message);
+                DDK.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, e.StackTrace);
                 m_debugFile = null;
             }
         }

@@ -1,5 +1,5 @@
 using System;
-using Mivotor.Torrerix.DDK.V2.CommonTasks.SmartXPlugIn;
+using Mivotor.DDK.V2.CommonTasks.SmartXPlugIn;
 using Mivotor.Torrerix.DDK.V2.Driver;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX;

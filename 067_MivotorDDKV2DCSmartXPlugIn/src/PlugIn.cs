@@ -65,12 +65,12 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
             {
                 // A cube symbol with both children gets settings for Cube1_TC only. One with
                 // neither child is skipped.
-                if (cube.Children["Cube1_TC"] != null)
+                if (cube.Child("Cube1_TC") != null)
                 {
                     new ICCubeStartup(plugIn, cube, "Cube1_TC");
                     new ICCubeShutdown(plugIn, cube, "Cube1_TC");
                 }
-                else if (cube.Children["Cube2_TC"] != null)
+                else if (cube.Child("Cube2_TC") != null)
                 {
                     new ICCubeStartup(plugIn, cube, "Cube2_TC");
                     new ICCubeShutdown(plugIn, cube, "Cube2_TC");

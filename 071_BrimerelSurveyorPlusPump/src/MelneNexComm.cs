@@ -149,7 +149,8 @@ namespace Brimerel.SurveyorPlus.Pump
         /// </summary>
         /// <param name="stackID">stack address</param>
         /// <param name="device">root device object</param>
-        internal MelneNexComm(int stackID, MelneNexDevice device)
+        /// <param name="address">"host:port" of the pump where the configuration names one, else null</param>
+        internal MelneNexComm(int stackID, MelneNexDevice device, string address)
         {
             this.m_MyDevice = device;
 
@@ -160,6 +161,11 @@ namespace Brimerel.SurveyorPlus.Pump
             // changes, so stackID must be between 0 and 255 or Parse throws.
             IPEndPoint socEp = new IPEndPoint(IPAddress.Parse(string.Format("172.16.{0}.141", stackID, CultureInfo.InvariantCulture)),
                 2001);
+            if (!string.IsNullOrEmpty(address))
+            {
+                string[] hostPort = address.Split(':');
+                socEp = new IPEndPoint(IPAddress.Parse(hostPort[0]), int.Parse(hostPort[1], CultureInfo.InvariantCulture));
+            }
 
             m_socClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 

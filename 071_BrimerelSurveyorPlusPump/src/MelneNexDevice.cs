@@ -31,7 +31,7 @@ namespace Brimerel.SurveyorPlus.Pump {
         private double m_PressureMaximum = 444;
         private double m_PressureMinimum = 0;
         private string m_PressureUnit = "bar";
-        private IFlowRampHandler m_rampHandler;
+        private CmHelpers.IFlowRampHandler m_rampHandler;
         private IStringProperty m_ModelNoProperty;
         private IIntProperty m_PumpStatusProperty;
         private IIntProperty m_DegasserStatusProperty;

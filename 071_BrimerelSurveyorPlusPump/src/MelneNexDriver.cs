@@ -42,6 +42,7 @@ namespace Brimerel.SurveyorPlus.Pump
         private string m_Configuration;
         private string m_DeviceName;
         private int m_stackID;
+        private string m_Address;
         private bool m_VirtualMode;
         private int m_NofSolvents;
         public int NofSolvents
@@ -149,7 +150,7 @@ namespace Brimerel.SurveyorPlus.Pump
                 }
                 else
                 {
-                    m_Comm = new MelneNexComm(m_stackID, m_MyDevice);
+                    m_Comm = new MelneNexComm(m_stackID, m_MyDevice, m_Address);
                 }
             }
             else
@@ -207,6 +208,9 @@ namespace Brimerel.SurveyorPlus.Pump
             if(!m_VirtualMode)
             {
                 m_stackID = int.Parse(xmlConfiguration.SelectSingleNode("Configuration/Driver/Communication/Parameter[@name=\"Stack ID\"]").InnerText);
+                // an Address ("host:port") in the configuration replaces the stack's fixed address
+                XmlNode address = xmlConfiguration.SelectSingleNode("Configuration/Driver/Communication/Parameter[@name=\"Address\"]");
+                m_Address = address != null ? address.InnerText : null;
             }
             m_NofSolvents = int.Parse(xmlConfiguration.SelectSingleNode("Configuration/Driver/Device/Solvents/Number").InnerText);
 

@@ -1,4 +1,5 @@
 using System;
+using CmHelpers;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
 using Mivotor.DAD3000.SensorExpansionBoard;
@@ -16,6 +17,9 @@ namespace Mivotor.DAD3000
         {
             Undefined = -1,
             NotAvailable = 0,
+            Unavailable = NotAvailable,
+            /// <summary>The board was there and is gone.</summary>
+            Removed = 3,
             Available = 1,
             Error = 2
         }

@@ -1,5 +1,4 @@
 using System;
-using Mivotor.CmHelpers;
 
 namespace Mivotor.DAD3000
 {

@@ -105,10 +105,21 @@ namespace Mivotor.DAD3000
 		internal enum DiagnosticModes
 		{
 			NoTest = 0,
+			None = NoTest,
 			DarkCurrent = 1,
 			Intensity = 2,
 			HoValidation = 3,
 			Slit = 4
+		}
+		/// <summary>The wavelength bands of the intensity test (rows of Intensity_WL_Min/Max, 190 to 800 nm).</summary>
+		internal enum TestingSources
+		{
+			UV_EXT = 0,
+			UV_LOW = 1,
+			UV_MID = 2,
+			UV_HIGH = 3,
+			VIS_LOW = 4,
+			VIS_HIGH = 5
 		}
 		internal enum TestStages
 		{

@@ -34,7 +34,7 @@ namespace Mivotor.DAD3000
 			{
 				this.ServiceEnable();
 
-				if (this.DoubleFromDoubleEventArgs(e) == 0)
+				if (DoubleFromDoubleEventArgs(e) == 0)
 				{
 					// A value of zero sends "*" in the limit field instead of a number.
 					this.TaskSend("UVLamp.TimerLimits", ",*");
@@ -44,7 +44,7 @@ namespace Mivotor.DAD3000
 					// The value is multiplied by 4 and truncated toward zero, so 2.6 sends 10. The
 					// limit field comes after the comma, and the empty field before it is left
 					// untouched.
-					int units = (int)(this.DoubleFromDoubleEventArgs(e) * 4);
+					int units = (int)(DoubleFromDoubleEventArgs(e) * 4);
 					this.TaskSend("UVLamp.TimerLimits", "," + units);
 				}
 
@@ -63,7 +63,7 @@ namespace Mivotor.DAD3000
 			{
 				this.ServiceEnable();
 
-				if (this.DoubleFromDoubleEventArgs(e) == 0)
+				if (DoubleFromDoubleEventArgs(e) == 0)
 				{
 					// For the warning, the field goes before the comma. The limit field after it
 					// is left empty.
@@ -71,7 +71,7 @@ namespace Mivotor.DAD3000
 				}
 				else
 				{
-					int units = (int)(this.DoubleFromDoubleEventArgs(e) * 4);
+					int units = (int)(DoubleFromDoubleEventArgs(e) * 4);
 					this.TaskSend("VISLamp.TimerLimits", units + ",");
 				}
 
@@ -89,13 +89,13 @@ namespace Mivotor.DAD3000
 			{
 				this.ServiceEnable();
 
-				if (this.DoubleFromDoubleEventArgs(e) == 0)
+				if (DoubleFromDoubleEventArgs(e) == 0)
 				{
 					this.TaskSend("VISLamp.TimerLimits", ",*");
 				}
 				else
 				{
-					int units = (int)(this.DoubleFromDoubleEventArgs(e) * 4);
+					int units = (int)(DoubleFromDoubleEventArgs(e) * 4);
 					this.TaskSend("VISLamp.TimerLimits", "," + units);
 				}
 

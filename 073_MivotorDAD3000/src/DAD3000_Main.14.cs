@@ -9,21 +9,6 @@ namespace Mivotor.DAD3000
     partial class DAD3000_Main
     {
         /// <summary>
-        /// Last values sent for the 2D channels, the 3D range and the lamps; null means nothing
-        /// known yet.
-        /// </summary>
-        private class TrackedProperties
-        {
-            public double?[] twoDWavelength = null;
-            public double?[] twoDRefWavelength = null;
-            public double? threeDMinWavelength = null;
-            public double? threeDMaxWavelength = null;
-            public double? threeDRefWavelength = null;
-            public int? uvLampState = null;
-            public int? visLampState = null;
-        }
-
-        /// <summary>
         /// Warns when the lamps that are on do not cover the wavelengths in use. A lamp state of 1
         /// counts as on, and a null state skips that lamp's checks. UV covers below 345 nm and VIS
         /// above 670 nm; 345 to 670 nm can come from either lamp.

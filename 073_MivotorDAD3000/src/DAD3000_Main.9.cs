@@ -1,5 +1,4 @@
 using System;
-using Mivotor.System;
 using Mivotor.Torrerix.DriverHelper;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.DAD3000.Properties;

@@ -23,7 +23,7 @@ namespace Mivotor.DAD3000
     /// single-wavelength absorbance are derived from it.
     /// </summary>
     [DriverID("Mivotor.DAD3000")]
-    public sealed class Driver : IDriver, IDriverSendReceive
+    public sealed partial class Driver : IDriver, IDriverSendReceive
     {
         #region Constructors
         /// <summary>
@@ -1604,7 +1604,7 @@ namespace Mivotor.DAD3000
                 if (absorption > maxAU)
                     absorption = maxAU;
 
-                Chromeleon.Symbols.DataPoint filteredPoint = ApplyFilter(i, timeStampMs, absorption);
+                Mivotor.Torrerix.Symbols.DataPoint filteredPoint = ApplyFilter(i, timeStampMs, absorption);
                 int chromData = filteredPoint.Data;
                 timeCalculatedAbs = filteredPoint.Retention;
                 m_AbsorbancesBunchedPartialRange[i] = chromData;
@@ -1685,18 +1685,18 @@ namespace Mivotor.DAD3000
         /// time of 0, the point passes straight through. Otherwise per-bunch IIR stages run, and
         /// kFilterBC_x2 runs two in series.
         /// </summary>
-        private Chromeleon.Symbols.DataPoint ApplyFilter(
+        private Mivotor.Torrerix.Symbols.DataPoint ApplyFilter(
             uint index,
             int timeStampMs,
             double absorption
             )
         {
             /* if no filter selected or response time is 0.0 ms, store data immediately */
-            Chromeleon.Symbols.DataPoint chromData = null;
+            Mivotor.Torrerix.Symbols.DataPoint chromData = null;
             DoubleDataPoint inputPoint = new DoubleDataPoint(timeStampMs, absorption);
             if (m_3dfield.Filter == (int)UvFilterType.kFilterOff || Main.ResponseTimeS.Value == 0.0)
             {
-                chromData = new Chromeleon.Symbols.DataPoint(
+                chromData = new Mivotor.Torrerix.Symbols.DataPoint(
                     inputPoint.Retention,
                     (int)(inputPoint.Data * m_3dfield.Device.OneAU)
                 );
@@ -1709,7 +1709,7 @@ namespace Mivotor.DAD3000
                 // dereferences it.
                 if (m_3dfield.m_filter1[index].Next_IIR(inputPoint, out chromDataArray[0]))
                 {
-                    chromData = new Chromeleon.Symbols.DataPoint(
+                    chromData = new Mivotor.Torrerix.Symbols.DataPoint(
                         chromDataArray[0].Retention,
                         (int)(chromDataArray[0].Data * m_3dfield.Device.OneAU)
                     );
@@ -1717,7 +1717,7 @@ namespace Mivotor.DAD3000
                     {
                         if (m_3dfield.m_filter2[index].Next_IIR(chromDataArray[0], out chromDataArray[1]))
                         {
-                            chromData = new Chromeleon.Symbols.DataPoint(
+                            chromData = new Mivotor.Torrerix.Symbols.DataPoint(
                                 chromDataArray[1].Retention,
                                 (int)(chromDataArray[1].Data * m_3dfield.Device.OneAU)
                             );

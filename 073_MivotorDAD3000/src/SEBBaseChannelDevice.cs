@@ -10,7 +10,7 @@ namespace Mivotor.DAD3000
     /// Base for board measurement channels: fixes them to 10 Hz, fills gaps between incoming
     /// samples by linear interpolation and applies the optional IIR filter before data is sent.
     /// </summary>
-    internal class SEBBaseChannelDevice : IFilterable
+    internal partial class SEBBaseChannelDevice : IFilterable
     {
 
         #region Members

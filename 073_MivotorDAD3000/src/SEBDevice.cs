@@ -938,6 +938,22 @@ namespace Mivotor.DAD3000
             Error = 2
         }
 
+        // the check states as the values of the properties that report them
+        internal const int Check_NotExecutedYet = (int)CheckState.NotExecutedYet;
+        internal const int Check_OK = (int)CheckState.OK;
+        internal const int Check_Warning = (int)CheckState.Warning;
+        internal const int Check_Error = (int)CheckState.Error;
+
+        /// <summary>How a sensor was calibrated last.</summary>
+        internal enum CalibrationType
+        {
+            NotCalibrated = 0,
+            OnePoint = 1,
+            /// <summary>A one-point calibration corrects the offset only.</summary>
+            Offset = OnePoint,
+            TwoPoint = 2
+        }
+
         // Common error handling for all SEB channels
         internal string CheckBoardAvailable()
         {

@@ -16,8 +16,8 @@ namespace Mivotor.DAD3000
 
         SEBDevice.TemperatureSensorType m_type;
         CmHelpers.UnitConversion m_unitConv;
-        Chromeleon.DDK.IDDK m_ddk;
-        Chromeleon.Symbols.IDevice m_dev;
+        Mivotor.Torrerix.DDK.IDDK m_ddk;
+        Mivotor.Torrerix.Symbols.IDevice m_dev;
         Driver m_driver;
         SEBDevice m_sebDevice;
         string m_lastError;
@@ -34,22 +34,22 @@ namespace Mivotor.DAD3000
         double? m_coefficient_b_factory;
         double? m_coefficient_c_factory;
 
-        readonly Chromeleon.Symbols.IStringProperty m_prop_lastCalibration_factory;
-        readonly Chromeleon.Symbols.IIntProperty    m_prop_isValid_factory;
-        readonly Chromeleon.Symbols.IDoubleProperty m_prop_coefficient_a;
-        readonly Chromeleon.Symbols.IDoubleProperty m_prop_coefficient_b;
-        readonly Chromeleon.Symbols.IDoubleProperty m_prop_coefficient_c;
-        readonly Chromeleon.Symbols.IIntProperty m_prop_measured;
-        readonly Chromeleon.Symbols.IDoubleProperty m_prop_temperature_Celsius;
-        readonly Chromeleon.Symbols.IIntProperty m_prop_calibrationProgress;
-        readonly Chromeleon.Symbols.ICommand m_cmd_resetCalibration;
-        readonly Chromeleon.Symbols.ICommand m_cmd_bufferCalibrationPoint;
-        readonly Chromeleon.Symbols.ICommand m_cmd_FactoryCalibration;
+        readonly Mivotor.Torrerix.Symbols.IStringProperty m_prop_lastCalibration_factory;
+        readonly Mivotor.Torrerix.Symbols.IIntProperty    m_prop_isValid_factory;
+        readonly Mivotor.Torrerix.Symbols.IDoubleProperty m_prop_coefficient_a;
+        readonly Mivotor.Torrerix.Symbols.IDoubleProperty m_prop_coefficient_b;
+        readonly Mivotor.Torrerix.Symbols.IDoubleProperty m_prop_coefficient_c;
+        readonly Mivotor.Torrerix.Symbols.IIntProperty m_prop_measured;
+        readonly Mivotor.Torrerix.Symbols.IDoubleProperty m_prop_temperature_Celsius;
+        readonly Mivotor.Torrerix.Symbols.IIntProperty m_prop_calibrationProgress;
+        readonly Mivotor.Torrerix.Symbols.ICommand m_cmd_resetCalibration;
+        readonly Mivotor.Torrerix.Symbols.ICommand m_cmd_bufferCalibrationPoint;
+        readonly Mivotor.Torrerix.Symbols.ICommand m_cmd_FactoryCalibration;
 
         // ----------------------------------------------------------------------------------------
         // c'tor
         // ----------------------------------------------------------------------------------------
-        public SEBTemperatureCalculation(Chromeleon.DDK.IDDK ddk, Chromeleon.Symbols.IDevice parent, Driver driver, SEBDevice sebDevice, SEBDevice.TemperatureSensorType type)
+        public SEBTemperatureCalculation(Mivotor.Torrerix.DDK.IDDK ddk, Mivotor.Torrerix.Symbols.IDevice parent, Driver driver, SEBDevice sebDevice, SEBDevice.TemperatureSensorType type)
         {
             m_ddk = ddk;
             m_type = type;
@@ -58,25 +58,25 @@ namespace Mivotor.DAD3000
             m_sebDevice = sebDevice;
             m_unitConv = new CmHelpers.UnitConversion();
 
-            Chromeleon.Symbols.ITypeString dateStringType = m_ddk.CreateString(50);
+            Mivotor.Torrerix.Symbols.ITypeString dateStringType = m_ddk.CreateString(50);
 
-            Chromeleon.Symbols.ITypeInt validType = m_ddk.CreateInt(0, 1);
+            Mivotor.Torrerix.Symbols.ITypeInt validType = m_ddk.CreateInt(0, 1);
             validType.AddNamedValue("NotCalibrated", 0);
             validType.AddNamedValue("Calibrated", 1);
 
             // factorType is created here but is not attached to any property in this class. The
             // coefficient properties use the 10-digit variant.
-            Chromeleon.Symbols.ITypeDouble factorType = m_ddk.CreateDouble(-1.0, 1.0, 8);
-            Chromeleon.Symbols.ITypeDouble factorTypeCont = m_ddk.CreateDouble(-1.0, 1.0, 10);
+            Mivotor.Torrerix.Symbols.ITypeDouble factorType = m_ddk.CreateDouble(-1.0, 1.0, 8);
+            Mivotor.Torrerix.Symbols.ITypeDouble factorTypeCont = m_ddk.CreateDouble(-1.0, 1.0, 10);
             // The resistance type (kOhm, up to 655.35) is created here but is not attached to any
             // property in this class.
-            Chromeleon.Symbols.ITypeDouble resistance_Ohm_Type = m_ddk.CreateDouble(0.0, 65535.0 / 100.0, 3);
+            Mivotor.Torrerix.Symbols.ITypeDouble resistance_Ohm_Type = m_ddk.CreateDouble(0.0, 65535.0 / 100.0, 3);
             resistance_Ohm_Type.Unit = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_KiloOhm);
-            Chromeleon.Symbols.ITypeInt countsType = m_ddk.CreateInt(0, 65535);
-            Chromeleon.Symbols.ITypeDouble temperatureType = m_ddk.CreateDouble(-30.0, 120.0, 2);
+            Mivotor.Torrerix.Symbols.ITypeInt countsType = m_ddk.CreateInt(0, 65535);
+            Mivotor.Torrerix.Symbols.ITypeDouble temperatureType = m_ddk.CreateDouble(-30.0, 120.0, 2);
             temperatureType.Unit = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_DegreeCelsius);
-            Chromeleon.Symbols.ITypeInt signedCountsType = m_ddk.CreateInt(-8388608, 8388607);
-            Chromeleon.Symbols.ITypeInt CalibrationApplyStateCmdType = m_ddk.CreateInt(0, 5);
+            Mivotor.Torrerix.Symbols.ITypeInt signedCountsType = m_ddk.CreateInt(-8388608, 8388607);
+            Mivotor.Torrerix.Symbols.ITypeInt CalibrationApplyStateCmdType = m_ddk.CreateInt(0, 5);
             CalibrationApplyStateCmdType.AddNamedValue("None",      0);
             CalibrationApplyStateCmdType.AddNamedValue("FirstValueBuffered", 1);
             CalibrationApplyStateCmdType.AddNamedValue("SecondValueBuffered", 2);
@@ -98,38 +98,38 @@ namespace Mivotor.DAD3000
                 m_prop_isValid_factory = parent.CreateProperty("Temp_CondCalibStatus", Resources.hidCondNTCFactoryValid, validType);
                 m_prop_temperature_Celsius = parent.CreateProperty("Temp_CondValue", Resources.hidCondTemp, temperatureType);
             }
-            m_prop_lastCalibration_factory.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
-            m_prop_temperature_Celsius.AuditLevel = Chromeleon.Symbols.AuditLevel.Trace;
-            m_prop_isValid_factory.AuditLevel = Chromeleon.Symbols.AuditLevel.Debug;
+            m_prop_lastCalibration_factory.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
+            m_prop_temperature_Celsius.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Trace;
+            m_prop_isValid_factory.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Debug;
 
             // Common read-only props
             m_prop_measured = parent.CreateProperty(type.ToString()+"Measured", Resources.hidMeasuredTemp, signedCountsType);
-            m_prop_measured.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
+            m_prop_measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
 
             // Common coefficient props
             m_prop_coefficient_a = parent.CreateProperty(type.ToString() + "CoeffA", Resources.hidCoeffA, factorTypeCont);
-            m_prop_coefficient_a.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
+            m_prop_coefficient_a.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
             m_prop_coefficient_b = parent.CreateProperty(type.ToString() + "CoeffB", Resources.hidCoeffB, factorTypeCont);
-            m_prop_coefficient_b.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
+            m_prop_coefficient_b.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
             m_prop_coefficient_c = parent.CreateProperty(type.ToString() + "CoeffC", Resources.hidCoeffC, factorTypeCont);
-            m_prop_coefficient_c.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
+            m_prop_coefficient_c.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
 
             // Calibration relevant property and commands
             string hid = type == SEBDevice.TemperatureSensorType.Temp_pH ? Resources.hidpHCalibrationProgressTmp : Resources.hidCondCalibrationProgressTmp;
             m_prop_calibrationProgress = parent.CreateProperty(type.ToString() + "CalibProgress", hid, CalibrationApplyStateCmdType);
-            m_prop_calibrationProgress.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
+            m_prop_calibrationProgress.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
             m_cmd_resetCalibration = parent.CreateCommand(type.ToString() + "ClearCalibrationPoints", Resources.hidResetTempCalibration);
-            m_cmd_resetCalibration.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
-            m_cmd_resetCalibration.OnCommand += new Chromeleon.Symbols.CommandEventHandler(this.ResetCalibration_OnCommand);
+            m_cmd_resetCalibration.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
+            m_cmd_resetCalibration.OnCommand += new Mivotor.Torrerix.Symbols.CommandEventHandler(this.ResetCalibration_OnCommand);
             m_cmd_bufferCalibrationPoint = parent.CreateCommand(type.ToString() + "SetCalibrationPoint", Resources.hidTempSetCalibrationPoint);
             m_cmd_bufferCalibrationPoint.AddParameter("Temperature", Resources.hidSetCalibrationTemperature, temperatureType);
-            m_cmd_bufferCalibrationPoint.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
-            m_cmd_bufferCalibrationPoint.OnCommand += new Chromeleon.Symbols.CommandEventHandler(this.SetCalibrationPoint_OnCommand);
+            m_cmd_bufferCalibrationPoint.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
+            m_cmd_bufferCalibrationPoint.OnCommand += new Mivotor.Torrerix.Symbols.CommandEventHandler(this.SetCalibrationPoint_OnCommand);
 
             hid = type == SEBDevice.TemperatureSensorType.Temp_pH ? Resources.hidTemppHFactoryCalibration : Resources.hidTempCondFactoryCalibration;
             m_cmd_FactoryCalibration = parent.CreateCommand(type.ToString()+"Calibration", hid);
-            m_cmd_FactoryCalibration.AuditLevel = Chromeleon.Symbols.AuditLevel.Exta;
-            m_cmd_FactoryCalibration.OnCommand += new Chromeleon.Symbols.CommandEventHandler(this.FactoryCalibration_OnCommand);
+            m_cmd_FactoryCalibration.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Exta;
+            m_cmd_FactoryCalibration.OnCommand += new Mivotor.Torrerix.Symbols.CommandEventHandler(this.FactoryCalibration_OnCommand);
         }
 
         // ----------------------------------------------------------------------------------------
@@ -177,7 +177,7 @@ namespace Mivotor.DAD3000
             string unit = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
             string msg = Resources.OutputTempFactoryCalibration;
             msg = string.Format(msg, m_type, m_coefficient_a_factory, unit, m_coefficient_b_factory, unit, m_coefficient_c_factory, unit);
-            m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Exta, msg);
+            m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
 
             // The date starts as an empty string in the parser, so it is never null here. An
             // absent or "*" date therefore publishes an empty string.
@@ -215,7 +215,7 @@ namespace Mivotor.DAD3000
             string unit_Rm_Ohm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_Ohm);
             string unit2 = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
             string msg = string.Format(Resources.OutputRm, m_type, RMeasurementInKiloOhm, unit_Rm_KOhm, deviation, unit2, m_Rm_Ohm, unit_Rm_Ohm);
-            m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Exta, msg);
+            m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
         }
 
         // ----------------------------------------------------------------------------------------
@@ -247,7 +247,7 @@ namespace Mivotor.DAD3000
 
             string msg = Resources.OutputTempInitializationValues;
             msg = string.Format(msg, m_type, NominalResistance_kOhm, unit_Rm, BFactor, (double?)m_aPrime, (double?)m_bPrime);
-            m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Exta, msg);
+            m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
 
             InitializeCoefficients();
         }
@@ -401,12 +401,12 @@ namespace Mivotor.DAD3000
             // can be started.
             if (m_calibration_TemperatureCelsius.Count == 3)
             {
-                m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Warning, Resources.WarningCalibrationPointsAlreadySet);
+                m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Warning, Resources.WarningCalibrationPointsAlreadySet);
                 return false;
             }
             if (!counts.HasValue)
             {
-                m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, Resources.ErrorInvalidTempMeasurementValue);
+                m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, Resources.ErrorInvalidTempMeasurementValue);
                 return false;
             }
                 
@@ -418,13 +418,13 @@ namespace Mivotor.DAD3000
                 if (Math.Abs(temperatureCelsius-tempInBuffer) < 5.0)
                 {
                     string errMsg = string.Format(Resources.ErrorNeedsDifferentTempValue, tempInBuffer);
-                    m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, errMsg);
+                    m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, errMsg);
                     return false;
                 }
             }
 
             string msg = string.Format(Resources.SetTempCalibrationPoint, temperatureCelsius, counts.Value);
-            m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Trace, msg);
+            m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Trace, msg);
             // The temperature and count lists are kept the same length and in step by index.
             // Calculate_Calibration_Parameters relies on this pairing.
             m_calibration_TemperatureCelsius.Add(temperatureCelsius);
@@ -455,7 +455,7 @@ namespace Mivotor.DAD3000
             cFactor = 0;
             if (m_calibration_TemperatureCelsius.Count < 3)
             {
-                m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, Resources.ErrorTempMissingCalibrationPoints);
+                m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, Resources.ErrorTempMissingCalibrationPoints);
                 return false;
             }
 
@@ -507,7 +507,7 @@ namespace Mivotor.DAD3000
                 {
                     errorMsg = string.Format(Resources.ErrorCondTemperatureSensorNotInitialized);
                 }
-                m_dev.AuditMessage(Chromeleon.Symbols.AuditLevel.Error, errorMsg);
+                m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Error, errorMsg);
                 return false;
             }
         }
@@ -515,7 +515,7 @@ namespace Mivotor.DAD3000
         // --------------------------------------------------------------------------------
         // Reset calibration command handler
         // --------------------------------------------------------------------------------
-        void ResetCalibration_OnCommand(Chromeleon.Symbols.CommandEventArgs args)
+        void ResetCalibration_OnCommand(Mivotor.Torrerix.Symbols.CommandEventArgs args)
         {
             ResetCalibration();
             m_prop_calibrationProgress.Update(new Int32?((int)CMD_CalibrationApplyState.None));
@@ -524,9 +524,9 @@ namespace Mivotor.DAD3000
         // --------------------------------------------------------------------------------
         // Set calibration point command handler
         // --------------------------------------------------------------------------------
-        void SetCalibrationPoint_OnCommand(Chromeleon.Symbols.CommandEventArgs args)
+        void SetCalibrationPoint_OnCommand(Mivotor.Torrerix.Symbols.CommandEventArgs args)
         {
-            Chromeleon.Symbols.IDoubleParameterValue param = args.ParameterValue(args.Command.FindParameter("Temperature")) as Chromeleon.Symbols.IDoubleParameterValue;
+            Mivotor.Torrerix.Symbols.IDoubleParameterValue param = args.ParameterValue(args.Command.FindParameter("Temperature")) as Mivotor.Torrerix.Symbols.IDoubleParameterValue;
             if (param != null)
             {
                 if (param.Value.HasValue)
@@ -545,7 +545,7 @@ namespace Mivotor.DAD3000
         // --------------------------------------------------------------------------------
         // Factory calibration command handler
         // --------------------------------------------------------------------------------
-        void FactoryCalibration_OnCommand(Chromeleon.Symbols.CommandEventArgs args)
+        void FactoryCalibration_OnCommand(Mivotor.Torrerix.Symbols.CommandEventArgs args)
         {
             double a, b, c;
             if (Calculate_Calibration_Parameters(out a, out b, out c))

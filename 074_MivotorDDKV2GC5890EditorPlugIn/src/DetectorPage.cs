@@ -5,14 +5,13 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn {
     using System.Diagnostics;
     using System.Drawing;
     using System.Windows.Forms;
-    using Chromeleon.Help;
-    using Chromeleon.DDK.V2.InstrumentMethodEditor;
-    using Chromeleon.DDK.V2.InstrumentMethodEditor.Components;
-    using Chromeleon.DDK.V2.InstrumentMethodEditor.Extensions;
-    using Chromeleon.DDK.V2.InstrumentMethodEditor.InternalComponents.GcComponents;
-    using Chromeleon.DDK.V2.InstrumentMethodEditor.ViewSetup;
-    using Chromeleon.DDK.V2.SharedComponents.AdvancedControls;
-    using Chromeleon.DDK.V2.Symbols.Client;
+    using Mivotor.Torrerix.Help;
+    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
+    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
+    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Extensions;
+    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.GcComponents;
+    using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls;
+    using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 
     /// <summary>
     /// Editor page for one detector. It holds data acquisition, collection rate, polarity and

@@ -13,7 +13,7 @@ using Syncfusion.Windows.Forms.Grid.Grouping;
 using Mivotor.Torrerix;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Instruments.Client;
-using Mivotor.UserManager.UserInterface;
+using Mivotor.Torrerix.UserManager.UserInterface;
 using Brimerel.Chromeleon.ChromeleonDashboard.Data;
 using Brimerel.Chromeleon.ChromeleonDashboard.Misc;
 using Brimerel.Chromeleon.ChromeleonDashboard.Properties;

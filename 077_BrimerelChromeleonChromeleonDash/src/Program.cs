@@ -6,7 +6,7 @@ using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.Discovery.Client;
 using Mivotor.Torrerix.UserManager.UserInterface;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 using Brimerel.Chromeleon.ChromeleonDashboard.Misc;
 
 namespace Brimerel.Chromeleon.ChromeleonDashboard

@@ -6,6 +6,8 @@ namespace Brimerel.galnovel.CommonDDK.V1
 	public enum DriverEnabled
 	{
 		Off,
-		On
+		On,
+		Disabled = Off,
+		Enabled = On
 	}
 }

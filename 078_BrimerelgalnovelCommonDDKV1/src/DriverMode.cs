@@ -6,6 +6,8 @@ namespace Brimerel.galnovel.CommonDDK.V1
 	public enum DriverMode
 	{
 		Real,
-		Simulation
+		Simulation,
+		Online = Real,
+		Normal = Real
 	}
 }

@@ -223,7 +223,14 @@ namespace Mivotor.Common
             MicroMolePerSec,
             //List of physical units with its symbols and non localized strings.
             //This list is given by firmware team and only firmware team has right to update it.
-            Last //Last physical unit
+            Last, //Last physical unit
+            // other names of units above, as the detector drivers (025, 056) write them
+            cpuHZ = Hertz, Ms = Hertz, cpuPSI = Psi, cpuV = Volt,
+            cpuUA = MicroAmpere, MicroAmp = MicroAmpere, Microamperes = MicroAmpere, Pico_Ampere = PicoAmpere,
+            cpuDEGC = Celsius, DegC = Celsius, Seconds = Second, Microlitersperminute = MicroLiterPerMin,
+            percentFullScale = Percent,
+            // as the fraction-collector driver (061) writes it
+            mm = MilliMeter
         };
 
         /// <summary>

@@ -290,7 +290,8 @@ namespace Mivotor.AFC3000
             // dialog while the name is invalid.
             ValidateSettings();
             List<string> errorItems = new List<string>();
-            foreach (Control control in this.Controls)
+            // Over a copy: Mono's ErrorProvider adds an icon control to the form for each control it is asked about.
+            foreach (Control control in this.Controls.Cast<Control>().ToList())
             {
                 string errorText = _errorProvider.GetError(control);
                 if (!string.IsNullOrEmpty(errorText))

@@ -59,7 +59,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
         /// </summary>
         static ISymbol GetCellHeaterSymbol(ISymbol deviceSymbol)
         {
-            ISymbol cellHeaterSymbol = deviceSymbol.Children[PropertyName.CellHeater];
+            ISymbol cellHeaterSymbol = deviceSymbol.Child(PropertyName.CellHeater);
             if (cellHeaterSymbol == null)
             {
                 IDevice device;
@@ -67,9 +67,9 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                     cellHeaterSymbol = device;
                 if (cellHeaterSymbol == null)
                 {
-                    cellHeaterSymbol = deviceSymbol.Children[PropertyName.Cell2Heater];
+                    cellHeaterSymbol = deviceSymbol.Child(PropertyName.Cell2Heater);
                     if (cellHeaterSymbol == null)
-                        cellHeaterSymbol = deviceSymbol.Children.FirstOrDefault(symbol => symbol.Children[PropertyName.ReadyTempDelta] != null);
+                        cellHeaterSymbol = deviceSymbol.Children.FirstOrDefault(symbol => symbol.Child(PropertyName.ReadyTempDelta) != null);
                 }
             }
             return cellHeaterSymbol;
@@ -121,21 +121,21 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                     m_TempController.EditorComponent.Enabled = m_CellHeater_Temp.Enabled;
                     // Looked up by name under the page component's symbol rather than through
                     // m_CellHeaterSymbol. The range is only copied when that child exists.
-                    ISymbol cellHeaterSymbol = m_Page.Component.Symbol.Children[m_CellHeaterSymbol.Name];
+                    ISymbol cellHeaterSymbol = m_Page.Component.Symbol.Child(m_CellHeaterSymbol.Name);
                     if (cellHeaterSymbol != null)
                     {
                         // Assumes TemperatureSet is an INumericProperty whose value type is
                         // ITypeNumeric. The up/down bounds come from that type's range.
-                        m_CellHeater_Temp.Minimum = (decimal)(((cellHeaterSymbol.Children["TemperatureSet"] as INumericProperty)).ValueType as ITypeNumeric).Range.Minimum;
-                        m_CellHeater_Temp.Maximum = (decimal)(((cellHeaterSymbol.Children["TemperatureSet"] as INumericProperty)).ValueType as ITypeNumeric).Range.Maximum;
+                        m_CellHeater_Temp.Minimum = (decimal)(((cellHeaterSymbol.Child("TemperatureSet") as INumericProperty)).ValueType as ITypeNumeric).Range.Minimum;
+                        m_CellHeater_Temp.Maximum = (decimal)(((cellHeaterSymbol.Child("TemperatureSet") as INumericProperty)).ValueType as ITypeNumeric).Range.Maximum;
                     }
                 }
                 if ((m_CellHeater_TempComp != null) && (m_TempCompController.EditorComponent != null))
                 {
                     m_TempCompController.EditorComponent.Enabled = m_CellHeater_TempComp.Enabled;
 
-                    m_CellHeater_TempComp.Minimum = (decimal)((m_Page.Component.Symbol.Children[PropertyName.Temperature_Compensation] as INumericProperty).ValueType as ITypeNumeric).Range.Minimum;
-                    m_CellHeater_TempComp.Maximum = (decimal)((m_Page.Component.Symbol.Children[PropertyName.Temperature_Compensation] as INumericProperty).ValueType as ITypeNumeric).Range.Maximum;
+                    m_CellHeater_TempComp.Minimum = (decimal)((m_Page.Component.Symbol.Child(PropertyName.Temperature_Compensation) as INumericProperty).ValueType as ITypeNumeric).Range.Minimum;
+                    m_CellHeater_TempComp.Maximum = (decimal)((m_Page.Component.Symbol.Child(PropertyName.Temperature_Compensation) as INumericProperty).ValueType as ITypeNumeric).Range.Maximum;
                 }
                 m_TempController.ShowHelpBubble = false;
                 m_TempCompController.ShowHelpBubble = false;
@@ -143,7 +143,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
 
             m_DataCollectionRate.Controller.ShowHelpBubble = false;
 
-            var dcr_NumProp = m_Page.Component.Symbol.Children[PropertyName.Data_Collection_Rate] as INumericProperty;
+            var dcr_NumProp = m_Page.Component.Symbol.Child(PropertyName.Data_Collection_Rate) as INumericProperty;
             // DropDownList only shows text that matches an item. DropDown style lets a read-only
             // rate display its current value.
             if (!dcr_NumProp.Writeable)
@@ -166,7 +166,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
         {
             if (m_CellHeaterSymbol == null)
                 return;
-            var symbol = m_CellHeaterSymbol.Children["TemperatureSet"];
+            var symbol = m_CellHeaterSymbol.Child("TemperatureSet");
             if (symbol == null)
                 return;
             string symbolPath1 = symbol.Path;
@@ -245,13 +245,13 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                 if (m_EditMethod.Mode == EditMode.Config)
                 {
                     // check if autozero command is in the DetectorSetup stage commands
-                    if (m_DeviceSymbol.Children[CommandName.AutoZero] is ICommand)
+                    if (m_DeviceSymbol.Child(CommandName.AutoZero) is ICommand)
                         autoZeroExists = true;
                 }
                 else if (m_EditMethod.Mode == EditMode.Run)
                 {
                     ITimeStep timeStep = DDKHelper.PrepareRunStage(m_EditMethod);
-                    ISymbolStep autoZeroStep = DDKHelper.FindStepInStage(m_DeviceSymbol.Children[CommandName.AutoZero].Path, timeStep);
+                    ISymbolStep autoZeroStep = DDKHelper.FindStepInStage(m_DeviceSymbol.Child(CommandName.AutoZero).Path, timeStep);
                     if (autoZeroStep != null)
                         autoZeroExists = true;
                 }
@@ -276,7 +276,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                 return;
             try
             {
-                ISymbol modeSymbol = m_CellHeaterSymbol.Children[PropertyName.Mode];
+                ISymbol modeSymbol = m_CellHeaterSymbol.Child(PropertyName.Mode);
                 INumericProperty numericProperty = modeSymbol as INumericProperty;
 
                 #region Bug 18502
@@ -321,7 +321,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
             try
             {
                 ITimeStep timeStep = DDKHelper.PrepareRunStage(m_EditMethod);
-                ISymbolStep autoZeroStep = DDKHelper.FindStepInStage(m_DeviceSymbol.Children[CommandName.AutoZero].Path, timeStep);
+                ISymbolStep autoZeroStep = DDKHelper.FindStepInStage(m_DeviceSymbol.Child(CommandName.AutoZero).Path, timeStep);
 
                 // Index 1 is "No" and index 0 is "Yes" in m_AutoZeroChoices. Reordering that array
                 // inverts this test and the one in InitAutoZero.
@@ -356,7 +356,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
             {
                 ITimeStep timeStep = DDKHelper.InstrumentSetupStage(m_EditMethod);
 
-                ISymbol modeSymbol = m_CellHeaterSymbol.Children[PropertyName.Mode];
+                ISymbol modeSymbol = m_CellHeaterSymbol.Child(PropertyName.Mode);
                 IPropertyStep modeStep = DDKHelper.FindStepInStage(modeSymbol.Path, timeStep) as IPropertyStep;
                 // A disabled parent group also reports its radios as disabled. So when no heater
                 // is usable, any existing mode step is removed and nothing is written.
@@ -376,7 +376,7 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                     modeStep.SymbolValue.BindingValue = val.ToString(CultureInfo.CurrentCulture);
                     // The new mode step goes just before the TemperatureSet step when one is in
                     // the stage, so mode comes ahead of temperature. Otherwise it is appended.
-                    int index = DDKHelper.GetStepInStageIndex(m_CellHeaterSymbol.Children["TemperatureSet"].Path, timeStep);
+                    int index = DDKHelper.GetStepInStageIndex(m_CellHeaterSymbol.Child("TemperatureSet").Path, timeStep);
                     if (index >= 0)
                         timeStep.SymbolSteps.Insert(index, modeStep);
                     else

@@ -143,7 +143,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
             var pageHelp = page as IPageHelpSupport;
             if(pageHelp != null)
             {
-                pageHelp.TopicId = Chromeleon.Help.HelpTopicId.U_Use_ZALVELOR_1_Wizard_Page__FID__;
+                pageHelp.TopicId = Mivotor.Torrerix.Help.HelpTopicId.U_Use_ZALVELOR_1_Wizard_Page__FID__;
             }
 
             // it is to remember these instances to use them in other methods.

@@ -169,7 +169,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
         /// This method is called when the page opens.
         /// It should be used to initialize all required class members and references.
         /// </summary>
-        [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "Mivotor.Chromeleon.DDK.V2.InstrumentMethodEditor.PageEnterArgs")]
+        [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "Mivotor.Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.PageEnterArgs")]
         public void Initialize(IPage page, IEditMethod editMethod)
         {
             // Set the help topic id in the page properties.

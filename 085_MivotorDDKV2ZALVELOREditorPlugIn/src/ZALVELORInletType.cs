@@ -16,5 +16,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
         PSSI,
         POCI,
         POCO,
+        UNKNOWN = None,
+        INVALID = None,
     }
 }

@@ -21,7 +21,9 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
         {
             Inlet_1 = 0,
             Inlet_2,
-            Both
+            Both,
+            Left = Inlet_1,
+            Right = Inlet_2,
         }
 
         public delegate void FluidicSetupChanged(object sender, UsedColumnSide usedSide);

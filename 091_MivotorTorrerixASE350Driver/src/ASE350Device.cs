@@ -17,6 +17,18 @@ namespace Mivotor.Torrerix.ASE350Driver
 
     internal class ASE350Device
     {
+        /// <summary>Cell sizes, as the method's cell size symbol counts them.</summary>
+        internal enum CellSize
+        {
+            CellSize1mL,
+            CellSize5mL,
+            CellSize10mL,
+            CellSize22mL,
+            CellSize34mL,
+            CellSize66mL,
+            CellSize100mL,
+        }
+
         /// <summary>
         /// Allowed flow rates per cell size. Larger cells allow a wider top end, up to 5.0 for 100
         /// mL cells.
@@ -39,8 +51,8 @@ namespace Mivotor.Torrerix.ASE350Driver
         private Valve m_Valve;
         private PumpVolume m_PumpVolume;
         private Wellness m_Wellness;
-        private List<DeviceError> m_ActiveErrors;    // Error detected, but not reported to CM
-        private List<DeviceError> m_InactiveErrors;  // Error cleared, but error clear delay is not met
+        private List<DeviceError> m_ActiveErrors = new List<DeviceError>();    // Error detected, but not reported to CM
+        private List<DeviceError> m_InactiveErrors = new List<DeviceError>();  // Error cleared, but error clear delay is not met
         private DeviceCalibration m_Calibration;
         private IDDK m_DDK;
         private ASE350Driver m_Driver;

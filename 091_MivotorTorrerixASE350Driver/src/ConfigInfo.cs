@@ -39,7 +39,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return m_ConfigXml.GetNodeValue(Node.Device, Node.Name, Define.Extractor);
+                return m_ConfigXml.GetNodeValue(Node.Config, Node.Name, Define.Extractor);
             }
         }
 
@@ -50,7 +50,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return m_ConfigXml.GetNodeValue(Node.Driver, Node.Serial, Define.Demo);
+                return m_ConfigXml.GetNodeValue(Node.AutosamplerFamily, Node.SerialNumber, Define.Demo);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return m_ConfigXml.GetNodeValue(Node.Driver, Node.Address, Define.Demo);
+                return m_ConfigXml.GetNodeValue(Node.AutosamplerFamily, Node.USBAddress, Define.Demo);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 // Simulation defaults to true, so a configuration without this node runs
                 // simulated. The comparison ignores case, so a value such as TRUE also counts as
                 // true.
-                return m_ConfigXml.GetNodeValue(Node.Simulate, Define.True).
+                return m_ConfigXml.GetNodeValue(Node.SimulationMode, Define.True).
                     Equals(Define.True, StringComparison.InvariantCultureIgnoreCase);
             }
         }
@@ -89,7 +89,7 @@ namespace Mivotor.Torrerix.ASE350Driver
             {
                 // The vial tray insert defaults to false, and any value other than true, in any
                 // case, counts as false.
-                return m_ConfigXml.GetNodeValue(Node.VialTrayInserted, Define.False).
+                return m_ConfigXml.GetNodeValue(Node.VialTrayInsert, Define.False).
                     Equals(Define.True, StringComparison.InvariantCultureIgnoreCase);
             }
         }
@@ -102,11 +102,11 @@ namespace Mivotor.Torrerix.ASE350Driver
             get
             {
                 // A missing solvent node reads as an empty string, not null.
-                return m_ConfigXml.GetNodeValue(Node.SolventType_A, string.Empty);
+                return m_ConfigXml.GetNodeValue(Node.SolventA, string.Empty);
             }
             set
             {
-                m_ConfigXml.SetNodeValue(Node.SolventType_A, value);
+                m_ConfigXml.SetNodeValue(Node.SolventA, value);
             }
         }
 
@@ -117,11 +117,11 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return m_ConfigXml.GetNodeValue(Node.SolventType_B, string.Empty);
+                return m_ConfigXml.GetNodeValue(Node.SolventB, string.Empty);
             }
             set
             {
-                m_ConfigXml.SetNodeValue(Node.SolventType_B, value);
+                m_ConfigXml.SetNodeValue(Node.SolventB, value);
             }
         }
 
@@ -132,11 +132,11 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return m_ConfigXml.GetNodeValue(Node.SolventType_C, string.Empty);
+                return m_ConfigXml.GetNodeValue(Node.SolventC, string.Empty);
             }
             set
             {
-                m_ConfigXml.SetNodeValue(Node.SolventType_C, value);
+                m_ConfigXml.SetNodeValue(Node.SolventC, value);
             }
         }
 

@@ -861,7 +861,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 		internal static global::System.Resources.ResourceManager ResourceManager {
 			get {
 				if (object.ReferenceEquals(resourceMan, null)) {
-					global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Chromeleon.ASE350Driver.DriverInfo", typeof(DriverInfo).Assembly);
+					global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Torrerix.ASE350Driver.DriverInfo", typeof(DriverInfo).Assembly);
 					resourceMan = temp;
 				}
 				return resourceMan;

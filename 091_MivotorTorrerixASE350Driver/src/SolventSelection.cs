@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Mivotor.Torrerix.Symbols;
-using Mivotor.Torrerix.EvaluatedExpressions;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix;
 using Mivotor.Torrerix.ASE350Common;

@@ -1,7 +1,5 @@
 using System;
 using System.Threading;
-using Mivotor.Torrerix.CmSymbols;
-using Mivotor.Torrerix.CmDDK;
 using Mivotor.Torrerix.CmUsbTcpCommImp;
 
 namespace Mivotor.Torrerix.ASE350Driver

@@ -105,7 +105,7 @@ namespace Mivotor.DDK.V2.AFC3000.EditorPlugIn
 			m_EditMethod = editMethod;
 			m_Page = page;
 
-			(page as IPageHelpSupport).TopicId = Chromeleon.Help.HelpTopicId.AFC3000_BasicModeOverview;
+			(page as IPageHelpSupport).TopicId = Mivotor.Torrerix.Help.HelpTopicId.AFC3000_BasicModeOverview;
 
 			m_Page.Component.PageEnterEvent += this.Component_PageEnterEvent;
 			m_Page.Component.PageValidationEvent += this.Component_PageValidationEvent;

@@ -23,6 +23,9 @@ namespace GalleVan.LC200Series.TELNELIX
         /// <summary>
         /// The device answer was received, but was not as expected.
         /// </summary>
-        PackageError
+        PackageError,
+        // the names the devices' callbacks use (TELNELIXMainDevice; TELNELIXSingleChannel: ResponseCode)
+        Success = Acknowledged,
+        OK = Acknowledged
     }
 }

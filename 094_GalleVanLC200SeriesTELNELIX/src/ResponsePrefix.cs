@@ -23,6 +23,13 @@ namespace GalleVan.LC200Series.TELNELIX
         /// <summary>
         /// An error has occurred.  The error code must be interpreted to reveal the error type.
         /// </summary>
-        Error           = 0x15
+        Error           = 0x15,
+        // the names the serial link and the demo (TELNELIXComm, TELNELIXDemo: PackageTyp) use
+        Ack = Acknowledged,
+        Nack = Error,
+        Answer1Package = DataCh1,
+        Answer2Package = DataCh2,
+        // ends a data package (on the line and in a .ped recording)
+        TerminationCharData = 0x05
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using PackageTyp = GalleVan.LC200Series.TELNELIX.ResponsePrefix;
 using System.Threading;
 using System.IO.Ports;
 using System.Collections;
@@ -74,6 +75,7 @@ namespace GalleVan.LC200Series.TELNELIX
         /// </summary>
         private void OnCheckQueue (object source, ElapsedEventArgs e)
         {
+            ReadWithoutEvent();
             while (m_commandQueue.Count > 0) {
 				TELNELIXCommand nextCommand = m_commandQueue.Dequeue() as TELNELIXCommand;
                 TELNELIXCommandResponse pelResp = WriteCommand (nextCommand);
@@ -283,6 +285,7 @@ namespace GalleVan.LC200Series.TELNELIX
                 }
                 waitingTime = System.DateTime.Now;
                 Thread.Sleep (100);
+                ReadWithoutEvent();
             }
 
             if (!m_responsePending)
@@ -296,6 +299,16 @@ namespace GalleVan.LC200Series.TELNELIX
             return answer;
         }
         
+        /// <summary>
+        /// Mono's SerialPort raises no DataReceived: there, what has arrived is read on the queue
+        /// timer's ticks and while a reply is awaited.
+        /// </summary>
+        private void ReadWithoutEvent ()
+        {
+            if (Type.GetType ("Mono.Runtime") != null && m_SerialPort.IsOpen && m_SerialPort.BytesToRead > 0)
+                OnDataReceived (m_SerialPort, null);
+        }
+
         public  void PushCommand (TELNELIXCommand cmd)
         {
              m_commandQueue.Enqueue (cmd);

@@ -1,4 +1,5 @@
 using System;
+using PackageTyp = GalleVan.LC200Series.TELNELIX.ResponsePrefix;
 using System.IO;
 using System.Reflection;
 using System.Timers;

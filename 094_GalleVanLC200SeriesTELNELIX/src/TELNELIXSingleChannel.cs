@@ -1,4 +1,5 @@
 using System;
+using ResponseCode = GalleVan.LC200Series.TELNELIX.CommandResponseEnums;
 using System.Globalization;
 using System.Threading;
 using Mivotor.Torrerix.DDK;

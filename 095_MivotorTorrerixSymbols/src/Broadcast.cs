@@ -280,12 +280,89 @@ namespace Mivotor.Torrerix.Symbols
         /// </summary>
         RuntimePreflightEnd,
 
+        /// <summary>
+        /// Data acquisition has started.
+        /// </summary>
+        AcqOn,
+
+        /// <summary>
+        /// Data acquisition has ended.
+        /// </summary>
+        AcqOff,
+
+        /// <summary>
+        /// The instrument is being disconnected.
+        /// </summary>
+        Disconnecting,
+
+        /// <summary>
+        /// The instrument has gone off line.
+        /// </summary>
+        Offline,
+
+        /// <summary>
+        /// The instrument is no longer busy.
+        /// </summary>
+        NotBusy,
+
+        /// <summary>
+        /// The devices of the instrument are being connected.
+        /// </summary>
+        StartConnectAllDevices,
+
+        /// <summary>
+        /// All devices of the instrument are connected.
+        /// </summary>
+        EndConnectAllDevices,
+
+        /// <summary>
+        /// The instrument is being initialized before a run.
+        /// </summary>
+        Initialize,
+
+        /// <summary>
+        /// The scheduler has started a queue.
+        /// </summary>
+        StartScheduler,
+
+        /// <summary>
+        /// The flow starts again after a stop flow.
+        /// </summary>
+        RestartFlow,
+
+        /// <summary>
+        /// The instrument is to go to standby.
+        /// </summary>
+        Standby,
+
+        /// <summary>
+        /// The instrument is to go to sleep.
+        /// </summary>
+        Sleep,
+
+        /// <summary>
+        /// The instrument is to leave standby or sleep and operate.
+        /// </summary>
+        Operate,
+
+        /// <summary>
+        /// A sequence (batch) is being initialized before its first sample.
+        /// </summary>
+        xSequenceInitializing,
+
+        /// <summary>
+        /// A sequence (batch) has ended and is no longer initialized.
+        /// </summary>
+        xSequenceUninitialized,
+
         // Further names the drivers and the DDK runtime use for the broadcasts above.
+        StopFlow = Stopflow,
         Run = Hold,
         BroadcastHoldStart = Hold,
         Ready = Continue,
         BroadcastHoldEnd = Continue,
         InjectVerify = Inject,
+        InjectEvent = Inject,
         AutoInject = Inject,
         BroadcastInject = Inject,
         RunReady = InjectResponse,
@@ -307,6 +384,49 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// Stands for whichever broadcast.
         /// </summary>
-        Any = -2
+        Any = -2,
+        // names the pump driver (071) uses
+        EndSample = Sampleend,
+        SampleAbort = AbortRequested,
+        SampleTerminate = AbortError,
+        WaitUntil0 = WaitCondition,
+        LoadComplete = Inject,
+        RestoreSyringe = InjectBlankRun,
+        WaitUntilLowPressureBypass = RetentionZeroCrossed,
+        // names the extraction-module driver (091) uses, by the numbers its comments give
+        StartPreExecCheck = Samplestart,
+        AbortPreExecCheck = Sampleend,
+        AbortBatch = AbortError,
+        StopBatch = AbortRequested,
+        AbortSample = BatchStopRequestImmediately,
+        StartMacroCommand = BatchStoppedImmediately,
+        // names the GC sequencer (046) uses
+        SampleStart = Samplestart,
+        SampleEnd = Sampleend,
+        InstrumentZeroCrossed = RetentionZeroCrossed,
+        Blank = InjectBlankRun,
+        SequenceAbort = AbortRequested,
+        SequenceInit = xSequenceInitializing,
+        // names the GC driver (040) uses
+        READY = Continue,
+        READY_OVERRIDE = Continue,
+        Start = Samplestart,
+        StartAcq = AcqOn,
+        StartAcqAndRun = Samplestart,
+        StartSingleStep = Inject,
+        CancelRun = AbortRequested,
+        Backflush = Stopflow,
+        ChannelOn = AcqOn,
+        ChannelOff = AcqOff,
+        ForDevice = Connect,
+        ForPort = Connect,
+        // names the library of the Vanquish driver family (042) uses
+        SampleStarted = Samplestart,
+        SampleCompleted = Sampleend,
+
+        /// <summary>
+        /// Sent when the sequence table is formatted (the fraction collector writes its tray description).
+        /// </summary>
+        FormatSequenceTable = xSequenceUninitialized + 1
     }
 }

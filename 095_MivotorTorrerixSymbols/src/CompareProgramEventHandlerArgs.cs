@@ -43,6 +43,14 @@ namespace Mivotor.Torrerix.Symbols
         }
 
         /// <summary>
+        /// Gets the first (From) or the second (To) run context.
+        /// </summary>
+        public IRunContext RunContext(FromToRange range)
+        {
+            return RunContext((int)range);
+        }
+
+        /// <summary>
         /// Gets or sets whether the two run contexts are the same.
         /// </summary>
         public bool IsEqual

@@ -33,6 +33,11 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// Electropherography.
         /// </summary>
-        Electropherography
+        Electropherography,
+
+        /// <summary>
+        /// A diode-array (UV/VIS absorbance) detector, the name the detector driver (073) uses.
+        /// </summary>
+        DAD = Absorbance
     }
 }

@@ -42,6 +42,14 @@ namespace Mivotor.Torrerix.Symbols
         /// <summary>
         /// Octagonal: the corners of the rectangle are cut off.
         /// </summary>
-        Octagonal
+        Octagonal,
+        // Names the fraction-collector driver (061) uses: tubes spaced exponentially towards one side or both
+        // (Right and Bottom the positive directions of the x and y axes).
+        ExponentialRight = DtoHN,
+        ExponentialHorizontal = DtoH,
+        ExponentialLeft = DtoHP,
+        ExponentialBottom = DtoVN,
+        ExponentialVertical = DtoV,
+        ExponentialTop = DtoVP
     }
 }

@@ -33,6 +33,12 @@ namespace Mivotor.Torrerix.Symbols
         byRows = SawH,
         byColumns = SawV,
         byRowsSnake = MeandH,
-        byColumnsSnake = MeandV
+        byColumnsSnake = MeandV,
+        // Names the fraction-collector driver (061) uses: along the rows (Y) or columns (X), the Reverse
+        // schemes turning back at each row or column.
+        Y = SawH,
+        X = SawV,
+        YReverse = MeandH,
+        XReverse = MeandV
     }
 }

@@ -200,6 +200,9 @@ namespace Mivotor.Torrerix.Symbols
 		/// Add any new member after Branch and never renumber the existing ones.
 		/// </summary>
 		Branch				= 11,
+		// the values the diode-array detector driver (073) names for an instrument method and a master instrument's method
+		Instrument			= 7,
+		MasterInstrument	= 8,
 
 		// New values SHOULD go here only to keep binary VC compatibility!!!
 	}

@@ -9,5 +9,9 @@ namespace Mivotor.Torrerix.Symbols
 		Raw = 1,
 		AbsorbanceDirect = 8,
 		LuminanceDirect = 9,
+		// names the diode-array detector driver (073) uses: the spectra it writes, counts or absorbance
+		kCountsIntensitySpectra = Raw,
+		kAbsorbanceSpectra = AbsorbanceDirect,
+		WM_STEP = Raw,
 	}
 }

@@ -214,7 +214,58 @@ namespace Mivotor.Torrerix.Symbols
 		GCDualStatus2						= InstrumentStatus2,
 		GCDualTimeout						= DualTimeout,
 		LogLevel							= LoggingLevel,
-		NumProps							= Count
+		NumProps							= Count,
+		// names the pump (071) and detector (094) drivers use
+		ModelNumber = ModelNo,
+		ReadyState = Ready,
+		ValueActual = Value,
+		ValueFastLimitLow = LowerLimit,
+		ValueFastLimitHigh = UpperLimit,
+		CellRange = Range,
+		WavelengthProperty = Wavelength,
+		BandwidthProperty = Bandwidth,
+		ReferenceWavelengthProperty = RefWavelength,
+		// names the extraction-module driver (091) uses
+		StdModelNumber = ModelNo,
+		StdSerialNumber = SerialNo,
+		// names the IC driver (098) uses
+		DevReady = Ready,
+		SerialNumber = SerialNo,
+		// names the GC driver (040) uses
+		Actual = Value,
+		ActualValue = Value,
+		StandardProperty_Actual = Value,
+		Setpoint = Nominal,
+		StandardProperty_Nominal = Nominal,
+		GCReady = Ready,
+		ItemReady = Ready,
+		STP_Ready = Ready,
+		Shared = Sharable,
+		// ids of their own: the driver uses their names (ToString) as property and parameter names
+		DeviceType = 1000,
+		STP_SampleUse = 1001,
+		ItemInjectVolume = 1002,
+		// names the diode-array detector driver (073) uses
+		Model = ModelNo,
+		Active = Value,
+		LastSaveValue = Value,
+		Lower = LowerLimit,
+		Upper = UpperLimit,
+		LastSaveDate = LastDate,
+		LastSaveOperator = LastOperator,
+		SaveInterval = Interval,
+		SaveGracePeriod = GracePeriod,
+		SaveWarningPeriod = WarningPeriod,
+		SaveWarningLimit = Warning,
+		SaveMaximumLimit = Limit,
+		// names the library of the Vanquish driver family (042) uses
+		LastQualification = LastDate,
+		LastQualificationUser = LastOperator,
+		QualificationIntervalLength = Interval,
+		QualificationGracePeriod = GracePeriod,
+		QualificationWarningLevel = WarningPeriod,
+		UpperControl = Limit,
+		DHPVSerialNumber = SerialNo
 	}
 
 	#endregion

@@ -216,7 +216,7 @@ namespace Mivotor.DDK.V2.FLM3x00.EditorPlugIn
         // Check whether current column has this property
         foreach (ISymbol column in m_Columns)
         {
-          IProperty property = column.Children[propertyName] as IProperty;
+          IProperty property = column.Child(propertyName) as IProperty;
           if ((property != null) && (((ISymbol)property).AuditLevel > AuditLevel.Readonly))
           {
             hasProperty = true;
@@ -229,7 +229,7 @@ namespace Mivotor.DDK.V2.FLM3x00.EditorPlugIn
           ListViewItem item = m_ColumnView.Items.Add(propertyName);
           foreach (ISymbol column in m_Columns)
           {
-            IProperty property = column.Children[propertyName] as IProperty;
+            IProperty property = column.Child(propertyName) as IProperty;
             if (property == null)
             {
               // Without this the item style would override this subitem's red fore color.

@@ -70,11 +70,11 @@ namespace Mivotor.DDK.V2.DC3000.EditorPlugIn
                     // FanOnStatus is checked first, so a device with both FanOnStatus and
                     // HeatsinkTemperature counts as the compartment. When several devices match
                     // one role, the last one wins.
-                    if (heaterDevice.Children["FanOnStatus"]!= null)
+                    if (heaterDevice.Child("FanOnStatus")!= null)
                     {
                         compartmentDevice = heaterDevice.Name;
                     }
-                    else if (heaterDevice.Children["HeatsinkTemperature"] != null)
+                    else if (heaterDevice.Child("HeatsinkTemperature") != null)
                     {
                         columnDevice = heaterDevice.Name;
                     }

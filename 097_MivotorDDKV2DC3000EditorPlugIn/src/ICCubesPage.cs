@@ -46,12 +46,12 @@ namespace Mivotor.DDK.V2.DC3000.EditorPlugIn
             // devices match, the last one wins.
             foreach (var cube in m_Cubes)
             {
-                if (cube.Children["Cube1_TC"] != null)
+                if (cube.Child("Cube1_TC") != null)
                 {
                     this.m_HeaterCube1.DeviceName = cube.Name;
                 }
 
-                if (cube.Children["Cube2_TC"] != null)
+                if (cube.Child("Cube2_TC") != null)
                 {
                     this.m_HeaterCube2.DeviceName = cube.Name;
                 }

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using CmHelpers;
-using CmSymbols;
+using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
 

@@ -11,6 +11,11 @@ using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 using Mivotor.Torrerix.DDK.IC.Common.Communication;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using System.Globalization;
+// the driver runs on the second generation (CommonV2) of the communication layer
+using GetStatus = Mivotor.Torrerix.DDK.IC.CommonV2.Communication.GetStatusAttribute;
+using ISymbolGroup = Mivotor.Torrerix.DDK.IC.CommonV2.ISymbolGroup;
+using Communication = Mivotor.Torrerix.DDK.IC.CommonV2.Communication.Communication;
+using DriverHelper = Mivotor.Torrerix.DDK.IC.Common.DriverHelper;
 
 namespace Mivotor.Torrerix.DDK.IC
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.Symbols;
+using Mivotor.Torrerix.DDK.IC.CommonV2;
 
 namespace Mivotor.Torrerix.DDK.IC
 {

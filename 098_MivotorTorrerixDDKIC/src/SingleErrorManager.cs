@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using CmSymbols;
+using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
 using Mivotor.Torrerix.Symbols;

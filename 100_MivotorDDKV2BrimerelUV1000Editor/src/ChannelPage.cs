@@ -6,7 +6,6 @@ namespace Mivotor.DDK.V2.Brimerel.UV1000.EditorPlugIn
     using System.Windows.Forms;
     using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
     using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
-    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Methods.Compositions;
     using Mivotor.Torrerix.DDK.V2.Symbols;
     using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 
@@ -234,8 +233,8 @@ namespace Mivotor.DDK.V2.Brimerel.UV1000.EditorPlugIn
                     {
                         foreach (ChannelGridColumnInfo columnInfo in m_PropertiesToEdit)
                         {
-                            ISymbolValue subSymbol = m_ChannelGridControl.GetSymbolValue(columnInfo.PropertyName, i);
-                            if ((subSymbol == null) || string.IsNullOrEmpty(subSymbol.BindingValue))
+                            ISymbolValue columnValue = m_ChannelGridControl.GetSymbolValue(columnInfo.PropertyName, i);
+                            if ((columnValue == null) || string.IsNullOrEmpty(columnValue.BindingValue))
                             {
                                 string msg = string.Format(Properties.Resources.RecommendedValue, columnInfo.DisplayName);
                                 e.Fail(msg);

@@ -107,7 +107,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
         /// </summary>
         private bool ConcentrateInjectType(ISymbol symbol)
         {
-            INumericProperty numProp = symbol.Children[m_PropertyMode] as INumericProperty;
+            INumericProperty numProp = symbol.Child(m_PropertyMode) as INumericProperty;
             if (numProp != null)
             {
                 // The numeric value is cast straight to the enum, so the property's numbers must
@@ -127,7 +127,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
         {
             // Throws if the symbol has no Volume child, since the cast result is dereferenced
             // without a null check.
-            if (((m_Page.Component.Symbol.Children[m_PropertyVolume] as INumericProperty)).ValueType is ITypeNumeric)
+            if (((m_Page.Component.Symbol.Child(m_PropertyVolume) as INumericProperty)).ValueType is ITypeNumeric)
                 return 10000;
 
             return 0;

@@ -246,7 +246,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 		{
 			// Only a present Sampler_DiverterValve child shows the valve group and enables
 			// diverter writes; otherwise it keeps its designer visibility.
-			if (m_Page.Component.Symbol.Children[m_DeviceSamplerDiverterValve] != null)
+			if (m_Page.Component.Symbol.Child(m_DeviceSamplerDiverterValve) != null)
 			{
 				m_HasDiverterValve = true;
 				m_GroupBoxValvePosition.Visible = true;
@@ -256,7 +256,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 		private void CheckTrayTemperatureDefined()
 		{
 			// Without a TrayTemperature property every temperature control is hidden or disabled.
-			if (m_Page.Component.Symbol.Children[m_PropertyTrayTemperature] == null)
+			if (m_Page.Component.Symbol.Child(m_PropertyTrayTemperature) == null)
 			{
 				m_LabelTrayTemperature.Enabled = false;
 				m_NumericUpDownTrayTemperature.Visible = false;
@@ -342,7 +342,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 		{
 			// With index -1 this wait is appended to the end of the Reinjection stage.
 			WriteWaitCommand(SeparationMethodStage.Reinjection, m_PropertyCycleTimeState, -1);
-			if (m_Page.Component.Symbol.Children[m_SymbolSamplerInjectValve] != null)
+			if (m_Page.Component.Symbol.Child(m_SymbolSamplerInjectValve) != null)
 			{
 				var symbolName = GetDeviceSymbolName(m_SymbolSamplerInjectValve, m_CommandInjectPosition);
 				WriteStageCommand(SeparationMethodStage.Reinjection, symbolName, -1);
@@ -412,7 +412,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 			var count = 0;
 			foreach (var device in m_InjectValves)
 			{
-				if (m_Page.Component.Symbol.Children[device] != null)
+				if (m_Page.Component.Symbol.Child(device) != null)
 				{
 					symbolName = GetDeviceSymbolName(device, m_CommandLoadPosition);
 					// The running count is used as the insert index, so load steps fill positions
@@ -432,7 +432,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 			string symbolName;
 			foreach (var device in m_InjectValves)
 			{
-				if (m_Page.Component.Symbol.Children[device] != null)
+				if (m_Page.Component.Symbol.Child(device) != null)
 				{
 					symbolName = GetDeviceSymbolName(device, m_CommandInjectPosition);
 					WriteStageCommand(SeparationMethodStage.Reinjection, symbolName, -1);
@@ -490,7 +490,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 
 		private void WriteWaitForTemperatureProperty()
 		{
-			var symbol = m_Page.Component.Symbol.Children[m_PropertyWaitForTemperature] as INumericProperty;
+			var symbol = m_Page.Component.Symbol.Child(m_PropertyWaitForTemperature) as INumericProperty;
 			if (symbol != null)
 			{
 				var setupTime = m_EditMethod.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Setup);
@@ -521,7 +521,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 		{
 			// Builds the dotted name relative to the page symbol, e.g. "<valve
 			// name>.LoadPosition"; the device must exist as a child.
-			return m_Page.Component.Symbol.Children[device].Name + "." + symbolName;
+			return m_Page.Component.Symbol.Child(device).Name + "." + symbolName;
 		}
 
 		/// <summary>
@@ -532,7 +532,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 		/// <returns>String. The path of the device symbol</returns>
 		private string GetDeviceSymbolPath(string device, string symbolName)
 		{
-			return m_Page.Component.Symbol.Children[device].Path + "." + symbolName;
+			return m_Page.Component.Symbol.Child(device).Path + "." + symbolName;
 		}
 
 		/// <summary>
@@ -729,7 +729,7 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 
 		private InjectType GetInjectType(ISymbol symbol)
 		{
-			var o = symbol.Children[m_PropertyMode] as INumericProperty;
+			var o = symbol.Child(m_PropertyMode) as INumericProperty;
 			if (o != null)
 			{
 				// The Mode value maps by position onto InjectType: 0 Single, 1 Simultaneous, 2

@@ -4,6 +4,7 @@ namespace Stubs.InstrumentController
     using System;
     using System.Collections.Generic;
     using System.Globalization;
+    using System.IO;
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
@@ -21,9 +22,28 @@ namespace Stubs.InstrumentController
             "  get <device>.<property>           a property's value\n" +
             "  set <device>.<property> <value>   set a property (a number, or a named value)\n" +
             "  run <device>.<command> [<parameter>=<value>]...   run a command\n" +
+            "  program <device>.<property>=<value>|<device>.<command>...   set properties and run commands (without\n" +
+            "                                    parameters) as one manual program: preflight, then run\n" +
+            "  batch                             the batch check (batch preflight) of a queue on the instrument\n" +
+            "  instrument <device>.<property> <value> [<unit>]   a property of another device of the instrument, as the\n" +
+            "                                    controller answers the driver's requests for it\n" +
             "  send <text>                       hand a text to the driver's send/receive and show its answer\n" +
-            "  configuration                     the driver's configuration XML\n" +
-            "  config [<seconds>]                open the driver's configuration dialog (closed after <seconds>)\n" +
+            "  configuration [<file>]            the driver's configuration XML (saved to <file>)\n" +
+            "  config [<seconds> [ok]] [click=<button>]...   open the driver's configuration dialog (after <seconds> the\n" +
+            "                                    named buttons are pressed, then it is closed; with ok by\n" +
+            "                                    its OK button); the configuration of an accepted dialog goes to the driver\n" +
+            "  config <seconds> ok|cancel <driver ID> <file>   open the configuration dialog of a driver that does not run\n" +
+            "                                    here on the configuration in <file>; its send/receive reaches this host\n" +
+            "  config ... type=<control>=<text>...   before the buttons are pressed, show the page of each named text\n" +
+            "                                    box and type the text into it\n" +
+            "  dialog <assembly> <class> [<seconds> [<text>]...]   open a configuration library's dialog, made with the\n" +
+            "                                    texts and the driver's send/receive (closed after <seconds>)\n" +
+            "  method [<seconds> [<path>=<value>]...]   open the method editor; with <seconds>: go through the wizard\n" +
+            "                                    typing the values, finish, write the method steps, close after <seconds>\n" +
+            "  smartx [<seconds>] [external]     the SmartX editor: settings and steps of the smart startup (for external\n" +
+            "                                    control), shutdown and standby; with <seconds>: shown that long\n" +
+            "  collect <device> start|switch|end <tube>   the run's fraction collection: start a fraction in a tube,\n" +
+            "                                    switch to a tube, end the fraction (a fraction collector's device)\n" +
             "  updates on|off                    show property values as the driver reports them\n" +
             "  wait <milliseconds>               pause (in scripts: let the driver's answers arrive)\n" +
             "  quit                              shut the driver down and end";
@@ -31,9 +51,15 @@ namespace Stubs.InstrumentController
         private readonly DriverSession m_Session;
         private readonly Action<string> m_Print;
 
-        public CommandShell(DriverSession session, Action<string> print)
+        private readonly string m_DriverID;
+        private readonly string m_SymbolTable;
+
+        /// <param name="session">the running driver; null when only a symbol table is given (--symbols)</param>
+        public CommandShell(DriverSession session, string driverID, string symbolTable, Action<string> print)
         {
             m_Session = session;
+            m_DriverID = driverID;
+            m_SymbolTable = symbolTable;
             m_Print = print;
         }
 
@@ -53,6 +79,53 @@ namespace Stubs.InstrumentController
                     case "?":
                         m_Print(Help);
                         break;
+                    case "method":
+                        {
+                            string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            int seconds;
+                            bool scripted = arguments.Length > 0 && int.TryParse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out seconds);
+                            new MethodEditorHost(m_DriverID, m_Print).Run(m_SymbolTable, m_Session == null ? null : m_Session.Symbols,
+                                scripted ? int.Parse(arguments[0], CultureInfo.InvariantCulture) : (int?)null, arguments.Skip(scripted ? 1 : 0));
+                            break;
+                        }
+                    case "smartx":
+                        {
+                            string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            int seconds;
+                            bool shown = arguments.Length > 0 && int.TryParse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out seconds);
+                            new SmartXHost(m_DriverID, m_Print).Run(m_SymbolTable, m_Session == null ? null : m_Session.Symbols,
+                                shown ? int.Parse(arguments[0], CultureInfo.InvariantCulture) : (int?)null, arguments.Skip(shown ? 1 : 0));
+                            break;
+                        }
+                    case "wait":
+                        Thread.Sleep(int.Parse(rest, CultureInfo.InvariantCulture));
+                        break;
+                    case "quit":
+                    case "exit":
+                        return false;
+                    default:
+                        if (m_Session == null)
+                        {
+                            m_Print("no driver runs (--symbols): only \"method\", \"smartx\", \"wait\" and \"quit\" work");
+                            break;
+                        }
+                        return ExecuteOnDriver(verb, rest);
+                }
+            }
+            catch (Exception exception) when (!(exception is OutOfMemoryException))
+            {
+                m_Print("controller: " + exception.Message);
+            }
+            return true;
+        }
+
+        /// <summary>The commands that need the running driver.</summary>
+        private bool ExecuteOnDriver(string verb, string rest)
+        {
+            try
+            {
+                switch (verb)
+                {
                     case "list":
                         List(rest);
                         break;
@@ -76,15 +149,62 @@ namespace Stubs.InstrumentController
                     case "run":
                         Run(rest);
                         break;
+                    case "program":
+                        Program(rest);
+                        break;
+                    case "batch":
+                        m_Session.RunBatchPreflight();
+                        break;
+                    case "instrument":
+                        {
+                            string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (arguments.Length < 2)
+                                throw new ArgumentException("instrument <device>.<property> <value> [<unit>]");
+                            m_Session.SetInstrumentProperty(arguments[0], arguments[1], arguments.Length > 2 ? arguments[2] : string.Empty);
+                            break;
+                        }
                     case "send":
                         m_Print("answer: " + m_Session.SendReceive(rest));
                         break;
                     case "configuration":
-                        m_Print(m_Session.GetConfiguration());
+                        if (rest.Length == 0)
+                            m_Print(m_Session.GetConfiguration());
+                        else
+                        {
+                            File.WriteAllText(rest, m_Session.GetConfiguration());
+                            m_Print("configuration saved to " + rest);
+                        }
                         break;
                     case "config":
-                        OpenConfigurationPlugin(rest.Length == 0 ? (int?)null : int.Parse(rest, CultureInfo.InvariantCulture));
+                        {
+                            string[] words = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            string[] clicks = words.Where(word => word.StartsWith("click=", StringComparison.Ordinal)).Select(word => word.Substring(6)).ToArray();
+                            string[] texts = words.Where(word => word.StartsWith("type=", StringComparison.Ordinal)).Select(word => word.Substring(5)).ToArray();
+                            string[] arguments = words.Where(word => !word.StartsWith("click=", StringComparison.Ordinal) && !word.StartsWith("type=", StringComparison.Ordinal)).ToArray();
+                            OpenConfigurationPlugin(arguments.Length == 0 ? (int?)null : int.Parse(arguments[0], CultureInfo.InvariantCulture),
+                                arguments.Length > 1 && arguments[1].Equals("ok", StringComparison.OrdinalIgnoreCase),
+                                arguments.Length > 3 ? arguments[2] : null, arguments.Length > 3 ? arguments[3] : null, clicks, texts);
+                        }
                         break;
+                    case "dialog":
+                        {
+                            string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (arguments.Length < 2)
+                                throw new ArgumentException("dialog <assembly> <class> [<seconds> [<text>]...]");
+                            LibraryDialog.Show(arguments[0], arguments[1], arguments.Length > 2 ? int.Parse(arguments[2], CultureInfo.InvariantCulture) : (int?)null,
+                                arguments.Skip(3).ToArray(), new ConfigurationExchange(m_Session, m_Print), m_Print);
+                            break;
+                        }
+                    case "collect":
+                        {
+                            string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            int step = arguments.Length == 3 ? System.Array.IndexOf(new[] { "start", "switch", "end" }, arguments[1].ToLowerInvariant()) + 1 : 0;
+                            DeviceEntry device = m_Session.Symbols.Devices.FirstOrDefault(entry => arguments.Length > 0 && string.Equals(entry.Name, arguments[0], StringComparison.OrdinalIgnoreCase));
+                            if (step == 0 || device == null)
+                                throw new ArgumentException("collect <device> start|switch|end <tube>");
+                            m_Session.CollectFraction(device, step, int.Parse(arguments[2], CultureInfo.InvariantCulture));
+                            break;
+                        }
                     case "updates":
                         m_Session.EchoUpdates = rest.Equals("on", StringComparison.OrdinalIgnoreCase);
                         break;
@@ -150,20 +270,52 @@ namespace Stubs.InstrumentController
             m_Session.RunCommand(command, parameters);
         }
 
+        private void Program(string text)
+        {
+            var assignments = new List<KeyValuePair<PropertyEntry, string>>();
+            var commands = new List<CommandEntry>();
+            foreach (string word in text.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] pair = word.Split(new[] { '=' }, 2);
+                if (pair.Length != 2)
+                {
+                    CommandEntry command = m_Session.Symbols.FindCommand(word);
+                    if (command == null)
+                        throw new ArgumentException("no command " + word + " (\"list\" shows them)");
+                    commands.Add(command);
+                    continue;
+                }
+                PropertyEntry property = Property(pair[0]);
+                if (property.ReadOnly)
+                    throw new ArgumentException(property.Path + " is read-only");
+                assignments.Add(new KeyValuePair<PropertyEntry, string>(property, pair[1]));
+            }
+            if (assignments.Count + commands.Count == 0)
+                throw new ArgumentException("program <device>.<property>=<value>|<device>.<command>...");
+            m_Session.RunProgram(assignments, commands);
+        }
+
         /// <summary>
         /// Opens the configuration plug-in of the driver's ID (found by the driver loader) on the driver's current
         /// configuration; its send/receive goes to the running driver. With <paramref name="closeAfterSeconds"/> the
         /// dialog is shown for that long, its lists are printed and it is closed (Cancel).
         /// </summary>
-        private void OpenConfigurationPlugin(int? closeAfterSeconds)
+        private void OpenConfigurationPlugin(int? closeAfterSeconds, bool accept = false, string driverID = null, string configurationFile = null, string[] clicks = null, string[] texts = null)
         {
-            var plugin = new CmDDKLoader().CreateInstance(ConfigurationItemType, m_Session.DriverID) as IConfigurationPlugin;
+            var plugin = new CmDDKLoader().CreateInstance(ConfigurationItemType, driverID ?? m_Session.DriverID) as IConfigurationPlugin;
             if (plugin == null)
             {
-                m_Print("no configuration plug-in is installed for " + m_Session.DriverID);
+                m_Print("no configuration plug-in is installed for " + (driverID ?? m_Session.DriverID));
                 return;
             }
-            plugin.Configuration = m_Session.GetConfiguration();
+            plugin.Configuration = configurationFile != null ? File.ReadAllText(configurationFile) : m_Session.GetConfiguration();
+            // a plug-in for instruments that share a device learns the controller's one instrument
+            var shared = plugin as IConfigurationPluginSharedInstruments;
+            if (shared != null)
+            {
+                shared.InstrumentConfiguration = new OneInstrument();
+                shared.AttachedTo = (long)InstrumentID.Instrument1;
+            }
             m_Print("configuration dialog: " + plugin.GetType().FullName);
 
             System.Windows.Forms.Timer closer = null;
@@ -175,8 +327,36 @@ namespace Stubs.InstrumentController
                     closer.Stop();
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
+                        // the texts of type=<control name>=<text>, typed on the control's page as a user would
+                        foreach (string text in texts ?? new string[0])
+                        {
+                            string[] nameAndText = text.Split(new[] { '=' }, 2);
+                            Control box = form.Controls.Find(nameAndText[0], true).FirstOrDefault();
+                            m_Print(box == null || nameAndText.Length < 2 ? "no text box " + nameAndText[0] : "type " + text);
+                            if (box == null || nameAndText.Length < 2)
+                                continue;
+                            for (Control page = box.Parent; page != null; page = page.Parent)
+                            {
+                                if (page is TabPage && page.Parent is TabControl)
+                                    ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+                            }
+                            Application.DoEvents();
+                            box.Text = nameAndText[1];
+                        }
+                        // the buttons named by click=<control name>, in order, as a user would press them
+                        foreach (string click in clicks ?? new string[0])
+                        {
+                            Button button = form.Controls.Find(click, true).OfType<Button>().FirstOrDefault();
+                            m_Print(button == null ? "no button " + click : "click " + click);
+                            if (button != null)
+                                button.PerformClick();
+                        }
                         PrintLists(form);
-                        form.Close();
+                        IButtonControl ok = form.AcceptButton ?? form.Controls.OfType<Button>().FirstOrDefault(button => button.Text == "OK");
+                        if (accept && ok != null)
+                            ok.PerformClick();
+                        else
+                            form.Close();
                     }
                 };
                 closer.Start();
@@ -186,7 +366,32 @@ namespace Stubs.InstrumentController
                 closer.Dispose();
             m_Print("configuration dialog closed: " + (accepted ? "OK" : "cancelled"));
             if (accepted)
+            {
                 m_Print(plugin.ConfigurationReport);
+                if (configurationFile != null)
+                {
+                    // not the running driver's: the edited configuration is saved to its file
+                    File.WriteAllText(configurationFile, plugin.Configuration);
+                    m_Print("configuration saved to " + configurationFile);
+                    return;
+                }
+                m_Session.SetConfiguration(plugin.Configuration);
+                m_Print("configuration sent");
+            }
+        }
+
+        /// <summary>The controller's instruments: the driver runs on instrument 1 ("Instrument1").</summary>
+        private sealed class OneInstrument : IInstrumentInfo
+        {
+            public long InstrumentMap
+            {
+                get { return (long)InstrumentID.Instrument1; }
+            }
+
+            public string GetInstrumentName(InstrumentID instrumentId)
+            {
+                return instrumentId == InstrumentID.Instrument1 ? "Instrument1" : instrumentId.ToString();
+            }
         }
 
         private void PrintLists(Control parent)

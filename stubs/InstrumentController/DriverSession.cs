@@ -22,7 +22,7 @@ namespace Stubs.InstrumentController
     using SharedFifoAPI;
     using Win32API;
 
-    internal sealed class DriverSession : IDisposable
+    internal sealed partial class DriverSession : IDisposable
     {
         private const int ReplyTimeout = 30000;
         /// <summary>The run context of what the user does by hand (RunContextFlag Manual), opened after InitDriver.</summary>
@@ -78,7 +78,7 @@ namespace Stubs.InstrumentController
         /// Starts the host and brings the driver up. <paramref name="parameters"/> replace the text of the
         /// configuration's Parameter elements of that name (e.g. "Demo Mode" = "true").
         /// </summary>
-        public void Start(IEnumerable<KeyValuePair<string, string>> parameters)
+        public void Start(IEnumerable<KeyValuePair<string, string>> parameters, string storedConfiguration = null)
         {
             string eventName = "DDKHost7_" + m_DriverID + "|" + m_Name;
             IntPtr startupEvent = Win32.CreateEvent(Win32.Null, false, false, eventName);
@@ -125,8 +125,9 @@ namespace Stubs.InstrumentController
                 throw new InvalidOperationException("The driver did not load.");
             m_Print(string.Format("driver host started: {0} '{1}' in process {2}", m_DriverID, m_Name, reply.Element.DeviceIndex));
 
-            // a driver without a configuration of its own gets an empty one
-            string configuration = GetConfiguration();
+            // a stored configuration (--configuration) is handed to the driver; without one the driver's own, and a
+            // driver without a configuration of its own gets an empty one
+            string configuration = storedConfiguration ?? GetConfiguration();
             if (configuration.Length == 0)
                 configuration = "<Configuration><Driver /></Configuration>";
             configuration = Configure(configuration, parameters);
@@ -383,7 +384,7 @@ namespace Stubs.InstrumentController
                     {
                         string text = received.Text ?? string.Empty;
                         int end = text.IndexOf('\0');
-                        m_Print(string.Format("audit [{0}] {1}{2}", (AuditLevel)element.Subtype, DevicePrefix(element.DeviceIndex), end < 0 ? text : text.Substring(0, end)));
+                        m_Print(string.Format("audit [{0}] {1}{2}", LevelName(element.Subtype), DevicePrefix(element.DeviceIndex), end < 0 ? text : text.Substring(0, end)));
                         return;
                     }
                 case FifoElement_Type.ExceptionMessage:
@@ -402,6 +403,9 @@ namespace Stubs.InstrumentController
                     return;
                 case FifoElement_Type.DefineSymbols:
                     Symbols = SymbolTable.Parse(received.Text);
+                    // kept where the method editor finds the tables of drivers that are not running
+                    Directory.CreateDirectory(MethodEditorHost.SymbolTableFolder);
+                    File.WriteAllText(MethodEditorHost.SymbolTableFile(m_DriverID), received.Text);
                     break;
                 case FifoElement_Type.Startup:
                     if (element.Subtype == 2 && received.Fifo == m_AuditFifo)
@@ -410,6 +414,17 @@ namespace Stubs.InstrumentController
                 case FifoElement_Type.Broadcast:
                     m_Print("broadcast " + (Broadcast)element.Subtype);
                     return;
+                case FifoElement_Type.MonitorProperty:
+                    {
+                        // a property of another device (RequestPropertyValue): this controller runs one driver and
+                        // knows only the values given with "instrument"; the answer to any other names no value
+                        var request = element as MonitorPropertyFE;
+                        string text = received.Text ?? string.Empty;
+                        int end = text.IndexOf('\0');
+                        if (request != null)
+                            Write(m_AsyncTasksFifo, new MonitorPropertyFE { CallIndex = request.CallIndex }, InstrumentPropertyAnswer(end < 0 ? text : text.Substring(0, end)));
+                        return;
+                    }
                 case FifoElement_Type.IntData:
                 case FifoElement_Type.IntData2:
                 case FifoElement_Type.DoubleData2:
@@ -464,7 +479,16 @@ namespace Stubs.InstrumentController
             }
             else
                 value = ((AuditSetPropertyStringFE)audit).Value;
-            m_Print(string.Format("audit [{0}] {1}{2} = {3}", (AuditLevel)audit.AuditLevel, DevicePrefix(element.DeviceIndex), audit.PropertyName, value));
+            m_Print(string.Format("audit [{0}] {1}{2} = {3}", LevelName(audit.AuditLevel), DevicePrefix(element.DeviceIndex), audit.PropertyName, value));
+        }
+
+        // the first name AuditLevel declares for a level (the enum gives levels further names, and ToString picks any)
+        private static string LevelName(int level)
+        {
+            foreach (System.Reflection.FieldInfo field in typeof(AuditLevel).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                if ((int)field.GetValue(null) == level)
+                    return field.Name;
+            return level.ToString();
         }
 
         private string DevicePrefix(int deviceIndex)

@@ -6,6 +6,7 @@
 // values and data from the driver are printed as they arrive.
 //
 //   InstrumentController.exe <driverID> [--param "<parameter>=<value>"]... [--script <file>] [-c "<command>"]...
+//   InstrumentController.exe <driverID> --symbols <symbol-table file> ...   (no driver runs: the method editor only)
 namespace Stubs.InstrumentController
 {
     using System;
@@ -28,7 +29,7 @@ namespace Stubs.InstrumentController
         [STAThread]
         private static int Main(string[] args)
         {
-            string driverID = null, script = null;
+            string driverID = null, script = null, symbolTableFile = null, configurationFile = null;
             var parameters = new List<KeyValuePair<string, string>>();
             var commands = new List<string>();
             try
@@ -43,8 +44,14 @@ namespace Stubs.InstrumentController
                                 throw new ArgumentException("--param needs \"<parameter>=<value>\"");
                             parameters.Add(new KeyValuePair<string, string>(pair[0].Trim(), pair[1].Trim()));
                             break;
+                        case "--symbols":
+                            symbolTableFile = args[++i];
+                            break;
                         case "--script":
                             script = args[++i];
+                            break;
+                        case "--configuration":
+                            configurationFile = args[++i];
                             break;
                         case "-c":
                             commands.Add(args[++i]);
@@ -62,17 +69,27 @@ namespace Stubs.InstrumentController
             catch (Exception exception) when (exception is ArgumentException || exception is IndexOutOfRangeException)
             {
                 Console.Error.WriteLine(exception.Message);
-                Console.Error.WriteLine("usage: InstrumentController.exe <driverID> [--param \"<parameter>=<value>\"]... [--script <file>] [-c \"<command>\"]...");
+                Console.Error.WriteLine("usage: InstrumentController.exe <driverID> [--param \"<parameter>=<value>\"]... [--configuration <file>] [--symbols <file>] [--script <file>] [-c \"<command>\"]...");
                 return 2;
             }
             // the instance name is the last part of the driver ID
             string name = driverID.Substring(driverID.LastIndexOf('.') + 1);
 
-            using (var session = new DriverSession(driverID, name, "Instrument1", Print))
+            using (var session = symbolTableFile == null ? new DriverSession(driverID, name, "Instrument1", Print) : null)
             {
+                string symbolTable;
                 try
                 {
-                    session.Start(parameters);
+                    if (session != null)
+                    {
+                        session.Start(parameters, configurationFile == null ? null : File.ReadAllText(configurationFile));
+                        symbolTable = session.Symbols.Xml;
+                    }
+                    else
+                    {
+                        symbolTable = File.ReadAllText(symbolTableFile);
+                        Print("no driver runs; symbol table from " + symbolTableFile);
+                    }
                 }
                 catch (Exception exception)
                 {
@@ -80,7 +97,7 @@ namespace Stubs.InstrumentController
                     return 1;
                 }
 
-                var shell = new CommandShell(session, Print);
+                var shell = new CommandShell(session, driverID, symbolTable, Print);
                 TextReader input = script != null ? File.OpenText(script) : commands.Count > 0 ? new StringReader(string.Join("\n", commands)) : Console.In;
                 bool interactive = script == null && commands.Count == 0 && !Console.IsInputRedirected;
                 if (interactive)

@@ -20,16 +20,20 @@ namespace Stubs.InstrumentController
             get { return m_Devices; }
         }
 
+        /// <summary>The table as the driver posted it (the method editor builds its symbol tree from it).</summary>
+        public string Xml { get; private set; }
+
         public static SymbolTable Parse(string xml)
         {
             var doc = new XmlDocument();
             doc.LoadXml(xml);
-            var table = new SymbolTable();
+            var table = new SymbolTable { Xml = xml };
             foreach (XmlElement element in doc.DocumentElement.ChildNodes.OfType<XmlElement>())
             {
                 var device = new DeviceEntry(element.GetAttribute("Name"), element.LocalName,
                     int.Parse(element.GetAttribute("Index"), CultureInfo.InvariantCulture));
-                int offset = 0;
+                // a channel's block starts after the channel's own 56 bytes of common information (the DDK's Channel)
+                int offset = element.LocalName.EndsWith("Channel", StringComparison.Ordinal) ? 56 : 0;
                 AddSymbols(device, element, device.Name, ref offset, true);
                 table.m_Devices.Add(device);
             }

@@ -1,12 +1,15 @@
 // Stand-in for the discovery service: it serves this machine only and names the stand-ins of this folder as
-// the user-management server and the licence server. The domain controller (here: the user-management
+// the user-management server, the licence server, the instrument controllers and the data vault
+// (InstrumentControllers). The domain controller (here: the user-management
 // server) is online while its user list can be read.
 using System;
 using Brimerel.Torrerix.Common.LicenseManagement;
 using Mivotor.Common.Utilities;
 using Mivotor.Torrerix.Common.UserManagement.Service;
+using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Discovery.Client;
 using Mivotor.Torrerix.Discovery.Interfaces;
+using Mivotor.Torrerix.Instruments.Server;
 
 namespace Stubs.Servers
 {
@@ -37,6 +40,10 @@ namespace Stubs.Servers
             if (typeof(T) == typeof(ILicenseServer))
             {
                 return (T)(object)new LicenseServer();
+            }
+            if (typeof(T) == typeof(IInstrumentServerDirectory) || typeof(T) == typeof(IDataVaultService))
+            {
+                return (T)(object)new InstrumentControllers();
             }
             return null;
         }

@@ -1,4 +1,5 @@
 using Mivotor.Torrerix.DDK;
+using Mivotor.Torrerix.DDK.Pump4000DriverConfig;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;

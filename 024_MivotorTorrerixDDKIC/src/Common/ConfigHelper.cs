@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 
-using CmHelpers.SharedHelpers;
 
 namespace Mivotor.Torrerix.DDK.IC.Common
 {

@@ -1,5 +1,5 @@
 using System;
-using Mivotor.Torrerix.CmDDK;
+using Mivotor.Torrerix.DDK;
 
 namespace Mivotor.Torrerix.DDK.IC.Common
 {

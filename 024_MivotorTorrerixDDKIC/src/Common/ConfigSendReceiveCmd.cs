@@ -1,4 +1,4 @@
-using Mivotor.Torrerix.CmDDK;
+using Mivotor.Torrerix.DDK;
 
 namespace Mivotor.Torrerix.DDK.IC.Common
 {

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using CmDDK;
+using Mivotor.Torrerix.DDK;
 using CmHelpers;
 using Microsoft.Win32;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
@@ -111,7 +111,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
 
         public static string GetNoLinkString()
         {
-            return string.Format(NoLinkFormat, Resources.None, System.Globalization.CultureInfo.CurrentCulture);
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, NoLinkFormat, Resources.None);
         }
         #endregion common to multiple form
 
@@ -187,7 +187,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
             {
                 case FlowrateUnitType.MicroLitersPerMin:
                     return UnitConversion.PhysUnitEnum.microlitre_per_minute;
-                case FlowrateUnitType.MlPerMin:
+                case FlowrateUnitType.MilliLitersPerMin:
                 // Any unlisted enum value falls back to ml/min.
                 default:
                     return UnitConversion.PhysUnitEnum.millilitre_per_minute;

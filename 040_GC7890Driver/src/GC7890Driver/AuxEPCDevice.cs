@@ -7,9 +7,9 @@ namespace GC7890Driver
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.Symbols;
     using Mivotor.Torrerix.Symbols.Extensions;
-    using Mivotor.Torrerix.Symbols.Pgm;
     using GC7890ConfigHelper;
     using GC7890Helper;
+    using GC7890Client;
 
     internal class AuxEPCDevice : CmDevice, IPressureControlDevice
     {
@@ -163,9 +163,9 @@ namespace GC7890Driver
         {
             List<GasID> gasTypes = new List<GasID>();
             gasTypes.Add(GasID.Air);
-            gasTypes.Add(GasID.Helium);
-            gasTypes.Add(GasID.Hydrogen);
-            gasTypes.Add(GasID.Nitrogen);
+            gasTypes.Add(GasID.He);
+            gasTypes.Add(GasID.H2);
+            gasTypes.Add(GasID.N2);
             gasTypes.Add(GasID.NoGasBlock);
 
             this.m_GasType = new CmGasTypeSymbol(this.m_DDK, this.m_DdkDevicePointer, (StandardPropertyID?)null, "GasType", Properties.InletResources.HID_GASTYPE, gasTypes);
@@ -175,7 +175,7 @@ namespace GC7890Driver
                                             "GC_Config.Variable.APC[" + this.APCIndex + "].Channel[" + this.ChannelIndex + "].Gas");
             this.m_GasType.CustomizeSymbol(true);
             // Hydrogen is only the initial display value until the instrument updates it.
-            this.m_GasType.InitialUpdate((int)GasID.Hydrogen);
+            this.m_GasType.InitialUpdate((int)GasID.H2);
         }
         #endregion
 
@@ -187,21 +187,21 @@ namespace GC7890Driver
         {
             base.PreflightEndSemanticCheck(pgmContext);
             // Ramp checks run first, then the rule tying the setpoint to the on/off state.
-            GC7890Helper.Preflighting.RampConstraints(this.m_DdkDevicePointer, pgmContext, PressNom);
-            GC7890Helper.Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, PressNom.DoubleProperty);
+            Preflighting.RampConstraints(this.m_DdkDevicePointer, pgmContext, PressNom);
+            Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, PressNom.DoubleProperty);
         }
 
         public override void PreflightEndReadyCheck(PreflightEventArgs pgmContext)
         {
             base.PreflightEndReadyCheck(pgmContext);
             // Gas type is configuration, so a method may not change it outside manual mode.
-            GC7890Helper.Preflighting.OnlySettableInManualMode(this.m_DdkDevicePointer, pgmContext, m_GasType.IntProperty);
+            Preflighting.OnlySettableInManualMode(this.m_DdkDevicePointer, pgmContext, m_GasType.IntProperty);
             // Column-protection checks against the oven apply only while a column uses this
             // channel as inlet.
             if (this.m_connectedColumn != null)
             {
-                GC7890Helper.Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
-                GC7890Helper.Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
+                Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
+                Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
             }
         }
 

@@ -7,9 +7,9 @@ namespace GC7890Driver
     using Mivotor.Torrerix.DDK;
     using Mivotor.Torrerix.Symbols;
     using Mivotor.Torrerix.Symbols.Extensions;
-    using Mivotor.Torrerix.Symbols.Pgm;
     using GC7890ConfigHelper;
     using GC7890Helper;
+    using GC7890Client;
 
     internal class AuxPCMChannelADevice : CmDevice, IPressureControlDevice
     {
@@ -150,16 +150,16 @@ namespace GC7890Driver
         {
             List<GasID> gasTypes = new List<GasID>();
             gasTypes.Add(GasID.Air);
-            gasTypes.Add(GasID.Helium);
-            gasTypes.Add(GasID.Hydrogen);
-            gasTypes.Add(GasID.Nitrogen);
+            gasTypes.Add(GasID.He);
+            gasTypes.Add(GasID.H2);
+            gasTypes.Add(GasID.N2);
             gasTypes.Add(GasID.NoGasBlock);
 
             this.m_GasType = new CmGasTypeSymbol(this.m_DDK, this.m_DdkDevicePointer, (StandardPropertyID?)null, "GasType", Properties.InletResources.HID_GASTYPE, gasTypes);
             this.m_GasType.CustomizeSymbol("EffectiveConfiguration.Variable.PCM[" + this.Index + "].ChannelA.Gas",
                                                 "GC_Config.Variable.PCM[" + this.Index + "].ChannelA.Gas");
             this.m_GasType.CustomizeSymbol(true);
-            this.m_GasType.InitialUpdate((int)GasID.Hydrogen);
+            this.m_GasType.InitialUpdate((int)GasID.H2);
         }
 
         private void CreateMode()
@@ -209,23 +209,23 @@ namespace GC7890Driver
         public override void PreflightEndSemanticCheck(PreflightEventArgs pgmContext)
         {
             base.PreflightEndSemanticCheck(pgmContext);
-            GC7890Helper.Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, PressNom.DoubleProperty);
+            Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, PressNom.DoubleProperty);
             // The pneumatics switch governs the flow setpoint as well as pressure.
-            GC7890Helper.Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_FlowNom.DoubleProperty);
+            Preflighting.ControlSetpointConstraints(this.m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_FlowNom.DoubleProperty);
         }
 
         public override void PreflightEndReadyCheck(PreflightEventArgs pgmContext)
         {
             base.PreflightEndReadyCheck(pgmContext);
-            GC7890Helper.Preflighting.OnlySettableInManualMode(this.m_DdkDevicePointer, pgmContext, m_GasType.IntProperty);
+            Preflighting.OnlySettableInManualMode(this.m_DdkDevicePointer, pgmContext, m_GasType.IntProperty);
             // Runs before the column checks; it only acts when no column is connected.
             CheckExclusiveFlowAndPressureUse(pgmContext);
 
             if (this.m_connectedColumn != null)
             {
-                GC7890Helper.Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
-                GC7890Helper.Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
-                GC7890Helper.Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, m_FlowNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
+                Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressCtrl.IntProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
+                Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, PressNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
+                Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, m_FlowNom.DoubleProperty, m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
             }
         }
 
@@ -244,7 +244,7 @@ namespace GC7890Driver
                 List<IProperty> setpoints = new List<IProperty>();
                 setpoints.Add(this.m_FlowNom.DoubleProperty);
                 setpoints.Add(this.m_PressNom.DoubleProperty);
-                GC7890Helper.Preflighting.ExclusiveSetpointConstraint(this.DdkDevicePointer, pgmContext, setpoints);
+                Preflighting.ExclusiveSetpointConstraint(this.DdkDevicePointer, pgmContext, setpoints);
             }
         }
 

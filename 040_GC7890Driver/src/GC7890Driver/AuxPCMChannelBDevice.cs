@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 
 using Mivotor.Torrerix.DDK;         // For IDDK2...
-using Mivotor.Torrerix.Shared;      // For IPhysUnitList
 using Mivotor.Torrerix.Symbols;     // for IDevice
 using Mivotor.Torrerix.Symbols.Extensions;     // for IDevice
 
@@ -163,11 +162,11 @@ namespace GC7890Driver
         private void CreateGasType()
         {
             // Only these gases are offered; nitrogen is the starting value.
-            List<GasID> GasTypes = new List<GasID> { GasID.GasID_He_Argon_SFM65, GasID.GasID_Neon, GasID.GasID_Nitrogen, GasID.GasID_Xenon, GasID.GasID_Helium };
+            List<GasID> GasTypes = new List<GasID> { GasID.GasID_He_Argon_SFM65, GasID.GasID_Neon, GasID.N2, GasID.GasID_Xenon, GasID.He };
             m_GasType = new CmGasTypeSymbol(m_DDK, m_DdkDevicePointer, null, "GasType", Properties.InletResources.HID_GASTYPE, GasTypes);
             m_GasType.CustomizeSymbol("EffectiveConfiguration.Variable.PCM[" + Index.ToString() + "].ChannelB.Gas", "GC_Config.Variable.PCM[" + Index.ToString() + "].ChannelB.Gas");
             m_GasType.CustomizeSymbol(true);
-            m_GasType.InitialUpdate((int)GasID.GasID_Nitrogen);
+            m_GasType.InitialUpdate((int)GasID.N2);
         }
 
         private void CreateMode()

@@ -145,6 +145,19 @@ namespace GC7890Driver
 
         public virtual void CustomizeSymbol(bool bWritable) { }
 
+        /// <summary>
+        /// With true, the symbol shows the setpoint it writes: its value is read back from the path
+        /// it assigns (the method or configuration) instead of a status path.
+        /// </summary>
+        public void CustomizeSymbol(bool? setpointPIDpropertyMap)
+        {
+            lock (m_ReflectionStringAccessMutex)
+            {
+                if (setpointPIDpropertyMap == true && !string.IsNullOrEmpty(m_sReflectionPropertyAssignmentQualifier))
+                    m_sReflectionPropertyUpdateQualifier = m_sReflectionPropertyAssignmentQualifier;
+            }
+        }
+
         public void CustomizeSymbol(string sReflectionStatusUpdateQualifier) // custom attribs for status/event queue usage
         {
             lock (m_ReflectionStringAccessMutex)
@@ -610,6 +623,16 @@ namespace GC7890Driver
         protected string m_sDriverUnit = ""; // important:= default initialization
 
         protected double? m_dOldValue = null;
+
+        /// <summary>
+        /// The last value read from the GC (in driver units), kept by the symbol kinds to publish only
+        /// changes: m_OldValue (double symbols), m_dDoubleValue (int symbols), m_CurrentValue (enum and
+        /// injector symbols), GCValue (symbols of GC integers).
+        /// </summary>
+        protected double? m_OldValue = null;
+        protected double? m_dDoubleValue = null;
+        protected double? m_CurrentValue = null;
+        protected double? GCValue = null;
     }
 
     class AttachedSymbolParameter

@@ -1,7 +1,6 @@
 using System;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.Shared;
 using CmHelpers;
 using GC7890Toolbox;
 using GC7890Helper;

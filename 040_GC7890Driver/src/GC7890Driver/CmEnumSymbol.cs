@@ -1,7 +1,6 @@
 using System;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
-using Mivotor.Torrerix.Shared.Common;
 using GC7890Toolbox;
 using GC7890Helper;
 using GC7890Client;
@@ -9,12 +8,6 @@ using System.Collections.Generic;
 
 namespace GC7890Driver
 {
-    /// <summary>
-    /// Raised with the property and the value already converted to symbol units, just before the
-    /// property itself is updated.
-    /// </summary>
-    internal delegate void PropertyUpdated(IIntProperty intProperty, int intPropertyValue);
-
     /// <summary>
     /// Integer symbol whose values are named choices, taken from an enum type or from explicit name
     /// and value arrays.
@@ -140,7 +133,7 @@ namespace GC7890Driver
             if (InvocationValue == null)
             {
                 IIntProperty senderProperty = (SenderSymbol as CmIntSymbol).IntProperty;
-                intInvocationValue = Preflighting.GetValue<int>(Data.PreflightEventArguments.RunContext, senderProperty).GetValueOrDefault();
+                intInvocationValue = Preflighting.GetValue(Data.PreflightEventArguments.RunContext, senderProperty).GetValueOrDefault();
             }
             else
             {

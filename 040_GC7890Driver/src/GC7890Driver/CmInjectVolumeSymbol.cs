@@ -1,7 +1,6 @@
 using System;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
-using Mivotor.Torrerix.Shared.Common;
 using GC7890Toolbox;
 using GC7890Helper;
 using GC7890Client;

@@ -2,7 +2,6 @@ using Mivotor.Torrerix.DDK;         // For IDDK2...
 using GC7890Toolbox;
 using System;
 using GC7890Helper;
-using Mivotor.Torrerix.Shared;      // For IPhysUnitList
 using Mivotor.Torrerix.Symbols;     // for IDevice
 using CmHelpers;
 
@@ -24,7 +23,7 @@ namespace GC7890Driver
 
 
         public CmIntGCUIntSymbol(IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString
-            , int Min, int Max, string sSymbolUnit, string[] sNamedNames, System.Array sNamedValues)
+            , int Min, int Max, string sSymbolUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentDevice, StandardPropID, sDeviceName, sSymbolUnit)
         {
             Init(sHelpString, Min, Max, sNamedNames, sNamedValues);
@@ -32,7 +31,7 @@ namespace GC7890Driver
         }
 
         public CmIntGCUIntSymbol(IDDK ddk, IStruct ParentStruct, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString
-            , int Min, int Max, string sSymbolUnit, string[] sNamedNames, System.Array sNamedValues)
+            , int Min, int Max, string sSymbolUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentStruct, StandardPropID, sDeviceName, sSymbolUnit)
         {
             Init(sHelpString, Min, Max, sNamedNames, sNamedValues);
@@ -41,7 +40,7 @@ namespace GC7890Driver
 
         public CmIntGCUIntSymbol(
             IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString
-            , int Min, int Max, string sSymbolUnit, string sDriverUnit, string[] sNamedNames, System.Array sNamedValues)
+            , int Min, int Max, string sSymbolUnit, string sDriverUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentDevice, StandardPropID, sDeviceName, sSymbolUnit, sDriverUnit)
         {
             Init(sHelpString, Min, Max, sNamedNames, sNamedValues);

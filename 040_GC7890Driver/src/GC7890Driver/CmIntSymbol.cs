@@ -30,7 +30,7 @@ namespace GC7890Driver
         #endregion
 
         // Constructor
-        public CmIntSymbol(IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string[] sNamedNames, System.Array sNamedValues)
+        public CmIntSymbol(IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentDevice, StandardPropID, sDeviceName, sSymbolUnit)
         {
             // Init must run before CreateSymbol, because CreateSymbol builds the Chromeleon type
@@ -40,7 +40,7 @@ namespace GC7890Driver
         }
 
         // Constructor
-        public CmIntSymbol(IDDK ddk, IStruct ParentStruct, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string[] sNamedNames, System.Array sNamedValues)
+        public CmIntSymbol(IDDK ddk, IStruct ParentStruct, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentStruct, StandardPropID, sDeviceName, sSymbolUnit)
         {
             Init(sHelpString, Min, Max, sNamedNames, sNamedValues);
@@ -48,7 +48,7 @@ namespace GC7890Driver
         }
 
         // Constructor
-        public CmIntSymbol(IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string sDriverUnit, string[] sNamedNames, System.Array sNamedValues)
+        public CmIntSymbol(IDDK ddk, IDevice ParentDevice, StandardPropertyID? StandardPropID, string sDeviceName, string sHelpString, int Min, int Max, string sSymbolUnit, string sDriverUnit, string[] sNamedNames = null, System.Array sNamedValues = null)
             : base(ddk, ParentDevice, StandardPropID, sDeviceName, sSymbolUnit, sDriverUnit)
         {
             Init(sHelpString, Min, Max, sNamedNames, sNamedValues);

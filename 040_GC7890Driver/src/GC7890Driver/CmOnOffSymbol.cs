@@ -3,6 +3,7 @@ using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using Agilent.Analytical.WS7890.Client;
 using GC7890Client;
+using GC7890Helper;
 
 namespace GC7890Driver
 {

@@ -18,6 +18,12 @@ namespace GC7890Driver
 {
     internal class DetectorDevice : CmDevice, System.IDisposable
     {
+        // when changes of the detector's symbols are written to the audit trail
+        private const AuditLevel auditLevel_Details = AuditLevel.OnDemand;
+        private const AuditLevel auditLevel_AuditTrail = AuditLevel.OnSample;
+        private const AuditLevel auditLevel_Normal = AuditLevel.OnDemand | AuditLevel.OnSample;
+        private const AuditLevel auditLevel_Automatic = AuditLevel.None;
+
         #region Variables
         protected IStruct m_UtilFlowStruct;
         protected CmDoubleSymbol m_UtilFlowVal;
@@ -437,7 +443,7 @@ namespace GC7890Driver
             switch (typeID)
             {
                 case DeviceTypeID.FID:
-                    list.Add(GasID.Hydrogen);                    
+                    list.Add(GasID.H2);                    
                     break;
                 case DeviceTypeID.TCD:
                     break;
@@ -446,10 +452,10 @@ namespace GC7890Driver
                 default:
                     list.Add(GasID.Air);
                     list.Add(GasID.CO2);
-                    list.Add(GasID.Helium);
-                    list.Add(GasID.Hydrogen);
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.He);
+                    list.Add(GasID.H2);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     list.Add(GasID.RawNGasA);
                     break;
             }
@@ -465,21 +471,21 @@ namespace GC7890Driver
                     list.Add(GasID.Air);                    
                     break;
                 case DeviceTypeID.TCD:
-                    list.Add(GasID.Hydrogen);
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.H2);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     break;
                 case DeviceTypeID.ECD:
-                    list.Add(GasID.Oxygen);
-                    list.Add(GasID.Helium);                    
+                    list.Add(GasID.O2);
+                    list.Add(GasID.He);                    
                     break;
                 default:
                     list.Add(GasID.Air);
                     list.Add(GasID.CO2);
-                    list.Add(GasID.Helium);
-                    list.Add(GasID.Hydrogen);
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.He);
+                    list.Add(GasID.H2);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     list.Add(GasID.RawNGasA);
                     break;
             }
@@ -492,25 +498,25 @@ namespace GC7890Driver
             switch (typeID)
             {
                 case DeviceTypeID.FID:
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     break;
                 case DeviceTypeID.TCD:
-                    list.Add(GasID.Hydrogen);
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.H2);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     break;
                 case DeviceTypeID.ECD:
-                    list.Add(GasID.Oxygen);
-                    list.Add(GasID.Helium);
+                    list.Add(GasID.O2);
+                    list.Add(GasID.He);
                     break;
                 default:
                     list.Add(GasID.Air);
                     list.Add(GasID.CO2);
-                    list.Add(GasID.Helium);
-                    list.Add(GasID.Hydrogen);
-                    list.Add(GasID.Nitrogen);
-                    list.Add(GasID.Oxygen);
+                    list.Add(GasID.He);
+                    list.Add(GasID.H2);
+                    list.Add(GasID.N2);
+                    list.Add(GasID.O2);
                     list.Add(GasID.RawNGasA);
                     break;
             }

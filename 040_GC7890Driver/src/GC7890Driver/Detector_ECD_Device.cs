@@ -1,9 +1,5 @@
 using System;
 using System.Diagnostics;
-using Agilent.Chromeleon.Client.Config.Detection;
-using Agilent.Chromeleon.Symbols;
-using Agilent.Chromeleon.Symbols.Collections;
-using Agilent.Chromeleon.Xml.Transport;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using GC7890ConfigHelper;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 
 using Agilent.Analytical.WS7890.Client;
-using Agilent.Analytical.WS7890.Configuration.Communication;
 
 using CmHelpers;
 
@@ -47,8 +46,8 @@ namespace GC7890Driver
                 // bits. A value of 0 is shown as "Off".
                 m_BeadVoltage = new CmDoubleSymbol(m_DDK, m_DdkDevicePointer, default,
                                                     "BeadVoltage", DetectorResources.HID_BeadVoltage, Config.ExtendedConfiguration.MinBeadVoltage, 4095,
-                                                    numDigits: 3, unit: cmHelper.PhysUnitName(UnitConversion.PhysUnitEnum.V), driverUnit: cmHelper.PhysUnitName(UnitConversion.PhysUnitEnum.DriverBits),
-                                                    enumDisplay: new string[] { "Off" }, enumValue: new int[] { 0 },
+                                                    3, cmHelper.PhysUnitName(UnitConversion.PhysUnitEnum.V), cmHelper.PhysUnitName(UnitConversion.PhysUnitEnum.DriverBits),
+                                                    new string[] { "Off" }, new int[] { 0 },
                                                     m_DeviceManager.GetInstrumentMap(Config.ExtendedConfiguration.InstalledOnInstrument)) { };
                 //the minimum is not available if the device is offline -> then Config.ExtendedConfiguration.MinBeadVoltage.Value = 0
                 m_BeadVoltage.CustomizeSymbol(AuditLevel.BelowInfo | AuditLevel.BelowMinAudit | AuditLevel.BelowPreflightAudit);

@@ -4,7 +4,6 @@ using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 
 using Agilent.Analytical.WS7890.Client;
-using Agilent.Analytical.WS7890.Toolbox;
 
 using GC7890ConfigHelper;
 using GC7890Toolbox;

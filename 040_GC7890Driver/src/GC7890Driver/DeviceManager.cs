@@ -4,7 +4,6 @@ using Mivotor.Torrerix.Symbols;
 using GC7890Communication;
 using GC7890ConfigHelper;
 using GC7890Driver.Properties;
-using GC7890Driver.StatusSymbols;
 using GC7890Helper;
 using GC7890Toolbox;
 using GC7890Sequencer;

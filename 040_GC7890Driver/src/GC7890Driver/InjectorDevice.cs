@@ -525,6 +525,23 @@ namespace GC7890Driver
 
         }
 
+        /// <summary>
+        /// The host's inject handler of this injector: sample position, volume and the Inject command,
+        /// whose response the sequencer gives once the GC runs.
+        /// </summary>
+        private void CreateInjectHandlerSymbol()
+        {
+            ITypeDouble volumeType = m_DDK.CreateDouble(0.0, 500.0, 3);
+            volumeType.Unit = "µl";
+            ITypeInt positionType = m_DDK.CreateInt(0, 1000);
+            m_InjectHandler = m_DdkDevicePointer.CreateInjectHandler(volumeType, positionType);
+            m_InjectHandler.PositionProperty.OnSetProperty += PositionProperty_OnSetProperty;
+            m_InjectHandler.VolumeProperty.OnSetProperty += VolumeProperty_OnSetProperty;
+            m_InjectHandler.InjectCommand.OnCommand += OnInject;
+            m_InjectHandler.InjectCommand.OnPreflightCommand += InjectCommand_OnPreflightCommand;
+            m_DeviceManager.Sequencer.NotifyInjectResponse += m_InjectHandler.NotifyInjectResponse;
+        }
+
         private void VolumeProperty_OnSetProperty(SetPropertyEventArgs args)
         {
             SetDoublePropertyEventArgs typedargs = args as SetDoublePropertyEventArgs;

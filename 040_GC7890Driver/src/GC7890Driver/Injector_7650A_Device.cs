@@ -1,7 +1,6 @@
 using System;
 
 using Agilent.Analytical.WS7890.Client;
-using Agilent.Analytical.WS7890.Configuration.Communication;
 
 using Mivotor.Torrerix.Symbols;
 

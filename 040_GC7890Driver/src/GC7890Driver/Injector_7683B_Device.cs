@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.Log;
 using Mivotor.Torrerix.Symbols;
 using GC7890ConfigHelper;
 

@@ -19,6 +19,9 @@ namespace GC7890Driver
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Clearly implemented split into method etc. but easier to read if everything is here")]
     internal class Injector_7693A_Device : InjectorDevice
     {
+        // the sample-prep commands are written to the audit trail of the sample
+        private const AuditLevel SamplePrepAuditLevel = AuditLevel.OnSample;
+
         //CmSymbols
         //COMMON
         protected CmIntSymbol m_Mode;

@@ -1,7 +1,6 @@
 using System;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.Types;
 using GC7890Driver.Properties;
 using System.Diagnostics;
 

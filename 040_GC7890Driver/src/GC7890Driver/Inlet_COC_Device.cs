@@ -1,8 +1,6 @@
 namespace GC7890Driver
 {
     using Mivotor.Torrerix.DDK;
-    using Mivotor.Torrerix.DeviceInterfaces;
-    using Mivotor.Torrerix.Enumerations;
     using Mivotor.Torrerix.Symbols;
     using GC7890ConfigHelper;
     using GC7890Driver.Properties;

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Agilent.Chromeleon.Symbols;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using GC7890ConfigHelper;

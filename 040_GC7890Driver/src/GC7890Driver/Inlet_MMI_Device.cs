@@ -1,10 +1,9 @@
 using System;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.Types;
 using GC7890Driver.Properties;
 using System.Diagnostics;
-using GC7890Client = Agilent.Analytical.WS7890.Client;
+
 
 namespace GC7890Driver
 {
@@ -56,9 +55,9 @@ namespace GC7890Driver
                 CreateGasSaverFlow();
                 // GasSaverFlow is only meaningful while GasSaver is On; the dependency is
                 // registered on the on/off symbol's callback.
-                m_GasSaverFlow.Attach(new DependendPropertyCallback(m_GasSaver.OnPropertyCallback_OnOff), GC7890Client.OnOffState.On);
+                m_GasSaverFlow.Attach(new DependendPropertyCallback(m_GasSaver.OnPropertyCallback_OnOff), Agilent.Analytical.WS7890.Client.OnOffState.On);
                 CreateGasSaverTime();
-                m_GasSaverTime.Attach(new DependendPropertyCallback(m_GasSaver.OnPropertyCallback_OnOff), GC7890Client.OnOffState.On);
+                m_GasSaverTime.Attach(new DependendPropertyCallback(m_GasSaver.OnPropertyCallback_OnOff), Agilent.Analytical.WS7890.Client.OnOffState.On);
                 CreatePurgeFlow();
                 CreatePurgeTime();
                 CreateVentEndTime();
@@ -66,7 +65,7 @@ namespace GC7890Driver
                 CreateVentPressure();
                 // Type ID is set last, so it is only published when every specific symbol was
                 // created without error.
-                m_TypeID.InitialUpdate((int)GC7890Client.GCModuleTypeID.MMI);
+                m_TypeID.InitialUpdate((int)Agilent.Analytical.WS7890.Client.GCModuleTypeID.MMI);
             }
             catch (Exception ex)
             {
@@ -94,12 +93,12 @@ namespace GC7890Driver
             // Min and max of the symbol are taken from the first and last entries, so this list
             // must stay in ascending order of the enum values or valid modes fall outside the
             // range.
-            int[] ModeVal = { (int)GC7890Client.MMIMode.Split,
-                              (int)GC7890Client.MMIMode.Splitless,
-                              (int)GC7890Client.MMIMode.PulsedSplit,
-                              (int)GC7890Client.MMIMode.PulsedSplitless,
-                              (int)GC7890Client.MMIMode.SolventVent,
-                              (int)GC7890Client.MMIMode.DirectInjection};
+            int[] ModeVal = { (int)Agilent.Analytical.WS7890.Client.MMIMode.Split,
+                              (int)Agilent.Analytical.WS7890.Client.MMIMode.Splitless,
+                              (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplit,
+                              (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplitless,
+                              (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent,
+                              (int)Agilent.Analytical.WS7890.Client.MMIMode.DirectInjection};
             m_Mode = new CmIntSymbol(m_DDK, m_DdkDevicePointer, null, "Mode", InletResources.HID_VI_MODE,
                                             ModeVal[0], ModeVal[ModeVal.Length - 1], "", ModeText, ModeVal);
 
@@ -111,7 +110,7 @@ namespace GC7890Driver
             m_Mode.CustomizeSymbol(true);
             // Splitless is the starting mode, which matches the modes in which purge flow and time
             // are allowed.
-            m_Mode.InitialUpdate((int)GC7890Client.MMIMode.Splitless);
+            m_Mode.InitialUpdate((int)Agilent.Analytical.WS7890.Client.MMIMode.Splitless);
         }
         
         /// <summary>
@@ -202,7 +201,7 @@ namespace GC7890Driver
                 "GC_Method.GC.Inlet[" + m_StrPos + "].Setpoints.GasSaver.State");
             m_GasSaver.CustomizeSymbol(true);
             // Off by default, so the dependent flow and time start inactive.
-            m_GasSaver.InitialUpdate((int)GC7890Client.OnOffState.Off);
+            m_GasSaver.InitialUpdate((int)Agilent.Analytical.WS7890.Client.OnOffState.Off);
         }
 
         private void CreateGasSaverFlow()
@@ -299,18 +298,18 @@ namespace GC7890Driver
 
             // Each line rejects a value that is set while m_Mode is outside the listed modes; the
             // lists must match the mode groups used in the symbol creation.
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentEndTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.SolventVent });
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentFlow.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.SolventVent });
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentPressure.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.SolventVent });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentEndTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentFlow.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_VentPressure.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent });
             // Purge flow and time are valid in Splitless, PulsedSplitless and SolventVent, never
             // in Split or PulsedSplit.
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PurgeFlow.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.Splitless, (int)GC7890Client.MMIMode.PulsedSplitless, (int)GC7890Client.MMIMode.SolventVent });
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PurgeTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.Splitless, (int)GC7890Client.MMIMode.PulsedSplitless, (int)GC7890Client.MMIMode.SolventVent });
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PulsePressure.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.PulsedSplit, (int)GC7890Client.MMIMode.PulsedSplitless });
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PulseTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.PulsedSplit, (int)GC7890Client.MMIMode.PulsedSplitless });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PurgeFlow.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.Splitless, (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplitless, (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PurgeTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.Splitless, (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplitless, (int)Agilent.Analytical.WS7890.Client.MMIMode.SolventVent });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PulsePressure.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplit, (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplitless });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PulseTime.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplit, (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplitless });
             // Split ratio is valid only in Split and PulsedSplit; Splitless, SolventVent and
             // DirectInjection reject it.
-            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_SplitRatio.DoubleProperty, m_Mode.IntProperty, new int[] { (int)GC7890Client.MMIMode.Split, (int)GC7890Client.MMIMode.PulsedSplit });
+            Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_SplitRatio.DoubleProperty, m_Mode.IntProperty, new int[] { (int)Agilent.Analytical.WS7890.Client.MMIMode.Split, (int)Agilent.Analytical.WS7890.Client.MMIMode.PulsedSplit });
         }
         #endregion
     }

@@ -1,10 +1,9 @@
 using System;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
-using Mivotor.Torrerix.Types;
 using GC7890Driver.Properties;
 using System.Diagnostics;
-using GC7890Client = Agilent.Analytical.WS7890.Client;
+
 
 namespace GC7890Driver
 {
@@ -49,13 +48,13 @@ namespace GC7890Driver
                 CreatePress();
                 CreatePressCtrl();
                 // The pressure setpoint only applies while PressCtrl is On.
-                m_PressNomInlet.Attach(new DependendPropertyCallback(m_PressCtrlInlet.OnPropertyCallback_OnOff), GC7890Client.OnOffState.On);
+                m_PressNomInlet.Attach(new DependendPropertyCallback(m_PressCtrlInlet.OnPropertyCallback_OnOff), Agilent.Analytical.WS7890.Client.OnOffState.On);
                 CreateFlow();
                 CreateFlowCtrl();
-                m_FlowNomInlet.Attach(new DependendPropertyCallback(m_FlowCtrlInlet.OnPropertyCallback_OnOff), GC7890Client.OnOffState.On);
+                m_FlowNomInlet.Attach(new DependendPropertyCallback(m_FlowCtrlInlet.OnPropertyCallback_OnOff), Agilent.Analytical.WS7890.Client.OnOffState.On);
 
                 // Set only after all symbols exist, so a failed creation never reports a PCM type.
-                m_TypeID.InitialUpdate((int)GC7890Client.GCModuleTypeID.PCM);
+                m_TypeID.InitialUpdate((int)Agilent.Analytical.WS7890.Client.GCModuleTypeID.PCM);
             }
             catch (Exception ex)
             {
@@ -74,8 +73,8 @@ namespace GC7890Driver
 
             // Min and max come from the first and last entries, so Pressure_nit must not exceed
             // Flow.
-            int[] ModeVal = { (int)GC7890Client.ControlMode.Pressure_nit,
-                              (int)GC7890Client.ControlMode.Flow};
+            int[] ModeVal = { (int)Agilent.Analytical.WS7890.Client.ControlMode.Pressure_nit,
+                              (int)Agilent.Analytical.WS7890.Client.ControlMode.Flow};
 
             m_Mode = new CmIntSymbol(m_DDK, m_DdkDevicePointer, null, "Mode", InletResources.HID_PCM_MODE,
                                             ModeVal[0], ModeVal[ModeVal.Length - 1], "", ModeText, ModeVal);
@@ -83,7 +82,7 @@ namespace GC7890Driver
             m_Mode.CustomizeSymbol("GC_Method.GC.Inlet[" + m_StrPos + "].Setpoints.ControlMode",
                 "GC_Method.GC.Inlet[" + m_StrPos + "].Setpoints.ControlMode");
             m_Mode.CustomizeSymbol(true);
-            m_Mode.InitialUpdate((int)GC7890Client.ControlMode.Pressure_nit);
+            m_Mode.InitialUpdate((int)Agilent.Analytical.WS7890.Client.ControlMode.Pressure_nit);
         }
 
         private void CreatePress()
@@ -123,7 +122,7 @@ namespace GC7890Driver
                 "GC_Method.GC.Inlet[" + m_StrPos + "].Setpoints.TotalFlowState");
 
             m_PressCtrlInlet.CustomizeSymbol(true);
-            m_PressCtrlInlet.InitialUpdate((int)GC7890Client.OnOffState.Off);
+            m_PressCtrlInlet.InitialUpdate((int)Agilent.Analytical.WS7890.Client.OnOffState.Off);
         }
 
         private void CreateFlow()
@@ -157,7 +156,7 @@ namespace GC7890Driver
                 "GC_Method.GC.Inlet[" + m_StrPos + "].Setpoints.TotalFlowState");
 
             m_FlowCtrlInlet.CustomizeSymbol(true);
-            m_FlowCtrlInlet.InitialUpdate((int)GC7890Client.OnOffState.Off);
+            m_FlowCtrlInlet.InitialUpdate((int)Agilent.Analytical.WS7890.Client.OnOffState.Off);
         }
         #endregion
 
@@ -188,10 +187,10 @@ namespace GC7890Driver
             // Pressure setpoint is accepted only in pressure mode and flow setpoint only in flow
             // mode, so a method using both is rejected.
             Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_PressNomInlet.DoubleProperty, m_Mode.IntProperty,
-                new int[] { (int)GC7890Client.ControlMode.Pressure_nit });
+                new int[] { (int)Agilent.Analytical.WS7890.Client.ControlMode.Pressure_nit });
 
             Preflighting.SetOnlyInCertainModes(m_DdkDevicePointer, pgmContext, m_FlowNomInlet.DoubleProperty, m_Mode.IntProperty,
-                new int[] { (int)GC7890Client.ControlMode.Flow, });
+                new int[] { (int)Agilent.Analytical.WS7890.Client.ControlMode.Flow, });
         }
         #endregion
     }

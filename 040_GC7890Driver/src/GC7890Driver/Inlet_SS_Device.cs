@@ -2,8 +2,6 @@ namespace GC7890Driver
 {
     using Agilent.Analytical.WS7890.Client;
     using Mivotor.Torrerix.DDK;
-    using Mivotor.Torrerix.DeviceInterfaces;
-    using Mivotor.Torrerix.Enumerations;
     using Mivotor.Torrerix.Symbols;
     using GC7890ConfigHelper;
     using GC7890Driver.Properties;

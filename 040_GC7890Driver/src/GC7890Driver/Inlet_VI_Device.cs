@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Agilent.Chromeleon.Symbols;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using GC7890ConfigHelper;

@@ -11,6 +11,7 @@ using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK;
 using GC7890Communication;
 using System.Collections;
+using InstrumentID = Agilent.Analytical.WS7890.Client.InstrumentID;
 
 namespace GC7890Driver
 {
@@ -587,19 +588,19 @@ namespace GC7890Driver
         private void OnSequenceEnd(SequencePreflightEventArgs args)
         {
             // Remove does nothing if the ID is absent.
-            m_SequenceInfo.Remove(args.SequencePreflight.InstrumentID);
+            m_SequenceInfo.Remove((int)args.SequencePreflight.InstrumentID);
         }
 
         private void OnSequenceChange(SequencePreflightEventArgs oldSequenceArgs, SequencePreflightEventArgs newSequenceArgs)
         {
             // Indexer assignment replaces or inserts under the old sequence's instrument ID.
-            m_SequenceInfo[oldSequenceArgs.SequencePreflight.InstrumentID] = newSequenceArgs;
+            m_SequenceInfo[(int)oldSequenceArgs.SequencePreflight.InstrumentID] = newSequenceArgs;
         }
         private void OnSequenceStart(SequencePreflightEventArgs args)
         {
             // Add throws if a sequence for the same instrument is already stored. OnSequenceEnd
             // must run first for that ID.
-            m_SequenceInfo.Add(args.SequencePreflight.InstrumentID, args);
+            m_SequenceInfo.Add((int)args.SequencePreflight.InstrumentID, args);
         }
 
         // Return true if the program sent by Chromeleon contains a main_* command

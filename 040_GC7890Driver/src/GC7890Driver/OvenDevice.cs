@@ -305,18 +305,18 @@ namespace GC7890Driver {
         private void CollectSharableSymbols() {
             // The list is cleared first, so calling this again never adds duplicates.
             SharableSymbols.Clear();
-            SharableSymbols.Add(m_UpperLimit.DoubleProperty);
-            SharableSymbols.Add(m_TempNom.DoubleProperty);
-            SharableSymbols.Add(m_TempCtrl.IntProperty);
-            SharableSymbols.Add(m_EquilTime.DoubleProperty);
+            SharableSymbols.Add(m_UpperLimit.DoubleProperty, null);
+            SharableSymbols.Add(m_TempNom.DoubleProperty, null);
+            SharableSymbols.Add(m_TempCtrl.IntProperty, null);
+            SharableSymbols.Add(m_EquilTime.DoubleProperty, null);
             // Must use the same cryo condition as CreateCmSymbols, or null cryo symbols would be
             // read here.
             if (Config.ExtendedConfiguration.CryoType != "NONE") {
-                SharableSymbols.Add(m_Cryo.IntProperty);
-                SharableSymbols.Add(m_QuickCool.IntProperty);
-                SharableSymbols.Add(m_CryoTimeout.DoubleProperty);
-                SharableSymbols.Add(m_CryoTimeoutOn.IntProperty);
-                SharableSymbols.Add(m_CryoFault.IntProperty);
+                SharableSymbols.Add(m_Cryo.IntProperty, null);
+                SharableSymbols.Add(m_QuickCool.IntProperty, null);
+                SharableSymbols.Add(m_CryoTimeout.DoubleProperty, null);
+                SharableSymbols.Add(m_CryoTimeoutOn.IntProperty, null);
+                SharableSymbols.Add(m_CryoFault.IntProperty, null);
             }
         }
 

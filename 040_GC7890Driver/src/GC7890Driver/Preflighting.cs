@@ -8,6 +8,7 @@ using Mivotor.ChromatogramGenerator;
 using GC7890Driver.Properties;
 using GC7890Sequencer;
 using GC7890Toolbox;
+using GC7890Helper;
 
 namespace GC7890Driver
 {
@@ -605,7 +606,7 @@ namespace GC7890Driver
     /// Checks if the property is used while the mode is not one of the valid modes.
     /// </summary>
     internal static void SetOnlyInCertainModes(IDevice device, PreflightEventArgs pgmContext,
-      IProperty property, IIntProperty mode, int[] validModesIndex)
+      IProperty property, IIntProperty mode, params int[] validModesIndex)
     {
       if (IsUsed(pgmContext.RunContext, property))
       {

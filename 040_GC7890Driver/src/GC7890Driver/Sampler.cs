@@ -8,7 +8,7 @@ using GC7890Helper;
 using Agilent.Analytical.WS7890.Client;
 using System.Diagnostics;
 
-using CmPN = Mivotor.Torrerix.Symbols.CmCommonProperties.StringPropertyID;
+using CmPN = GC7890Driver.CmCommonProperties.StringPropertyID;
 using Symbols = Mivotor.Torrerix.Symbols;
 using System.Net.Sockets;
 using GC7890Toolbox;

@@ -118,14 +118,14 @@ namespace GC7890Driver
         /// </summary>
         private void CollectSharableSymbols()
         {
-            SharableSymbols.Add(m_UseMixing.IntProperty);
-            SharableSymbols.Add(m_MixingSpeed.IntProperty);
-            SharableSymbols.Add(m_MixingCycles.IntProperty);
-            SharableSymbols.Add(m_MixingSpinTime.IntProperty);
+            SharableSymbols.Add(m_UseMixing.IntProperty, null);
+            SharableSymbols.Add(m_MixingSpeed.IntProperty, null);
+            SharableSymbols.Add(m_MixingCycles.IntProperty, null);
+            SharableSymbols.Add(m_MixingSpinTime.IntProperty, null);
 
-            SharableSymbols.Add(m_UseBCRHeating.IntProperty);
-            SharableSymbols.Add(m_BCRHeatingDuration.IntProperty);
-            SharableSymbols.Add(m_BCRHeatingNominal.DoubleProperty);
+            SharableSymbols.Add(m_UseBCRHeating.IntProperty, null);
+            SharableSymbols.Add(m_BCRHeatingDuration.IntProperty, null);
+            SharableSymbols.Add(m_BCRHeatingNominal.DoubleProperty, null);
         }
 
         private void CreateBCRHeatingTemperature()

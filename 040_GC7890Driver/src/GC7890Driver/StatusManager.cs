@@ -6,8 +6,6 @@ using Symbols = Mivotor.Torrerix.Symbols;
 
 namespace GC7890Driver
 {
-    internal delegate void StatusManagerStatusHandler(GC7890Communication.Transaction_HandleGCStatusRequest StatusTransaction);
-
     /// <summary>
     /// Holds the most recent status transaction and passes each new one to the symbol handlers.
     /// </summary>

@@ -314,7 +314,7 @@ namespace GC7890Driver
                     ItemElementName = ItemChoiceType1.SampleSource,
                     Item = Config.ExtendedConfiguration.Index + 1
                 },
-                (uint)SampleDataType.GasType);
+                (int)SampleDataType.GasType);
 
             m_DeviceManager.Sequencer.PostTransaction(SampleData);
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Xml;
-using VanquishUtilities;
+using static Brimerel.Vanquish.Utils.VanquishUtilities;
 using Brimerel.Vanquish.Utils.Properties;
 
 namespace Brimerel.Vanquish.Utils.Controls

@@ -1,5 +1,5 @@
 using System;
-using VanquishUtilities;
+using static Brimerel.Vanquish.Utils.VanquishUtilities;
 using Brimerel.Vanquish.Utils.Properties;
 
 namespace Brimerel.Vanquish.Utils.Controls

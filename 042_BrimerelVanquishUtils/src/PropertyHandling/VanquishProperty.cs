@@ -3,11 +3,6 @@ using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.Symbols;
 using Brimerel.Vanquish.Controls_CL;
 
-namespace Brimerel.Vanquish.Utils.PropertyHandling
-{
-    public delegate string GetKeyNameFromIndex(int index);
-}
-
 namespace Brimerel.Vanquish.Utils
 {
     /// <summary>

@@ -26,7 +26,7 @@ namespace Brimerel.galnovel.CommonDDK.V1.SendReceive
 			// time.
 			lock (_lock)
 			{
-				_configSendReceive.SendReceiveEx(type, out serialisedReply);
+				_configSendReceive.SendReceive(type, out serialisedReply);
 			}
 
 			return Serialisation.DeserializeObject<T>(serialisedReply);

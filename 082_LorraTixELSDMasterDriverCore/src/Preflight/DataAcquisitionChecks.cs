@@ -24,7 +24,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
         {
             var messages = new List<PreflightMessage>();
             // Without status results the starting state is null. Non-command assignments are then
-            // not reported until an Initialize step sets the state.
+            // not reported until an AcqOn step sets the state.
             AcquisitionState? acquisitonState = statusResults == null ? default(AcquisitionState?) : statusResults.AcquisitionState;
             // Steps for other devices are ignored. The filter is evaluated lazily when the foreach
             // runs, and steps must not be null.
@@ -35,16 +35,16 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 var commandAssignment = assignment as CommandAssignment;
                 if (commandAssignment != null)
                 {
-                    // Initialize and Uninitialize only move the tracked state and are never
+                    // AcqOn and AcqOff only move the tracked state and are never
                     // reported themselves. Moving them after other steps changes which of those
                     // steps count as during acquisition.
-                    if (commandAssignment.Command == StandardCommandID.Initialize.ToString())
+                    if (commandAssignment.Command == StandardCommandID.AcqOn.ToString())
                     {
-                        acquisitonState = AcquisitionState.PreparingAcquisition;
+                        acquisitonState = AcquisitionState.Preparing;
                     }
-                    else if(commandAssignment.Command == StandardCommandID.Uninitialize.ToString())
+                    else if(commandAssignment.Command == StandardCommandID.AcqOff.ToString())
                     {
-                        acquisitonState = AcquisitionState.NotAcquiring;
+                        acquisitonState = AcquisitionState.Idle;
                     }
                     else
                     {
@@ -55,7 +55,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                         }
                     }
                 }
-                else if(acquisitonState != null && acquisitonState != AcquisitionState.NotAcquiring)
+                else if(acquisitonState != null && acquisitonState != AcquisitionState.Idle)
                 {
                     var check = CheckForAssignmentDuringAcquisition(acquisitonState, assignment);
                     if (check != null)
@@ -81,7 +81,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             {
                 // Any non-command assignment that reaches this point is reported as an error.
                 preflightMessage = new PreflightMessage(DeviceName, null, null,
-                    PreflightMessages.NoCommandsDuringAcquisition, AuditLevel.ErrorLevel);
+                    PreflightMessages.NoCommandsDuringAcquisition, AuditLevel.Error);
             }
 
             return preflightMessage;
@@ -96,7 +96,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             if (command.Command != "Autozero" && command.Command != "_Abort" /* automatic Chromeleon command */)
             {
                 preflightMessage = new PreflightMessage(DeviceName, null, null,
-                    PreflightMessages.NoCommandsDuringAcquisition, AuditLevel.ErrorLevel);
+                    PreflightMessages.NoCommandsDuringAcquisition, AuditLevel.Error);
             }
 
             return preflightMessage;

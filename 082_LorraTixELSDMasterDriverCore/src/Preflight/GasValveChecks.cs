@@ -43,13 +43,13 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 			bool gasValveChangedInScript = false;
 			var messages = new List<PreflightMessage>();
 			// Keeps script order, which the state tracking below depends on: a valve change counts
-			// only for Setup commands after it.
+			// only for AcqOn commands after it.
 			var assignments = ExtractRelevantAndAcqAssignments(steps, gasValveSymbol);
 
 			DriverEnabled? currentValveState = null;
 			AcquisitionState? currentAcquisitionState = null;
 
-			// Without status results both states start unknown, so a Setup before any valve
+			// Without status results both states start unknown, so a AcqOn before any valve
 			// assignment gives the "uncertain" warning.
 			if (statusResults != null)
 			{
@@ -63,9 +63,9 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 				if (intPropertyAssignment != null)
 				{
 					// The integer value is cast straight to DriverEnabled, so any value other than
-					// Disabled, including an unnamed one, raises no failure at the next Setup.
+					// Disabled, including an unnamed one, raises no failure at the next AcqOn.
 					currentValveState = (DriverEnabled?)intPropertyAssignment.ValueInt;
-					// From here on a Disabled valve at Setup came from this script, so it is
+					// From here on a Disabled valve at AcqOn came from this script, so it is
 					// reported as an Error or Failure rather than only a warning.
 					gasValveChangedInScript = true;
 				}
@@ -74,12 +74,12 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 					var commandAssignment = assignment as CommandAssignment;
 					if (commandAssignment != null)
 					{
-						// Only Setup counts as starting acquisition; every other command passed by
-						// the filter (Teardown) is treated as going idle.
-						if (commandAssignment.Command == StandardCommandID.Setup.ToString())
+						// Only AcqOn counts as starting acquisition; every other command passed by
+						// the filter (AcqOff) is treated as going idle.
+						if (commandAssignment.Command == StandardCommandID.AcqOn.ToString())
 						{
-							currentAcquisitionState = AcquisitionState.Acquiring;
-							// Setup on any channel marks the device as acquiring, but only Setup
+							currentAcquisitionState = AcquisitionState.Running;
+							// AcqOn on any channel marks the device as acquiring, but only AcqOn
 							// on the requested signal channel is checked against the valve.
 							if (commandAssignment.ParentSymbolName == signalChannel)
 							{
@@ -202,7 +202,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 				{
 					currentValveState = (DriverEnabled?)intPropertyAssignment.ValueInt;
 
-					// Only a valve assignment triggers this check, so a Setup after the valve is
+					// Only a valve assignment triggers this check, so a AcqOn after the valve is
 					// already off raises nothing here; the before-acquisition check covers that
 					// case.
 					messages.AddRange(CheckGasValveDuringAcquisition(isPreExec, currentValveState, currentAcquisitionState, gasValveSymbol));
@@ -212,10 +212,10 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 					var commandAssignment = assignment as CommandAssignment;
 					if (commandAssignment != null)
 					{
-						// Any Setup or Teardown on this device sets the state, whatever channel it
+						// Any AcqOn or AcqOff on this device sets the state, whatever channel it
 						// names.
-						currentAcquisitionState = commandAssignment.Command == StandardCommandID.Setup.ToString()
-							? AcquisitionState.Acquiring : AcquisitionState.Idle;
+						currentAcquisitionState = commandAssignment.Command == StandardCommandID.AcqOn.ToString()
+							? AcquisitionState.Running : AcquisitionState.Idle;
 					}
 					else
 					{
@@ -291,10 +291,10 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 				// be able to be executed using statically retrievable information, not scripts
 				if (step is CommandAssignment)
 				{
-					// Only Setup and Teardown change the tracked acquisition state; other commands
+					// Only AcqOn and AcqOff change the tracked acquisition state; other commands
 					// are left out.
-					if (step.ContainsSymbolWithName(StandardCommandID.Setup) ||
-						step.ContainsSymbolWithName(StandardCommandID.Teardown))
+					if (step.ContainsSymbolWithName(StandardCommandID.AcqOn) ||
+						step.ContainsSymbolWithName(StandardCommandID.AcqOff))
 					{
 						assignments.Add(step);
 					}

@@ -68,7 +68,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 CommandAssignment commandAssignment = assignment as CommandAssignment;
                 if (commandAssignment != null)
                 {
-                    if (commandAssignment.Command == StandardCommandID.StartAcquisition.ToString())
+                    if (commandAssignment.Command == StandardCommandID.AcqOn.ToString())
                     {
                         acquisitionState = AcquisitionState.Started;
                         
@@ -82,7 +82,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                     else
                     {
                         //set the state to NOT ACQUIRING.
-                        acquisitionState = AcquisitionState.NotAcquiring;
+                        acquisitionState = AcquisitionState.Idle;
                     }
 
                     continue;
@@ -168,7 +168,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 {
                     // Acquisition state only changes after laser steps already checked, so a laser
                     // switched off just before a start is not reported here.
-                    acquisitionState = commandAssignment.Command == StandardCommandID.StartAcquisition.ToString() ? AcquisitionState.Started : AcquisitionState.NotAcquiring;                  
+                    acquisitionState = commandAssignment.Command == StandardCommandID.AcqOn.ToString() ? AcquisitionState.Started : AcquisitionState.Idle;                  
                     continue;
                 }
 
@@ -183,7 +183,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             List<PreflightMessage> messages = new List<PreflightMessage>();
 
             // With no known acquisition, or acquisition stopped, the laser may be in any state.
-            if (acquisitonState == null || acquisitonState == AcquisitionState.NotAcquiring)
+            if (acquisitonState == null || acquisitonState == AcquisitionState.Idle)
             {
                 return messages;
             }
@@ -215,7 +215,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 if (step is CommandAssignment)
                 {
                     // A command step is kept only if it names start or stop acquisition.
-                    if (step.ContainsSymbolWithName(StandardCommandID.StartAcquisition) || step.ContainsSymbolWithName(StandardCommandID.StopAcquisition))
+                    if (step.ContainsSymbolWithName(StandardCommandID.AcqOn) || step.ContainsSymbolWithName(StandardCommandID.AcqOff))
                     {
                         assignments.Add(step);
                     }
@@ -257,14 +257,14 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             }
 
             //warn if status is unknown and we are about to acquire
-            if (acquisitionState != AcquisitionState.NotAcquiring && currentLaserState == null)
+            if (acquisitionState != AcquisitionState.Idle && currentLaserState == null)
             {
                 PreflightMessage message = new PreflightMessage(DeviceName, channelName, null, Resources.PreflightMessages.LaserStateBeforeAcquisionUncertain, AuditLevel.Warning);
                 messages.Add(message);
             }
             
             //Abort (pre-exec) or error if laser is off and we are starting acquisition, otherwise warn that the state is uncertain
-            if (acquisitionState != AcquisitionState.NotAcquiring && currentLaserState == DriverEnabled.Disabled)
+            if (acquisitionState != AcquisitionState.Idle && currentLaserState == DriverEnabled.Disabled)
             {
                 // If the laser off state came only from the status results and not the script, and
                 // this is not pre-execution, it may still change before the run, so only a warning

@@ -235,9 +235,9 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
 
             // Instrument name
             ITypeString typeString = _ddk.CreateString(10);
-            // This uses the standard Devicename ID rather than a custom name, so the data system
-            // treats it as the instrument name.
-            DetectorType = _masterDevice.CreateStandardProperty(StandardPropertyID.Devicename, typeString);
+            // This uses the standard ModelNo ID rather than a custom name, so the data system
+            // treats it as the model number.
+            DetectorType = _masterDevice.CreateStandardProperty(StandardPropertyID.ModelNo, typeString);
             DetectorType.HelpText = Resources.HelpStrings.ModelNo;
             DetectorType.Writeable = false;
         }
@@ -345,7 +345,7 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
         /// </summary>
         private bool IsNotOneThousandThreeUndredDevice()
         {
-            return _configuration == null || _configuration.ModelNo != ModelNo.ModelNo1300threehundred;
+            return _configuration == null || _configuration.ModelNo != Common.DetectorType.Elsd1400;
         }
 
         private void CreateReadyProperty()
@@ -388,7 +388,7 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
             ITypeDouble typeScRealTemperatureValue = _ddk.CreateDouble(minScTemperatureValue,
                 maxScTemperatureValue, 1);
 
-            ScTemperatureNominal = scTemperatureStruct.CreateStandardProperty(StandardPropertyID.Temperature,
+            ScTemperatureNominal = scTemperatureStruct.CreateStandardProperty(StandardPropertyID.Nominal,
                 typeScTemperatureValue);
             ScTemperatureNominal.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             ScTemperatureNominal.ImmediateNotReady = true;
@@ -397,7 +397,7 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
             ScTemperatureNominal.Update(typeScTemperatureValue.Minimum);
             ScTemperatureNominal.HelpText = Resources.HelpStrings.ScTemperature;
 
-            ScTemperatureValue = scTemperatureStruct.CreateStandardProperty(StandardPropertyID.RealTemperature,
+            ScTemperatureValue = scTemperatureStruct.CreateStandardProperty(StandardPropertyID.Value,
                 typeScRealTemperatureValue);
             ScTemperatureValue.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             ScTemperatureValue.Writeable = false;
@@ -421,14 +421,14 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
             ITypeDouble typeDtRealTemperatureValue = _ddk.CreateDouble(minDtTemperatureValue,
                 maxDtTemperatureValue, 1);
 
-            DtTemperatureNominal = dtTemperatureStruct.CreateStandardProperty(StandardPropertyID.Temperature,
+            DtTemperatureNominal = dtTemperatureStruct.CreateStandardProperty(StandardPropertyID.Nominal,
                 typeDtTemperatureValue);
             DtTemperatureNominal.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             DtTemperatureNominal.ImmediateNotReady = true;
             DtTemperatureNominal.Update(typeDtTemperatureValue.Minimum);
             DtTemperatureNominal.HelpText = Resources.HelpStrings.DtTemperature;
 
-            DtTemperatureValue = dtTemperatureStruct.CreateStandardProperty(StandardPropertyID.RealTemperature,
+            DtTemperatureValue = dtTemperatureStruct.CreateStandardProperty(StandardPropertyID.Value,
                 typeDtRealTemperatureValue);
             DtTemperatureValue.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             DtTemperatureValue.Writeable = false;
@@ -450,14 +450,14 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
             ITypeDouble typeOcRealTemperatureValue = _ddk.CreateDouble(minOcTemperatureValue,
                 maxOcTemperatureValue, 1);
 
-            OcTemperatureNominal = ocTemperatureStruct.CreateStandardProperty(StandardPropertyID.Temperature,
+            OcTemperatureNominal = ocTemperatureStruct.CreateStandardProperty(StandardPropertyID.Nominal,
                 typeOcTemperatureValue);
             OcTemperatureNominal.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             OcTemperatureNominal.ImmediateNotReady = true;
             OcTemperatureNominal.Update(typeOcTemperatureValue.Minimum);
             OcTemperatureNominal.HelpText = Resources.HelpStrings.OcTemperature;
 
-            OcTemperatureValue = ocTemperatureStruct.CreateStandardProperty(StandardPropertyID.RealTemperature,
+            OcTemperatureValue = ocTemperatureStruct.CreateStandardProperty(StandardPropertyID.Value,
                 typeOcRealTemperatureValue);
             OcTemperatureValue.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
             OcTemperatureValue.Writeable = false;
@@ -483,14 +483,14 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
                 ITypeDouble typeEtRealTemperatureValue = _ddk.CreateDouble(minEtTemperatureValue,
                     maxEtTemperatureValue, 1);
 
-                EtTemperatureNominal = etTemperatureStruct.CreateStandardProperty(StandardPropertyID.Temperature,
+                EtTemperatureNominal = etTemperatureStruct.CreateStandardProperty(StandardPropertyID.Nominal,
                     typeEtTemperatureValue);
                 EtTemperatureNominal.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
                 EtTemperatureNominal.ImmediateNotReady = true;
                 EtTemperatureNominal.Update(typeEtTemperatureValue.Minimum);
                 EtTemperatureNominal.HelpText = Resources.HelpStrings.EtTemperature;
 
-                EtTemperatureValue = etTemperatureStruct.CreateStandardProperty(StandardPropertyID.RealTemperature,
+                EtTemperatureValue = etTemperatureStruct.CreateStandardProperty(StandardPropertyID.Value,
                     typeEtRealTemperatureValue);
                 EtTemperatureValue.DataType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.Celsius);
                 EtTemperatureValue.Writeable = false;

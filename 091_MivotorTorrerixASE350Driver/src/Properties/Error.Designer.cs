@@ -26,7 +26,7 @@ namespace Mivotor.Torrerix.ASE350Driver.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Chromeleon.ASE350Driver.Properties.Error", typeof(Error).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Torrerix.ASE350Driver.Properties.Error", typeof(Error).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

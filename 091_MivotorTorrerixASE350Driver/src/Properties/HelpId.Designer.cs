@@ -26,7 +26,7 @@ namespace Mivotor.Torrerix.ASE350Driver.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Chromeleon.ASE350Driver.Properties.HelpId", typeof(HelpId).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Mivotor.Torrerix.ASE350Driver.Properties.HelpId", typeof(HelpId).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

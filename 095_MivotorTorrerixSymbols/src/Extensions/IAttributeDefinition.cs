@@ -13,6 +13,11 @@ namespace Mivotor.Torrerix.Symbols.Extensions
 		void AddSmall( short category, char smallValue );
 
 		/// <summary>
+		/// Adds an attribute that has no value: the category alone marks the symbol.
+		/// </summary>
+		void AddVoid( short category );
+
+		/// <summary>
 		/// Adds a string attribute.
 		/// </summary>
 		void AddString( short category, string stringValue );

@@ -172,7 +172,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         /// This is stored reversed, most likely because the tag layout runs downward like the other
         /// descending offsets.
         /// </summary>
-        public static readonly byte[] SimulatedEluentTypesSeen = s_SimulatedEluentTypesSeen.Reverse().ToArray();
+        public static readonly byte[] SimulatedEluentTypesSeen = Enumerable.Reverse(s_SimulatedEluentTypesSeen).ToArray();
 
         static readonly uint s_OneWeekOffset = 60u * 168u; // 60 mins * 168 hours
 

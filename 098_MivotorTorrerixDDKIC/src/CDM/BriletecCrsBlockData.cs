@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using Mivotor.Torrerix.DDK.IC.Device;
 using Mivotor.Torrerix.DDK.IC.Common;
-using Mivotor.Torrerix.DDK.Devices.Common;
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {
     /// <summary>

@@ -14,6 +14,9 @@ using Mivotor.Torrerix.DDK.IC.Common;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 using Mivotor.Torrerix.Symbols;
+// the device runs on the second generation (CommonV2) of the communication layer
+using DriverHelper = Mivotor.Torrerix.DDK.IC.CommonV2.DriverHelper;
+using ByteConverterHelper = Mivotor.Torrerix.DDK.IC.CommonV2.Communication.ByteConverterHelper;
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {
 	internal class CDMDevice : SymbolGroup, IAudit, IDisposable
@@ -2399,7 +2402,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 						flag = true;
 						auditMessage = string.Format(CultureInfo.CurrentCulture, Message.DueToConsumableNotDetected, item.ProductId, item.ProductSerialNumber);
 					}
-					if (flag && !instrument.SetConsumablesApproved(approved: false, updateAuditTrail: true, auditMessage))
+					if (flag && !instrument.SetConsumablesApproved(false, true, auditMessage))
 					{
 						instrument.SetConsumablesDisapprovedAuditTrail(auditMessage);
 					}
@@ -2641,7 +2644,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				foreach (RfidTag tag in m_Tags)
 				{
 					bool flag = tag.IsDetected && tag.HasConsumable;
-					tag.SendCommandTrackEnable(flag);
+					tag.SendCommandTrackEnable(flag, null);
 				}
 			}
 			catch (Exception ex)
@@ -2656,7 +2659,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			{
 				foreach (RfidTag tag in m_Tags)
 				{
-					tag.SendCommandTrackEnable(enable: false);
+					tag.SendCommandTrackEnable(false, null);
 				}
 			}
 			catch (Exception ex)

@@ -1,9 +1,10 @@
 using System;
-using CmHelpers.UnitConversion;
-using Mivotor.Torrerix.DDK.IC.CDM.Command.RFID;
+using static CmHelpers.UnitConversion;
+using static Mivotor.Torrerix.DDK.IC.CDM.Command.RFID;
 using Mivotor.Torrerix.DDK.IC.CDM.Config;
 using Mivotor.Torrerix.DDK.IC.CDM.Properties;
 using Mivotor.Torrerix.Symbols;
+using Mivotor.Torrerix.DDK.IC.CommonV2;
 
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {

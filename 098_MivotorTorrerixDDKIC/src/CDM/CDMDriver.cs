@@ -351,7 +351,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         Version bootLoaderVersion   = new Version(44, 55, 66);
         const string firmwareBootBlockUniqueId = "BBId1";
 
-        m_FirmwareIdCommandsEmulator = new FirmwareIdCommandsEmulator(productName, firmwareVersion, bootLoaderVersion, firmwareBootBlockUniqueId);
+        m_FirmwareIdCommandsEmulator = new FirmwareIdCommandsEmulator(productName, firmwareVersion, bootLoaderVersion, null, firmwareBootBlockUniqueId);
 
         // Communication is created once here, so the object can be used before Init, and once more
         // in Init.
@@ -747,7 +747,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
           // The bound is checked against RfidTags.Count, but the tag is read from m_CDM.Tags. Both
           // collections must have the same length for the index to be valid. When the index is out
           // of range, the generic message is kept without the consumable identifier.
-          if (tagIndex >= 0 && tagIndex < this.RfidTags.Count)
+          if (tagIndex >= 0 && tagIndex < RfidTags.Count)
           {
             var tag = m_CDM.Tags[tagIndex];
             var txt = string.Format(CultureInfo.CurrentCulture, global::Mivotor.Torrerix.DDK.IC.CDM.Properties.FirmwareError.ConsumableIdentifier, tag.ProductId, tag.ProductSerialNumber) + " - " + def.Message;

@@ -430,6 +430,19 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             public readonly CommandData InjectionVolume;
 
             /// <summary>
+            /// The pump with the given index: mode, flow rate and pressure at commandId and the two ids after it; its
+            /// flow paths and injection volume at 509 + 2 * index and the id after it.
+            /// </summary>
+            public Pump(int index, int commandId)
+                : base(index, 509 + 2 * index, "Pump " + (index + 1) + " flow paths")
+            {
+                Mode = CreateCommandData<Int16>(commandId, "Pump " + Number + " mode");
+                FlowRate = CreateCommandData<double>(++commandId, "Pump " + Number + " flow rate");
+                Pressure = CreateCommandData<double>(++commandId, "Pump " + Number + " pressure");
+                InjectionVolume = CreateCommandData<UInt32>(510 + 2 * index, "Pump " + Number + " injection volume");
+            }
+
+            /// <summary>
             /// Ordinal values are the firmware mode values: Off is 0, On 1 and Priming 2.
             /// </summary>
             public enum ModeParam { Off, On, Priming }
@@ -439,12 +452,34 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         {
             public readonly CommandData Option;
             public readonly CommandData CartridgeType;
+
+            /// <summary>
+            /// The cartridge with the given index: option and cartridge type at commandId and the id after it; its
+            /// flow paths at 513 + index.
+            /// </summary>
+            public EluentGeneratorCartridge(int index, int commandId)
+                : base(index, 513 + index, "EGC " + (index + 1) + " flow paths")
+            {
+                Option = CreateCommandData<Int16>(commandId, "EGC " + Number + " option");
+                CartridgeType = CreateCommandData<Int16>(++commandId, "EGC " + Number + " cartridge type");
+            }
         }
 
         public class ConductivityDetector : MonitoredDeviceCommandsFlowPath
         {
             public readonly CommandData Option;
             public readonly CommandData TotalConductivity;
+
+            /// <summary>
+            /// The detector with the given index: option, total conductivity and flow paths at commandId and the
+            /// two ids after it.
+            /// </summary>
+            public ConductivityDetector(int index, int commandId)
+                : base(index, commandId + 2, "CD " + (index + 1) + " flow paths")
+            {
+                Option = CreateCommandData<Int16>(commandId, "CD " + Number + " option");
+                TotalConductivity = CreateCommandData<double>(++commandId, "CD " + Number + " total conductivity");
+            }
         }
 
         #endregion // Control Modules

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CmHelpers;
-using CmHelpers.UnitConversion;
+using static CmHelpers.UnitConversion;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 using Mivotor.Torrerix.Symbols;

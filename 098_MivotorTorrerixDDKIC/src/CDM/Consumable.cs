@@ -1,6 +1,6 @@
 using Mivotor.Torrerix.DDK.IC.Common;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
-using Mivotor.Torrerix.DDK.IC.CDM.Command.RFID.Tag;
+using static Mivotor.Torrerix.DDK.IC.CDM.Command.RFID.Tag;
 using Mivotor.Torrerix.Symbols;
 using System;
 using System.Collections.Generic;

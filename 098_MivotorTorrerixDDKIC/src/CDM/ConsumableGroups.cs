@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Mivotor.Torrerix.DDK.IC.CommonV2;
 
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {

@@ -241,8 +241,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         /// <returns></returns>
         public Instrument GetItem(RunContext_InstrumentID runContextInstrumentID)
         {
-            // Relies on the implicit conversion from RunContext_InstrumentID to InstrumentID.
-            InstrumentID id = runContextInstrumentID;
+            // Both enums give each instrument the same bit.
+            InstrumentID id = (InstrumentID)runContextInstrumentID;
             return GetItem(id);
         }
 

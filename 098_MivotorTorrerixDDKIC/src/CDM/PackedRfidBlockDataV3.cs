@@ -2,9 +2,7 @@ using System;
 using System.Security.Cryptography;
 
 using Mivotor.Torrerix;
-using Mivotor.Torrerix.DDK.IC.Device;
 using Mivotor.Torrerix.DDK.IC.Common;
-using Mivotor.Torrerix.DDK.Devices.Common;
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {
     #region Packed RFID data offset related classes

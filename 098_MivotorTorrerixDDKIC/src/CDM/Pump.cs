@@ -1,11 +1,8 @@
 using CmHelpers;
-using CmHelpers.Diag;
 using System;
 using Mivotor.Torrerix.DDK.IC.CDM.Properties;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
-using Mivotor.Torrerix.DDK.IC.CommonV2.Extensions;
-using Mivotor.Torrerix.DDK.IC.CommonV2.MIC;
-using Mivotor.Torrerix.Devices.FirmwareCommand.V1;
+using Mivotor.Torrerix.DDK.IC.CDM;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 
@@ -111,7 +108,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 
 		public readonly TemporaryValues Temp = new TemporaryValues();
 
-		public Pump(ICDMDriver driver, IAudit audit, ICommunication communication, Mivotor.Torrerix.Symbols.IDDK ddk, IDevice device, Command.Pump commands)
+		public Pump(ICDMDriver driver, IAudit audit, ICommunication communication, Mivotor.Torrerix.DDK.IDDK ddk, IDevice device, Command.Pump commands)
 		  : base(driver, audit, communication, ddk, device, "Pump", commands)
 		{
 			try

@@ -1,11 +1,8 @@
-using CmHelpers.Diag;
 using System;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
-using Mivotor.Torrerix.DDK.IC.CommonV2.Extensions;
-using Mivotor.Torrerix.DDK.IC.CommonV2.MIC;
-using Mivotor.Torrerix.Devices.FirmwareCommand.V1;
+using Mivotor.Torrerix.DDK.IC.CDM;
 using Mivotor.Torrerix.Symbols;
-using static Mivotor.Torrerix.Devices.FirmwareCommand.V1.Command.RFID.Tag;
+using static Mivotor.Torrerix.DDK.IC.CDM.Command.RFID.Tag;
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 
 namespace Mivotor.Torrerix.DDK.IC.CDM

@@ -1,7 +1,6 @@
-using CmHelpers.Diag;
 using Mivotor.Torrerix.DDK.IC.CommonV2;
 using Mivotor.Torrerix.Symbols;
-using static Mivotor.Torrerix.Devices.FirmwareCommand.V1.Command;
+using static Mivotor.Torrerix.DDK.IC.CDM.Command;
 
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {

@@ -1,7 +1,5 @@
 using System;
-using Mivotor.Torrerix.DDK.IC.Device;
 using Mivotor.Torrerix.DDK.IC.Common;
-using Mivotor.Torrerix.DDK.Devices.Common;
 namespace Mivotor.Torrerix.DDK.IC.CDM
 {
     /// <summary>

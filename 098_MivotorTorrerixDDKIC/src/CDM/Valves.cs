@@ -1,5 +1,4 @@
 using CmHelpers;
-using CmHelpers.Diag;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using Mivotor.Torrerix.DDK.IC.Common.Communication;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.Symbols;
+using AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel;
 
 namespace Mivotor.Torrerix.DDK.IC.Common
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using CmDDK.Public;
 using Mivotor.Torrerix.DDK.IC.Common.Communication;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.Symbols;

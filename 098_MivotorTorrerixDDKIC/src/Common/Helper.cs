@@ -48,7 +48,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
     /// <param name="chars">a char array</param>
     /// <returns>a string with no leading or ending space ignore; empty when the chars is null or length is zero</returns>
     public static string GetTextTrimmedZeroTerminated(
-      char[] chars)
+      this char[] chars)
     {
       if (chars == null || chars.Length == 0)
         return string.Empty;

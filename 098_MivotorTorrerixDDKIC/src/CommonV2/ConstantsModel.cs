@@ -99,6 +99,8 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2
         /// <summary>
         /// Anion types run from 81 to 88 and cation types from 91 to 94.
         /// </summary>
+        None = 0,
+
         EluentTypeStart = 81,
 
         // START: IC Anion Eluent types
@@ -159,6 +161,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2
     /// </summary>
     public enum SymbolsLevel
     {
-        Default, AllServices
+        Default, AllServices,
+        Basic = Default
     }
 }

@@ -7,6 +7,7 @@ using CmHelpers;
 using Mivotor.Torrerix.DDK.IC.Common;
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
 using Mivotor.Torrerix.Symbols;
+using ByteConverterHelper = Mivotor.Torrerix.DDK.IC.CommonV2.Communication.ByteConverterHelper;
 
 namespace Mivotor.Torrerix.DDK.IC.CommonV2
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
 using Mivotor.Torrerix.DDK.IC.CommonV2.Communication;
-using Mivotor.Torrerix.DDK.IC.CommonV2.EventArgs;
 using Mivotor.Torrerix.Symbols;
 
 namespace Mivotor.Torrerix.DDK.IC.CommonV2

@@ -20,6 +20,8 @@ namespace GC7890Client
             /// Dispense
             /// </summary>
             DISPENSE = 1,
+            // the spelling the driver (040) uses
+            Dispense = DISPENSE,
         }
 
         /// <summary>

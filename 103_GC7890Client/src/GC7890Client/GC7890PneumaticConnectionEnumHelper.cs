@@ -181,7 +181,10 @@ namespace GC7890Client
             /// <summary>
             /// Outlet
             /// </summary>
-            OUTLET =1
+            OUTLET =1,
+            // the spelling the driver (040) uses
+            Inlet = INLET,
+            Outlet = OUTLET,
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Mivotor.Torrerix.Discovery.Client;
 
 namespace Mivotor.Torrerix.Data
 {
@@ -12,6 +14,7 @@ namespace Mivotor.Torrerix.Data
         [ThreadStatic]
         private static ItemCache s_Current;
         private bool m_Disposed;
+        private readonly Dictionary<Uri, object> m_Items = new Dictionary<Uri, object>();
 
         public ItemCache()
         {
@@ -24,6 +27,31 @@ namespace Mivotor.Torrerix.Data
         {
             get { return s_Current; }
             set { s_Current = value; }
+        }
+
+        /// <summary>
+        /// The item at <paramref name="uri"/>: from the calling thread's current cache, else read from the data
+        /// vault that discovery names and kept in the current cache. False when there is no such item of type
+        /// <typeparamref name="T"/>.
+        /// </summary>
+        public static bool TryGetItem<T>(Uri uri, out T item) where T : class
+        {
+            item = null;
+            ItemCache cache = s_Current;
+            object found = null;
+            if (uri == null || (cache != null && cache.m_Items.TryGetValue(uri, out found)))
+            {
+                item = found as T;
+                return item != null;
+            }
+            IDataVaultService dataVault = DiscoveryAccess.Instance.GetService<IDataVaultService>();
+            found = dataVault == null ? null : dataVault.GetItem(uri);
+            if (cache != null && found != null)
+            {
+                cache.m_Items[uri] = found;
+            }
+            item = found as T;
+            return item != null;
         }
 
         public void Dispose()

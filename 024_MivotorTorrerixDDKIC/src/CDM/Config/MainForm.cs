@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
-using CmHelpManager;
+using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.DDK.IC.Common;
 using Mivotor.Torrerix.DDK.IC.Common.Config;
 

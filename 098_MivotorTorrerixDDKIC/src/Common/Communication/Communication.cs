@@ -11,6 +11,7 @@ using System.Timers;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.DDK.IC.Common.Properties;
 using Mivotor.Torrerix.Symbols;
+using AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel;
 
 namespace Mivotor.Torrerix.DDK.IC.Common.Communication
 {

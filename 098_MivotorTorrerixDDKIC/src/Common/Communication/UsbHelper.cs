@@ -26,7 +26,18 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
             IList<string> addresses = new List<string>();
             
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * from Win32_USBControllerDevice");
-            foreach (ManagementObject obj in searcher.Get())
+            ManagementObjectCollection devices;
+            try
+            {
+                devices = searcher.Get();
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no WMI: no USB device is found this way.
+                return addresses;
+            }
+
+            foreach (ManagementObject obj in devices)
             {
                 // Dependent holds a WMI object path ending in DeviceID="..."; the quotes are
                 // stripped so the part after the first '=' is the bare device id.

@@ -198,7 +198,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
     {
       // The parsed data goes through Initialize, which copies it, so later changes to the packet
       // array do not reach the command.
-      return new FirmwareCommand(FirmwareCommandInfo.FromBytes(packet), CommunicationHelper.GetCommandData(packet));
+      return new FirmwareCommand(global::Mivotor.Torrerix.DDK.IC.CommonV2.Communication.FirmwareCommandInfo.FromBytes(packet), CommunicationHelper.GetCommandData(packet));
     }
 
     /// <summary>

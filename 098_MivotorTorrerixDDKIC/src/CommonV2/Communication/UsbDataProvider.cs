@@ -3,10 +3,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
   using System;
   using System.Diagnostics;
 
-  using Mivotor.Torrerix.DDK.IC.CommonV2.Symbols;
-  using Mivotor.Torrerix.DDK.IC.Communication;
   using Mivotor.Torrerix.DDK.IC.Common;
-  using Mivotor.Torrerix.DDK.IC.Symbols;
   using Mivotor.Torrerix.Symbols;
   using Mivotor.Torrerix.CmUsbTcpCommImp;
 
@@ -211,7 +208,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
       }
       else
       {
-        DriverHelper.DebugTrace(message);
+        CommonV2.DriverHelper.DebugTrace(message);
       }
     }
 

@@ -1,0 +1,106 @@
+namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
+{
+    using System.Collections.Generic;
+
+    /// <summary>What a symbol is in the driver's symbol table; the element names of the table's XML.</summary>
+    public enum SymbolType
+    {
+        System = 0,
+        Device = 1,
+        Channel = 2,
+        DeviceChannel = 3,
+        DeviceController = 4,
+        Block = 5,
+        Structure = 6,
+        Struct = Structure,
+        Property = 7,
+        Command = 8,
+        Parameter = 9,
+        SysController = System,
+        /// <summary>A detector's spectrometer (UV/VIS) channel: a channel of the table.</summary>
+        SpectrometerChannel = Channel,
+    }
+
+    /// <summary>The level from which a symbol is shown and audited; the scale of the driver's audit levels
+    /// (the lower, the more expert).</summary>
+    public enum AuditLevel
+    {
+        Debug = -64,
+        Expert = -48,
+        Advanced = -32,
+        Normal = -16,
+        Standard = Normal,
+        SampleProcessing = Normal,
+        Message = 0,
+        Records = Normal,
+        Readonly = Advanced,
+        Application = Normal,
+        System = Advanced,
+        ComSystem = Expert,
+    }
+
+    /// <summary>One symbol of the tree the editor reads from the driver's symbol table.</summary>
+    public interface ISymbol
+    {
+        string Name { get; }
+        /// <summary>The dotted path from the device, e.g. "Sampler.OvenTemp.Nominal".</summary>
+        string Path { get; }
+        ISymbol Parent { get; }
+        SymbolType Type { get; }
+        AuditLevel AuditLevel { get; }
+        string HelpText { get; }
+        IEnumerable<ISymbol> Children { get; }
+        /// <summary>The child of that name, or the descendant of a dotted path; null when there is none.</summary>
+        ISymbol Child(string name);
+        IEnumerable<ISymbol> ChildrenOfType(SymbolType type);
+    }
+
+    public interface IDevice : ISymbol
+    {
+    }
+
+    public interface IStruct : ISymbol
+    {
+    }
+
+    public interface ICommand : ISymbol
+    {
+    }
+
+    public partial interface IProperty : ISymbol
+    {
+        bool Writeable { get; }
+    }
+
+    public interface IRange<T>
+    {
+        T Minimum { get; }
+        T Maximum { get; }
+    }
+
+    public interface IDiscreteValue<T>
+    {
+        T Value { get; }
+        string Name { get; }
+    }
+
+    public interface ITypeNumeric
+    {
+        IRange<double> Range { get; }
+        string Unit { get; }
+        IList<IDiscreteValue<double>> DiscreteValues { get; }
+        string ToString(double value);
+    }
+
+    public partial interface INumericProperty : IProperty
+    {
+        /// <summary>The value the driver reported (or the table gives); null when none.</summary>
+        double? Value { get; }
+        ITypeNumeric DataType { get; }
+    }
+
+    public partial interface IStringProperty : IProperty
+    {
+        string Value { get; }
+    }
+}

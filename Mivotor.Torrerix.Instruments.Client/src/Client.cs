@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Mivotor.Torrerix.Instruments.Server;
+
+namespace Mivotor.Torrerix.Instruments.Client
+{
+    /// <summary>
+    /// The state of the connection to an instrument.
+    /// </summary>
+    public enum Progress
+    {
+        NotStarted,
+        Running,
+        Completed
+    }
+
+    public enum InstrumentRunState
+    {
+        Idle,
+        Ready,
+        NotReady,
+        Pending,
+        Running,
+        Acquisition,
+        Holding,
+        Processing,
+        Error,
+        Warmup,
+        Cooldown,
+        PendingCooldown
+    }
+
+    /// <summary>
+    /// An instrument of an instrument controller. Its run state and queue are those of the last connection.
+    /// </summary>
+    public interface IInstrument
+    {
+        string Name { get; }
+
+        /// <summary>
+        /// The instrument controller PC.
+        /// </summary>
+        string ServerName { get; }
+
+        InstrumentRunState RunState { get; }
+
+        Progress Connection { get; }
+
+        IQueueControl QueueControl { get; }
+
+        /// <summary>
+        /// Connects <paramref name="owner"/> to the instrument; the first owner makes the connection, which
+        /// reads the instrument's state from its controller.
+        /// </summary>
+        Task ConnectAsync(object owner);
+
+        /// <summary>
+        /// Ends the connection of <paramref name="owner"/>; the connection closes with its last owner.
+        /// </summary>
+        Task DisconnectAsync(object owner);
+    }
+
+    public interface IQueueControl
+    {
+        IList<ISequenceQueueUiItem> QueueItems { get; }
+    }
+
+    /// <summary>
+    /// A sequence in an instrument's queue.
+    /// </summary>
+    public interface ISequenceQueueUiItem
+    {
+        Uri SequenceUri { get; }
+
+        SequenceQueueItemState RunState { get; }
+    }
+}

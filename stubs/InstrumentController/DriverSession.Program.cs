@@ -1,0 +1,75 @@
+// Stand-in for the instrument controller (see Program.cs and DriverSession.cs): a manual program, the way the
+// controller runs a user's direct settings and commands. Each device of the program is preflighted on the
+// preflight FIFO (Begin, the property assignments and commands at time 0, End), its preflight is handed to the
+// run (TransferDevData), the values are set and the commands run between a Latch and a Sync of the instrument,
+// and the preflight is deleted.
+namespace Stubs.InstrumentController
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Security;
+    using Mivotor.Torrerix.DDK.SharedFifoNameSpace;
+    using Mivotor.Torrerix.SharedFifoNameSpace;
+
+    internal sealed partial class DriverSession
+    {
+        private int m_ProgramContext = 100;
+
+        /// <summary>Runs the assignments (property, value text) and commands (without parameters) as one manual program.</summary>
+        public void RunProgram(IList<KeyValuePair<PropertyEntry, string>> assignments, IList<CommandEntry> commands)
+        {
+            int context = ++m_ProgramContext;
+            string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
+            int[] devices = assignments.Select(assignment => assignment.Key.DeviceIndex).Concat(commands.Select(command => command.DeviceIndex)).Distinct().ToArray();
+            foreach (int device in devices)
+            {
+                var begin = new RunContextInitFE
+                {
+                    Subtype = (int)PreflightControl.Begin,
+                    Context = context,
+                    DeviceIndex = device,
+                    ContextFlags = ManualFlag,
+                    UserAccess = ManualAccess,
+                    InstrumentID = 1,
+                };
+                Request(m_PreflightFifo, WithText(begin, user), user, received => IsPreflightEcho(received, PreflightControl.Begin));
+            }
+            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
+            {
+                PropertyEntry property = assignment.Key;
+                FifoElement element;
+                if (property.IsString)
+                    element = new SetStringPropertyFE(assignment.Value, property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetStringProperty };
+                else if (property.IsDouble)
+                    element = new SetDoublePropertyFE(double.Parse(property.ValueOf(assignment.Value), NumberStyles.Float, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetDoubleProperty };
+                else
+                    element = new SetIntPropertyFE(int.Parse(property.ValueOf(assignment.Value), NumberStyles.Integer, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetIntProperty };
+                element.Context = context;
+                Write(m_PreflightFifo, element, property.IsString ? assignment.Value : null);
+            }
+            foreach (CommandEntry command in commands)
+                Write(m_PreflightFifo, new ExecCommandFE { Type = FifoElement_Type.PfCommand, DeviceIndex = command.DeviceIndex, Index = command.Index, Context = context }, null);
+            foreach (int device in devices)
+                Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context }, null,
+                    received => IsPreflightEcho(received, PreflightControl.End));
+            foreach (int device in devices)
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.TransferDevData, device) { Context = context }, null);
+            // the run of the program on instrument 1: its one time step is latched, set and synchronized
+            Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
+            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
+                SetProperty(assignment.Key, assignment.Value);
+            foreach (CommandEntry command in commands)
+                RunCommand(command, new List<KeyValuePair<string, string>>());
+            Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Sync, 0) { Context = 1 }, null);
+            foreach (int device in devices)
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
+        }
+
+        private bool IsPreflightEcho(Received received, PreflightControl step)
+        {
+            return received.Fifo == m_PreflightFifo && received.Element.Type == FifoElement_Type.PfControl && received.Element.Subtype == (int)step;
+        }
+    }
+}

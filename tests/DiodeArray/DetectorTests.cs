@@ -1,0 +1,39 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace DiodeArray.Tests
+{
+    // The detector driver (073) run by the controller stand-in in its driver host, with its configuration dialog (002)
+    // and its SmartX plug-in (076).
+    public class DetectorTests
+    {
+        private const string DriverID = "Mivotor.DAD3000";
+
+        [Fact]
+        public void Dialog_sets_demo_mode_and_a_channel_acquires_the_demo_file()
+        {
+            string output = Controller.Run(DriverID, "config 4 ok", "wait 1000", "set UV.Connected 1", "wait 4000", "updates off",
+                "run UV_VIS_1.AcquisitionOn", "wait 2500", "run UV_VIS_1.AcquisitionOff", "wait 500");
+
+            // the dialog asks the driver for its demo files and, with no module address, takes the virtual mode
+            Assert.Contains("<GetVirtualModeFiles /> -> <VirtualModeFiles><File><Name>demo.dad3000</Name>", output);
+            Assert.Contains("Virtual mode read: demo.dad3000", output);
+            Assert.Contains("UV: Connected.", output);
+            Assert.Contains("Reading from demo file", output);
+            Assert.True(Regex.Matches(output, @"data UV_VIS_1: Int64Data").Count >= 5, output);
+        }
+
+        [Fact]
+        public void SmartX_startup_of_the_running_demo_detector_adds_its_steps()
+        {
+            string output = Controller.Run(DriverID, "set UV.Connected 1", "wait 4000", "updates off", "smartx");
+
+            // the flow cell reports "Demo": the startup plays the startup demo file, then the usual one again
+            Assert.Matches(@"Start\s+0\.00 min  UV\.DemoFileName = SmartStartup\.dad3000", output);
+            Assert.Matches(@"OnLampOn\s+0\.50 min  UV\.Autozero", output);
+            Assert.Matches(@"OnActivateEnd\s+0\.00 min  Wait UV\.Ready", output);
+            Assert.Matches(@"OnActivateEnd\s+0\.00 min  UV\.DemoFileName = demo\.dad3000", output);
+            Assert.Matches(@"Shutdown\s+0\.00 min  UV\.UV_Lamp = 0", output);
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Mivotor.Torrerix.DDK;
+using Xunit;
+
+namespace Extraction.Tests
+{
+    // The extractor's driver runs under the instrument-controller stand-in, as the README starts it; the tests here
+    // run one at a time, and apart from the in-process tests that plug USB devices into this process's environment.
+    [CollectionDefinition("ASE350", DisableParallelization = true)]
+    public class ASE350Collection
+    {
+    }
+
+    [Collection("ASE350")]
+    public class ExtractorRunTests
+    {
+        private static readonly string s_Bin = Path.GetDirectoryName(typeof(IDriver).Assembly.Location);
+
+        // runs the controller on the extractor's driver with the commands (then quit) and returns what it printed
+        private static string Controller(params string[] commands)
+        {
+            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.ASE350");
+            foreach (string command in commands.Concat(new[] { "quit" }))
+                arguments.Append(" -c \"" + command + "\"");
+            var start = new ProcessStartInfo("mono", arguments.ToString())
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = s_Bin,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var output = new StringBuilder();
+            using (Process controller = Process.Start(start))
+            {
+                controller.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+                controller.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+                controller.BeginOutputReadLine();
+                controller.BeginErrorReadLine();
+                if (!controller.WaitForExit(120000))
+                    controller.Kill();
+                controller.WaitForExit();
+            }
+            lock (output)
+                return output.ToString();
+        }
+
+        private static void InOrder(string output, params string[] texts)
+        {
+            int at = 0;
+            foreach (string text in texts)
+            {
+                int found = output.IndexOf(text, at, StringComparison.Ordinal);
+                Assert.True(found >= 0, "\"" + text + "\" missing (in order) from:\n" + output);
+                at = found + text.Length;
+            }
+        }
+
+        // The run: the configuration dialog (038) is accepted in simulation, the driver gets its configuration,
+        // connects to the simulated module and runs an extraction started by its Extract command, reporting each step
+        // until it is aborted.
+        [Fact]
+        public void DialogSetsSimulation_TheDriverRunsAnExtractionInIt_ReportingItsSteps_UntilAborted()
+        {
+            string output = Controller("config 1 ok", "run Extractor.Connect", "wait 1500",
+                "run Extractor.Extract CellPosition=3 VialPosition=5", "wait 7000", "run Extractor.AbortExtraction", "wait 4000",
+                "get Extractor.ExtractionState", "get Extractor.ExtractionCompleted");
+
+            InOrder(output, "configuration dialog closed: OK", "Simulation mode\tTrue", "configuration sent",
+                "Extractor: Connected.", "Run extraction in simulation mode", "Extraction status: CheckTrayType",
+                "Extraction status: SafetyCheck", "Extraction status: Idle",
+                "Extractor.ExtractionState = 1 (Idle)", "Extractor.ExtractionCompleted = 1");
+            Assert.DoesNotContain("Extraction status: Finished", output);
+        }
+
+        // Manual control in the simulation: the cell heater reaches what it is set to; a calibration started by the
+        // software blocks a second one.
+        [Fact]
+        public void CellHeaterFollowsItsSetPoint_AndASecondCalibrationIsRefused()
+        {
+            string output = Controller("run Extractor.Connect", "wait 1500", "set Extractor.CellHeaterTemperatureSet 120", "wait 2500",
+                "get Extractor.CellHeaterTemperatureActual", "run Calibration.CalibrateCellHeaterSlope", "wait 1000",
+                "run Calibration.CalibrateCellHeaterSlope", "wait 1000");
+
+            InOrder(output, "Extractor.CellHeaterTemperatureActual = 120");
+            Assert.Single(output.Split('\n').Where(line => line.Contains("Device is not idle")));
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System.Diagnostics;
+using System.IO;
+using Agilent.Analytical.WS7890.Client;
+using GC7890Communication;
+using Xunit;
+
+namespace GC7890.Tests
+{
+    /// <summary>
+    /// The driver (040) as the controller stand-in runs it in the driver host, against a GC stand-in on the GC's
+    /// port 9110: the configuration the dialog retrieves gives the device tree, the driver connects, an
+    /// injection starts the GC's run and the detector's signal arrives as data.
+    /// </summary>
+    [Collection("GC")]
+    public class DriverRunTests
+    {
+        private readonly GCDeviceFixture m_GC;
+        private readonly string m_BinDir = Path.GetDirectoryName(typeof(Communication).Assembly.Location);
+
+        public DriverRunTests(GCDeviceFixture gc)
+        {
+            m_GC = gc;
+        }
+
+        private Process Mono(string arguments)
+        {
+            return Process.Start(new ProcessStartInfo("mono", arguments)
+            {
+                WorkingDirectory = m_BinDir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardInput = true
+            });
+        }
+
+        /// <summary>The configuration the dialog retrieves from the GC stand-in of the fixture, saved to a file.</summary>
+        private string SaveConfiguration(string name)
+        {
+            string configuration = Path.Combine(Path.GetTempPath(), name);
+            Communication.CreateCommunication("127.0.0.1", (uint)m_GC.Port);
+            try
+            {
+                string answer;
+                new GC7890Driver.GC7890SystemDriver().OnSendReceive(null, "RetrieveConfiguration#127.0.0.1#" + m_GC.Port, out answer);
+                File.WriteAllText(configuration, answer);
+            }
+            finally
+            {
+                Communication.DestroyCommunication();
+            }
+            return configuration;
+        }
+
+        [Fact]
+        public void Driver_ConnectsShowsTheModulesAndAcquiresTheSignalOfARun()
+        {
+            string configuration = SaveConfiguration("gc7890-run-test.xml");
+            Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
+            try
+            {
+                Assert.Contains("listening", gc.StandardOutput.ReadLine());
+                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
+                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"list FrontInlet\" -c \"list GC\" -c \"updates off\" -c \"run GC_1.AcquisitionOn\"" +
+                    " -c \"run FrontInjector.Inject\" -c \"wait 6000\" -c \"run GC_1.AcquisitionOff\" -c quit");
+                string output = controller.StandardOutput.ReadToEnd();
+                controller.WaitForExit();
+
+                Assert.Contains("symbol table: 6 device(s)", output);
+                Assert.Contains("FrontInlet.Temperature.Value = 250.0", output);
+                Assert.Contains("GC.Temperature.Value", output);
+                Assert.Contains("GC: Connected.", output);
+                Assert.Contains("Sequencer: Idle -> Injecting on CM_INJECT", output);
+                Assert.Contains("data GC_1: DoubleData2", output);
+                Assert.Contains("driver host ended (exit code 0)", output);
+            }
+            finally
+            {
+                gc.StandardInput.Close();
+                gc.WaitForExit(5000);
+            }
+        }
+
+        [Fact]
+        public void Driver_DownloadsTheMethodOfAManualProgram()
+        {
+            string configuration = SaveConfiguration("gc7890-download-test.xml");
+            Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
+            try
+            {
+                Assert.Contains("listening", gc.StandardOutput.ReadLine());
+                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
+                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                    " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260\" -c \"wait 5000\" -c quit");
+                string output = controller.StandardOutput.ReadToEnd();
+                controller.WaitForExit();
+
+                // the transaction of method and configuration succeeds, and the status read after it shows the GC's method
+                Assert.DoesNotContain("Method download error", output);
+                Assert.Contains("value GC.Temperature.Nominal = 60.0", output);
+                var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
+                device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
+                Method method = device.GetMethod(null);
+                Assert.Equal(60, method.GC.Oven.Setpoints.Temperature.InitialValue);
+                Assert.Equal(260, method.GC.Inlet[0].Setpoints.Temperature.InitialValue);
+            }
+            finally
+            {
+                gc.StandardInput.Close();
+                gc.WaitForExit(5000);
+            }
+        }
+    }
+}

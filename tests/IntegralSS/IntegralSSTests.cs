@@ -1,0 +1,248 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Mivotor.Torrerix.IntegralSP;
+using Driver = Mivotor.Torrerix.IntegralSS.Driver;
+using Xunit;
+
+namespace IntegralSS.Tests
+{
+    // Each test runs the sample-prep driver (003) in demo mode under the instrument-controller stand-in, as the
+    // README starts it, and reads what the controller prints.
+    [CollectionDefinition("IntegralSS controller", DisableParallelization = true)]
+    public class ControllerCollection
+    {
+    }
+
+    [Collection("IntegralSS controller")]
+    public class IntegralSSDriverTests
+    {
+        private static readonly string s_Bin = Path.GetDirectoryName(typeof(Driver).Assembly.Location);
+
+        private static string Controller(string usbDevices, params string[] commands)
+        {
+            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.Integral.SS --param \"Demo Mode=1\"");
+            foreach (string command in commands.Concat(new[] { "quit" }))
+                arguments.Append(" -c \"" + command.Replace("\"", "\\\"") + "\"");
+            var start = new ProcessStartInfo("mono", arguments.ToString())
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = s_Bin,
+            };
+            start.EnvironmentVariables["USB_DEVICES"] = usbDevices ?? string.Empty;
+            var output = new StringBuilder();
+            using (Process controller = Process.Start(start))
+            {
+                controller.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+                controller.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+                controller.BeginOutputReadLine();
+                controller.BeginErrorReadLine();
+                if (!controller.WaitForExit(120000))
+                    controller.Kill();
+                controller.WaitForExit();
+            }
+            lock (output)
+                return output.ToString();
+        }
+
+        // J1, J2, J3, J8: the default configuration publishes the module; connected in demo mode, the simulated module
+        // takes the loading pump's and the rotary valve's settings and the status polling reports them back.
+        [Fact]
+        public void DemoModule_PublishesItsSymbols_AndThePumpAndTheValveFollowTheirSettings()
+        {
+            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+                "set SamplePrep.LoadingPump.FlowRate 1.5", "set SamplePrep.LoadingPump.Mode 1", "set SamplePrep.RotaryValve_1.SetPosition 3",
+                "wait 3000", "get SamplePrep.LoadingPump.FlowRate", "get SamplePrep.LoadingPump.Mode", "get SamplePrep.RotaryValve_1.ActualPosition");
+
+            Assert.Contains("symbol table: 45 device(s)", output);
+            Assert.Contains("SamplePrep: Connected.", output);
+            Assert.Contains("SamplePrep.LoadingPump.FlowRate = 1.5 mL/min", output);
+            Assert.Contains("SamplePrep.LoadingPump.Mode = 1 (On)", output);
+            Assert.Contains("SamplePrep: Rotary valve 1 set to position 3.", output);
+            Assert.Contains("SamplePrep.RotaryValve_1.ActualPosition = 3 (3)", output);
+        }
+
+        // J4: a relay command with a duration switches the relay on (state 1) and back when the duration is over; the
+        // serial number command reaches the module.
+        [Fact]
+        public void Commands_SwitchARelayForItsDuration_AndWriteTheSerialNumber()
+        {
+            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+                "run Relay_1.Open Duration=2", "run SamplePrep.SetSerialNumber SetSerialNumber=SN42", "wait 1000",
+                "get Relay_1.State", "wait 2500", "get Relay_1.State", "list SamplePrep");
+
+            Assert.Contains("Relay_1.State = 1 (Closed)" + Environment.NewLine + "> wait 2500" + Environment.NewLine + "> get Relay_1.State"
+                + Environment.NewLine + "Relay_1.State = 0 (Open)", output);
+            // the serial number property of the DDK's standard set
+            Assert.Matches(@"  SamplePrep\.\w*Serial\w* = SN42 ", output);
+        }
+
+        // J5: a calibration runs on the module and its result becomes the current calibration value.
+        [Fact]
+        public void LoadingPumpCalibration_StoresTheVolumePerStroke()
+        {
+            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+                "run LoadingPumpCalibration.StartLoadingPumpCal VolumePerPumpStroke=0.2", "wait 3000",
+                "get LoadingPumpCalibration.LoadPumpVolPerStrokeCurVal");
+
+            Assert.Contains("SamplePrep: Loading Pump calibration started.", output);
+            Assert.Contains("SamplePrep: Calibration done.", output);
+            Assert.Contains("LoadingPumpCalibration.LoadPumpVolPerStrokeCurVal = 0.2000 mL/stroke", output);
+        }
+
+        // J6 and 007's J1: the configuration library's hardware browse, over the controller's send/receive, lists the
+        // module that the driver's enumeration finds on USB.
+        [Fact]
+        public void HardwareBrowse_ListsTheModulesTheDriverFinds()
+        {
+            string output = Controller("SSPA/SN0042=127.0.0.1:5999",
+                "send GetNumberOfValves", "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.BrowseForHardware 5");
+
+            Assert.Contains("answer: 7", output);
+            Assert.Contains("<BrowseForHardware state=\"begin\" /> -> <HardwareList />", output);
+            Assert.Contains("row of DataSourceGrViConnectedHardware: SN0042", output);
+            Assert.Contains("<BrowseForHardware state=\"end\" /> -> <HardwareList />", output);
+        }
+
+        // J2, J6 and 007's J2: the download dialog sends a firmware image over the driver's USB link to the module (the
+        // stand-in stubs/IntegralModule) in 1024-byte blocks and then reads the module's firmware version.
+        [Fact]
+        public void FirmwareDownload_SendsTheImageToTheModule_AndReadsItsVersion()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[2500]);
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(s_Bin, "IntegralModule.exe") + "\" 0 SN0042")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            using (Process module = Process.Start(start))
+            {
+                try
+                {
+                    string port = module.StandardOutput.ReadLine().Split(':')[1];
+                    string output = Controller("SSPA/SN0042=127.0.0.1:" + port,
+                        "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.Download 15 " + file + " SN0042");
+
+                    Assert.Contains("send/receive: StartDownloadFW#SN0042#" + file + " -> OK", output);
+                    Assert.Contains("send/receive: DownloadFW -> OK" + Environment.NewLine + "  send/receive: DownloadFW -> OK"
+                        + Environment.NewLine + "  send/receive: DownloadFW -> DONE", output);
+                    Assert.Contains("send/receive: EndDownloadFW -> Firmware download completed.", output);
+                    Assert.Contains("FirmwareVersion = 1.2.3", output);
+                    Assert.Equal("firmware image received: 3072 bytes", module.StandardOutput.ReadLine());
+                }
+                finally
+                {
+                    module.Kill();
+                    File.Delete(file);
+                }
+            }
+        }
+
+        // A module that is not attached: the download is aborted at its start and the dialog keeps no firmware version.
+        [Fact]
+        public void FirmwareDownload_ToAModuleThatIsNotThere_Aborts()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                string output = Controller(null, "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.Download 3 " + file + " SN0042");
+
+                Assert.Contains("send/receive: StartDownloadFW#SN0042#" + file + " -> ABORT", output);
+                Assert.DoesNotContain("send/receive: DownloadFW", output);
+                Assert.Contains("FirmwareVersion = " + Environment.NewLine, output);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+
+    // 007's J3: the typed XML commands of the configuration library and the driver's copies understand each other.
+    public class XmlCommandTests
+    {
+        private static string Ask(string request)
+        {
+            string answer;
+            using (var driver = new Driver())
+                driver.OnSendReceive(null, request, out answer);
+            return answer;
+        }
+
+        [Fact]
+        public void HardwareOptions_OfASimulatedModule_AreAllOptionsAndFirmware000()
+        {
+            string request = new CommandHardwareOptions(true, "SN0042").GetXmlText();
+            Assert.Equal("HardwareOptions", Command.GetName(request));
+
+            var response = CommandHardwareOptionsResponse.Create(Ask(request));
+
+            Assert.Equal("4294967295#4294967295#0#0#0#0#0.0.0", response.HardwareOptions);
+        }
+
+        // A request the driver cannot read comes back as the driver's exception, which the library throws again with
+        // its type and message.
+        [Fact]
+        public void FaultyRequest_IsRethrownOnTheLibrarySide()
+        {
+            string request = new CommandHardwareOptions(true, "SN0042").GetXmlText()
+                .Replace(">true<", ">perhaps<");
+
+            var error = Assert.Throws<InvalidOperationException>(() => CommandHardwareOptionsResponse.Create(Ask(request)));
+
+            Assert.Contains("XML document", error.Message);
+        }
+    }
+}
+
+namespace IntegralSS.Tests
+{
+    using System.Collections.Generic;
+    using Mivotor.Torrerix.DDK;
+    using Mivotor.Torrerix.Symbols;
+    using Moq;
+
+    // J7: the driver's preflight of a program, on a DDK test double: a sample program must hold one sample-prep block
+    // and one stream selection; a manual run is not checked.
+    public class PreflightTests
+    {
+        private static List<string> Preflight(bool manual)
+        {
+            var ddk = new Mock<IDDK> { DefaultValue = DefaultValue.Mock };
+            var device = new Mock<IDevice> { DefaultValue = DefaultValue.Mock };
+            var errors = new List<string>();
+            ddk.Setup(d => d.CreateDevice(It.IsAny<string>(), It.IsAny<string>())).Returns(device.Object);
+            device.Setup(d => d.AuditMessage(AuditLevel.Error, It.IsAny<string>())).Callback((AuditLevel level, string text) => errors.Add(text));
+            var context = new Mock<IRunContext> { DefaultValue = DefaultValue.Mock };
+            context.SetupGet(c => c.IsSample).Returns(!manual);
+            context.SetupGet(c => c.IsManual).Returns(manual);
+            context.SetupGet(c => c.IsReadyCheck).Returns(true);
+            context.SetupGet(c => c.IsPreExecCheck).Returns(true);
+
+            using (var driver = new Driver())
+            {
+                driver.Init(ddk.Object);
+                device.Raise(d => d.OnPreflightBegin += null, new object[] { new PreflightEventArgs(context.Object) });
+                device.Raise(d => d.OnPreflightEnd += null, new object[] { new PreflightEventArgs(context.Object) });
+            }
+            return errors;
+        }
+
+        [Fact]
+        public void EmptySampleProgram_LacksTheSamplePrepBlockAndTheStream()
+        {
+            Assert.Equal(new[] { "Error begin SP not in pgm.", "Error end SP not in pgm.", "Error stream not in pgm." }, Preflight(false));
+        }
+
+        [Fact]
+        public void ManualRun_IsNotChecked()
+        {
+            Assert.Empty(Preflight(true));
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Linq;
+using Brimerel.galnovel.CommonDDK.V1.Preflighting;
+using Brimerel.galnovel.CommonDDK.V1.Preflighting.Assignments;
+using LorraTix.ELSD.Master.DriverCore;
+using LorraTix.ELSD.Master.DriverCore.Preflight;
+using Brimerel.galnovel.CommonDDK.V1;
+using Mivotor.Torrerix.Symbols;
+using Moq;
+using Xunit;
+
+namespace LightScattering.Tests
+{
+    // The driver's laser preflight (082 over 078's assignments): a program may not start the signal's acquisition
+    // with the laser off.
+    public class PreflightTests
+    {
+        private static readonly IDevice Device = Symbol<IDevice>("ELSD", SymbolType.Device, null);
+        private static readonly IChannel Signal = Symbol<IChannel>("ELSD_Signal", SymbolType.Channel, Device);
+
+        private static T Symbol<T>(string name, SymbolType type, ISymbol owner) where T : class, ISymbol
+        {
+            var symbol = new Mock<T>();
+            symbol.Setup(s => s.Name).Returns(name);
+            symbol.Setup(s => s.Type).Returns(type);
+            symbol.Setup(s => s.Owner).Returns(owner);
+            return symbol.Object;
+        }
+
+        private static Assignment Laser(int value)
+        {
+            var step = new Mock<IPropertyAssignmentStep>();
+            step.Setup(s => s.Property).Returns(Symbol<IIntProperty>("Laser", SymbolType.Property, Device));
+            step.Setup(s => s.Value).Returns(Mock.Of<IIntPropertyValue>(v => v.Value == value));
+            step.Setup(s => s.Retention).Returns(new RetentionTime(0));
+            return Assignment.ConvertProgramStepToAssignment(step.Object);
+        }
+
+        private static Assignment AcquisitionOn()
+        {
+            var step = new Mock<ICommandStep>();
+            step.Setup(s => s.Command).Returns(Symbol<ICommand>(StandardCommandID.AcqOn.ToString(), SymbolType.Command, Signal));
+            step.Setup(s => s.Retention).Returns(new RetentionTime(0));
+            return Assignment.ConvertProgramStepToAssignment(step.Object);
+        }
+
+        private static StatusResults Status(DriverEnabled laser)
+        {
+            return new StatusResults(40, 50, 45, 60, laser, DriverEnabled.On, AcquisitionState.Idle, 1, 0, "", 120);
+        }
+
+        [Fact]
+        public void TheLaserMustBeOnWhenTheSignalsAcquisitionStarts()
+        {
+            var checks = new LaserChecks("ELSD");
+
+            PreflightMessage turnedOff = checks.LaserOnBeforeAcquisition(new[] { Laser(0), AcquisitionOn() }, "Laser", false, "ELSD_Signal").Single();
+            Assert.Equal("ELSD.ELSD_Signal: Laser cannot be turned off before acquisition.", turnedOff.AuditMessage);
+            Assert.Equal(AuditLevel.Error, turnedOff.AuditLevel);
+
+            // before the run, a laser that is off aborts it
+            PreflightMessage off = checks.LaserOnBeforeAcquisition(new[] { AcquisitionOn() }, "Laser", true, "ELSD_Signal", Status(DriverEnabled.Off)).Single();
+            Assert.Equal(AuditLevel.Abort, off.AuditLevel);
+
+            Assert.Empty(checks.LaserOnBeforeAcquisition(new[] { Laser(1), AcquisitionOn() }, "Laser", true, "ELSD_Signal", Status(DriverEnabled.Off)));
+        }
+    }
+}

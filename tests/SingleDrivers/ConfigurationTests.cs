@@ -1,0 +1,69 @@
+using System.IO;
+using Mivotor.CouloChemIII.Config;
+using Mivotor.Torrerix.DDK;
+using Xunit;
+
+namespace SingleDrivers.Tests
+{
+    // The configuration plug-in of the electrochemical detector (004) on the configuration its folder ships
+    // (CouloChemIII.xml; the detector's driver is not among the parts).
+    public class ConfigurationTests
+    {
+        private static CouloChemIIIConfig Plugin()
+        {
+            var plugin = new CouloChemIIIConfig();
+            ((IConfigurationPlugin)plugin).Configuration = File.ReadAllText(Path.Combine(Root(), "004_MivotorCouloChemIIIConfig", "CouloChemIII.xml"));
+            return plugin;
+        }
+
+        private static string Root()
+        {
+            return Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, ".."));
+        }
+
+        [Fact]
+        public void TheReportNamesTheConnectionTheDetectorAndTheUsedSignals()
+        {
+            using (CouloChemIIIConfig plugin = Plugin())
+            {
+                string report = ((IConfigurationPlugin)plugin).ConfigurationReport;
+
+                Assert.Contains("USB Address: 1, serial number CC3-0001", report);
+                Assert.Contains("Virtual mode: off", report);
+                Assert.Contains("ECD", report);
+                Assert.Contains("ECD_2", report);
+                Assert.DoesNotContain("ECD_Debug", report);
+            }
+        }
+
+        [Fact]
+        public void TheConnectInfoIsTheAddressAndTheSerialNumber()
+        {
+            using (CouloChemIIIConfig plugin = Plugin())
+            {
+                Assert.Equal("1:CC3-0001", ((IConfigurationDescriptors)plugin).ConnectInfo);
+            }
+        }
+
+        [Fact]
+        public void TheDialogOpensWithItsSignalGridsAndSavesOnOk()
+        {
+            string file = Path.GetTempFileName();
+            File.Copy(Path.Combine(Root(), "004_MivotorCouloChemIIIConfig", "CouloChemIII.xml"), file, true);
+            try
+            {
+                // a host without the detector's driver (the pump's) opens the dialog on the file
+                string output = Controller.Run("Mivotor.Brimerel.SurveyorPlus.Pump", new string[0], "config 4 ok Mivotor.CouloChemIII " + file);
+
+                Assert.Contains("configuration dialog: Mivotor.CouloChemIII.Config.CouloChemIIIConfig", output);
+                Assert.DoesNotContain("Object reference not set", output);
+                Assert.Contains("configuration saved to " + file, output);
+                Assert.Contains("ECD_2", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
