@@ -107,9 +107,12 @@ namespace UsbDevice
       Socket socket = m_client.Client;
       if (socket.Available == 0)
       {
-        if (socket.Poll(0, SelectMode.SelectRead))
+        // readable with nothing to read is the end of the connection; data that came after the first
+        // look makes it readable too
+        if (socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0)
           throw new IOException(FriendlyName + " was unplugged");
-        return 0;
+        if (socket.Available == 0)
+          return 0;
       }
       return socket.Receive(buffer, Math.Min(count, socket.Available), SocketFlags.None);
     }
