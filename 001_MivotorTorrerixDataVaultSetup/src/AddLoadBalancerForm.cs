@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using Mivotor.Torrerix.Common.UI;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
 using Mivotor.Torrerix.Data.Common.RawFileService;

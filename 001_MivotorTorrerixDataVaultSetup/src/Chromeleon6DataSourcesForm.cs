@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Mivotor.Torrerix.Common.UI;
 using Mivotor.Torrerix.Common.UserManagement.Core;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Chromeleon6DataAccess.DataVaultManagementClient;
 using Mivotor.Torrerix.DataVaultSetup.Properties;
 using Mivotor.Torrerix.UserManager.UserInterface.PrivilegedAction;
-using Mivotor.Common.Controls.Scheduler;
 using Syncfusion.Windows.Forms;
 
 namespace Mivotor.Torrerix.DataVaultSetup

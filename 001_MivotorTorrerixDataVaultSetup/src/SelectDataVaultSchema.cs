@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Mivotor.Torrerix.Common.UI;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
 using log4net;

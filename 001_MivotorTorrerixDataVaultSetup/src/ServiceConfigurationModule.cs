@@ -2,7 +2,7 @@ using System;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.Data.Chromeleon6DataAccess.DataVaultManagementClient;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 using Mivotor.Torrerix.Data.Configuration.AuditTrail;
 using Mivotor.Torrerix.DataVaultSetup;
 using Mivotor.Torrerix.Data.Common.Configuration;

@@ -7,7 +7,6 @@ using System.Security;
 using System.ServiceProcess;
 using System.Windows.Forms;
 
-using Mivotor.AdminConsole.Scheduler;
 using Mivotor.Torrerix.Help;
 using Mivotor.Common.Controls;
 using Mivotor.Common.Utilities;

@@ -602,7 +602,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
       {
         m_Detector = m_PlugIn.System.DataAcquisition.Detectors.Add(m_Device, true);
         m_Detector.Selected = false;
-        m_Detector.SelectedChanged += new EventHandler<EventArgs>(OnDetectorSelectionChanged);
+        m_Detector.SelectedChanged += new EventHandler(OnDetectorSelectionChanged);
         AdvancedControlsHelper.TryToGetSymbolStep(m_AutoZeroCmd, m_Page.Component.EditMethod, ref m_AutozeroStep);
       }
 

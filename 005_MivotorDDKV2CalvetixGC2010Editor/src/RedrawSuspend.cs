@@ -25,7 +25,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 {
                     if (!_ctrls.ContainsKey(ctrl))
                     {
-                        NativeMethods.SendMessage(ctrl.Handle, WM_SETREDRAW, IntPtr.Zero, IntPtr.Zero);
+                        SetRedraw(ctrl, false);
                         _ctrls[ctrl] = 1;
                     }
                     else
@@ -44,10 +44,36 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 if (_ctrls.ContainsKey(this._ctrl) && (--_ctrls[this._ctrl] == 0))
                 {
                     _ctrls.Remove(this._ctrl);
-                    NativeMethods.SendMessage(this._ctrl.Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
+                    SetRedraw(this._ctrl, true);
                     this._ctrl.Refresh();
                 }
             }
+        }
+
+        /// <summary>
+        /// WM_SETREDRAW through user32; under Mono (whose user32 only logs the message) or without user32, the
+        /// control's layout is suspended and resumed instead, so the changes in between are laid out (and drawn) once.
+        /// </summary>
+        private static void SetRedraw(Control ctrl, bool redraw)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                try
+                {
+                    NativeMethods.SendMessage(ctrl.Handle, WM_SETREDRAW, redraw ? new IntPtr(1) : IntPtr.Zero, IntPtr.Zero);
+                    return;
+                }
+                catch (DllNotFoundException)
+                {
+                }
+                catch (EntryPointNotFoundException)
+                {
+                }
+            }
+            if (redraw)
+                ctrl.ResumeLayout(true);
+            else
+                ctrl.SuspendLayout();
         }
     }
 }

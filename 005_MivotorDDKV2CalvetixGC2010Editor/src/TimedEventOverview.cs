@@ -182,10 +182,10 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             this.m_CheckRelays = new CheckedListBox();
             this.flowLayoutPanel1 = new FlowLayoutPanel();
             this.m_WarningProvider = new ErrorProvider(this.components);
-            this.m_ErrorProvider.BeginInit();
+            ((ISupportInitialize)this.m_ErrorProvider).BeginInit();
             this.inletPanel.SuspendLayout();
             this.flowLayoutPanel1.SuspendLayout();
-            this.m_WarningProvider.BeginInit();
+            ((ISupportInitialize)this.m_WarningProvider).BeginInit();
             base.SuspendLayout();
             resources.ApplyResources(this.laInlets, "laInlets");
             this.laInlets.Name = "laInlets";
@@ -216,11 +216,11 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             base.Controls.Add(this.flowLayoutPanel1);
             base.Controls.Add(this.separatorLine1);
             base.Name = "TimedEventOverview";
-            this.m_ErrorProvider.EndInit();
+            ((ISupportInitialize)this.m_ErrorProvider).EndInit();
             this.inletPanel.ResumeLayout(false);
             this.inletPanel.PerformLayout();
             this.flowLayoutPanel1.ResumeLayout(false);
-            this.m_WarningProvider.EndInit();
+            ((ISupportInitialize)this.m_WarningProvider).EndInit();
             base.ResumeLayout(false);
         }
     }

@@ -2,6 +2,7 @@ namespace Trace1300Utils
 {
     using GcUtils;
     using GcUtils.ConfigurationHelper;
+    using Defines = GcUtils.Defines;
     using System;
     using System.Collections.Generic;
     using System.Net.Sockets;

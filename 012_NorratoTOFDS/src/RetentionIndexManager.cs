@@ -6,7 +6,6 @@ using System.IO;
 using System.Xml;
 using System.Runtime.InteropServices;
 using Norrato.TOFDS.GlobalObject;
-using TOFCMLIB;
 using Norrato.TOFDS.TracerUtils;
 using System.Linq;
 

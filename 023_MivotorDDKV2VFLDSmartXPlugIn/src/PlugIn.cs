@@ -1,5 +1,3 @@
-using Mivotor.Torrerix.DDK.ServiceFramework.Communication;
-using Mivotor.Torrerix.DDK.V2.Common.ServiceFramework;
 using Mivotor.Torrerix.DDK.V2.Driver;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX;

@@ -1,4 +1,3 @@
-using Mivotor.Torrerix.DDK.V2.Common.ServiceFramework;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX.ShutdownComponents;
 using Mivotor.Torrerix.DDK.V2.Symbols;

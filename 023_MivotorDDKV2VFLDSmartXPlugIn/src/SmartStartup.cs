@@ -1,9 +1,6 @@
 using System;
 using Mivotor.Torrerix.DDK.V2.ChecklistFramework;
-using Mivotor.Torrerix.DDK.V2.Common.ServiceFramework;
 using Mivotor.Torrerix.DDK.V2.Driver;
-using Mivotor.Torrerix.DDK.V2.Driver.Interfaces;
-using Mivotor.Torrerix.DDK.V2.Driver.Parameter;
 using Mivotor.Torrerix.DDK.V2.Symbols;
 using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;

@@ -84,7 +84,7 @@ namespace Mivotor.Torrerix.Shell
 			{
 				// Only other processes in this session, so neither this copy nor another user's
 				// copies receive the arguments.
-				var redirectProcesses = from process in Process.GetProcessesByName("Chromeleon")
+				var redirectProcesses = from process in Process.GetProcessesByName("Torrerix")
 										where process.SessionId == currProc.SessionId && process.Id != currProc.Id
 										select process;
 				foreach (var redirectProcess in redirectProcesses)
@@ -117,6 +117,12 @@ namespace Mivotor.Torrerix.Shell
 			};
 			NativeMethods.EnumWindows(callback, IntPtr.Zero);
 			return handle;
+		}
+
+		public static void SendCommandLine(string[] commandLineArgs)
+		{
+			// The first running copy found receives the arguments.
+			SendCommandLine(commandLineArgs, 0);
 		}
 
 		public static void SendCommandLine(string[] commandLineArgs, bool broadcast)
@@ -156,7 +162,7 @@ namespace Mivotor.Torrerix.Shell
 					string message = PackCommandLine(commandLineArgs);
 					copyData.dwData = IntPtr.Zero;
 					// cbData is in bytes, e.g. 5 chars including the null times 2 gives 10.
-					copyData.cbData = (message.Length) * Marshal.SystemDefaultCharSize;
+					copyData.cbData = (message.Length) * sizeof(char);
 					copyData.lpData = Marshal.StringToHGlobalUni(message);
 					pCopyData = Marshal.AllocHGlobal(Marshal.SizeOf(copyData));
 					Marshal.StructureToPtr(copyData, pCopyData, true);

@@ -21,12 +21,9 @@ using Mivotor.Torrerix.CommonControls.MaintenanceWindow;
 using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
-using Mivotor.Torrerix.Data.Common.Caching;
-using Mivotor.Torrerix.Data.Locking;
 using Mivotor.Torrerix.Data.Queries;
 using Mivotor.Torrerix.Discovery.Client;
 using Mivotor.Torrerix.Discovery.Interfaces;
-using Mivotor.Torrerix.Discovery.Interfaces.Storage;
 using Mivotor.Torrerix.Evaluation.Chromatogram.Cache;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Torrerix.UserManager.UserInterface;
@@ -36,7 +33,7 @@ using Mivotor.Common.Controls;
 using log4net;
 using Microsoft.VisualBasic.ApplicationServices;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 using Mivotor.Torrerix.UserInterface.DataTypeControls.ObjectAudittrail;
 using Mivotor.ObjectAuditTrail;
 
@@ -974,7 +971,7 @@ namespace Mivotor.Torrerix.Shell
         /// <returns><b>true</b> if the logon succeeded.</returns>
         private bool DoLogon(ManualResetEvent logonCompletedEvent, string[] commandLineArguments)
         {
-            LogonData.ApplicationType = UserManagementApplicationType.Chromeleon;
+            LogonData.ApplicationType = UserManagementApplicationType.Torrerix;
             string personalAccessToken = GetPersonalAccessTokenFromCommandLineArgs(commandLineArguments);
 
             bool logonSuccessful = Mivotor.Torrerix.UserManager.UserInterface.UserInterface.DoLogonDialog(SplashScreen, null, LogonOptions.SingleSignOn, personalAccessToken);

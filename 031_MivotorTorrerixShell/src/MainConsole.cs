@@ -17,13 +17,9 @@ using Mivotor.Torrerix.DataViews;
 using Mivotor.Torrerix.Functionality.DataItemUtilities;
 using Mivotor.Torrerix.Functionality.Exporting.WorklistImport;
 using Mivotor.Torrerix.Help;
-using Mivotor.Torrerix.InstrumentViews;
-using Mivotor.Torrerix.SequenceEditorControl;
 using Mivotor.Torrerix.UserInterface.InstrumentControls;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame.Transactions;
-using Mivotor.Torrerix.VisualComponents.Procedures;
-using Mivotor.Torrerix.VisualComponents.Dashboard.Console;
 using Mivotor.Common;
 using Mivotor.Common.Controls;
 using Mivotor.Common.Utilities;
@@ -31,7 +27,7 @@ using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 
 namespace Mivotor.Torrerix.Shell
 {
@@ -420,12 +416,12 @@ namespace Mivotor.Torrerix.Shell
                     if (commandLineArguments.ShowHelp)
                     {
                         // If main UI shown, need to keep free of modal dialogs, so:
-                        new HelpManager().DisplayTopicId(this, HelpTopicId.Workflow_Chromeleon_Start_From_Command_Line_With_Arguments);
+                        new HelpManager().DisplayTopicId(this, HelpTopicId.Workflow_Torrerix_Start_From_Command_Line_With_Arguments);
 
                         // Overcome missing login because the user must sort out the missing arguments together with the login dialog
                         loginDone = false;
                     }
-                    else if (commandLineArguments.IsChromeleonUriSpecified)
+                    else if (commandLineArguments.IsTorrerixUriSpecified)
                     {
                         Uri chromeleonItemUri = null;
                         string errMsg = string.Empty;
@@ -521,7 +517,7 @@ namespace Mivotor.Torrerix.Shell
                         ConsoleHelper.LazyInvokeObjectFeature(this, ConsoleObjectId.MainDataView, ConsoleFeatures.Studio, commandLineArguments);
                         loginDone = true;
                     }
-                    else if (commandLineArguments.IsChromeleonInstrumentUriSpecified)
+                    else if (commandLineArguments.IsTorrerixInstrumentUriSpecified)
                     {
                         Uri instrumentAppUri = commandLineArguments.MainInstrumentUri;
 

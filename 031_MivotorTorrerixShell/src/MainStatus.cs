@@ -7,8 +7,6 @@ namespace Mivotor.Torrerix.Shell
   using Mivotor.Torrerix.Common.UserManagement.Logon;
   using Mivotor.Torrerix.ConsoleFramework;
   using Mivotor.Torrerix.Data;
-  using Mivotor.Torrerix.Data.RecycleBin;
-  using Mivotor.Torrerix.Data.Sequence.Browsing;
   using Mivotor.Torrerix.Shell.Properties;
 
   /// <summary>

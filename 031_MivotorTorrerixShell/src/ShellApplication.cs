@@ -16,20 +16,18 @@ namespace Mivotor.Torrerix.Shell
   using Mivotor.Torrerix.Common;
   using Mivotor.Torrerix.Common.Addins;
   using Mivotor.Torrerix.Common.MaintenanceWindow;
-  using Mivotor.Torrerix.Common.UserManagement.Impersonation;
   using Mivotor.Torrerix.Common.UserManagement.Logon;
   using Mivotor.Torrerix.ConsoleFramework;
   using Mivotor.Torrerix.Discovery.Client;
   using Mivotor.Torrerix.Shell.Properties;
   using Mivotor.Common.Controls;
-  using Mivotor.Common.Logging;
   using Mivotor.Common.Utilities;
   using log4net;
   using Microsoft.Win32;
-  using Brimerel.Chromeleon.Common.LicenseManagement;
-  using Brimerel.Chromeleon.Sdk;
-  using Brimerel.Chromeleon.Sdk.Addins;
-  using Brimerel.Chromeleon.Sdk.Common;
+  using Brimerel.Torrerix.Common.LicenseManagement;
+  using Brimerel.Torrerix.Sdk;
+  using Brimerel.Torrerix.Sdk.Addins;
+  using Brimerel.Torrerix.Sdk.Common;
 
   /// <summary>
   /// This is the main entry point for the application.
@@ -141,7 +139,7 @@ namespace Mivotor.Torrerix.Shell
             var currentProcess = Process.GetCurrentProcess();
             try
             {
-              foreach (Process process in Process.GetProcessesByName("Chromeleon")
+              foreach (Process process in Process.GetProcessesByName("Torrerix")
                                                  .Where(process => process.SessionId == currentProcess.SessionId && process.Id != currentProcess.Id))
               {
                 if (!CommandLineRedirector.IsConsoleLocked(process.MainWindowHandle))
@@ -188,7 +186,7 @@ namespace Mivotor.Torrerix.Shell
       catch (UnauthorizedAccessException)
       {
         //If User is not registered
-        MessageBox.Show(Resources.StartAnotherChromeleon, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error, 
+        MessageBox.Show(Resources.StartAnotherTorrerix, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error, 
                         MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
       }
       catch (EndpointNotFoundException)

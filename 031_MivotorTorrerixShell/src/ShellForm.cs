@@ -20,21 +20,19 @@ using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
 using Mivotor.Torrerix.DataViews;
 using Mivotor.Torrerix.Instruments.Client;
-using Mivotor.Torrerix.SequenceEditorControl;
 using Mivotor.Torrerix.Shell.Properties;
 using Mivotor.Torrerix.UserInterface.CommonControls.AboutForm;
 using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
 using Mivotor.Torrerix.UserInterface.DataTypeControls.ObjectAudittrail;
 using Mivotor.Torrerix.UserInterface.InstrumentControls;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame;
-using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame.MainWindow;
 using Mivotor.Torrerix.UserInterface.VisualComponents.Qualification;
 using Mivotor.Torrerix.VirtualColumn;
 using Mivotor.Common;
 using Mivotor.Common.Controls;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Common.LicenseManagement;
-using Brimerel.Chromeleon.Sdk.Addins;
+using Brimerel.Torrerix.Common.LicenseManagement;
+using Brimerel.Torrerix.Sdk.Addins;
 using log4net;
 
 namespace Mivotor.Torrerix.Shell
@@ -132,7 +130,7 @@ namespace Mivotor.Torrerix.Shell
 		/// </summary>
 		public ShellForm()
 		{
-			ChromeleonColors.Apply(this);
+			TorrerixColors.Apply(this);
 
 			ToolStripManager.Renderer = new ShellToolStripRenderer(new CustomProfessionalColors());
 

@@ -13,11 +13,9 @@ using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
 using Mivotor.Torrerix.UserInterface.CommonControls.ProcessingMethodControls.ProcessingMethodCreationWizard;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame.Transactions;
-using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame.Utilities;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportDefinition;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportView.Wizard;
-using Mivotor.Torrerix.VisualComponents;
-using Brimerel.Chromeleon.UserInterface.VisualComponents.ReportDesigner;
+using Brimerel.Torrerix.UserInterface.VisualComponents.ReportDesigner;
 using Mivotor.Common.Controls;
 using Mivotor.Torrerix.UserManager.UserInterface.PrivilegedAction;
 

@@ -6,7 +6,7 @@ using Norrato.TOFDS.GlobalObject;
 namespace Norrato.TOFDS.Interop
 {
 	[Serializable]
-	public class PeakIdentity
+	public partial class PeakIdentity
 	{
 		public Guid paramid;
 		public IdentificationParameterType paramtype;

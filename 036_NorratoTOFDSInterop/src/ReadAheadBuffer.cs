@@ -253,7 +253,7 @@ namespace Norrato.TOFDS.Interop
       if (fileReader != null) {
         
         setPosition(lIndex, 0);
-        IntBucketScansets(uiMassLo, uiMassHigh, numBuckets, iNumScans, arrRet);
+        IntBucketScansets(uiMassLo, uiMassHigh, numBuckets, iNumScans, ref arrRet);
       }
     }
     return arrRet;

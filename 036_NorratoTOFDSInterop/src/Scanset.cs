@@ -13,7 +13,7 @@ namespace Norrato.TOFDS.Interop
 	/// bUncertainty and any ion-filter arrays) are parallel and indexed by sample. The profile
 	/// arrays are parallel and indexed by profile. Dispose releases the arrays.
 	/// </summary>
-	public class Scanset : IDisposable
+	public partial class Scanset : IDisposable
 	{
         #region Static Mutable Data
         private static string[] ssStateDesc = new string[]
@@ -607,11 +607,11 @@ namespace Norrato.TOFDS.Interop
             this.intensityTIC = 0;
             this.m_numSamples = iInitialSamples;
             this.m_numProfiles = iInitialProfiles;
-            this.sampleValue = new Norrato.TOFDS.Interop.MiArray<double>(iInitialSamples);
-            this.intensity = new Norrato.TOFDS.Interop.MiArray<double>(iInitialSamples);
-            this.bUncertainty = new Norrato.TOFDS.Interop.MiArray<bool>(iInitialSamples);
-            this.profileTimeStamp = new Norrato.TOFDS.Interop.MiArray<double>(iInitialProfiles);
-            this.profileIntensity = new Norrato.TOFDS.Interop.MiArray<double>(iInitialProfiles);
+            this.sampleValue = new MiArray<double>(iInitialSamples);
+            this.intensity = new MiArray<double>(iInitialSamples);
+            this.bUncertainty = new MiArray<bool>(iInitialSamples);
+            this.profileTimeStamp = new MiArray<double>(iInitialProfiles);
+            this.profileIntensity = new MiArray<double>(iInitialProfiles);
             this.ionStart = null;
             this.ionEnd = null;
             this.ionPeak = null;
@@ -633,11 +633,11 @@ namespace Norrato.TOFDS.Interop
             this.intensityTIC = 0;
             this.m_numSamples = 0;
             this.m_numProfiles = 0;
-            this.sampleValue = new Norrato.TOFDS.Interop.MiArray<double>();
-            this.intensity = new Norrato.TOFDS.Interop.MiArray<double>();
-            this.bUncertainty = new Norrato.TOFDS.Interop.MiArray<bool>();
-            this.profileTimeStamp = new Norrato.TOFDS.Interop.MiArray<double>();
-            this.profileIntensity = new Norrato.TOFDS.Interop.MiArray<double>();
+            this.sampleValue = new MiArray<double>();
+            this.intensity = new MiArray<double>();
+            this.bUncertainty = new MiArray<bool>();
+            this.profileTimeStamp = new MiArray<double>();
+            this.profileIntensity = new MiArray<double>();
             this.ionStart = null;
             this.ionEnd = null;
             this.ionPeak = null;

@@ -19,7 +19,7 @@ namespace Norrato.TOFDS.Interop
 	/// <summary>
 	/// A generic abstract class for derived shared objects to handle proxying
 	/// </summary>
-	public abstract class SharedObject : SharedObjectInterface, IDisposable
+	public abstract partial class SharedObject : SharedObjectInterface, IDisposable
 	{
 		/// <summary>
 		/// Fires events on all clients without involving this class.
@@ -102,7 +102,7 @@ namespace Norrato.TOFDS.Interop
 			return obj;
 		}
 
-		private class ListenerComms : SocketComms
+		private partial class ListenerComms : SocketComms
 		{
 			protected override void ProcessMessage(byte[] message)
 			{
@@ -301,7 +301,7 @@ namespace Norrato.TOFDS.Interop
         protected bool m_isProxy = false;
         protected string m_sSharedObjectName = null;
         // Proxy data
-		private class ProxyComms : SocketComms
+		private partial class ProxyComms : SocketComms
 		{
 			protected override void ProcessMessage(byte[] message)
 			{

@@ -273,7 +273,7 @@ namespace Norrato.TOFDS.Interop
 				hanCon[1] = data.evtError;
 				hanCon[2] = m_evtClose;
 
-				Thread th = Norrato.TOFDS.Utilities.Preferences.AllocateThread(new ParameterizedThreadStart(ConnectThread), "Connect");
+				Thread th = Norrato.TOFDS.Preferences.AllocateThread(new ParameterizedThreadStart(ConnectThread), "Connect");
 				th.Start(data);
 
 				// Wait on event
@@ -750,7 +750,7 @@ namespace Norrato.TOFDS.Interop
 				handles[2] = m_evtClose;
 
 				// Start accepting connection
-				Thread th = Norrato.TOFDS.Utilities.Preferences.AllocateThread(new ParameterizedThreadStart(ServerAcceptThread), "Server Accept");
+				Thread th = Norrato.TOFDS.Preferences.AllocateThread(new ParameterizedThreadStart(ServerAcceptThread), "Server Accept");
 				th.Start(data);
 
 				// Wait for accept or failure
@@ -850,7 +850,7 @@ namespace Norrato.TOFDS.Interop
 			handles[2] = m_evtClose;
 
 			// Start write socket
-			Thread th = Norrato.TOFDS.Utilities.Preferences.AllocateThread(new ParameterizedThreadStart(WriteSocketDataThread), "Write socket data thread");
+			Thread th = Norrato.TOFDS.Preferences.AllocateThread(new ParameterizedThreadStart(WriteSocketDataThread), "Write socket data thread");
 			th.Start(data);
 			_timeOut = _timeOut > 0 ? _timeOut : 1500;
 			// Wait for completion or failure and timeout
@@ -899,7 +899,7 @@ namespace Norrato.TOFDS.Interop
 
 		protected virtual IPEndPoint ServerEndPoint()
 		{
-			return new IPEndPoint(IPAddress.Parse(Norrato.TOFDS.Utilities.Preferences.LocalIP), 0);
+			return new IPEndPoint(IPAddress.Parse(Norrato.TOFDS.Preferences.LocalIP), 0);
 		}
 		#region Implementation
 
@@ -941,7 +941,7 @@ namespace Norrato.TOFDS.Interop
 			try
 			{
 				// Start listener thread
-				Thread th = (Thread)Norrato.TOFDS.Utilities.Preferences.AllocateThread(new ThreadStart(ListenerThread), "Socket " + m_sName + " Listener");
+				Thread th = (Thread)Norrato.TOFDS.Preferences.AllocateThread(new ThreadStart(ListenerThread), "Socket " + m_sName + " Listener");
 				th.Start();
 			}
 			catch (Exception e)

@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using Brimerel.TriPlusII.DataObjects;
 using Brimerel.GCMS.Controls;
-using Brimerel.TriPlusII.Interface;
+using Brimerel.TriPlusII.Interfaces;
 using Brimerel.TriPlusII.Utilities;
 namespace Brimerel.TriPlusII.Controls
 {

@@ -5,6 +5,7 @@ using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls.IMEPageFactory;
 using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Mivotor.Torrerix.Help;
 using Norrato.TOFDS;
+using GlobalObject = Norrato.TOFDS.GlobalObject;
 using Norrato.TOFDS.Instrument.BonanzaTD;
 using Norrato.TOFDS.TracerUtils;
 using System;

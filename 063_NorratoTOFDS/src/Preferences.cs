@@ -134,7 +134,7 @@ namespace Norrato.TOFDS
 			else
                 m_appFlavour = ApplicationFlavour.Unknown;
 
-			m_sInstallDir = AssemblyLocation(Assembly.GetExecutingAssembly());
+			m_sInstallDir = AssemblyLocation(Assembly.GetExecutingAssembly()).Replace(System.IO.Path.DirectorySeparatorChar, '\\');
 			if (0 <= m_sInstallDir.IndexOf("\\"))
 			{
                 m_sInstallDir = m_sInstallDir.Substring(0, m_sInstallDir.LastIndexOf("\\"));

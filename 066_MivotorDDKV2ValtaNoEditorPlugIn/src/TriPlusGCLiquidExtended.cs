@@ -105,13 +105,13 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
 			pStepCoBoIntStdPosition.Enabled = flag;
 			// Each step control has its own Enabled and its editor component's nullable Enabled
 			// set to the same value.
-			EditorComponent editorComponent = pStepCoBoIntStdPosition.EditorComponent;
+			IStepLinkComponent editorComponent = (EditorComponent)pStepCoBoIntStdPosition.EditorComponent;
 			editorComponent.Enabled = (bool?)flag;
 			pStepTeBoIntStdAirGap.Enabled = flag;
-			EditorComponent editorComponent2 = pStepTeBoIntStdAirGap.EditorComponent;
+			IStepLinkComponent editorComponent2 = (EditorComponent)pStepTeBoIntStdAirGap.EditorComponent;
 			editorComponent2.Enabled = (bool?)flag;
 			pStepTeBoIntStdVolume.Enabled = flag;
-			EditorComponent editorComponent3 = pStepTeBoIntStdVolume.EditorComponent;
+			IStepLinkComponent editorComponent3 = (EditorComponent)pStepTeBoIntStdVolume.EditorComponent;
 			editorComponent3.Enabled = (bool?)flag;
 			labelIntStdAirGap.Enabled = flag;
 			labelIntStdPosition.Enabled = flag;
@@ -122,16 +122,16 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
 			pRangeLabelSolventFlushPosition.Enabled = flag2;
 			pRangeLabelSolventFlushVolume.Enabled = flag2;
 			pStepCoBoSolventFlushPosition.Enabled = flag2;
-			EditorComponent editorComponent4 = pStepCoBoSolventFlushPosition.EditorComponent;
+			IStepLinkComponent editorComponent4 = (EditorComponent)pStepCoBoSolventFlushPosition.EditorComponent;
 			editorComponent4.Enabled = (bool?)flag2;
 			pStepTeBoSolventFlushAirGap.Enabled = flag2;
-			EditorComponent editorComponent5 = pStepTeBoSolventFlushAirGap.EditorComponent;
+			IStepLinkComponent editorComponent5 = (EditorComponent)pStepTeBoSolventFlushAirGap.EditorComponent;
 			editorComponent5.Enabled = (bool?)flag2;
 			pStepTeBoSolventFlushDepth.Enabled = flag2;
-			EditorComponent editorComponent6 = pStepTeBoSolventFlushDepth.EditorComponent;
+			IStepLinkComponent editorComponent6 = (EditorComponent)pStepTeBoSolventFlushDepth.EditorComponent;
 			editorComponent6.Enabled = (bool?)flag2;
 			pStepTeBoSolventFlushVolume.Enabled = flag2;
-			EditorComponent editorComponent7 = pStepTeBoSolventFlushVolume.EditorComponent;
+			IStepLinkComponent editorComponent7 = (EditorComponent)pStepTeBoSolventFlushVolume.EditorComponent;
 			editorComponent7.Enabled = (bool?)flag2;
 			labelSolventFlushAirGap.Enabled = flag2;
 			labelSolventFlushDepth.Enabled = flag2;
@@ -139,7 +139,7 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
 			labelSolventFlushVolume.Enabled = flag2;
 			separatorLineSolventFlush.Enabled = flag2;
 			// The page and its editor component are disabled together when no section applies.
-			EditorComponent component = m_page.Component;
+			IStepLinkComponent component = (EditorComponent)m_page.Component;
 			component.Enabled = (bool?)(flag || flag2);
 			m_page.Enabled = (flag || flag2);
 			// In batch mode the page stays visible even when both sections are disabled; otherwise

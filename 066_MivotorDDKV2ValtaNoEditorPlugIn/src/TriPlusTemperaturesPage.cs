@@ -2,7 +2,6 @@ using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Extensions;
 using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls;
 using Mivotor.Torrerix.DDK.V2.Symbols.Client;
-using Mivotor.Torrerix.DDK.V2.Symbols.Contract;
 using Mivotor.Torrerix.Help;
 using Mivotor.DDK.V2.ValtaNo.EditorPlugIn.Properties;
 using System.Data;

@@ -211,23 +211,23 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
     #endregion
 
     private System.Windows.Forms.Label labelWashMode;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoWashMode;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel pRangeLabelPostWashVolume;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent4;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent3;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent2;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent1;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoWashMode;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel pRangeLabelPostWashVolume;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent4;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent3;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent2;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoPostWashSolvent1;
     private System.Windows.Forms.Label labelPostWashSequence;
     private System.Windows.Forms.Label labelPostWash;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepNumericUpDown pStepNumericUpDoPostWash;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepNumericUpDown pStepNumericUpDoPostWash;
     private System.Windows.Forms.Label labelPostWashVolume;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepTextBox pStepTeBoPostWashVolume;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine separatorLinePostWash;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepTextBox pStepTeBoPostWashVolume;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine separatorLinePostWash;
     private System.Windows.Forms.Label labelWashFrequency;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoWashFrequency;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepComboBox pStepCoBoWashFrequency;
     private System.Windows.Forms.Label labelDryTime;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel pRangeLabelDryTime;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.PropertyStepTextBox pStepTeBoDryTime;
-    private Chromeleon.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine separatorLineGeneral;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyRangeLabel pRangeLabelDryTime;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.PropertyStepTextBox pStepTeBoDryTime;
+    private Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components.SeparatorLine separatorLineGeneral;
   }
 }

@@ -5,6 +5,7 @@ using Mivotor.Torrerix.Symbols;
 using CmHelpers;
 using CmHelpers.CommunicationUtils;
 using GcUtils;
+using Defines = GcUtils.Defines;
 using Norrato.ThermalDesorber.Properties;
 using Norrato.ThermalDesorber.State;
 using Norrato.ThermalDesorber.Symbols;
@@ -76,7 +77,7 @@ namespace Norrato.ThermalDesorber.Handlers
 
             //Create DDK InjectHandler
             ITypeDouble injectVolumeType = Driver.DDK.CreateDouble(0, volume, 1);
-            injectVolumeType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.MicroLiter); //not really used
+            injectVolumeType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.PhysUnit_MicroLiter); //not really used
             ITypeInt positionMaximum = Driver.DDK.CreateInt(1, 155); //also, not really used
             InjectHandler = DDKDevice.CreateInjectHandler(injectVolumeType, positionMaximum); //also, not really used
             InjectHandler.VolumeProperty.Update(1); //So that it is always defined to something

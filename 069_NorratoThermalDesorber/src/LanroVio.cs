@@ -13,6 +13,7 @@ using GcUtils.Modules;
 
 using Norrato.TOFDS;
 using Norrato.TOFDS.Instrument;
+using BonanzaTD = Norrato.TOFDS.Instrument.BonanzaTD;
 using Norrato.TOFDS.TracerUtils;
 using Norrato.TOFDS.GlobalObject;
 

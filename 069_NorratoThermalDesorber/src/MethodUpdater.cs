@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Symbols;
 using Norrato.ThermalDesorber.Properties;
-using Norrato.TOFDS.Instrument.BonanzaTDInstrument;
+using static Norrato.TOFDS.Instrument.BonanzaTDInstrument;
 using BonanzaMethod = Norrato.TOFDS.Instrument.BonanzaTDInstrument.BonanzaVolatileData;
 
 namespace Norrato.ThermalDesorber {

@@ -14,6 +14,7 @@ using Brimerel.GCMS.ExtensionMethods;
 using Brimerel.GCMS.GC;
 using Brimerel.GCMS.Hermes;
 using Brimerel.GCMS.Hermes.Controls;
+using DeviceInfo = Brimerel.GCMS.Hermes.DeviceInfo;
 
 namespace Brimerel.GCMS.Chromeleon.Hermes.Editor
 {

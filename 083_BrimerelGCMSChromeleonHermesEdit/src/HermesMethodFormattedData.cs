@@ -6,7 +6,7 @@ using Brimerel.GCMS.Data;
 using Brimerel.GCMS.Data.PhysicalQuantity;
 using Brimerel.GCMS.GC;
 using Brimerel.GCMS.Hermes;
-using Brimerel.GCMS.Hermes.EventsMethod;
+using static Brimerel.GCMS.Hermes.EventsMethod;
 using Brimerel.GCMS.ExtensionMethods;
 
 namespace Brimerel.GCMS.Chromeleon.Hermes.Editor
@@ -746,7 +746,7 @@ namespace Brimerel.GCMS.Chromeleon.Hermes.Editor
             AddDetectorFlowItems(propItems, fpd, true, true, false);
             AddDetectorSignalItems(propItems, fpd);
 
-            String fpdMeth = String.Format(Resources.Method_FIDMethod, location.ToStringMsg());
+            String fpdMeth = String.Format(Resources.Method_FPDMethod, location.ToStringMsg());
             FormattedObject fpdItems = CreateFormattedObject(fpdMeth, Type_DeviceSection, propItems);
 
             methodItems.Add(fpdItems);

@@ -73,7 +73,7 @@ namespace Mivotor.DDK.V2.VAS.SmartXPlugIn
         {
             // Every child device of the plug-in symbol with an Inject symbol is included.
             // SamplerPurgeComponent itself skips devices that have no SwitchValve command.
-            var devices = PlugIn.Symbol.Children.OfType<IDevice>().Where(dev => dev.Child("Inject") != null);
+            var devices = DeviceSymbol.Children.OfType<IDevice>().Where(dev => dev.Child("Inject") != null);
 
             foreach (IDevice device in devices)
             {

@@ -287,6 +287,10 @@ namespace Mivotor.Torrerix.Symbols
         Algorithm = OnBatch,
         AuditorComment = OnBatch,
         AddCurveParams = OnPacket,
-        IgnoreDuringMerge = None
+        IgnoreDuringMerge = None,
+        // Names the thermal-desorber driver (069) uses. Message levels:
+        Critical1 = Error,
+        Critical2 = Warning,
+        InformationDetail = Normal
     }
 }

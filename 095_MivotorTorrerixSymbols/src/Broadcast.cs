@@ -423,6 +423,13 @@ namespace Mivotor.Torrerix.Symbols
         // names the library of the Vanquish driver family (042) uses
         SampleStarted = Samplestart,
         SampleCompleted = Sampleend,
+        // names the thermal-desorber driver (069) uses
+        StopRun = Sampleend,
+        InjectExternalEnd = ClockStop,
+        StopAtNextSample = BatchStopRequestAfterCurrentSample,
+        HandleRequestNextSample = NextSampleInfoChanged,
+        Init = Initialize,
+        SwitchingToSample = SampleInfoChanged,
 
         /// <summary>
         /// Sent when the sequence table is formatted (the fraction collector writes its tray description).

@@ -179,6 +179,8 @@ namespace Mivotor.Torrerix.Symbols
 
 		/// <summary>The detector type of a device, a string.</summary>
 		DetType								= 76,
+		/// <summary>77 string, the name of the instrument module the device stands for (069)</summary>
+		ModuleName								= 77,
 
 		/// <summary>Stands for no standard ID.</summary>
 		Unknown								= -1,

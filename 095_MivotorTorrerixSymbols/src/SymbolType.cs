@@ -76,6 +76,10 @@ namespace Mivotor.Torrerix.Symbols
         // Int64Property).
         Root = SymbolTable,
         Property = IntProperty,
-        Int64Property = StringProperty
+        Int64Property = StringProperty,
+        // names the thermal-desorber driver (069) uses
+        Int = IntProperty,
+        Double = DoubleProperty,
+        String = StringProperty
     }
 }

@@ -162,7 +162,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components
                 handler(this, new GridCellValueChangedEventArgs());
         }
 
-        private sealed class ChannelEditor : IChannelEditor
+        private sealed partial class ChannelEditor : IChannelEditor
         {
             private readonly ChannelGridControl m_Grid;
             private readonly List<ISymbolStep> m_AcquisitionSteps = new List<ISymbolStep>();

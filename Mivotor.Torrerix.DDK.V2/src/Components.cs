@@ -140,6 +140,13 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components
             if (HasInfoProvider && SymbolInfoToolTip != null)
                 SymbolInfoToolTip.SetToolTip(this, symbol.HelpText);
         }
+
+        /// <summary>The page hears of a change once the box is bound, not while its controller shows the first value.</summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            if (Controller != null)
+                base.OnTextChanged(e);
+        }
     }
 
     public class PropertyStepComboBox : ComboBox, ISymbolControl
@@ -164,6 +171,18 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components
         {
             if (Controller != null)
                 base.OnSelectedIndexChanged(e);
+        }
+
+        protected override void OnSelectedValueChanged(EventArgs e)
+        {
+            if (Controller != null)
+                base.OnSelectedValueChanged(e);
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            if (Controller != null)
+                base.OnTextChanged(e);
         }
     }
 

@@ -14,6 +14,8 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
     {
         /// <summary>The method wizard creates a new method.</summary>
         Wizard = 0,
+        /// <summary>A new method gets its default values (the wizard's mode).</summary>
+        Default = Wizard,
         /// <summary>A method is edited in the device views.</summary>
         Edit = 1,
         /// <summary>The pages show the instrument's current state.</summary>
@@ -57,6 +59,9 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         Config = Wizard,
         Establish = Edit,
         Hardware = Setup,
+        // the autosampler plug-in's names (066): methods edited for a batch, a method only viewed
+        BatchMode = Edit,
+        ViewMode = Status,
     }
 
     /// <summary>The stages of a method, in the order the method runs them.</summary>
@@ -88,6 +93,14 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         EquilibrationMain = Default,
         Startup = Default,
         PostEquilibration = Default,
+        // the GC and autosampler plug-ins (016, 066): the system's start steps, the sampler's analytical cycle (the run)
+        System = Default,
+        SamplerAnalyticalCycle = Method,
+        /// <summary>The first stage, before every other (the GC-2010 detector page, 005, puts its autozero there).</summary>
+        Initial = -10000,
+        /// <summary>The (re)injection: loading and injecting the sample, after the setup and before the run (105);
+        /// the method orders it between <see cref="Setup"/> and <see cref="Method"/>.</summary>
+        Reinjection = 4,
     }
 
     public enum WizardPageOrder
@@ -119,6 +132,8 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         Devices = 180,
         Suppressors = 190,
         Device = 175,
+        // the autosampler plug-in (066)
+        _2a_Normal = Sampler,
     }
 
     public enum EditorViewOrder
@@ -148,6 +163,8 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         Devices = 180,
         Suppressors = 190,
         DeviceEdit = Device,
+        // the autosampler plug-in (066)
+        _2d_Normal = Sampler,
     }
 
     public enum DeviceIcon
@@ -243,6 +260,8 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
     public interface IPage
     {
         string Caption { get; set; }
+        /// <summary>The page's title line above its controls.</summary>
+        string Description { get; set; }
         Control Control { get; }
         IEditorComponent Component { get; }
         /// <summary>The device model that created the page (an <see cref="IDeviceModel"/>).</summary>
@@ -334,10 +353,12 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         ITimeStep GetFirstTimeStepOfStage(SeparationMethodStage stage, bool createIfMissing = true);
     }
 
-    public interface IStage
+    public partial interface IStage
     {
         SeparationMethodStage Stage { get; }
         ITimeStepCollection TimeSteps { get; }
+        /// <summary>How long the stage lasts: the time of its last step.</summary>
+        Symbols.MethodTime Duration { get; }
     }
 
     public interface ITimeStepCollection : IEnumerable<ITimeStep>
@@ -367,7 +388,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
         void Remove();
     }
 
-    public interface IPropertyStep : ISymbolStep
+    public partial interface IPropertyStep : ISymbolStep
     {
         ISymbolValue SymbolValue { get; }
     }
@@ -423,7 +444,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
     }
 
     /// <summary>A channel's row in a channel grid.</summary>
-    public interface IChannelEditor
+    public partial interface IChannelEditor
     {
         IChannelDescription ChannelDescription { get; }
         string Name { get; }

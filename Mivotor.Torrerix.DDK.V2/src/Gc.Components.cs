@@ -87,9 +87,9 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.GcCo
             }
         }
 
-        public void AttachToChannelActivationChanged(EventHandler handler)
+        public void AttachToChannelActivationChanged(EventHandler<EventArgs> handler)
         {
-            m_Active.CheckedChanged += handler;
+            m_Active.CheckedChanged += (sender, e) => handler(sender, e);
         }
 
         void ISymbolControl.Bind(EditorComponent component)

@@ -13,7 +13,7 @@ namespace Mivotor.DDK.V2.Helpers
     using Mivotor.Torrerix.Help;
 
     /// <summary>Where the ion-chromatography plug-ins keep their steps, and how they find them.</summary>
-    public static class DDKHelper
+    public static partial class DDKHelper
     {
         /// <summary>The first time step of the run (the steps at its start), created when missing.</summary>
         public static ITimeStep PrepareRunStage(IEditMethod editMethod)

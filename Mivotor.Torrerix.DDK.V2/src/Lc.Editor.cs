@@ -39,7 +39,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
     }
 
     /// <summary>A page's link to the value of a symbol in the method (the property step the page's controls share).</summary>
-    public interface IStepLink
+    public partial interface IStepLink
     {
         ISymbol Symbol { get; }
         ISymbolValue PropertySymbolValue { get; }
@@ -67,7 +67,9 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
     {
         public IStepLink CreateStepLink(ISymbol symbol, IEditorComponent component, SeparationMethodStage stage)
         {
-            return new StepLink { Symbol = symbol, PropertySymbolValue = ((EditorComponent)component).ConnectPropertyStep(symbol).SymbolValue };
+            if (symbol is ICommand)
+                return CreateStepLink(symbol, component, stage, StepLinkPosition.CommandConnection, null);
+            return new StepLink { Symbol = symbol, PropertySymbolValue = ((EditorComponent)component).ConnectPropertyStep(symbol).SymbolValue, Component = (EditorComponent)component };
         }
 
         public IMethodQueries Queries
@@ -81,7 +83,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
             return acqOn != null && GetAllTimeSteps().Any(timeStep => timeStep.SymbolSteps.Any(step => step.Symbol == acqOn));
         }
 
-        private sealed class StepLink : IStepLink
+        private sealed partial class StepLink : IStepLink
         {
             public ISymbol Symbol { get; set; }
             public ISymbolValue PropertySymbolValue { get; set; }

@@ -35,22 +35,27 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
         public List<Condition> Conditions { get; private set; }
     }
 
-    /// <summary>A two-valued property chosen by two radio buttons (the values 0 and 1), with the property's label.</summary>
-    public class RadioButtonPropertyWithRangeLabelControl : AdvancedPropertyControl
+    /// <summary>A two-valued property chosen by two radio buttons (by default the values 0 and 1), with the property's
+    /// label; the buttons (UpperRadioButton, LowerRadioButton) stand in m_RadioButtonFlowLayout within m_PanelFlowLayout.</summary>
+    public partial class RadioButtonPropertyWithRangeLabelControl : AdvancedPropertyControl
     {
         private readonly RadioButton m_First;
         private readonly RadioButton m_Second;
-        private readonly bool m_FirstIsOne;
+        private double[] m_Values;
 
         /// <param name="firstIsOne">whether the first button stands for the value 1 (else for 0)</param>
         public RadioButtonPropertyWithRangeLabelControl(ISymbol property, string label, string first, string second, bool firstIsOne)
             : base(property, label, new TextBox { Visible = false })
         {
-            m_FirstIsOne = firstIsOne;
-            m_First = new RadioButton { Text = first, Location = new Point(185, 0), Size = new Size(110, 22) };
-            m_Second = new RadioButton { Text = second, Location = new Point(300, 0), Size = new Size(110, 22) };
+            m_Values = firstIsOne ? new double[] { 1, 0 } : new double[] { 0, 1 };
+            m_First = new RadioButton { Name = "UpperRadioButton", Text = first, Size = new Size(110, 22) };
+            m_Second = new RadioButton { Name = "LowerRadioButton", Text = second, Size = new Size(110, 22) };
             RangeLabel.Visible = false;
-            Controls.AddRange(new Control[] { m_First, m_Second });
+            var buttons = new FlowLayoutPanel { Name = "m_RadioButtonFlowLayout", Location = new Point(185, 0), Size = new Size(240, 26), WrapContents = false };
+            buttons.Controls.AddRange(new Control[] { m_First, m_Second });
+            var panel = new Panel { Name = "m_PanelFlowLayout", Dock = DockStyle.Fill };
+            panel.Controls.AddRange(new Control[] { PropertyLabel, buttons });
+            Controls.Add(panel);
             m_First.CheckedChanged += (sender, e) => Choose();
             m_Second.CheckedChanged += (sender, e) => Choose();
             ValueControl.TextChanged += (sender, e) => Show();
@@ -60,7 +65,7 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
         {
             INumericSymbolValue value = GetSymbolValue();
             if (value != null && (m_First.Checked || m_Second.Checked))
-                value.Value = m_First.Checked == m_FirstIsOne ? 1 : 0;
+                value.Value = m_First.Checked ? m_Values[0] : m_Values[1];
         }
 
         private void Show()
@@ -68,9 +73,8 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
             INumericSymbolValue value = GetSymbolValue();
             if (value == null || !value.Value.HasValue)
                 return;
-            bool one = value.Value.Value > 0;
-            m_First.Checked = one == m_FirstIsOne;
-            m_Second.Checked = one != m_FirstIsOne;
+            m_First.Checked = value.Value.Value == m_Values[0];
+            m_Second.Checked = value.Value.Value == m_Values[1];
         }
 
         protected override void OnBound()

@@ -166,7 +166,7 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
 
     /// <summary>An on/off property in a check box (the label is the check box's text); with a value property, the
     /// value's label and text box below it, enabled while the box is checked.</summary>
-    public class ControlledPropertyControl : AdvancedPropertyControl
+    public partial class ControlledPropertyControl : AdvancedPropertyControl
     {
         public ControlledPropertyControl(ISymbol property, string label)
             : this(property, label, null, null)
@@ -174,7 +174,7 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
         }
 
         public ControlledPropertyControl(ISymbol property, string label, ISymbol valueProperty, string valueLabel)
-            : base(property, string.Empty, new CheckBox { Text = label, Width = 300 })
+            : base(property, string.Empty, new CheckBox { Text = label, Width = 300, Name = "checkBoPropCtrl" })
         {
             PropertyLabel.Width = 0;
             ValueProperty = valueProperty;
@@ -285,7 +285,7 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls
         public static RadioButtonPropertyWithRangeLabelControl CreateRadioButtonPropertyWithLabelControl(ISymbol device, string propertyName, string label, string first, string second, bool firstIsOne)
         {
             ISymbol property = device == null ? null : device.Child(propertyName);
-            return property == null ? null : new RadioButtonPropertyWithRangeLabelControl(property, label, first, second, firstIsOne);
+            return property == null ? null : new RadioButtonPropertyWithRangeLabelControl(property, label, first, second, firstIsOne) { Name = propertyName };
         }
     }
 

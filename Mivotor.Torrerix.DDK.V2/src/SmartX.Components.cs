@@ -306,11 +306,11 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX.ShutdownComponen
     }
 
     /// <summary>The shutdown and standby of one device, under the given parent nodes.</summary>
-    public abstract class ShutdownStandbyDeviceBase : ShutdownStandbyComponentBase
+    public abstract partial class ShutdownStandbyDeviceBase
     {
         protected ShutdownStandbyDeviceBase(ISmartXPlugIn plugIn, ISymbol deviceSymbol, ISmartXSettingsNode shutdownParentNode, ISmartXSettingsNode standbyParentNode)
-            : base(plugIn)
         {
+            m_PlugIn = plugIn;
             DeviceSymbol = deviceSymbol;
             ShutdownParentNode = shutdownParentNode;
             StandbyParentNode = standbyParentNode;

@@ -25,7 +25,7 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
 namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
 {
     /// <summary>A command step; its parameters as one expression (e.g. "Position=Inject", or a Wait condition).</summary>
-    public interface ICommandStep : ISymbolStep
+    public partial interface ICommandStep : ISymbolStep
     {
         IParameterListExpression ParameterListExpression { get; }
     }
@@ -54,7 +54,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
     }
 
     /// <summary>What the editor hands a plug-in: its device and the three SmartX methods.</summary>
-    public interface ISmartXPlugIn
+    public partial interface ISmartXPlugIn
     {
         ISymbol Symbol { get; }
         string DriverID { get; }
@@ -96,6 +96,10 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         DCHardwareDevice,
         Column,
         HeaterCooler,
+        Device,
+        Selection,
+        SampleChanger = Sampler,
+        DIODE_ARRAY_DETECTOR_COMPATIBLE = VisUvVis,
     }
 
     /// <summary>The stages of a startup method, in the order they run.</summary>
@@ -107,8 +111,11 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         ExternalControl,
         OnActivateEnd,
         SetupEventsAndMetadata,
+        Startup,
         ModeSetup,
         FlowConditions,
+        SampleChanger,
+        Equilibration,
         Complete,
     }
 
@@ -117,17 +124,23 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
     {
         Standby,
         Shutdown,
+        Disable,
         Disconnect,
         RunStop,
         CoolDown,
         End,
     }
 
-    /// <summary>When a startup task runs: in every startup, or only when the instrument is controlled externally.</summary>
+    /// <summary>When a startup task runs: in every startup, or only when the instrument is controlled externally; the
+    /// other scopes name the part of the startup a task belongs to (it runs in every startup).</summary>
     public enum StartupScope
     {
         AllStages,
         ExternalControl,
+        OperationOnly,
+        StandbyRamp,
+        Device,
+        Always = AllStages,
     }
 
     /// <summary>The ID of a settings node: its device and a name unique for the device.</summary>
@@ -148,7 +161,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         }
     }
 
-    public interface ISmartXSettings
+    public partial interface ISmartXSettings
     {
         /// <summary>The node of a device (checked: the device takes part in the method).</summary>
         ISmartXDeviceNode RegisterDevice(DeviceCategory category, ISymbol device);
@@ -158,14 +171,14 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         ISmartXPropertyNode CreatePropertyNode(IProperty property, string displayName);
     }
 
-    public interface ISmartXSettingsNode
+    public partial interface ISmartXSettingsNode
     {
         string DisplayName { get; set; }
         string HelpText { get; set; }
         ISmartXNodeCollection Children { get; }
         /// <summary>Checked by the user; a child counts only while its parents are checked.</summary>
         bool Selected { get; set; }
-        /// <summary>Whether tasks of this node write steps: it and its parents are selected.</summary>
+        /// <summary>Whether tasks of this node write steps: it and its parents are selected and enabled.</summary>
         bool CanCreateSteps { get; }
         /// <summary>Raised when <see cref="Selected"/> changes.</summary>
         event EventHandler SelectedChanged;
@@ -210,7 +223,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         double? ValueAsDouble { get; }
     }
 
-    public interface ISmartXPropertyNode : ISmartXValueNode
+    public partial interface ISmartXPropertyNode : ISmartXValueNode
     {
         IProperty Property { get; }
     }
@@ -233,7 +246,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
         void Add(ISmartXTask task, DeviceCategory category, StartupScope scope);
     }
 
-    public class SmartXDefineStageArgs : EventArgs
+    public partial class SmartXDefineStageArgs : EventArgs
     {
         private readonly Action<string, MethodTime> m_Register;
 
@@ -275,7 +288,7 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX
     }
 
     /// <summary>The SmartX method being written.</summary>
-    public interface IEditSmartXMethod
+    public partial interface IEditSmartXMethod
     {
         /// <summary>The root of the symbol table: the devices and the system commands (Wait, Log, ...).</summary>
         ISymbol SymbolTable { get; }

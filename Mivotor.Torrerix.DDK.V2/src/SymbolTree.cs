@@ -45,9 +45,11 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
                 symbol.Parent = parentSymbol;
                 symbol.Type = type;
                 symbol.HelpText = element.GetAttribute("Description");
+                symbol.IsRampSyntax = string.Equals(element.GetAttribute("RampSyntax"), "true", StringComparison.OrdinalIgnoreCase);
                 AuditLevel level;
                 symbol.AuditLevel = Enum.TryParse(element.GetAttribute("Level").Split(',')[0].Trim(), out level) ? level : AuditLevel.Normal;
                 symbol.ChildList.AddRange(Children(element, symbol));
+                SymbolAttributes.Read(symbol, element);
                 yield return symbol;
             }
         }
@@ -58,9 +60,12 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
             {
                 case SymbolType.Channel:
                 case SymbolType.DeviceChannel:
+                case SymbolType.Detector:
                     return new Channel();
                 case SymbolType.Device:
                 case SymbolType.DeviceController:
+                case SymbolType.Module:
+                case SymbolType.Other:
                     return new Device();
                 case SymbolType.Struct:
                     return new Struct();
@@ -96,6 +101,7 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
             public SymbolType Type { get; set; }
             public AuditLevel AuditLevel { get; set; }
             public string HelpText { get; set; }
+            public bool IsRampSyntax { get; set; }
 
             public string Path
             {

@@ -19,6 +19,20 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
         SysController = System,
         /// <summary>A detector's spectrometer (UV/VIS) channel: a channel of the table.</summary>
         SpectrometerChannel = Channel,
+        /// <summary>An analog (signal) channel of a device, e.g. a pressure signal.</summary>
+        AnalogChannel = 10,
+        /// <summary>A device of the GC-2010 (005) grouped in the driver's plug-in folders: a device of the table.</summary>
+        PlugInFolder = Device,
+        /// <summary>A detector that is its own data channel (a Detector element: a device and a channel).</summary>
+        Detector = 11,
+        /// <summary>A module of an instrument (a GC's oven, inlet, detector ...): a device below the device.</summary>
+        Module = 12,
+        /// <summary>Another part of an instrument (an aux heater, timed events ...): a device below the device.</summary>
+        Other = 13,
+        /// <summary>A GC's inlet (083): a module of the GC.</summary>
+        GcSampleIntroductionDevice = Module,
+        /// <summary>A GC's detector (083): a detector element.</summary>
+        GcDetector = Detector,
     }
 
     /// <summary>The level from which a symbol is shown and audited; the scale of the driver's audit levels
@@ -37,6 +51,10 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
         Application = Normal,
         System = Advanced,
         ComSystem = Expert,
+        /// <summary>The level at which everything is shown and audited.</summary>
+        Full = Debug,
+        /// <summary>Below every level: nothing is left out.</summary>
+        None = -128,
     }
 
     /// <summary>One symbol of the tree the editor reads from the driver's symbol table.</summary>
@@ -53,6 +71,8 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
         /// <summary>The child of that name, or the descendant of a dotted path; null when there is none.</summary>
         ISymbol Child(string name);
         IEnumerable<ISymbol> ChildrenOfType(SymbolType type);
+        /// <summary>Whether the property may be programmed as a ramp in the method (the table's RampSyntax).</summary>
+        bool IsRampSyntax { get; }
     }
 
     public interface IDevice : ISymbol

@@ -10,7 +10,7 @@ namespace Mivotor.Torrerix.Discovery.Client
     /// this machine, or a URL) and the discovery service answering there from "DiscoveryService" (the type that
     /// speaks for it); a program's own appSettings win over the settings beside this assembly.
     /// </summary>
-    public sealed class DiscoveryAccess : IDiscoveryAccess
+    public sealed partial class DiscoveryAccess : IDiscoveryAccess
     {
         private const string LocationSetting = "DiscoveryLocation";
         private const string ServiceSetting = "DiscoveryService";
@@ -74,6 +74,7 @@ namespace Mivotor.Torrerix.Discovery.Client
                 m_Source = Uri.TryCreate(location, UriKind.Absolute, out url) && !url.IsFile
                     ? new DiscoverySource(FactoryType.Url, url.ToString())
                     : new DiscoverySource(FactoryType.Local, string.IsNullOrEmpty(location) ? Dns.GetHostName() : location);
+                m_Source.DefaultOrgUnit = ReadSetting(DefaultOrgUnitSetting) ?? string.Empty;
                 m_Service = Connect(ReadSetting(ServiceSetting), m_Source);
             }
         }

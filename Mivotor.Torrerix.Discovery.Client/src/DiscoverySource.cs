@@ -17,5 +17,10 @@ namespace Mivotor.Torrerix.Discovery.Client
         /// The URL of a <see cref="Client.FactoryType.Url"/> source, the host name of a local one.
         /// </summary>
         public string Path { get; private set; }
+
+        /// <summary>
+        /// The organizational unit of this computer's users when they name none; empty when there is none.
+        /// </summary>
+        public string DefaultOrgUnit { get; set; } = string.Empty;
     }
 }

@@ -12,7 +12,8 @@ namespace Mivotor.Torrerix.Instruments.Client
     {
         NotStarted,
         Running,
-        Completed
+        Completed,
+        Connected = Completed
     }
 
     public enum InstrumentRunState
@@ -42,6 +43,11 @@ namespace Mivotor.Torrerix.Instruments.Client
         /// The instrument controller PC.
         /// </summary>
         string ServerName { get; }
+
+        /// <summary>
+        /// The instrument's URI: "instrument://&lt;controller&gt;/&lt;instrument&gt;".
+        /// </summary>
+        Uri ApplicationUri { get; }
 
         InstrumentRunState RunState { get; }
 

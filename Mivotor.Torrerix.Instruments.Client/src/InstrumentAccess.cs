@@ -15,6 +15,20 @@ namespace Mivotor.Torrerix.Instruments.Client
     {
         private readonly object m_Sync = new object();
         private List<Instrument> m_Instruments = new List<Instrument>();
+        private readonly IDiscoveryAccess m_DiscoveryAccess;
+
+        public InstrumentAccess()
+            : this(DiscoveryAccess.Instance)
+        {
+        }
+
+        /// <summary>
+        /// Instruments of the controllers that <paramref name="discoveryAccess"/> names.
+        /// </summary>
+        public InstrumentAccess(IDiscoveryAccess discoveryAccess)
+        {
+            m_DiscoveryAccess = discoveryAccess ?? DiscoveryAccess.Instance;
+        }
 
         public event EventHandler InitializationComplete;
 
@@ -34,7 +48,7 @@ namespace Mivotor.Torrerix.Instruments.Client
             Task.Run(() =>
             {
                 var instruments = new List<Instrument>();
-                IInstrumentServerDirectory directory = DiscoveryAccess.Instance.GetService<IInstrumentServerDirectory>();
+                IInstrumentServerDirectory directory = m_DiscoveryAccess.GetService<IInstrumentServerDirectory>();
                 if (directory != null)
                 {
                     foreach (string serverName in directory.GetServerNames())
@@ -91,6 +105,8 @@ namespace Mivotor.Torrerix.Instruments.Client
             public string Name { get; }
 
             public string ServerName { get; }
+
+            public Uri ApplicationUri => new Uri("instrument://" + ServerName + "/" + Uri.EscapeDataString(Name));
 
             public InstrumentRunState RunState { get; private set; }
 

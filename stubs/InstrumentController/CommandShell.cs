@@ -40,8 +40,9 @@ namespace Stubs.InstrumentController
             "                                    texts and the driver's send/receive (closed after <seconds>)\n" +
             "  method [<seconds> [<path>=<value>]...]   open the method editor; with <seconds>: go through the wizard\n" +
             "                                    typing the values, finish, write the method steps, close after <seconds>\n" +
-            "  smartx [<seconds>] [external]     the SmartX editor: settings and steps of the smart startup (for external\n" +
-            "                                    control), shutdown and standby; with <seconds>: shown that long\n" +
+            "  smartx [<seconds>] [external] [step=<path>]...   the SmartX editor: settings and steps of the smart startup\n" +
+            "                                    (for external control), shutdown and standby, for a base method of those\n" +
+            "                                    steps; with <seconds>: shown that long\n" +
             "  collect <device> start|switch|end <tube>   the run's fraction collection: start a fraction in a tube,\n" +
             "                                    switch to a tube, end the fraction (a fraction collector's device)\n" +
             "  updates on|off                    show property values as the driver reports them\n" +

@@ -116,6 +116,7 @@ namespace Stubs.InstrumentController
                 m_Editor.AddPlugIn((IInitEditorPlugIn)Activator.CreateInstance(plugInType), m_DriverID, device);
             }
             m_Editor.InitializePages();
+            m_Editor.EnterDeviceViewSession();
             CreateForm();
             if (seconds.HasValue)
             {
@@ -234,13 +235,32 @@ namespace Stubs.InstrumentController
                 m_Print("method refused: " + refused);
                 return false;
             }
+            m_Editor.LeaveDeviceViewSession();
             m_Print("wizard finished; method steps:");
             string steps = m_Editor.Method.ToText();
             m_Print(steps.TrimEnd());
             Directory.CreateDirectory(Path.GetDirectoryName(MethodFile));
             File.WriteAllText(MethodFile, steps);
             m_Print("method written to " + MethodFile);
+            WriteMethodData();
             return true;
+        }
+
+        /// <summary>Writes what the plug-ins stored with the method besides its steps: each blob and each printable summary.</summary>
+        private void WriteMethodData()
+        {
+            foreach (KeyValuePair<string, byte[]> blob in m_Editor.Method.MethodData.Blobs)
+            {
+                string file = Path.Combine(Path.GetDirectoryName(MethodFile), blob.Key + ".blob");
+                File.WriteAllBytes(file, blob.Value);
+                m_Print(string.Format("method blob {0}: {1} bytes, written to {2}", blob.Key, blob.Value.Length, file));
+            }
+            foreach (IFormattedMethodData data in m_Editor.Method.MethodData.FormattedData)
+            {
+                string file = Path.Combine(Path.GetDirectoryName(MethodFile), data.Id.Key + ".xml");
+                File.WriteAllText(file, data.Data);
+                m_Print(string.Format("method summary {0} ({1}): written to {2}", data.Id.Key, data.LongName, file));
+            }
         }
 
         private void RunWizard(List<string[]> typed)
@@ -281,7 +301,9 @@ namespace Stubs.InstrumentController
         {
             foreach (Control control in parent.Controls)
             {
-                if (SymbolPathOf(control) == path)
+                // a page's own (unbound) control is typed into by its name (not a property control of the API, which is
+                // named after its property: its bound value control takes the value)
+                if (SymbolPathOf(control) == path || (SymbolPathOf(control) == null && !(control is Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls.AdvancedPropertyControl) && control.Name == path))
                 {
                     var checkBox = control as CheckBox;
                     var comboBox = control as ComboBox;

@@ -13,6 +13,7 @@ namespace Stubs.InstrumentController
     using System.Text;
     using System.Windows.Forms;
     using Mivotor.Torrerix.DDK.V2.Driver;
+    using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
     using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.SmartX;
     using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 
@@ -65,8 +66,9 @@ namespace Stubs.InstrumentController
 
         /// <summary>
         /// Builds the SmartX methods on the symbol table (with the values the running driver reported, when it runs);
-        /// "external" as an argument takes the startup for external control. With <paramref name="seconds"/> the
-        /// editor's window is shown for that many seconds.
+        /// "external" as an argument takes the startup for external control; "step=&lt;path&gt;" arguments make the base
+        /// method (the instrument method the SmartX methods are for) of steps of those symbols. With
+        /// <paramref name="seconds"/> the editor's window is shown for that many seconds.
         /// </summary>
         public void Run(string symbolTable, SymbolTable driverValues, int? seconds, IEnumerable<string> arguments)
         {
@@ -77,7 +79,8 @@ namespace Stubs.InstrumentController
                 return;
             }
             var editor = new SmartXEditor { ExternalControl = arguments.Contains("external") };
-            foreach (ISymbol device in SymbolTree.Load(symbolTable).Where(symbol => symbol.Type == SymbolType.Device))
+            var devices = SymbolTree.Load(symbolTable).Where(symbol => symbol.Type == SymbolType.Device).ToList();
+            foreach (ISymbol device in devices)
             {
                 if (driverValues != null)
                 {
@@ -90,6 +93,22 @@ namespace Stubs.InstrumentController
                 }
                 m_Print(string.Format("SmartX editor: {0} for {1}", plugInType.FullName, device.Path));
                 editor.AddPlugIn((IInitSmartXPlugIn)Activator.CreateInstance(plugInType), m_DriverID, device);
+            }
+            var steps = arguments.Where(argument => argument.StartsWith("step=", StringComparison.Ordinal)).Select(argument => argument.Substring(5)).ToList();
+            if (steps.Count > 0)
+            {
+                var baseMethod = new EditMethod(EditMode.Edit);
+                foreach (string path in steps)
+                {
+                    ISymbol symbol = devices.Select(device => path.StartsWith(device.Name + ".", StringComparison.Ordinal) ? device.Child(path.Substring(device.Name.Length + 1)) : null)
+                        .FirstOrDefault(found => found != null);
+                    if (symbol == null)
+                        m_Print("no symbol " + path);
+                    else
+                        baseMethod.GetFirstTimeStepOfStage(SeparationMethodStage.Default).SymbolSteps.Add(baseMethod.CreateStep(symbol, null));
+                }
+                editor.BaseMethod = baseMethod;
+                m_Print("base method: " + string.Join(", ", steps));
             }
             var text = new StringBuilder();
             foreach (var part in new[] { Tuple.Create("startup", (ISmartX)editor.Startup), Tuple.Create("shutdown", (ISmartX)editor.Shutdown), Tuple.Create("standby", (ISmartX)editor.Standby) })

@@ -45,6 +45,10 @@ namespace Stubs.Servers
             {
                 return (T)(object)new InstrumentControllers();
             }
+            if (typeof(T) == typeof(IClientRegistry))
+            {
+                return (T)(object)ClientRegistry.Instance;
+            }
             return null;
         }
     }

@@ -58,7 +58,7 @@ namespace Stubs.Servers
             {
                 return null;
             }
-            return new Sequence(Enumerable.Range(1, (int?)sequence.Attribute("Injections") ?? 0).Select(number => (IInjection)new Injection("Injection " + number)).ToList());
+            return new Sequence(uri, Enumerable.Range(1, (int?)sequence.Attribute("Injections") ?? 0).Select(number => (IInjection)new Injection("Injection " + number)).ToList());
         }
 
         private static XElement ReadList()
@@ -68,12 +68,81 @@ namespace Stubs.Servers
 
         private sealed class Sequence : ISequence
         {
-            public Sequence(IList<IInjection> injections)
+            private bool m_Locked;
+
+            public Sequence(Uri url, IList<IInjection> injections)
             {
+                Url = url;
                 Injections = injections;
             }
 
             public IList<IInjection> Injections { get; }
+
+            public event EventHandler<DataItemCommittedEventArgs> Committed
+            {
+                add { }
+                remove { }
+            }
+
+            public Guid Id
+            {
+                get { return new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(Url.AbsoluteUri))); }
+            }
+
+            public string Name
+            {
+                get { return Uri.UnescapeDataString(Url.Segments.Last().TrimEnd('/')); }
+            }
+
+            public Uri Url { get; }
+
+            public IParentItem Parent
+            {
+                get { return null; }
+            }
+
+            public IDataSource DataSource
+            {
+                get { return null; }
+            }
+
+            public bool Locked
+            {
+                get { return m_Locked; }
+            }
+
+            public IEnumerable<IDataItem> Children
+            {
+                get { return Enumerable.Empty<IDataItem>(); }
+            }
+
+            public Uri InstrumentUri
+            {
+                get { return null; }
+            }
+
+            public IReportDefinition PreferredReportDefinition { get; set; }
+
+            public bool DisplayingImportedResults
+            {
+                get { return false; }
+            }
+
+            public void Reload()
+            {
+            }
+
+            public void LockRecursive()
+            {
+                m_Locked = true;
+            }
+
+            public bool TryReleaseRecursiveLock()
+            {
+                bool wasLocked = m_Locked;
+                m_Locked = false;
+                return wasLocked;
+            }
         }
 
         private sealed class Injection : IInjection

@@ -9,5 +9,10 @@ namespace Stubs.Servers
         {
             return new LicenseInfo(LicenseError.NotGranted);
         }
+
+        public LicenseManagementInformation GetInformation(LicenseManagementInformationRequest request)
+        {
+            return new LicenseManagementInformation(null);
+        }
     }
 }

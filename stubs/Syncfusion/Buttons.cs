@@ -35,8 +35,16 @@ namespace Syncfusion.Windows.Forms.Tools
         Metro
     }
 
-    public class RadioButtonAdv : RadioButton
+    public class RadioButtonAdv : RadioButton, System.ComponentModel.ISupportInitialize
     {
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
+
         /// <summary>Raised when Checked changes.</summary>
         public event EventHandler CheckChanged;
 
@@ -59,8 +67,16 @@ namespace Syncfusion.Windows.Forms.Tools
         }
     }
 
-    public class CheckBoxAdv : CheckBox
+    public class CheckBoxAdv : CheckBox, System.ComponentModel.ISupportInitialize
     {
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
+
         public bool ThemesEnabled { get; set; }
     }
 }

@@ -6,18 +6,41 @@ using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class TextBoxExt : TextBox
+    public class TextBoxExt : TextBox, System.ComponentModel.ISupportInitialize
     {
         public Color BorderColor { get; set; }
+
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
     }
 
-    public class MaskedEditBox : TextBox
+    public class MaskedEditBox : TextBox, System.ComponentModel.ISupportInitialize
     {
         public Color BorderColor { get; set; }
+
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
     }
 
-    public class ComboBoxAdv : ComboBox
+    public class ComboBoxAdv : ComboBox, System.ComponentModel.ISupportInitialize
     {
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
     }
 
     public class NumericUpDownExt : NumericUpDown

@@ -7,8 +7,16 @@ using Syncfusion.Drawing;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class SplitContainerAdv : SplitContainer
+    public class SplitContainerAdv : SplitContainer, System.ComponentModel.ISupportInitialize
     {
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
+
         private readonly SplitterPanelAdv m_Panel1 = new SplitterPanelAdv();
         private readonly SplitterPanelAdv m_Panel2 = new SplitterPanelAdv();
 

@@ -54,8 +54,16 @@ namespace Syncfusion.Windows.Forms.Tools
         internal TabControlAdv Owner { get; set; }
     }
 
-    public class TabControlAdv : TabControl
+    public class TabControlAdv : TabControl, System.ComponentModel.ISupportInitialize
     {
+        void System.ComponentModel.ISupportInitialize.BeginInit()
+        {
+        }
+
+        void System.ComponentModel.ISupportInitialize.EndInit()
+        {
+        }
+
         // Every page in the order it was added, shown or not.
         private readonly List<TabPageAdv> m_Pages = new List<TabPageAdv>();
         private bool m_Syncing;

@@ -44,3 +44,64 @@ int WideCharToMultiByte(unsigned int codePage, unsigned int flags, const uint16_
     }
     return total;
 }
+
+/* Page-file-backed file mappings, which part 012's ScansetPipeline keeps its scanset cache in (its .dll.config,
+ * Norrato.TOFDS.dll.config, maps kernel32.dll here):
+ *   GetSystemInfo - only the page size and the allocation granularity (64-bit SYSTEM_INFO layout) are filled.
+ *   CreateFileMapping - only a mapping of the paging file (hFile = INVALID_HANDLE_VALUE): anonymous shared memory
+ *   of the size asked; the handle is the mapping's record. MapViewOfFile gives the memory at the offset;
+ *   UnmapViewOfFile leaves it to the mapping; CloseHandle of a mapping frees it. */
+#include <sys/mman.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef struct { void *base; size_t size; } mapping_t;
+
+void GetSystemInfo(unsigned char *info)
+{
+    memset(info, 0, 48);
+    *(uint32_t *)(info + 4) = 4096;
+    *(uint32_t *)(info + 40) = 65536;
+}
+
+void *CreateFileMapping(intptr_t file, void *attributes, uint32_t protect, uint32_t sizeHigh, uint32_t sizeLow, const uint16_t *name)
+{
+    mapping_t *m;
+    size_t size = ((size_t)sizeHigh << 32) | sizeLow;
+    (void)attributes; (void)protect; (void)name;
+    if (file != -1 || size == 0)
+        return NULL;
+    m = malloc(sizeof(mapping_t));
+    if (m == NULL)
+        return NULL;
+    m->base = mmap(NULL, size, PROT_READ | PROT_WRITE, MAP_SHARED | MAP_ANONYMOUS, -1, 0);
+    if (m->base == MAP_FAILED) {
+        free(m);
+        return NULL;
+    }
+    m->size = size;
+    return m;
+}
+
+void *MapViewOfFile(mapping_t *m, uint32_t access, uint32_t offsetHigh, uint32_t offsetLow, uint32_t count)
+{
+    size_t offset = ((size_t)offsetHigh << 32) | offsetLow;
+    (void)access;
+    if (m == NULL || offset + count > m->size)
+        return NULL;
+    return (char *)m->base + offset;
+}
+
+int UnmapViewOfFile(void *address)
+{
+    return address != NULL;
+}
+
+void *CloseHandle(mapping_t *m)
+{
+    if (m == NULL)
+        return NULL;
+    munmap(m->base, m->size);
+    free(m);
+    return (void *)1;
+}

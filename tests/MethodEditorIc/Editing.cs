@@ -18,9 +18,12 @@ namespace MethodEditorIc.Tests
         public readonly MethodEditor Editor = new MethodEditor(EditMode.Wizard);
         public readonly ISymbol Device;
 
-        public Editing(IInitEditorPlugIn plugIn, string driverID, string file)
+        /// <param name="mode">the value the device's Mode property reports, when given</param>
+        public Editing(IInitEditorPlugIn plugIn, string driverID, string file, string mode = null)
         {
             Device = SymbolTree.Load(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Editing).Assembly.Location), "SymbolTables", file))).Single();
+            if (mode != null)
+                SymbolTree.SetValue(Device.Child("Mode"), mode);
             Editor.AddPlugIn(plugIn, driverID, Device);
             Editor.InitializePages();
         }

@@ -199,8 +199,6 @@ namespace Norrato.TOFDS.Common
                 for (int j = 0; j < order + 1; j++)
                 {
                     double dblFit = 0;
-                    // Weights are applied only on the diagonal; off-diagonal sums are unweighted,
-                    // so A equals the weighted normal matrix only when every weight is 1.
                     if (i == j)
                     {
                         for (int k = 0; k < arrx.Length; k++)
@@ -212,7 +210,7 @@ namespace Norrato.TOFDS.Common
                     {
                         for (int k = 0; k < arrx.Length; k++)
                         {
-                            dblFit = dblFit + Math.Pow(arrx[k], i + j);
+                            dblFit = dblFit + arrW[k] * Math.Pow(arrx[k], i + j);
                         }
                     }
 
@@ -232,14 +230,13 @@ namespace Norrato.TOFDS.Common
 
             if (bThroughOrigin)
             {
-                // Through the origin, row 0 (the constant term) is dropped, which leaves order
-                // rows but still order+1 columns.
-                double[,] A1 = Table(0, order, order + 1);
+                // Through the origin, row and column 0 (the constant term) are dropped.
+                double[,] A1 = Table(0, order, order);
                 for (int j = 1; j <= order; j++)
                 {
-                    for (int k = 0; k <= order; k++)
+                    for (int k = 1; k <= order; k++)
                     {
-                        A1[j - 1, k] = A[j, k];
+                        A1[j - 1, k - 1] = A[j, k];
                     }
                 }
                 double[] b1 = new double[order];
@@ -266,12 +263,10 @@ namespace Norrato.TOFDS.Common
 
             if (bThroughOrigin)
             {
-                // The coefficients are filled as x2[j] = b[j+1]; for j = order this reads
-                // b[order], one past the end of the shortened b, and throws.
                 double[] x2 = new double[order + 1];
                 for (int j = 1; j <= order; j++)
                 {
-                    x2[j] = b[j + 1];
+                    x2[j] = x[j - 1];
                 }
                 x2[0] = 0;
                 x = x2;

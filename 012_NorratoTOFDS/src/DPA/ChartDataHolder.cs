@@ -8,6 +8,7 @@ using System.Data;
 
 
 using Norrato.TOFDS.GlobalObject;
+using Norrato.TOFDS.Interop;
 
 namespace Norrato.TOFDS.DPA
 {

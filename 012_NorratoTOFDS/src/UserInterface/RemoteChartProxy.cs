@@ -1795,7 +1795,7 @@ namespace Norrato.TOFDS.UserInterface
                 cdRes = new ChartData();
             return cdRes;
         }
-        public ChartData GetChartData(Norrato.TOFDS.DetectionType peakDetector, IntegrationBaseLine blType, int iFlavour, double dRT)
+        public ChartData GetChartData(Norrato.TOFDS.Interop.DetectionType peakDetector, IntegrationBaseLine blType, int iFlavour, double dRT)
         {
             ChartData cdRes = null;
             object[] oArr = TransmitCommand(false, "GetChartData3", peakDetector, blType, iFlavour, dRT);

@@ -58,9 +58,9 @@ namespace Mivotor.Torrerix.Shell.Properties {
             }
         }
         
-        internal static global::System.Drawing.Bitmap Chromeleon7Logo {
+        internal static global::System.Drawing.Bitmap Torrerix7Logo {
             get {
-                object obj = ResourceManager.GetObject("Chromeleon7Logo", resourceCulture);
+                object obj = ResourceManager.GetObject("Torrerix7Logo", resourceCulture);
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
@@ -645,9 +645,9 @@ namespace Mivotor.Torrerix.Shell.Properties {
             }
         }
         
-        internal static string StartAnotherChromeleon {
+        internal static string StartAnotherTorrerix {
             get {
-                return ResourceManager.GetString("StartAnotherChromeleon", resourceCulture);
+                return ResourceManager.GetString("StartAnotherTorrerix", resourceCulture);
             }
         }
         

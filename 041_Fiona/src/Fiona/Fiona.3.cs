@@ -10,7 +10,7 @@ using DBAccess;
 using IO = System.IO;
 using System.Linq;
 using System.Web;
-using Fiona.Chromeleon;
+using Fiona.Torrerix;
 using SIEVE.ControlLibrary.Annotators;
 using System.Reflection;
 using BRInflatables;

@@ -21,7 +21,7 @@ using Syncfusion.Windows.Forms.Diagram.Automation;
 using SIEVE.Commons.ComponentDetailNet;
 using Connection;
 using System.Xml.XPath;
-using Fiona.Chromeleon;
+using Fiona.Torrerix;
 
 namespace Fiona
 {

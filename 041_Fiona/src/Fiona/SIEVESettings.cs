@@ -4,8 +4,7 @@ namespace Fiona
 	using System.Drawing;
 	using System.Windows.Forms;
 	using SIEVE.Data;
-	using Fiona;
-	using Fiona.Properties;
+	using global::Fiona.Properties;
 	/// <summary>
 	/// Summary description for Settings.
 	/// </summary>
@@ -49,7 +48,7 @@ namespace Fiona
 			InitializeComponent();
 			// SEQUESTEXE must be read before checkBoxSeq is set, because setting Checked raises
 			// OnCheckSeqChanged, which overwrites this combo text.
-			this.comboBoxAdvSeq.Text = Fiona.Properties.Settings.Default.SEQUESTEXE;
+			this.comboBoxAdvSeq.Text = global::Fiona.Properties.Settings.Default.SEQUESTEXE;
 			if (this.comboBoxAdvSeq.Text.Equals("LOCAL"))
 				this.checkBoxSeq.Checked = false;
 			else
@@ -60,19 +59,19 @@ namespace Fiona
 			this.checkBoxSeq.Checked = false;
 			// Convert.ToDecimal in the CPUs setter throws if CPUS is not numeric, and the
 			// NumericUpDown throws for values outside 1 to 16.
-			this.CPUs = Fiona.Properties.Settings.Default.CPUS.ToString();
-			this.IsSmooth = (Fiona.Properties.Settings.Default.SMOOTH ? "1" : "0");
+			this.CPUs = global::Fiona.Properties.Settings.Default.CPUS.ToString();
+			this.IsSmooth = (global::Fiona.Properties.Settings.Default.SMOOTH ? "1" : "0");
 			
-			this.WorkPath = Fiona.Properties.Settings.Default.WORKPATH;
-			this.ParamPath = Fiona.Properties.Settings.Default.PARAMPATH;
-			this.RawPath = Fiona.Properties.Settings.Default.RAWPATH;
+			this.WorkPath = global::Fiona.Properties.Settings.Default.WORKPATH;
+			this.ParamPath = global::Fiona.Properties.Settings.Default.PARAMPATH;
+			this.RawPath = global::Fiona.Properties.Settings.Default.RAWPATH;
 
 			this.numericUpDownCPUs.Visible = false;
 
 			// Bool settings are passed through the "1"/"0" string form that the properties expect;
 			// any other string reads as false.
-			this.ChemSpiderProxy = (Fiona.Properties.Settings.Default.USEPROXY ? "1" : "0");
-			this.ChemSpiderProxyURL = Fiona.Properties.Settings.Default.PROXYURL;
+			this.ChemSpiderProxy = (global::Fiona.Properties.Settings.Default.USEPROXY ? "1" : "0");
+			this.ChemSpiderProxyURL = global::Fiona.Properties.Settings.Default.PROXYURL;
 
 
 		}

@@ -7,6 +7,7 @@ using Brimerel.GCMS.ExtensionMethods;
 using Brimerel.GCMS.GC;
 using Brimerel.GCMS.Data;
 using Brimerel.GCMS.Hermes;
+using PhysicalQuantity = Brimerel.GCMS.Data.PhysicalQuantity;
 
 namespace Brimerel.GCMS.Hermes.Controls.Method
 {

@@ -22,7 +22,8 @@ namespace Norrato.TOFDS.GlobalObject
         ExcludePeak = 128,
         IncludePeak = 256,
         IntegratorOff = 512,
-        RemoveIncludeExclude = 1024
+        RemoveIncludeExclude = 1024,
+        ocPartialRightPeak = 2048
     }
     
     /// <summary>

@@ -1,3 +1,4 @@
+using Norrato.TOFDS.Interop;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

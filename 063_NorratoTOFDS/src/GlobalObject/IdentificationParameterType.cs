@@ -12,5 +12,6 @@ namespace Norrato.TOFDS.GlobalObject
         IonRatio = 1,
         Known = 2,
         Group = 3,
+        None = Unknown,
     }
 }

@@ -13,5 +13,6 @@ namespace Norrato.TOFDS.GlobalObject
         Modulator = 64,
         GC = 128,
         MassSpectrometer = 2048,
+        NONE = None,
     }
 }

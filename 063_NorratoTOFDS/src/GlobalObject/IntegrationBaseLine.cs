@@ -18,5 +18,7 @@ namespace Norrato.TOFDS.GlobalObject
         FreeWithPerpendicular = 7,
         Free = 8,
         XAxisFixed = 9,
+        Center_Straight_Auto = 10,
+        ocNaturalBaseline = Natural,
     } ;
 }

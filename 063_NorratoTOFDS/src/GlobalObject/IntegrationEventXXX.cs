@@ -1,3 +1,4 @@
+using Norrato.TOFDS.Interop;
 namespace Norrato.TOFDS.GlobalObject
 {
     using System;

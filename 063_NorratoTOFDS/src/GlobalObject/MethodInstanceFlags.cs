@@ -15,5 +15,6 @@ namespace Norrato.TOFDS.GlobalObject
         RestartedSequence = 8,
         AlwaysModified = 16,
         UseInstruments = 32,
+        IAM = 64,
     }
 }

@@ -14,5 +14,7 @@ namespace Norrato.TOFDS.GlobalObject
         SubPeakEndMoved = 3,
         FreeBaseLine = 4,
         FreeBaseLineWithPerpendiculars = 5,
+        Merge = 6,
+        NonMerge = 7,
     }
 }

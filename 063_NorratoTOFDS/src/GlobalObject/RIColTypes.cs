@@ -11,5 +11,7 @@ namespace Norrato.TOFDS.GlobalObject
     SemiNonPolar = 0,
     NonPolar = 1,
     Polar = 2,
+        Standard = SemiNonPolar,
+        Normal = NonPolar,
   } ;
 }

@@ -54,5 +54,9 @@ namespace Norrato.TOFDS.GlobalObject
         /// </summary>
         NoLog = 0x00000100,
         NoProt = 0x00000200,
+        NoFileCache = 0x00000400,
+        Active = 0x00000800,
+        NONE = None, PASSTHROUGH = Passthrough, CHARTHIDDEN = HideChart, FORCESD02 = ForceSD02, FORCESD03 = ForceSD03,
+        METHODDESIGNER = MethodDesign, FORCE32ONLY = Index32Bit, NOLOG = NoLog, NOPROT = NoProt, NOFILECACHE = NoFileCache, ACTIVE = Active,
     }
 }

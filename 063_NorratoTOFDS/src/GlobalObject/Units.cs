@@ -38,5 +38,11 @@ namespace Norrato.TOFDS.GlobalObject
         FarenheitPerMinute = 65,
         KelvinPerMinute = 66,
         DegreeCelsiusPerSecond = 67,
+        VolumeFlow = Flow,
+        Presure = Pressure,
+        bar = 24,
+        GasVelocity = 43,
+        Percent = Percentage,
+        Mass = 55,
     } ;
 }

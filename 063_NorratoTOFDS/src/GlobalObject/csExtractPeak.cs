@@ -1,3 +1,4 @@
+using Norrato.TOFDS.Interop;
 using System;
 
 namespace Norrato.TOFDS.GlobalObject

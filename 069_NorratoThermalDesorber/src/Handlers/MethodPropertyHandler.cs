@@ -1789,7 +1789,7 @@ namespace Norrato.ThermalDesorber.Handlers
 
             // Only doubles with no known Chromeleon unit and a name in the table are changed. All
             // others keep what Bonanza reported.
-            foreach (var mpe in Properties.MethodPropertyEntries.Where(e => e.ChromeleonUnit == CmHelpers.UnitConversion.PhysUnitEnum.Unknown && e.Type == PropertyType.Double))
+            foreach (var mpe in Properties.MethodPropertyEntries.Where(e => e.ChromeleonUnit == CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Unknown && e.Type == PropertyType.Double))
             {
                 if (definedUnits.ContainsKey(mpe.ChromeleonName))
                 {
@@ -1810,7 +1810,7 @@ namespace Norrato.ThermalDesorber.Handlers
             {
                 mpe.ChromeleonName = "MinCarrierPressure";
 
-                if (mpe.BonanzaUnit == CmHelpers.UnitConversion.PhysUnitEnum.Unknown)
+                if (mpe.BonanzaUnit == CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Unknown)
                     mpe.UpdateUnit("psi", Driver.Config.SelectedPressureUnit);
 
                 Properties.AddOrUpdate(mpe);

@@ -6,9 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Norrato.TOFDS.Instrument;
-using Norrato.ThermalDesorber.Commands;
 using System.Globalization;
-using Norrato.ThermalDesorber.Poller;
 
 namespace Norrato.ThermalDesorber.Handlers
 {

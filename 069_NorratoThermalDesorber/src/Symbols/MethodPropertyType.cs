@@ -7,5 +7,6 @@ namespace Norrato.ThermalDesorber.Symbols
     {
         Standard = 0,
         CustomVariableReference = 1,
+        Method = Standard,
     }
 }

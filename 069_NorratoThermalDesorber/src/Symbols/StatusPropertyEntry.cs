@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using CmHelpers.UnitConversion;
+using static CmHelpers.UnitConversion;
 using Norrato.ThermalDesorber.Properties;
 using Norrato.TOFDS.Instrument;
 

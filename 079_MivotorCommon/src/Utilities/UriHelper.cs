@@ -7,7 +7,7 @@ namespace Mivotor.Common.Utilities
     /// <summary>
     /// Host names and URIs as the programs compare them.
     /// </summary>
-    public static class UriHelper
+    public static partial class UriHelper
     {
         /// <summary>
         /// The URI options that the program's instrumentation configuration gives; null when it

@@ -17,6 +17,22 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
             m_Features = new HashSet<string>(features ?? new string[0], StringComparer.OrdinalIgnoreCase);
         }
 
+        /// <summary>
+        /// The licences of the set.
+        /// </summary>
+        public IEnumerable<string> LicenseIds
+        {
+            get { return m_Features; }
+        }
+
+        /// <summary>
+        /// How many of the licence <paramref name="licenseId"/> the set holds: 1 when it holds it, else 0.
+        /// </summary>
+        public int this[string licenseId]
+        {
+            get { return m_Features.Contains(licenseId) ? 1 : 0; }
+        }
+
         public IEnumerator<string> GetEnumerator()
         {
             return m_Features.GetEnumerator();

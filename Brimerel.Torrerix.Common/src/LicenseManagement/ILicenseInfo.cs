@@ -1,3 +1,5 @@
+using System;
+
 namespace Brimerel.Torrerix.Common.LicenseManagement
 {
     /// <summary>
@@ -6,5 +8,16 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
     public interface ILicenseInfo
     {
         LicenseError LicenseError { get; }
+
+        LicenseMode Mode { get; }
+
+        /// <summary>The licences granted, with their counts.</summary>
+        FeatureSet GrantedLicense { get; }
+
+        bool CanExpire { get; }
+
+        DateTimeOffset? ExpirationDate { get; }
+
+        DateTimeOffset? SubscriptionExpirationDate { get; }
     }
 }

@@ -10,5 +10,10 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
         /// <paramref name="standalone"/> asks in its own name.
         /// </summary>
         ILicenseInfo RequestLicense(string userIdentification, FeatureSet requestedFeatures, bool standalone);
+
+        /// <summary>
+        /// The licences the server holds.
+        /// </summary>
+        LicenseManagementInformation GetInformation(LicenseManagementInformationRequest request);
     }
 }

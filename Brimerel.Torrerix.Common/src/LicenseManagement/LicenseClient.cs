@@ -30,5 +30,22 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
             }
             return server.RequestLicense(userIdentification, requestedFeatures, m_Standalone);
         }
+
+        public ILicenseInfo GetLicense(string userIdentification, FeatureSet requestedFeatures, bool startup)
+        {
+            return GetLicense(userIdentification, requestedFeatures);
+        }
+
+        public LicenseManagementInformation GetInformation(LicenseManagementInformationRequest request)
+        {
+            ILicenseServer server = DiscoveryAccess.Instance.GetService<ILicenseServer>();
+            if (server == null)
+            {
+                throw new LicenseException("No licence server is available.");
+            }
+            return server.GetInformation(request);
+        }
+
+        public event System.EventHandler LicenseChanged;
     }
 }

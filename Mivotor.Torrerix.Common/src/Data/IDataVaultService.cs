@@ -17,9 +17,14 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A sequence of the data vault: the injections it runs.
     /// </summary>
-    public interface ISequence
+    public interface ISequence : IParentItem
     {
         IList<IInjection> Injections { get; }
+        Uri InstrumentUri { get; }
+        IReportDefinition PreferredReportDefinition { get; set; }
+        bool DisplayingImportedResults { get; }
+        void LockRecursive();
+        bool TryReleaseRecursiveLock();
     }
 
     public interface IInjection

@@ -9,7 +9,7 @@ namespace Mivotor.Torrerix.Data
     /// it works on items and makes it its <see cref="Current"/> cache (each thread has its own);
     /// disposing it on that thread ends it as the current cache.
     /// </summary>
-    public class ItemCache : IDisposable
+    public partial class ItemCache : IDisposable
     {
         [ThreadStatic]
         private static ItemCache s_Current;

@@ -39,6 +39,15 @@ namespace Mivotor.Torrerix.Help
             return HtmlHelp(handle, GetHelpFile(), (int)HtmlHelpCommand.HH_HELP_CONTEXT, (int)topicId);
         }
 
+        /// <summary>
+        /// Opens the help at its index.
+        /// </summary>
+        public bool DisplayIndex(IWin32Window owner)
+        {
+            IntPtr handle = owner != null ? owner.Handle : IntPtr.Zero;
+            return HtmlHelp(handle, GetHelpFile(), (int)HtmlHelpCommand.HH_DISPLAY_INDEX, 0);
+        }
+
         private string GetHelpFile()
         {
             foreach (CultureInfo culture in new[] { CultureInfo.CurrentUICulture, CultureInfo.InstalledUICulture })

@@ -3,7 +3,7 @@ namespace Mivotor.Torrerix.Common.UserProfiles
     /// <summary>
     /// Settings of the user's session that the programs share.
     /// </summary>
-    public static class UserProfiles
+    public static partial class UserProfiles
     {
         private static volatile bool s_ServiceMode;
 

@@ -17,5 +17,10 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
         /// Minutes without input after which a client locks itself; 0 for never.
         /// </summary>
         public int ClientLockingDuration { get; private set; }
+
+        /// <summary>
+        /// Minutes of inactivity after which a console closes itself; 0: never.
+        /// </summary>
+        public int ConsoleClosingDuration { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
     /// A user known to user management.
     /// </summary>
     [Serializable]
-    public sealed class User
+    public sealed partial class User
     {
         public User(string name, string fullName)
         {

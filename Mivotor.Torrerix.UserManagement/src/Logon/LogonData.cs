@@ -12,7 +12,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
     /// The logon of this program: which program it is, who is logged on, the policies and the user's profile.
     /// The user-management server is the one that discovery names.
     /// </summary>
-    public static class LogonData
+    public static partial class LogonData
     {
         private const string ProfileSettingElement = "ProfileSetting";
 
@@ -44,6 +44,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
                     return s_GlobalLogonUserData;
                 }
             }
+            set { SetLoggedOnUser(value, null); }
         }
 
         public static bool IsLoggedOn

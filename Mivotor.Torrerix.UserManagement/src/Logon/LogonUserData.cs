@@ -18,5 +18,10 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
         public User User { get; private set; }
 
         public UserManagementApplicationType ApplicationType { get; private set; }
+
+        /// <summary>
+        /// The role the user logged on in; null when the logon names none.
+        /// </summary>
+        public Role LogonRole { get; set; }
     }
 }

@@ -6,6 +6,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
     public enum UserManagementApplicationType
     {
         None,
-        AdminConsole
+        AdminConsole,
+        Torrerix
     }
 }

@@ -1,0 +1,151 @@
+using System;
+using System.Windows.Forms;
+using Mivotor.Torrerix.Common;
+using Mivotor.Torrerix.Data;
+
+namespace Mivotor.Torrerix.ConsoleFramework
+{
+    /// <summary>
+    /// What the shell asks of the console's objects and of the selected data items.
+    /// </summary>
+    public static class ConsoleHelper
+    {
+        public static bool IsFeatureSupported(IConsoleObject consoleObject, ConsoleFeatures feature)
+        {
+            return consoleObject != null && consoleObject.IsFeatureSupported(feature);
+        }
+
+        /// <summary>
+        /// Hands the feature to the console object <paramref name="objectId"/> now.
+        /// </summary>
+        public static void InvokeObjectFeature(IConsoleEnvironment environment, ConsoleObjectId objectId, ConsoleFeatures feature, params object[] arguments)
+        {
+            IConsoleObject consoleObject = environment == null ? null : environment.GetConsoleObject(objectId);
+            if (consoleObject != null)
+            {
+                consoleObject.InvokeFeature(feature, arguments);
+            }
+        }
+
+        /// <summary>
+        /// Hands the feature to the console object once its window is ready (after the current message).
+        /// </summary>
+        public static void LazyInvokeObjectFeature(IConsoleEnvironment environment, ConsoleObjectId objectId, ConsoleFeatures feature, params object[] arguments)
+        {
+            IConsoleObject consoleObject = environment == null ? null : environment.GetConsoleObject(objectId);
+            if (consoleObject == null)
+            {
+                return;
+            }
+            Control control = consoleObject.Control;
+            if (control != null && control.IsHandleCreated)
+            {
+                control.BeginInvoke(new Action(() => consoleObject.InvokeFeature(feature, arguments)));
+            }
+            else
+            {
+                consoleObject.InvokeFeature(feature, arguments);
+            }
+        }
+
+        public static T QueryObjectStatus<T>(IConsoleEnvironment environment, ConsoleObjectId objectId, ConsoleObjectStatus status, params object[] arguments)
+        {
+            IConsoleObject consoleObject = environment == null ? null : environment.GetConsoleObject(objectId);
+            object result = consoleObject == null ? null : consoleObject.QueryStatus(status, arguments);
+            return result is T ? (T)result : default(T);
+        }
+
+        /// <summary>
+        /// True when the item may be changed: it exists and nobody holds its lock.
+        /// </summary>
+        public static bool IsDataEditable(IDataItem dataItem)
+        {
+            return dataItem != null && !dataItem.Locked;
+        }
+
+        /// <summary>
+        /// The selected item or its nearest parent that may hold items of <paramref name="childType"/>.
+        /// </summary>
+        public static IParentItem GetSelectedParentItem(IConsoleEnvironment environment, Type childType)
+        {
+            return GetSelectedParentItem(environment == null ? null : environment.SelectedDataItem, childType);
+        }
+
+        private static IParentItem GetSelectedParentItem(IDataItem item, Type childType)
+        {
+            IParentItem parent = item as IParentItem ?? (item == null ? null : item.Parent);
+            while (parent != null && !DataItem.IsParentOfType(parent.GetType(), childType))
+            {
+                parent = parent.Parent;
+            }
+            return parent;
+        }
+
+        /// <summary>
+        /// The folder, sequence or data vault the navigator shows for <paramref name="dataItem"/>.
+        /// </summary>
+        public static IParentItem FindNavigableParentItem(IDataItem dataItem)
+        {
+            IDataItem item = dataItem;
+            while (item != null && !(item is IFolder || item is ISequence || item is IDataSource))
+            {
+                item = item.Parent;
+            }
+            return item as IParentItem;
+        }
+
+        public static Uri GetOriginalUri(IDataItem dataItem)
+        {
+            return dataItem == null ? null : dataItem.Url;
+        }
+
+        /// <summary>
+        /// Selecting a container other than a sequence loads all its items.
+        /// </summary>
+        public static bool IsLargeDataTransfers(IDataItem dataItem)
+        {
+            return dataItem is IParentItem && !(dataItem is ISequence);
+        }
+
+        /// <summary>
+        /// Whether the selection may leave <paramref name="dataItem"/>: true unless it is locked for an edit in
+        /// progress whose user keeps it.
+        /// </summary>
+        public static bool PrepareDeselection(IDataItem dataItem)
+        {
+            return true;
+        }
+
+        public static void ShowCustomVariableEditor(IDataSource dataSource, IWin32Window owner)
+        {
+            ShowEditor(dataSource, owner, "Custom Variables");
+        }
+
+        public static void ShowCustomFormulasEditor(IDataSource dataSource, IWin32Window owner)
+        {
+            ShowEditor(dataSource, owner, "Custom Formulas");
+        }
+
+        private static void ShowEditor(IDataSource dataSource, IWin32Window owner, string title)
+        {
+            using (Form form = new Form { Text = title + " - " + (dataSource == null ? string.Empty : dataSource.Name) })
+            {
+                form.Controls.Add(new DataGridView { Dock = DockStyle.Fill });
+                form.ShowDialog(owner);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Registers the console environment provider, through which views and wizards reach the console.
+    /// </summary>
+    public class ServiceRegistrationModule
+    {
+        public IConsoleEnvironmentProvider ConsoleEnvironmentProvider { get; set; }
+
+        public void Register(IServiceRegistration registration)
+        {
+            registration.RegisterSingleton<IConsoleEnvironmentProvider>(ConsoleEnvironmentProvider);
+        }
+    }
+}

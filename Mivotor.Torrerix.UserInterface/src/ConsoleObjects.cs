@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Mivotor.Torrerix.ConsoleFramework;
+using Mivotor.Torrerix.Data;
+using Mivotor.Torrerix.DataViews;
+using Mivotor.Torrerix.Instruments.Client;
+using Mivotor.Torrerix.UserInterface.InstrumentControls;
+
+namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
+{
+    /// <summary>
+    /// A console object: a control in one of the console's panes with the features it offers.
+    /// </summary>
+    public abstract class ConsoleObjectBase : IConsoleObject
+    {
+        private readonly ConsoleFeatures[] m_Features;
+        private Control m_Control;
+
+        protected ConsoleObjectBase(IConsoleEnvironment environment, ConsoleObjectId objectId, params ConsoleFeatures[] features)
+        {
+            Environment = environment;
+            ObjectId = objectId;
+            m_Features = features;
+        }
+
+        protected IConsoleEnvironment Environment { get; private set; }
+
+        public ConsoleObjectId ObjectId { get; private set; }
+
+        public Control Control
+        {
+            get { return m_Control ?? (m_Control = CreateControl()); }
+        }
+
+        protected abstract Control CreateControl();
+
+        public virtual bool IsFeatureSupported(ConsoleFeatures feature)
+        {
+            return m_Features.Contains(feature);
+        }
+
+        public virtual void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+        }
+
+        public virtual object QueryStatus(ConsoleObjectStatus status, params object[] arguments)
+        {
+            return null;
+        }
+
+        public virtual bool CanClose(CloseReason reason)
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The data navigator: the tree of the data vaults with their folders and items. Selecting a node makes its
+    /// item the console's selected data item.
+    /// </summary>
+    public class DataNavigatorConsoleObject : ConsoleObjectBase
+    {
+        public DataNavigatorConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.MainData, ConsoleFeatures.Refresh, ConsoleFeatures.RefreshData, ConsoleFeatures.SelectItem,
+                   ConsoleFeatures.OpenFile, ConsoleFeatures.Import)
+        {
+        }
+
+        public event EventHandler<ImportSelectedEventArgs> OnImportSelected;
+
+        public DataTreeView TreeView
+        {
+            get { return (DataTreeView)Control; }
+        }
+
+        protected override Control CreateControl()
+        {
+            var tree = new DataTreeView { Name = "DataTreeView" };
+            tree.AfterSelect += (sender, e) => Environment.SelectedDataItem = e.Node == null ? null : e.Node.Tag as IDataItem;
+            return tree;
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            switch (feature)
+            {
+                case ConsoleFeatures.Refresh:
+                case ConsoleFeatures.RefreshData:
+                    TreeView.Reload();
+                    break;
+                case ConsoleFeatures.SelectItem:
+                    var item = arguments.OfType<IDataItem>().FirstOrDefault();
+                    Uri url = item != null ? item.Url : arguments.OfType<Uri>().FirstOrDefault();
+                    if (url != null)
+                    {
+                        TreeView.SelectItem(url);
+                    }
+                    break;
+                case ConsoleFeatures.OpenFile:
+                case ConsoleFeatures.Import:
+                    string file = arguments.OfType<string>().FirstOrDefault();
+                    EventHandler<ImportSelectedEventArgs> handler = OnImportSelected;
+                    if (file != null && handler != null)
+                    {
+                        handler(this, new ImportSelectedEventArgs(file));
+                    }
+                    break;
+            }
+        }
+
+        public override object QueryStatus(ConsoleObjectStatus status, params object[] arguments)
+        {
+            switch (status)
+            {
+                case ConsoleObjectStatus.SelectedUrl:
+                    return Environment.SelectedDataItem == null ? new Uri[0] : new[] { Environment.SelectedDataItem.Url };
+                case ConsoleObjectStatus.SelectedDataSource:
+                    return Environment.SelectedDataItem == null ? null : Environment.SelectedDataItem.DataSource;
+                case ConsoleObjectStatus.NavigationReactsOnCurrentState:
+                    return true;
+                default:
+                    return null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The data view: the items of the selected folder, sequence or vault in a list.
+    /// </summary>
+    public class DataViewConsoleObject : ConsoleObjectBase
+    {
+        private IDataItem m_Shown;
+
+        public DataViewConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.MainDataView, ConsoleFeatures.Refresh, ConsoleFeatures.RefreshView, ConsoleFeatures.RefreshData)
+        {
+            environment.SelectedDataItemChanged += (sender, e) => Show(Environment.SelectedDataItem);
+        }
+
+        protected override Control CreateControl()
+        {
+            var list = new ListView { View = View.Details, FullRowSelect = true, Name = "DataView" };
+            list.Columns.Add("Name", 240);
+            list.Columns.Add("Type", 160);
+            return list;
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            if (feature == ConsoleFeatures.Refresh || feature == ConsoleFeatures.RefreshView || feature == ConsoleFeatures.RefreshData)
+            {
+                Show(Environment.SelectedDataItem);
+            }
+        }
+
+        private void Show(IDataItem item)
+        {
+            m_Shown = item;
+            var list = (ListView)Control;
+            list.BeginUpdate();
+            list.Items.Clear();
+            var parent = item as IParentItem;
+            if (parent != null)
+            {
+                foreach (IDataItem child in parent.Children)
+                {
+                    list.Items.Add(new ListViewItem(new[] { child.Name, DataTreeView.KindOf(child) }) { Tag = child });
+                }
+            }
+            list.EndUpdate();
+        }
+
+        public override object QueryStatus(ConsoleObjectStatus status, params object[] arguments)
+        {
+            return status == ConsoleObjectStatus.SelectedUrl && m_Shown != null ? new[] { m_Shown.Url } : null;
+        }
+    }
+
+    /// <summary>
+    /// The instrument navigator: the instruments of the instrument controllers that discovery names.
+    /// </summary>
+    public class InstrumentNavigatorConsoleObject : ConsoleObjectBase
+    {
+        public InstrumentNavigatorConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.InstrumentNavigator, ConsoleFeatures.Refresh, ConsoleFeatures.SelectItem)
+        {
+        }
+
+        protected override Control CreateControl()
+        {
+            var list = new ListBox { Name = "InstrumentList", DisplayMember = "Name" };
+            list.SelectedIndexChanged += (sender, e) => Environment.SelectedInstrumentListItem = list.SelectedItem as InstrumentListItem;
+            Fill(list);
+            return list;
+        }
+
+        private static void Fill(ListBox list)
+        {
+            list.Items.Clear();
+            var access = new InstrumentAccess();
+            access.Initialize();
+            foreach (IInstrument instrument in access.Instruments)
+            {
+                list.Items.Add(new InstrumentListItem(instrument));
+            }
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            var list = (ListBox)Control;
+            if (feature == ConsoleFeatures.Refresh)
+            {
+                Fill(list);
+            }
+            else if (feature == ConsoleFeatures.SelectItem)
+            {
+                Uri url = arguments.OfType<Uri>().FirstOrDefault();
+                list.SelectedItem = list.Items.Cast<InstrumentListItem>().FirstOrDefault(item => InstrumentListItem.IsUriMatch(item.Uri, url));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The view of the selected instrument: its controller, run state and queue.
+    /// </summary>
+    public class InstrumentViewConsoleObject : ConsoleObjectBase
+    {
+        public InstrumentViewConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.InstrumentViewAndSetup, ConsoleFeatures.Refresh, ConsoleFeatures.OpenFile)
+        {
+            environment.SelectedInstrumentListItemChanged += (sender, e) => Show();
+        }
+
+        protected override Control CreateControl()
+        {
+            return new Label { Name = "InstrumentView", Dock = DockStyle.Fill };
+        }
+
+        private void Show()
+        {
+            InstrumentListItem item = Environment.SelectedInstrumentListItem;
+            Control.Text = item == null ? string.Empty
+                : item.Name + " on " + item.Instrument.ServerName + ": " + item.Instrument.RunState;
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            if (feature == ConsoleFeatures.Refresh)
+            {
+                Show();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The eWorkflow navigator: the eWorkflows of the selected data vault.
+    /// </summary>
+    public class ProcedureNavigatorConsoleObject : ConsoleObjectBase
+    {
+        public ProcedureNavigatorConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.EworkflowNavigator, ConsoleFeatures.Refresh, ConsoleFeatures.SelectItem)
+        {
+        }
+
+        protected override Control CreateControl()
+        {
+            var list = new ListBox { Name = "EworkflowList", DisplayMember = "Name" };
+            list.SelectedIndexChanged += (sender, e) => Environment.SelectedEworkflow = list.SelectedItem as IProcedure;
+            return list;
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            var list = (ListBox)Control;
+            var procedure = arguments.OfType<IProcedure>().FirstOrDefault();
+            if (feature == ConsoleFeatures.SelectItem && procedure != null)
+            {
+                if (!list.Items.Contains(procedure))
+                {
+                    list.Items.Add(procedure);
+                }
+                list.SelectedItem = procedure;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The view of the selected eWorkflow.
+    /// </summary>
+    public class ProcedureViewConsoleObject : ConsoleObjectBase
+    {
+        public ProcedureViewConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.EworkflowView, ConsoleFeatures.Refresh)
+        {
+            environment.SelectedEworkflowChanged += (sender, e) => Control.Text = Environment.SelectedEworkflow == null ? string.Empty : Environment.SelectedEworkflow.Name;
+        }
+
+        protected override Control CreateControl()
+        {
+            return new Label { Name = "EworkflowView", Dock = DockStyle.Fill };
+        }
+    }
+
+    public class DashboardNavigatorConsoleObject : ConsoleObjectBase
+    {
+        public DashboardNavigatorConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.DashboardNavigator)
+        {
+        }
+
+        protected override Control CreateControl()
+        {
+            return new Panel { Name = "DashboardNavigator" };
+        }
+    }
+
+    public class DashboardConsoleObject : ConsoleObjectBase
+    {
+        public DashboardConsoleObject(IConsoleEnvironment environment)
+            : base(environment, ConsoleObjectId.DashboardView)
+        {
+        }
+
+        protected override Control CreateControl()
+        {
+            return new Panel { Name = "DashboardView" };
+        }
+    }
+}

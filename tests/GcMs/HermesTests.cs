@@ -1,0 +1,196 @@
+using System.Linq;
+using System.Windows.Forms;
+using Brimerel.GCMS.Chromeleon.Hermes.Editor;
+using Brimerel.GCMS.Controls;
+using Brimerel.GCMS.GC;
+using Brimerel.GCMS.Hermes;
+using Brimerel.GCMS.Hermes.Controls;
+using Brimerel.GCMS.Hermes.Controls.Config;
+using Brimerel.GCMS.Hermes.Controls.InstControl;
+using Brimerel.GCMS.Hermes.Controls.Status;
+using Brimerel.GCMS.Data.PhysicalQuantity;
+using MethodEditorGc.Tests;
+using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
+using Xunit;
+
+namespace GcMs.Tests
+{
+    // The Hermes GC: its method-editor plug-in (083) on 055's method pages, 055's configuration dialog and calculators.
+    public class HermesTests
+    {
+        private const string MethodKey = "Brimerel.TraceII.Method";
+
+        private static T Named<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static Editing Open()
+        {
+            return new Editing(new HermesEditor(), "Brimerel.TraceII");
+        }
+
+        // 083 J1, J3, J4: a page per configured module; leaving the session stores the pages' method as a blob with
+        // its printable summary, and the detectors' acquisition as steps.
+        [Fact]
+        public void PagesOfTheConfiguredGc_LeavingStoresMethodAndSummary()
+        {
+            Editing editing = Open();
+            Assert.Equal(new[] { "Oven", "SSL (Front)", "PTV (Back)", "FID (Front)", "TCD (Back)", "Aux temperature", "Aux carrier", "Run-time events" },
+                editing.Editor.WizardPages.Select(page => page.Caption));
+
+            editing.Editor.EnterDeviceViewSession();
+            Named<DoubleTextBox>(editing.Page("FID (Front)").Control, "txtAirFlow").Text = "400";
+            editing.Editor.LeaveDeviceViewSession();
+
+            MethodData data = editing.Editor.Method.MethodData;
+            HermesMethod stored = HermesMethod.Deserialize(data.Blobs[MethodKey]);
+            Assert.Equal(400, ((FIDMethod)stored.Detector[(int)Location.Front]).AirFlow.MilPerMinute);
+            Assert.IsType<PTVMethod>(stored.Inlet[(int)Location.Back]);
+            string summary = data.FormattedData.Single().Data;
+            Assert.StartsWith("<CmFormattedData", summary);
+            Assert.Contains("<Value>400.0 ml/min</Value>", summary);
+            Assert.Contains("GC.FID_Front.AcqOn", editing.Editor.Method.ToText());
+        }
+
+        // 083 J2: entering the session shows the stored method on the pages.
+        [Fact]
+        public void EnteringShowsTheStoredMethod()
+        {
+            Editing editing = Open();
+            var method = new HermesMethod(HermesConfig.ReadAdjustXML(editing.Device.GetAttribute(AttributeCategory.Instrument, "ThirdPartyData")));
+            ((FIDMethod)method.Detector[0]).AirFlow = Brimerel.GCMS.Data.PhysicalQuantity.VolumeFlow.FromMilPerMinute(123);
+            MethodData data = editing.Editor.Method.MethodData;
+            data.AddBlobData(data.CreateBlobDataId(MethodKey), method.Serialize());
+
+            editing.Editor.EnterDeviceViewSession();
+
+            Assert.Equal(123, Named<DoubleTextBox>(editing.Page("FID (Front)").Control, "txtAirFlow").Value);
+        }
+
+        // 055 J1: the configuration dialog's pages show a configuration and give it back.
+        [Fact]
+        public void ConfigurationDialogGivesBackTheConfiguration()
+        {
+            HermesConfig config = new HermesConfig();
+            config.TCPPort = 4100;
+            config.Inlet[0].InletType = InletType.SSL;
+            config.Detector[1].DetectorType = DetectorType.TCD;
+            config.HasAuxCarrierModule1 = true;
+            using (var dialog = new ConfigDlg())
+            {
+                dialog.SetConfig(config);
+                HermesConfig result = dialog.GetConfig();
+                Assert.Equal(4100, result.TCPPort);
+                Assert.Equal(InletType.SSL, result.Inlet[0].InletType);
+                Assert.Equal(DetectorType.TCD, result.Detector[1].DetectorType);
+                Assert.True(result.HasAuxCarrierModule1);
+            }
+        }
+
+        // 055 J8: the column flow of 30 m x 0.25 mm at 100 °C with 100 kPa helium (Poiseuille, referred to 25 °C).
+        [Fact]
+        public void ColumnFlowCalculatorComputesTheFlow()
+        {
+            using (var dialog = new ColumnFlowCalcDlg())
+            {
+                dialog.Show();
+                Named<DoubleTextBox>(dialog, "txtColumnLength").Text = "30";
+                Named<DoubleTextBox>(dialog, "txtColumnInsideDiameter").Text = "0.25";
+                Named<DoubleTextBox>(dialog, "txtColumnTemperature").Text = "100";
+                Named<DoubleTextBox>(dialog, "txtInletPressure").Text = "100";
+                Assert.Equal("1.001", Named<Label>(dialog, "lblFlow").Text);
+                Assert.Equal("109.2", Named<Label>(dialog, "lblHoldupTime").Text);
+            }
+        }
+
+        // 055 J8: the vapour of 1 µl methanol at 250 °C and 100 kPa gauge (ideal gas).
+        [Fact]
+        public void VaporVolumeCalculatorComputesTheVolume()
+        {
+            using (var dialog = new VaporVolumeCalcDlg())
+            {
+                dialog.Show();
+                ComboBox solvents = Named<ComboBox>(dialog, "cboSolventType");
+                solvents.SelectedItem = solvents.Items.Cast<object>().Single(item => item.ToString() == "Methanol");
+                Named<DoubleTextBox>(dialog, "txtInjectionVolume").Text = "1";
+                Named<DoubleTextBox>(dialog, "txtInletTemperature").Text = "250";
+                Named<DoubleTextBox>(dialog, "txtInletPressure").Text = "100";
+                Assert.Equal("0.534", Named<Label>(dialog, "lblVaporVolume").Text);
+            }
+        }
+
+        // 055 J3: the live status shows the oven's setpoint and actual temperature.
+        [Fact]
+        public void TemperatureStatusShowsTheOven()
+        {
+            using (var status = new TemperatureStatusControl())
+            {
+                status.SetConfig(new HermesConfig());
+                status.UpdateStatus(new HermesStatus
+                {
+                    IsConnected = true,
+                    OvenTemperature = new TemperatureStatus { IsOn = true, Setpoint = Temperature.FromCelsius(180), Actual = Temperature.FromCelsius(179.5) }
+                });
+                string[] texts = status.Controls.Find("tableLayoutPanel", true).Single().Controls.Cast<Control>().Select(label => label.Text).ToArray();
+                Assert.Contains("180.0", texts);
+                Assert.Contains("179.5", texts);
+            }
+        }
+
+        // 055 J5: the leak check shows the GC's settings for the inlet and starts with the ones typed.
+        [Fact]
+        public void LeakCheckStartsWithTheTypedSettings()
+        {
+            var control = new LeakCheck();
+            using (var dialog = new LeakCheckDlg(control))
+            {
+                dialog.Show();
+                DoubleTextBox setpoint = Named<DoubleTextBox>(dialog, "txtPressureSetpoint");
+                Assert.Equal(150, setpoint.Value);
+
+                setpoint.Text = "180";
+                Named<Button>(dialog, "btnStart").PerformClick();
+
+                Assert.Equal(InletLocation.Front, control.Started);
+                Assert.Equal(180, control.Sent.PressureSetpoint.KPA);
+                Assert.Equal(10, control.Sent.PressureAllowedDrop.KPA);
+            }
+        }
+
+        // the GC's side of the leak check
+        private sealed class LeakCheck : ILeakCheckControl
+        {
+            public InletLocation? Started;
+            public LeakCheckParams Sent;
+
+            public bool StartLeakCheck(InletLocation location)
+            {
+                Started = location;
+                return true;
+            }
+
+            public bool StopLeakCheck(InletLocation location)
+            {
+                return true;
+            }
+
+            public LeakCheckParams GetLeakCheckParams(InletLocation location)
+            {
+                return new LeakCheckParams { PressureSetpoint = Pressure.FromKPA(150), PressureAllowedDrop = Pressure.FromKPA(10), Duration = System.TimeSpan.FromMinutes(5) };
+            }
+
+            public bool SendLeakCheckParams(InletLocation location, LeakCheckParams info)
+            {
+                Sent = info;
+                return true;
+            }
+
+            public LeakCheckRunStatus GetLeakCheckRunStatus(InletLocation location)
+            {
+                return new LeakCheckRunStatus { Status = LeakCheckStatus.Running, RemainingTime = System.TimeSpan.FromMinutes(5) };
+            }
+        }
+    }
+}
