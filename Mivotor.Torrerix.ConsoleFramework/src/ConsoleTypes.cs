@@ -32,9 +32,11 @@ namespace Mivotor.Torrerix.ConsoleFramework
         None,
         Undo, Redo, Cut, Copy, Paste, Delete, Rename, Refresh, RefreshView, RefreshData, RefreshVault, SaveAs,
         Import, Export, ImportExternalData, OpenFile, SelectItem, Studio, NewFolder, NewQueryDefinition, QueryEditor, QueryEditor2007,
-        SequenceWizard, SequenceTemplateNew, ProcessingMethodWizard, ProcessingMethodNew, InstrumentMethodWizard,
-        InstrumentMethodNew, ReportDefinitionWizard, ReportDefinitionNew, ElectronicReportWizard, ElectronicReportNew,
+        SequenceWizard, ProcessingMethodWizard, InstrumentMethodWizard, ReportDefinitionWizard, ElectronicReportWizard,
         SpectralLibraryNew, ViewSettingControlNew, NewEworkflow, DataBrowserBrowse, DataBrowserSubset,
+        // the New menu asks for these; the console runs the wizards under the names above
+        SequenceTemplateNew = SequenceWizard, ProcessingMethodNew = ProcessingMethodWizard, InstrumentMethodNew = InstrumentMethodWizard,
+        ReportDefinitionNew = ReportDefinitionWizard, ElectronicReportNew = ElectronicReportWizard,
     }
 
     /// <summary>
@@ -43,10 +45,14 @@ namespace Mivotor.Torrerix.ConsoleFramework
     public enum ConsoleObjectId
     {
         None,
-        MainData, MainDataView, DataBrowser, DataBrowserSubset, MainInjectionQueryDataView, InjectionQueryResultDataBrowser,
+        MainData, MainDataView, MainInjectionQueryDataView, InjectionQueryResultDataBrowser,
         InstrumentNavigator, InstrumentTree, InstrumentViewAndSetup,
         EworkflowNavigator, EworkflowView, EworkflowEditor, EworkflowsDataBrowser,
         DashboardNavigator, DashboardView,
+        /// <summary>The data tree: new folders, rename, delete, undo and import of the Data category.</summary>
+        DataBrowser = MainData,
+        /// <summary>The data view: the items of the selected folder, sequence or vault.</summary>
+        DataBrowserSubset = MainDataView,
     }
 
     /// <summary>

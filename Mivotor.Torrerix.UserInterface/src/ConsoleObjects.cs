@@ -60,7 +60,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
     /// The data navigator: the tree of the data vaults with their folders and items. Selecting a node makes its
     /// item the console's selected data item.
     /// </summary>
-    public class DataNavigatorConsoleObject : ConsoleObjectBase
+    public partial class DataNavigatorConsoleObject : ConsoleObjectBase
     {
         public DataNavigatorConsoleObject(IConsoleEnvironment environment)
             : base(environment, ConsoleObjectId.MainData, ConsoleFeatures.Refresh, ConsoleFeatures.RefreshData, ConsoleFeatures.SelectItem,
@@ -79,6 +79,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         {
             var tree = new DataTreeView { Name = "DataTreeView" };
             tree.AfterSelect += (sender, e) => Environment.SelectedDataItem = e.Node == null ? null : e.Node.Tag as IDataItem;
+            tree.AfterLabelEdit += OnAfterLabelEdit;
             return tree;
         }
 
@@ -97,6 +98,13 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                     {
                         TreeView.SelectItem(url);
                     }
+                    break;
+                case ConsoleFeatures.NewFolder:
+                case ConsoleFeatures.Rename:
+                case ConsoleFeatures.Delete:
+                case ConsoleFeatures.Undo:
+                case ConsoleFeatures.Redo:
+                    InvokeEdit(feature);
                     break;
                 case ConsoleFeatures.OpenFile:
                 case ConsoleFeatures.Import:

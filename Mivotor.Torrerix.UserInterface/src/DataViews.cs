@@ -70,6 +70,10 @@ namespace Mivotor.Torrerix.DataViews
             }
             BeginUpdate();
             Nodes.Clear();
+            if (!ItemCache.RootItem.DataSourceHosts.Any())
+            {
+                ItemCache.GetHost("localhost");
+            }
             foreach (IDataSourceHost host in ItemCache.RootItem.DataSourceHosts)
             {
                 foreach (IDataSource vault in host.DataSources)
@@ -107,11 +111,21 @@ namespace Mivotor.Torrerix.DataViews
                 {
                     return node;
                 }
-                if (url.AbsoluteUri.StartsWith(item.Url.AbsoluteUri.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase))
+                if (UriHelper.IsHostMatch(url.Host, item.Url.Host)
+                    && Uri.UnescapeDataString(url.AbsolutePath).StartsWith(Uri.UnescapeDataString(item.Url.AbsolutePath).TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase))
                 {
                     FillChildren(node);
                     node.Expand();
-                    return Find(node.Nodes, url);
+                    TreeNode found = Find(node.Nodes, url);
+                    if (found == null && node.Nodes.Count > 0 && node.Nodes[0].Tag != null)
+                    {
+                        // a child made since the node was filled: fill it again
+                        node.Nodes.Clear();
+                        node.Nodes.Add(new TreeNode());
+                        FillChildren(node);
+                        found = Find(node.Nodes, url);
+                    }
+                    return found;
                 }
             }
             return null;

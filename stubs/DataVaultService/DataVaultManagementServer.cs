@@ -15,7 +15,7 @@ using Mivotor.Torrerix.Data.Configuration;
 
 namespace Stubs.DataVaultService
 {
-    public sealed class DataVaultManagementServer : IDataVaultManagementService
+    public sealed partial class DataVaultManagementServer : IDataVaultManagementService
     {
         private static readonly object s_Sync = new object();
 

@@ -24,14 +24,14 @@ namespace Dashboard.Tests
         private const string Lab = @"<InstrumentServers>
   <InstrumentServer Name='LabPC1'>
     <Instrument Name='HPLC_1' RunState='Running'>
-      <Sequence Uri='datavault://localhost/Lab/Assay/Run_1' State='Running' Injections='12' />
-      <Sequence Uri='datavault://localhost/Lab/Assay/Run_2' State='Pending' Injections='8' />
+      <Sequence Uri='chrom://localhost/Lab/Assay/Run_1' State='Running' Injections='12' />
+      <Sequence Uri='chrom://localhost/Lab/Assay/Run_2' State='Pending' Injections='8' />
     </Instrument>
     <Instrument Name='GC_1' RunState='Idle' />
   </InstrumentServer>
   <InstrumentServer Name='LabPC2'>
     <Instrument Name='IC_1' RunState='Ready'>
-      <Sequence Uri='datavault://localhost/Lab/Anions/Run_9' State='WaitingForStart' Injections='20' />
+      <Sequence Uri='chrom://localhost/Lab/Anions/Run_9' State='WaitingForStart' Injections='20' />
     </Instrument>
   </InstrumentServer>
 </InstrumentServers>";
@@ -199,11 +199,11 @@ namespace Dashboard.Tests
         private static readonly string[] LabRows =
         {
             "LabPC1 | HPLC_1 | Running | 2",
-            "  datavault://localhost/Lab/Assay/Run_1 | Running | 12",
-            "  datavault://localhost/Lab/Assay/Run_2 | Pending | 8",
+            "  chrom://localhost/Lab/Assay/Run_1 | Running | 12",
+            "  chrom://localhost/Lab/Assay/Run_2 | Pending | 8",
             "LabPC1 | GC_1 | Idle | 0",
             "LabPC2 | IC_1 | Ready | 1",
-            "  datavault://localhost/Lab/Anions/Run_9 | Waiting for start | 20",
+            "  chrom://localhost/Lab/Anions/Run_9 | Waiting for start | 20",
         };
 
         // J1: after the logon the window shows the instruments and queues of the list, grouped by controller.
@@ -232,7 +232,7 @@ namespace Dashboard.Tests
             try
             {
                 File.WriteAllText(m_List, Lab.Replace("<Instrument Name='GC_1' RunState='Idle' />",
-                    "<Instrument Name='GC_1' RunState='Running'><Sequence Uri='datavault://localhost/Lab/Solvents/Run_7' State='Paused' Injections='3' /></Instrument>"));
+                    "<Instrument Name='GC_1' RunState='Running'><Sequence Uri='chrom://localhost/Lab/Solvents/Run_7' State='Paused' Injections='3' /></Instrument>"));
                 CountWaitingForms();
                 var message = new Message();
                 Assert.False((bool)Call(form, "ProcessCmdKey", message, Keys.F4));
@@ -240,7 +240,7 @@ namespace Dashboard.Tests
                 PumpUntil(() => Loaded(view), 30000);
                 Assert.Equal(1, m_WaitingFormsShown);
                 Assert.Contains("LabPC1 | GC_1 | Running | 1", Rows(view));
-                Assert.Contains("  datavault://localhost/Lab/Solvents/Run_7 | Paused | 3", Rows(view));
+                Assert.Contains("  chrom://localhost/Lab/Solvents/Run_7 | Paused | 3", Rows(view));
 
                 File.WriteAllText(m_List, Lab.Replace("Name='LabPC2'", "Name='LabPC2' Online='false'"));
                 ThreadPool.QueueUserWorkItem(state => Call(form, "PollInstrumentQueue", form, EventArgs.Empty));

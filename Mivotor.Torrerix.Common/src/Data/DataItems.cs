@@ -50,7 +50,11 @@ namespace Mivotor.Torrerix.Data
     {
         void Rename(string name);
 
+        /// <summary>Removes the item and all it holds from its data vault.</summary>
         void Delete();
+
+        /// <summary>Moves the item below <paramref name="target"/> (paste, into the recycle bin and back).</summary>
+        void Move(IItemContainer target);
     }
 
     /// <summary>

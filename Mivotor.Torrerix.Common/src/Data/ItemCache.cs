@@ -44,8 +44,9 @@ namespace Mivotor.Torrerix.Data
                 item = found as T;
                 return item != null;
             }
-            IDataVaultService dataVault = DiscoveryAccess.Instance.GetService<IDataVaultService>();
-            found = dataVault == null ? null : dataVault.GetItem(uri);
+            found = FindInDataVaults(uri);
+            IDataVaultService dataVault = found == null ? DiscoveryAccess.Instance.GetService<IDataVaultService>() : null;
+            found = dataVault == null ? found : dataVault.GetItem(uri);
             if (cache != null && found != null)
             {
                 cache.m_Items[uri] = found;

@@ -13,12 +13,14 @@ namespace Mivotor.Torrerix.Data
     /// </summary>
     internal sealed class DataSourceHost : IDataSourceHost
     {
+        /// <summary>The scheme of item URIs ("chrom://host/vault/folder/item").</summary>
+        internal const string UriScheme = "chrom";
         private DataSourceList m_DataSources;
 
         public DataSourceHost(string name)
         {
             Name = name;
-            Url = new Uri("datavault://" + name + "/");
+            Url = new Uri(UriScheme + "://" + name + "/");
             Id = Guid.NewGuid();
         }
 
@@ -129,7 +131,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A data vault of a host.
     /// </summary>
-    internal sealed class DataSource : IDataSource
+    internal sealed partial class DataSource : IDataSource
     {
         private readonly DataVaultRecord m_Record;
         private Chromeleon7DataVaultSettings m_ConfiguredSettings;
@@ -179,11 +181,12 @@ namespace Mivotor.Torrerix.Data
 
         public IEnumerable<IDataItem> Children
         {
-            get { return Enumerable.Empty<IDataItem>(); }
+            get { return Content.Items; }
         }
 
         public void Reload()
         {
+            Content.Reload();
         }
 
         public DataSourceType Type

@@ -131,7 +131,7 @@ namespace Mivotor.Torrerix.Data
 
             public Uri Url
             {
-                get { return new Uri("datavault:///"); }
+                get { return new Uri(DataSourceHost.UriScheme + ":///"); }
             }
 
 
