@@ -45,6 +45,7 @@ namespace Stubs.InstrumentController
         private readonly SharedFifo m_PortFifo = new SharedFifo();
         private readonly SharedFifo m_AsyncTasksFifo = new SharedFifo();
         private readonly List<Received> m_Pending = new List<Received>();
+        private readonly object m_Requests = new object();
         private readonly List<Thread> m_Readers = new List<Thread>();
         private Process m_Host;
         private volatile bool m_Closing;
@@ -305,6 +306,13 @@ namespace Stubs.InstrumentController
         }
 
         private Received Request(SharedFifo fifo, FifoElement element, string text, Func<Received, bool> match)
+        {
+            // one request at a time: a dialog's workers ask at once, and each request drops the replies before it
+            lock (m_Requests)
+                return RequestAlone(fifo, element, text, match);
+        }
+
+        private Received RequestAlone(SharedFifo fifo, FifoElement element, string text, Func<Received, bool> match)
         {
             lock (m_Pending)
                 m_Pending.Clear();

@@ -92,27 +92,7 @@ namespace DataVault.Tests
         /// </summary>
         public void WhenShown(string formType, Action<Form> drive)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-                if (form == null)
-                {
-                    return;
-                }
-                timer.Stop();
-                timer.Dispose();
-                try
-                {
-                    drive(form);
-                }
-                catch (Exception exception)
-                {
-                    m_Error = m_Error ?? exception;
-                    form.Close();
-                }
-            };
-            timer.Start();
+            Forms.WhenShown(formType, drive, exception => m_Error = m_Error ?? exception);
         }
 
         public static void PumpFor(int milliseconds)

@@ -117,25 +117,7 @@ namespace LabelFree.Tests
         /// <summary>Runs <paramref name="drive"/> on the first visible form whose type is named <paramref name="formType"/>.</summary>
         private void WhenShown(string formType, Action<Form> drive)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-                if (form == null)
-                    return;
-                timer.Stop();
-                timer.Dispose();
-                try
-                {
-                    drive(form);
-                }
-                catch (Exception exception)
-                {
-                    m_UiError = exception;
-                    form.Close();
-                }
-            };
-            timer.Start();
+            Forms.WhenShown(formType, drive, exception => m_UiError = exception);
         }
 
         private static T Field<T>(object owner, string name)

@@ -57,27 +57,7 @@ namespace Platform.Tests
         /// </summary>
         private void WhenShown(string formType, Action<Form> drive)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-                if (form == null)
-                {
-                    return;
-                }
-                timer.Stop();
-                timer.Dispose();
-                try
-                {
-                    drive(form);
-                }
-                catch (Exception exception)
-                {
-                    m_UiError = exception;
-                    form.Close();
-                }
-            };
-            timer.Start();
+            Forms.WhenShown(formType, drive, exception => m_UiError = exception);
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
