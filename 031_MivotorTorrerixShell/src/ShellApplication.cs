@@ -28,6 +28,7 @@ namespace Mivotor.Torrerix.Shell
   using Brimerel.Torrerix.Sdk;
   using Brimerel.Torrerix.Sdk.Addins;
   using Brimerel.Torrerix.Sdk.Common;
+  using DiscoveryAccess = Mivotor.Torrerix.Discovery.Client.DiscoveryAccess;
 
   /// <summary>
   /// This is the main entry point for the application.

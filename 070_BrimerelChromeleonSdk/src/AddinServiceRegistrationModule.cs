@@ -1,10 +1,10 @@
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Instruments.Client.Interfaces;
 using Mivotor.Torrerix.VisualComponents.Procedures.ProcedureRun;
-using Brimerel.Chromeleon.Sdk.Data.Addins.Workflow;
-using Brimerel.Chromeleon.Sdk.Instruments.Addins;
+using Brimerel.Torrerix.Sdk.Data.Addins.Workflow;
+using Brimerel.Torrerix.Sdk.Instruments.Addins;
 
-namespace Brimerel.Chromeleon.Sdk
+namespace Brimerel.Torrerix.Sdk
 {
     /// <summary>
     /// Wires the ready-check and wizard-run add-in adapters into the host's service registration.

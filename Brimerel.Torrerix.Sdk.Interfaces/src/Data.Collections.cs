@@ -8,7 +8,7 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Data.Collections
         Copy,
         Link,
         Move,
-        None,
+        None = Copy,
         Overwrite
     }
 

@@ -162,7 +162,7 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript
     }
 
     /// <summary>Kind of script.</summary>
-    public enum ScriptType { Unknown, InstrumentMethod, EmergencyMethod }
+    public enum ScriptType { Unknown, InstrumentMethod, EmergencyMethod, IsOnline }
 
     /// <summary>Kind of step.</summary>
     public enum StepType { Unresolved, Command, SetProperty, Comment, IfBlock, If, ElseIf, Else, While, Trigger, ExternalSignal }

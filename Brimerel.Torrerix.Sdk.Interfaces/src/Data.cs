@@ -20,10 +20,12 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Data
         Cmbx2
     }
 
-    /// <summary>SDK enumeration CmbxExportOptions.</summary>
+    /// <summary>SDK enumeration CmbxExportOptions (flags: ExportEngine tests them with HasFlag).</summary>
+    [global::System.Flags]
     public enum CmbxExportOptions
     {
-        DeleteExportedItemAfter
+        None = 0,
+        DeleteExportedItemAfter = 1
     }
 
     /// <summary>SDK enumeration CopyOptions.</summary>

@@ -36,5 +36,15 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Evaluation
     }
 
     /// <summary>Culture a report formula is parsed in.</summary>
-    public enum ParserLocalization { CurrentThread, Invariant }
+    public enum ParserLocalization
+    {
+        CurrentThread,
+        Invariant,
+
+        /// <summary>The regional settings of the system (those of the current thread).</summary>
+        SystemProperties = CurrentThread,
+
+        /// <summary>The localization a formula is read with when the caller names none.</summary>
+        Default = Invariant,
+    }
 }

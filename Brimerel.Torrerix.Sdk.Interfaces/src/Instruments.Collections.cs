@@ -13,6 +13,8 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections
     /// <summary>The online audit trail messages of an instrument.</summary>
     public interface IAuditTrailMessages : IEnumerable<IAuditTrailMessage>
     {
+        /// <summary>Raised after the messages changed.</summary>
+        event EventHandler Modified;
         int Count { get; }
         IAuditTrailMessage this[int index] { get; }
         int IndexOf(IAuditTrailMessage item);

@@ -28,6 +28,7 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Instruments
     /// <summary>An instrument controller host and its instruments.</summary>
     public interface IInstrumentServer
     {
+        Uri Address { get; }
         INotifyCollection<IInstrument> Instruments { get; }
         string Name { get; }
         bool IsAnyInstrumentRunning { get; }

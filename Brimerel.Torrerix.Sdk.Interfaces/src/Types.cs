@@ -8,13 +8,17 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Types
         AuditTrail,
         Both,
         Component,
-        ComponentList,
-        DataVault,
+        /// <summary>The fields of a component list: those of its components.</summary>
+        ComponentList = Component,
         Injection,
-        InjectionContext,
+        /// <summary>The fields of an injection list: those of its injections.</summary>
+        InjectionContext = Injection,
         NoContext,
+        /// <summary>The global fields of a data vault: no item kind of their own.</summary>
+        DataVault = NoContext,
         Sequence,
-        SequenceContext,
+        /// <summary>The fields of a sequence itself.</summary>
+        SequenceContext = Sequence,
         Unknown
     }
 
@@ -286,6 +290,10 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Types
     {
         /// <summary>Gets a user readable error message.</summary>
         string ErrorMessage { get; }
+        /// <summary>Gets the kind of error (NoError when the value is valid).</summary>
+        global::Brimerel.Torrerix.Sdk.Interfaces.Types.ValidationError Error { get; }
+        /// <summary>Gets whether the value is valid.</summary>
+        bool Success { get; }
     }
 
     /// <summary>Physical units; each code equals the client's unit code (UnitConverter casts between them).</summary>

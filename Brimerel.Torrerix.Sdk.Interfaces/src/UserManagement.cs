@@ -87,6 +87,10 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.UserManagement
         public MissingPrivilegeException() { }
         public MissingPrivilegeException(string message) : base(message) { }
         public MissingPrivilegeException(string message, Exception innerException) : base(message, innerException) { }
+        /// <summary>The user lacks the privilege <paramref name="privilegeId"/>.</summary>
+        public MissingPrivilegeException(string message, string privilegeId) : base(message) { PrivilegeId = privilegeId; }
+        /// <summary>The ID of the missing privilege; null when not known.</summary>
+        public string PrivilegeId { get; private set; }
     }
 
     /// <summary>Raised by the SDK: NotInAnyAccessGroupException.</summary>

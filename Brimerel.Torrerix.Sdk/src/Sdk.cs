@@ -11,7 +11,7 @@ namespace Brimerel.Torrerix.Sdk
     /// <summary>
     /// The time in which SDK calls of this process work: the SDK's assemblies are found in <see cref="SdkFolder"/>.
     /// </summary>
-    public sealed class CmSdkScope : IDisposable
+    public sealed partial class CmSdkScope : IDisposable
     {
         public CmSdkScope(string sdkFolder, bool standalone, bool requireLogon)
         {
@@ -31,6 +31,7 @@ namespace Brimerel.Torrerix.Sdk
 
         public void Dispose()
         {
+            DisposeServices();
             if (ReferenceEquals(Current, this))
             {
                 Current = null;

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Mivotor.Torrerix.Common;
+using Mivotor.Torrerix.Common.DataTypes;
 using Mivotor.Torrerix.Data;
 
 namespace Mivotor.Torrerix.ConsoleFramework
@@ -116,22 +119,71 @@ namespace Mivotor.Torrerix.ConsoleFramework
             return true;
         }
 
+        /// <summary>
+        /// Edits the vault's custom variables (its global custom fields), one row each (name, description); OK
+        /// stores the rows: a new name is added as a text variable, a removed one is removed.
+        /// </summary>
         public static void ShowCustomVariableEditor(IDataSource dataSource, IWin32Window owner)
         {
-            ShowEditor(dataSource, owner, "Custom Variables");
+            string[][] rows = EditRows("Custom Variables - " + dataSource.Name, "Description", owner,
+                dataSource.GlobalCustomFields.OfType<ICustomField>().Select(field => new[] { field.MappingName, field.LongName }));
+            if (rows == null)
+            {
+                return;
+            }
+            foreach (IField field in dataSource.GlobalCustomFields.ToList())
+            {
+                if (!rows.Any(row => row[0] == field.MappingName))
+                {
+                    dataSource.GlobalCustomFields.Remove(field.MappingName);
+                }
+            }
+            foreach (string[] row in rows.Where(row => !dataSource.GlobalCustomFields.Any(field => field.MappingName == row[0])))
+            {
+                dataSource.GlobalCustomFields.Add(row[0], row[0], row[1], new TypeString(255, string.Empty, null));
+            }
         }
 
+        /// <summary>
+        /// Edits the vault's custom formulas, one row each (name, formula); OK stores the rows.
+        /// </summary>
         public static void ShowCustomFormulasEditor(IDataSource dataSource, IWin32Window owner)
         {
-            ShowEditor(dataSource, owner, "Custom Formulas");
+            string[][] rows = EditRows("Custom Formulas - " + dataSource.Name, "Formula", owner,
+                dataSource.CustomFormulas.Select(formula => new[] { formula.Key, formula.Value }));
+            if (rows != null)
+            {
+                dataSource.CustomFormulas.Clear();
+                foreach (string[] row in rows)
+                {
+                    dataSource.CustomFormulas[row[0]] = row[1];
+                }
+            }
         }
 
-        private static void ShowEditor(IDataSource dataSource, IWin32Window owner, string title)
+        /// <summary>
+        /// Shows the rows (name, <paramref name="second"/>) in a grid; the named rows when the user confirms, else null.
+        /// </summary>
+        private static string[][] EditRows(string title, string second, IWin32Window owner, IEnumerable<string[]> rows)
         {
-            using (Form form = new Form { Text = title + " - " + (dataSource == null ? string.Empty : dataSource.Name) })
+            using (Form form = new Form { Text = title })
             {
-                form.Controls.Add(new DataGridView { Dock = DockStyle.Fill });
-                form.ShowDialog(owner);
+                var grid = new DataGridView { Dock = DockStyle.Fill, Name = "m_Grid" };
+                grid.Columns.Add("Name", "Name");
+                grid.Columns.Add(second, second);
+                foreach (string[] row in rows)
+                {
+                    grid.Rows.Add(row[0], row[1]);
+                }
+                var ok = new Button { Text = "OK", Name = "m_ButtonOK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                form.Controls.Add(grid);
+                form.Controls.Add(ok);
+                if (form.ShowDialog(owner) != DialogResult.OK)
+                {
+                    return null;
+                }
+                return grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow && !string.IsNullOrEmpty(row.Cells[0].Value as string))
+                    .Select(row => new[] { (string)row.Cells[0].Value, row.Cells[1].Value as string ?? string.Empty }).ToArray();
             }
         }
     }

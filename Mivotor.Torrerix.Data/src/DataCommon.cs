@@ -106,22 +106,3 @@ namespace Mivotor.Torrerix.Data.Configuration.AuditTrail
         }
     }
 }
-
-namespace Mivotor.Torrerix.Common.UserManagement.Core
-{
-    public static class AccessCheck
-    {
-        /// <summary>
-        /// Throws when the logged-on user may not do <paramref name="privilege"/> in <paramref name="dataVault"/>.
-        /// </summary>
-        /// <exception cref="UserManagementAccessDeniedException">The user lacks the privilege.</exception>
-        public static void CheckPrivilege(IDataSource dataVault, string privilege)
-        {
-            if (dataVault.UserLevel == DataSourceUserLevel.Unprivileged)
-            {
-                throw new UserManagementAccessDeniedException("You have no privilege " + privilege + " in the data vault " + dataVault.Name + ".");
-            }
-            Logon.LogonData.CheckPrivilege(privilege);
-        }
-    }
-}

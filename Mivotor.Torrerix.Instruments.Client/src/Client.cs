@@ -13,7 +13,8 @@ namespace Mivotor.Torrerix.Instruments.Client
         NotStarted,
         Running,
         Completed,
-        Connected = Completed
+        Connected = Completed,
+        Cooling
     }
 
     public enum InstrumentRunState
@@ -35,7 +36,7 @@ namespace Mivotor.Torrerix.Instruments.Client
     /// <summary>
     /// An instrument of an instrument controller. Its run state and queue are those of the last connection.
     /// </summary>
-    public interface IInstrument
+    public partial interface IInstrument
     {
         string Name { get; }
 
@@ -67,15 +68,15 @@ namespace Mivotor.Torrerix.Instruments.Client
         Task DisconnectAsync(object owner);
     }
 
-    public interface IQueueControl
+    public partial interface IQueueControl
     {
-        IList<ISequenceQueueUiItem> QueueItems { get; }
+        Mivotor.Common.Utilities.SafeBindingList<ISequenceQueueUiItem> QueueItems { get; }
     }
 
     /// <summary>
     /// A sequence in an instrument's queue.
     /// </summary>
-    public interface ISequenceQueueUiItem
+    public partial interface ISequenceQueueUiItem
     {
         Uri SequenceUri { get; }
 

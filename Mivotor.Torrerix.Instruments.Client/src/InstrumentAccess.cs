@@ -11,7 +11,7 @@ namespace Mivotor.Torrerix.Instruments.Client
     /// The instruments of the instrument controllers that discovery names. Initialize lists them in the
     /// background and raises InitializationComplete when done; a controller that does not answer adds none.
     /// </summary>
-    public class InstrumentAccess
+    public partial class InstrumentAccess
     {
         private readonly object m_Sync = new object();
         private List<Instrument> m_Instruments = new List<Instrument>();
@@ -48,10 +48,12 @@ namespace Mivotor.Torrerix.Instruments.Client
             Task.Run(() =>
             {
                 var instruments = new List<Instrument>();
+                IList<string> serverNames = new string[0];
                 IInstrumentServerDirectory directory = m_DiscoveryAccess.GetService<IInstrumentServerDirectory>();
                 if (directory != null)
                 {
-                    foreach (string serverName in directory.GetServerNames())
+                    serverNames = directory.GetServerNames();
+                    foreach (string serverName in serverNames)
                     {
                         try
                         {
@@ -67,6 +69,7 @@ namespace Mivotor.Torrerix.Instruments.Client
                 {
                     m_Instruments = instruments;
                 }
+                UpdateLists(instruments, serverNames);
                 InitializationComplete?.Invoke(this, EventArgs.Empty);
             });
         }
@@ -86,100 +89,6 @@ namespace Mivotor.Torrerix.Instruments.Client
             {
                 instrument.Close();
             }
-        }
-
-        private sealed class Instrument : IInstrument, IQueueControl
-        {
-            private readonly IInstrumentServerDirectory m_Directory;
-            private readonly HashSet<object> m_Owners = new HashSet<object>();
-            private volatile Progress m_Connection;
-
-            public Instrument(IInstrumentServerDirectory directory, string serverName, string name)
-            {
-                m_Directory = directory;
-                ServerName = serverName;
-                Name = name;
-                QueueItems = new ISequenceQueueUiItem[0];
-            }
-
-            public string Name { get; }
-
-            public string ServerName { get; }
-
-            public Uri ApplicationUri => new Uri("instrument://" + ServerName + "/" + Uri.EscapeDataString(Name));
-
-            public InstrumentRunState RunState { get; private set; }
-
-            public Progress Connection => m_Connection;
-
-            public IQueueControl QueueControl => this;
-
-            public IList<ISequenceQueueUiItem> QueueItems { get; private set; }
-
-            public Task ConnectAsync(object owner)
-            {
-                lock (m_Owners)
-                {
-                    if (!m_Owners.Add(owner) || m_Owners.Count > 1)
-                    {
-                        return Task.FromResult(0);
-                    }
-                    m_Connection = Progress.Running;
-                }
-                return Task.Run(() =>
-                {
-                    try
-                    {
-                        InstrumentReport report = m_Directory.GetInstruments(ServerName).FirstOrDefault(item => item.Name == Name);
-                        if (report == null)
-                        {
-                            throw new InvalidOperationException(string.Format("The instrument {0} is no longer on {1}.", Name, ServerName));
-                        }
-                        RunState = report.RunState;
-                        QueueItems = report.Queue.Select(item => (ISequenceQueueUiItem)new QueueItem(item)).ToList();
-                        m_Connection = Progress.Completed;
-                    }
-                    catch (Exception)
-                    {
-                        m_Connection = Progress.NotStarted;
-                        throw;
-                    }
-                });
-            }
-
-            public Task DisconnectAsync(object owner)
-            {
-                lock (m_Owners)
-                {
-                    if (m_Owners.Remove(owner) && m_Owners.Count == 0)
-                    {
-                        m_Connection = Progress.NotStarted;
-                    }
-                }
-                return Task.FromResult(0);
-            }
-
-            internal void Close()
-            {
-                lock (m_Owners)
-                {
-                    m_Owners.Clear();
-                    m_Connection = Progress.NotStarted;
-                }
-            }
-        }
-
-        private sealed class QueueItem : ISequenceQueueUiItem
-        {
-            public QueueItem(SequenceQueueReport report)
-            {
-                SequenceUri = report.SequenceUri;
-                RunState = report.RunState;
-            }
-
-            public Uri SequenceUri { get; }
-
-            public SequenceQueueItemState RunState { get; }
         }
     }
 }

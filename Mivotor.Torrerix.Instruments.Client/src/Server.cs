@@ -22,13 +22,28 @@ namespace Mivotor.Torrerix.Instruments.Server
         UploadFailed,
         Finished,
         Cancelled,
-        Failed
+        Failed,
+
+        // The names of the SDK's queue (070): Idle is a finished item, Queued one waiting for its start,
+        // Stopped a cancelled one.
+        Idle = Finished,
+        Queued = WaitingForStart,
+        Stopped = Cancelled,
+        Captured = Failed + 1,
+        Locked,
+        Preparing,
+        Starting,
+        Checking,
+        Processing,
+        Stopping,
+        Finishing,
+        Aborting
     }
 
     /// <summary>
     /// The instrument controllers (Instrument Servers) that discovery names, as their clients reach them.
     /// </summary>
-    public interface IInstrumentServerDirectory
+    public partial interface IInstrumentServerDirectory
     {
         /// <summary>
         /// The names of the instrument controller PCs.
@@ -45,7 +60,7 @@ namespace Mivotor.Torrerix.Instruments.Server
     /// <summary>
     /// What a controller reports of one of its instruments.
     /// </summary>
-    public class InstrumentReport
+    public partial class InstrumentReport
     {
         public string Name { get; set; }
 
@@ -57,7 +72,7 @@ namespace Mivotor.Torrerix.Instruments.Server
     /// <summary>
     /// What a controller reports of one sequence in an instrument's queue.
     /// </summary>
-    public class SequenceQueueReport
+    public partial class SequenceQueueReport
     {
         public Uri SequenceUri { get; set; }
 

@@ -106,6 +106,19 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                 case ConsoleFeatures.Redo:
                     InvokeEdit(feature);
                     break;
+                case ConsoleFeatures.Import when arguments.FirstOrDefault() is string[]:
+                    RestoreBackups((string[])arguments[0], arguments.OfType<IDataItem>().FirstOrDefault());
+                    break;
+                case ConsoleFeatures.OpenFile when arguments.FirstOrDefault() is string backup
+                    && (backup.EndsWith(".cmbx", StringComparison.OrdinalIgnoreCase) || backup.EndsWith(".cmb", StringComparison.OrdinalIgnoreCase)):
+                    RestoreBackups(new[] { backup }, null);
+                    break;
+                case ConsoleFeatures.Export:
+                    BackUp();
+                    break;
+                case ConsoleFeatures.ImportExternalData:
+                    ImportExternalData();
+                    break;
                 case ConsoleFeatures.OpenFile:
                 case ConsoleFeatures.Import:
                     string file = arguments.OfType<string>().FirstOrDefault();

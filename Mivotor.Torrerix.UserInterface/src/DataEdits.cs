@@ -29,6 +29,10 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                 case ConsoleFeatures.Rename:
                 case ConsoleFeatures.Delete:
                     return item is IEditableDataItem && ConsoleHelper.IsDataEditable(item);
+                case ConsoleFeatures.Export:
+                    return CanBackUp(item);
+                case ConsoleFeatures.ImportExternalData:
+                    return FolderOf(item) != null;
                 case ConsoleFeatures.Undo:
                     return m_Undo.Count > 0;
                 case ConsoleFeatures.Redo:

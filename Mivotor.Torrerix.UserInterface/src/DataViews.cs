@@ -176,7 +176,26 @@ namespace Mivotor.Torrerix.DataViews
 
         public event EventHandler<DataEventArgs<Uri>> DataVaultStatusCheckStarted;
 
-        public IDataSource DataVault { get; set; }
+        private IDataSource m_DataVault;
+        private bool? m_Told;
+
+        /// <summary>
+        /// The vault shown; the view tells what is known of it, unless it tells that already (of a check).
+        /// </summary>
+        public IDataSource DataVault
+        {
+            get { return m_DataVault; }
+            set
+            {
+                bool? accessible = value == null ? (bool?)null : DataVaultStatusManagerHelper.IsAccessible(value);
+                if (!Equals(value?.Url, m_DataVault?.Url) || accessible != m_Told)
+                {
+                    m_Status.Text = value == null ? string.Empty : "The data vault " + value.Name + (accessible == true ? " is available." : " is not available.");
+                    m_Told = accessible;
+                }
+                m_DataVault = value;
+            }
+        }
 
         /// <summary>
         /// Reads the vault again: it is accessible when that works.
@@ -208,6 +227,7 @@ namespace Mivotor.Torrerix.DataViews
             {
                 m_Status.Text = "The data vault " + dataVault.Name + " is available.";
             }
+            m_Told = accessible;
             DataVaultStatusManagerHelper.SetStatus(dataVault.Url, accessible);
             EventHandler<DataEventArgs<Uri>> changed = DataVaultStatusChanged;
             if (changed != null)

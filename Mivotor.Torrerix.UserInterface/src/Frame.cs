@@ -6,16 +6,6 @@ using System.Windows.Forms;
 using Mivotor.Torrerix.ConsoleFramework;
 using Mivotor.Torrerix.Data;
 
-namespace Mivotor.Torrerix.Data
-{
-    /// <summary>
-    /// A layout of a data presentation (its window arrangement): stored with the data, but no data of its own.
-    /// </summary>
-    public interface IDataPresentationLayout : IDataItem
-    {
-    }
-}
-
 namespace Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame
 {
     /// <summary>
@@ -212,86 +202,6 @@ namespace Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame
             lock (s_Contexts)
             {
                 s_Contexts.Remove(context);
-            }
-        }
-    }
-}
-
-namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
-{
-    /// <summary>
-    /// The transactions the client has open and what each changes.
-    /// </summary>
-    public static class TransactionHelper
-    {
-        private static readonly Dictionary<Transaction, List<IDataItem>> s_Pending = new Dictionary<Transaction, List<IDataItem>>();
-        private static readonly Dictionary<Transaction, string> s_Comments = new Dictionary<Transaction, string>();
-
-        public static IEnumerable<Transaction> PendingTransactions
-        {
-            get
-            {
-                lock (s_Pending)
-                {
-                    return s_Pending.Keys.ToList();
-                }
-            }
-        }
-
-        public static IEnumerable<IDataItem> PendingItems(Transaction transaction)
-        {
-            lock (s_Pending)
-            {
-                List<IDataItem> items;
-                return s_Pending.TryGetValue(transaction, out items) ? items.ToList() : new List<IDataItem>();
-            }
-        }
-
-        /// <summary>
-        /// Records that <paramref name="item"/> changes in <paramref name="transaction"/> until it ends.
-        /// </summary>
-        public static void Enlist(Transaction transaction, IDataItem item)
-        {
-            lock (s_Pending)
-            {
-                List<IDataItem> items;
-                if (!s_Pending.TryGetValue(transaction, out items))
-                {
-                    s_Pending[transaction] = items = new List<IDataItem>();
-                    transaction.TransactionCompleted += (sender, e) =>
-                    {
-                        lock (s_Pending)
-                        {
-                            s_Pending.Remove(e.Transaction);
-                            s_Comments.Remove(e.Transaction);
-                        }
-                    };
-                }
-                items.Add(item);
-            }
-        }
-
-        /// <summary>
-        /// The audit-trail comment of the transaction's changes.
-        /// </summary>
-        public static void SetTransactionComment(Transaction transaction, string comment)
-        {
-            if (transaction == null)
-            {
-                return;
-            }
-            lock (s_Pending)
-            {
-                s_Comments[transaction] = comment;
-            }
-        }
-
-        public static string GetTransactionComment(Transaction transaction)
-        {
-            lock (s_Pending)
-            {
-                string comment;
-                return transaction != null && s_Comments.TryGetValue(transaction, out comment) ? comment : null;
             }
         }
     }

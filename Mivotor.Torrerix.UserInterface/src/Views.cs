@@ -6,45 +6,10 @@ using System.Threading;
 using System.Windows.Forms;
 using Mivotor.Torrerix.Data;
 
-namespace Mivotor.Torrerix.UserInterface.InstrumentControls
-{
-    /// <summary>
-    /// The controller and instrument an instrument URI names.
-    /// </summary>
-    public class Names
-    {
-        public Names(string server, string instrument)
-        {
-            Server = server;
-            Instrument = instrument;
-        }
-
-        public string Server { get; private set; }
-
-        public string Instrument { get; private set; }
-    }
-
-    /// <summary>
-    /// Instrument URIs: "instrument://&lt;controller&gt;/&lt;instrument&gt;".
-    /// </summary>
-    public static class InstrumentUri
-    {
-        public static bool IsValidApplicationUri(Uri uri)
-        {
-            return InstrumentListItem.IsValidUri(uri) && !InstrumentListItem.IsValidOverviewUri(uri) && uri.Segments.Length >= 2;
-        }
-
-        public static Names NamesFromApplicationUri(Uri uri)
-        {
-            return IsValidApplicationUri(uri) ? new Names(uri.Host, Uri.UnescapeDataString(uri.Segments[1].TrimEnd('/'))) : null;
-        }
-    }
-}
-
 namespace Mivotor.Torrerix.UserInterface.VisualComponents.Qualification
 {
     /// <summary>
-    /// A qualification run: it checks its subject, stores the report as a data item and tells which.
+    /// A qualification run: it stores its run as a sequence with the report and tells which.
     /// </summary>
     public abstract class QualificationBase
     {
@@ -77,11 +42,13 @@ namespace Mivotor.Torrerix.UserInterface.VisualComponents.Qualification
                 {
                     return;
                 }
-                IDataItem report = folder.CreateItem(ItemTypeId.ReportDefinition, Title + " " + DateTime.Now.ToString("yyyyMMdd-HHmmss"));
+                // the run is a sequence of its own that holds the report
+                var sequence = (IItemContainer)folder.CreateItem(ItemTypeId.Sequence, Title + " " + DateTime.Now.ToString("yyyyMMdd-HHmmss"));
+                sequence.CreateItem(ItemTypeId.ReportDefinition, Title);
                 EventHandler<DataItemEventArgs> handler = DataItemGenerated;
                 if (handler != null)
                 {
-                    handler(this, new DataItemEventArgs(report));
+                    handler(this, new DataItemEventArgs(sequence));
                 }
             }
         }

@@ -109,6 +109,7 @@ namespace Mivotor.Torrerix.InstrumentMethodEditor
     {
         Close,
         ImdExpert,
+        None,
     }
 
     public class InstrumentMethodWizardOptions
@@ -209,7 +210,7 @@ namespace Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportView.W
     /// <summary>
     /// Creates an electronic report for a sequence.
     /// </summary>
-    public class ElectronicReportCreationWizardForm : CreateItemWizardForm
+    public partial class ElectronicReportCreationWizardForm : CreateItemWizardForm
     {
         public ElectronicReportCreationWizardForm(IParentItem parentItem, Uri preferredApplicationUri, IMultiMessageBarController messageBarController)
             : base("New Electronic Report", ItemTypeId.ElectronicReport, parentItem, "ElectronicReport")
@@ -298,7 +299,7 @@ namespace Mivotor.Torrerix.Functionality.Exporting.WorklistImport
     /// Creates a sequence from a worklist file: XML (&lt;Worklist&gt;&lt;Injection Name=".."/&gt;...) or CSV (one injection
     /// name per line).
     /// </summary>
-    public class XmlWorklistImport
+    public partial class XmlWorklistImport
     {
         public const string XmlWorklistAllFilesFilter = "Worklists (*.xml;*.csv)|*.xml;*.csv|All files (*.*)|*.*";
         private readonly List<string> m_Messages = new List<string>();

@@ -1,6 +1,7 @@
 // Stand-in for the content of the data vaults (folders, sequences, injections, methods, reports): the data-vault
 // service of this machine keeps each item as an <Item Id= Type= Name=> element inside its vault's database file
-// Databases/<id>.xml, nested as the items are; an item's name is unique among the items of its parent.
+// Databases/<id>.xml, nested as the items are; an item's name is unique among the items of its parent. The values
+// an item keeps beside its id, type and name are <Value Name=>text</Value> elements of its <Item>.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,14 +20,14 @@ namespace Stubs.DataVaultService
             }
         }
 
-        public DataItemRecord CreateItem(Guid dataVaultId, Guid parentId, ItemTypeId type, string name)
+        public DataItemRecord CreateItem(Guid dataVaultId, Guid parentId, ItemTypeId type, string name, Guid id = default(Guid))
         {
             lock (s_Sync)
             {
                 XElement vault = Find(dataVaultId);
                 XElement parent = Node(vault, parentId);
                 CheckName(parent, name, Guid.Empty);
-                var item = new XElement("Item", new XAttribute("Id", Guid.NewGuid()), new XAttribute("Type", type), new XAttribute("Name", name));
+                var item = new XElement("Item", new XAttribute("Id", id == Guid.Empty ? Guid.NewGuid() : id), new XAttribute("Type", type), new XAttribute("Name", name));
                 parent.Add(item);
                 Write(vault);
                 return ToItemRecord(item);
@@ -59,6 +60,15 @@ namespace Stubs.DataVaultService
         public void DeleteItem(Guid dataVaultId, Guid id)
         {
             ChangeItem(dataVaultId, id, (vault, item) => item.Remove());
+        }
+
+        public void SetItemValues(Guid dataVaultId, Guid id, IDictionary<string, string> values)
+        {
+            ChangeItem(dataVaultId, id, (vault, item) =>
+            {
+                item.Elements("Value").Remove();
+                item.AddFirst(values.Select(value => new XElement("Value", new XAttribute("Name", value.Key), value.Value)));
+            });
         }
 
         private static void ChangeItem(Guid dataVaultId, Guid id, Action<XElement, XElement> change)
@@ -103,7 +113,8 @@ namespace Stubs.DataVaultService
             {
                 Id = (Guid)e.Attribute("Id"),
                 Type = (ItemTypeId)Enum.Parse(typeof(ItemTypeId), (string)e.Attribute("Type")),
-                Name = (string)e.Attribute("Name")
+                Name = (string)e.Attribute("Name"),
+                Values = e.Elements("Value").ToDictionary(value => (string)value.Attribute("Name"), value => value.Value)
             };
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the discovery service: it serves this machine only and names the stand-ins of this folder as
 // the user-management server, the licence server, the instrument controllers and the data vault
-// (InstrumentControllers). The domain controller (here: the user-management
+// (InstrumentControllers), and the maintenance windows it publishes (MaintenanceWindows). The domain controller (here: the user-management
 // server) is online while its user list can be read.
 using System;
 using Brimerel.Torrerix.Common.LicenseManagement;
@@ -48,6 +48,10 @@ namespace Stubs.Servers
             if (typeof(T) == typeof(IClientRegistry))
             {
                 return (T)(object)ClientRegistry.Instance;
+            }
+            if (typeof(T) == typeof(IServiceDataSource))
+            {
+                return (T)(object)new MaintenanceWindows();
             }
             return null;
         }

@@ -13,7 +13,7 @@ using Mivotor.Torrerix.Instruments.Server;
 
 namespace Stubs.Servers
 {
-    public sealed class InstrumentControllers : IInstrumentServerDirectory, IDataVaultService
+    public sealed partial class InstrumentControllers : IInstrumentServerDirectory, IDataVaultService
     {
         private static string ListPath
         {
@@ -36,16 +36,16 @@ namespace Stubs.Servers
             {
                 throw new IOException(string.Format("The instrument controller {0} does not answer.", serverName));
             }
-            return server.Elements("Instrument").Select(instrument => new InstrumentReport
+            return server.Elements("Instrument").Select(instrument => ReadQueueSettings(instrument, new InstrumentReport
             {
                 Name = (string)instrument.Attribute("Name"),
                 RunState = (InstrumentRunState)Enum.Parse(typeof(InstrumentRunState), (string)instrument.Attribute("RunState") ?? "Idle"),
-                Queue = instrument.Elements("Sequence").Select(sequence => new SequenceQueueReport
+                Queue = instrument.Elements("Sequence").Select(sequence => ReadQueueItem(sequence, new SequenceQueueReport
                 {
                     SequenceUri = new Uri((string)sequence.Attribute("Uri")),
                     RunState = (SequenceQueueItemState)Enum.Parse(typeof(SequenceQueueItemState), (string)sequence.Attribute("State"))
-                }).ToList()
-            }).ToList();
+                })).ToList()
+            })).ToList();
         }
 
         /// <summary>
@@ -58,7 +58,12 @@ namespace Stubs.Servers
             {
                 return null;
             }
-            return new Sequence(uri, Enumerable.Range(1, (int?)sequence.Attribute("Injections") ?? 0).Select(number => (IInjection)new Injection("Injection " + number)).ToList());
+            var listed = new ListedSequence(uri);
+            foreach (int number in Enumerable.Range(1, (int?)sequence.Attribute("Injections") ?? 0))
+            {
+                listed.Injections.Add(new Injection("Injection " + number));
+            }
+            return listed;
         }
 
         private static XElement ReadList()
@@ -66,93 +71,18 @@ namespace Stubs.Servers
             return XDocument.Load(ListPath).Root;
         }
 
-        private sealed class Sequence : ISequence
+        /// <summary>
+        /// A sequence the list names, at its URI.
+        /// </summary>
+        private sealed class ListedSequence : Sequence, IDataItem
         {
-            private bool m_Locked;
-
-            public Sequence(Uri url, IList<IInjection> injections)
+            public ListedSequence(Uri url)
+                : base(Uri.UnescapeDataString(url.Segments.Last().TrimEnd('/')))
             {
                 Url = url;
-                Injections = injections;
             }
 
-            public IList<IInjection> Injections { get; }
-
-            public event EventHandler<DataItemCommittedEventArgs> Committed
-            {
-                add { }
-                remove { }
-            }
-
-            public Guid Id
-            {
-                get { return new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(Url.AbsoluteUri))); }
-            }
-
-            public string Name
-            {
-                get { return Uri.UnescapeDataString(Url.Segments.Last().TrimEnd('/')); }
-            }
-
-            public Uri Url { get; }
-
-            public IParentItem Parent
-            {
-                get { return null; }
-            }
-
-            public IDataSource DataSource
-            {
-                get { return null; }
-            }
-
-            public bool Locked
-            {
-                get { return m_Locked; }
-            }
-
-            public IEnumerable<IDataItem> Children
-            {
-                get { return Enumerable.Empty<IDataItem>(); }
-            }
-
-            public Uri InstrumentUri
-            {
-                get { return null; }
-            }
-
-            public IReportDefinition PreferredReportDefinition { get; set; }
-
-            public bool DisplayingImportedResults
-            {
-                get { return false; }
-            }
-
-            public void Reload()
-            {
-            }
-
-            public void LockRecursive()
-            {
-                m_Locked = true;
-            }
-
-            public bool TryReleaseRecursiveLock()
-            {
-                bool wasLocked = m_Locked;
-                m_Locked = false;
-                return wasLocked;
-            }
-        }
-
-        private sealed class Injection : IInjection
-        {
-            public Injection(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; }
+            public new Uri Url { get; }
         }
     }
 }

@@ -46,8 +46,19 @@ namespace Stubs.Servers
         {
             get
             {
-                return ReadUserList().Elements("User")
-                    .Select(user => new User((string)user.Attribute("Name"), (string)user.Attribute("FullName")))
+                return ReadUserList().Elements("User").Select(ToUser).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The roles of the list: Role elements with an Id (a GUID) and a Name.
+        /// </summary>
+        public IEnumerable<Role> Roles
+        {
+            get
+            {
+                return ReadUserList().Elements("Role")
+                    .Select(role => new Role((Guid)role.Attribute("Id"), (string)role.Attribute("Name")))
                     .ToList();
             }
         }
@@ -59,7 +70,7 @@ namespace Stubs.Servers
             {
                 throw new LogonException("The user name or the password is wrong.");
             }
-            var logon = new LogonUserData(new User((string)user.Attribute("Name"), (string)user.Attribute("FullName")), applicationType);
+            var logon = new LogonUserData(ToUser(user), applicationType);
             lock (m_Logons)
             {
                 m_Logons.Add(logon);
@@ -97,6 +108,28 @@ namespace Stubs.Servers
         private string ProfileSettingPath(string userName, string key)
         {
             return Path.Combine(m_ProfileFolder, userName.ToLowerInvariant(), key.Replace('/', '_').Replace('\\', '_') + ".xml");
+        }
+
+        /// <summary>
+        /// A User element: Name, FullName, Id (a GUID), JobTitle, Roles (the names of its roles, blank-separated),
+        /// DefaultRole (a role name), Retired, Interactive.
+        /// </summary>
+        private User ToUser(XElement element)
+        {
+            List<Role> roles = Roles.ToList();
+            string[] roleNames = ((string)element.Attribute("Roles") ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Role defaultRole = roles.FirstOrDefault(role => role.Name == (string)element.Attribute("DefaultRole"));
+            var user = new User((string)element.Attribute("Name"), (string)element.Attribute("FullName"))
+            {
+                JobTitle = (string)element.Attribute("JobTitle"),
+                Roles = roles.Where(role => roleNames.Contains(role.Name)).Select(role => role.Id),
+                DefaultLogonRole = defaultRole == null ? Guid.Empty : defaultRole.Id,
+                IsRetired = (bool?)element.Attribute("Retired") ?? false,
+                IsInteractive = (bool?)element.Attribute("Interactive") ?? true
+            };
+            // User.Id is the logon name; the user management's own ID is the Identity's.
+            ((Identity)user).Id = (Guid?)element.Attribute("Id") ?? Guid.Empty;
+            return user;
         }
 
         private XElement FindUser(string userName)

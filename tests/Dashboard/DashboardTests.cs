@@ -259,7 +259,9 @@ namespace Dashboard.Tests
         public void DecodeState_GivesEachQueueStateItsText_AndUnknownForOthers()
         {
             var decode = TypeOf("CoreExtensions").GetMethod("DecodeState");
-            string[] texts = Enum.GetValues(typeof(SequenceQueueItemState)).Cast<object>().Select(state => (string)decode.Invoke(null, new[] { state })).ToArray();
+            // the states the controller reports to the dashboard (the SDK's queue has more, which it names Unknown)
+            string[] texts = Enum.GetValues(typeof(SequenceQueueItemState)).Cast<SequenceQueueItemState>().Where(state => state <= SequenceQueueItemState.Failed)
+                .Select(state => (string)decode.Invoke(null, new object[] { state })).ToArray();
 
             Assert.Equal(14, texts.Distinct().Count());
             Assert.DoesNotContain("Unknown", texts);

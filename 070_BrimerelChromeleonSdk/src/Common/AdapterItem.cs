@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
   /// <summary>
   /// Base for adapters that expose their wrapped object, so mappers can get back from adapter to

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
   /// <summary>
   /// A live view: adapters are mapped from the adaptee list on every enumeration. Adaptees that map

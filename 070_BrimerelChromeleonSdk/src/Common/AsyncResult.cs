@@ -1,6 +1,6 @@
 using System;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
   /// <summary>
   /// Adds a typed result to AsyncResultNoResult. The result is stored before the base completion,

@@ -1,21 +1,21 @@
 using Autofac;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Licensing;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Brimerel.Chromeleon.Sdk.Interfaces.Utilities;
-using Brimerel.Chromeleon.Sdk.Licensing;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.UserInterface;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Licensing;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Interfaces.Utilities;
+using Brimerel.Torrerix.Sdk.Licensing;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.UserInterface;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
   internal static class Bootstrap
   {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
   /// <summary>
   /// Maps each adaptee to a cached adapter created on first request, so repeated lookups go through

@@ -1,6 +1,6 @@
 using Mivotor.Torrerix.Discovery.Client;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
     /// This class serves as an adapter for <see cref="IDiscoveryAccess"/>.

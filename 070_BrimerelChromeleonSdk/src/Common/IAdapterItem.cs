@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
     /// Exposes the underlying object of type T that this item wraps.

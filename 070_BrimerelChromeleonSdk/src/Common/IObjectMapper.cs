@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
     /// Two-way mapping between an underlying object and its wrapper; both are reference types.

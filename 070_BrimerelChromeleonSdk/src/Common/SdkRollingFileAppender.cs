@@ -3,7 +3,7 @@ using System.IO;
 using log4net;
 using log4net.Appender;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     internal class SdkRollingFileAppender : RollingFileAppender
     {
@@ -30,16 +30,16 @@ namespace Brimerel.Chromeleon.Sdk.Common
             set
             {
                 string file;
-                // A relative name goes under <CommonApplicationData>\Mivotor\Chromeleon\Log. For
+                // A relative name goes under <CommonApplicationData>\Mivotor\Torrerix\Log. For
                 // example, "sdk.log" becomes
-                // <CommonApplicationData>\Mivotor\Chromeleon\Log\sdk.log.
+                // <CommonApplicationData>\Mivotor\Torrerix\Log\sdk.log.
                 if (!Path.IsPathRooted(value))
                 {
                     var specialFolderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
                     if (!string.IsNullOrEmpty(specialFolderPath) && Directory.Exists(specialFolderPath))
                     {
                         specialFolderPath = Path.Combine(specialFolderPath, "Mivotor");
-                        specialFolderPath = Path.Combine(specialFolderPath, "Chromeleon");
+                        specialFolderPath = Path.Combine(specialFolderPath, "Torrerix");
                         specialFolderPath = Path.Combine(specialFolderPath, "Log");
                         file = Path.Combine(specialFolderPath, value);
                     }

@@ -1,9 +1,9 @@
 using Mivotor.Torrerix.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
-    /// This class serves as an adapter to abstract from Chromeleon DCOM framework.
+    /// This class serves as an adapter to abstract from Torrerix DCOM framework.
     /// </summary>
     internal class ServiceRegistrationAdapter : AdapterItem<IServiceRegistration>, ICmServiceRegistration
     {

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
     /// A base for adapters that raise their own change events and relay a hooked child's changes as

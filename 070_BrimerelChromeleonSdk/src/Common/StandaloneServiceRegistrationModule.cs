@@ -1,20 +1,20 @@
 using System;
 using log4net;
 using Mono.Addins;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Common.Addins;
 using Mivotor.Torrerix.Instruments.Client.Interfaces;
 using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
 using Mivotor.Torrerix.ConsoleFramework;
-using Brimerel.Chromeleon.Common.LicenseManagement;
-using Brimerel.Chromeleon.Sdk.Instruments.Addins;
-using Brimerel.Chromeleon.Sdk.Addins;
+using Brimerel.Torrerix.Common.LicenseManagement;
+using Brimerel.Torrerix.Sdk.Instruments.Addins;
+using Brimerel.Torrerix.Sdk.Addins;
 using Brimerel.DataImport.Utilities;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Functionality.DataItemUtilities.DataAuditTrail;
 using Mivotor.ObjectAuditTrail.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     internal class StandaloneServiceRegistrationModule : IDisposable
     {
@@ -28,7 +28,7 @@ namespace Brimerel.Chromeleon.Sdk.Common
         }
 
         /// <summary>
-        /// This method will be called by the chromeleon service framework to register certain services.
+        /// This method will be called by the torrerix service framework to register certain services.
         /// </summary>
         public void Register(IServiceRegistration serviceRegistration)
         {

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 // ReSharper disable once CheckNamespace
 
-namespace Brimerel.Chromeleon.Sdk.Common
+namespace Brimerel.Torrerix.Sdk.Common
 {
     /// <summary>
     /// A typed view over System.WeakReference. Target returns null once the object has been

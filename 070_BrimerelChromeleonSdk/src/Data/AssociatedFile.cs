@@ -1,15 +1,12 @@
 using System;
 using System.IO;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using Mivotor.Torrerix.Sdk.Implementation;
-using Mivotor.SymbolUtilities.Data;
-using Mivotor.Procedure.Definition;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   internal class AssociatedFile : DataItem<Mivotor.Torrerix.Data.IAssociatedFile>, Interfaces.Data.IAssociatedFile
   {

@@ -1,14 +1,14 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Data;
-using Mivotor.Torrerix.Sdk.Implementation;
 using System.Collections.Generic;
+using AuditTrailMessageList = Brimerel.Torrerix.Sdk.Data.Collections.AuditTrailMessageList;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   internal class AuditTrail : DataItem<Mivotor.Torrerix.Data.IAuditTrail>, Interfaces.Data.IAuditTrail
   {

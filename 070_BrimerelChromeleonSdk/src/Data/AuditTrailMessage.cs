@@ -1,11 +1,12 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.InstrumentServerInterfaces;
+using AuditTrailMessageCategory = Brimerel.Torrerix.Sdk.Interfaces.Instruments.AuditTrailMessageCategory;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Read-only adapter. Every property forwards to the adaptee on each read without caching. Level

@@ -1,14 +1,14 @@
 using System;
 using Mivotor.Common.Controls;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.SheetObjects;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.ProcessingMethods.ReportSheets;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.ProcessingMethods.ReportSheets;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 using CellValueType = Mivotor.Common.Controls.ValueType;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Represents a cell within a <see cref="Data.ReportTemplate"/> object. (See <see cref="ICell"/> for details.)
@@ -91,18 +91,18 @@ namespace Brimerel.Chromeleon.Sdk.Data
     }
 
     /// <summary>
-    /// Gets the Excel or Chromeleon forumula stored in the cell.  (See <see cref="ICell.Formula"/> for details.)
+    /// Gets the Excel or Torrerix forumula stored in the cell.  (See <see cref="ICell.Formula"/> for details.)
     /// </summary>
     public string Formula
     {
       get
       {
-        // An Excel formula takes precedence over a Chromeleon formula. The result is never null,
+        // An Excel formula takes precedence over a Torrerix formula. The result is never null,
         // so callers can test it with string.IsNullOrEmpty.
         var formula = GetExcelFormula();
         if (string.IsNullOrEmpty(formula))
         {
-          formula = GetChromeleonFormula();
+          formula = GetTorrerixFormula();
         }
         if (string.IsNullOrEmpty(formula))
         {
@@ -125,9 +125,9 @@ namespace Brimerel.Chromeleon.Sdk.Data
         {
           return FormulaType.Excel;
         }
-        if (!string.IsNullOrEmpty(GetChromeleonFormula()))
+        if (!string.IsNullOrEmpty(GetTorrerixFormula()))
         {
-          return FormulaType.Chromeleon;
+          return FormulaType.Torrerix;
         }
         return FormulaType.None;
       }
@@ -180,7 +180,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// The first intersecting cell object that is a formula or table object decides the result, so
     /// the order of the collection matters. Intersecting objects of other kinds are passed over.
     /// </summary>
-    private string GetChromeleonFormula()
+    private string GetTorrerixFormula()
     {
       // for each sheet object in the sheet object collection of the wrapped sheet
       foreach (var sheetObject in m_Sheet.Adaptee.SheetObjectCollection)

@@ -1,12 +1,12 @@
 using System.Linq.Expressions;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData.Collections;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// SDK implementation for <see cref="IChromatogram"/>
@@ -40,7 +40,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
         #endregion
 
-        #region DataItem<Chromeleon.Data.IChromatogram> Overrides
+        #region DataItem<Torrerix.Data.IChromatogram> Overrides
 
         /// <summary>
         /// Notifies that a property value has changed. To avoid excessive parent firing,
@@ -103,7 +103,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 IInjection injection = null;
 
                 // Returns null unless the parent is an ISignal whose parent is an IInjection.
-                ISignal signal = Adaptee.Parent as ISignal;
+                ISignal signal = Parent as ISignal;
                 if (signal != null)
                 {
                     injection = signal.Parent as IInjection;

@@ -1,16 +1,18 @@
 using System;
 using System.Linq.Expressions;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Events;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using IComponent = Mivotor.Torrerix.Data.IComponent;
+using ICustomFieldCollection = Brimerel.Torrerix.Sdk.Interfaces.Types.Collections.ICustomFieldCollection;
+using IConcentrationLevelCollection = Brimerel.Torrerix.Sdk.Interfaces.Types.Collections.IConcentrationLevelCollection;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Wraps a data-layer component. Each child adapter is built on first access and cached, so

@@ -3,22 +3,20 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using log4net;
-using Brimerel.Chromeleon.License.Core;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Settings;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Settings;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.License.Core;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Utilities;
 
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Data item base class of all implementation classes.
@@ -458,7 +456,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     }
 
     /// <summary>
-    /// Gets/Sets the name of a Chromeleon object.
+    /// Gets/Sets the name of a Torrerix object.
     /// </summary>
     public string Name
     {
@@ -482,7 +480,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
 
     /// <summary>
-    /// Gets the url of the Chromeleon data item.
+    /// Gets the url of the Torrerix data item.
     /// </summary>
     public Uri Url
     {
@@ -490,7 +488,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     }
 
     /// <summary>
-    /// Gets the id of the Chromeleon object.
+    /// Gets the id of the Torrerix object.
     /// </summary>
     public Guid Id
     {
@@ -537,11 +535,11 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// Check if item has the specified privilege.
     /// IT is not allowed to specify a privilege which is managed by another application (i.e. nugen)
     /// 
-    /// The Chromeleon system privileges can be checked with this method as well.
+    /// The Torrerix system privileges can be checked with this method as well.
     /// 
     /// </summary>
     /// <param name="privilegeId">The identifier of the item with privilege. 
-    /// The system privilege ids can be found on <see cref="Mivotor.Chromeleon.Security.Privileges"/>.
+    /// The system privilege ids can be found on <see cref="Mivotor.Torrerix.Security.Privileges"/>.
     /// </param>
     /// <exception cref="PrivilegeException">Thrown if the user does not have the specified privilege (or if the item is not available at all).</exception>
     public void CheckPrivilege(string privilegeId)
@@ -659,7 +657,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <summary>
     /// Initializes the adapter.
     /// </summary>
-    /// <param name="adaptee">Chromeleon adaptee object.</param>
+    /// <param name="adaptee">Torrerix adaptee object.</param>
     internal void Initialize(T adaptee)
     {
       // Adaptee has to be assigned first, because the cache key is read from it.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Implementation of the <see cref="Interfaces.Data.IDataPresentationLayout"/> interface.
@@ -12,7 +12,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// <summary>
         /// Initializes a new instance of the <see cref="DataPresentationLayout"/> class.
         /// </summary>
-        /// <param name="adaptee">The <see cref="Mivotor.Chromeleon.Data.IDataPresentationLayout"/> to forward calls to.</param>
+        /// <param name="adaptee">The <see cref="Mivotor.Torrerix.Data.IDataPresentationLayout"/> to forward calls to.</param>
         public DataPresentationLayout(Mivotor.Torrerix.Data.IDataPresentationLayout adaptee)
         {
             Initialize(adaptee);

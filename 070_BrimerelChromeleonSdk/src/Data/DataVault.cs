@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// SDK wrapper for a data source. Lock state, privilege checks and the custom-field list are
     /// enforced here, in front of the adaptee.
     /// </summary>
-    internal class DataVault : ParentItem<Mivotor.Torrerix.Data.IDataSource>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataVault
+    internal class DataVault : ParentItem<Mivotor.Torrerix.Data.IDataSource>, Brimerel.Torrerix.Sdk.Interfaces.Data.IDataVault
     {
         public DataVault(Mivotor.Torrerix.Data.IDataSource adaptee)
         {
@@ -28,13 +28,13 @@ namespace Brimerel.Chromeleon.Sdk.Data
             {
                 if (!CheckPropertyName(info, () => IsReadOnly) || !IsSelfLocked)
                 {
-                    throw new Brimerel.Chromeleon.Sdk.Interfaces.Data.DataException(Properties.ImplResources.ModifyReadOnlyDataItem);
+                    throw new Brimerel.Torrerix.Sdk.Interfaces.Data.DataException(Properties.ImplResources.ModifyReadOnlyDataItem);
                 }
             }
             base.NotifyPropertyChanging(info);
         }
 
-        protected override void OnChildListChanging(object sender, Brimerel.Chromeleon.Sdk.Data.Collections.ListChangingEventArgs e)
+        protected override void OnChildListChanging(object sender, Brimerel.Torrerix.Sdk.Data.Collections.ListChangingEventArgs e)
         {
             // Edits to the global custom field list need their own privilege. That check runs
             // before the base handler; other child lists get only the base checks.
@@ -105,8 +105,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
             }
         }
 
-        private Brimerel.Chromeleon.Sdk.Types.Collections.FieldDefinitionCollection m_GlobalCustomFieldCollectionAdapter;
-        public Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections.IFieldDefinitionCollection GlobalCustomFields
+        private Brimerel.Torrerix.Sdk.Types.Collections.FieldDefinitionCollection m_GlobalCustomFieldCollectionAdapter;
+        public Brimerel.Torrerix.Sdk.Interfaces.Types.Collections.IFieldDefinitionCollection GlobalCustomFields
         {
             get
             {
@@ -114,7 +114,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 // it.
                 if (m_GlobalCustomFieldCollectionAdapter == null)
                 {
-                    m_GlobalCustomFieldCollectionAdapter = new Brimerel.Chromeleon.Sdk.Types.Collections.FieldDefinitionCollection(Adaptee.GlobalCustomFields, Brimerel.Chromeleon.Sdk.Interfaces.Types.FieldDefinitionContext.DataVault);
+                    m_GlobalCustomFieldCollectionAdapter = new Brimerel.Torrerix.Sdk.Types.Collections.FieldDefinitionCollection(Adaptee.GlobalCustomFields, Brimerel.Torrerix.Sdk.Interfaces.Types.FieldDefinitionContext.DataVault);
                     HookChildListNotification(m_GlobalCustomFieldCollectionAdapter, () => GlobalCustomFields);
                 }
                 return m_GlobalCustomFieldCollectionAdapter;
@@ -162,48 +162,48 @@ namespace Brimerel.Chromeleon.Sdk.Data
             Adaptee.Unmount(false);
         }
 
-        private bool IsInstrumentMatch(Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrument associated, Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrument instrument)
+        private bool IsInstrumentMatch(Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument associated, Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument instrument)
         {
             return Mivotor.Torrerix.Instruments.Client.InstrumentUri.IsUriMatch(associated.ApplicationUri, instrument.ApplicationUri);
         }
 
-        public IEnumerable<Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow> GetWorkflows(IEnumerable<IInstrument> instruments)
+        public IEnumerable<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow> GetWorkflows(IEnumerable<IInstrument> instruments)
         {
             // An empty instrument list means no filter: every workflow is returned. Count()
             // enumerates the sequence, and a null sequence makes LINQ throw.
             if (instruments.Count() == 0)
             {
-                return Children.OfType<Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow>();
+                return Children.OfType<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow>();
             }
 
             // Workflows with no associated instruments always pass. Any other workflow passes only
             // if one of its instruments has an ApplicationUri that matches a given instrument.
-            return from workflow in Children.OfType<Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow>()
+            return from workflow in Children.OfType<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow>()
                    from instrument in instruments
                    where workflow.AssociatedInstruments.Count() == 0 ||
                          workflow.AssociatedInstruments.Any(ai => IsInstrumentMatch(ai, instrument))
                    select workflow;
         }
 
-        public IEnumerable<Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow> Workflows
+        public IEnumerable<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow> Workflows
         {
             get
             {
-                return Children.OfType<Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow>();
+                return Children.OfType<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow>();
             }
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IWorkflow workflow, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow workflow, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(workflow, operation);
         }
 
-        public Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataVaultServer Server
+        public Brimerel.Torrerix.Sdk.Interfaces.Data.IDataVaultServer Server
         {
             get
             {
                 // Yields null if the host's SDK wrapper is not an IDataVaultServer.
-                return Adaptee.Host.GetSdkWrapper() as Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataVaultServer;
+                return Adaptee.Host.GetSdkWrapper() as Brimerel.Torrerix.Sdk.Interfaces.Data.IDataVaultServer;
             }
         }
 
@@ -221,57 +221,57 @@ namespace Brimerel.Chromeleon.Sdk.Data
             }
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.ISpectraLibrary spectraLibrary, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.ISpectraLibrary spectraLibrary, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(spectraLibrary, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IAuditTrail instrumentAuditTrail, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IAuditTrail instrumentAuditTrail, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(instrumentAuditTrail, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataPresentationLayout layout, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IDataPresentationLayout layout, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(layout, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IAssociatedFile file, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IAssociatedFile file, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(file, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IElectronicReport electronicReport, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IElectronicReport electronicReport, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(electronicReport, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IInjectionQuery injectionQuery, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IInjectionQuery injectionQuery, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(injectionQuery, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IReportTemplate reportTemplate, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IReportTemplate reportTemplate, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(reportTemplate, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IInstrumentMethod instrumentMethod, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IInstrumentMethod instrumentMethod, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(instrumentMethod, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IProcessingMethod processingMethod, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IProcessingMethod processingMethod, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(processingMethod, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.ISequence sequence, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.ISequence sequence, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(sequence, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IFolder folder, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IFolder folder, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(folder, operation);
         }

@@ -1,13 +1,13 @@
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// SDK wrapper for a data source host; it is the root of the item tree.
     /// </summary>
-    internal class DataVaultServer : ParentItem<Mivotor.Torrerix.Data.IDataSourceHost>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataVaultServer
+    internal class DataVaultServer : ParentItem<Mivotor.Torrerix.Data.IDataSourceHost>, Brimerel.Torrerix.Sdk.Interfaces.Data.IDataVaultServer
     {
         public DataVaultServer(Mivotor.Torrerix.Data.IDataSourceHost adaptee)
         {

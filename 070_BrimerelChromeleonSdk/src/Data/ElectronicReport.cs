@@ -2,15 +2,15 @@ using System.Drawing.Printing;
 using System.IO;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {    
     /// <summary>
     /// The constructor takes the concrete data-layer ElectronicReport, while the adaptee is stored
     /// through its interface.
     /// </summary>
-    internal class ElectronicReport : Brimerel.Chromeleon.Sdk.Data.DataItem<Mivotor.Torrerix.Data.IElectronicReport>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IElectronicReport        
+    internal class ElectronicReport : Brimerel.Torrerix.Sdk.Data.DataItem<Mivotor.Torrerix.Data.IElectronicReport>, Brimerel.Torrerix.Sdk.Interfaces.Data.IElectronicReport        
     {
         public ElectronicReport(Mivotor.Torrerix.Data.ElectronicReport adaptee)
         {
@@ -66,7 +66,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         {
             // A report whose parent is a sequence cannot be renamed. Rename below goes through the
             // Name setter, so this rule applies to it too.
-            if (CheckPropertyName(info, () => Name) && Parent is Brimerel.Chromeleon.Sdk.Interfaces.Data.ISequence)
+            if (CheckPropertyName(info, () => Name) && Parent is Brimerel.Torrerix.Sdk.Interfaces.Data.ISequence)
             {
                 throw new SdkException(Properties.ImplResources.ElectronicReportRenameFailedInsideSequence);
             }

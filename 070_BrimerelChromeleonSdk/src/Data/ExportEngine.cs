@@ -4,11 +4,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Mivotor.BackupRestore.Engine;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Exports items to a backup archive. The returned task completes from backup engine events,
@@ -42,7 +42,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                     if (!itemFactory.TryGetItem(url, out dataItem))
                         throw new InvalidOperationException("Failed to retrieve export item");
 
-                    dataItem.CheckPrivilege("ExportChromeleonData");
+                    dataItem.CheckPrivilege("ExportTorrerixData");
 
                     // Deleting after export also needs each item's delete privileges, so they are
                     // checked here up front.

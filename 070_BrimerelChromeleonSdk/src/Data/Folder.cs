@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// SDK wrapper for a folder. Its lock rule matches DataVault: while locked, only Parent changes
     /// freely, and IsReadOnly changes only when self-locked.
     /// </summary>
-    internal class Folder : ParentItem<Mivotor.Torrerix.Data.IFolder>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IFolder
+    internal class Folder : ParentItem<Mivotor.Torrerix.Data.IFolder>, Brimerel.Torrerix.Sdk.Interfaces.Data.IFolder
     {
         public Folder(Mivotor.Torrerix.Data.IFolder adaptee)
         {
@@ -35,7 +35,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             {
                 if (!CheckPropertyName(info, () => IsReadOnly) || !IsSelfLocked)
                 {
-                    throw new Brimerel.Chromeleon.Sdk.Interfaces.Data.DataException(Properties.ImplResources.ModifyReadOnlyDataItem);
+                    throw new Brimerel.Torrerix.Sdk.Interfaces.Data.DataException(Properties.ImplResources.ModifyReadOnlyDataItem);
                 }
             }
             base.NotifyPropertyChanging(info);
@@ -93,57 +93,57 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// Each Add overload below forwards to Children with the caller's AddOperation. The
         /// type-specific overloads exist only for the SDK interface signature.
         /// </summary>
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.ISpectraLibrary spectraLibrary, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.ISpectraLibrary spectraLibrary, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(spectraLibrary, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IAuditTrail instrumentAuditTrail, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IAuditTrail instrumentAuditTrail, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(instrumentAuditTrail, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IDataPresentationLayout layout, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IDataPresentationLayout layout, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(layout, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IAssociatedFile file, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IAssociatedFile file, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(file, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IElectronicReport electronicReport, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IElectronicReport electronicReport, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(electronicReport, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IInjectionQuery injectionQuery, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IInjectionQuery injectionQuery, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(injectionQuery, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IReportTemplate reportTemplate, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IReportTemplate reportTemplate, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(reportTemplate, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IInstrumentMethod instrumentMethod, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IInstrumentMethod instrumentMethod, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(instrumentMethod, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IProcessingMethod processingMethod, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IProcessingMethod processingMethod, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(processingMethod, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.ISequence sequence, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.ISequence sequence, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(sequence, operation);
         }
 
-        public void Add(Brimerel.Chromeleon.Sdk.Interfaces.Data.IFolder folder, Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections.AddOperation operation)
+        public void Add(Brimerel.Torrerix.Sdk.Interfaces.Data.IFolder folder, Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.AddOperation operation)
         {
             Children.Add(folder, operation);
         }

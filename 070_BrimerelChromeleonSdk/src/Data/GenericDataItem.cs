@@ -1,16 +1,11 @@
 using Mivotor.Torrerix.Data;
-using Mivotor.Torrerix.Procedure;
-using Mivotor.DataAccess;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Injections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Enums;
-using Brimerel.Chromeleon.Sdk.Procedure;
-using Brimerel.Chromeleon.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Wraps any data-layer item using only the base DataItem behaviour. It adds no members of its

@@ -1,8 +1,8 @@
 using System.ComponentModel;
 
-using Brimerel.Chromeleon.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Common.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Called before and after a child collection change at the affected index.

@@ -1,6 +1,6 @@
 using Mivotor.Torrerix.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Non-generic form exposing the wrapped data item.

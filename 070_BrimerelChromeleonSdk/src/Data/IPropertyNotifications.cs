@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
 using System.ComponentModel;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Pairs a changing event, raised before a property changes, with the changed event after.

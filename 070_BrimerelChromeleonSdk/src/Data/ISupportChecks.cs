@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal enum PrivilegedOperation
     {
@@ -11,7 +11,10 @@ namespace Brimerel.Chromeleon.Sdk.Data
         Rename,
         Lock,
         Unlock,
-        Modify
+        Modify,
+        Generic,
+        LockReadOnly = Lock,
+        UnlockReadOnly = Unlock
     }
     internal interface ISupportCheckPrivileges
     {

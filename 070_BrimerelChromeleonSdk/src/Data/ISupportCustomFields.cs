@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal interface ISupportCustomFields
     {

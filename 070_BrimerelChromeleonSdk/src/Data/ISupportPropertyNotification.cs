@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal interface ISupportPropertyNotification
     {

@@ -8,13 +8,13 @@ using System.Threading.Tasks;
 using Mivotor.BackupRestore.Engine;
 using Mivotor.Torrerix.Common;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Properties;
 using Brimerel.DataImport.Utilities;
 using Brimerel.DataImport.Utilities.ImportService;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Runs backup restores and add-in converters for other vendors' files. Results are delivered
@@ -32,7 +32,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
         private const string DataImportAddinRoot = "Brimerel.DataImport.Utilities, Culture=neutral, PublicKeyToken=f1413f165c7768f2";
         /// <summary>
-        /// Looked up in the Chromeleon bin folder and handed to the background worker that runs the
+        /// Looked up in the Torrerix bin folder and handed to the background worker that runs the
         /// import.
         /// </summary>
         private const string DataImporterExecutable = @"DataImporter.exe";
@@ -49,7 +49,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                     if(m_ImportPluginInfos == null)
                     {
                         // The list is assigned before loading. If loading fails, it stays empty
-                        // and is never retried, so every non-Chromeleon import then fails with
+                        // and is never retried, so every non-Torrerix import then fails with
                         // NoImportPluginFound.
                         m_ImportPluginInfos = new List<IImportPluginInfo>();
 
@@ -98,7 +98,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 if (!(parent is IFolder) && !(parent is IDataVault))
                     throw new InvalidOperationException(ImplResources.WrongImportDestinationUrl);
 
-                parent.CheckPrivilege( "ImportChromeleonData" );
+                parent.CheckPrivilege( "ImportTorrerixData" );
 
                 var engine = Restore.GetRestoreEngine(fileToImport.FullName, false, null, true, false);
                 engine.ProgressUpdated += (sender, args) => progress.Report(args.Progress);
@@ -139,26 +139,26 @@ namespace Brimerel.Chromeleon.Sdk.Data
         }
 
         /// <summary>
-        /// Imports a non Chromeleon file into a Chromeleon system.
+        /// Imports a non Torrerix file into a Torrerix system.
         /// </summary>
         /// <param name="destinationUrl">Target vault or folder for the import</param>
         /// <param name="fileToImport">The file to import.</param>
         /// <param name="preferredSequenceName">A preferred name for the sequence generated during the import process.</param>
-        /// <param name="methodFolder">Ignored since Chromeleon 7.2 - only retained for backwards compatibility</param>
+        /// <param name="methodFolder">Ignored since Torrerix 7.2 - only retained for backwards compatibility</param>
         /// <param name="eWorkflowType">Electronic workflow type for the import result</param>
         /// <param name="eWorkflowTags">Electronic workflow tags for the import result</param>
         /// <returns>The sequence result of the import operation that contains the generated sequence url.</returns>
         /// <exception cref="InvalidOperationException">If the target is neither a vault nor a folder</exception>
         /// <exception cref="InvalidOperationException">If no plugin could be found for the given file</exception>
         [Obsolete]
-        public Task<IImportResult> ImportNonChromeleonDataAsync(Uri destinationUrl, FileInfo fileToImport, string preferredSequenceName, string methodFolder, string eWorkflowType, string eWorkflowTags)
+        public Task<IImportResult> ImportNonTorrerixDataAsync(Uri destinationUrl, FileInfo fileToImport, string preferredSequenceName, string methodFolder, string eWorkflowType, string eWorkflowTags)
         {
             // The method folder and e-workflow arguments are dropped.
-            return ImportNonChromeleonDataAsync(destinationUrl, fileToImport, preferredSequenceName);
+            return ImportNonTorrerixDataAsync(destinationUrl, fileToImport, preferredSequenceName);
         }
 
         /// <summary>
-        /// Imports a non Chromeleon file into a Chromeleon system.
+        /// Imports a non Torrerix file into a Torrerix system.
         /// </summary>
         /// <param name="destinationUrl">Target vault or folder for the import</param>
         /// <param name="fileToImport">The file to import.</param>
@@ -166,7 +166,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// <returns>The sequence result of the import operation that contains the generated sequence url.</returns>
         /// <exception cref="InvalidOperationException">If the target is neither a vault nor a folder</exception>
         /// <exception cref="InvalidOperationException">If no plugin could be found for the given file</exception>
-        public Task<IImportResult> ImportNonChromeleonDataAsync(Uri destinationUrl, FileInfo fileToImport, string preferredSequenceName)
+        public Task<IImportResult> ImportNonTorrerixDataAsync(Uri destinationUrl, FileInfo fileToImport, string preferredSequenceName)
         {
             // Created before the worker starts, so messages logged during the run collect in the
             // same object that completes the task.
@@ -195,7 +195,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 }
                 
                 var importTask = pluginInfo.Instance.CreateImportTask(pluginInfo, destinationUrl, fileToImport.FullName, preferredSequenceName);
-                var serviceLocation = Path.Combine(CmSdkScope.GetChromeleonBinPath(), DataImporterExecutable);
+                var serviceLocation = Path.Combine(CmSdkScope.GetTorrerixBinPath(), DataImporterExecutable);
                 
                 var backgroundWorker = new ServiceBackgroundWorker(
                     new ReadOnlyCollection<ImportTask>(new List < ImportTask > { importTask} ),

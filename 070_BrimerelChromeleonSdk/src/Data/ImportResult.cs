@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Collects import messages by severity. Entries in Errors do not fault the import task.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 using Brimerel.DataImport.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal class ImporterInfo : IImporterInfo
     {

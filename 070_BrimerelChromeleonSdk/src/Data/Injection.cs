@@ -3,34 +3,27 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
-using Mivotor.Torrerix.DataAccess;
 using Mivotor.Torrerix.Symbols;
 using Mivotor.Common;
 using Mivotor.Common.Serialization;
-using Mivotor.Common.UI;
-using Mivotor.Procedure;
-using Brimerel.Chromeleon.Sdk.Algorithms;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Data.EventSignalData;
-using Brimerel.Chromeleon.Sdk.Data.PropertyData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using Brimerel.DataImport.Impl;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Brimerel.DataImport.Utilities;
 
 #pragma warning disable 612,618
 #pragma warning disable 1591
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
-  /// Class representing an injection data item within chromeleon.
+  /// Class representing an injection data item within torrerix.
   /// </summary>
-  /// <seealso cref="Brimerel.Chromeleon.Sdk.Data.DataItem&lt;Mivotor.Chromeleon.Data.IInjection&gt;" />
-  /// <seealso cref="Brimerel.Chromeleon.Sdk.Interfaces.Data.IInjection" />
+  /// <seealso cref="Brimerel.Torrerix.Sdk.Data.DataItem&lt;Mivotor.Torrerix.Data.IInjection&gt;" />
+  /// <seealso cref="Brimerel.Torrerix.Sdk.Interfaces.Data.IInjection" />
   internal class Injection : InjectionBase<Mivotor.Torrerix.Data.IInjection>, IInjection
   {
     /// <summary>

@@ -3,19 +3,20 @@ using System.Linq;
 using Mivotor.Torrerix.Functionality.DataItemUtilities;
 using Mivotor.Common.ReportFormula;
 using JetBrains.Annotations;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using IStringValue = Brimerel.Chromeleon.Sdk.Interfaces.Types.IStringValue;
-using ReportDefinitionReportContext = Brimerel.Chromeleon.Sdk.Utilities.ReportDefinitionReportContext;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using IStringValue = Brimerel.Torrerix.Sdk.Interfaces.Types.IStringValue;
+using ReportDefinitionReportContext = Brimerel.Torrerix.Sdk.Utilities.ReportDefinitionReportContext;
+using ParserLocalization = Brimerel.Torrerix.Sdk.Interfaces.Evaluation.ParserLocalization;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Wraps an injection data item for the add-in interface. Value and list adapters are built
@@ -223,7 +224,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             var injection = this.Adaptee;
             if (injection == null)
             {
-                throw new SdkException(Properties.Resources.InternalError);
+                throw new SdkException(Properties.ImplResources.InternalError);
             }
 
             // The flags combine, so both restrictions can apply at once.

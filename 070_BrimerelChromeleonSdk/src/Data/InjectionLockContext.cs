@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Holds only the comment given at construction; the private setter keeps it fixed for callers.

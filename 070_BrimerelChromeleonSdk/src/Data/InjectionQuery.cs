@@ -1,14 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Common.InjectionQuery;
 using Mivotor.Torrerix.Data;
+using ChildCollection = Brimerel.Torrerix.Sdk.Data.Collections.ChildCollection;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Implementation of the <see cref="IInjectionQuery"/> interface.
@@ -20,7 +21,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// <summary>
         /// Initializes a new instance of the <see cref="InjectionQuery"/> class.
         /// </summary>
-        /// <param name="adaptee">The <see cref="Mivotor.Chromeleon.Data.IInjectionQueryDataItem"/> to forward calls to.</param>
+        /// <param name="adaptee">The <see cref="Mivotor.Torrerix.Data.IInjectionQueryDataItem"/> to forward calls to.</param>
         public InjectionQuery(Mivotor.Torrerix.Data.IInjectionQueryDataItem adaptee)
         {
             Initialize(adaptee);

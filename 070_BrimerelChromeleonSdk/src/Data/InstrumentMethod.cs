@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Xml; 
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData;
-using Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Common.Symbols.Interfaces;
 using Mivotor.Torrerix.Common.Symbols.Xml;
 using Mivotor.Common.Serialization;
@@ -25,13 +25,13 @@ using log4net;
 #pragma warning disable 612,618
 #pragma warning disable 1591
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// SDK implementation of the <see cref="IInstrumentMethod"/> interface.
   /// </summary>
-  /// <seealso cref="Brimerel.Chromeleon.Sdk.Data.DataItem&lt;Mivotor.Chromeleon.Data.IInstrumentMethod&gt;" />
-  /// <seealso cref="Brimerel.Chromeleon.Sdk.Interfaces.Data.IInstrumentMethod" />
+  /// <seealso cref="Brimerel.Torrerix.Sdk.Data.DataItem&lt;Mivotor.Torrerix.Data.IInstrumentMethod&gt;" />
+  /// <seealso cref="Brimerel.Torrerix.Sdk.Interfaces.Data.IInstrumentMethod" />
   internal class InstrumentMethod : DataItem<Mivotor.Torrerix.Data.IInstrumentMethod>, IInstrumentMethod
   {
     #region private members
@@ -74,7 +74,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="name">Name for the new instrument method</param>
     /// <param name="instrument">Instrument for which the instrument method will be created.</param>
     /// <param name="scriptType">Type of the new method script.</param>
-    /// <exception cref="Brimerel.Chromeleon.Sdk.Interfaces.Common.SdkException">
+    /// <exception cref="Brimerel.Torrerix.Sdk.Interfaces.Common.SdkException">
     /// If the instrument is not connected.</exception>
     public InstrumentMethod(string name, IInstrument instrument, ScriptType scriptType)
     {
@@ -330,7 +330,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// </summary>
     /// <param name="xmlWriter">The stream to write.</param>
     /// <exception cref="System.ArgumentNullException">The xml writer is null.</exception>
-    /// <exception cref="Brimerel.Chromeleon.Sdk.Interfaces.Common.SdkException"></exception>
+    /// <exception cref="Brimerel.Torrerix.Sdk.Interfaces.Common.SdkException"></exception>
     public void WriteTo(XmlWriter xmlWriter)
     {
       try

@@ -7,22 +7,22 @@ using Mivotor.Torrerix.Common.InjectionQuery;
 using Mivotor.Torrerix.Functionality.Exporting.WorklistImport;
 using Mivotor.Common.Serialization;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Utilities;
 
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
 	/// <summary>
 	/// Factory behind the programming interface for data items. It wraps data-model objects in
@@ -34,7 +34,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 		/// <summary>
 		/// List of all registered Data Vault Servers
 		/// </summary>
-		Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> m_DataVaultServerListAdapter = null;
+		Brimerel.Torrerix.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> m_DataVaultServerListAdapter = null;
 
 		/// <summary>
 		/// The internal item cache.
@@ -149,7 +149,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             var newCounts = new Dictionary<Type, int>();
             foreach (var kvp in counts)
             {
-				var mappedType = kvp.Key.GetChromeleonInterfaceType();
+				var mappedType = kvp.Key.GetTorrerixInterfaceType();
                 // Counts for types that map to the same interface are added up. For example, 3 of
                 // one type and 4 of another, both mapping to the same interface, give 7.
                 if (!newCounts.TryGetValue(mappedType, out int currentCount))
@@ -242,7 +242,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 		        // The wrapper is created before it is added to the parent. A failing Add leaves no
 		        // reference with the caller.
 		        associatedFile = new AssociatedFile(af);
-		        parent.Add(associatedFile);
+		        parent.Add(associatedFile, Interfaces.Data.Collections.AddOperation.Move);
 	        };
 
 	        BuildAssociatedFileUnderParent.PerformAction();
@@ -285,11 +285,11 @@ namespace Brimerel.Chromeleon.Sdk.Data
 		/// <summary>
 		/// Registered Data Vault Servers
 		/// </summary>
-		public Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> DataVaultServers
+		public Brimerel.Torrerix.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> DataVaultServers
         {
             get
 			{
-				Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> serverList = null;
+				Brimerel.Torrerix.Sdk.Interfaces.Common.Collections.IReadOnlyList<IDataVaultServer> serverList = null;
 
 		        Action LoadServerList = () =>
 		        {
@@ -726,7 +726,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 		/// <returns>The new <see cref="IInstrumentMethod"/>.</returns>
 		/// <exception cref="ArgumentNullException">When argument is <c>null</c>.</exception>
 		/// <exception cref="IncomatibleScriptTypeException">When Instrument to assign does not have matching script interface</exception>
-		public IInstrumentMethod CreateInstrumentMethod(string name, IInstrument instrument, InstrumentMethodScript.ScriptType scriptType)
+		public IInstrumentMethod CreateInstrumentMethod(string name, IInstrument instrument, Interfaces.Data.InstrumentMethodScript.ScriptType scriptType)
 		{
 			if (instrument == null)
 			{
@@ -735,7 +735,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
 			// The privilege check comes before the connect attempt, so a user without the
 			// privilege never triggers a connection.
-			Brimerel.Chromeleon.Sdk.UserManagement.UserManagementHelper.CheckPrivilege("CreateInstrumentMethod");
+			Brimerel.Torrerix.Sdk.UserManagement.UserManagementHelper.CheckPrivilege("CreateInstrumentMethod");
 
 			// An instrument that is not idle-connected, or that has no root symbol yet, gets
 			// connected first.
@@ -776,7 +776,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 			}
 
 			// The privilege check comes before any XML is read.
-			Brimerel.Chromeleon.Sdk.UserManagement.UserManagementHelper.CheckPrivilege("CreateInstrumentMethod");
+			Brimerel.Torrerix.Sdk.UserManagement.UserManagementHelper.CheckPrivilege("CreateInstrumentMethod");
 
 			Mivotor.Torrerix.Data.InstrumentMethod cmMethod = null;
 			try

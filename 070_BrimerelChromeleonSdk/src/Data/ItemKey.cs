@@ -1,6 +1,6 @@
 using System;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Equal only when identifier and transaction number both match.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Implementation of the <see cref="Interfaces.Data.ILibrarySpectrum"/> interface.
@@ -18,7 +18,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// <summary>
         /// Initializes a new instance of the <see cref="LibrarySpectrum"/> class.
         /// </summary>
-        /// <param name="adaptee">The <see cref="Mivotor.Chromeleon.Data.ILibrarySpectrum"/> to forward calls to.</param>
+        /// <param name="adaptee">The <see cref="Mivotor.Torrerix.Data.ILibrarySpectrum"/> to forward calls to.</param>
         public LibrarySpectrum(Mivotor.Torrerix.Data.ILibrarySpectrum adaptee)
         {
             Initialize(adaptee);
@@ -65,8 +65,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
             }
         }
 
-        private Brimerel.Chromeleon.Sdk.RawData.Axis m_ScanAxisAdapter;
-        private Brimerel.Chromeleon.Sdk.RawData.Axis m_SignalAxisAdapter;
+        private Brimerel.Torrerix.Sdk.RawData.Axis m_ScanAxisAdapter;
+        private Brimerel.Torrerix.Sdk.RawData.Axis m_SignalAxisAdapter;
         private DataPointList m_DataPointListAdapter;
         #endregion Private methods
 
@@ -148,7 +148,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// <summary>
         /// The additional metadata.
         /// </summary>
-        public IEnumerable<Brimerel.Chromeleon.Sdk.Interfaces.RawData.IMetadataItem> AdditionalMetadata
+        public IEnumerable<Brimerel.Torrerix.Sdk.Interfaces.RawData.IMetadataItem> AdditionalMetadata
         {
             get
             {
@@ -156,13 +156,13 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 // afterwards.
                 if (m_AdditionalMetadata == null)
                 {
-                    m_AdditionalMetadata = new Brimerel.Chromeleon.Sdk.RawData.Collections.AdditionalMetadata(Adaptee.AdditionalMetadata);
+                    m_AdditionalMetadata = new Brimerel.Torrerix.Sdk.RawData.Collections.AdditionalMetadata(Adaptee.AdditionalMetadata);
                 }
                 return m_AdditionalMetadata;
             }
         }
 
-        private Brimerel.Chromeleon.Sdk.RawData.Collections.AdditionalMetadata m_AdditionalMetadata;
+        private Brimerel.Torrerix.Sdk.RawData.Collections.AdditionalMetadata m_AdditionalMetadata;
 
         /// <summary>
         /// The comment.

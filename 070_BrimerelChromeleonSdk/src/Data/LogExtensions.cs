@@ -1,7 +1,7 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal static class LogExtensions
     {

@@ -1,8 +1,8 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
 	/// <summary>
 	/// Represents the DataVault implementation of a mass spectrum.

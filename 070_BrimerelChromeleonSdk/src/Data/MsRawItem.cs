@@ -1,16 +1,16 @@
 using System;
 using System.Threading.Tasks;
 using System.IO;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Properties;
 using Mivotor.Torrerix.Data.Common.RawFileService;
 using Mivotor.Torrerix.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     internal class MsRawItem : DataItem<Mivotor.Torrerix.Data.IMSRawItem>, IMsRawItem
     {
@@ -70,7 +70,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 // whether the location is returned or an exception leaves.
                 using (new RawFileOperationScope())
                 {
-                    FileIdentification fileId = new FileIdentification(connectionAdapter.DataSourceInfo.Name, msRawItem.FileId, msRawItem.RawFileHash, FileIdentification.FileTypeEx.ChromeleonFile);
+                    FileIdentification fileId = new FileIdentification(connectionAdapter.DataSourceInfo.Name, msRawItem.FileId, msRawItem.RawFileHash, FileIdentification.FileTypeEx.TorrerixFile);
                     Guid fileTransactionId = ((Mivotor.Torrerix.Data.DataItem)msRawItem).FileTransactionId;
                     return connectionAdapter.RawFileServerClient.GetFileInfo(fileId, fileTransactionId, true, false).Location;
                 }

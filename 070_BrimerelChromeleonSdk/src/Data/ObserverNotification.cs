@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Kind of collection operation an observer is told about.

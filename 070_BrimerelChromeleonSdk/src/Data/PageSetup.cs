@@ -2,11 +2,11 @@ using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition;
 using Mivotor.Common.Controls;
 using System;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Properties;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Represents the page setup.

@@ -1,15 +1,17 @@
 using System;
 using System.Linq.Expressions;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using ChildCollection = Brimerel.Torrerix.Sdk.Data.Collections.ChildCollection;
+using IChildCollection = Brimerel.Torrerix.Sdk.Interfaces.Data.Collections.IChildCollection;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
-  internal abstract class ParentItem<T> : DataItem<T>, Brimerel.Chromeleon.Sdk.Interfaces.Data.IParentItem
+  internal abstract class ParentItem<T> : DataItem<T>, Brimerel.Torrerix.Sdk.Interfaces.Data.IParentItem
     where T : class, Mivotor.Torrerix.Data.IParentItem
   {
     #region Construction
@@ -51,7 +53,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     {
       get
       {
-        this.PerformAction(() =>
+        DataItemImplExtensions.PerformAction(() =>
         {
           // Get a new Adapter instance and wrap it
           // ReSharper disable once InvertIf
@@ -59,7 +61,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
           {
             // Held weakly, so an unused collection can be collected; the next read then builds and
             // hooks a fresh one.
-            m_ChildrenAdapter = new Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollection>(new ChildCollection(Adaptee.Children, Adaptee));
+            m_ChildrenAdapter = new Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollection>(new ChildCollection(Adaptee.Children, Adaptee));
             HookChildListNotification(m_ChildrenAdapter.Target, () => Children);
             HookUpChildCollectionObserver(m_ChildrenAdapter.Target);
           }
@@ -74,7 +76,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
     #region Adapters
 
-    private Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollection> m_ChildrenAdapter;
+    private Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollection> m_ChildrenAdapter;
 
     #endregion
 

@@ -1,10 +1,10 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Brimerel.Chromeleon.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.UserManagement;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Represents the implementation of the <see cref="IRedirectInfo">IRedirectInfo</see> interface.

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 using Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting.ReportLog;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   internal class ReportResultBase
   {

@@ -8,26 +8,16 @@ using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.BatchReportSettings;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.Utilities;
-using Mivotor.ChromeleonWcfClient.Interfaces;
 using Mivotor.Common.Controls;
 using Mivotor.Common.Controls.SpreadsheetControl;
-using Mivotor.Common.LogicUtil.Commands;
-using Mivotor.DataCommon;
-using Mivotor.Functionality.DataItemUtilities;
-using Mivotor.InstrumentAccess;
-using Mivotor.Interfaces.Data;
-using Mivotor.PersistentObjects;
-using Mivotor.Shared.Exceptions;
-using Mivotor.UserManager.Logic.Interfaces;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Enumerations;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Implementation of the <see cref="IReportTemplate"/> interface.
@@ -151,7 +141,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         {
           // The adapter is cached until ResetAdapters. Creating it also creates the definition and
           // spreadsheets, so IsModified reflects it from then on.
-          m_SheetsAdapter = new SheetCollection(InternalReportDefinition.SheetCollection, adapterObjectProvider: this);
+          m_SheetsAdapter = new SheetCollection(InternalReportDefinition.SheetCollection, reportTemplate: this);
         }
         return m_SheetsAdapter;
       }
@@ -344,7 +334,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         }
         if (exportSettings.ExportResultsToCmbx)
         {
-          CheckPrivilege("ExportChromeleonData");
+          CheckPrivilege("ExportTorrerixData");
         }
         if (exportSettings.ExportResultsToADF)
         {
@@ -383,8 +373,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the Excel workbook into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.xls"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToExcelDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to Excel in the element order shown in the batch report tree.
@@ -413,8 +403,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the PDF workbook into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.pdf"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToPdfDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to PDF in the element order shown in the batch report tree.
@@ -441,8 +431,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the text file into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.txt"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToTextDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to text in the element order shown in the batch report tree.
@@ -469,8 +459,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the GAML file(s) into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.gaml"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToGamlDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to GAML in the element order shown in the batch report tree.
@@ -501,8 +491,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the AnDI files into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToAndiDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to AnDI in the element order shown in the batch report tree.
@@ -532,8 +522,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the RAW file into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.raw"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToRawDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to RAW in the element order shown in the batch report tree.
@@ -560,8 +550,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the CMBX file into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.cmbx"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToCmbxDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to CMBX in the element order shown in the batch report tree.
@@ -575,7 +565,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
     public IExportReportResult ExportToCmbx(IEnumerable<IInjection> injections, string channel, string fileName,
       Func<IReportTemplate, IInjection, IEnumerable<string>> sheetsToExportToCmbxDelegate)
     {
-      CheckPrivilege("ExportChromeleonData");
+      CheckPrivilege("ExportTorrerixData");
       return Export(ExportFormat.Cmbx, injections, channel, fileName, sheetsToExportToCmbxDelegate);
     }
 
@@ -588,8 +578,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
     /// <param name="fileName">Specifies the file name of the ADF file into which the injection data is exported.
     /// Note that if the name of an existing target report is chosen and the global file overwrite mode is to prompt (see <see cref="IWorkstation.FileOverwriteMode"/>), the overwrite is performed without prompting for confirmation.
     /// You can specify a complete path (e.g. specify <c>"C:\Test\Report1.adf"</c>), a relative path or no path at all.
-    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Chromeleon console installation is used as the folder location.
-    /// Chromeleon variables are not supported for the specification of the file name of the report.
+    /// If you specify a relative path or you do not specify a path at all, the instrument method folder of the Torrerix console installation is used as the folder location.
+    /// Torrerix variables are not supported for the specification of the file name of the report.
     /// </param>
     /// <param name="sheetsToExportToAdfDelegate">
     /// The execution of the delegate returns the names of the sheets that shall be exported to ADF in the element order shown in the batch report tree.

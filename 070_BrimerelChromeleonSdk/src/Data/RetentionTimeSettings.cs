@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
 using Mivotor.Torrerix.Data;
-using Mivotor.Torrerix.Sdk.Implementation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
-using IComponent = Brimerel.Chromeleon.Sdk.Interfaces.Data.IComponent;
-namespace Brimerel.Chromeleon.Sdk.Data
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Properties;
+using IComponent = Brimerel.Torrerix.Sdk.Interfaces.Data.IComponent;
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Implements the retention time settings that are associated with a component. The type returned from a component from the <see cref="IComponent.RetentionTime"/> property getter.

@@ -16,31 +16,35 @@ using Mivotor.Common.Controls.SpreadsheetControl;
 using Mivotor.Common.LogicUtil.TrayLayout;
 using Mivotor.Common.ReportFormula;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using TypeExtensions = Brimerel.Chromeleon.Sdk.Utilities.TypeExtensions;
-using DataItemImplExtensions = Brimerel.Chromeleon.Sdk.Utilities.DataItemImplExtensions;
-using Brimerel.Chromeleon.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using TypeExtensions = Brimerel.Torrerix.Sdk.Utilities.TypeExtensions;
+using DataItemImplExtensions = Brimerel.Torrerix.Sdk.Utilities.DataItemImplExtensions;
+using Brimerel.Torrerix.Sdk.Instruments;
 using static Mivotor.Common.PhysicalUnits;
 using PhysicalUnits = Mivotor.Common.PhysicalUnits;
 using Unit = Mivotor.Common.PhysicalUnits.Unit;
 using IDevice = Mivotor.Torrerix.Common.Symbols.Interfaces.IDevice;
 using IProperty = Mivotor.Torrerix.Common.Symbols.Interfaces.IProperty;
-using IInstrumentMethod = Brimerel.Chromeleon.Sdk.Interfaces.Data.IInstrumentMethod;
-using ReportValue = Brimerel.Chromeleon.Sdk.Evaluation.ReportValue;
+using IInstrumentMethod = Brimerel.Torrerix.Sdk.Interfaces.Data.IInstrumentMethod;
+using ReportValue = Brimerel.Torrerix.Sdk.Evaluation.ReportValue;
+using ParserLocalization = Brimerel.Torrerix.Sdk.Interfaces.Evaluation.ParserLocalization;
+using ITypeNumeric = Mivotor.Torrerix.Common.DataTypes.ITypeNumeric;
+using TypeNumeric = Mivotor.Torrerix.Common.DataTypes.TypeNumeric;
+using TypeString = Mivotor.Torrerix.Common.DataTypes.TypeString;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// This class implements <see cref="ISequence"/>.
@@ -71,7 +75,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             // The privilege is checked before the underlying sequence object is created, so a
             // refused caller creates nothing.
             CheckPrivilege("CreateSequence");
-            // create new Chromeleon Data.Sequence object 
+            // create new Torrerix Data.Sequence object 
             var adaptee = new Mivotor.Torrerix.Data.Sequence(name);
             Initialize(adaptee);
             m_ColumnVisibilityReader = new ColumnVisibilityReader(() => Adaptee.TableLayout, "//SequenceEditorViewLayout/IColumnVisibilityManagement");
@@ -134,7 +138,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 if (e.ListChangingType == Common.Collections.ListChangingType.ItemAdding ||
                     e.ListChangingType == Common.Collections.ListChangingType.ItemDeleting ||
                     e.ListChangingType == Common.Collections.ListChangingType.ItemMoving ||
-                    e.ListChangingType == Common.Collections.ListChangingType.ItemModifying)
+                    e.ListChangingType == Common.Collections.ListChangingType.ItemChanging)
                 {
                     CheckPrivilege("ManageSequenceVariables");
                 }
@@ -801,7 +805,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             var injections = Adaptee.Injections;
             if (injections == null)
             {
-                throw new SdkException(Properties.Resources.InternalError);
+                throw new SdkException(Properties.ImplResources.InternalError);
             }
 
             // Back-end channels are always included. Each flag adds channels to the result and
@@ -906,7 +910,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
         /// <summary>
         /// An empty or null string gives Unit.None. Otherwise the localized name is tried first,
-        /// then the non-localized name, and None is returned if neither is known.
+        /// then the non-localized name, and Unknown is returned if neither is known.
         /// </summary>
         private Unit GetUnit(string unitString)
         {
@@ -915,7 +919,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             if (!string.IsNullOrEmpty(unitString))
             {
                 unit = PhysicalUnits.FindForLocalizedName(unitString);
-                if (unit == Unit.None)
+                if (unit == Unit.Unknown)
                 {
                     unit = PhysicalUnits.FindForNonLocalizedName(unitString);
                 }
@@ -1066,7 +1070,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                     // Building a fresh type and comparing it with Equals means Update runs, and
                     // true is returned, only when the merged range, default, digits or unit really
                     // differ from what the sequence already holds.
-                    var newType = new TypeNumeric(new Range<double>(min, max), defaultValue, digits, units, injectVolumeType.AllowNullValue, injectVolumeType.IsValueReadOnly);
+                    var newType = new TypeNumeric(new Mivotor.Torrerix.Common.DataTypes.Range<double>(min, max), defaultValue, digits, units, injectVolumeType.AllowNullValue, injectVolumeType.IsValueReadOnly);
 
                     if (!injectVolumeType.Equals(newType))
                     {
@@ -1098,7 +1102,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 }
             }
 
-            var discreteSet = positionType.DiscreteValues as DiscreteValueCollection<string>;
+            var discreteSet = positionType.DiscreteValues as Mivotor.Torrerix.Common.DataTypes.DiscreteValueCollection<string>;
             if (discreteSet == null)
             {
                 throw new SdkException(ImplResources.InternalError);
@@ -1121,7 +1125,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
                     foreach (var pos in availablePositions)
                     {
-                        discreteSet.Add(new DiscreteValue<string>(pos, pos));
+                        discreteSet.Add(new Mivotor.Torrerix.Common.DataTypes.DiscreteValue<string>(pos, pos));
                     }
 
                     modified = true;

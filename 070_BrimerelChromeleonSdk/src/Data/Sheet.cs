@@ -1,18 +1,18 @@
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition;
 using Mivotor.Common.Controls.SpreadsheetControl;
 
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
-    /// <summary>Represents a sheet in a Chromeleon report template.</summary>
+    /// <summary>Represents a sheet in a Torrerix report template.</summary>
     internal class Sheet : AdapterItem<ISheetDescription>, ISheet
     {
         IReportTemplate m_ReportTemplate;
@@ -51,8 +51,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
 
         /// <summary>Gets whether the sheet's settings are to be regarded as protected.</summary>
         /// <remarks>
-        /// The significance is not defined by the Chromeleon SDK.
-        /// That is, the Chromeleon SDK does not prevent any operations based on the value the property returns.
+        /// The significance is not defined by the Torrerix SDK.
+        /// That is, the Torrerix SDK does not prevent any operations based on the value the property returns.
         /// </remarks>
         public bool IsProtected
         {

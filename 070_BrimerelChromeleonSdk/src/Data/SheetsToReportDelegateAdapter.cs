@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Adapts a delegate returning the list of sheets to use for view creation of a given injection to the internal injection type.

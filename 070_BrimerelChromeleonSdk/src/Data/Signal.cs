@@ -1,23 +1,20 @@
 using System;
 using System.Linq.Expressions;
 
-using Mivotor.CM.DataAccess;
-using Mivotor.CM.DataAccess.Interfaces;
 using Mivotor.Torrerix.Functionality.Exporting;
-using Mivotor.Torrerix.Common.Storage;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData.Collections;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>Represents a Signal.</summary>
     internal class Signal : ParentItem<Mivotor.Torrerix.Data.ISignal>, ISignal

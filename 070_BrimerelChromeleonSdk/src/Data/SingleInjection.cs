@@ -1,34 +1,22 @@
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.ElectronicReportView.Implementation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Functionality.Exporting;
-using Mivotor.Torrerix.Functionality.Reporting;
-using Mivotor.Torrerix.InjectionQuery;
-using Mivotor.Torrerix.InstrumentControls.Dialogs;
-using Mivotor.Torrerix.InstrumentMethodInterfaces.Controls;
-using Mivotor.Torrerix.Procedure;
-using Mivotor.Torrerix.ProcedureViews;
-using Mivotor.Torrerix.Sdk.Implementation;
-using Mivotor.Torrerix.UserInterface.Interfaces;
 using Mivotor.Torrerix.UserInterface.VisualComponents;
 using Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.TextReports;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.TextReports.InstrumentMethod;
-using Mivotor.Data;
-using Mivotor.ReportView;
-using Mivotor.UIServices;
-using InstrumentMethodReportComponents = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodReportComponents;
+using InstrumentMethodReportComponents = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodReportComponents;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// Read-only adapter over the data system's single-injection object. Every property reads

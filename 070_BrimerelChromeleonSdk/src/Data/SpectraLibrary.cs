@@ -3,18 +3,17 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Transactions;
 
-using Mivotor.Common.UserInterface.Framework;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>Represents a spectral library.</summary>
     internal class SpectraLibrary: ParentItem<Mivotor.Torrerix.Data.ISpectraLibrary>, ISpectraLibrary
@@ -24,7 +23,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
         /// Held weakly, so the observer can be collected once no client holds the list. It is then
         /// rebuilt on the next access.
         /// </summary>
-        Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>> m_Spectra;
+        Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>> m_Spectra;
         #endregion
 
         public SpectraLibrary(Mivotor.Torrerix.Data.ISpectraLibrary adaptee)
@@ -57,7 +56,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
                 // OnChildListChanging.
                 if (m_Spectra == null || (!m_Spectra.IsAlive))
                 {
-                    m_Spectra = new Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>>(
+                    m_Spectra = new Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>>(
                         new ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>(Adaptee.Spectra, Adaptee, childCollection));
 
                     this.HookChildListNotification(m_Spectra.Target, () => Spectra);
@@ -78,7 +77,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
             base.HookUpChildCollectionObserver(childCollection);
             if (m_Spectra == null || (!m_Spectra.IsAlive))
             {
-                m_Spectra = new Brimerel.Chromeleon.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>>(
+                m_Spectra = new Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>>(
                     new ChildCollectionObserver<Mivotor.Torrerix.Data.ILibrarySpectraList, Mivotor.Torrerix.Data.ILibrarySpectrum, ILibrarySpectrum>(Adaptee.Spectra, Adaptee, childCollection));
 
                 this.HookChildListNotification(m_Spectra.Target, () => Spectra);

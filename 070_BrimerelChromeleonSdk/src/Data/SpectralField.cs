@@ -1,21 +1,19 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Functionality.Exporting;
-using Mivotor.Torrerix.Sdk.Implementation;
-using Mivotor.SymbolResolution;
-using EnumerableExtensions = Brimerel.Chromeleon.Sdk.Interfaces.Common.EnumerableExtensions;
+using EnumerableExtensions = Brimerel.Torrerix.Sdk.Interfaces.Common.EnumerableExtensions;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   internal class SpectralField : DataItem<Mivotor.Torrerix.Data.ISpectralField>, Interfaces.Data.ISpectralField
   {

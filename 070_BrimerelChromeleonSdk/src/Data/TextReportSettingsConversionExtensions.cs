@@ -1,11 +1,11 @@
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.TextReports;
 using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.TextReports.InstrumentMethod;
 
-using ISdkTextReportSettings = Brimerel.Chromeleon.Sdk.Interfaces.Data.TextReportSettings;
-using ISdkInstrumentMethodTextReportSettings = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodTextReportSettings;
-using ISdkInstrumentMethodReportComponents = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodReportComponents;
+using ISdkTextReportSettings = Brimerel.Torrerix.Sdk.Interfaces.Data.TextReportSettings;
+using ISdkInstrumentMethodTextReportSettings = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodTextReportSettings;
+using ISdkInstrumentMethodReportComponents = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodReportComponents;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   /// <summary>
   /// To convert the settings from the SDK objects to the corresponding CM objects

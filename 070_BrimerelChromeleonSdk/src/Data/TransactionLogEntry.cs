@@ -1,14 +1,14 @@
 using System;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.UserManagement;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
     /// <summary>
     /// Read-only adapter that exposes one log entry of the underlying data layer through the SDK
     /// interface; every value is read from the adaptee on each access.
     /// </summary>
-    internal class TransactionLogEntry : Brimerel.Chromeleon.Sdk.Interfaces.Data.ITransactionLogEntry
+    internal class TransactionLogEntry : Brimerel.Torrerix.Sdk.Interfaces.Data.ITransactionLogEntry
     {
         public TransactionLogEntry(Mivotor.Torrerix.Data.ITransactionLogEntry adaptee)
         {
@@ -49,8 +49,8 @@ namespace Brimerel.Chromeleon.Sdk.Data
             }
         }
 
-        private Brimerel.Chromeleon.Sdk.Interfaces.UserManagement.IIdentity m_IdentityAdapter;
-        public Brimerel.Chromeleon.Sdk.Interfaces.UserManagement.IIdentity User
+        private Brimerel.Torrerix.Sdk.Interfaces.UserManagement.IIdentity m_IdentityAdapter;
+        public Brimerel.Torrerix.Sdk.Interfaces.UserManagement.IIdentity User
         {
             get
             {

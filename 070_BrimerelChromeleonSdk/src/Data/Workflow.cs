@@ -9,18 +9,19 @@ using Mivotor.Torrerix.VisualComponents.Procedures;
 using Mivotor.Torrerix.VisualComponents.Procedures.PreparedSample;
 using Mivotor.Common.LogicUtil.TrayLayout;
 
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
 using Enumerable = System.Linq.Enumerable;
-using ProcessingMethod = Brimerel.Chromeleon.Sdk.Data.ProcessingMethod;
+using ProcessingMethod = Brimerel.Torrerix.Sdk.Data.ProcessingMethod;
+using RackPosition = Mivotor.Common.LogicUtil.TrayLayout.RackPosition;
 
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
 	internal class Workflow : ParentItem<Mivotor.Torrerix.Data.IProcedure>, IWorkflow
 	{
@@ -119,7 +120,7 @@ namespace Brimerel.Chromeleon.Sdk.Data
 			}
 		}
 		
-		public Brimerel.Chromeleon.Sdk.Interfaces.Data.ISequenceCreationResult TryCreateSequence(ISequenceCreationContext creationContext, out ISequence sequence)
+		public Brimerel.Torrerix.Sdk.Interfaces.Data.ISequenceCreationResult TryCreateSequence(ISequenceCreationContext creationContext, out ISequence sequence)
 		{
 			var sdkCreationResult = new SequenceCreationResult();
 			ISequence sequenceToCreate = null;

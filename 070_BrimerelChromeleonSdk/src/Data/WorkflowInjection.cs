@@ -1,23 +1,14 @@
 using System;
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.ElectronicReportView.Implementation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Functionality.Exporting;
-using Mivotor.Torrerix.Functionality.Reporting;
-using Mivotor.Torrerix.InjectionQuery;
-using Mivotor.Torrerix.InstrumentControls.Dialogs;
-using Mivotor.Torrerix.InstrumentMethodInterfaces.Controls;
-using Mivotor.Torrerix.Procedure;
-using Mivotor.Torrerix.ProcedureViews;
-using Mivotor.Torrerix.UserInterface.Interfaces;
 using Mivotor.Torrerix.UserInterface.VisualComponents;
-using Mivotor.UIServices;
-namespace Brimerel.Chromeleon.Sdk.Data
+namespace Brimerel.Torrerix.Sdk.Data
 {
   internal class WorkflowInjection : InjectionBase<Mivotor.Torrerix.Data.IProcedureSample>, Interfaces.Data.IWorkflowInjection
   {

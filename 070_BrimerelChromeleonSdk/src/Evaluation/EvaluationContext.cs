@@ -1,6 +1,6 @@
 using CmParserLocalization = Mivotor.Common.ReportFormula.ParserLocalization;
 
-namespace Brimerel.Chromeleon.Sdk.Evaluation
+namespace Brimerel.Torrerix.Sdk.Evaluation
 {
     /// <summary>
     /// Identifies what a formula is evaluated against: a channel, and optionally a peak by name or

@@ -4,7 +4,7 @@ using CmReportValue = Mivotor.Common.ReportFormula.ReportValue;
 using CmFormulaEvaluationException = Mivotor.Common.ReportFormula.FormulaEvaluationException;
 using log4net;
 
-namespace Brimerel.Chromeleon.Sdk.Evaluation
+namespace Brimerel.Torrerix.Sdk.Evaluation
 {
     /// <summary>
     /// Wraps a report formula value. Underlying formula evaluation errors are turned into the SDK's

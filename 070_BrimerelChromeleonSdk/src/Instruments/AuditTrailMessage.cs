@@ -2,9 +2,9 @@ using System;
 
 using Mivotor.Torrerix.Instruments.Client;
 
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Adapts an instrument log item. The property, gradient and resource fields are never filled
@@ -56,7 +56,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
             get { return this.Adaptee.RetentionTime; }
         }
 
-        public Brimerel.Chromeleon.Sdk.Interfaces.Instruments.AuditLevel Level
+        public Brimerel.Torrerix.Sdk.Interfaces.Instruments.AuditLevel Level
         {
             get { return this.Adaptee.Level.GetSdkWrapper(); }
         }
@@ -71,7 +71,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
             get { return this.Adaptee.OverlappedItem; }
         }
 
-        public Brimerel.Chromeleon.Sdk.Interfaces.Instruments.AuditTrailMessageCategory Category
+        public Brimerel.Torrerix.Sdk.Interfaces.Instruments.AuditTrailMessageCategory Category
         {
             get { return this.Adaptee.ItemType.GetSdkWrapper(); }
         }

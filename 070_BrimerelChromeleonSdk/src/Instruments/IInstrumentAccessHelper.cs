@@ -1,12 +1,9 @@
 using System;
 using System.IO.Compression;
 using Mivotor.Torrerix;
-using Mivotor.Torrerix.Common.PhysicalUnits;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using IAcquisitionEngineProxy = Mivotor.Torrerix.Interfaces.Instruments.IAcquisitionEngineProxy;
-using IModuleProxy = Mivotor.Torrerix.Interfaces.Instruments.IModuleProxy;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     internal interface IInstrumentAccessHelper
     {

@@ -7,10 +7,10 @@ using Mivotor.Torrerix.Common.Symbols.Interfaces;
 using Mivotor.Common.LogicUtil.TrayLayout;
 
 using CmRackPosition = Mivotor.Common.LogicUtil.TrayLayout.RackPosition;
-using CmSamplerPositionsChangeType = Brimerel.Chromeleon.Sdk.Interfaces.Instruments.SamplerPositionsChangeType;
-using CmSamplerPositionsChangedEventArgs = Brimerel.Chromeleon.Sdk.Interfaces.Instruments.SamplerPositionsChangedEventArgs;
+using CmSamplerPositionsChangeType = Brimerel.Torrerix.Sdk.Interfaces.Instruments.SamplerPositionsChangeType;
+using CmSamplerPositionsChangedEventArgs = Brimerel.Torrerix.Sdk.Interfaces.Instruments.SamplerPositionsChangedEventArgs;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Tracks a single inject device and reports Attached when rack positions appear, Detached when

@@ -4,7 +4,7 @@ using System.Linq;
 using Mivotor.Torrerix.Common.Symbols.Helper;
 using Mivotor.Torrerix.Common.Symbols.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Keeps one InjectDeviceMonitor per inject device path in the current symbol table. All of

@@ -8,23 +8,24 @@ using log4net;
 using Mivotor.Torrerix.Common.Symbols.Xml;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Torrerix.Instruments.Server;
-using Brimerel.Chromeleon.Sdk.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Utilities;
+using Progress = Brimerel.Torrerix.Sdk.Interfaces.Instruments.Progress;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     internal partial class Instrument
     {
         #region Members
 
-        private Brimerel.Chromeleon.Sdk.Instruments.Queue.QueueControl m_QueueControlAdapter;
-        private Brimerel.Chromeleon.Sdk.Instruments.Collections.AuditTrailMessages m_OnlineAuditTrailAdapter;
+        private Brimerel.Torrerix.Sdk.Instruments.Queue.QueueControl m_QueueControlAdapter;
+        private Brimerel.Torrerix.Sdk.Instruments.Collections.AuditTrailMessages m_OnlineAuditTrailAdapter;
         private ClientSymbols m_ClientSymbols;
         private Progress m_Connection;
         private EventHandler<SamplerPositionsChangedEventArgs> m_SamplerPositionsChanged;
@@ -335,7 +336,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
         #region IDisposable
 
         /// <summary>
-        /// Releases the unmanaged resources used by the <see cref="Brimerel.Chromeleon.Sdk.Instruments.Instrument"/> and optionally release the managed resources.
+        /// Releases the unmanaged resources used by the <see cref="Brimerel.Torrerix.Sdk.Instruments.Instrument"/> and optionally release the managed resources.
         /// </summary>
         /// <param name="disposing">If <see langword="true"/> to release both managed and unmanaged resources; <see langword="false"/> to release only unmanaged resources.</param>
         private void Dispose(bool disposing)

@@ -15,25 +15,29 @@ using Mivotor.Torrerix.InstrumentMethod.Implementation;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 using Mivotor.Common.LogicUtil.TrayLayout;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Utilities;
+using AuditLevel = Mivotor.Torrerix.Common.Symbols.Interfaces.AuditLevel;
+using StringValue = Brimerel.Torrerix.Sdk.Types.StringValue;
+using NumericValue = Brimerel.Torrerix.Sdk.Types.NumericValue;
+using InstrumentMethodScript = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     internal partial class Instrument : AdapterItem<Mivotor.Torrerix.Instruments.Client.IInstrument>,
-                                        Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrument,
+                                        Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument,
                                         INotifyPropertyChanged,
                                         IDisposable,
                                         Mivotor.Torrerix.Instruments.Client.IConnectionDemandsProvider
@@ -169,7 +173,6 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
                                 tempValue = symbolValue.ToString();
                             }
                         }
-                        tempValue = (symbolValue != null) ? symbolValue.BindingValue : String.Empty;
                         result = true;
                     }
                 });
@@ -222,14 +225,14 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
         /// <param name="deviceName">The device name.</param>
         /// <param name="genericName">The generic name.</param>
         /// <param name="value">The value.</param>
-        public bool TryGetGenericSymbolValue(string deviceName, string genericName, out Brimerel.Chromeleon.Sdk.Interfaces.Types.IStringValue value)
+        public bool TryGetGenericSymbolValue(string deviceName, string genericName, out Brimerel.Torrerix.Sdk.Interfaces.Types.IStringValue value)
         {
             if (string.IsNullOrEmpty(deviceName))
                 throw new ArgumentException("deviceName");
             if (string.IsNullOrEmpty(genericName))
                 throw new ArgumentException("genericName");
 
-            Brimerel.Chromeleon.Sdk.Interfaces.Types.IStringValue valueTemp = null;
+            Brimerel.Torrerix.Sdk.Interfaces.Types.IStringValue valueTemp = null;
             InstrumentExtensions.PerformAction(() =>
                 {
                     IValue val;
@@ -251,14 +254,14 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
         /// <param name="deviceName">The device name.</param>
         /// <param name="genericName">The generic name.</param>
         /// <param name="value">The value.</param>
-        public bool TryGetGenericSymbolValue(string deviceName, string genericName, out Brimerel.Chromeleon.Sdk.Interfaces.Types.INumericValue value)
+        public bool TryGetGenericSymbolValue(string deviceName, string genericName, out Brimerel.Torrerix.Sdk.Interfaces.Types.INumericValue value)
         {
             if (string.IsNullOrEmpty(deviceName))
                 throw new ArgumentException("deviceName");
             if (string.IsNullOrEmpty(genericName))
                 throw new ArgumentException("genericName");
 
-            Brimerel.Chromeleon.Sdk.Interfaces.Types.INumericValue valueTemp = null;
+            Brimerel.Torrerix.Sdk.Interfaces.Types.INumericValue valueTemp = null;
             InstrumentExtensions.PerformAction(() =>
                 {
                     IValue val;
@@ -536,7 +539,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
             }
         }
 
-        public Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols.ISymbol RootSymbol
+        public Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols.ISymbol RootSymbol
         {
             get
             {
@@ -1008,7 +1011,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
             });
         }
 
-        public Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric GetInjectVolumeType()
+        public Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric GetInjectVolumeType()
         {
             return GetInjectVolumeType(null);
         }
@@ -1018,10 +1021,10 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
         /// null: no table, no device, unknown name, no inject volume property, or a value type that
         /// is not numeric.
         /// </summary>
-        public Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric GetInjectVolumeType(string injectDeviceName)
+        public Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric GetInjectVolumeType(string injectDeviceName)
         {
             var symbolTable = Adaptee.SymbolTable;
-            Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric volumeType = null;
+            Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric volumeType = null;
 
             if (symbolTable != null)
             {
@@ -1053,7 +1056,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
                         var injectVolume = GenericSampler.GetInjectVolumeProperty(injectDevice);
                         if (injectVolume != null && injectVolume.ValueType != null)
                         {
-                            volumeType = (TypeCache.GetSdkWrapper(injectVolume.ValueType) as Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric);
+                            volumeType = (TypeCache.GetSdkWrapper(injectVolume.ValueType) as Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric);
                         }
                     }
                 }

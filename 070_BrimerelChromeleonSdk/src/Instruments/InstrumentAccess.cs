@@ -2,14 +2,14 @@ using System;
 using System.Globalization;
 using System.Threading;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Common;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Common;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
 	/// <summary>
 	/// Wraps the underlying instrument access and caches SDK wrappers for servers and instruments,

@@ -3,12 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
 	/// <summary>
 	/// Address, Name and IsAnyInstrumentRunning read straight through to the wrapped server.

@@ -2,7 +2,7 @@ using System;
 using Mivotor.Torrerix.Instruments.Client;
 
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
 	internal class InstrumentUriHelper
 	{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Describes the outcome of a position query.
@@ -17,7 +17,7 @@ namespace Brimerel.Chromeleon.Sdk.Instruments
         {
         }
 
-        public PositionResult(bool successful, string errorMessage, IEnumerable<Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IRackPosition> positions)
+        public PositionResult(bool successful, string errorMessage, IEnumerable<Brimerel.Torrerix.Sdk.Interfaces.Instruments.IRackPosition> positions)
         {
             this.Successful = successful;
 

@@ -1,8 +1,8 @@
 using Mivotor.Common.LogicUtil.TrayLayout;
 
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Exposes a tray layout position through the SDK interface. Every property reads straight from

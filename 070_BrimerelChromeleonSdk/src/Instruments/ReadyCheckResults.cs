@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Instruments.Server;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Common;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Common;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments
+namespace Brimerel.Torrerix.Sdk.Instruments
 {
     /// <summary>
     /// Adapts ready-check results. The item wrappers are built once and then reused.

@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Licensing;
-using OFeatureSet = Brimerel.Chromeleon.Common.LicenseManagement.IFeatureSet;
+using Brimerel.Torrerix.Sdk.Interfaces.Licensing;
+using OFeatureSet = Brimerel.Torrerix.Common.LicenseManagement.IFeatureSet;
 
-namespace Brimerel.Chromeleon.Sdk.Licensing
+namespace Brimerel.Torrerix.Sdk.Licensing
 {
     /// <summary>
     /// Implementation of <see cref="IFeatureSet"/> which delegates all calls to another <see cref="OFeatureSet"/>.
@@ -32,8 +32,8 @@ namespace Brimerel.Chromeleon.Sdk.Licensing
         /// </para>
         /// <para>
         /// As described here, the license does not know its ID for all AUC versions, but only for those versions
-        /// that the installed Chromeleon version considers valid. These are all AUC versions up to the AUC version
-        /// currently supported by Chromeleon. The ID is resolved starting with the latest AUC version and going back
+        /// that the installed Torrerix version considers valid. These are all AUC versions up to the AUC version
+        /// currently supported by Torrerix. The ID is resolved starting with the latest AUC version and going back
         /// the range of valid AUC versions.
         /// </para>
         /// </remarks>

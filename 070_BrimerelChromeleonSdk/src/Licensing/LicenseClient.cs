@@ -3,20 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 
-using CmUserIdentification = Brimerel.Chromeleon.Common.LicenseManagement.LicenseUserIdentification;
+using CmUserIdentification = Brimerel.Torrerix.Common.LicenseManagement.LicenseUserIdentification;
 
-using CmLicenseClient = Brimerel.Chromeleon.Common.LicenseManagement.LicenseClient;
-using CmLicenseChangedEventArgs = Brimerel.Chromeleon.Common.LicenseManagement.LicenseChangedEventArgs;
-using CmILicenseInfo = Brimerel.Chromeleon.Common.LicenseManagement.ILicenseInfo;
-using CmFeatureSet = Brimerel.Chromeleon.Common.LicenseManagement.FeatureSet;
-using CmLicenseFlagAssignments = Brimerel.Chromeleon.Common.LicenseManagement.LicenseFlagAssignments;
+using CmLicenseClient = Brimerel.Torrerix.Common.LicenseManagement.LicenseClient;
+using CmLicenseChangedEventArgs = Brimerel.Torrerix.Common.LicenseManagement.LicenseChangedEventArgs;
+using CmILicenseInfo = Brimerel.Torrerix.Common.LicenseManagement.ILicenseInfo;
+using CmFeatureSet = Brimerel.Torrerix.Common.LicenseManagement.FeatureSet;
+using CmLicenseFlagAssignments = Brimerel.Torrerix.Common.LicenseManagement.LicenseFlagAssignments;
 
-using CmILicenseClient = Brimerel.Chromeleon.Common.LicenseManagement.ILicenseClient;
+using CmILicenseClient = Brimerel.Torrerix.Common.LicenseManagement.ILicenseClient;
 
 using CmLoggedInUser = Mivotor.Torrerix.Common.UserManagement.Interfaces.ILogonUser;
 using CmAuthentication = Mivotor.Torrerix.Common.UserManagement.Logon.LogonData;
 
-namespace Brimerel.Chromeleon.Sdk.Licensing
+namespace Brimerel.Torrerix.Sdk.Licensing
 {
     /// <summary>
     /// Wrapper class to adapt license client.

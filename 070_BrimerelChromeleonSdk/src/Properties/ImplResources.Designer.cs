@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Properties {
+namespace Brimerel.Torrerix.Sdk.Properties {
     using System;
     
     
@@ -29,7 +29,7 @@ namespace Brimerel.Chromeleon.Sdk.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Brimerel.Chromeleon.Sdk.Properties.ImplResources", typeof(ImplResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Brimerel.Torrerix.Sdk.Properties.ImplResources", typeof(ImplResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -808,11 +808,11 @@ namespace Brimerel.Chromeleon.Sdk.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Wrong Chromeleon &quot;batch script&quot; version: &lt;{0}&gt;..
+        ///   Looks up a localized string similar to Wrong Torrerix &quot;batch script&quot; version: &lt;{0}&gt;..
         /// </summary>
-        internal static string WrongChromeleonVersion {
+        internal static string WrongTorrerixVersion {
             get {
-                return ResourceManager.GetString("WrongChromeleonVersion", resourceCulture);
+                return ResourceManager.GetString("WrongTorrerixVersion", resourceCulture);
             }
         }
         
@@ -822,6 +822,15 @@ namespace Brimerel.Chromeleon.Sdk.Properties {
         internal static string WrongImportDestinationUrl {
             get {
                 return ResourceManager.GetString("WrongImportDestinationUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The token is not valid: it could not be read, or it has expired..
+        /// </summary>
+        internal static string TokenExceptionMessage {
+            get {
+                return ResourceManager.GetString("TokenExceptionMessage", resourceCulture);
             }
         }
     }

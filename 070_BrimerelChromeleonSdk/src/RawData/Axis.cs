@@ -1,7 +1,7 @@
 using Mivotor.Torrerix.RawData;
-using IAxis = Brimerel.Chromeleon.Sdk.Interfaces.RawData.IAxis;
+using IAxis = Brimerel.Torrerix.Sdk.Interfaces.RawData.IAxis;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Each property reads the raw axis on every access; nothing is stored here.

@@ -1,7 +1,7 @@
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Value-type wrapper holding a raw data point; X and Y are read from it.

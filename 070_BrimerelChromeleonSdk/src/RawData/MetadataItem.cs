@@ -1,7 +1,7 @@
 using Mivotor.Torrerix.RawData;
-using IMetadataItem = Brimerel.Chromeleon.Sdk.Interfaces.RawData.IMetadataItem;
+using IMetadataItem = Brimerel.Torrerix.Sdk.Interfaces.RawData.IMetadataItem;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Exposes a raw metadata item through the SDK interface; equality and hashing both follow the

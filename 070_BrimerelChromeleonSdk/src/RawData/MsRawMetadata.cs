@@ -1,8 +1,8 @@
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using IMsRawMetadata = Brimerel.Chromeleon.Sdk.Interfaces.RawData.IMsRawMetadata;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using IMsRawMetadata = Brimerel.Torrerix.Sdk.Interfaces.RawData.IMsRawMetadata;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// No members of its own; surfaces spectral field metadata as the SDK IMsRawMetadata type.

@@ -1,12 +1,12 @@
 using System;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using IAxis = Brimerel.Chromeleon.Sdk.Interfaces.RawData.IAxis;
-using ISignalMetadata = Brimerel.Chromeleon.Sdk.Interfaces.RawData.ISignalMetadata;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using IAxis = Brimerel.Torrerix.Sdk.Interfaces.RawData.IAxis;
+using ISignalMetadata = Brimerel.Torrerix.Sdk.Interfaces.RawData.ISignalMetadata;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Exposes a raw signal's metadata through the SDK interface. Most values are read from the

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Exposes spectral field metadata through the SDK interface; the three axis wrappers are

@@ -1,11 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.RawData.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using IMetadataItem = Brimerel.Chromeleon.Sdk.Interfaces.RawData.IMetadataItem;
+using Brimerel.Torrerix.Sdk.RawData.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using IMetadataItem = Brimerel.Torrerix.Sdk.Interfaces.RawData.IMetadataItem;
 
-namespace Brimerel.Chromeleon.Sdk.RawData
+namespace Brimerel.Torrerix.Sdk.RawData
 {
     /// <summary>
     /// Exposes a raw spectrum as a read-only list of SDK data points plus its metadata. The axis,

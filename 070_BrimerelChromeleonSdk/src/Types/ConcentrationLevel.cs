@@ -1,12 +1,12 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System;
     using System.Linq.Expressions;
     using log4net;
-    using SdkTypes = Brimerel.Chromeleon.Sdk.Interfaces.Types;
+    using SdkTypes = Brimerel.Torrerix.Sdk.Interfaces.Types;
     using Data = Mivotor.Torrerix.Data;
     using DataTypes = Mivotor.Torrerix.Common.DataTypes;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
+    using Common = Brimerel.Torrerix.Sdk.Common;
 
     /// <summary>
     /// Numeric value of one concentration level, held in a custom field value. Its definition comes

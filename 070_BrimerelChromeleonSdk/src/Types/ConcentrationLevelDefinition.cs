@@ -1,10 +1,10 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
-    using Brimerel.Chromeleon.Sdk.Utilities;
-    using SdkTypes = Brimerel.Chromeleon.Sdk.Interfaces.Types;
+    using Brimerel.Torrerix.Sdk.Utilities;
+    using SdkTypes = Brimerel.Torrerix.Sdk.Interfaces.Types;
     using Data = Mivotor.Torrerix.Data;
-    using Utilities = Brimerel.Chromeleon.Sdk.Utilities;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
+    using Utilities = Brimerel.Torrerix.Sdk.Utilities;
+    using Common = Brimerel.Torrerix.Sdk.Common;
 
     internal class ConcentrationLevelDefinition : Common.AdapterItem<Data.ICustomField>,
                                                   SdkTypes.IConcentrationLevelDefinition

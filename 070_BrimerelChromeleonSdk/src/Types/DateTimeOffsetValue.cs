@@ -1,11 +1,11 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System;
     using System.Linq.Expressions;
     using log4net;
-    using SdkTypes = Brimerel.Chromeleon.Sdk.Interfaces.Types;
+    using SdkTypes = Brimerel.Torrerix.Sdk.Interfaces.Types;
     using DataTypeInterfaces = Mivotor.Torrerix.Common.DataTypes;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
+    using Common = Brimerel.Torrerix.Sdk.Common;
 
     /// <summary>
     /// Adapts a single date/time value with an offset. Setting it goes through SetPropertyValue, so
@@ -40,14 +40,14 @@ namespace Brimerel.Chromeleon.Sdk.Types
 
         public SdkTypes.ITypeDateTimeOffset CmType
         {
-            get { return (Adaptee.ChromeleonType != null) ? TypeCache.GetSdkWrapper(Adaptee.ChromeleonType) as SdkTypes.ITypeDateTimeOffset : null; }
+            get { return (Adaptee.TorrerixType != null) ? TypeCache.GetSdkWrapper(Adaptee.TorrerixType) as SdkTypes.ITypeDateTimeOffset : null; }
         }
 
         public SdkTypes.IValidationResult Validate(DateTimeOffset? value)
         {
             // Only the adaptee's own type is checked here. A missing type or one that is not an
             // offset type is logged and reported as an unknown error, not thrown.
-            if (!(Adaptee.ChromeleonType is DataTypeInterfaces.ITypeDateTimeOffset typeDateTimeOffset))
+            if (!(Adaptee.TorrerixType is DataTypeInterfaces.ITypeDateTimeOffset typeDateTimeOffset))
             {
                 s_Logger.Error("Invalid internal type - unable to validate");
                 return ValidationResult.FromUnknownError();

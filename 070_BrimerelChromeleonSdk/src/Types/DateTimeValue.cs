@@ -1,11 +1,11 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System;
     using System.Linq.Expressions;
     using log4net;
-    using SdkTypes = Brimerel.Chromeleon.Sdk.Interfaces.Types;
+    using SdkTypes = Brimerel.Torrerix.Sdk.Interfaces.Types;
     using DataTypeInterfaces = Mivotor.Torrerix.Common.DataTypes;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
+    using Common = Brimerel.Torrerix.Sdk.Common;
 
     /// <summary>
     /// Adapts a single date/time value. Setting it goes through SetPropertyValue, so a change
@@ -40,14 +40,14 @@ namespace Brimerel.Chromeleon.Sdk.Types
         public SdkTypes.ITypeDateTime CmType
         {
             // Null when the adaptee has no type or when its wrapper is not a date/time type.
-            get { return (Adaptee.ChromeleonType != null) ? TypeCache.GetSdkWrapper(Adaptee.ChromeleonType) as SdkTypes.ITypeDateTime : null; }
+            get { return (Adaptee.TorrerixType != null) ? TypeCache.GetSdkWrapper(Adaptee.TorrerixType) as SdkTypes.ITypeDateTime : null; }
         }
 
         public SdkTypes.IValidationResult Validate(DateTime? value)
         {
             // A missing type or a type that is not date/time is logged and reported as an unknown
             // error rather than thrown.
-            if (!(Adaptee.ChromeleonType is DataTypeInterfaces.ITypeDateTime typeDateTime))
+            if (!(Adaptee.TorrerixType is DataTypeInterfaces.ITypeDateTime typeDateTime))
             {
                 s_Logger.Error("Invalid internal type - unable to validate");
                 return ValidationResult.FromUnknownError();

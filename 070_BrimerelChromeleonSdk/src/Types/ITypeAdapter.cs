@@ -1,6 +1,6 @@
 using Mivotor.Torrerix.Common.DataTypes;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     /// <summary>
     /// Wraps an underlying type and can be updated from another.

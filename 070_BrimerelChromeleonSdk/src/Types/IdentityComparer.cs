@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -1,20 +1,20 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System.Linq.Expressions;
-    using SdkInterfacesData = Brimerel.Chromeleon.Sdk.Interfaces.Data;
-    using ChromeleonAdaptee = Mivotor.Torrerix.Common.Notifications;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
+    using SdkInterfacesData = Brimerel.Torrerix.Sdk.Interfaces.Data;
+    using TorrerixAdaptee = Mivotor.Torrerix.Common.Notifications;
+    using Common = Brimerel.Torrerix.Sdk.Common;
 
     /// <summary>
     /// Wraps the internal notification settings. Every setter goes through SetPropertyValue so that
     /// the change notification names the property being set.
     /// </summary>
-    internal class NotificationSettings : Common.NotificationAdapterItem<ChromeleonAdaptee.NotificationSettings>,
+    internal class NotificationSettings : Common.NotificationAdapterItem<TorrerixAdaptee.NotificationSettings>,
                                           SdkInterfacesData.INotificationSettings
     {
         #region Constructors & Destructor
 
-        public NotificationSettings(ChromeleonAdaptee.NotificationSettings adaptee)
+        public NotificationSettings(TorrerixAdaptee.NotificationSettings adaptee)
             : base(adaptee)
         {}
                 

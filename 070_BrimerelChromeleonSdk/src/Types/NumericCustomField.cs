@@ -1,15 +1,15 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
     using System;
     using System.Linq.Expressions;
     using log4net;
-    using Brimerel.Chromeleon.Sdk.Utilities;
-    using SdkTypes = Brimerel.Chromeleon.Sdk.Interfaces.Types;
+    using Brimerel.Torrerix.Sdk.Utilities;
+    using SdkTypes = Brimerel.Torrerix.Sdk.Interfaces.Types;
     using Data = Mivotor.Torrerix.Data;
     using DataTypes = Mivotor.Torrerix.Common.DataTypes;
-    using Utilities = Brimerel.Chromeleon.Sdk.Utilities;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
-    using SDKData = Brimerel.Chromeleon.Sdk.Data;
+    using Utilities = Brimerel.Torrerix.Sdk.Utilities;
+    using Common = Brimerel.Torrerix.Sdk.Common;
+    using SDKData = Brimerel.Torrerix.Sdk.Data;
 
     /// <summary>
     /// Numeric custom field value. The definition comes from the owning object when one is given;

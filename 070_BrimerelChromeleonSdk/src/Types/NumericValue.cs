@@ -1,10 +1,10 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System.Diagnostics.CodeAnalysis;
   using log4net;
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
   /// <summary>
   /// Adapter for an internal numeric value. Writes to Value go through SetPropertyValue of the base
@@ -33,13 +33,13 @@ namespace Brimerel.Chromeleon.Sdk.Types
     {
       // Null when the value has no internal type or when the cached wrapper for that type is not
       // numeric.
-      get { return Adaptee.ChromeleonType != null ? Adaptee.ChromeleonType.GetSdkWrapper() as Interfaces.Types.ITypeNumeric : null; }
+      get { return Adaptee.TorrerixType != null ? Adaptee.TorrerixType.GetSdkWrapper() as Interfaces.Types.ITypeNumeric : null; }
     }
 
 
     public IValidationResult Validate(double? value)
     {
-      var cmType = Adaptee.ChromeleonType as Mivotor.Torrerix.Common.DataTypes.ITypeNumeric;
+      var cmType = Adaptee.TorrerixType as Mivotor.Torrerix.Common.DataTypes.ITypeNumeric;
 
       // Without an internal numeric type the value cannot be checked. The failure is logged and
       // returned as an unknown error rather than thrown.

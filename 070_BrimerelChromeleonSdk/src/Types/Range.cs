@@ -1,9 +1,9 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
   /// <summary>
   /// Read-only view of an internal range. The bounds are taken as given, with no check that Minimum

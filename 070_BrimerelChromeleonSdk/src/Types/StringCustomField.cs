@@ -1,15 +1,15 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System.Diagnostics.CodeAnalysis;
   using log4net;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Common;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Interfaces.Common;
   using Mivotor.Torrerix.Data;
   using Mivotor.Torrerix.Common.DataTypes;
   using Utilities;
-  using Brimerel.Chromeleon.Sdk.Properties;
-  using Brimerel.Chromeleon.Sdk.Data;
+  using Brimerel.Torrerix.Sdk.Properties;
+  using Brimerel.Torrerix.Sdk.Data;
 
   /// <summary>
   /// Adapter for one string custom field value. Its definition comes from the host that owns the

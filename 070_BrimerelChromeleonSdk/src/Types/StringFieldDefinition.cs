@@ -1,8 +1,8 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System;
   using System.Diagnostics.CodeAnalysis;
-  using Brimerel.Chromeleon.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Common;
   using Interfaces.Types;
   using Properties;
   using Mivotor.Torrerix.Data;

@@ -1,10 +1,10 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System.Diagnostics.CodeAnalysis;
   using log4net;
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
   /// <summary>
   /// Adapter for an internal string value. Writes to Value go through SetPropertyValue of the base
@@ -33,13 +33,13 @@ namespace Brimerel.Chromeleon.Sdk.Types
     {
       // Null when there is no internal type or when the cached wrapper for that type is not a
       // string type.
-      get { return Adaptee.ChromeleonType != null ? Adaptee.ChromeleonType.GetSdkWrapper() as Interfaces.Types.ITypeString : null; }
+      get { return Adaptee.TorrerixType != null ? Adaptee.TorrerixType.GetSdkWrapper() as Interfaces.Types.ITypeString : null; }
     }
 
 
     public IValidationResult Validate(string value)
     {
-      var cmType = Adaptee.ChromeleonType as Mivotor.Torrerix.Common.DataTypes.ITypeString;
+      var cmType = Adaptee.TorrerixType as Mivotor.Torrerix.Common.DataTypes.ITypeString;
 
       // A string value can only be checked against its internal string type. If that is absent,
       // the failure is logged and an unknown error is returned rather than thrown.

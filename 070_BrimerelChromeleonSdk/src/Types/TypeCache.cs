@@ -1,10 +1,10 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-  using Brimerel.Chromeleon.Sdk.Properties;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Properties;
 
   /// <summary>
   /// Keeps one SDK wrapper per internal type instance. Keys are compared with IdentityComparer, and

@@ -1,11 +1,11 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System;
   using System.Collections.Generic;
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-  using Brimerel.Chromeleon.Sdk.Types.Collections;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Types.Collections;
 
   /// <summary>
   /// Adapter for an internal date-time type. The range and discrete value adapters are built on

@@ -1,12 +1,12 @@
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
   using System;
   using System.Collections.Generic;
   using Mivotor.Torrerix.Common.DataTypes;
-  using Brimerel.Chromeleon.Sdk.Common;
-  using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-  using Brimerel.Chromeleon.Sdk.Types.Collections;
-  using Brimerel.Chromeleon.Sdk.Utilities;
+  using Brimerel.Torrerix.Sdk.Common;
+  using Brimerel.Torrerix.Sdk.Interfaces.Types;
+  using Brimerel.Torrerix.Sdk.Types.Collections;
+  using Brimerel.Torrerix.Sdk.Utilities;
 
   /// <summary>
   /// Adapter for an internal date-time-offset type. Unlike TypeDateTime it exposes no

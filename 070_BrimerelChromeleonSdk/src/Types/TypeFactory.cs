@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Data.Server;
-using Brimerel.Chromeleon.Sdk.Addins.Dependency;
-using Brimerel.Chromeleon.Sdk.Annotations;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Addins.Dependency;
+using Brimerel.Torrerix.Sdk.Annotations;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// An adapter to CM's type factory
@@ -39,7 +39,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="defaultValue">The default value.</param>
 		/// <param name="discreteValues">Possible discrete values.</param>
 		/// <returns>A <see cref="ITypeString"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeString CreateStringType(int maxLength, string defaultValue, global::System.Collections.Generic.IEnumerable<global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<string>> discreteValues)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeString CreateStringType(int maxLength, string defaultValue, global::System.Collections.Generic.IEnumerable<global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<string>> discreteValues)
 		{
 			// The constructor does the checks. A null discreteValues throws ArgumentNullException,
 			// and a non-null defaultValue longer than maxLength throws ArgumentException before
@@ -54,7 +54,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="maxLength">The maximum length of the string type.</param>
 		/// <param name="defaultValue">The default value.</param>
 		/// <returns>A <see cref="ITypeString"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeString CreateStringType(int maxLength, string defaultValue)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeString CreateStringType(int maxLength, string defaultValue)
 		{
 			// Same as the overload above but with an empty discrete-value collection, so the only
 			// check left is the default length against maxLength.
@@ -67,7 +67,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="minimum">The minumum value.</param>
 		/// <param name="maximum">The maximum value.</param>
 		/// <returns>An instance of <see cref="IRange{Double}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<double> CreateRange(double minimum, double maximum)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<double> CreateRange(double minimum, double maximum)
 		{
 			// Minimum and maximum are passed on as given; this method does not compare them.
 			return new Range<double>(minimum, maximum);
@@ -82,7 +82,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="min">The minimum value.</param>
 		/// <param name="max">The maximum value.</param>
 		/// <returns>A <see cref="ITypeNumeric"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, double min, double max)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, double min, double max)
 		{
 			// Always yields a non-null range, so the null guard of the range overload never fires
 			// on this path.
@@ -100,7 +100,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="max">The maximum value.</param>
 		/// <param name="discreteValues">Possible discrete values.</param>
 		/// <returns>A <see cref="ITypeNumeric"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, double min, double max, global::System.Collections.Generic.IEnumerable<global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<double>> discreteValues)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, double min, double max, global::System.Collections.Generic.IEnumerable<global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<double>> discreteValues)
 		{
 			// The range built here is never null. The call goes to the overload with discrete
 			// values, which has no range guard of its own, and a null discreteValues throws
@@ -117,7 +117,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="defaultValue">The default value.</param>
 		/// <param name="range">The possible value range.</param>
 		/// <returns>A <see cref="ITypeNumeric"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<double> range)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<double> range)
 		{
 			// This overload refuses a null range, although TypeNumeric itself accepts one and
 			// builds the CM type without a range. The discrete-value overload below passes null
@@ -137,7 +137,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="range">The possible value range.</param>
 		/// <param name="discreteValues">Possible discrete values.</param>
 		/// <returns>A <see cref="ITypeNumeric"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<double> range, global::System.Collections.Generic.IEnumerable<global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<double>> discreteValues)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeNumeric CreateNumericType(int digits, string unit, double? defaultValue, global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<double> range, global::System.Collections.Generic.IEnumerable<global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<double>> discreteValues)
 		{
 			// range is not checked here; a null range reaches TypeNumeric and the CM type is built
 			// without one. discreteValues must not be null.
@@ -150,7 +150,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="value">The value.</param>
 		/// <param name="name">The display name for the value.</param>
 		/// <returns>A <see cref="IDiscreteValue{Double}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<double> CreateDiscreteValue(double value, string name)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<double> CreateDiscreteValue(double value, string name)
 		{
 			return new DiscreteValue<double>(value, name);
 		}
@@ -161,7 +161,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="value">The value.</param>
 		/// <param name="name">The display name for the value.</param>
 		/// <returns>A <see cref="IDiscreteValue{DateTimeOffset}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<global::System.DateTimeOffset> CreateDiscreteValue(DateTimeOffset value, string name)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<global::System.DateTimeOffset> CreateDiscreteValue(DateTimeOffset value, string name)
 		{
 			return new DiscreteValue<DateTimeOffset>(value, name);
 		}
@@ -172,7 +172,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="minimum">The minimum value.</param>
 		/// <param name="maximum">The maximum value.</param>
 		/// <returns>An instance of <see cref="IRange{DateTimeOffset}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<global::System.DateTimeOffset> CreateRange(DateTimeOffset minimum, DateTimeOffset maximum)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<global::System.DateTimeOffset> CreateRange(DateTimeOffset minimum, DateTimeOffset maximum)
 		{
 			return new Range<DateTimeOffset>(minimum, maximum);
 		}
@@ -184,7 +184,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="min">The minimum value.</param>
 		/// <param name="max">The maximum value.</param>
 		/// <returns>A <see cref="ITypeDateTimeOffset"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, DateTimeOffset min, DateTimeOffset max)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, DateTimeOffset min, DateTimeOffset max)
 		{
 			// The range is built inline from min and max, so the type always has one and no guard
 			// is needed.
@@ -197,7 +197,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="defaultValue">The default value.</param>
 		/// <param name="range">The possible value range.</param>
 		/// <returns>A <see cref="ITypeDateTimeOffset"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<DateTimeOffset> range)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<DateTimeOffset> range)
 		{
 			// Null is rejected here, but the overload with discrete values passes range on to
 			// TypeDateTimeOffset unchecked.
@@ -214,7 +214,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="range">The possible value range.</param>
 		/// <param name="discreteValues">Possible discrete values.</param>
 		/// <returns>A <see cref="ITypeDateTimeOffset"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<DateTimeOffset> range, global::System.Collections.Generic.IEnumerable<global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<DateTimeOffset>> discreteValues)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<DateTimeOffset> range, global::System.Collections.Generic.IEnumerable<global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<DateTimeOffset>> discreteValues)
 		{
 			// Neither range nor discreteValues is checked in this method; whatever
 			// TypeDateTimeOffset does with them applies.
@@ -229,7 +229,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="max">The maximum value.</param>
 		/// <param name="discreteValues">Possible discrete values.</param>
 		/// <returns>A <see cref="ITypeDateTimeOffset"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, DateTimeOffset min, DateTimeOffset max, global::System.Collections.Generic.IEnumerable<global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<DateTimeOffset>> discreteValues)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.ITypeDateTimeOffset CreateDateTimeOffsetType(DateTimeOffset? defaultValue, DateTimeOffset min, DateTimeOffset max, global::System.Collections.Generic.IEnumerable<global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<DateTimeOffset>> discreteValues)
 		{
 			// Equivalent to the range-plus-discrete-values overload, except that the range here is
 			// never null.
@@ -243,7 +243,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="value">The value.</param>
 		/// <param name="name">The display name for the value.</param>
 		/// <returns>A <see cref="IDiscreteValue{DateTime}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<global::System.DateTime> CreateDiscreteValue(DateTime value, string name)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<global::System.DateTime> CreateDiscreteValue(DateTime value, string name)
 		{
 			return new DiscreteValue<DateTime>(value, name);
 		}
@@ -254,7 +254,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="value">The value.</param>
 		/// <param name="name">The display name for the value.</param>
 		/// <returns>A <see cref="IDiscreteValue{String}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IDiscreteValue<string> CreateDiscreteValue(string value, string name)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IDiscreteValue<string> CreateDiscreteValue(string value, string name)
 		{
 			return new DiscreteValue<string>(value, name);
 		}
@@ -265,7 +265,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 		/// <param name="minimum">The minimum value.</param>
 		/// <param name="maximum">The maximum value.</param>
 		/// <returns>An instance of <see cref="IRange{DateTime}"/> with the given parameters.</returns>
-		public global::Brimerel.Chromeleon.Sdk.Interfaces.Types.IRange<global::System.DateTime> CreateRange(DateTime minimum, DateTime maximum)
+		public global::Brimerel.Torrerix.Sdk.Interfaces.Types.IRange<global::System.DateTime> CreateRange(DateTime minimum, DateTime maximum)
 		{
 			return new Range<DateTime>(minimum, maximum);
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Common.DataTypes;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// An adapter implementation for an <see cref="ITypeNumeric" />

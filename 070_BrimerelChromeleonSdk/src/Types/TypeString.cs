@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Common.DataTypes;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Properties;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// An adapter implementation for an <see cref="ITypeString" />

@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// Implementation of the unit converter
@@ -44,11 +44,11 @@ namespace Brimerel.Chromeleon.Sdk.Types
 				return false;
 
 			// The localized name is tried first, and the non-localized name is the fallback only
-			// when that lookup yields NONE. If both fail, NONE is passed on and IsConvertible
+			// when that lookup yields Unknown. If both fail, Unknown is passed on and IsConvertible
 			// decides.
 			var srcUnit = Mivotor.Common.PhysicalUnits.FindForLocalizedName(sourceUnit);
 
-			if (srcUnit == Mivotor.Common.PhysicalUnits.Unit.NONE)
+			if (srcUnit == Mivotor.Common.PhysicalUnits.Unit.Unknown)
 			{
 				srcUnit = Mivotor.Common.PhysicalUnits.FindForNonLocalizedName(sourceUnit);
 			}
@@ -84,7 +84,7 @@ namespace Brimerel.Chromeleon.Sdk.Types
 
 			var tgtUnit = Mivotor.Common.PhysicalUnits.FindForLocalizedName(targetUnit);
 
-			if (tgtUnit == Mivotor.Common.PhysicalUnits.Unit.NONE)
+			if (tgtUnit == Mivotor.Common.PhysicalUnits.Unit.Unknown)
 			{
 				tgtUnit = Mivotor.Common.PhysicalUnits.FindForNonLocalizedName(targetUnit);
 			}
@@ -147,13 +147,13 @@ namespace Brimerel.Chromeleon.Sdk.Types
 			// Each name is resolved the same way: localized name first, with the non-localized
 			// name as fallback.
 			var tgtUnit = Mivotor.Common.PhysicalUnits.FindForLocalizedName(targetUnit);
-			if (tgtUnit == Mivotor.Common.PhysicalUnits.Unit.NONE)
+			if (tgtUnit == Mivotor.Common.PhysicalUnits.Unit.Unknown)
 			{
 				tgtUnit = Mivotor.Common.PhysicalUnits.FindForNonLocalizedName(targetUnit);
 			}
 
 			var srcUnit = Mivotor.Common.PhysicalUnits.FindForLocalizedName(sourceUnit);
-			if (srcUnit == Mivotor.Common.PhysicalUnits.Unit.NONE)
+			if (srcUnit == Mivotor.Common.PhysicalUnits.Unit.Unknown)
 			{
 				srcUnit = Mivotor.Common.PhysicalUnits.FindForNonLocalizedName(sourceUnit);
 			}
@@ -176,12 +176,12 @@ namespace Brimerel.Chromeleon.Sdk.Types
 			// Unlike TryConvert, null or empty input is not screened here and goes straight to the
 			// lookups.
 			var unit = Mivotor.Common.PhysicalUnits.FindForLocalizedName(source);
-			if (unit == Mivotor.Common.PhysicalUnits.Unit.NONE)
+			if (unit == Mivotor.Common.PhysicalUnits.Unit.Unknown)
 			{
 				unit = Mivotor.Common.PhysicalUnits.FindForNonLocalizedName(source);
 			}
 
-			// A name found by neither lookup returns the wrapper of NONE.
+			// A name found by neither lookup returns the wrapper of Unknown.
 			return unit.GetSdkWrapper();
 		}
 

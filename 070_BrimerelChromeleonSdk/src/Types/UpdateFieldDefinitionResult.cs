@@ -1,7 +1,7 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// An implementation of the result of an update field definition call

@@ -1,9 +1,9 @@
 using Mivotor.Torrerix.Common.DataTypes;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Properties;
 
-namespace Brimerel.Chromeleon.Sdk.Types
+namespace Brimerel.Torrerix.Sdk.Types
 {
 	/// <summary>
 	/// An implementation of <see cref="IValidationResult" />

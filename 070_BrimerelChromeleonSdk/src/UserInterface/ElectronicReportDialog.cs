@@ -1,14 +1,14 @@
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Dataff = Mivotor.Torrerix.Functionality.DataItemUtilities;
 using BRILETEC = Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportView.Wizard;
 using CDATA = Mivotor.Torrerix.Data;
 using CERD = Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportDefinition;
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
     /// <summary>
     /// Wraps the creation wizard. A report is produced only when the wizard closes with OK.

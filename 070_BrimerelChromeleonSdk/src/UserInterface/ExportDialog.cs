@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
 using BatchReportHelper = Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.Utilities.BatchReportHelper;
 using BatchReportSettings = Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.BatchReportSettings;
 using ProgressControls = Mivotor.Common.Controls.ProgressControls;
@@ -12,7 +12,7 @@ using PrinterLayout = Mivotor.Torrerix.UserInterface.VisualComponents.PrinterLay
 using ReportDefinition = Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition;
 using BatchReporting = Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting;
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
     /// <summary>
     /// This class provides an implementation of the IExportDialog interface.

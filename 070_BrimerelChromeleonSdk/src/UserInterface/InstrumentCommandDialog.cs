@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
 using Mivotor.Torrerix.UserInterface.InstrumentControls;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
     /// <summary>
     /// Implementation of <see cref="IDialog"/> and IInstrumentCommandDialogfor executing instrument commands.

@@ -2,13 +2,16 @@ using System.Windows.Forms;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.InstrumentMethodEditor;
 using Mivotor.Torrerix.Instruments.Client;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
+using IInstrument = Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument;
+using IInstrumentMethod = Brimerel.Torrerix.Sdk.Interfaces.Data.IInstrumentMethod;
+using IInstrumentClient = Mivotor.Torrerix.Instruments.Client.IInstrument;
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
     /// <summary>
     /// Implementation of <see cref="IInstrumentMethodWizardDialog"/> for

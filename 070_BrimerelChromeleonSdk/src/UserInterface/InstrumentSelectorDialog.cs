@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Iif = Mivotor.Torrerix.Instruments.Client.IInstrument;
 using Ssi = Mivotor.Torrerix.UserInterface.InstrumentControls.InstrumentSelectorForm;
 using Win32 = System.Windows.Forms.IWin32Window;
 
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
 
   /// <summary>

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Comp = Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker.ObjectPickerDialog;
 using Win32 = System.Windows.Forms.IWin32Window;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
 
   /// <summary>
@@ -98,7 +98,7 @@ namespace Brimerel.Chromeleon.Sdk.UserInterface
     {
       var filterType = itemType.GetInternalTypeId();
 
-      if (Mivotor.Torrerix.Data.Common.ItemTypeId.Unknown == filterType)
+      if (Mivotor.Torrerix.Data.ItemTypeId.Unknown == filterType)
         throw new ArgumentException(Properties.ImplResources.InvalidFilterType);
 
       UserInterfaceExtensions.PerformAction(() => Adaptee.AddFilter(filterType));

@@ -4,12 +4,10 @@ using System.Windows.Forms;
 using Mivotor.Torrerix.Functionality.DataItemUtilities;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.BatchReportSettings;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.Utilities;
-using Brimerel.Chromeleon.Sdk.DataItems;
-using Brimerel.Chromeleon.Sdk.Export;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
 using Mivotor.Common.Controls.ProgressControls;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ElectronicReportDefinition;
 using Mivotor.Torrerix.Data;
@@ -18,10 +16,10 @@ using Mivotor.Torrerix.UserInterface.VisualComponents.PrinterLayout.Views;
 using Mivotor.Torrerix.UserInterface.VisualComponents.BatchReporting.ReportLog;
 using Comp = Mivotor.Torrerix.UserInterface.VisualComponents.PrinterLayout.Views.PrintSettingsFormExtended;
 using Win32 = System.Windows.Forms.IWin32Window;
-using ISequence = Brimerel.Chromeleon.Sdk.Interfaces.Data.ISequence;
+using ISequence = Brimerel.Torrerix.Sdk.Interfaces.Data.ISequence;
 
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
   /// <summary>
   /// Wraps the print settings form. With printOnClose set, closing with OK hides the form and

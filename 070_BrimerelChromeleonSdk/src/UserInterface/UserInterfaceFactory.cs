@@ -1,15 +1,15 @@
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserInterface;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.UserInterface;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using Brimerel.Torrerix.Sdk.Utilities;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 using Mivotor.Common.Controls.SpreadsheetControl;
 using Mivotor.Torrerix.UserInterface.SDKBackwardCompatibility;
 
 
-namespace Brimerel.Chromeleon.Sdk.UserInterface
+namespace Brimerel.Torrerix.Sdk.UserInterface
 {
   /// <summary>
   /// Creates the SDK dialog wrappers. Instrument dialogs first make sure instrument access has been

@@ -9,10 +9,10 @@ using Mivotor.Torrerix.Common.UserManagement.Core;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using log4net;
 using ProtoBuf;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.UserManagement
+namespace Brimerel.Torrerix.Sdk.UserManagement
 {
   /// <summary>
   /// Provides access to UserManagement's authentication and authorization.
@@ -147,7 +147,7 @@ namespace Brimerel.Chromeleon.Sdk.UserManagement
       {
         // Decoding the string from Base64
         byte[] bytes = Convert.FromBase64String( token);
-        byte[] key = GetRijndaelManaged( _salt, AssemblyMetadata.BinaryResourceReader.ReadInt32( 44));
+        byte[] key = GetRijndaelManaged( _salt, AssemblyMetadata.BinaryResourceReader.ReadInt32( 40));
 
         using (MemoryStream datastream = new MemoryStream(Decrypt(bytes, key)))
         {
@@ -270,7 +270,7 @@ namespace Brimerel.Chromeleon.Sdk.UserManagement
           }
 
           LogonData.ApplicationVersion = applicationVersion;
-          LogonData.ApplicationType = UserManagementApplicationType.ChromeleonConsole;
+          LogonData.ApplicationType = UserManagementApplicationType.TorrerixConsole;
           LogonData.DoLogon( userName, password, dataRole, processName, true);
         }
         else

@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
 
-namespace Brimerel.Chromeleon.Sdk.UserManagement
+namespace Brimerel.Torrerix.Sdk.UserManagement
 {
   /// <summary>
   /// Read-only adapter. Each property reads the wrapped object on every access, so nothing is

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Data = Mivotor.Torrerix.Common.UserManagement.Data;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
 
-namespace Brimerel.Chromeleon.Sdk.UserManagement
+namespace Brimerel.Torrerix.Sdk.UserManagement
 {
+    using Data = Mivotor.Torrerix.Common.UserManagement.Data;
     /// <summary>
-    /// This class wraps the Mivotor.Chromeleon.Common.UserManagement.Data.UserData class.
+    /// This class wraps the Mivotor.Torrerix.Common.UserManagement.Data.UserData class.
     /// </summary>
     class UserData : AdapterItem<Data.UserData>, IUserData
     {

@@ -1,11 +1,11 @@
 using System;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
 using UserManagementData = Mivotor.Torrerix.Common.UserManagement.Data;
 using UserManagementLogon = Mivotor.Torrerix.Common.UserManagement.Logon;
 using UserManagementCore = Mivotor.Torrerix.Common.UserManagement.Core;
 
-namespace Brimerel.Chromeleon.Sdk.UserManagement
+namespace Brimerel.Torrerix.Sdk.UserManagement
 {
     internal static class UserManagementHelper
     {
@@ -13,7 +13,7 @@ namespace Brimerel.Chromeleon.Sdk.UserManagement
         /// The logger is named after the Logon type rather than this class, so entries are filed
         /// under that logger name.
         /// </summary>
-        private static readonly ILog s_Logger = LogManager.GetLogger(typeof(UserManagementLogon.Logon));
+        private static readonly ILog s_Logger = LogManager.GetLogger(typeof(Logon));
 
         /// <summary>
         /// Only MissingPrivilegeException is logged and translated to the SDK type. Any other

@@ -3,10 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     struct ColumnVisibility
     {

@@ -2,16 +2,17 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using Mivotor.Torrerix.Data.Common;
-using Brimerel.Chromeleon.Common.LicenseManagement;
-using Brimerel.Chromeleon.License.Core;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Collections = Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Common.LicenseManagement;
+using Brimerel.Torrerix.License.Core;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Properties;
+using Collections = Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using ItemTypeId = Mivotor.Torrerix.Data.ItemTypeId;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Data item implementation extension utilities
@@ -100,7 +101,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     /// reached. Every other exception has its message logged and is rethrown with its original
     /// stack.
     /// </summary>
-    internal static void PerformAction(Action invoker)
+    internal static void PerformAction(this Action invoker)
     {
       try
       {
@@ -163,10 +164,10 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
       if (dataItem.DataSource == null)
         return false;
 
-      // Versioning is read only from Chromeleon 7 data vault settings. Any other kind of settings
+      // Versioning is read only from Torrerix 7 data vault settings. Any other kind of settings
       // means unversioned.
       var dv7Settings =
-        dataItem.DataSource.ConfiguredSettings as Mivotor.Torrerix.Data.Configuration.Chromeleon7DataVaultSettings;
+        dataItem.DataSource.ConfiguredSettings as Mivotor.Torrerix.Data.Configuration.Torrerix7DataVaultSettings;
       if (dv7Settings == null)
         return false;
 
@@ -178,7 +179,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     /// If not it throws an exception.
     /// </summary>
     /// <param name="info">License Info.</param>
-    /// <exception cref="Brimerel.Chromeleon.Sdk.Interfaces.Common.LicenseViolationException">Missing license.</exception>
+    /// <exception cref="Brimerel.Torrerix.Sdk.Interfaces.Common.LicenseViolationException">Missing license.</exception>
     internal static void CheckComplianceLicense(this ILicenseInfo info)
     {
       // Only interactive users are checked, so a non-interactive logon passes whatever the license
@@ -250,6 +251,8 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     {
       switch (status)
       {
+        case Mivotor.Torrerix.Data.SignatureStatus.None:
+          return SignatureStatus.None;
         case Mivotor.Torrerix.Data.SignatureStatus.AllSignaturesValid:
           return SignatureStatus.AllSignaturesValid;
         case Mivotor.Torrerix.Data.SignatureStatus.ItemIntegrityViolated:
@@ -272,6 +275,8 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     {
       switch (status)
       {
+        case SignatureStatus.None:
+          return Mivotor.Torrerix.Data.SignatureStatus.None;
         case SignatureStatus.AllSignaturesValid:
           return Mivotor.Torrerix.Data.SignatureStatus.AllSignaturesValid;
         case SignatureStatus.ItemIntegrityViolated:
@@ -290,11 +295,11 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     }
 
     /// <summary>
-    /// Map Chromeleon type to Framework.
+    /// Map Torrerix type to Framework.
     /// </summary>
-    /// <param name="t">Chromeleon type</param>
+    /// <param name="t">Torrerix type</param>
     /// <returns>Framework type</returns>
-    internal static Type GetChromeleonInterfaceType(this Type t)
+    internal static Type GetTorrerixInterfaceType(this Type t)
     {
       // This method never throws. A type missing from KnownTypes, or any other failure, is logged,
       // and IDataItem is returned as the fallback.
@@ -354,15 +359,15 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
       }
       catch (Exception ex)
       {
-        s_Logger.Error("Failed to map chromeleon type", ex);
+        s_Logger.Error("Failed to map torrerix type", ex);
         return typeof(IDataItem);
       }
     }
 
     /// <summary>
-    /// Get Framework wrapper instance for the Chromeleon data item.
+    /// Get Framework wrapper instance for the Torrerix data item.
     /// </summary>
-    /// <param name="item">IDataItem from chromeleon</param>
+    /// <param name="item">IDataItem from torrerix</param>
     /// <returns>Framework wrapper object</returns>
     internal static IDataItem GetSdkWrapper(this Mivotor.Torrerix.Data.IDataItem item)
     {
@@ -773,18 +778,18 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
     }
 
     /// <summary>
-    /// Only the Legacy and Chromeleon7 data source types have public counterparts. Any other value
+    /// Only the Legacy and Torrerix7 data source types have public counterparts. Any other value
     /// throws.
     /// </summary>
     internal static Sdk.Interfaces.Data.DataVaultType GetSdkWrapper(
-      this Mivotor.Torrerix.Data.Configuration.DataSourceType dataSourceType)
+      this Mivotor.Torrerix.Data.DataSourceType dataSourceType)
     {
       switch (dataSourceType)
       {
-        case Mivotor.Torrerix.Data.Configuration.DataSourceType.Legacy:
+        case Mivotor.Torrerix.Data.DataSourceType.Legacy:
           return Sdk.Interfaces.Data.DataVaultType.Legacy;
-        case Mivotor.Torrerix.Data.Configuration.DataSourceType.Chromeleon7:
-          return Sdk.Interfaces.Data.DataVaultType.Chromeleon7;
+        case Mivotor.Torrerix.Data.DataSourceType.Torrerix7:
+          return Sdk.Interfaces.Data.DataVaultType.Torrerix7;
         default:
           throw new ArgumentOutOfRangeException("dataSourceType");
       }

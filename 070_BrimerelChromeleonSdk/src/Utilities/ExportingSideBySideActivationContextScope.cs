@@ -3,10 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using Mivotor.Common.Utilities;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Properties;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     /// <summary>IDisposable used by the SDK callers to activate/use the required SxS assemblies. Any SDK call which requires SxS assemblies imported from Exporting.dll should be encapsulated within a using() clause.</summary>
     [SuppressMessage( "Microsoft.Design", "CA1063:ImplementIDisposableCorrectly", Justification="The CLR disposes of all of our caller objects that are annotated with [CmSdkScope]. When those are disposed we need to dispose our activation scope..." )]
@@ -95,13 +95,13 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
         /// <summary>Compute the full path of our dynamic activation context manifest.</summary>
         private static string GetDynamicActivationContextManifestPath()
         {
-            string chromeleonBinPath = CmSdkScope.GetChromeleonBinPath();
+            string torrerixBinPath = CmSdkScope.GetTorrerixBinPath();
             // A null or empty bin path would make Path.Combine yield a bare relative file name, so
             // fail with a clear error instead.
-            if ( String.IsNullOrEmpty( chromeleonBinPath ) )
+            if ( String.IsNullOrEmpty( torrerixBinPath ) )
                 throw new InvalidOperationException( ImplResources.InvalidBinPath );
 
-            return Path.Combine( chromeleonBinPath, DynamicActivationContextManifestName );
+            return Path.Combine( torrerixBinPath, DynamicActivationContextManifestName );
         }
 
         #endregion Activation/deactivation...

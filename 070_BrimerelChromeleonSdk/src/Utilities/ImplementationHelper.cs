@@ -1,13 +1,13 @@
 using System;
 using System.Data.SqlTypes;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Utilities;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Utilities;
 using ChromelDac = Mivotor.Torrerix.Data;
 using System.Transactions;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     internal class ImplementationHelper : IImplementationHelper
     {

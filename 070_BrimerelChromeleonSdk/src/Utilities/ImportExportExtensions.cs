@@ -1,8 +1,8 @@
 using System;
 using Mivotor.BackupRestore.Engine;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     /// <summary>Extension methods to expedite import/export code.</summary>
     internal static class ImportExportExtensions

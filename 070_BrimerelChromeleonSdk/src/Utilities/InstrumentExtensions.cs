@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Common.Symbols.Interfaces;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
 using log4net;
 using log4net.Config;
 using Mivotor.Torrerix.Common.UserManagement.Core;
 using Autofac;
 using Mivotor.Torrerix.Instruments.Client;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     /// <summary>
     /// Converts between internal instrument-server enums and the public add-on interface enums, and
@@ -70,15 +70,15 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
         /// Public to internal only. Each of the three public options has exactly one internal
         /// counterpart, and no converter back is defined here.
         /// </summary>
-        public static Mivotor.Torrerix.Instruments.Client.StopOption GetAdaptee(this Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.StopOption stopOption)
+        public static Mivotor.Torrerix.Instruments.Client.StopOption GetAdaptee(this Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.StopOption stopOption)
         {
             switch (stopOption)
             {
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.StopOption.StopAfterCurrentSamples:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.StopOption.StopAfterCurrentSamples:
                     return Mivotor.Torrerix.Instruments.Client.StopOption.Normal;
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.StopOption.StopImmediately:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.StopOption.StopImmediately:
                     return Mivotor.Torrerix.Instruments.Client.StopOption.Immediate;
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.StopOption.StopWithCoolDown:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.StopOption.StopWithCoolDown:
                     return Mivotor.Torrerix.Instruments.Client.StopOption.Cooldown;
             }
 
@@ -227,17 +227,17 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
         /// Inverse of the converter above. Keep the two in step when a value is added to either
         /// enum, otherwise the new value throws in one direction.
         /// </summary>
-        public static Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation GetAdaptee(this Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation state)
+        public static Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation GetAdaptee(this Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation state)
         {
             switch (state)
             {
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.DoNothing:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.DoNothing:
                     return Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation.Nothing;
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Shutdown:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Shutdown:
                     return Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation.Shutdown;
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Standby:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Standby:
                     return Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation.StandBy;
-                case Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Wakeup:
+                case Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.QueueCompletionOperation.Wakeup:
                     return Mivotor.Torrerix.Instruments.Server.QueueCompletionOperation.Wakeup;
                 default:
                     throw new ArgumentOutOfRangeException("state");
@@ -247,18 +247,18 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
         /// <summary>
         /// One-way. A value added to the internal enum throws here until a case is added.
         /// </summary>
-        public static Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckState GetSdkWrapper(this Mivotor.Torrerix.Instruments.Client.ReadyCheckState state)
+        public static Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckState GetSdkWrapper(this Mivotor.Torrerix.Instruments.Client.ReadyCheckState state)
         {
             switch (state)
             {
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckState.Failed:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Failed;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Failed;
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckState.None:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.None;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.None;
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckState.Ok:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Ok;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Ok;
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckState.Pending:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Pending;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckState.Pending;
                 default:
                     throw new ArgumentOutOfRangeException("state");
             }
@@ -267,16 +267,16 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
         /// <summary>
         /// One-way. A value added to the internal enum throws here until a case is added.
         /// </summary>
-        public static Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation GetSdkWrapper(this Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation operation)
+        public static Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation GetSdkWrapper(this Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation operation)
         {
             switch (operation)
             {
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation.Continue:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Continue;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Continue;
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation.Fail:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Fail;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Fail;
                 case Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation.Retry:
-                    return Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Retry;
+                    return Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.ReadyCheckOperation.Retry;
                 default:
                     throw new ArgumentOutOfRangeException("operation");
             }

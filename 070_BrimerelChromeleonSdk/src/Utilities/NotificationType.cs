@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
     #region NotificationType
 

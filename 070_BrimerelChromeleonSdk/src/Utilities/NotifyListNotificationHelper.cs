@@ -3,9 +3,9 @@ using System.Diagnostics;
 using System.Globalization;
 using Mivotor.Common.Utilities;
 using JetBrains.Annotations;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Provides support for monitoring <see cref="INotifyCollection{T}"/> <see cref="EventHandler"/> event notifications.

@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.ComponentModel;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   internal static class PropertyChangeExtensions
   {

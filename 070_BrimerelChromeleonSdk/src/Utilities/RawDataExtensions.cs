@@ -5,11 +5,11 @@ using Mivotor.Torrerix.Common.UserManagement.Core;
 using Mivotor.Torrerix.Functionality.Exporting;
 using Mivotor.Torrerix.RawData;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.RawData;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Converts platform raw-data types and exceptions into their SDK counterparts.
@@ -34,12 +34,12 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
       catch (Mivotor.Torrerix.Functionality.Exporting.ExportMissingPrivilegeException ex)
       {
         s_Logger.Error(ex.Message, ex);
-        throw new Brimerel.Chromeleon.Sdk.Interfaces.UserManagement.ExportMissingPrivilegeException(ex.Message, ex);
+        throw new Brimerel.Torrerix.Sdk.Interfaces.UserManagement.ExportMissingPrivilegeException(ex.Message, ex);
       }
       catch (Mivotor.Torrerix.Common.UserManagement.Core.MissingPrivilegeException ex)
       {
         s_Logger.Error(ex.Message, ex);
-        throw new Brimerel.Chromeleon.Sdk.Interfaces.UserManagement.MissingPrivilegeException(ex.Message, ex);
+        throw new Brimerel.Torrerix.Sdk.Interfaces.UserManagement.MissingPrivilegeException(ex.Message, ex);
       }
     }
 

@@ -13,9 +13,9 @@ using Mivotor.Torrerix.Evaluation.ReportCategories.Utilities;
 using Mivotor.Torrerix.Functionality.DataItemUtilities;
 using Mivotor.Common.ReportFormula;
 using Mivotor.Common.ReportFormula.Categories;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Properties;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Resolves report-formula identifiers for one injection. Injection-level and category

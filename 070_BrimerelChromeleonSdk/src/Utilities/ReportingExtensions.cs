@@ -1,9 +1,10 @@
 using System;
 using Mivotor.Common.Controls.SpreadsheetControl;
 using Mivotor.Common.ReportFormula;
-using Brimerel.Chromeleon.Sdk.Interfaces.Evaluation;
+using Brimerel.Torrerix.Sdk.Interfaces.Evaluation;
+using ParserLocalization = Brimerel.Torrerix.Sdk.Interfaces.Evaluation.ParserLocalization;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   internal static class ReportingExtensions
   {

@@ -4,19 +4,19 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using log4net;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Settings are read once per process from Sdk.config under
-  /// CommonApplicationData\Mivotor\Chromeleon. A missing or unreadable file yields the defaults.
+  /// CommonApplicationData\Mivotor\Torrerix. A missing or unreadable file yields the defaults.
   /// </summary>
   [DataContract]
   internal class SdkConfiguration
   {
-    public const string DefaultAddinsRegistryPath = "[CommonApplicationData]/Brimerel/Chromeleon/Sdk/Addins";
+    public const string DefaultAddinsRegistryPath = "[CommonApplicationData]/Brimerel/Torrerix/Sdk/Addins";
     public const int DefaultInstrumentAccessInitializationTimeoutSeconds = 30;
     public const string DefaultAddinsSubFolder = @".\AddIns";
-    public const string ConfigurationPath = @"Mivotor\Chromeleon";
+    public const string ConfigurationPath = @"Mivotor\Torrerix";
     public const string ConfigurationFileName = @"Sdk.config";
     public const int MaxTokenExpirationHours = 24;
 

@@ -2,10 +2,9 @@ using System.Threading;
 using System.Windows.Forms;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
-using Mivotor.Torrerix.Common.UserManagement.Structures;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   internal static class SdkHelper
   {

@@ -1,28 +1,28 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Types;
-using ChromeleonUnits = Mivotor.Common.PhysicalUnits.Unit;
-using ChromeleonTypes = Mivotor.Torrerix.Common.DataTypes;
-using ICustomField = Brimerel.Chromeleon.Sdk.Interfaces.Types.ICustomField;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Types;
+using TorrerixUnits = Mivotor.Common.PhysicalUnits.Unit;
+using TorrerixTypes = Mivotor.Torrerix.Common.DataTypes;
+using ICustomField = Brimerel.Torrerix.Sdk.Interfaces.Types.ICustomField;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
 	/// <summary>
-	/// converter between enums of the Chromeleon Management and the SDK
+	/// converter between enums of the Torrerix Management and the SDK
 	/// </summary>
 	internal static class TypeExtensions
 	{
 		// both unit enums share their numeric codes; these are the highest codes mapped in each direction
 		private const int LastSdkUnitCode = 175;
-		private const int LastChromeleonUnitCode = 171;
+		private const int LastTorrerixUnitCode = 171;
 
-		public static ChromeleonUnits GetAdaptee(this Unit unit)
+		public static TorrerixUnits GetAdaptee(this Unit unit)
 		{
 			var code = (int)unit;
 			// Only codes 0 to 175 are accepted; a negative or higher code throws instead of
@@ -32,15 +32,15 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 				throw new ArgumentOutOfRangeException("unit");
 			}
 			// This direct cast relies on both enums using the same numeric codes.
-			return (ChromeleonUnits)code;
+			return (TorrerixUnits)code;
 		}
 
-		public static Unit GetSdkWrapper(this ChromeleonUnits unit)
+		public static Unit GetSdkWrapper(this TorrerixUnits unit)
 		{
 			var code = (int)unit;
 			// The accepted range here ends at 171, not 175, so the two directions accept different
 			// code ranges.
-			if (code < 0 || code > LastChromeleonUnitCode)
+			if (code < 0 || code > LastTorrerixUnitCode)
 			{
 				throw new ArgumentOutOfRangeException("unit");
 			}
@@ -50,34 +50,34 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		/// <summary>
 		/// Any parse error not listed here maps to Unspecified instead of throwing.
 		/// </summary>
-		public static ValidationError GetSdkWrapper(this ChromeleonTypes.ParseError error)
+		public static ValidationError GetSdkWrapper(this TorrerixTypes.ParseError error)
 		{
 			switch (error)
 			{
-				case ChromeleonTypes.ParseError.None:
-					return ValidationError.None;
-				case ChromeleonTypes.ParseError.Unparsable:
+				case TorrerixTypes.ParseError.None:
+					return ValidationError.NoError;
+				case TorrerixTypes.ParseError.Unparsable:
 					return ValidationError.Unparsable;
-				case ChromeleonTypes.ParseError.BelowMinimum:
+				case TorrerixTypes.ParseError.BelowMinimum:
 					return ValidationError.BelowMinimum;
-				case ChromeleonTypes.ParseError.AboveMaximum:
+				case TorrerixTypes.ParseError.AboveMaximum:
 					return ValidationError.AboveMaximum;
-				case ChromeleonTypes.ParseError.NoDiscreteValue:
+				case TorrerixTypes.ParseError.NoDiscreteValue:
 					return ValidationError.NoDiscreteValue;
-				case ChromeleonTypes.ParseError.ParsingError:
+				case TorrerixTypes.ParseError.ParsingError:
 					return ValidationError.ParsingError;
-				case ChromeleonTypes.ParseError.InvalidCode:
+				case TorrerixTypes.ParseError.InvalidCode:
 					return ValidationError.InvalidCode;
 				default:
 					return ValidationError.Unspecified;
 			}
 		}
 
-		public static ChromeleonTypes.ITypeNumeric GetAdaptee(this ITypeNumeric typeNumeric)
+		public static TorrerixTypes.ITypeNumeric GetAdaptee(this ITypeNumeric typeNumeric)
 		{
 			// Only instances created by this SDK's adapters carry an adaptee. Any other
 			// implementation of the interface throws InternalError.
-			var adapter = typeNumeric as AdapterItem<ChromeleonTypes.ITypeNumeric>;
+			var adapter = typeNumeric as AdapterItem<TorrerixTypes.ITypeNumeric>;
 			if (adapter == null)
 			{
 				throw new SdkException(ImplResources.InternalError);
@@ -85,9 +85,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			return adapter.Adaptee;
 		}
 
-		public static ChromeleonTypes.ITypeString GetAdaptee(this ITypeString typeString)
+		public static TorrerixTypes.ITypeString GetAdaptee(this ITypeString typeString)
 		{
-			var adapter = typeString as AdapterItem<ChromeleonTypes.ITypeString>;
+			var adapter = typeString as AdapterItem<TorrerixTypes.ITypeString>;
 			if (adapter == null)
 			{
 				throw new SdkException(ImplResources.InternalError);
@@ -95,9 +95,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			return adapter.Adaptee;
 		}
 
-		public static ChromeleonTypes.ITypeDateTime GetAdaptee(this ITypeDateTime typeDateTime)
+		public static TorrerixTypes.ITypeDateTime GetAdaptee(this ITypeDateTime typeDateTime)
 		{
-			var adapter = typeDateTime as AdapterItem<ChromeleonTypes.ITypeDateTime>;
+			var adapter = typeDateTime as AdapterItem<TorrerixTypes.ITypeDateTime>;
 			if (adapter == null)
 			{
 				throw new SdkException(ImplResources.InternalError);
@@ -111,17 +111,17 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		/// </summary>
 		public static IFieldDefinition GenerateAdapter(this Mivotor.Torrerix.Data.ICustomField field)
 		{
-			if (field.TypeDefinition is ChromeleonTypes.ITypeNumeric)
+			if (field.TypeDefinition is TorrerixTypes.ITypeNumeric)
 			{
 				return new NumericFieldDefinition(field);
 			}
 
-			if (field.TypeDefinition is ChromeleonTypes.ITypeString)
+			if (field.TypeDefinition is TorrerixTypes.ITypeString)
 			{
 				return new StringFieldDefinition(field);
 			}
 
-			if (field.TypeDefinition is ChromeleonTypes.ITypeDateTime)
+			if (field.TypeDefinition is TorrerixTypes.ITypeDateTime)
 			{
 				return new DateTimeFieldDefinition(field);
 			}
@@ -153,7 +153,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		/// This is the inverse of GetValueItemType. It matches exact types only, so a derived type
 		/// yields Unknown, and null yields NoContext.
 		/// </summary>
-		public static FieldDefinitionContext TryGetFieldDefinitionContext(Type type)
+		public static FieldDefinitionContext TryGetFieldDefinitionContext(this Type type)
 		{
 			if (type == null)
 			{
@@ -181,12 +181,12 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		/// <summary>
 		/// updates type definition and handles in-use custom fields
 		/// </summary>
-		public static void UpdateType(string name, ChromeleonTypes.IType cmGlobalType, IFieldDefinition sdkCustomFieldDefinition, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
+		public static void UpdateType(string name, TorrerixTypes.IType cmGlobalType, IFieldDefinition sdkCustomFieldDefinition, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
 		{
 			// numeric
-			if (cmGlobalType is ChromeleonTypes.ITypeNumeric)
+			if (cmGlobalType is TorrerixTypes.ITypeNumeric)
 			{
-				var cmGlobalTypeNumeric = (ChromeleonTypes.ITypeNumeric)cmGlobalType;
+				var cmGlobalTypeNumeric = (TorrerixTypes.ITypeNumeric)cmGlobalType;
 				var sdkCustomFieldDefinitionNumeric = sdkCustomFieldDefinition as INumericFieldDefinition;
 				// If the new type is numeric but the existing definition is not, an error is
 				// reported and nothing is changed.
@@ -210,9 +210,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			}
 
 			// string
-			if (cmGlobalType is ChromeleonTypes.ITypeString)
+			if (cmGlobalType is TorrerixTypes.ITypeString)
 			{
-				var cmGlobalTypeString = (ChromeleonTypes.ITypeString)cmGlobalType;
+				var cmGlobalTypeString = (TorrerixTypes.ITypeString)cmGlobalType;
 				var sdkCustomFieldDefinitionString = sdkCustomFieldDefinition as IStringFieldDefinition;
 				if (sdkCustomFieldDefinitionString == null)
 				{
@@ -231,9 +231,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			}
 
 			// datetime
-			if (cmGlobalType is ChromeleonTypes.ITypeDateTime)
+			if (cmGlobalType is TorrerixTypes.ITypeDateTime)
 			{
-				var cmGlobalTypeDateTime = (ChromeleonTypes.ITypeDateTime)cmGlobalType;
+				var cmGlobalTypeDateTime = (TorrerixTypes.ITypeDateTime)cmGlobalType;
 				var sdkCustomFieldDefinitionDateTime = sdkCustomFieldDefinition as IDateTimeFieldDefinition;
 				if (sdkCustomFieldDefinitionDateTime == null)
 				{
@@ -259,12 +259,12 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		/// This is the single-field form of the overload above. It checks the field's own
 		/// definition and passes the field as a one-element list.
 		/// </summary>
-		public static void UpdateType(string name, ChromeleonTypes.IType cmGlobalType, ICustomField sdkCustomField, UpdateFieldDefinitionResult result)
+		public static void UpdateType(string name, TorrerixTypes.IType cmGlobalType, ICustomField sdkCustomField, UpdateFieldDefinitionResult result)
 		{
 			// numeric
-			if (cmGlobalType is ChromeleonTypes.ITypeNumeric)
+			if (cmGlobalType is TorrerixTypes.ITypeNumeric)
 			{
-				var cmGlobalTypeNumeric = (ChromeleonTypes.ITypeNumeric)cmGlobalType;
+				var cmGlobalTypeNumeric = (TorrerixTypes.ITypeNumeric)cmGlobalType;
 				var sdkCustomFieldDefinitionNumeric = sdkCustomField.Definition as INumericFieldDefinition;
 				if (sdkCustomFieldDefinitionNumeric == null)
 				{
@@ -283,9 +283,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			}
 
 			// string
-			if (cmGlobalType is ChromeleonTypes.ITypeString)
+			if (cmGlobalType is TorrerixTypes.ITypeString)
 			{
-				var cmGlobalTypeString = (ChromeleonTypes.ITypeString)cmGlobalType;
+				var cmGlobalTypeString = (TorrerixTypes.ITypeString)cmGlobalType;
 				var sdkCustomFieldDefinitionString = sdkCustomField.Definition as IStringFieldDefinition;
 				if (sdkCustomFieldDefinitionString == null)
 				{
@@ -304,9 +304,9 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			}
 
 			// datetime
-			if (cmGlobalType is ChromeleonTypes.ITypeDateTime)
+			if (cmGlobalType is TorrerixTypes.ITypeDateTime)
 			{
-				var cmGlobalTypeDateTime = (ChromeleonTypes.ITypeDateTime)cmGlobalType;
+				var cmGlobalTypeDateTime = (TorrerixTypes.ITypeDateTime)cmGlobalType;
 				var sdkCustomFieldDefinitionDateTime = sdkCustomField.Definition as IDateTimeFieldDefinition;
 				if (sdkCustomFieldDefinitionDateTime == null)
 				{
@@ -329,7 +329,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		}
 
 		// numeric
-		private static void UpdateTypeNumeric(ChromeleonTypes.ITypeNumeric cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
+		private static void UpdateTypeNumeric(TorrerixTypes.ITypeNumeric cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
 		{
 			// ToList enumerates the input once, so both passes work on the same fields. Cast
 			// throws InvalidCastException if any element is not a NumericCustomField; null
@@ -358,12 +358,12 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			// if validation succeeds, rebind the value (do not rebind before validating in order to avoid inconsistent data)
 			foreach (var affectedCustomField in numericCustomFields)
 			{
-				var numericValue = affectedCustomField.Adaptee.Value as ChromeleonTypes.NumericValue;
+				var numericValue = affectedCustomField.Adaptee.Value as TorrerixTypes.NumericValue;
 				if (numericValue != null)
 				{
 					if (numericValue.Value != null)
 					{
-						var oldTypeNumeric = numericValue.ChromeleonType as ChromeleonTypes.TypeNumeric;
+						var oldTypeNumeric = numericValue.TorrerixType as TorrerixTypes.TypeNumeric;
 						if (oldTypeNumeric != null)
 						{
 							// The stored value is looked up in the old type's named list. A value
@@ -393,7 +393,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		}
 
 		// string
-		private static void UpdateTypeString(ChromeleonTypes.ITypeString cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
+		private static void UpdateTypeString(TorrerixTypes.ITypeString cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
 		{
 			// As in the numeric case, a field that is not a StringCustomField makes Cast throw.
 			var stringCustomFields = affectedCustomFields.Cast<StringCustomField>().ToList();
@@ -414,10 +414,10 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			// if validation succeeds, rebind the value (do not rebind before validating in order to avoid inconsistent data)
 			foreach (var affectedCustomField in stringCustomFields)
 			{
-				var stringValue = affectedCustomField.Adaptee.Value as ChromeleonTypes.StringValue;
+				var stringValue = affectedCustomField.Adaptee.Value as TorrerixTypes.StringValue;
 				if (stringValue != null && stringValue.Value != null)
 				{
-					var oldTypeString = stringValue.ChromeleonType as ChromeleonTypes.TypeString;
+					var oldTypeString = stringValue.TorrerixType as TorrerixTypes.TypeString;
 					if (oldTypeString != null)
 					{
 						// The string is re-linked the same way: it is found by value in the old
@@ -439,7 +439,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 		}
 
 		// datetime
-		private static void UpdateTypeDateTime(ChromeleonTypes.ITypeDateTime cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
+		private static void UpdateTypeDateTime(TorrerixTypes.ITypeDateTime cmGlobalType, ITypeAdapter typeAdapter, IEnumerable<ICustomField> affectedCustomFields, UpdateFieldDefinitionResult result)
 		{
 			// As in the numeric case, a field that is not a DateTimeCustomField makes Cast throw.
 			var dateTimeCustomFields = affectedCustomFields.Cast<DateTimeCustomField>().ToList();
@@ -459,12 +459,12 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 			// if validation succeeds, rebind the value (do not rebind before validating in order to avoid inconsistent data)
 			foreach (var affectedCustomField in dateTimeCustomFields)
 			{
-				var numericValue = affectedCustomField.Adaptee.Value as ChromeleonTypes.DateTimeValue;
+				var numericValue = affectedCustomField.Adaptee.Value as TorrerixTypes.DateTimeValue;
 				if (numericValue != null)
 				{
 					if (numericValue.Value != null)
 					{
-						var oldTypeDateTime = numericValue.ChromeleonType as ChromeleonTypes.TypeDateTime;
+						var oldTypeDateTime = numericValue.TorrerixType as TorrerixTypes.TypeDateTime;
 						if (oldTypeDateTime != null)
 						{
 							// The date/time is re-linked the same way: it is found by value in the
@@ -483,7 +483,7 @@ namespace Brimerel.Chromeleon.Sdk.Utilities
 				}
 			}
 
-			typeAdapter.Update((ChromeleonTypes.ITypeDateTime)cmGlobalType);
+			typeAdapter.Update((TorrerixTypes.ITypeDateTime)cmGlobalType);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker;
 using log4net;
 
-namespace Brimerel.Chromeleon.Sdk.Utilities
+namespace Brimerel.Torrerix.Sdk.Utilities
 {
   /// <summary>
   /// Maps between the SDK enum types and the internal ones by member name, and wraps internal calls

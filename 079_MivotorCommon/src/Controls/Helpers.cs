@@ -63,13 +63,25 @@ namespace Mivotor.Common.Controls
         /// </summary>
         public static bool TryLaunchApplication(string fileName, bool waitForExit, bool showError)
         {
-            string path = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), fileName);
+            return TryLaunchApplication(fileName, string.Empty, waitForExit, showError);
+        }
+
+        /// <summary>
+        /// Starts <paramref name="fileName"/> as above with <paramref name="arguments"/> on its command line.
+        /// </summary>
+        public static bool TryLaunchApplication(string fileName, string arguments, bool waitForExit, bool showError)
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
             try
             {
+                if (!File.Exists(path))
+                {
+                    throw new FileNotFoundException("The file is missing.", path);
+                }
                 bool mono = Type.GetType("Mono.Runtime") != null;
                 var start = mono
-                    ? new ProcessStartInfo("mono", "\"" + path + "\"") { UseShellExecute = false }
-                    : new ProcessStartInfo(path) { UseShellExecute = true };
+                    ? new ProcessStartInfo("mono", "\"" + path + "\" " + arguments) { UseShellExecute = false }
+                    : new ProcessStartInfo(path, arguments) { UseShellExecute = true };
                 using (Process process = Process.Start(start))
                 {
                     if (waitForExit && process != null)

@@ -51,7 +51,7 @@ namespace Mivotor.Common.Serialization
     }
 
     /// <summary>The objects of a CmData document, read by id.</summary>
-    public class CmDataSource
+    public partial class CmDataSource
     {
         private readonly XmlDocument _document;
         private readonly Dictionary<string, Type> _knownTypes = new Dictionary<string, Type>();

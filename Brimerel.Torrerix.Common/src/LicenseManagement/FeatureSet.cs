@@ -8,7 +8,7 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
     /// The licensed features a program asks for, each named once.
     /// </summary>
     [Serializable]
-    public sealed class FeatureSet : IEnumerable<string>
+    public sealed class FeatureSet : IEnumerable<string>, IFeatureSet
     {
         private readonly HashSet<string> m_Features;
 

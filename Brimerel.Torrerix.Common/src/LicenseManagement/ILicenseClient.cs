@@ -3,7 +3,7 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
     /// <summary>
     /// Asks the licence server for the licences a program needs.
     /// </summary>
-    public interface ILicenseClient
+    public interface ILicenseClient : System.IDisposable
     {
         /// <exception cref="LicenseException">No licence server can be reached.</exception>
         ILicenseInfo GetLicense(string userIdentification, FeatureSet requestedFeatures);
@@ -21,6 +21,6 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
         /// <summary>
         /// Raised when the licences of this client change.
         /// </summary>
-        event System.EventHandler LicenseChanged;
+        event System.EventHandler<LicenseChangedEventArgs> LicenseChanged;
     }
 }

@@ -5,7 +5,7 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
     /// <summary>
     /// The licence server's answer to a request.
     /// </summary>
-    public interface ILicenseInfo
+    public partial interface ILicenseInfo
     {
         LicenseError LicenseError { get; }
 

@@ -5,7 +5,7 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
     /// <summary>
     /// The licence client of a program: it asks the licence server that discovery names.
     /// </summary>
-    public class LicenseClient : ILicenseClient
+    public partial class LicenseClient : ILicenseClient
     {
         private readonly bool m_Standalone;
 
@@ -46,6 +46,6 @@ namespace Brimerel.Torrerix.Common.LicenseManagement
             return server.GetInformation(request);
         }
 
-        public event System.EventHandler LicenseChanged;
+        public event System.EventHandler<LicenseChangedEventArgs> LicenseChanged;
     }
 }

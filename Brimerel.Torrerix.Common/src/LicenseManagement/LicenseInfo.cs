@@ -1,6 +1,6 @@
 namespace Brimerel.Torrerix.Common.LicenseManagement
 {
-    public sealed class LicenseInfo : ILicenseInfo
+    public sealed partial class LicenseInfo : ILicenseInfo
     {
         public LicenseInfo(LicenseError licenseError)
         {

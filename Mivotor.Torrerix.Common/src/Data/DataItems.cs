@@ -14,7 +14,7 @@ namespace Mivotor.Torrerix.Data
         /// </summary>
         event EventHandler<DataItemCommittedEventArgs> Committed;
 
-        IParentItem Parent { get; }
+        IParentItem Parent { get; set; }
         IDataSource DataSource { get; }
         bool Locked { get; }
     }
@@ -22,20 +22,20 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// An item that holds other items.
     /// </summary>
-    public interface IParentItem : IDataItem
+    public partial interface IParentItem : IDataItem
     {
-        IEnumerable<IDataItem> Children { get; }
+        IChildCollection Children { get; }
         void Reload();
     }
 
-    public interface IFolder : IParentItem
+    public partial interface IFolder : IParentItem
     {
     }
 
     /// <summary>
     /// A parent item of a data vault that new items can be stored in.
     /// </summary>
-    public interface IItemContainer : IParentItem
+    public partial interface IItemContainer : IParentItem
     {
         /// <summary>
         /// Creates an item of <paramref name="type"/> named <paramref name="name"/> below this one and stores it.
@@ -46,7 +46,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// An item of a data vault the user may rename or delete.
     /// </summary>
-    public interface IEditableDataItem : IDataItem
+    public partial interface IEditableDataItem : IDataItem
     {
         void Rename(string name);
 
@@ -66,19 +66,19 @@ namespace Mivotor.Torrerix.Data
         bool IsControllerVault { get; }
     }
 
-    public interface IInstrumentMethod : IDataItem
+    public partial interface IInstrumentMethod : IDataItem
     {
     }
 
-    public interface IProcessingMethod : IDataItem
+    public partial interface IProcessingMethod : IDataItem
     {
     }
 
-    public interface IReportDefinition : IDataItem
+    public partial interface IReportDefinition : IDataItem
     {
     }
 
-    public interface IElectronicReport : IDataItem
+    public partial interface IElectronicReport : IDataItem
     {
         new IParentItem Parent { get; set; }
 
@@ -91,7 +91,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// An eWorkflow.
     /// </summary>
-    public interface IProcedure : IParentItem
+    public partial interface IProcedure : IParentItem
     {
     }
 
@@ -107,6 +107,11 @@ namespace Mivotor.Torrerix.Data
     {
         Unknown, DataSource, Folder, Sequence, Injection, InstrumentMethod, ProcessingMethod, ReportDefinition,
         ElectronicReport, Procedure,
+        DataVaultServer, InjectionQuery, Component, SpectraLibrary, LibrarySpectrum, Signal, Chromatogram, ReferenceSpectrum,
+        AssociatedFile, DataPresentationLayout, SpectralField, AuditTrail, MsRawItem, SequenceDefinition,
+        SequenceLayout, ProcedureSample, Sample,
+        /// <summary>No kind (the same as Unknown).</summary>
+        None = Unknown,
     }
 
     /// <summary>
@@ -122,7 +127,7 @@ namespace Mivotor.Torrerix.Data
         public ItemTypeId ItemTypeId { get; private set; }
     }
 
-    public static class DataItem
+    public abstract partial class DataItem
     {
         /// <summary>
         /// True when items of <paramref name="parentType"/> may hold items of <paramref name="childType"/>:

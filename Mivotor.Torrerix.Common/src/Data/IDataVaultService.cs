@@ -17,17 +17,17 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A sequence of the data vault: the injections it runs.
     /// </summary>
-    public interface ISequence : IParentItem
+    public partial interface ISequence : IParentItem
     {
-        IList<IInjection> Injections { get; }
-        Uri InstrumentUri { get; }
+        IInjectionList Injections { get; }
+        Uri InstrumentUri { get; set; }
         IReportDefinition PreferredReportDefinition { get; set; }
         bool DisplayingImportedResults { get; }
         void LockRecursive();
         bool TryReleaseRecursiveLock();
     }
 
-    public interface IInjection
+    public partial interface IInjection
     {
         string Name { get; }
     }

@@ -77,7 +77,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A stored query of a data vault.
     /// </summary>
-    public interface IInjectionQueryDataItem : IDataItem
+    public partial interface IInjectionQueryDataItem : IDataItem
     {
         Mivotor.Torrerix.Common.InjectionQuery.RuleType RuleType { get; }
 

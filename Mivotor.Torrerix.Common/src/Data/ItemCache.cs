@@ -7,7 +7,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// The cache of the data-vault items that a program works on. A thread creates one for the time
     /// it works on items and makes it its <see cref="Current"/> cache (each thread has its own);
-    /// disposing it on that thread ends it as the current cache.
+    /// disposing it commits its items' changed values and, on that thread, ends it as the current cache.
     /// </summary>
     public partial class ItemCache : IDisposable
     {
@@ -68,6 +68,7 @@ namespace Mivotor.Torrerix.Data
                 return;
             }
             m_Disposed = true;
+            CommitItems();
             if (ReferenceEquals(s_Current, this))
             {
                 s_Current = null;

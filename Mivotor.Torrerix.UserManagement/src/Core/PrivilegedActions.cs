@@ -27,7 +27,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Core
     /// Who confirmed a privileged action.
     /// </summary>
     [Serializable]
-    public sealed class LogonUserToken
+    public sealed partial class LogonUserToken
     {
         public LogonUserToken()
         {

@@ -6,15 +6,15 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
     /// An organizational unit of the user management.
     /// </summary>
     [Serializable]
-    public sealed class OrgUnit
+    public sealed partial class OrgUnit
     {
-        public OrgUnit(string id, string name)
+        public OrgUnit(Guid id, string name)
         {
             Id = id;
             Name = name;
         }
 
-        public string Id { get; private set; }
+        public Guid Id { get; private set; }
 
         public string Name { get; private set; }
 

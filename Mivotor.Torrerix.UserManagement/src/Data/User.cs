@@ -14,11 +14,6 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
             FullName = fullName;
         }
 
-        /// <summary>
-        /// The logon name.
-        /// </summary>
-        public string Name { get; private set; }
-
-        public string FullName { get; private set; }
+        // Name (the logon name) and FullName come from UserData.
     }
 }

@@ -15,18 +15,24 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
         {
             get
             {
-                LogonUserData logon = GlobalLogonUserData;
+                LogonUserData logon = ThreadLocalLogonUserData ?? GlobalLogonUserData;
                 return logon == null ? null : logon.User;
             }
         }
 
+        private static string s_ApplicationVersion;
+
+        /// <summary>
+        /// The version of the program: as set, else the entry assembly's.
+        /// </summary>
         public static string ApplicationVersion
         {
             get
             {
                 Assembly program = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-                return program.GetName().Version.ToString();
+                return s_ApplicationVersion ?? program.GetName().Version.ToString();
             }
+            set { s_ApplicationVersion = value; }
         }
 
         /// <summary>
@@ -67,7 +73,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
         {
             if (IsUserModeEnabled && !IsLoggedOn)
             {
-                throw new UserManagementAccessDeniedException("You need to log on for the privilege " + privilege + ".");
+                throw new NotLoggedOnException("You need to log on for the privilege " + privilege + ".");
             }
         }
     }

@@ -18,7 +18,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
 
         public static LogonUserData LogonUserData
         {
-            get { return GlobalLogonUserData; }
+            get { return ThreadLocalLogonUserData ?? GlobalLogonUserData; }
         }
 
         public static string LoggedOnUserName
@@ -94,7 +94,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
 
         public static OrgUnit ComputerDefaultOrgUnit
         {
-            get { return string.IsNullOrEmpty(s_ComputerDefaultOrgUnit) ? null : new OrgUnit(s_ComputerDefaultOrgUnit, s_ComputerDefaultOrgUnit); }
+            get { return string.IsNullOrEmpty(s_ComputerDefaultOrgUnit) ? null : new OrgUnit(Guid.Empty, s_ComputerDefaultOrgUnit); }
         }
 
         public static void InitComputerDefaultOrgUnit(string orgUnit)
@@ -110,15 +110,15 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
     /// A role of the user management.
     /// </summary>
     [Serializable]
-    public sealed class Role
+    public sealed class Role : IRole
     {
-        public Role(string id, string name)
+        public Role(Guid id, string name)
         {
             Id = id;
             Name = name;
         }
 
-        public string Id { get; private set; }
+        public Guid Id { get; private set; }
 
         public string Name { get; private set; }
     }
@@ -146,6 +146,6 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
         /// <summary>
         /// The user's organizational unit: the unnamed default unit where the user management has none.
         /// </summary>
-        public OrgUnit OrgUnit { get; set; } = new OrgUnit(string.Empty, string.Empty);
+        public OrgUnit OrgUnit { get; set; } = new OrgUnit(Guid.Empty, string.Empty);
     }
 }

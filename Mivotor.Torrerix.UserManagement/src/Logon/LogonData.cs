@@ -49,7 +49,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
 
         public static bool IsLoggedOn
         {
-            get { return GlobalLogonUserData != null; }
+            get { return (ThreadLocalLogonUserData ?? GlobalLogonUserData) != null; }
         }
 
         public static bool IsUserModeEnabled

@@ -7,7 +7,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
     /// A logon granted by the user-management server: the user and the program logged on to.
     /// </summary>
     [Serializable]
-    public sealed class LogonUserData
+    public sealed partial class LogonUserData
     {
         public LogonUserData(User user, UserManagementApplicationType applicationType)
         {

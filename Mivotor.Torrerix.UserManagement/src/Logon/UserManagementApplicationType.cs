@@ -7,6 +7,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
     {
         None,
         AdminConsole,
-        Torrerix
+        Torrerix,
+        TorrerixConsole = Torrerix
     }
 }

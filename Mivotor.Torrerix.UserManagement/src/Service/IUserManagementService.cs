@@ -15,6 +15,13 @@ namespace Mivotor.Torrerix.Common.UserManagement.Service
 
         PolicySettings Policies { get; }
 
+        /// <summary>
+        /// The users, with their IDs and roles.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<User> Users { get; }
+
+        System.Collections.Generic.IEnumerable<Role> Roles { get; }
+
         /// <exception cref="LogonException">The name or password is wrong.</exception>
         LogonUserData Logon(string userName, string password, UserManagementApplicationType applicationType);
 

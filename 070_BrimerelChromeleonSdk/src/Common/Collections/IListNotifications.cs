@@ -1,8 +1,8 @@
-using Brimerel.Chromeleon.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
 using System;
 using System.ComponentModel;
 
-namespace Brimerel.Chromeleon.Sdk.Common.Collections
+namespace Brimerel.Torrerix.Sdk.Common.Collections
 {
     #region IListNotifications
 

@@ -1,4 +1,4 @@
-namespace Brimerel.Chromeleon.Sdk.Common.Collections
+namespace Brimerel.Torrerix.Sdk.Common.Collections
 {
     #region ListChangingType
 

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 using CmAuditTrailMessageList = Mivotor.Torrerix.Data.AuditTrailMessageList;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
     /// <summary>
-    /// Adapter class for the ChromeleonSerialization AuditTrailMessageList
+    /// Adapter class for the TorrerixSerialization AuditTrailMessageList
     /// </summary>
-    internal class AuditTrailMessageList : AdapterItem<CmAuditTrailMessageList>, IReadOnlyList<IAuditTrailMessage>
+    internal class AuditTrailMessageList : AdapterItem<CmAuditTrailMessageList>, Interfaces.Common.Collections.IReadOnlyList<IAuditTrailMessage>
     {
         /// <summary>
         /// The adaptee count at the last sync. It starts at 0, so the first access wraps every

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
     /// <summary>
     /// Exposes one parent's child items as a single flat list. Each item type also has its own

@@ -5,11 +5,11 @@ using System.ComponentModel;
 using System.Linq;
 using Mivotor.Torrerix.Data;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
 	/// <summary>
 	/// Presents the items of one adaptee type as a list of their own, although they are stored in a

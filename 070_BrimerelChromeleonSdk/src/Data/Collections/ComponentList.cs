@@ -6,23 +6,24 @@ using System.Linq;
 using System.Linq.Expressions;
 using JetBrains.Annotations;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.PlatformExtensions;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.PlatformExtensions;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
 using CmComponent = Mivotor.Torrerix.Data.IComponent;
+using IComponent = Brimerel.Torrerix.Sdk.Interfaces.Data.IComponent;
 using CmComponentList = Mivotor.Torrerix.Data.IComponentList;
 using CmPeakIdentificationList = Mivotor.Torrerix.Data.IPeakIdentificationList;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
     /// <summary>
-    /// Adapter class for the ChromeleonSerialization ComponentList
+    /// Adapter class for the TorrerixSerialization ComponentList
     /// </summary>
     internal sealed class ComponentList : NotificationAdapterItem<CmComponentList>, IComponentList, ICustomFieldCollectionsProvider
     {

@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel;
 using JetBrains.Annotations;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
     /// <summary>
     /// Used by data item events, which need the special event of ListChanged

@@ -5,20 +5,21 @@ using System.ComponentModel;
 using System.Linq;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Util;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Types;
-using Brimerel.Chromeleon.Sdk.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Types.Collections;
+using ICustomFieldCollection = Brimerel.Torrerix.Sdk.Interfaces.Types.Collections.ICustomFieldCollection;
+using ICustomField = Brimerel.Torrerix.Sdk.Interfaces.Types.ICustomField;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Wintellect.PowerCollections;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
   /// <summary>
   /// Wraps the internal injection list so that adding or deleting injections first checks the

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
 using CollectionsGeneric = System.Collections.Generic;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
 	/// <summary>
 	/// Exposes the internal audit-trail entries as SDK entries. Each entry gets one wrapper on
 	/// first access, and later reads reuse it.
 	/// </summary>
-	internal class ItemAuditTrailList : AdapterItem<ReadOnlyCollection<Mivotor.Torrerix.Data.IItemAuditTrailEntry>>, IReadOnlyList<IItemAuditTrailEntry>
+	internal class ItemAuditTrailList : AdapterItem<ReadOnlyCollection<Mivotor.Torrerix.Data.IItemAuditTrailEntry>>, Interfaces.Common.Collections.IReadOnlyList<IItemAuditTrailEntry>
 	{
 		private readonly ItemCache<int, IItemAuditTrailEntry> m_Cache = new ItemCache<int, IItemAuditTrailEntry>();
 

@@ -1,7 +1,7 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Common.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
   /// <summary>
   /// InjectionList reads Index as the insert position when adding, and as the position of the item

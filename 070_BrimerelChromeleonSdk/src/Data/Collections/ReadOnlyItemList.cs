@@ -1,12 +1,12 @@
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
 using CollectionsGeneric = System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Mivotor.Torrerix.Data;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
 	internal class ReadOnlyItemList<TAdaptee, TItemAdaptee, TItemAdapter> :
 		AdapterItem<TAdaptee>, IReadOnlyList<TItemAdapter>

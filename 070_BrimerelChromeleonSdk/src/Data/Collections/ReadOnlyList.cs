@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Common.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common.Collections;
 using CollectionsGeneric = System.Collections.Generic;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
 	/// <summary>
 	/// Read-only view over a list held by reference, so later changes to that list show through.

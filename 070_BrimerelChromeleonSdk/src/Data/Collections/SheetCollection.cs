@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.DataObjects.ReportResults.Document;
 using Mivotor.Torrerix.UserInterface.VisualComponents.ReportDefinition.Collections;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.Collections;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.Collections;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Collections
+namespace Brimerel.Torrerix.Sdk.Data.Collections
 {
   /// <summary>
   /// Wraps the sheet descriptions of a report template as ISheet adapters, built once per instance.

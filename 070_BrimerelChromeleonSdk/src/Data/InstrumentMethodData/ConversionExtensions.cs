@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData {
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodData {
   /// <summary>
   /// Copies the driver ID, symbol name and data type ID unchanged in both directions, so a round
   /// trip keeps all three fields.

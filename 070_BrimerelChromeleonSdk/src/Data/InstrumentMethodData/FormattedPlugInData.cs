@@ -1,8 +1,8 @@
 using Mivotor.Torrerix.InstrumentMethod.Interfaces.FormattedData;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodData
 {
     /// <summary>
     /// Read-only view of a formattable block. Each property reads from the adaptee on every call;

@@ -1,11 +1,11 @@
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces.FormattedData;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
 using IPlugInBinaryDataBlock = Mivotor.Torrerix.InstrumentMethod.Interfaces.DataBlocks.IPlugInBinaryDataBlock;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodData
 {
     /// <summary>
     /// Wraps an older binary block whose ID may carry the driver ID as a prefix. The symbol name in

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.InstrumentMethodEditor.DDK;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Data.PlatformExtensions;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
-using Brimerel.Chromeleon.Sdk.Interfaces.Devices;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Data.PlatformExtensions;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Interfaces.Devices;
 using CmIMethod = Mivotor.Torrerix.InstrumentMethod.Interfaces.IMethod;
 using CmPlugInDataBlockId = Mivotor.Torrerix.InstrumentMethod.Interfaces.DataBlocks.PlugInDataBlockId;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodData
 {
     /// <summary>
     /// Exposes the plug-in data blocks of an instrument method. Blocks are read live from the
@@ -90,7 +90,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
         /// - or -
         /// binaryData is null
         /// </exception>
-        /// <exception cref="Brimerel.Chromeleon.Sdk.Interfaces.Common.SdkException">Error while writing data.</exception>
+        /// <exception cref="Brimerel.Torrerix.Sdk.Interfaces.Common.SdkException">Error while writing data.</exception>
         public IPlugInDataBlock SetData(PlugInDataBlockId blockId, byte[] binaryData)
         {
             if (blockId == null)
@@ -205,7 +205,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
 
             // The adapter is removed from the method and then evicted from the mapper, so a later
             // block with the same identity gets a new adapter.
-            var cmMethodDataBlock = (cmDataBlock as AdapterItem<Mivotor.Torrerix.InstrumentMethod.Interfaces.IMethodDataBlock>).Adaptee;
+            var cmMethodDataBlock = (cmDataBlock as PlugInDataBlock)?.Adaptee ?? (cmDataBlock as AdapterItem<Mivotor.Torrerix.InstrumentMethod.Interfaces.IMethodDataBlock>).Adaptee;
             Adaptee.MethodData.RemoveData(cmMethodDataBlock);
             m_ObjectMapper.RemoveItem(cmMethodDataBlock);
 

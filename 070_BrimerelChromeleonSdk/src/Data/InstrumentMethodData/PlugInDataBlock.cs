@@ -1,9 +1,9 @@
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodData;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodData;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodData
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodData
 {
     /// <summary>
     /// Wraps a current platform data block. Formatted data is always present and is built from the

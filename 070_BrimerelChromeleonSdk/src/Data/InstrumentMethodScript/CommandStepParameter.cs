@@ -1,8 +1,8 @@
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
   /// <summary>
   /// Wraps one command parameter, exposing its symbol as an SDK parameter and its expression.

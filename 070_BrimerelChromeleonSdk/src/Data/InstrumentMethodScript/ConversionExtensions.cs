@@ -1,11 +1,10 @@
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Mivotor.Torrerix.Procedure.Implementation;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
-    /// Converts method times between the SDK type and the Chromeleon type in both directions.
+    /// Converts method times between the SDK type and the Torrerix type in both directions.
     /// </summary>
     internal static class ConversionExtensions
     {

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
-    using Sdk = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+    using Sdk = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 
     /// <summary>
     /// Adapts a syntax node collection to SDK script elements. Every edit goes through

@@ -1,10 +1,10 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
-    /// An implementation of <see cref="IElseStep"/> based on the Chromeleon InstrumentMethod adaptee.
+    /// An implementation of <see cref="IElseStep"/> based on the Torrerix InstrumentMethod adaptee.
     /// </summary>
     internal class ElseStep : Step
     {

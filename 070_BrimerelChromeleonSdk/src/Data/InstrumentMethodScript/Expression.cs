@@ -1,9 +1,9 @@
 using System;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 using Mivotor.Torrerix.Common.Symbols.Expressions;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
     /// Wraps a value expression. Setters run through PerformExpressionAction, so the privilege

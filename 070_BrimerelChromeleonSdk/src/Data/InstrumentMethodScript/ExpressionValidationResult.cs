@@ -1,9 +1,9 @@
 using System;
 using Mivotor.Torrerix.Common.Symbols.Expressions;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
-    using Sdk = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+    using Sdk = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 
     /// <summary>
     /// A null exception means valid. So default(ExpressionValidationResult), the parameterless

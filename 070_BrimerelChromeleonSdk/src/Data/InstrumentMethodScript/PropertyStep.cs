@@ -1,11 +1,11 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
-    /// An implementation of <see cref="IPropertyStep"/> based on the Chromeleon InstrumentMethod adaptee.
+    /// An implementation of <see cref="IPropertyStep"/> based on the Torrerix InstrumentMethod adaptee.
     /// </summary>
     internal class PropertyStep : Step
     {

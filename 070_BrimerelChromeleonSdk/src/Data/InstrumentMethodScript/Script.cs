@@ -3,9 +3,9 @@ using System.ComponentModel;
 using System.Threading;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
-    using Sdk = Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+    using Sdk = Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 
     /// <summary>
     /// Root adapter for the method. Its Elements are a StageList built over the method's children,

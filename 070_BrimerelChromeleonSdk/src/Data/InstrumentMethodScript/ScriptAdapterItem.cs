@@ -1,8 +1,8 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 using Mivotor.Torrerix.Common.Symbols.Expressions;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
     /// Base for all script adapters. Context is set once at construction and shared by every

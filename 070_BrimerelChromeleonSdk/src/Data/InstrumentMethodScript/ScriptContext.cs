@@ -1,11 +1,11 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Common;
 using Mivotor.Torrerix.Common.Symbols.Expressions;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 using Mivotor.Torrerix.InstrumentMethod.Implementation;
-using Brimerel.Chromeleon.Sdk.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Instruments.Symbols;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
 	/// <summary>
 	/// Per-script shared state: the node-to-adapter mappers, the element factory, the client
@@ -13,11 +13,11 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
 	/// </summary>
 	internal class ScriptContext
 	{
-        private CachingObjectMapper<ISyntaxNode, Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IScriptElement> m_ElementMapper;
+        private CachingObjectMapper<ISyntaxNode, Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IScriptElement> m_ElementMapper;
         private ScriptElementFactory m_ElementFactory;
         private ClientSymbols m_Symbols;
 	    private IMethod m_CmMethod;
-        private CachingObjectMapper<ICommandStepParameter, Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IStepParameter> m_StepParameterMapper;
+        private CachingObjectMapper<ICommandStepParameter, Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IStepParameter> m_StepParameterMapper;
 	    private Action m_PrivilegeCheckCallback;
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
             this.Initialize();
 		}
         
-        public ScriptContext(Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptType scriptType,
+        public ScriptContext(Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptType scriptType,
             ClientSymbols clientSymbols, Action privilegeCheckCallback)
         {
             // maxValue marks a script type with no matching method type. That type is rejected
@@ -40,7 +40,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
             MethodType cmMethodType = ScriptHelpers.CmMethodType(scriptType);
             if (cmMethodType == MethodType.maxValue)
             {
-                throw new Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorUnsupportedScriptType);
+                throw new Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorUnsupportedScriptType);
             }            
             
             m_CmMethod = MethodFactory.CreateMethod(clientSymbols.CmSymbolTable, cmMethodType);
@@ -57,8 +57,8 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
         {
             m_ElementFactory = new ScriptElementFactory(this);
 
-            m_ElementMapper = new CachingObjectMapper<ISyntaxNode, Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IScriptElement>(m_ElementFactory.CreateElement);
-            m_StepParameterMapper = new CachingObjectMapper<ICommandStepParameter, Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IStepParameter>(m_ElementFactory.CreateStepParameter);            
+            m_ElementMapper = new CachingObjectMapper<ISyntaxNode, Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IScriptElement>(m_ElementFactory.CreateElement);
+            m_StepParameterMapper = new CachingObjectMapper<ICommandStepParameter, Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IStepParameter>(m_ElementFactory.CreateStepParameter);            
 
             m_CmMethod.SymbolTableChanged += OnCmMethodSymbolTableChanged;
         }
@@ -122,11 +122,11 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
                 return m_ElementFactory;
             }
         }
-		public Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IScript RootElement
+		public Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IScript RootElement
 		{
 			get
 			{
-				return ElementMapper.GetAdapter<Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.IScript>(m_CmMethod);
+				return ElementMapper.GetAdapter<Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.IScript>(m_CmMethod);
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
 			}
 			catch(SemanticException ex)
 			{
-				throw new Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorGeneral, ex);
+				throw new Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorGeneral, ex);
 			}
 		}
 	    public void PerformExpressionAction(Action action)
@@ -174,7 +174,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
 	        }
 	        catch (ExpressionException ex)
 	        {
-	            throw new Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorGeneral, ex);
+	            throw new Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.ScriptException(Properties.ImplResources.ScriptErrorGeneral, ex);
 	        }
 	    }
 

@@ -1,7 +1,7 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
     /// An implementation of <see cref="IScriptElementError"/>.

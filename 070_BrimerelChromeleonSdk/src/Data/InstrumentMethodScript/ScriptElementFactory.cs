@@ -3,11 +3,12 @@ using System.Linq;
 
 using Mivotor.Torrerix.Common.Symbols.Expressions;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Properties;
+using ExpressionParseOptions = Mivotor.Torrerix.Common.Symbols.Expressions.ExpressionParseOptions;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
   /// <summary>
   /// Builds method-editor nodes through the context and hands back the SDK adapter the element
@@ -265,7 +266,7 @@ namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
     /// Invalid maps to the default value, initial to MethodTime.Initial, anything else by minutes,
     /// e.g. 2.5 becomes FromMinutes(2.5).
     /// </summary>
-    public static Mivotor.Torrerix.Common.DataTypes.MethodTime CmMethodTime ( Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript.MethodTime sdkTime )
+    public static Mivotor.Torrerix.Common.DataTypes.MethodTime CmMethodTime ( Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript.MethodTime sdkTime )
     {
       if( sdkTime.IsValid == false )
         return default(Mivotor.Torrerix.Common.DataTypes.MethodTime);

@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
     /// An adapter for a single step parameter.

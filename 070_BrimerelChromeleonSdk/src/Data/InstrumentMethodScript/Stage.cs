@@ -1,8 +1,8 @@
-using Brimerel.Chromeleon.Sdk.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
   internal class Stage : ScriptElement, IStage
   {

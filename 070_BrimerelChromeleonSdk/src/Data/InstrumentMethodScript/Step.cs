@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data.InstrumentMethodScript;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Properties;
 using Mivotor.Torrerix.InstrumentMethod.Interfaces;
 
-namespace Brimerel.Chromeleon.Sdk.Data.InstrumentMethodScript
+namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
 {
     /// <summary>
-    /// The base class of all steps, based on the Chromeleon InstrumentMethod adaptee.
+    /// The base class of all steps, based on the Torrerix InstrumentMethod adaptee.
     /// </summary>
     internal abstract class Step : ScriptElement, IStep
     {

@@ -1,7 +1,7 @@
 using System;
-using Brimerel.Chromeleon.Sdk.Addins.Instruments;
+using Brimerel.Torrerix.Sdk.Addins.Instruments;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Addins
+namespace Brimerel.Torrerix.Sdk.Instruments.Addins
 {
     /// <summary>
     /// Immutable pair given to ready-check add-ins. The queue item's download URI is stored as

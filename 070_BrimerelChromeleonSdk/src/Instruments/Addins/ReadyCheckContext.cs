@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.Instruments.Client;
-using Brimerel.Chromeleon.Sdk.Addins.Instruments;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.UserManagement;
-using Brimerel.Chromeleon.Sdk.UserManagement;
-using IInstrument = Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrument;
+using Brimerel.Torrerix.Sdk.Addins.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.UserManagement;
+using Brimerel.Torrerix.Sdk.UserManagement;
+using IInstrument = Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Addins
+namespace Brimerel.Torrerix.Sdk.Instruments.Addins
 {
     /// <summary>
     /// Snapshot handed to a ready-check command: the user, the SDK instrument and one QueueItemInfo

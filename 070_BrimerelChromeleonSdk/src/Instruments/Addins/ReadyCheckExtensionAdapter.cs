@@ -5,12 +5,14 @@ using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Torrerix.Instruments.Client.Interfaces;
 using Mivotor.Torrerix.Instruments.Server;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Addins.Instruments;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Addins.Instruments;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Addins
+namespace Brimerel.Torrerix.Sdk.Instruments.Addins
 {
+    using ReadyCheckResultItem = Mivotor.Torrerix.Instruments.Server.ReadyCheckResultItem;
+
     /// <summary>
     /// Implements client interface for ready check execution
     /// 

@@ -5,11 +5,11 @@ using System.ComponentModel;
 using System.Threading;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Collections
+namespace Brimerel.Torrerix.Sdk.Instruments.Collections
 {
     /// <summary>
     /// Keeps its own list of audit trail messages that mirrors the client's log items. Readers see

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 using IInstrument = Mivotor.Torrerix.Instruments.Client.IInstrument;
-using IInstrumentAdapter = Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrument;
+using IInstrumentAdapter = Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrument;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Collections
+namespace Brimerel.Torrerix.Sdk.Instruments.Collections
 {
     /// <summary>
     /// Keeps SDK instrument wrappers in the same order as the client instrument list. Wrappers are

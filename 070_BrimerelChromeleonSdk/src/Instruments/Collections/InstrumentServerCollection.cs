@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Common.Utilities;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
 using IInstrumentServer = Mivotor.Torrerix.Instruments.Client.IInstrumentServer;
-using IInstrumentServerAdapter = Brimerel.Chromeleon.Sdk.Interfaces.Instruments.IInstrumentServer;
+using IInstrumentServerAdapter = Brimerel.Torrerix.Sdk.Interfaces.Instruments.IInstrumentServer;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Collections
+namespace Brimerel.Torrerix.Sdk.Instruments.Collections
 {
     /// <summary>
     /// Keeps SDK instrument server wrappers in the same order as the client server list. Wrappers

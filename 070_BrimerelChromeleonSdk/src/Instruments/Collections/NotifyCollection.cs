@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
 using Mivotor.Common.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Collections
+namespace Brimerel.Torrerix.Sdk.Instruments.Collections
 {
     /// <summary>
     /// Mirrors a client binding list as a list of SDK wrappers. The wrapper list is built, and the

@@ -6,15 +6,15 @@ using System.Threading;
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Common.Utilities;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
 using ListChangedType = System.ComponentModel.ListChangedType;
 using IInstrument = Mivotor.Torrerix.Instruments.Client.IInstrument;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Collections
+namespace Brimerel.Torrerix.Sdk.Instruments.Collections
 {
     /// <summary>
     /// Mirrors the UI queue in its own wrapper list, m_AdapterList. Every read and rebuild locks

@@ -1,7 +1,6 @@
-namespace Brimerel.Chromeleon.Sdk.Instruments.Queue
+namespace Brimerel.Torrerix.Sdk.Instruments.Queue
 {
     using Interfaces.Instruments.Queue;
-    using Common.Services;
 
     /// <summary>
     /// Canceled is always false, and both setters discard what they are given.

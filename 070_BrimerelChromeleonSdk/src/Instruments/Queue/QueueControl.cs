@@ -9,26 +9,26 @@ using System.Threading.Tasks;
 
 using Mivotor.Torrerix.Data.Print.Client;
 using Mivotor.Torrerix.Instruments.Client;
-using Mivotor.Torrerix.SampleSetMethodServices;
-using Mivotor.Torrerix.SampleSetMethodServices.SequenceForm;
 using Mivotor.Common.Utilities;
 
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Audit.UserManagement;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
 using log4net;
+using SequenceQueueState = Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.SequenceQueueState;
+using StopOption = Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue.StopOption;
+using InstrumentException = Brimerel.Torrerix.Sdk.Interfaces.Instruments.InstrumentException;
 
 #endregion // Using Directives
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Queue
+namespace Brimerel.Torrerix.Sdk.Instruments.Queue
 {
     /// <summary>
     /// Adapts the client queue control to the SDK interface. Each change operation subscribes to a

@@ -1,8 +1,9 @@
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 using ReadyCheckOperation = Mivotor.Torrerix.Instruments.Client.ReadyCheckOperation;
 using ReadyCheckState = Mivotor.Torrerix.Instruments.Client.ReadyCheckState;
+using Implementation = Brimerel.Torrerix.Sdk.Instruments.Queue;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Queue
+namespace Brimerel.Torrerix.Sdk.Instruments.Queue
 {
     /// <summary>
     /// Forwards the client's ready check calls to an SDK controller, converting each operation and

@@ -3,17 +3,17 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using log4net;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Instruments.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Queue;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Instruments.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Queue;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 
 using Mivotor.Torrerix.Instruments.Client;
 using Mivotor.Common.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Queue
+namespace Brimerel.Torrerix.Sdk.Instruments.Queue
 {
     /// <summary>
     /// Wraps one client queue item. A change is sent through the instrument's queue and counts as

@@ -1,9 +1,7 @@
-using Mivotor.Torrerix.Common.Symbols.ComSymbols;
-using Mivotor.Torrerix.Common.Symbols.NetSymbols;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
 	/// <summary>
 	/// The command and property getters build adapters through Symbols.GetSymbolAdapter on every

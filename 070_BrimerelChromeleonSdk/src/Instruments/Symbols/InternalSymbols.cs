@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Instruments.Symbols;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     /// <summary>
     /// Interface for a numeric property providing access to the value stored in the module for offline access.

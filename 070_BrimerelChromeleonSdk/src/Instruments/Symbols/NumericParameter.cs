@@ -1,8 +1,8 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     /// <summary>
     /// Adapts a numeric parameter. The SDK type wrapper is built on first access and then cached.

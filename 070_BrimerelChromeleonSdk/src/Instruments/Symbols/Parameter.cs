@@ -1,6 +1,6 @@
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     /// <summary>
     /// Adapts a parameter symbol. ByName and Required are passed through from the adaptee

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     /// <summary>
     /// Base class for property adapters. It forwards value changes of the online symbol to SDK

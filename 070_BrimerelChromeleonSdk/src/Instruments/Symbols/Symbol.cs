@@ -2,12 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments;
-using Brimerel.Chromeleon.Sdk.Interfaces.Instruments.Symbols;
-using InstrumentExtensions = Brimerel.Chromeleon.Sdk.Utilities.InstrumentExtensions;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments;
+using Brimerel.Torrerix.Sdk.Interfaces.Instruments.Symbols;
+using InstrumentExtensions = Brimerel.Torrerix.Sdk.Utilities.InstrumentExtensions;
 
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     /// <summary>
     /// Base adapter. It wraps one symbol and resolves its parent and children to adapters through

@@ -1,10 +1,8 @@
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     using log4net;
     using System;
     using Mivotor.Torrerix.Common.Symbols.Interfaces;
-    using Interfaces.Instruments.Symbols;
-    using Parameters;
     using Properties;
     using ISymbol = Mivotor.Torrerix.Common.Symbols.Interfaces.ISymbol;
 

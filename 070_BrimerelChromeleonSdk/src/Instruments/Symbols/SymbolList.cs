@@ -1,9 +1,8 @@
-namespace Brimerel.Chromeleon.Sdk.Instruments.Symbols
+namespace Brimerel.Torrerix.Sdk.Instruments.Symbols
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Interfaces.Common.Exceptions;
     using Common;
     using Mivotor.Torrerix.Common.Symbols.Interfaces;
     using Interfaces.Instruments.Symbols;

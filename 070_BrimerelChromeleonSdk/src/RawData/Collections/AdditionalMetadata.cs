@@ -2,10 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Utilities;
 using Wintellect.PowerCollections;
 
-namespace Brimerel.Chromeleon.Sdk.RawData.Collections
+namespace Brimerel.Torrerix.Sdk.RawData.Collections
 {
     /// <summary>
     /// Enumerates only the dictionary's values as SDK metadata items; the keys are not exposed.

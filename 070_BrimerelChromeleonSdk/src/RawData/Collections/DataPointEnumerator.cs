@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Utilities;
 
-namespace Brimerel.Chromeleon.Sdk.RawData.Collections
+namespace Brimerel.Torrerix.Sdk.RawData.Collections
 {
     /// <summary>
     /// Forwards enumeration to the raw data point enumerator; disposing or resetting this one does

@@ -1,13 +1,13 @@
-namespace Brimerel.Chromeleon.Sdk.RawData.Collections
+namespace Brimerel.Torrerix.Sdk.RawData.Collections
 {
     using System.Collections;
     using System.Collections.Generic;
-    using Brimerel.Chromeleon.Sdk.Utilities;
+    using Brimerel.Torrerix.Sdk.Utilities;
     using Adaptee = Mivotor.Torrerix.RawData.IDataPointList;
-    using Interfaces = Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-    using Utilities = Brimerel.Chromeleon.Sdk.Utilities;
-    using Common = Brimerel.Chromeleon.Sdk.Common;
-    using ChromeleonAdaptee = Mivotor.Torrerix.RawData.DataPoint;
+    using Interfaces = Brimerel.Torrerix.Sdk.Interfaces.RawData;
+    using Utilities = Brimerel.Torrerix.Sdk.Utilities;
+    using Common = Brimerel.Torrerix.Sdk.Common;
+    using TorrerixAdaptee = Mivotor.Torrerix.RawData.DataPoint;
 
     /// <summary>
     /// Read-only view over an internal data point list. Every member reads the adaptee on each

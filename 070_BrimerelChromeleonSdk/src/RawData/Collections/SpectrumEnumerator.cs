@@ -1,11 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Mivotor.Torrerix.RawData;
-using Brimerel.Chromeleon.Sdk.Interfaces.RawData;
-using Brimerel.Chromeleon.Sdk.Utilities;
-using ISpectrum = Brimerel.Chromeleon.Sdk.Interfaces.RawData.ISpectrum;
+using Brimerel.Torrerix.Sdk.Interfaces.RawData;
+using Brimerel.Torrerix.Sdk.Utilities;
+using ISpectrum = Brimerel.Torrerix.Sdk.Interfaces.RawData.ISpectrum;
 
-namespace Brimerel.Chromeleon.Sdk.RawData.Collections
+namespace Brimerel.Torrerix.Sdk.RawData.Collections
 {
     /// <summary>
     /// Forwards enumeration to the raw spectrum enumerator; disposing or resetting this one does

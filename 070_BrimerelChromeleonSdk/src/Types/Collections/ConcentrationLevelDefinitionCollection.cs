@@ -4,13 +4,14 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Utilities;
+using ICustomField = Mivotor.Torrerix.Data.ICustomField;
 
-namespace Brimerel.Chromeleon.Sdk.Types.Collections
+namespace Brimerel.Torrerix.Sdk.Types.Collections
 {
 	[SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification =
 		"Nothing to fix here.")]

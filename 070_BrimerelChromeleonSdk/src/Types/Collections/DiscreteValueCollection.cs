@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Brimerel.Chromeleon.Sdk.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
 
-namespace Brimerel.Chromeleon.Sdk.Types.Collections
+namespace Brimerel.Torrerix.Sdk.Types.Collections
 {
     /// <summary>
     /// Exposes the adaptee's discrete values as IDiscreteValue&lt;T&gt; adapters. The adapter list

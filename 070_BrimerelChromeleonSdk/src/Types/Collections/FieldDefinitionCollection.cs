@@ -5,21 +5,21 @@ using System.ComponentModel;
 using System.Linq;
 using Mivotor.Torrerix.CustomVariableManager;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 using DataTypes = Mivotor.Torrerix.Common.DataTypes;
 using ICustomField = Mivotor.Torrerix.Data.ICustomField;
 using ICustomFieldCollection = Mivotor.Torrerix.Data.ICustomFieldCollection;
-using SdkCustomField = Brimerel.Chromeleon.Sdk.Interfaces.Types.ICustomField;
-using SdkCustomFieldCollection = Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections.ICustomFieldCollection;
+using SdkCustomField = Brimerel.Torrerix.Sdk.Interfaces.Types.ICustomField;
+using SdkCustomFieldCollection = Brimerel.Torrerix.Sdk.Interfaces.Types.Collections.ICustomFieldCollection;
 
-namespace Brimerel.Chromeleon.Sdk.Types.Collections
+namespace Brimerel.Torrerix.Sdk.Types.Collections
 {
     /// <summary>
     /// Implementation of IFieldDefinitionCollection that uses an ICustomFieldCollection
@@ -122,7 +122,7 @@ namespace Brimerel.Chromeleon.Sdk.Types.Collections
             if (CustomVariableManagerHelper.IsShortNameUsed(name, FieldCollectionAdaptee))
             {
                 throw new InvalidOperationException(
-                    String.Format(ImplResources.CustomFieldNameInUse, name));
+                    String.Format(ImplResources.CustomFieldNameInUse, name, name, name));
             }
 
             // Get the external field collections if the CollectionsProvider is set (ProcedureCustomVariables)

@@ -4,20 +4,20 @@ using System.ComponentModel;
 using System.Linq;
 using Mivotor.Torrerix.CustomVariableManager;
 using Mivotor.Torrerix.Data;
-using Brimerel.Chromeleon.Sdk.Common.Collections;
-using Brimerel.Chromeleon.Sdk.Data.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types;
-using Brimerel.Chromeleon.Sdk.Interfaces.Data;
-using Brimerel.Chromeleon.Sdk.Interfaces.Types.Collections;
-using Brimerel.Chromeleon.Sdk.Interfaces.Common;
-using Brimerel.Chromeleon.Sdk.Properties;
-using Brimerel.Chromeleon.Sdk.Utilities;
+using Brimerel.Torrerix.Sdk.Common.Collections;
+using Brimerel.Torrerix.Sdk.Data.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces;
+using Brimerel.Torrerix.Sdk.Interfaces.Types;
+using Brimerel.Torrerix.Sdk.Interfaces.Data;
+using Brimerel.Torrerix.Sdk.Interfaces.Types.Collections;
+using Brimerel.Torrerix.Sdk.Interfaces.Common;
+using Brimerel.Torrerix.Sdk.Properties;
+using Brimerel.Torrerix.Sdk.Utilities;
 using DataTypes = Mivotor.Torrerix.Common.DataTypes;
-using ICustomField = Brimerel.Chromeleon.Sdk.Interfaces.Types.ICustomField;
+using ICustomField = Brimerel.Torrerix.Sdk.Interfaces.Types.ICustomField;
 using ICustomFieldCollection = Mivotor.Torrerix.Data.ICustomFieldCollection;
 
-namespace Brimerel.Chromeleon.Sdk.Types.Collections
+namespace Brimerel.Torrerix.Sdk.Types.Collections
 {
     /// <summary>
     /// Adds fields together with their initial value, and removes them. Unlike
@@ -66,7 +66,7 @@ namespace Brimerel.Chromeleon.Sdk.Types.Collections
         /// <returns>The newly create field.</returns>
         /// <exception cref="System.ArgumentNullException">description</exception>
         /// <exception cref="System.InvalidOperationException"></exception>
-        /// <exception cref="Brimerel.Chromeleon.Sdk.Interfaces.Common.SdkException"></exception>
+        /// <exception cref="Brimerel.Torrerix.Sdk.Interfaces.Common.SdkException"></exception>
         private ICustomFieldValue BeginAdd(string name, string description, DataTypes.IType type, out int index)
         {
             // The description is checked before the name, so a call with both null reports
@@ -140,7 +140,7 @@ namespace Brimerel.Chromeleon.Sdk.Types.Collections
             if (CustomVariableManagerHelper.IsShortNameUsed(name, FieldCollectionAdaptee))
             {
                 throw new InvalidOperationException(
-                    string.Format(ImplResources.CustomFieldNameInUse, name));
+                    string.Format(ImplResources.CustomFieldNameInUse, name, name, name));
             }
         }
         #endregion

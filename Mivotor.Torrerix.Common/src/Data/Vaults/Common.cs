@@ -29,17 +29,6 @@ namespace Mivotor.Torrerix.Data.Common
         public string ServerName { get; private set; }
     }
 
-    /// <summary>
-    /// A data vault's data cannot be read or written.
-    /// </summary>
-    public class DataException : Exception
-    {
-        public DataException(string message, Exception innerException = null)
-            : base(message, innerException)
-        {
-        }
-    }
-
     public static class ErrorMessages
     {
         public const string DataVaultAlreadyMounted = "The data vault is mounted on the computer {0}. Mount it here anyway?";
@@ -59,4 +48,18 @@ namespace Mivotor.Torrerix.Data.Common.Exceptions
         }
     }
 
+}
+
+namespace Mivotor.Torrerix.Data
+{
+    /// <summary>
+    /// A data vault's data cannot be read or written.
+    /// </summary>
+    public class DataException : Exception
+    {
+        public DataException(string message, Exception innerException = null)
+            : base(message, innerException)
+        {
+        }
+    }
 }

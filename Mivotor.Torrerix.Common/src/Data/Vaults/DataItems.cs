@@ -10,7 +10,7 @@ namespace Mivotor.Torrerix.Data
     {
         Guid Id { get; }
 
-        string Name { get; }
+        string Name { get; set; }
 
         Uri Url { get; }
     }
@@ -19,7 +19,10 @@ namespace Mivotor.Torrerix.Data
     {
         Chromeleon7,
         Chromeleon6,
-        XVault
+        XVault,
+        /// <summary>The SDK's names: the current vault generation (the first value) and the legacy one (the second).</summary>
+        Torrerix7 = 0,
+        Legacy = 1
     }
 
     /// <summary>
@@ -37,7 +40,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// Data-vault hosts by their names.
     /// </summary>
-    public interface IDataSourceHostList : IEnumerable<IDataSourceHost>
+    public interface IDataSourceHostList : IEnumerable<IDataSourceHost>, IItemList<IDataSourceHost>
     {
         IDataSourceHost this[string name] { get; }
 
@@ -49,7 +52,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// The root of the tree: the data-vault hosts this client knows.
     /// </summary>
-    public interface IRootItem : IDataItem
+    public partial interface IRootItem : IDataItem
     {
         IDataSourceHostList DataSourceHosts { get; }
     }

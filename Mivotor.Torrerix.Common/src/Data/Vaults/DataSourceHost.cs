@@ -11,7 +11,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A host's data vaults as its data-vault management service lists them.
     /// </summary>
-    internal sealed class DataSourceHost : IDataSourceHost
+    public sealed partial class DataSourceHost : IDataSourceHost
     {
         /// <summary>The scheme of item URIs ("chrom://host/vault/folder/item").</summary>
         internal const string UriScheme = "chrom";
@@ -115,7 +115,7 @@ namespace Mivotor.Torrerix.Data
         }
     }
 
-    internal sealed class DataSourceList : List<IDataSource>, IDataSourceList
+    internal sealed partial class DataSourceList : List<IDataSource>, IDataSourceList
     {
         public DataSourceList(IEnumerable<IDataSource> dataSources)
             : base(dataSources)
@@ -131,7 +131,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A data vault of a host.
     /// </summary>
-    internal sealed partial class DataSource : IDataSource
+    public sealed partial class DataSource : IDataSource
     {
         private readonly DataVaultRecord m_Record;
         private Chromeleon7DataVaultSettings m_ConfiguredSettings;

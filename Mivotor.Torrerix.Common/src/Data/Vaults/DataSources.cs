@@ -42,7 +42,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A computer that serves data vaults.
     /// </summary>
-    public interface IDataSourceHost : IParentItem
+    public partial interface IDataSourceHost : IParentItem
     {
         IDataSourceList DataSources { get; }
 
@@ -60,7 +60,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// The data vaults of a host, also by their names.
     /// </summary>
-    public interface IDataSourceList : IList<IDataSource>
+    public partial interface IDataSourceList : IList<IDataSource>
     {
         bool ContainsKey(string name);
     }

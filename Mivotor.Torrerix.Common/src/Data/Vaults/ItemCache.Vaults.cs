@@ -110,7 +110,7 @@ namespace Mivotor.Torrerix.Data
             }
         }
 
-        private sealed class Root : IRootItem, IDataSourceHostList
+        private sealed partial class Root : IRootItem, IDataSourceHostList
         {
             private readonly ItemCache m_Cache;
 

@@ -19,6 +19,9 @@ namespace Mivotor.Torrerix.Data
         public ItemTypeId Type { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>The values the item keeps beside its id, type and name (name -> culture-invariant text); null when it keeps none.</summary>
+        public Dictionary<string, string> Values { get; set; }
     }
 
     /// <summary>
@@ -30,8 +33,9 @@ namespace Mivotor.Torrerix.Data
     {
         IList<DataItemRecord> GetChildren(Guid dataVaultId, Guid parentId);
 
+        /// <summary>Stores a new item; it keeps <paramref name="id"/> when one is given (an item made in memory before).</summary>
         /// <exception cref="InvalidOperationException">The parent holds an item of that name already.</exception>
-        DataItemRecord CreateItem(Guid dataVaultId, Guid parentId, ItemTypeId type, string name);
+        DataItemRecord CreateItem(Guid dataVaultId, Guid parentId, ItemTypeId type, string name, Guid id = default(Guid));
 
         /// <exception cref="InvalidOperationException">The parent holds an item of that name already.</exception>
         void RenameItem(Guid dataVaultId, Guid id, string name);
@@ -40,6 +44,9 @@ namespace Mivotor.Torrerix.Data
 
         /// <summary>Removes the item and all it holds.</summary>
         void DeleteItem(Guid dataVaultId, Guid id);
+
+        /// <summary>Replaces the values the item keeps (<see cref="DataItemRecord.Values"/>).</summary>
+        void SetItemValues(Guid dataVaultId, Guid id, IDictionary<string, string> values);
     }
 
     internal interface IVaultContainer : IItemContainer
@@ -50,12 +57,12 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// The items right below a vault or a container item, read from the vault's service when first asked for or reloaded.
     /// </summary>
-    internal sealed class VaultChildren
+    public sealed partial class VaultChildren
     {
         private readonly IVaultContainer m_Owner;
         private List<VaultItem> m_Items;
 
-        public VaultChildren(IVaultContainer owner)
+        internal VaultChildren(IVaultContainer owner)
         {
             m_Owner = owner;
         }
@@ -88,6 +95,11 @@ namespace Mivotor.Torrerix.Data
         public void Reload()
         {
             IDataSource vault = m_Owner.DataSource;
+            if (vault == null)
+            {
+                m_Items = m_Items ?? new List<VaultItem>();
+                return;
+            }
             IList<DataItemRecord> records;
             try
             {
@@ -100,7 +112,7 @@ namespace Mivotor.Torrerix.Data
             }
             DataVaultStatusManagerHelper.SetStatus(vault.Url, true);
             List<VaultItem> old = m_Items ?? new List<VaultItem>();
-            m_Items = records.Select(record => Reuse(old, record) ?? VaultItem.Create(m_Owner, record)).ToList();
+            m_Items = records.Select(record => Reuse(old, record) ?? VaultItem.Read(m_Owner, record)).ToList();
             if (ItemCache.Current != null)
             {
                 m_Items.ForEach(ItemCache.Current.Insert);
@@ -113,7 +125,7 @@ namespace Mivotor.Torrerix.Data
             {
                 throw new InvalidOperationException("A sequence can't hold a " + type + ".");
             }
-            VaultItem item = VaultItem.Create(m_Owner, Service.CreateItem(m_Owner.DataSource.Id, m_Owner.Id, type, name));
+            VaultItem item = VaultItem.Read(m_Owner, Service.CreateItem(m_Owner.DataSource.Id, m_Owner.Id, type, name));
             Add(item);
             return item;
         }
@@ -155,12 +167,12 @@ namespace Mivotor.Torrerix.Data
     /// commits (a failure aborts it) and dropped when it rolls back; outside one it is stored at once. Each stored
     /// change raises <see cref="Committed"/>.
     /// </summary>
-    internal abstract class VaultItem : IEditableDataItem
+    public abstract partial class VaultItem : IEditableDataItem
     {
         private IVaultContainer m_Parent;
         private bool m_Locked;
 
-        protected VaultItem(IVaultContainer parent, DataItemRecord record)
+        internal VaultItem(IVaultContainer parent, DataItemRecord record)
         {
             m_Parent = parent;
             Record = record;
@@ -178,11 +190,12 @@ namespace Mivotor.Torrerix.Data
         public string Name
         {
             get { return Record.Name; }
+            set { if (IsStored) { Rename(value); } else { Record.Name = value; } }
         }
 
         public Uri Url
         {
-            get { return new Uri(m_Parent.Url.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(Record.Name)); }
+            get { return m_Parent == null ? null : new Uri(m_Parent.Url.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(Record.Name)); }
         }
 
         public IParentItem Parent
@@ -193,7 +206,7 @@ namespace Mivotor.Torrerix.Data
 
         public IDataSource DataSource
         {
-            get { return m_Parent.DataSource; }
+            get { return m_Parent == null ? null : m_Parent.DataSource; }
         }
 
         /// <summary>
@@ -201,7 +214,7 @@ namespace Mivotor.Torrerix.Data
         /// </summary>
         public bool Locked
         {
-            get { return m_Locked || m_Parent.Locked; }
+            get { return m_Locked || (m_Parent != null && m_Parent.Locked); }
         }
 
         internal static VaultItem Create(IVaultContainer parent, DataItemRecord record)
@@ -216,6 +229,7 @@ namespace Mivotor.Torrerix.Data
                 case ItemTypeId.ProcessingMethod: return new ProcessingMethodItem(parent, record);
                 case ItemTypeId.ReportDefinition: return new ReportDefinitionItem(parent, record);
                 case ItemTypeId.ElectronicReport: return new ElectronicReportItem(parent, record);
+                case ItemTypeId.InjectionQuery: return new InjectionQueryDataItem(parent, record);
                 default: throw new ArgumentException("A data vault holds no items of type " + record.Type + ".");
             }
         }
@@ -238,6 +252,7 @@ namespace Mivotor.Torrerix.Data
             {
                 VaultChildren.Service.DeleteItem(DataSource.Id, Id);
                 m_Parent.Content.Remove(this);
+                Deleted = true;
                 ItemCache.Forget(old);
             });
         }
@@ -247,6 +262,11 @@ namespace Mivotor.Torrerix.Data
             var container = (IVaultContainer)target;
             if (container == m_Parent)
             {
+                return;
+            }
+            if (!IsStored)
+            {
+                StoreBelow(container);
                 return;
             }
             Uri old = Url;
@@ -283,7 +303,8 @@ namespace Mivotor.Torrerix.Data
 
         private void Apply(Action change)
         {
-            Transaction transaction = Transaction.Current;
+            OnCommitting();
+            Transaction transaction = System.Transactions.Transaction.Current;
             if (transaction == null)
             {
                 change();
@@ -291,12 +312,14 @@ namespace Mivotor.Torrerix.Data
             }
             else
             {
+                Transaction = transaction;
                 transaction.EnlistVolatile(new Change(change, OnCommitted), EnlistmentOptions.None);
             }
         }
 
         private void OnCommitted()
         {
+            Transaction = null;
             EventHandler<DataItemCommittedEventArgs> handler = Committed;
             if (handler != null)
             {
@@ -349,11 +372,11 @@ namespace Mivotor.Torrerix.Data
         }
     }
 
-    internal abstract class VaultContainerItem : VaultItem, IVaultContainer
+    public abstract partial class VaultContainerItem : VaultItem, IVaultContainer
     {
         private VaultChildren m_Content;
 
-        protected VaultContainerItem(IVaultContainer parent, DataItemRecord record)
+        internal VaultContainerItem(IVaultContainer parent, DataItemRecord record)
             : base(parent, record)
         {
         }
@@ -379,12 +402,12 @@ namespace Mivotor.Torrerix.Data
         }
     }
 
-    internal sealed class FolderItem : VaultContainerItem, IFolder
+    internal sealed partial class FolderItem : SubFolder, IFolder
     {
         public FolderItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
-    internal sealed class ProcedureItem : VaultContainerItem, IProcedure
+    internal sealed partial class ProcedureItem : Procedure, IProcedure
     {
         public ProcedureItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
@@ -392,59 +415,32 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A sequence: its injections and the methods and reports it holds.
     /// </summary>
-    internal sealed class SequenceItem : VaultContainerItem, ISequence
+    internal sealed partial class SequenceItem : Sequence, ISequence
     {
         public SequenceItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
-
-        public IList<IInjection> Injections
-        {
-            get { return Children.OfType<IInjection>().ToList(); }
-        }
-
-        public Uri InstrumentUri
-        {
-            get { return null; }
-        }
-
-        public IReportDefinition PreferredReportDefinition { get; set; }
-
-        public bool DisplayingImportedResults
-        {
-            get { return false; }
-        }
-
-        public void LockRecursive()
-        {
-            Lock();
-        }
-
-        public bool TryReleaseRecursiveLock()
-        {
-            return TryUnlock();
-        }
     }
 
-    internal sealed class InjectionItem : VaultItem, IInjection
+    internal sealed partial class InjectionItem : Injection, IInjection
     {
         public InjectionItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
-    internal sealed class InstrumentMethodItem : VaultItem, IInstrumentMethod
+    internal sealed partial class InstrumentMethodItem : InstrumentMethod, IInstrumentMethod
     {
         public InstrumentMethodItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
-    internal sealed class ProcessingMethodItem : VaultItem, IProcessingMethod
+    internal sealed partial class ProcessingMethodItem : ProcessingMethod, IProcessingMethod
     {
         public ProcessingMethodItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
-    internal sealed class ReportDefinitionItem : VaultItem, IReportDefinition
+    internal sealed partial class ReportDefinitionItem : ReportDefinition, IReportDefinition
     {
         public ReportDefinitionItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
-    internal sealed class ElectronicReportItem : VaultItem, IElectronicReport
+    internal sealed partial class ElectronicReportItem : ElectronicReport, IElectronicReport
     {
         public ElectronicReportItem(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
@@ -452,7 +448,7 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// A data vault holds its content below it.
     /// </summary>
-    internal sealed partial class DataSource : IVaultContainer
+    public sealed partial class DataSource : IVaultContainer
     {
         private VaultChildren m_Content;
 

@@ -1,7 +1,7 @@
 using Mivotor.Torrerix.VisualComponents.Procedures.ProcedureRun;
-using Brimerel.Chromeleon.Sdk.Addins.Workflow;
+using Brimerel.Torrerix.Sdk.Addins.Workflow;
 
-namespace Brimerel.Chromeleon.Sdk.Data.Addins.Workflow
+namespace Brimerel.Torrerix.Sdk.Data.Addins.Workflow
 {
   /// <summary>
   /// Passes the wizard's pre-commit hook on to an SDK workflow command.

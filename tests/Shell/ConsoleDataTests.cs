@@ -1,0 +1,263 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Mivotor.Torrerix.ConsoleFramework;
+using Mivotor.Torrerix.Data;
+using Mivotor.Torrerix.Shell;
+using Xunit;
+
+namespace Shell.Tests
+{
+    /// <summary>
+    /// The main client's backup and restore, import of external data, vault status view and per-user window
+    /// settings (J5, J6, J11, J13), tried behind the licence check as its start creates the console after a
+    /// granted licence.
+    /// </summary>
+    [Collection("Shell")]
+    public class ConsoleDataTests
+    {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        [Fact]
+        public void ABackedUpFolderIsRestoredWithAllItHoldsUnderAFreeName()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N") + ".cmbx");
+            try
+            {
+                using (var shell = new Shell())
+                {
+                    shell.Open("chrom://localhost/Lab/Caffeine%20Assay");
+                    ChooseFile(shell, file);
+                    shell.Menu("OnBackup");
+                    Until(() => shell.MessageBar != null && shell.MessageBar.Contains("backed up"));
+                    shell.ThrowDriveErrors();
+                    Assert.True(File.Exists(file));
+
+                    shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab"));
+                    ChooseFile(shell, file);
+                    shell.Menu("OnRestore");
+                    Until(() => shell.MessageBar.Contains("restored"));
+                    shell.ThrowDriveErrors();
+                    Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay_1/Run_1201")));
+
+                    // the archive named on the command line is restored into the selected vault as well
+                    ((MainConsole)shell.Console).ProcessArguments(new[] { file });
+                    Until(() => ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay_2/Run_1201")));
+                    Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay_2/Run_1201")));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void BackupIsOfferedForItemsNotForTheVaultAndRestoreRefusesFilesOfOtherTypes()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "no backup");
+            try
+            {
+                using (var shell = new Shell())
+                {
+                    shell.Open("chrom://localhost/Lab");
+                    shell.Menu("OnFileMenuOpening");
+                    Assert.False(MenuItem(shell, "m_MenuItemExport").Enabled);
+                    shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201"));
+                    shell.Menu("OnFileMenuOpening");
+                    Assert.True(MenuItem(shell, "m_MenuItemExport").Enabled);
+
+                    string refusal = null;
+                    bool stayed = false;
+                    shell.WhenShown("DialogForm", form =>
+                    {
+                        shell.WhenShown("MessageBoxForm", box =>
+                        {
+                            refusal = MessageText(box);
+                            box.Close();
+                        });
+                        FileDialogPart<ComboBox>(form, "fileNameComboBox").Text = file;
+                        FileDialogPart<Button>(form, "openSaveButton").PerformClick();
+                        stayed = form.Visible;
+                        FileDialogPart<Button>(form, "cancelButton").PerformClick();
+                    });
+                    shell.Menu("OnRestore");
+                    shell.ThrowDriveErrors();
+                    Assert.Contains(".txt can't be restored", refusal);
+                    Assert.True(stayed);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ImportOfExternalDataIsHandedToTheImporterProgramWhichIsNotThereYet()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+                shell.Menu("OnFileMenuOpening");
+                Assert.True(MenuItem(shell, "m_MenuItemImportExternalData").Enabled);
+                string error = null;
+                shell.WhenShown("MessageBoxForm", box =>
+                {
+                    error = MessageText(box);
+                    box.Close();
+                });
+                shell.Menu("OnImportExternalData");
+                shell.ThrowDriveErrors();
+                // the data importer (part 062) is not built yet
+                Assert.Contains("DataImporter.exe can't be started", error);
+            }
+        }
+
+        [Fact]
+        public void TheVaultStatusViewTellsAnUnreachableVaultAlsoInTheNextConsoleAndGivesWayOnceItAnswers()
+        {
+            using (var settings = new UserSettings())
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab");
+                IDataSource vault = shell.Console.SelectedDataItem.DataSource;
+                string database = Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("DATA_VAULTS_FOLDER"), "Databases"), "*.xml").Single();
+                File.Move(database, database + ".away");
+                ShellForm next;
+                try
+                {
+                    shell.Console.CheckVaultStatus(vault);
+                    Shell.PumpFor(300);
+                    Assert.True(StatusView(shell.Form).Visible);
+                    Assert.Contains("Lab is not available: ", StatusView(shell.Form).Controls[0].Text);
+                    shell.Form.Close();
+
+                    // a new console, on the vault the last one showed, tells what is known of it
+                    next = NextConsole();
+                    Assert.Equal("chrom://localhost/Lab", next.ConsoleEnvironment.SelectedDataItem.Url.ToString());
+                    Assert.True(StatusView(next).Visible);
+                    Assert.Equal("The data vault Lab is not available.", StatusView(next).Controls[0].Text);
+                }
+                finally
+                {
+                    File.Move(database + ".away", database);
+                }
+                next.ConsoleEnvironment.CheckVaultStatus(vault);
+                Shell.PumpFor(300);
+                Assert.False(StatusView(next).Visible);
+                Assert.True(next.Controls.Find("DataView", true).Single().Visible);
+                next.Dispose();
+            }
+        }
+
+        private static Control StatusView(ShellForm form)
+        {
+            return (Control)typeof(MainConsole).GetField("m_VaultStatusView", Private).GetValue(form.ConsoleEnvironment);
+        }
+
+        [Fact]
+        public void TheWindowsBoundsNavigatorWidthAndCategoryComeBackInTheUsersNextConsole()
+        {
+            using (var settings = new UserSettings())
+            using (var shell = new Shell())
+            {
+                shell.Open();
+                shell.Form.Bounds = new Rectangle(40, 30, 900, 700);
+                ((SplitContainer)shell.Form.Controls.Find("m_SplitContainer", true).Single()).SplitterDistance = 300;
+                shell.Form.Close();
+
+                ShellForm next = NextConsole();
+                Assert.Equal(new Rectangle(40, 30, 900, 700), next.Bounds);
+                Assert.Equal(300, ((SplitContainer)next.Controls.Find("m_SplitContainer", true).Single()).SplitterDistance);
+                Assert.Equal(ConsoleCategory.Data, next.ConsoleEnvironment.SelectedCategory);
+                next.Dispose();
+            }
+        }
+
+        [Fact]
+        public void StoredBoundsOffTheScreenAreBroughtBackOntoItAtTheMinimumSize()
+        {
+            using (var settings = new UserSettings())
+            using (var shell = new Shell())
+            {
+                shell.Open();
+                shell.Form.Bounds = new Rectangle(-200, 5000, 100, 50);
+                shell.Form.Close();
+
+                ShellForm next = NextConsole();
+                Assert.Equal(new Rectangle(0, SystemInformation.VirtualScreen.Bottom - 400, 600, 400), next.Bounds);
+                next.Dispose();
+            }
+        }
+
+        private static ShellForm NextConsole()
+        {
+            ShellForm next = ShellForm.CreateMainWindow();
+            next.Show();
+            Shell.PumpFor(1000);
+            return next;
+        }
+
+        private static ToolStripMenuItem MenuItem(Shell shell, string name)
+        {
+            return (ToolStripMenuItem)typeof(ShellForm).GetField(name, Private).GetValue(shell.Form);
+        }
+
+        /// <summary>Chooses <paramref name="path"/> in the next file dialog, as a user types it and confirms.</summary>
+        private static void ChooseFile(Shell shell, string path)
+        {
+            shell.WhenShown("DialogForm", form =>
+            {
+                FileDialogPart<ComboBox>(form, "fileNameComboBox").Text = path;
+                FileDialogPart<Button>(form, "openSaveButton").PerformClick();
+            });
+        }
+
+        /// <summary>A control of Mono's file dialog, whose window shows it.</summary>
+        private static T FileDialogPart<T>(Form form, string name)
+        {
+            object dialog = form.GetType().GetField("owner", Private).GetValue(form);
+            return (T)typeof(FileDialog).GetField(name, Private).GetValue(dialog);
+        }
+
+        private static string MessageText(Form box)
+        {
+            return string.Join(" ", box.GetType().GetFields(Private).Where(field => field.FieldType == typeof(string)).Select(field => (string)field.GetValue(box)));
+        }
+
+        private static void Until(Func<bool> condition)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition() && clock.ElapsedMilliseconds < 10000)
+            {
+                Shell.PumpFor(50);
+            }
+        }
+
+        /// <summary>The user settings of this test, in a folder of its own (where Mono keeps application data).</summary>
+        private sealed class UserSettings : IDisposable
+        {
+            private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N"));
+
+            public UserSettings()
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_Folder);
+            }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+                if (Directory.Exists(m_Folder))
+                {
+                    Directory.Delete(m_Folder, true);
+                }
+            }
+        }
+    }
+}

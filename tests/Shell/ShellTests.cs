@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Brimerel.Torrerix.Sdk.Addins;
+using Mivotor.Torrerix.Common.UserManagement.Logon;
+using Mivotor.Torrerix.ConsoleFramework;
+using Mivotor.Torrerix.Data;
+using Syncfusion.Windows.Forms.Tools;
+using Xunit;
+
+namespace Shell.Tests
+{
+    [CollectionDefinition("Shell", DisableParallelization = true)]
+    public class ShellCollection
+    {
+    }
+
+    /// <summary>
+    /// The main client (031): its start, which stops at the licence check (the licence stand-in refuses), and
+    /// its console's jobs, tried behind the check as its start creates the console after a granted licence.
+    /// </summary>
+    [Collection("Shell")]
+    public class ShellTests
+    {
+        [Fact]
+        public void TheStartLogsOnAndStopsAtTheLicenceCheckWithItsMessage()
+        {
+            using (var shell = new Shell())
+            {
+                string message = null;
+                Shell.Main(() =>
+                {
+                    shell.WhenShown("LogonForm", logon =>
+                    {
+                        Shell.Find<TextBox>(logon, "textBoxUserName").Text = "admin";
+                        Shell.Find<TextBox>(logon, "textBoxPassword").Text = "admin";
+                        Shell.Find<Button>(logon, "buttonLogOn").PerformClick();
+                    });
+                    shell.WhenShown("LicensesNotGrantedForm", dialog =>
+                    {
+                        message = Shell.Find<Label>(dialog, "m_LabelMessage").Text;
+                        Shell.Find<Button>(dialog, "m_ButtonOK").PerformClick();
+                    });
+                });
+                shell.ThrowDriveErrors();
+                Assert.Contains("License not granted", message);
+                Assert.False(LogonData.IsLoggedOn);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is Mivotor.Torrerix.Shell.ShellForm);
+            }
+        }
+
+        [Fact]
+        public void TheConsoleOpensWithTheCategoriesTheGrantedLicencesAllow()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open();
+                GroupBar bar = ((Mivotor.Torrerix.Shell.MainConsole)shell.Console).GroupBarControl;
+                string[] categories = bar.GroupBarItems.Cast<GroupBarItem>().Select(item => item.Text).ToArray();
+                // without the instrument-operation licence, the code adds neither instruments nor eWorkflows
+                Assert.Contains("Data", categories);
+                Assert.DoesNotContain("Instruments", categories);
+                Assert.Equal(ConsoleCategory.DataConsole, shell.Console.SelectedCategory);
+            }
+        }
+
+        [Fact]
+        public void AnItemNamedOnTheCommandLineIsSelectedAndAnUnknownOneIsReported()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Run_1201", shell.SelectedUrl);
+                ((Mivotor.Torrerix.Shell.MainConsole)shell.Console).ProcessArguments(new[] { "chrom://localhost/Lab/Caffeine%20Assay/Run_1299" });
+                Shell.PumpFor(500);
+                Assert.Contains("Run_1299", shell.MessageBar);
+            }
+        }
+
+        [Fact]
+        public void AHandedOnCommandLineIsIgnoredWithoutAValidLicenceAndALockRequestOfAnotherUserLocks()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab");
+                Type redirector = Shell.Program.GetType("Mivotor.Torrerix.Shell.CommandLineRedirector");
+                // what a second start sends to the running console (WM_COPYDATA to its registered window; this
+                // process stands for the console's, since a start hands on only to other processes)
+                var send = redirector.GetMethod("SendCommandLine", new[] { typeof(string[]), typeof(int) });
+                int console = System.Diagnostics.Process.GetCurrentProcess().Id;
+                send.Invoke(null, new object[] { new[] { "chrom://localhost/Lab/Caffeine%20Assay/Run_1201" }, console });
+                Shell.PumpFor(1000);
+                // the running console opens a handed-on item only while its licence is valid: the licence server refuses
+                Assert.Equal("chrom://localhost/Lab", shell.SelectedUrl);
+
+                // what a console logged on as another user sends to the others: this one locks
+                bool locked = false;
+                shell.WhenShown("UnlockClientForm", dialog =>
+                {
+                    locked = true;
+                    Shell.Find<TextBox>(dialog, "textBoxPassword").Text = "admin";
+                    Shell.Find<Button>(dialog, "buttonUnlock").PerformClick();
+                });
+                string lockId = (string)Shell.Controller.GetType().GetField("LockClientsCommandLineId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                send.Invoke(null, new object[] { new[] { lockId, Guid.NewGuid().ToString(), string.Empty, string.Empty }, console });
+                Shell.PumpFor(1000);
+                shell.ThrowDriveErrors();
+                Assert.True(locked);
+            }
+        }
+
+        [Fact]
+        public void ANewFolderIsNamedInPlaceAndRenameUndoRedoAndDeleteActOnIt()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay");
+                shell.Menu("OnNewFolder");
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/New Folder", shell.SelectedUrl);
+                shell.TypeLabel("Solvents");
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Solvents", shell.SelectedUrl);
+                shell.Menu("OnUndo");
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/New Folder", shell.SelectedUrl);
+                shell.Menu("OnRedo");
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Solvents", shell.SelectedUrl);
+                shell.Menu("OnDelete");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Recycle%20Bin/Solvents")));
+                Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Solvents")));
+                shell.Menu("OnUndo");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Solvents")));
+            }
+        }
+
+        [Fact]
+        public void NewSequenceWarnsWithoutTheInstrumentLicenceAndItsWizardCreatesTheSequenceBehindTheCheck()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay");
+                string warning = null;
+                shell.WhenShown("MessageBoxForm", box =>
+                {
+                    warning = string.Join(" ", box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Where(field => field.FieldType == typeof(string)).Select(field => (string)field.GetValue(box)));
+                    box.DialogResult = DialogResult.OK;
+                    box.Close();
+                });
+                shell.Menu("OnNewSequence");
+                Shell.PumpFor(500);
+                Assert.Contains("licen", warning, StringComparison.OrdinalIgnoreCase);
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay", shell.SelectedUrl);
+
+                shell.WhenShown("SequenceWizard", wizard =>
+                {
+                    ((dynamic)wizard).ItemName = "Run_1300";
+                    ((dynamic)wizard).Finish();
+                });
+                // the console's own creation of a sequence, which its feature runs after the same licence check
+                typeof(Mivotor.Torrerix.Shell.MainConsole).GetMethod("CreateSequence", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(shell.Console, null);
+                Shell.PumpFor(500);
+                shell.ThrowDriveErrors();
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Run_1300", shell.SelectedUrl);
+                Assert.Equal(ItemTypeId.Sequence, ItemCache.GetItemTypeFromUri(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1300")).ItemTypeId);
+            }
+        }
+
+        [Fact]
+        public void TheLockedClientRefusesAWrongPasswordAndUnlocksWithTheUsersOwn()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open();
+                string refusal = null;
+                bool lockedMeanwhile = false;
+                shell.WhenShown("UnlockClientForm", dialog =>
+                {
+                    lockedMeanwhile = (bool)Shell.Controller.GetType().GetProperty("ClientLocked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shell.Controller);
+                    Shell.Find<TextBox>(dialog, "textBoxPassword").Text = "wrong";
+                    Shell.Find<Button>(dialog, "buttonUnlock").PerformClick();
+                    refusal = Shell.Find<Label>(dialog, "labelError").Text;
+                    Shell.Find<TextBox>(dialog, "textBoxPassword").Text = "admin";
+                    Shell.Find<Button>(dialog, "buttonUnlock").PerformClick();
+                });
+                shell.Menu("OnLockClient");
+                shell.ThrowDriveErrors();
+                Assert.True(lockedMeanwhile);
+                Assert.False(string.IsNullOrEmpty(refusal));
+                Assert.False((bool)Shell.Controller.GetType().GetProperty("ClientLocked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shell.Controller));
+                Assert.True(LogonData.IsLoggedOn);
+            }
+        }
+
+        [Fact]
+        public void AnUnattendedJobRunsTheAddInCommandOnItsItemWithoutAWindow()
+        {
+            CountItems.Items.Clear();
+            int forms = Application.OpenForms.Count;
+            Shell.Main(() => { }, "/command:Count Items", "/item:chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+            Assert.Equal(new[] { new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201") }, CountItems.Items);
+            Assert.Equal(forms, Application.OpenForms.Count);
+        }
+    }
+
+    /// <summary>A Tools command of an add-in: it notes the items it runs on.</summary>
+    public class CountItems : IConsoleToolsCommand
+    {
+        public static readonly List<Uri> Items = new List<Uri>();
+
+        public string Name
+        {
+            get { return "Count Items"; }
+        }
+
+        public string Description
+        {
+            get { return "Counts the selected items."; }
+        }
+
+        public Image Image
+        {
+            get { return null; }
+        }
+
+        public ICommandContext CommandContext { get; set; }
+
+        public bool IsEnabled(out string reason)
+        {
+            reason = null;
+            return true;
+        }
+
+        public void Execute(IEnumerable<Uri> items)
+        {
+            Items.AddRange(items);
+        }
+    }
+}
