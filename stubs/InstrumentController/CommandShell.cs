@@ -192,8 +192,10 @@ namespace Stubs.InstrumentController
                             string[] arguments = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                             if (arguments.Length < 2)
                                 throw new ArgumentException("dialog <assembly> <class> [<seconds> [<text>]...]");
+                            var exchange = new ConfigurationExchange(m_Session, m_Print);
                             LibraryDialog.Show(arguments[0], arguments[1], arguments.Length > 2 ? int.Parse(arguments[2], CultureInfo.InvariantCulture) : (int?)null,
-                                arguments.Skip(3).ToArray(), new ConfigurationExchange(m_Session, m_Print), m_Print);
+                                arguments.Skip(3).ToArray(), exchange, m_Print);
+                            exchange.WaitForPendingSends();
                             break;
                         }
                     case "collect":
@@ -431,9 +433,36 @@ namespace Stubs.InstrumentController
 
             public void SendReceive(string send, out string receive)
             {
-                receive = m_Session.SendReceive(send);
-                m_Print(string.Format("  send/receive: {0} -> {1}", send, receive));
+                System.Threading.Interlocked.Increment(ref m_Pending);
+                try
+                {
+                    receive = m_Session.SendReceive(send);
+                    m_Print(string.Format("  send/receive: {0} -> {1}", send, receive));
+                }
+                finally
+                {
+                    System.Threading.Interlocked.Decrement(ref m_Pending);
+                }
             }
+
+            /// <summary>
+            /// A closed dialog may still send from its workers (e.g. the end of a hardware browse): waits, answering
+            /// window messages, until none has been sending for a second (at most 15 s).
+            /// </summary>
+            public void WaitForPendingSends()
+            {
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                var quiet = System.Diagnostics.Stopwatch.StartNew();
+                while (quiet.ElapsedMilliseconds < 1000 && clock.ElapsedMilliseconds < 15000)
+                {
+                    if (System.Threading.Volatile.Read(ref m_Pending) > 0)
+                        quiet.Restart();
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            }
+
+            private int m_Pending;
         }
     }
 }
