@@ -23,9 +23,9 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
         private readonly Chromatogram _mChrom;
         /// <summary>
         /// Starts false, so by default Commit writes the buffered import data. Importers opt in to
-        /// hand data to Chromeleon instead.
+        /// hand data to Torrerix instead.
         /// </summary>
-        private bool _mUseChromeleonProcessing;
+        private bool _mUseTorrerixProcessing;
         private readonly ChromatogramImportData _mChromData;
         #endregion
 
@@ -44,7 +44,7 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
             // Marking the chromatogram as imported happens in the constructor, before any data is
             // added or committed. Fail does not undo this flag.
             _mChrom.SetImported(importSourceType);
-            _mUseChromeleonProcessing = false;
+            _mUseTorrerixProcessing = false;
             // Goes through the property setter, so the value lands in the shared data object
             // rather than in this wrapper.
             FrameworkVersion = "1.0";
@@ -209,13 +209,13 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
 
         #region DataCommitMethods
         /// <summary>
-        /// Called after processing is complete to save data back to Chromeleon
+        /// Called after processing is complete to save data back to Torrerix
         /// </summary>
         public void Commit()
         {
-            // When Chromeleon processing was requested, the buffered baselines, peaks and groups
+            // When Torrerix processing was requested, the buffered baselines, peaks and groups
             // are skipped entirely, so anything added through this wrapper is not written.
-            if (!_mUseChromeleonProcessing)
+            if (!_mUseTorrerixProcessing)
             {
                 _mChromData.Commit();
             }
@@ -226,7 +226,7 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
 
         #region FailureHandling
         /// <summary>
-        /// Tell Chromeleon we failed to import and no data should be saved
+        /// Tell Torrerix we failed to import and no data should be saved
         /// </summary>
         /// <param name="ex">Exception describing the failure</param>
         public void Fail(Exception ex)
@@ -237,15 +237,15 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
         }
         #endregion
 
-        #region ChromeleonProcessing
+        #region TorrerixProcessing
         /// <summary>
-        /// Set flag that we will pass data directly to Chromeleon to handle following Commit.
+        /// Set flag that we will pass data directly to Torrerix to handle following Commit.
         /// </summary>
-        public void UseChromeleonProcessing(bool bUse)
+        public void UseTorrerixProcessing(bool bUse)
         {
             // Must be set before Commit to take effect, since Commit reads it once. It can be
             // switched back to false.
-            _mUseChromeleonProcessing = bUse;
+            _mUseTorrerixProcessing = bUse;
         }
         #endregion
 

@@ -66,7 +66,7 @@ namespace Brimerel.ImportFramework.ImportedResultsFramework
         }
 
         /// <summary>
-        /// Called after processing is complete to save data back to Chromeleon
+        /// Called after processing is complete to save data back to Torrerix
         /// </summary>
         public void Commit()
         {

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms.Design;
 using Mivotor.Torrerix.Common.UserManagement.Service;
 using Mivotor.Common.Controls;
-using Brimerel.Chromeleon.Common.AdminConsole;
+using Brimerel.Torrerix.Common.AdminConsole;
 
 namespace Brimerel.DataImporter.ImportUI
 {

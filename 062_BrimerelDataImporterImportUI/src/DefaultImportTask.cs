@@ -10,10 +10,7 @@ using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Data.Common;
 using Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker;
 using Mivotor.Common.Controls;
-using Mivotor.DataAccess;
-using Mivotor.DataCommon;
-using Mivotor.DataInterfaces;
-using Brimerel.Chromeleon.Common.AdminConsole;
+using Brimerel.Torrerix.Common.AdminConsole;
 using Brimerel.DataImport.Utilities;
 
 namespace Brimerel.DataImporter.ImportUI

@@ -2,10 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Windows.Forms;
+using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
 using Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker;
-using Mivotor.DataAccess;
-using Mivotor.DataCommon;
 using Brimerel.DataImporter.Properties;
 
 namespace Brimerel.DataImporter.ImportUI

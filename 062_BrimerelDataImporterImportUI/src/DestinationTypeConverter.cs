@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Mivotor.DataInterfaces;
 using Brimerel.DataImporter.Properties;
 
 namespace Brimerel.DataImporter.ImportUI

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using Mivotor.DataAccess;
-using Mivotor.DataInterfaces;
 using Brimerel.DataImport.Utilities;
 
 namespace Brimerel.DataImporter.ImportUI

@@ -39,7 +39,7 @@ namespace Brimerel.DataImporter.ImportUI
         private FileSearchForm()
         {
             InitializeComponent();
-            Mivotor.Common.Controls.ChromeleonColors.Apply(this);
+            Mivotor.Common.Controls.TorrerixColors.Apply(this);
         }
 
         private System.ComponentModel.IContainer components;

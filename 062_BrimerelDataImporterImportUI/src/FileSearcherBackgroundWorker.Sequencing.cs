@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using Mivotor.DataAccess;
 using Brimerel.DataImport.Utilities;
 
 namespace Brimerel.DataImporter.ImportUI

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using Mivotor.DataInterfaces;
 using Brimerel.DataImport.Utilities;
 
 namespace Brimerel.DataImporter.ImportUI

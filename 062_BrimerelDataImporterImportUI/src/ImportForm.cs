@@ -44,13 +44,13 @@ namespace Brimerel.DataImporter.ImportUI
         {
             InitializeComponent();
 
-            // OrderBy on a bool puts false before true, so names containing "Chromeleon" sort
+            // OrderBy on a bool puts false before true, so names containing "Torrerix" sort
             // ahead of the rest. The sort is lazy over the array and runs again on every
             // enumeration.
             var impMan = ServiceLocator.GetService<ImportAddinManager>();
-            // alphabetical sort with Chromeleon plugins first
+            // alphabetical sort with Torrerix plugins first
             m_ImportPlugins = impMan.GetImportPlugins().ToArray()
-                    .OrderBy(p => !p.Name.Contains("Chromeleon")).ThenBy(p => p.Name);
+                    .OrderBy(p => !p.Name.Contains("Torrerix")).ThenBy(p => p.Name);
 
             // When no plugin is found, the add-in registry is refreshed once and the query is
             // repeated.
@@ -111,7 +111,7 @@ namespace Brimerel.DataImporter.ImportUI
             
             m_ActiveEditorControl = propertyGrid;
 
-            ChromeleonColors.Apply(this); // sets background colors of form etc
+            TorrerixColors.Apply(this); // sets background colors of form etc
 
             // Keeps the Import button enabled exactly while the tree has top-level nodes.
             treeViewItems.Nodes.CollectionChanged += ImporterControlOnCollectionChanged;

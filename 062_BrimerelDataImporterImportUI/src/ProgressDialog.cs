@@ -56,6 +56,9 @@ namespace Brimerel.DataImporter.ImportUI
         private ProgressDialog()
         {
             InitializeComponent();
+            // Mono closes a form for its button's (and its cancel button's) DialogResult before the Click handler runs,
+            // which then asked a second time; CancelCloseClick sets the result itself.
+            buttonMain.DialogResult = DialogResult.None;
             this.Icon = Resources.data_importer;
             // The Pending image is a transparent 16x16 bitmap, so waiting rows keep the icon
             // column's indent but show no icon.
@@ -73,7 +76,7 @@ namespace Brimerel.DataImporter.ImportUI
             // the taskbar.
             progressBar.Minimum = 0;
             progressBar.Maximum = 100;
-            ChromeleonColors.Apply(this);
+            TorrerixColors.Apply(this);
             this.HelpButtonClicked += OnHelpButtonClicked;
             this.HelpRequested += OnHelpRequested;
             Text = string.Format(Resources.ProgressDialogTitle, 0);
@@ -245,6 +248,8 @@ namespace Brimerel.DataImporter.ImportUI
 
         private void CancelCloseClick(object sender, EventArgs e)
         {
+            // Set first: under Mono a DialogResult set below closes the form at once, and that closing must not ask again.
+            m_CancelHandled = true;
             // While busy, the button and the close box only ask whether to cancel. Confirming sets
             // DialogResult, but the window stays open.
             if (m_BackgroundWorker.IsBusy)
@@ -264,6 +269,8 @@ namespace Brimerel.DataImporter.ImportUI
             }
             else
             {
+                // Cleared before DialogResult is set: under Mono that closes the window at once.
+                m_KeepWindowOpen = false;
                 if (m_HasErrors)
                 {
                     // The caller receives Yes or No from the retry prompt as the dialog result.
@@ -282,7 +289,6 @@ namespace Brimerel.DataImporter.ImportUI
 
                 // Both flags must be set before Close so that neither FormClosing handler
                 // re-enters this method or vetoes the close.
-                m_KeepWindowOpen = false;
                 m_CancelHandled = true;
                 Close();
             }

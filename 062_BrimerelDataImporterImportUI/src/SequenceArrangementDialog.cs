@@ -1,3 +1,4 @@
+using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.Data.Common;
 using Mivotor.Torrerix.Help;
 using Mivotor.Common.Controls;
@@ -37,7 +38,7 @@ namespace Brimerel.DataImporter.ImportUI
             // list.
             LoadImagesFromResources ();
 
-            Mivotor.Common.Controls.ChromeleonColors.Apply (this);
+            Mivotor.Common.Controls.TorrerixColors.Apply (this);
 
             // Controls are updated before any node exists, so the buttons start disabled.
             UpdateControls ();

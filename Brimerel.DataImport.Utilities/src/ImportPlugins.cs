@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -9,15 +10,52 @@ using Mono.Addins;
 namespace Brimerel.DataImport.Utilities
 {
     /// <summary>
-    /// An import plug-in: it makes the import task for files of its kind.
+    /// An import plug-in: it makes the import tasks for files of its kind and imports them into the data vault
+    /// (the data importer's helper process calls <see cref="Import"/>, <see cref="SetComment"/> and
+    /// <see cref="PostImport"/>).
     /// </summary>
     public interface IImportPlugin
     {
+        List<ImportPluginResult> Import(ImportTask task);
+
+        void SetComment(Uri result, string comment);
+
+        void PostImport(Uri uri);
+
+        IEnumerable<KeyValuePair<string, IEnumerable<FileInfo>>> PreImport(IEnumerable<FileInfo> allFiles);
+
+        DateTime GetDateTime(FileInfo file);
+
+        void GetAdditionalInfo(FileInfo file, out string sampleName, out string samplePosition, out string sampleType);
+
+        bool SupportsGrouping { get; }
+
+        bool SupportsMultiDataItemImport { get; }
+
+        bool SupportsMultiFileImport { get; }
+
+        bool SupportsPluginSpecificFolderHandling { get; }
+
+        bool RequiresTransactionWrapper { get; }
+
+        string TransactionComment { get; set; }
+
+        List<ImportTask> PluginSpecificFolderHandling(IList<FolderNodeInfo> folderNodeInfos, IImportPluginInfo plugin);
+
+        ImportTask CreateImportTask(IImportPluginInfo plugin, Uri destination);
+
+        ImportTask CreateImportTask(IImportPluginInfo plugin, Uri destination, IEnumerable<string> source, string name = null);
+
         ImportTask CreateImportTask(IImportPluginInfo plugin, Uri destination, string source, string name = null);
+
+        IImportControl GetCustomControl(ImportTask task);
+
+        /// <summary>The classes of the plug-in's import tasks (they travel to the helper process).</summary>
+        IEnumerable<Type> GetKnownTypes();
     }
 
     /// <summary>
-    /// An import plug-in as an add-in declares it: its name and the file extensions it imports.
+    /// An import plug-in as an add-in declares it: its name and the file extensions it imports (as patterns, "*.cdf").
     /// </summary>
     public interface IImportPluginInfo
     {
@@ -28,6 +66,13 @@ namespace Brimerel.DataImport.Utilities
         IImportPlugin Instance { get; }
 
         bool CanImportFile(string fileName);
+
+        /// <summary>The id of the plug-in's node in its add-in's manifest.</summary>
+        string Id { get; }
+
+        string AddinId { get; }
+
+        string AddinVersion { get; }
     }
 
     /// <summary>
@@ -35,7 +80,8 @@ namespace Brimerel.DataImport.Utilities
     /// known to the helper process by its <see cref="Guid"/>.
     /// </summary>
     [DataContract]
-    public abstract class ImportTask
+    [KnownType("GetKnownTypes")]
+    public abstract class ImportTask : INotifyPropertyChanged
     {
         [DataMember] protected Guid m_Guid;
         [DataMember] protected Uri m_Destination;
@@ -46,26 +92,66 @@ namespace Brimerel.DataImport.Utilities
             get { return m_Guid; }
         }
 
-        public Uri Destination
+        public virtual Uri Destination
         {
             get { return m_Destination; }
+            set { m_Destination = value; }
         }
 
-        public IEnumerable<string> Sources
+        public List<string> Sources
         {
             get { return m_Sources; }
+        }
+
+        /// <summary>The preferred name of the item the import makes.</summary>
+        public abstract string Name { get; set; }
+
+        /// <summary>The plug-in that imports the task; null when no add-in has it any more.</summary>
+        public abstract IImportPluginInfo Plugin { get; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The task classes of the import plug-ins (serialized as the base class when a task goes to the helper process).
+        /// </summary>
+        private static IEnumerable<Type> GetKnownTypes()
+        {
+            return AddinManager.IsInitialized
+                ? new ImportAddinManager().GetImportPlugins().SelectMany(plugin => plugin.Instance.GetKnownTypes()).Distinct().ToList()
+                : new List<Type>();
         }
     }
 
     /// <summary>
     /// The import plug-ins of the add-ins: each a node below <see cref="ExtensionPath"/> in an add-in's manifest,
-    /// e.g. &lt;ImportPlugin id="cdf" type="My.CdfImport" name="ANDI files" extensions=".cdf;.nc"/&gt;.
+    /// e.g. &lt;ImportPlugin id="cdf" type="My.CdfImport" name="ANDI files" extensions="*.cdf;*.nc"/&gt; (a plug-in with no
+    /// extensions imports from a database).
     /// </summary>
     public class ImportAddinManager
     {
         public const string ExtensionPath = "/Brimerel/DataImport/ImportPlugins";
 
         private static readonly ILog s_Logger = LogManager.GetLogger(typeof(ImportAddinManager));
+        private List<IImportPluginInfo> m_Plugins;
+
+        /// <summary>
+        /// The plug-in of the node <paramref name="nodeId"/> of that add-in and version, among those the last
+        /// <see cref="GetImportPlugins"/> found (read at the first call).
+        /// </summary>
+        public bool GetImportPlugin(string nodeId, string addinId, string addinVersion, out IImportPluginInfo plugin)
+        {
+            plugin = (m_Plugins ?? GetImportPlugins()).FirstOrDefault(known => known.Id == nodeId && known.AddinId == addinId && known.AddinVersion == addinVersion);
+            return plugin != null;
+        }
 
         public IEnumerable<IImportPluginInfo> GetImportPlugins()
         {
@@ -81,6 +167,7 @@ namespace Brimerel.DataImport.Utilities
                     s_Logger.Error("Import plug-in not loaded: " + node.TypeName, e);
                 }
             }
+            m_Plugins = plugins;
             return plugins;
         }
 
@@ -98,6 +185,9 @@ namespace Brimerel.DataImport.Utilities
             public ImportPluginInfo(ImportPluginNode node)
             {
                 Name = node.Name ?? node.Id;
+                Id = node.Id;
+                AddinId = node.Addin == null ? null : node.Addin.Id;
+                AddinVersion = node.Addin == null ? null : node.Addin.Version;
                 Extensions = (node.Extensions ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
                     .Select(extension => extension.Trim()).ToList();
                 Instance = (IImportPlugin)node.CreateInstance();
@@ -109,10 +199,17 @@ namespace Brimerel.DataImport.Utilities
 
             public IImportPlugin Instance { get; private set; }
 
+            public string Id { get; private set; }
+
+            public string AddinId { get; private set; }
+
+            public string AddinVersion { get; private set; }
+
+            /// <summary>True when the file's extension is one of the plug-in's patterns ("*.cdf").</summary>
             public bool CanImportFile(string fileName)
             {
-                string extension = Path.GetExtension(fileName);
-                return Extensions.Any(known => string.Equals(known, extension, StringComparison.OrdinalIgnoreCase));
+                string pattern = "*" + Path.GetExtension(fileName);
+                return Extensions.Any(known => string.Equals(known, pattern, StringComparison.OrdinalIgnoreCase));
             }
         }
     }

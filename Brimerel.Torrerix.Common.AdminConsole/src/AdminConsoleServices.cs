@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Brimerel.Torrerix.Common.AdminConsole
 {
@@ -15,6 +16,15 @@ namespace Brimerel.Torrerix.Common.AdminConsole
             lock (s_Modules)
             {
                 s_Modules.Add(module);
+            }
+        }
+
+        /// <summary>The console's module of type <typeparamref name="T"/>, or null.</summary>
+        public static T GetService<T>() where T : class
+        {
+            lock (s_Modules)
+            {
+                return s_Modules.OfType<T>().FirstOrDefault();
             }
         }
 

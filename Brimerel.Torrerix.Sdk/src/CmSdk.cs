@@ -171,7 +171,7 @@ namespace Brimerel.Torrerix.Sdk
             CmSdkScope scope = Current;
             if (scope != null && !string.IsNullOrEmpty(scope.SdkFolder))
             {
-                return scope.SdkFolder;
+                return Path.GetFullPath(scope.SdkFolder);
             }
             return Path.GetDirectoryName(typeof(CmSdkScope).Assembly.Location);
         }

@@ -39,7 +39,7 @@ namespace Mivotor.Torrerix.Data.Common
     /// <summary>
     /// Whether a text can name an item.
     /// </summary>
-    public static class DataItemArgumentTester
+    public static partial class DataItemArgumentTester
     {
         private static readonly char[] s_Invalid = { '\\', '/', ':', '*', '?', '"', '<', '>', '|', ';', '\'' };
 

@@ -13,6 +13,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker
     public enum PickMode
     {
         SimpleSelection,
+        PickContainer,
         BrowseMode,
         RestrictedBrowseMode,
         Exploratory
@@ -30,7 +31,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ObjectPicker
     /// pass the filters (all items when there are none). Pick (OK) takes the selected items, or the selected
     /// folder or vault when no item is selected.
     /// </summary>
-    public class ObjectPickerDialog : Form
+    public partial class ObjectPickerDialog : Form, IObjectPickerDialog
     {
         private readonly DataTreeView m_Tree = new DataTreeView { Name = "m_Tree", Dock = DockStyle.Left, Width = 260 };
         private readonly ListView m_Items = new ListView { Name = "m_Items", Dock = DockStyle.Fill, View = View.List, HideSelection = false };

@@ -1,8 +1,10 @@
 // Stand-in for the user-management (logon) server: users and policies come from the local user list users.xml
 // beside this assembly (read at each request); profile settings are kept per user in files under the local
-// application data folder.
+// application data folder, and each password logon's session in a file there while it lasts (removed at log-off,
+// and ended with the process that logged on), so that another process can go on in it.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -18,6 +20,7 @@ namespace Stubs.Servers
 
         private readonly string m_UserListPath = Path.Combine(Path.GetDirectoryName(typeof(UserManagementServer).Assembly.Location), "users.xml");
         private readonly string m_ProfileFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ServerStandIns", "Profiles");
+        private readonly string m_SessionFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ServerStandIns", "Sessions");
         private readonly HashSet<LogonUserData> m_Logons = new HashSet<LogonUserData>();
 
         private UserManagementServer()
@@ -70,12 +73,65 @@ namespace Stubs.Servers
             {
                 throw new LogonException("The user name or the password is wrong.");
             }
-            var logon = new LogonUserData(ToUser(user), applicationType);
+            var logon = new LogonUserData(ToUser(user), applicationType) { SessionId = Guid.NewGuid() };
+            Directory.CreateDirectory(m_SessionFolder);
+            foreach (string session in Directory.GetFiles(m_SessionFolder, "*.xml"))
+            {
+                // drops the files of sessions whose process ended without logging off
+                Lasts(session);
+            }
+            new XElement("Session", new XAttribute("User", logon.User.Name), new XAttribute("ProcessId", Process.GetCurrentProcess().Id))
+                .Save(SessionPath(logon.SessionId));
             lock (m_Logons)
             {
                 m_Logons.Add(logon);
             }
             return logon;
+        }
+
+        public LogonUserData ResumeLogon(Guid sessionId, UserManagementApplicationType applicationType)
+        {
+            string path = SessionPath(sessionId);
+            if (!File.Exists(path))
+            {
+                return null;
+            }
+            XElement user = FindUser((string)XDocument.Load(path).Root.Attribute("User"));
+            if (user == null || !Lasts(path))
+            {
+                return null;
+            }
+            var logon = new LogonUserData(ToUser(user), applicationType) { SessionId = sessionId };
+            lock (m_Logons)
+            {
+                m_Logons.Add(logon);
+            }
+            return logon;
+        }
+
+        /// <summary>True while the process that logged on runs; the file of an ended session is removed.</summary>
+        private static bool Lasts(string sessionPath)
+        {
+            try
+            {
+                Process.GetProcessById((int)XDocument.Load(sessionPath).Root.Attribute("ProcessId")).Dispose();
+                return true;
+            }
+            catch (ArgumentException)
+            {
+                File.Delete(sessionPath);
+                return false;
+            }
+            catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+            {
+                // removed or being written by another process
+                return false;
+            }
+        }
+
+        private string SessionPath(Guid sessionId)
+        {
+            return Path.Combine(m_SessionFolder, sessionId.ToString("N") + ".xml");
         }
 
         public bool CheckPassword(string userName, string password)
@@ -89,6 +145,12 @@ namespace Stubs.Servers
             lock (m_Logons)
             {
                 m_Logons.Remove(logon);
+            }
+            // the session ends when the process that logged on logs off (not when one that went on in it does)
+            string path = SessionPath(logon.SessionId);
+            if (File.Exists(path) && (int)XDocument.Load(path).Root.Attribute("ProcessId") == Process.GetCurrentProcess().Id)
+            {
+                File.Delete(path);
             }
         }
 

@@ -238,7 +238,7 @@ namespace Syncfusion.Windows.Forms.Tools
         internal bool RemoveQuietly(TreeNodeAdv node) => m_Nodes.Remove(node);
     }
 
-    public class TreeViewAdv : TreeView
+    public partial class TreeViewAdv : TreeView, ISupportInitialize
     {
         private TreeNodeAdvCollection m_Nodes;
         private TreeNodeAdv m_Anchor;

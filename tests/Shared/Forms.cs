@@ -8,9 +8,9 @@ internal static class Forms
 {
     /// <summary>
     /// Runs <paramref name="drive"/> on the first visible form whose type is named <paramref name="formType"/>; an
-    /// exception it throws goes to <paramref name="failed"/>, and the form is closed.
+    /// exception it throws goes to <paramref name="failed"/>, and the form is closed. The watching timer is returned.
     /// </summary>
-    public static void WhenShown(string formType, Action<Form> drive, Action<Exception> failed)
+    public static Timer WhenShown(string formType, Action<Form> drive, Action<Exception> failed)
     {
         var timer = new Timer { Interval = 50 };
         timer.Tick += (sender, e) =>
@@ -33,5 +33,6 @@ internal static class Forms
             }
         };
         timer.Start();
+        return timer;
     }
 }

@@ -99,23 +99,34 @@ namespace Shell.Tests
         }
 
         [Fact]
-        public void ImportOfExternalDataIsHandedToTheImporterProgramWhichIsNotThereYet()
+        public void ImportOfExternalDataStartsTheImporterOnTheFolderOfTheSelectedItem()
         {
             using (var shell = new Shell())
             {
                 shell.Open("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
                 shell.Menu("OnFileMenuOpening");
                 Assert.True(MenuItem(shell, "m_MenuItemImportExternalData").Enabled);
-                string error = null;
-                shell.WhenShown("MessageBoxForm", box =>
-                {
-                    error = MessageText(box);
-                    box.Close();
-                });
                 shell.Menu("OnImportExternalData");
-                shell.ThrowDriveErrors();
-                // the data importer (part 062) is not built yet
-                Assert.Contains("DataImporter.exe can't be started", error);
+                // the data importer (part 062) runs, waiting for its logon, with the folder and this console
+                string arguments = "-destination chrom://localhost/Lab/Caffeine%20Assay -processid " + Process.GetCurrentProcess().Id;
+                Process importer = null;
+                Until(() => (importer = Process.GetProcesses().FirstOrDefault(process => CommandLine(process).Contains(arguments))) != null);
+                Assert.NotNull(importer);
+                string commandLine = CommandLine(importer);
+                importer.Kill();
+                Assert.Contains("DataImporter.exe " + arguments, commandLine);
+            }
+        }
+
+        private static string CommandLine(Process process)
+        {
+            try
+            {
+                return File.ReadAllText("/proc/" + process.Id + "/cmdline").Replace('\0', ' ');
+            }
+            catch (IOException)
+            {
+                return string.Empty;
             }
         }
 

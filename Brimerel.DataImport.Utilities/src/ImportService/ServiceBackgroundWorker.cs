@@ -2,9 +2,11 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using log4net;
+using Mivotor.Torrerix.Common.UserManagement.Logon;
 
 namespace Brimerel.DataImport.Utilities.ImportService
 {
@@ -38,6 +40,7 @@ namespace Brimerel.DataImport.Utilities.ImportService
     {
         Scheduled,
         Started,
+        InProgress = Started,
         Cancelling,
         Cancelled,
         Completed,
@@ -82,24 +85,40 @@ namespace Brimerel.DataImport.Utilities.ImportService
 
     /// <summary>
     /// Runs import tasks one after the other, each in its own helper process (the data importer started with
-    /// "-guid &lt;task&gt; -endpoint &lt;endpoint&gt;"), which fetches the task from this worker over a named pipe
-    /// (net.pipe://localhost/&lt;endpoint&gt;) and reports back there. A task ends Completed when its process exits
-    /// with 0 and reported no error, else CompletedWithErrors.
+    /// "-guid &lt;task&gt; -endpoint &lt;endpoint&gt; -session &lt;the logon session of the caller&gt;"), which fetches
+    /// the task from this worker at <see cref="ImportServiceAddress"/> and reports back there. A task ends Completed
+    /// when its process fetched it, reported no error and did not end by an exception, else CompletedWithErrors.
     /// </summary>
     public class ServiceBackgroundWorker : BackgroundWorker
     {
         private static readonly ILog s_Logger = LogManager.GetLogger(typeof(ServiceBackgroundWorker));
 
+        private const string DataImporterExecutable = "DataImporter.exe";
+
         private readonly ReadOnlyCollection<ImportTask> m_Tasks;
         private readonly string m_ServiceLocation;
+        private readonly Guid m_Session;
+
+        /// <summary>
+        /// Runs the tasks in helper processes of the data importer of this program's folder.
+        /// </summary>
+        public ServiceBackgroundWorker(ReadOnlyCollection<ImportTask> tasks)
+            : this(tasks, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DataImporterExecutable))
+        {
+        }
 
         public ServiceBackgroundWorker(ReadOnlyCollection<ImportTask> tasks, string serviceLocation)
         {
             m_Tasks = tasks;
             m_ServiceLocation = serviceLocation;
+            LogonUserData logon = LogonData.ThreadLocalLogonUserData ?? LogonData.GlobalLogonUserData;
+            m_Session = logon == null ? Guid.Empty : logon.SessionId;
             WorkerReportsProgress = true;
             WorkerSupportsCancellation = true;
         }
+
+        /// <summary>The sequence (or other item) that the last task that succeeded imported; null before one did.</summary>
+        public Uri LastSuccessfulSequence { get; private set; }
 
         public event EventHandler<LogEventArgs> LogEventReceived;
 
@@ -112,13 +131,26 @@ namespace Brimerel.DataImport.Utilities.ImportService
                 OnTaskStateChanged(task.Guid, TaskState.Scheduled);
             }
             var service = new Service(this);
-            Guid endpoint = Guid.NewGuid();
+            Guid endpoint = Guid.Empty;
             ServiceHost host = null;
             try
             {
-                host = new ServiceHost(service, new Uri("net.pipe://localhost/"));
-                host.AddServiceEndpoint(typeof(IImportService), new NetNamedPipeBinding { MaxReceivedMessageSize = 99999999 }, endpoint.ToString());
-                host.Open();
+                // a new endpoint (and so another port) when the port of one is taken
+                for (int attempt = 1; host == null; attempt++)
+                {
+                    endpoint = Guid.NewGuid();
+                    host = new ServiceHost(service, ImportServiceAddress.GetBaseUri(endpoint));
+                    host.AddServiceEndpoint(typeof(IImportService), ImportServiceAddress.CreateBinding(), endpoint.ToString());
+                    try
+                    {
+                        host.Open();
+                    }
+                    catch (CommunicationException) when (attempt < 10)
+                    {
+                        host.Abort();
+                        host = null;
+                    }
+                }
             }
             catch (Exception ex)
             {
@@ -156,7 +188,7 @@ namespace Brimerel.DataImport.Utilities.ImportService
             bool failed;
             try
             {
-                using (Process process = Process.Start(new ProcessStartInfo(m_ServiceLocation, string.Format("-guid {0} -endpoint {1}", task.Guid, endpoint)) { UseShellExecute = false }))
+                using (Process process = Process.Start(new ProcessStartInfo(m_ServiceLocation, string.Format("-guid {0} -endpoint {1}", task.Guid, endpoint) + (m_Session == Guid.Empty ? string.Empty : " -session " + m_Session)) { UseShellExecute = false }))
                 {
                     while (!process.WaitForExit(200))
                     {
@@ -169,7 +201,13 @@ namespace Brimerel.DataImport.Utilities.ImportService
                             return;
                         }
                     }
-                    failed = process.ExitCode != 0;
+                    // the importer ends with 3 (or another code it sets) when it ran; a negative code tells of an
+                    // exception, and a helper that did not fetch its task (no logon, bad arguments) imported nothing
+                    failed = process.ExitCode < 0 || !service.WasFetched(task.Guid);
+                    if (failed && !service.HasErrors(task.Guid))
+                    {
+                        OnLogEventReceived(task.Guid, LogEventArgs.EventSeverity.Error, string.Format(Properties.Resources.ServiceBackgroundWorker_TaskNotRun, process.ExitCode));
+                    }
                 }
             }
             catch (Exception ex)
@@ -204,6 +242,7 @@ namespace Brimerel.DataImport.Utilities.ImportService
         {
             private readonly ServiceBackgroundWorker m_Worker;
             private readonly System.Collections.Generic.HashSet<Guid> m_Failed = new System.Collections.Generic.HashSet<Guid>();
+            private readonly System.Collections.Generic.HashSet<Guid> m_Fetched = new System.Collections.Generic.HashSet<Guid>();
 
             public Service(ServiceBackgroundWorker worker)
             {
@@ -218,8 +257,20 @@ namespace Brimerel.DataImport.Utilities.ImportService
                 }
             }
 
+            public bool WasFetched(Guid guid)
+            {
+                lock (m_Fetched)
+                {
+                    return m_Fetched.Contains(guid);
+                }
+            }
+
             public ImportTask GetTask(Guid guid)
             {
+                lock (m_Fetched)
+                {
+                    m_Fetched.Add(guid);
+                }
                 return m_Worker.m_Tasks.FirstOrDefault(task => task.Guid == guid);
             }
 
@@ -249,6 +300,7 @@ namespace Brimerel.DataImport.Utilities.ImportService
 
             public void SequenceImported(Uri sequenceUri)
             {
+                m_Worker.LastSuccessfulSequence = sequenceUri;
                 m_Worker.OnLogEventReceived(Guid.Empty, LogEventArgs.EventSeverity.Info, "Imported: " + sequenceUri);
             }
         }

@@ -112,6 +112,8 @@ namespace Mivotor.Torrerix.Data
         SequenceLayout, ProcedureSample, Sample,
         /// <summary>No kind (the same as Unknown).</summary>
         None = Unknown,
+        /// <summary>A container of chromatography data (a folder).</summary>
+        ChromatographyStudy = Folder,
     }
 
     /// <summary>

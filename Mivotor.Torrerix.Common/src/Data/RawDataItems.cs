@@ -190,8 +190,10 @@ namespace Mivotor.Torrerix.Data
             Metadata = metadata;
             SignalReader = signalReader;
             AttachTo(injection, this);
-            var chromatogram = new ChromatogramItem(this);
+            StoreAttached(injection);
+            var chromatogram = new Chromatogram(this);
             AttachTo(this, chromatogram);
+            chromatogram.StoreAttached(this);
             Chromatogram = chromatogram;
         }
 
@@ -203,9 +205,9 @@ namespace Mivotor.Torrerix.Data
     /// <summary>
     /// The evaluated view of a signal: its points and the peaks found in them.
     /// </summary>
-    public partial class ChromatogramItem : VaultItem, IChromatogram
+    public partial class Chromatogram : VaultItem, IChromatogram
     {
-        public ChromatogramItem(Signal signal)
+        public Chromatogram(Signal signal)
             : base(signal, NewRecord(ItemTypeId.Chromatogram, signal.Name))
         {
             Peaks = new List<IPeak>();

@@ -75,8 +75,17 @@ namespace Mivotor.Torrerix.Common.DataTypes
     }
 
     /// <summary>How a value is written as text; a copy is changed, never the value's own format.</summary>
-    public abstract class FormatInfo : ICloneable
+    public class FormatInfo : ICloneable
     {
+        public FormatInfo()
+        {
+        }
+
+        public FormatInfo(bool cultureInvariant)
+        {
+            CultureInvariant = cultureInvariant;
+        }
+
         /// <summary>True: culture-invariant text (data binding); false: the current culture.</summary>
         public bool CultureInvariant { get; set; }
 

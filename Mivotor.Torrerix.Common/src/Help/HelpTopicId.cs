@@ -126,5 +126,8 @@ namespace Mivotor.Torrerix.Help
         TDTAGUpdateHelpID = 3920,
         TDDirectTubeDesorptionHelpID = 3921,
         TDDirectTubeDesorptionwithAdditionalPurgeHelpID = 3922,
+        ImportForm = 3923,
+        ImportSequenceArrangement = 3924,
+        DataImport = 3925,
     }
 }

@@ -33,6 +33,12 @@ namespace Mivotor.Torrerix.Common.UserManagement.Service
         void Logoff(LogonUserData logon, string comment);
 
         /// <summary>
+        /// The logon of the session <paramref name="sessionId"/> (<see cref="LogonUserData.SessionId"/>) of a user
+        /// logged on with a password, for another process that acts in it; null when the session has ended.
+        /// </summary>
+        LogonUserData ResumeLogon(System.Guid sessionId, UserManagementApplicationType applicationType);
+
+        /// <summary>
         /// The profile setting <paramref name="key"/> of a user as written, or null when there is none.
         /// </summary>
         string ReadUserProfileSetting(string userName, string key);

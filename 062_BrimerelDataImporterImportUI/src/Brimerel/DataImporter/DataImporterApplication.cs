@@ -10,7 +10,7 @@ using System.ServiceModel.Channels;
 using System.Text;
 using System.Windows.Forms;
 using Mono.Addins;
-using Brimerel.Chromeleon.Common.LicenseManagement;
+using Brimerel.Torrerix.Common.LicenseManagement;
 using Mivotor.Torrerix.Common;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.Data;
@@ -21,6 +21,7 @@ using Mivotor.Torrerix.Common.DataTypes;
 using Brimerel.DataImport.Utilities;
 using Brimerel.DataImport.Utilities.ImportService;
 using Brimerel.DataImporter.ImportUI;
+using Mivotor.Torrerix.UserInterface.VisualComponents.DataPresentation.Frame.Transactions;
 
 namespace Brimerel.DataImporter
 {
@@ -36,7 +37,7 @@ namespace Brimerel.DataImporter
         /// The same binding is used by both sides of the pipe, so the message size limit here
         /// bounds every task and log message passed between the two processes.
         /// </summary>
-        internal static readonly System.ServiceModel.Channels.Binding Binding = new NetNamedPipeBinding { MaxReceivedMessageSize = 99999999 };
+        internal static readonly System.ServiceModel.Channels.Binding Binding = ImportServiceAddress.CreateBinding();
         private static readonly string s_Scheme = Binding.Scheme;
         private static readonly string s_BaseUriString = string.Format("{0}://{1}/", s_Scheme, s_Host);
         internal static readonly Uri BaseUri = new Uri(s_BaseUriString);
@@ -195,7 +196,7 @@ namespace Brimerel.DataImporter
         /// </summary>
         private static void RunClient(Guid guid, Guid endpoint)
         {
-            EndpointAddress address = new EndpointAddress(new Uri(BaseUri, endpoint.ToString()));
+            EndpointAddress address = new EndpointAddress(ImportServiceAddress.GetUri(endpoint));
             IImportService service = ChannelFactory<IImportService>.CreateChannel(Binding, address);
             DefaultImportTask task = service.GetTask(guid) as DefaultImportTask;
             IImportPlugin plugin = task.Plugin.Instance;
@@ -505,11 +506,11 @@ namespace Brimerel.DataImporter
                     FileInfo file = files[0];
                     name = file.DirectoryName;
                     // Groups after the first show only the last part of the path, starting at its
-                    // final backslash, so "C:\Data\Run2" becomes "\Run2".
+                    // final separator, so "C:\Data\Run2" becomes "\Run2".
                     if (index > 0)
                     {
                         // remove common leading part
-                        name = name.Substring(name.LastIndexOf('\\'));
+                        name = name.Substring(name.LastIndexOf(Path.DirectorySeparatorChar));
                     }
                     numFiles = files.Length;
                     result = true;

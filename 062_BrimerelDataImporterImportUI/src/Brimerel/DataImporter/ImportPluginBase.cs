@@ -55,7 +55,7 @@ namespace Brimerel.DataImporter
                     if (RequiresTransactionWrapper)
                     {
                         CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
-                            ItemTypeId.SEQUENCE, parent);
+                            ItemTypeId.Sequence, parent);
                         // The log is attached before the parent is set; in the other branch the
                         // order is reversed.
                         AttachImportLogFile(sequence);
@@ -71,7 +71,7 @@ namespace Brimerel.DataImporter
                         using (CacheTransactionScope scope = new CacheTransactionScope())
                         {
                             CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
-                                ItemTypeId.SEQUENCE, parent);
+                                ItemTypeId.Sequence, parent);
 
                             if (sequence.Parent == null)
                             {
@@ -95,7 +95,7 @@ namespace Brimerel.DataImporter
                     {
 
                         CheckName(procedure, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultProcedureName,
-                                ItemTypeId.PROCEDURE, parent);
+                                ItemTypeId.Procedure, parent);
 
 
                         if (procedure.Parent == null)
@@ -136,9 +136,9 @@ namespace Brimerel.DataImporter
                 if (spectralLibrary != null)
                 {
                     string defaultName = m_ImportTask.Name ?? Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName;
-                    string sanitisedName = DataItemArgumentTester.SanitiseItemName(defaultName, ItemTypeId.SPECTRALLIBRARY,
+                    string sanitisedName = DataItemArgumentTester.SanitiseItemName(defaultName, ItemTypeId.SpectraLibrary,
                         Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_NameSeparator);
-                    string validName = ImportHelper.GetValidName(ItemTypeId.SPECTRALLIBRARY, parent, sanitisedName);
+                    string validName = ImportHelper.GetValidName(ItemTypeId.SpectraLibrary, parent, sanitisedName);
 
                     // Any difference between the requested name and the final name is reported to
                     // the user as an automatic rename.
@@ -160,9 +160,9 @@ namespace Brimerel.DataImporter
                 if (processingMethod != null)
                 {
                     string defaultName = m_ImportTask.Name ?? Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName;
-                    string sanitisedName = DataItemArgumentTester.SanitiseItemName(defaultName, ItemTypeId.PROCESSINGMETHOD,
+                    string sanitisedName = DataItemArgumentTester.SanitiseItemName(defaultName, ItemTypeId.ProcessingMethod,
                         Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_NameSeparator);
-                    string validName = ImportHelper.GetValidName(ItemTypeId.PROCESSINGMETHOD, parent, sanitisedName);
+                    string validName = ImportHelper.GetValidName(ItemTypeId.ProcessingMethod, parent, sanitisedName);
 
                     if (defaultName != validName)
                     {
@@ -221,7 +221,7 @@ namespace Brimerel.DataImporter
             string sanitisedName = DataItemArgumentTester.SanitiseItemName(givenName, typeId,
                 Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_NameSeparator);
             // The unique name is always checked against sequences, whatever typeId is passed.
-            string validName = ImportHelper.GetValidName(ItemTypeId.SEQUENCE, parent, sanitisedName);
+            string validName = ImportHelper.GetValidName(ItemTypeId.Sequence, parent, sanitisedName);
 
             if (givenName != validName)
             {

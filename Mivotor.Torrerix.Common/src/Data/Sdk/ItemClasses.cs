@@ -57,7 +57,7 @@ namespace Mivotor.Torrerix.Data
         /// <summary>Stores this new item below <paramref name="container"/>, then the new items it holds below it.</summary>
         internal void StoreBelow(IVaultContainer container)
         {
-            if (m_Parent != null)
+            if (m_Parent != null && (m_Parent != container || this is MSRawItem || this is SpectralFieldItem || this is StoredSpectrumItem))
             {
                 throw new InvalidOperationException("'" + Name + "' is stored in a data vault already.");
             }
@@ -72,6 +72,7 @@ namespace Mivotor.Torrerix.Data
             m_Parent = container;
             StoreValues();
             container.Content.Add(this);
+            VaultChildren.Created(this);
             var self = this as IVaultContainer;
             if (self != null)
             {
@@ -178,7 +179,7 @@ namespace Mivotor.Torrerix.Data
 
         public bool DisplayingImportedResults
         {
-            get { return false; }
+            get { return Injections.Any(injection => injection.Signals.Any(signal => signal.Chromatogram is Chromatogram && ((Chromatogram)signal.Chromatogram).IsImported)); }
         }
 
         public void LockRecursive()

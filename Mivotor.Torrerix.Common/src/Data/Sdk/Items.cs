@@ -253,6 +253,9 @@ namespace Mivotor.Torrerix.Data
     {
         string ShortcutPath { get; }
 
+        /// <summary>What the file is about.</summary>
+        string Comment { get; set; }
+
         /// <summary>Copies the file below <paramref name="parent"/>; a shortcut is copied as the file it names when resolveShortcut.</summary>
         IAssociatedFile CopyTo(IParentItem parent, string name, bool resolveShortcut, bool overwrite);
 

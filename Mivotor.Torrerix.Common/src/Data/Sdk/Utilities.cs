@@ -9,6 +9,9 @@ namespace Mivotor.Torrerix.Data
     /// </summary>
     public static class TransactionHelper
     {
+        /// <summary>The longest audit-trail comment of a transaction, in characters.</summary>
+        public const int MaxTransactionCommentLength = 256;
+
         private static readonly Dictionary<Transaction, List<IDataItem>> s_Pending = new Dictionary<Transaction, List<IDataItem>>();
         private static readonly Dictionary<Transaction, string> s_Comments = new Dictionary<Transaction, string>();
 

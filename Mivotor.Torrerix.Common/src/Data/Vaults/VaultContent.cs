@@ -127,6 +127,7 @@ namespace Mivotor.Torrerix.Data
             }
             VaultItem item = VaultItem.Read(m_Owner, Service.CreateItem(m_Owner.DataSource.Id, m_Owner.Id, type, name));
             Add(item);
+            Created(item);
             return item;
         }
 
@@ -195,7 +196,7 @@ namespace Mivotor.Torrerix.Data
 
         public Uri Url
         {
-            get { return m_Parent == null ? null : new Uri(m_Parent.Url.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(Record.Name)); }
+            get { return m_Parent == null || m_Parent.Url == null ? null : new Uri(m_Parent.Url.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(Record.Name)); }
         }
 
         public IParentItem Parent
@@ -230,6 +231,9 @@ namespace Mivotor.Torrerix.Data
                 case ItemTypeId.ReportDefinition: return new ReportDefinitionItem(parent, record);
                 case ItemTypeId.ElectronicReport: return new ElectronicReportItem(parent, record);
                 case ItemTypeId.InjectionQuery: return new InjectionQueryDataItem(parent, record);
+                case ItemTypeId.Signal: return new Signal(parent, record);
+                case ItemTypeId.Chromatogram: return new Chromatogram(parent, record);
+                case ItemTypeId.AssociatedFile: return new AssociatedFile(parent, record);
                 default: throw new ArgumentException("A data vault holds no items of type " + record.Type + ".");
             }
         }
