@@ -4,9 +4,8 @@ using System.ComponentModel;
 namespace Brimerel.DataImporter.ImportUI
 {
     /// <summary>
-    /// The category of an import setting in the settings grid: the given text (the resource name is kept for a
-    /// translation). Settings grids that show only <c>new LocalizableCategoryAttribute("CategoryImport", ...)</c>
-    /// match it by the text.
+    /// The category of an import setting in the settings grid: the given text (the resource name is not looked up:
+    /// the settings are shown in the one language of this build's resources).
     /// </summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Class)]
     internal sealed class LocalizableCategoryAttribute : CategoryAttribute
@@ -14,10 +13,7 @@ namespace Brimerel.DataImporter.ImportUI
         public LocalizableCategoryAttribute(string resourceName, string defaultText)
             : base(defaultText)
         {
-            ResourceName = resourceName;
         }
-
-        public string ResourceName { get; private set; }
     }
 
     /// <summary>The name of an import setting in the settings grid.</summary>
@@ -27,10 +23,7 @@ namespace Brimerel.DataImporter.ImportUI
         public LocalizableDisplayNameAttribute(string resourceName, string defaultText)
             : base(defaultText)
         {
-            ResourceName = resourceName;
         }
-
-        public string ResourceName { get; private set; }
     }
 
     /// <summary>The description of an import setting in the settings grid.</summary>
@@ -40,9 +33,6 @@ namespace Brimerel.DataImporter.ImportUI
         public LocalizableDescriptionAttribute(string resourceName, string defaultText)
             : base(defaultText)
         {
-            ResourceName = resourceName;
         }
-
-        public string ResourceName { get; private set; }
     }
 }
