@@ -78,7 +78,7 @@ namespace Mivotor.Torrerix.Data.Chromeleon6DataAccess.DataVaultManagementClient
                     Type = DataSourceType.Chromeleon6,
                     Kind = DataVaultKind.Standard,
                     DatabaseName = dialog.FileName
-                }, new DataVaultAuditTrailEntry { Time = DateTime.Now, Host = m_Host, UserName = Environment.UserName, ClientHostName = Environment.MachineName, DataVault = name, Comment = comment });
+                }, new Data.DataVaultManagementClient.DataVaultManagementClient(m_Host).Audit(comment, name));
             }
         }
 
@@ -89,7 +89,7 @@ namespace Mivotor.Torrerix.Data.Chromeleon6DataAccess.DataVaultManagementClient
 
         public void DismountDataVault(string comment, IDataSource dataVault)
         {
-            Service.DismountDataVault(dataVault.Id, new DataVaultAuditTrailEntry { Time = DateTime.Now, Host = m_Host, UserName = Environment.UserName, ClientHostName = Environment.MachineName, DataVault = dataVault.Name, Comment = comment });
+            Service.DismountDataVault(dataVault.Id, new Data.DataVaultManagementClient.DataVaultManagementClient(m_Host).Audit(comment, dataVault.Name));
         }
     }
 

@@ -179,7 +179,7 @@ namespace Mivotor.Torrerix.Data.DataVaultManagementClient
             }
         }
 
-        private DataVaultAuditTrailEntry Audit(string comment, string dataVault)
+        internal DataVaultAuditTrailEntry Audit(string comment, string dataVault)
         {
             AdminAuditTrailClientInformation client = null;
             if (ServiceLocator.ScopeStatus == ServiceLocatorStatus.Scoped)

@@ -90,7 +90,8 @@ namespace Stubs.DataVaultService
                 XElement element = ToElement(dataVault);
                 element.SetAttributeValue("MountedOn", host);
                 Write(element);
-                Audit(audit, "Create", dataVault.Name);
+                // a version-6 data source is mounted from its own database, which it does not create
+                Audit(audit, dataVault.Type == DataSourceType.Chromeleon6 ? "Mount" : "Create", dataVault.Name);
                 return dataVault;
             }
         }

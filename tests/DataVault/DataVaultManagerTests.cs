@@ -104,7 +104,7 @@ namespace DataVault.Tests
             }
         }
 
-        // J4
+        // J4; the audit of version-6 sources (issue 45)
         [Fact]
         public void AnAccessDatabaseOfVersion6IsMountedAsADataSourceAndListed()
         {
@@ -132,8 +132,14 @@ namespace DataVault.Tests
                     Click(main, "m_ButtonMountChromeleon6");
                     DataVaultManager.PumpUntil(() => DataVaultManager.Vaults(main).Length == 1);
                     Assert.Equal("Cm6Lab", DataVaultManager.Vaults(main).Single().Split('|')[0].Trim());
+                    Select(main, "Cm6Lab");
+                    Click(main, "m_ButtonDismount");
                 });
                 Assert.Equal(new[] { "Cm6Lab | System DB" }, sources);
+                // audited under the logged-on user and the program, as mount and dismount
+                Assert.Equal(new[] { "Mount Cm6Lab admin Data Vault Manager", "Dismount Cm6Lab admin Data Vault Manager" },
+                    new Mivotor.Torrerix.Data.Common.Configuration.DataVaultManagementAuditTrail().GetEntries(System.Net.Dns.GetHostName())
+                        .Select(e => string.Join(" ", e.Operation, e.DataVault, e.UserName, e.Application)));
             }
         }
 
