@@ -1,13 +1,14 @@
 // Stand-in for the user-management (logon) server: users and policies come from the local user list users.xml
-// beside this assembly (read at each request); profile settings are kept per user in files under the local
-// application data folder, and each password logon's session in a file there while it lasts (removed at log-off,
-// and ended with the process that logged on), so that another process can go on in it.
+// beside this assembly, or the one USER_LIST names (read at each request); profile settings are kept per user in
+// files under the local application data folder, and each password logon's session in a file there while it lasts
+// (removed at log-off, and ended with the process that logged on), so that another process can go on in it.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Mivotor.Torrerix.Common.UserManagement.Core;
 using Mivotor.Torrerix.Common.UserManagement.Data;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.Common.UserManagement.Service;
@@ -18,7 +19,7 @@ namespace Stubs.Servers
     {
         public static readonly UserManagementServer Instance = new UserManagementServer();
 
-        private readonly string m_UserListPath = Path.Combine(Path.GetDirectoryName(typeof(UserManagementServer).Assembly.Location), "users.xml");
+        private readonly string m_DefaultUserListPath = Path.Combine(Path.GetDirectoryName(typeof(UserManagementServer).Assembly.Location), "users.xml");
         private readonly string m_ProfileFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ServerStandIns", "Profiles");
         private readonly string m_SessionFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ServerStandIns", "Sessions");
         private readonly HashSet<LogonUserData> m_Logons = new HashSet<LogonUserData>();
@@ -27,9 +28,15 @@ namespace Stubs.Servers
         {
         }
 
+        /// <summary>The list USER_LIST names, else users.xml beside this assembly.</summary>
+        private string UserListPath
+        {
+            get { return Environment.GetEnvironmentVariable("USER_LIST") ?? m_DefaultUserListPath; }
+        }
+
         internal bool IsAvailable
         {
-            get { return File.Exists(m_UserListPath); }
+            get { return File.Exists(UserListPath); }
         }
 
         public bool IsUserModeEnabled
@@ -37,9 +44,24 @@ namespace Stubs.Servers
             get { return IsAvailable && ReadUserList().Elements("User").Any(); }
         }
 
+        /// <summary>
+        /// ClientLockingDuration of the list, and its PrivilegedAction elements: Id (the ID the callers use), Name,
+        /// Comment and Authorization (true when the action needs a comment, a second user's authorization).
+        /// </summary>
         public PolicySettings Policies
         {
-            get { return new PolicySettings(IsAvailable ? (int?)ReadUserList().Attribute("ClientLockingDuration") ?? 0 : 0); }
+            get
+            {
+                XElement list = IsAvailable ? ReadUserList() : new XElement("UserManagement");
+                return new PolicySettings((int?)list.Attribute("ClientLockingDuration") ?? 0)
+                {
+                    PrivilegedActions = list.Elements("PrivilegedAction").Select(action => new PrivilegedAction((string)action.Attribute("Id"), (string)action.Attribute("Name") ?? (string)action.Attribute("Id"))
+                    {
+                        CommentRequired = (bool?)action.Attribute("Comment") ?? false,
+                        AuthorizationRequired = (bool?)action.Attribute("Authorization") ?? false
+                    }).ToList()
+                };
+            }
         }
 
         /// <summary>
@@ -204,9 +226,9 @@ namespace Stubs.Servers
         {
             if (!IsAvailable)
             {
-                throw new LogonException("User management is not available: its user list " + m_UserListPath + " is missing.");
+                throw new LogonException("User management is not available: its user list " + UserListPath + " is missing.");
             }
-            return XDocument.Load(m_UserListPath).Root;
+            return XDocument.Load(UserListPath).Root;
         }
     }
 }

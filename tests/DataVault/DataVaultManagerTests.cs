@@ -213,6 +213,65 @@ namespace DataVault.Tests
             }
         }
 
+        // Issue 45: the actions that the user list names ask for a comment or a second user's authorization
+        [Fact]
+        public void ConfiguredPrivilegedActionsAskForACommentOrASecondUsersAuthorizationAndAuditTheComment()
+        {
+            using (var manager = new DataVaultManager())
+            {
+                Create(manager, "Lab");
+                Create(manager, "QC");
+                string users = Path.Combine(manager.Folder, "users.xml");
+                new XElement("UserManagement",
+                    new XElement("User", new XAttribute("Name", "admin"), new XAttribute("Password", "admin")),
+                    new XElement("User", new XAttribute("Name", "qa"), new XAttribute("Password", "qa-pass")),
+                    new XElement("PrivilegedAction", new XAttribute("Id", "DismountDataVault"), new XAttribute("Comment", true)),
+                    new XElement("PrivilegedAction", new XAttribute("Id", "RenameDataVault"), new XAttribute("Authorization", true))).Save(users);
+                Environment.SetEnvironmentVariable("USER_LIST", users);
+                try
+                {
+                    manager.Run(main =>
+                    {
+                        DataVaultManager.PumpUntil(() => DataVaultManager.Vaults(main).Length == 2);
+                        Action<Form, string, string, string> confirm = (dialog, comment, user, password) =>
+                        {
+                            DataVaultManager.Find<TextBox>(dialog, "m_Comment").Text = comment;
+                            DataVaultManager.Find<TextBox>(dialog, "m_UserName").Text = user;
+                            DataVaultManager.Find<TextBox>(dialog, "m_Password").Text = password;
+                            DataVaultManager.Find<Button>(dialog, "m_ButtonOk").PerformClick();
+                        };
+                        manager.WhenShown("AuthorizationCommentDialog", dialog =>
+                        {
+                            Assert.False(DataVaultManager.Find<TextBox>(dialog, "m_UserName").Visible);
+                            confirm(dialog, " ", null, "admin");
+                            confirm(dialog, "study closed", null, "admin");
+                        });
+                        Select(main, "QC");
+                        Click(main, "m_ButtonDismount");
+                        manager.WhenShown("AuthorizationCommentDialog", dialog =>
+                        {
+                            confirm(dialog, "typo", "admin", "admin");
+                            confirm(dialog, "typo", "qa", "wrong");
+                            confirm(dialog, "typo", "qa", "qa-pass");
+                        });
+                        ListView list = DataVaultManager.Field<ListView>(main, "m_ListViewDataVaults");
+                        main.GetType().GetMethod("OnFinishedLabelEditing", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(main, new object[] { list, new LabelEditEventArgs(list.Items.Cast<ListViewItem>().Single(item => item.Text == "Lab").Index, "Lab 2") });
+                        DataVaultManager.PumpUntil(() => DataVaultManager.Vaults(main).Any(v => v.StartsWith("Lab 2")));
+                        Assert.Equal(new[] { "Lab 2" }, DataVaultManager.Vaults(main).Select(v => v.Split('|')[0].Trim()));
+                    });
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("USER_LIST", null);
+                }
+                Assert.Equal(new[] { "A comment is required.", "The action must be authorized by another user.", "The user name or the password is wrong." }, manager.Messages);
+                Assert.Equal(new[] { "Dismount QC admin study closed", "Rename to Lab 2 Lab admin typo" },
+                    new Mivotor.Torrerix.Data.Common.Configuration.DataVaultManagementAuditTrail().GetEntries(System.Net.Dns.GetHostName())
+                        .Skip(2).Select(e => string.Join(" ", e.Operation, e.DataVault, e.UserName, e.Comment)));
+            }
+        }
+
         // J6. Mono has no service control manager, so the Upgrade button's stop of the instrument controller
         // service fails (System.ServiceProcess is not implemented); the upgrade behind it runs here.
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Mivotor.Torrerix.Common.UserManagement.Logon;
 
 namespace Mivotor.Torrerix.Common.UserManagement.Core
 {
@@ -44,6 +45,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Core
     /// <summary>
     /// An action the user management may ask a user to confirm with a comment (and password).
     /// </summary>
+    [Serializable]
     public sealed class PrivilegedAction
     {
         public PrivilegedAction(string id, string name)
@@ -55,16 +57,20 @@ namespace Mivotor.Torrerix.Common.UserManagement.Core
         public string Id { get; private set; }
 
         public string Name { get; private set; }
+
+        /// <summary>The user must give a comment.</summary>
+        public bool CommentRequired { get; set; }
+
+        /// <summary>A second user must authorize the action with name and password.</summary>
+        public bool AuthorizationRequired { get; set; }
     }
 
     /// <summary>
-    /// The privileged actions by their IDs. Only those the user management configures as privileged are asked
-    /// for; the user-management server here configures none.
+    /// The privileged actions by their IDs. Only those the user management configures as privileged (its
+    /// policies) are asked for.
     /// </summary>
     public static class PrivilegedActions
     {
-        private static readonly List<PrivilegedAction> s_Configured = new List<PrivilegedAction>();
-
         public static class DataVault
         {
             public const string Create = "CreateDataVault";
@@ -82,7 +88,7 @@ namespace Mivotor.Torrerix.Common.UserManagement.Core
         public static IList<PrivilegedAction> GetById(IEnumerable<string> ids)
         {
             var wanted = new HashSet<string>(ids ?? Enumerable.Empty<string>(), StringComparer.OrdinalIgnoreCase);
-            return s_Configured.Where(action => wanted.Contains(action.Id)).ToList();
+            return LogonData.Policies.PrivilegedActions.Where(action => wanted.Contains(action.Id)).ToList();
         }
     }
 }

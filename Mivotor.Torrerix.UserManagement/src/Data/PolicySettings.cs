@@ -22,5 +22,10 @@ namespace Mivotor.Torrerix.Common.UserManagement.Data
         /// Minutes of inactivity after which a console closes itself; 0: never.
         /// </summary>
         public int ConsoleClosingDuration { get; set; }
+
+        /// <summary>
+        /// The privileged actions that ask for a comment or a second user's authorization.
+        /// </summary>
+        public System.Collections.Generic.IList<Core.PrivilegedAction> PrivilegedActions { get; set; } = new System.Collections.Generic.List<Core.PrivilegedAction>();
     }
 }

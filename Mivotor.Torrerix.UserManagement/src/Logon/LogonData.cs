@@ -156,6 +156,14 @@ namespace Mivotor.Torrerix.Common.UserManagement.Logon
             return logon != null && RequiredService.CheckPassword(logon.User.Name, password);
         }
 
+        /// <summary>
+        /// True when <paramref name="password"/> is the password of <paramref name="userName"/>.
+        /// </summary>
+        internal static bool CheckPassword(string userName, string password)
+        {
+            return RequiredService.CheckPassword(userName, password);
+        }
+
         public static void DoLogoff()
         {
             DoLogoff(null);
