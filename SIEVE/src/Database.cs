@@ -77,7 +77,12 @@ namespace DBAccess
             "CREATE TABLE RawMeat (FileName TEXT, SWVersion TEXT, Instrument TEXT, Resolution TEXT, FirstScan INT, LastScan INT, " +
                 "TStart FLOAT, TStop FLOAT, FullScans INT, MS2Scans INT, AvgIntensity FLOAT, Charges TEXT, FullScanSpacing FLOAT, " +
                 "MS1FTMSInjection FLOAT, MSnFTMSInjection FLOAT, MS1ITMSInjection FLOAT, MSnITMSInjection FLOAT, InstMethod TEXT)",
-            "CREATE TABLE Frames (FrameID INTEGER PRIMARY KEY, MZ FLOAT, RTStart FLOAT, RTStop FLOAT, Ratio FLOAT, PValue FLOAT)",
+            "CREATE TABLE Alignment (RawID INT, Name TEXT, Shift FLOAT, Correlation FLOAT)",
+            "CREATE TABLE Frames (FrameID INTEGER PRIMARY KEY, MZ FLOAT, MZStart FLOAT, MZStop FLOAT, RTStart FLOAT, RTStop FLOAT, Ratio FLOAT, PValue FLOAT, " +
+                "RatioZ FLOAT, AvgIntensity FLOAT, CV FLOAT, PC1 FLOAT, ROC FLOAT, Target INT, PerfectPair INT, Cluster INT, Formula TEXT)",
+            "CREATE TABLE FrameIntensities (FrameID INT, RawID INT, Intensity FLOAT)",
+            "CREATE TABLE Identifications (FrameID INT, Source TEXT, Row INT, Name TEXT, MZ FLOAT, RT FLOAT)",
+            "CREATE TABLE FrameFilters (Name TEXT PRIMARY KEY, Value FLOAT)",
             "CREATE TABLE ImportedResults (Source TEXT, Row INT, Line TEXT)",
         };
 
@@ -142,15 +147,18 @@ namespace DBAccess
         public void addExperiment(Experiment config)
         {
             addExperiment(config.Name + ".xml", config.Name, config.toXML());
-            int index = 0;
-            foreach (Rawfile raw in config.Rawfiles)
-                AddRawFile(index++, raw.Name, raw.Color.ToString(), raw.Condition, raw.Subject, raw.TrendPoint, raw.Replicate.ToString());
         }
 
+        /// <summary>Stores the experiment's XML as its parameters, and its raw files (a template's too).</summary>
         public void addExperiment(string fileName, string name, string xml)
         {
             Command("INSERT INTO Experiment (FileName, Name, XML) VALUES (?, ?, ?)", fileName, name, xml).ExecuteNonQuery();
             setSIEVEParameters(xml);
+            Experiment config = new Experiment();
+            config.loadFromXml(xml);
+            int index = 0;
+            foreach (Rawfile raw in config.Rawfiles)
+                AddRawFile(index++, raw.Name, raw.Color.ToString(), raw.Condition, raw.Subject, raw.TrendPoint, raw.Replicate.ToString());
         }
 
         /// <summary>The experiment's id; -1 when none is stored.</summary>
@@ -214,11 +222,45 @@ namespace DBAccess
                 ms1FTMS, msnFTMS, ms1ITMS, msnITMS, instMethod).ExecuteNonQuery();
         }
 
-        /// <summary>Rebuilds the table of frames that pass the filters (all frames until a filter is set).</summary>
+        /// <summary>The frame filters (table FrameFilters) and the condition each puts on a frame.</summary>
+        public static readonly string[][] FrameFilters =
+        {
+            new[] { "MaxPValue", "PValue <= ?" },
+            new[] { "MinFoldChange", "(Ratio >= ? OR Ratio * ? <= 1)" },
+            new[] { "MinAvgIntensity", "AvgIntensity >= ?" },
+            new[] { "MaxCV", "CV <= ?" },
+        };
+
+        public void setFrameFilter(string name, double? value)
+        {
+            Command("DELETE FROM FrameFilters WHERE Name = ?", name).ExecuteNonQuery();
+            if (value.HasValue)
+                Command("INSERT INTO FrameFilters (Name, Value) VALUES (?, ?)", name, value.Value).ExecuteNonQuery();
+        }
+
+        /// <summary>Rebuilds the table of frames that pass the filters set (all frames until a filter is set).</summary>
         public void createFilteredFrames()
         {
             Command("DROP TABLE IF EXISTS FilteredFrames").ExecuteNonQuery();
-            Command("CREATE TABLE FilteredFrames AS SELECT * FROM Frames").ExecuteNonQuery();
+            Command("CREATE TABLE FilteredFrames AS SELECT * FROM Frames WHERE 0").ExecuteNonQuery();
+            string where = "1";
+            System.Collections.Generic.List<object> values = new System.Collections.Generic.List<object>();
+            using (DbDataReader reader = Command("SELECT Name, Value FROM FrameFilters").ExecuteReader())
+                while (reader.Read())
+                    foreach (string[] filter in FrameFilters)
+                        if (filter[0] == reader.GetString(0))
+                        {
+                            where += " AND " + filter[1];
+                            foreach (char c in filter[1])
+                                if (c == '?')
+                                    values.Add(Convert.ToDouble(reader.GetValue(1)));
+                        }
+            Command("INSERT INTO FilteredFrames SELECT * FROM Frames WHERE " + where, values.ToArray()).ExecuteNonQuery();
+        }
+
+        public void deleteImportedResults(string source)
+        {
+            Command("DELETE FROM ImportedResults WHERE Source = ?", source).ExecuteNonQuery();
         }
 
         public void importResult(string source, int row, string line)

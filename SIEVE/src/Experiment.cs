@@ -38,6 +38,18 @@ namespace SIEVE.Commons
         public ExpTarget ExperimentTarget { get; set; }
         [Category("4. Global Identification Parameters")]
         public SearchType SearchSource { get; set; }
+        [Category("1. Alignment Parameters"), Description("The largest retention-time shift (minutes) alignment looks for.")]
+        public double MaxRTShift { get; set; } = 2.0;
+        [Category("2. Frame Parameters"), Description("The frame's m/z width (ppm) on each side of its m/z.")]
+        public double FrameMZWidth { get; set; } = 10;
+        [Category("2. Frame Parameters"), Description("The frame's retention-time width (minutes).")]
+        public double FrameRTWidth { get; set; } = 1.0;
+        [Category("4. Global Identification Parameters"), Description("A search report (tab-separated, header line) that Identify imports.")]
+        public string SearchReport { get; set; }
+        [Category("4. Global Identification Parameters"), Description("m/z tolerance (ppm) between a search result and a frame.")]
+        public double IDMassTolerance { get; set; } = 10;
+        [Category("4. Global Identification Parameters"), Description("Retention-time tolerance (minutes) around a frame's window.")]
+        public double IDTimeTolerance { get; set; } = 0.5;
         [Category("2. Frame Parameters")]
         public string FrameSeedFile { get; set; }
         [Category("2. Frame Parameters")]
@@ -70,6 +82,12 @@ namespace SIEVE.Commons
             SearchSource = Parse(root, "SearchSource", SearchSource);
             FrameSeedFile = (string)root.Attribute("FrameSeedFile");
             PerfectPair = (string)root.Attribute("PerfectPair");
+            SearchReport = (string)root.Attribute("SearchReport");
+            MaxRTShift = Number(root, "MaxRTShift", MaxRTShift);
+            FrameMZWidth = Number(root, "FrameMZWidth", FrameMZWidth);
+            FrameRTWidth = Number(root, "FrameRTWidth", FrameRTWidth);
+            IDMassTolerance = Number(root, "IDMassTolerance", IDMassTolerance);
+            IDTimeTolerance = Number(root, "IDTimeTolerance", IDTimeTolerance);
             Rawfiles.Clear();
             foreach (XElement r in root.Elements("Rawfile"))
             {
@@ -98,6 +116,9 @@ namespace SIEVE.Commons
                 new XAttribute("SearchSource", SearchSource));
             if (FrameSeedFile != null) root.Add(new XAttribute("FrameSeedFile", FrameSeedFile));
             if (PerfectPair != null) root.Add(new XAttribute("PerfectPair", PerfectPair));
+            if (SearchReport != null) root.Add(new XAttribute("SearchReport", SearchReport));
+            root.Add(new XAttribute("MaxRTShift", MaxRTShift), new XAttribute("FrameMZWidth", FrameMZWidth), new XAttribute("FrameRTWidth", FrameRTWidth),
+                new XAttribute("IDMassTolerance", IDMassTolerance), new XAttribute("IDTimeTolerance", IDTimeTolerance));
             foreach (Rawfile r in Rawfiles)
                 root.Add(new XElement("Rawfile", new XAttribute("ID", r.ID), new XAttribute("Name", r.Name ?? string.Empty),
                     new XAttribute("Path", r.Path ?? string.Empty), new XAttribute("Condition", r.Condition ?? string.Empty),
@@ -106,6 +127,12 @@ namespace SIEVE.Commons
             foreach (KeyValuePair<string, string> p in m_properties.OrderBy(p => p.Key))
                 root.Add(new XElement("Property", new XAttribute("Key", p.Key), new XAttribute("Value", p.Value ?? string.Empty)));
             return root.ToString();
+        }
+
+        private static double Number(XElement root, string name, double fallback)
+        {
+            string text = (string)root.Attribute(name);
+            return text == null ? fallback : double.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static T Parse<T>(XElement root, string name, T fallback) where T : struct

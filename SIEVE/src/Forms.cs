@@ -5,6 +5,7 @@ using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AlgorithmsLayer;
 using DBAccess;
 using Fiona.Commons;
 using Fiona.CoreEngine;
@@ -28,10 +29,37 @@ namespace SIEVE.ControlLibrary
 
 namespace Fiona.CoreEngine
 {
-    /// <summary>What the wizard found out about one raw file (the vendor's raw format is not read here: only the file).</summary>
+    /// <summary>
+    /// What the wizard finds out about one raw file, read through the mass-spectrometry engine's stand-in
+    /// (stubs/MassAnalyzerNative, text scans): instrument, scan numbers, time range, full and MS2 scan counts, the
+    /// full scans' average total intensity, the charges of their base peaks (from the isotope spacing) and
+    /// the average time (minutes) between full scans. A file that is not there is left for the validator.
+    /// </summary>
     public class RawFileAnalyzer
     {
-        public RawFileAnalyzer(string fileName) { FileName = fileName; }
+        public RawFileAnalyzer(string fileName)
+        {
+            FileName = fileName;
+            string path = DatabaseAccessWrapper.LocalPath(fileName);
+            if (!File.Exists(path))
+                return;
+            ScanFile raw = ScanFile.Read(path);
+            Instrument = raw.Instrument;
+            if (raw.Scans.Count == 0)
+                return;
+            List<RawScan> full = raw.MsScans;
+            FirstScan = raw.Scans.Min(s => s.Number);
+            LastScan = raw.Scans.Max(s => s.Number);
+            TStart = raw.Scans[0].Time;
+            TStop = raw.Scans[raw.Scans.Count - 1].Time;
+            FullScans = full.Count;
+            MS2Scans = raw.Scans.Count - full.Count;
+            AvgIntensity = full.Count == 0 ? 0 : full.Average(s => s.Tic);
+            FullScanSpacing = full.Count > 1 ? (full[full.Count - 1].Time - full[0].Time) / (full.Count - 1) : 0;
+            Charges = string.Join(" ", full.Where(s => s.BasePeakIndex >= 0).Select(s =>
+                Enumerable.Range(1, 4).FirstOrDefault(z => s.IntensityAt(s.Masses[s.BasePeakIndex] + 1.00336 / z, 0.01) > 0))
+                .Where(z => z > 0).GroupBy(z => z).OrderBy(g => g.Key).Select(g => g.Key + "+:" + g.Count()));
+        }
 
         public string FileName { get; private set; }
         public string SWVersion { get; set; } = string.Empty;
@@ -101,6 +129,20 @@ namespace SIEVE.ControlLibrary
             m_text.Text = File.Exists(SettingsFile) ? File.ReadAllText(SettingsFile) : "C 0 50\r\nH 0 100\r\nN 0 10\r\nO 0 20";
         }
 
+        /// <summary>The element ranges of the settings: symbol, least and most count.</summary>
+        public Dictionary<string, int[]> Ranges()
+        {
+            Dictionary<string, int[]> ranges = new Dictionary<string, int[]>();
+            foreach (string line in m_text.Lines)
+            {
+                string[] f = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                int min, max;
+                if (f.Length == 3 && int.TryParse(f[1], out min) && int.TryParse(f[2], out max))
+                    ranges[f[0]] = new[] { min, max };
+            }
+            return ranges;
+        }
+
         public void SaveSettings()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
@@ -145,22 +187,34 @@ namespace DBAccess
 
         public void Import(string file)
         {
-            string[] lines = File.ReadAllLines(file);
-            if (lines.Length < 2)
-                throw new InvalidDataException("The search report \"" + file + "\" holds no results.");
+            int imported, results, matched, frames;
             using (DbConnection conn = CreateDB.OpenDB(m_database))
             {
                 if (conn == null)
                     throw new InvalidOperationException("Unable to connect to database \"" + m_database + "\"");
-                PopulateFrame pf = new PopulateFrame(conn);
-                pf.BeginTransaction();
-                for (int i = 1; i < lines.Length; i++)
-                    pf.importResult(Path.GetFileName(file), i, lines[i]);
-                pf.CommitTransaction();
+                imported = Import(conn, file);
+                Experiment config = new Experiment();
+                config.loadFromXml(new PopulateFrame(conn).getSIEVEParameters());
+                matched = SIEVE.Data.Identifier.Match(conn, config, out results, out frames);
             }
-            m_log = "<!DOCTYPE html><html><body><em>Search Import</em><br>" + (lines.Length - 1) + " result(s) from " +
-                Path.GetFileName(file) + "</body></html>";
+            m_log = "<!DOCTYPE html><html><body><em>Search Import</em><br>" + imported + " result(s) from " +
+                Path.GetFileName(file) + ", " + matched + " matched to " + frames + " frame(s)</body></html>";
             Completed = true;
+        }
+
+        /// <summary>Stores a search report's lines (the header as row 0) in ImportedResults, replacing an earlier import of it.</summary>
+        public static int Import(DbConnection conn, string file)
+        {
+            string[] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).ToArray();
+            if (lines.Length < 2)
+                throw new InvalidDataException("The search report \"" + file + "\" holds no results.");
+            PopulateFrame pf = new PopulateFrame(conn);
+            pf.BeginTransaction();
+            pf.deleteImportedResults(Path.GetFileName(file));
+            for (int i = 0; i < lines.Length; i++)
+                pf.importResult(Path.GetFileName(file), i, lines[i]);
+            pf.CommitTransaction();
+            return lines.Length - 1;
         }
     }
 }

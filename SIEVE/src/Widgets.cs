@@ -3,13 +3,16 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data.Common;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Collections.Generic;
 using DBAccess;
 using Fiona.Commons;
 using SIEVE.Commons;
+using SIEVE.Data;
 
 namespace SIEVE.Commons
 {
@@ -115,7 +118,10 @@ namespace SIEVE.Commons
 
 namespace SIEVE.ControlLibrary
 {
-    /// <summary>Aligns the raw files in time against the first (the reference).</summary>
+    /// <summary>
+    /// Aligns the raw files in time against the first (the reference): each file's shift is the lag at which its
+    /// base-peak chromatogram correlates best with the reference's (table Alignment).
+    /// </summary>
     public class AlignControl : ControlWidget
     {
         protected override string StepName { get { return "TimeAlign"; } }
@@ -123,27 +129,59 @@ namespace SIEVE.ControlLibrary
         protected override string Process(PopulateFrame pf)
         {
             base.Process(pf);
-            return SIEVE.Data.Alignment.AlignmentReport.Html(Configuration);
+            List<RawData> files = RawData.Load(Configuration, null);
+            using (DbTransaction tx = DBConnection.BeginTransaction())
+            {
+                Sql.Exec(DBConnection, tx, "DELETE FROM Alignment");
+                foreach (RawData file in files)
+                {
+                    double correlation = 1;
+                    file.Shift = file == files[0] ? 0 : Aligner.Shift(files[0], file, Configuration.MaxRTShift, out correlation);
+                    Sql.Exec(DBConnection, tx, "INSERT INTO Alignment (RawID, Name, Shift, Correlation) VALUES (?, ?, ?, ?)",
+                        file.RawID, file.Raw.Name, file.Shift, Sql.Value(correlation));
+                }
+                tx.Commit();
+            }
+            return SIEVE.Data.Alignment.AlignmentReport.Html(DBConnection);
         }
     }
 
-    /// <summary>Builds the frames (m/z and retention-time windows) of the aligned files.</summary>
+    /// <summary>Builds the frames (m/z and retention-time windows) of the aligned files, with ratios and p-values.</summary>
     public class FrameControl : ControlWidget
     {
         protected override string StepName { get { return "Frame"; } }
 
         protected override string Process(PopulateFrame pf)
         {
-            string report = base.Process(pf);
+            base.Process(pf);
+            List<RawData> files = RawData.Load(Configuration, DBConnection);
+            List<Frame> frames = Framer.Build(files, Configuration);
+            Framer.Save(DBConnection, frames);
             pf.createFilteredFrames();
-            return report;
+            string[] conditions = files.Select(f => f.Condition).Distinct().ToArray();
+            return "<html><em>Frame</em><br>" + frames.Count + " frame(s) in " + files.Count + " raw file(s)" +
+                (conditions.Length > 1 ? "; ratio " + conditions[1] + "/" + conditions[0] + ", " +
+                frames.Count(f => f.PValue < 0.05) + " frame(s) with p-value below 0.05" : string.Empty) + "</html>";
         }
     }
 
-    /// <summary>Identifies the frames through the experiment's search source.</summary>
+    /// <summary>
+    /// Identifies the frames: the experiment's search report (if it names one) is imported, and the imported
+    /// results are matched to the frames by m/z and retention time.
+    /// </summary>
     public class SearchControl : ControlWidget
     {
         protected override string StepName { get { return "Search"; } }
+
+        protected override string Process(PopulateFrame pf)
+        {
+            base.Process(pf);
+            if (!string.IsNullOrEmpty(Configuration.SearchReport))
+                DBAccess.FormPDImport.Import(DBConnection, DatabaseAccessWrapper.LocalPath(Configuration.SearchReport));
+            int results, frames;
+            int matched = Identifier.Match(DBConnection, Configuration, out results, out frames);
+            return "<html><em>Identify</em><br>" + matched + " of " + results + " search result(s) matched to " + frames + " frame(s)</html>";
+        }
     }
 
     /// <summary>Component extraction or analysis for the component-extraction algorithm.</summary>
@@ -296,30 +334,62 @@ namespace SIEVE.ControlLibrary
     public class PathwayView : ExperimentView { }
     public class SIEVEStatusBar : ExperimentView { }
 
-    /// <summary>The frame filter panel: applying it tells the window the experiment's filters changed.</summary>
+    /// <summary>
+    /// The frame filter panel: one row a filter (largest p-value, least fold change, least average intensity,
+    /// largest CV); applying it stores the filters set, rebuilds FilteredFrames and tells the window.
+    /// </summary>
     public class FrameFilter : ExperimentView, IFilterSource
     {
         private Experiment m_config;
+        private DbConnection m_conn;
+        private readonly DataGridView m_filters = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
 
         public event EventHandler<SIEVEEventObj> FilterEvent;
 
         public FrameFilter()
         {
+            m_filters.Columns.Add("Filter", "Filter");
+            m_filters.Columns.Add("Value", "Value");
+            m_filters.Columns[0].ReadOnly = true;
+            foreach (string[] filter in PopulateFrame.FrameFilters)
+                m_filters.Rows.Add(filter[0], string.Empty);
             Button apply = new Button { Text = "Apply filter", Dock = DockStyle.Bottom };
             apply.Click += (s, e) => Apply();
+            Controls.Add(m_filters);
             Controls.Add(apply);
+        }
+
+        /// <summary>Sets a filter's value (null clears it) as a user types it in the panel.</summary>
+        public void SetFilter(string name, double? value)
+        {
+            foreach (DataGridViewRow row in m_filters.Rows)
+                if ((string)row.Cells[0].Value == name)
+                    row.Cells[1].Value = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
         }
 
         public override void HandleOpenEvent(object sender, SIEVEEventObj e)
         {
             base.HandleOpenEvent(sender, e);
             m_config = e.Config;
+            m_conn = e.SQLConn;
         }
 
         public void Apply()
         {
-            if (m_config != null)
-                FilterEvent?.Invoke(this, new SIEVEEventObj(SIEVEEventObj.EvtType.EVT_STATSUPDATED) { Config = m_config });
+            if (m_config == null)
+                return;
+            if (m_conn != null)
+            {
+                PopulateFrame pf = new PopulateFrame(m_conn);
+                foreach (DataGridViewRow row in m_filters.Rows)
+                {
+                    double value;
+                    pf.setFrameFilter((string)row.Cells[0].Value, double.TryParse(Convert.ToString(row.Cells[1].Value), NumberStyles.Float,
+                        CultureInfo.InvariantCulture, out value) ? value : (double?)null);
+                }
+                pf.createFilteredFrames();
+            }
+            FilterEvent?.Invoke(this, new SIEVEEventObj(SIEVEEventObj.EvtType.EVT_STATSUPDATED) { Config = m_config, SQLConn = m_conn });
         }
     }
 
