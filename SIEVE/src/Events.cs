@@ -53,6 +53,12 @@ namespace Fiona.Commons
         event EventHandler<SIEVEEventObj> FilterEvent;
     }
 
+    /// <summary>Raises the frame event when a frame is selected (its FrameID).</summary>
+    public interface IFrameSource
+    {
+        event EventHandler<SIEVEEventObj> FrameEvent;
+    }
+
     /// <summary>Takes filter events and frame selections.</summary>
     public interface IFilterSink
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Data;
 using System.Data.Common;
 using System.Drawing;
 using System.Globalization;
@@ -312,9 +313,11 @@ namespace SIEVE.ControlLibrary
     /// <summary>A view of the open experiment: its name and which steps are done.</summary>
     public class ExperimentView : UserControl, IComponentSink
     {
-        private readonly Label m_text = new Label { Dock = DockStyle.Fill };
+        private readonly Label m_text = new Label { Dock = DockStyle.Top, Height = 40 };
 
         public ExperimentView() { Controls.Add(m_text); }
+
+        public override string Text { get { return m_text.Text; } set { m_text.Text = value; } }
 
         public virtual void HandleOpenEvent(object sender, SIEVEEventObj e)
         {
@@ -325,14 +328,226 @@ namespace SIEVE.ControlLibrary
         public virtual void HandleCloseEvent(object sender, SIEVEEventObj e) { m_text.Text = string.Empty; }
     }
 
-    public class Basepeaks : ExperimentView { }
-    public class RICView : ExperimentView { }
-    public class ScatterPlotFrameSelector : ExperimentView { }
-    public class Identification : ExperimentView { }
+    /// <summary>One line (or set of points) of a plot: a name and its x and y values.</summary>
+    public class PlotSeries
+    {
+        public string Name;
+        public double[] X, Y;
+    }
+
+    /// <summary>A view that plots series as lines, or as points, scaled to its area.</summary>
+    public class PlotView : ExperimentView
+    {
+        private static readonly Color[] Colors = { Color.Blue, Color.Red, Color.Green, Color.Orange, Color.Purple, Color.Brown };
+
+        public PlotView()
+        {
+            DoubleBuffered = true;
+            ResizeRedraw = true;
+        }
+
+        public List<PlotSeries> Series { get; } = new List<PlotSeries>();
+        protected bool Points { get; set; }
+        protected int Selected { get; set; } = -1;
+
+        public void SetSeries(IEnumerable<PlotSeries> series)
+        {
+            Series.Clear();
+            Series.AddRange(series);
+            Invalidate();
+        }
+
+        private Rectangle Area { get { return new Rectangle(40, 45, Math.Max(1, Width - 50), Math.Max(1, Height - 65)); } }
+
+        /// <summary>The pixel of a value of the plot.</summary>
+        public Point ToPixel(double x, double y)
+        {
+            double[] xs = Series.SelectMany(s => s.X).Where(v => !double.IsNaN(v) && !double.IsInfinity(v)).DefaultIfEmpty(0).ToArray();
+            double[] ys = Series.SelectMany(s => s.Y).Where(v => !double.IsNaN(v) && !double.IsInfinity(v)).DefaultIfEmpty(0).ToArray();
+            double x0 = xs.Min(), x1 = Math.Max(xs.Max(), x0 + 1e-9), y0 = Math.Min(0, ys.Min()), y1 = Math.Max(ys.Max(), y0 + 1e-9);
+            Rectangle a = Area;
+            return new Point(a.Left + (int)((x - x0) / (x1 - x0) * a.Width), a.Bottom - (int)((y - y0) / (y1 - y0) * a.Height));
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            e.Graphics.DrawRectangle(Pens.Gray, Area);
+            for (int s = 0; s < Series.Count; s++)
+                using (Pen pen = new Pen(Colors[s % Colors.Length]))
+                {
+                    Point[] pixels = Series[s].X.Select((x, i) => ToPixel(x, Series[s].Y[i])).ToArray();
+                    if (Points)
+                        for (int i = 0; i < pixels.Length; i++)
+                            e.Graphics.FillEllipse(i == Selected ? Brushes.Red : Brushes.Blue, pixels[i].X - 3, pixels[i].Y - 3, 6, 6);
+                    else if (pixels.Length > 1)
+                        e.Graphics.DrawLines(pen, pixels);
+                    e.Graphics.DrawString(Series[s].Name, Font, Brushes.Black, Area.Right - 120, Area.Top + 12 * s);
+                }
+        }
+    }
+
+    /// <summary>The raw files' base-peak chromatograms on the aligned time scale, once the experiment is aligned.</summary>
+    public class Basepeaks : PlotView
+    {
+        public override void HandleOpenEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleOpenEvent(sender, e);
+            if (!e.IsAligned || e.Config == null || e.SQLConn == null)
+                return;
+            try
+            {
+                SetSeries(RawData.Load(e.Config, e.SQLConn).Select(f =>
+                {
+                    double[][] bpc = f.BasePeak();
+                    return new PlotSeries { Name = f.Raw.Name, X = bpc[0].Select(t => t - f.Shift).ToArray(), Y = bpc[1] };
+                }));
+            }
+            catch (Exception ex)
+            {
+                Text = ex.Message;
+            }
+        }
+
+        public override void HandleCloseEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleCloseEvent(sender, e);
+            SetSeries(new PlotSeries[0]);
+        }
+    }
+
+    /// <summary>A view that follows the frame selected in the frame plot.</summary>
+    public class FrameView : PlotView, IFilterSink
+    {
+        protected Experiment Config { get; private set; }
+        protected DbConnection Connection { get; private set; }
+
+        public override void HandleOpenEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleOpenEvent(sender, e);
+            Config = e.Config;
+            Connection = e.SQLConn;
+        }
+
+        public override void HandleCloseEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleCloseEvent(sender, e);
+            Connection = null;
+            SetSeries(new PlotSeries[0]);
+        }
+
+        public void HandleFilterEvent(object sender, SIEVEEventObj e) { }
+
+        public virtual void HandleFrameEvent(object sender, SIEVEEventObj e) { }
+    }
+
+    /// <summary>The selected frame's ion chromatogram (its m/z window) in each raw file, around its time window.</summary>
+    public class RICView : FrameView
+    {
+        public override void HandleFrameEvent(object sender, SIEVEEventObj e)
+        {
+            if (Connection == null)
+                return;
+            DataRow frame = Sql.Query(Connection, "SELECT MZStart, MZStop, RTStart, RTStop, MZ FROM Frames WHERE FrameID = ?", e.FrameID).Rows.Cast<DataRow>().FirstOrDefault();
+            if (frame == null)
+                return;
+            double start = Sql.Number(frame[2]), stop = Sql.Number(frame[3]), width = stop - start;
+            Text = string.Format(CultureInfo.InvariantCulture, "Frame {0}: m/z {1:0.0000}, {2:0.00}-{3:0.00} min", e.FrameID, Sql.Number(frame[4]), start, stop);
+            SetSeries(RawData.Load(Config, Connection).Select(f =>
+            {
+                double[][] ric = f.IonChromatogram(Sql.Number(frame[0]), Sql.Number(frame[1]));
+                int[] keep = Enumerable.Range(0, ric[0].Length).Where(i => ric[0][i] >= start - width && ric[0][i] <= stop + width).ToArray();
+                return new PlotSeries { Name = f.Raw.Name, X = keep.Select(i => ric[0][i]).ToArray(), Y = keep.Select(i => ric[1][i]).ToArray() };
+            }));
+        }
+    }
+
+    /// <summary>The filtered frames plotted by log2 ratio and -log10 p-value; a click selects the nearest frame.</summary>
+    public class ScatterPlotFrameSelector : FrameView, IFrameSource
+    {
+        public ScatterPlotFrameSelector() { Points = true; }
+
+        public event EventHandler<SIEVEEventObj> FrameEvent;
+
+        public int[] FrameIDs { get; private set; } = new int[0];
+
+        public int SelectedFrameID { get { return Selected < 0 ? -1 : FrameIDs[Selected]; } }
+
+        public override void HandleOpenEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleOpenEvent(sender, e);
+            if (!e.IsFramed || e.SQLConn == null)
+                return;
+            DataRow[] rows = Sql.Query(e.SQLConn, "SELECT FrameID, Ratio, PValue FROM FilteredFrames WHERE Ratio > 0 AND PValue > 0 ORDER BY FrameID").Rows.Cast<DataRow>().ToArray();
+            FrameIDs = rows.Select(r => Convert.ToInt32(r[0])).ToArray();
+            Selected = -1;
+            SetSeries(new[] { new PlotSeries { Name = "log2 ratio / -log10 p", X = rows.Select(r => Math.Log(Sql.Number(r[1]), 2)).ToArray(),
+                Y = rows.Select(r => -Math.Log10(Sql.Number(r[2]))).ToArray() } });
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (Series.Count == 0 || FrameIDs.Length == 0)
+                return;
+            PlotSeries points = Series[0];
+            Selected = Enumerable.Range(0, FrameIDs.Length).OrderBy(i =>
+            {
+                Point p = ToPixel(points.X[i], points.Y[i]);
+                return (p.X - e.X) * (p.X - e.X) + (p.Y - e.Y) * (p.Y - e.Y);
+            }).First();
+            Invalidate();
+            FrameEvent?.Invoke(this, new SIEVEEventObj(SIEVEEventObj.EvtType.EVT_STATSUPDATED) { Config = Config, SQLConn = Connection, FrameID = SelectedFrameID });
+        }
+    }
+
+    /// <summary>The selected frame's identifications: name, m/z and time of each matched search result.</summary>
+    public class Identification : FrameView
+    {
+        private readonly ListBox m_list = new ListBox { Dock = DockStyle.Fill };
+
+        public Identification()
+        {
+            Controls.Add(m_list);
+            m_list.BringToFront();
+        }
+
+        public string[] Rows { get { return m_list.Items.Cast<string>().ToArray(); } }
+
+        public override void HandleFrameEvent(object sender, SIEVEEventObj e)
+        {
+            if (Connection == null)
+                return;
+            m_list.Items.Clear();
+            foreach (DataRow r in Sql.Query(Connection, "SELECT Name, MZ, RT, Source FROM Identifications WHERE FrameID = ? ORDER BY Name", e.FrameID).Rows)
+                m_list.Items.Add(string.Format(CultureInfo.InvariantCulture, "{0}\tm/z {1:0.0000}\t{2:0.00} min\t{3}", r[0], Sql.Number(r[1]), Sql.Number(r[2]), r[3]));
+            Text = "Frame " + e.FrameID + ": " + m_list.Items.Count + " identification(s)";
+        }
+    }
+
     public class ChemSpiderResults : ExperimentView { }
     public class MZLookupResults : ExperimentView { }
     public class PathwayView : ExperimentView { }
-    public class SIEVEStatusBar : ExperimentView { }
+
+    /// <summary>The experiment's state: its raw files, the steps done, frames, filtered frames and identified frames.</summary>
+    public class SIEVEStatusBar : ExperimentView
+    {
+        public override void HandleOpenEvent(object sender, SIEVEEventObj e)
+        {
+            base.HandleOpenEvent(sender, e);
+            if (e.Config == null || e.SQLConn == null)
+                return;
+            string text = e.Config.Name + ": " + e.Config.Rawfiles.Count + " raw file(s)";
+            if (e.IsAligned)
+                text += ", aligned";
+            if (e.IsFramed)
+                text += ", " + Sql.Query(e.SQLConn, "SELECT COUNT(*) FROM Frames").Rows[0][0] + " frame(s), " +
+                    Sql.Query(e.SQLConn, "SELECT COUNT(*) FROM FilteredFrames").Rows[0][0] + " filtered";
+            if (e.IsSearched)
+                text += ", " + Sql.Query(e.SQLConn, "SELECT COUNT(DISTINCT FrameID) FROM Identifications").Rows[0][0] + " identified";
+            Text = text;
+        }
+    }
 
     /// <summary>
     /// The frame filter panel: one row a filter (largest p-value, least fold change, least average intensity,
@@ -396,15 +611,29 @@ namespace SIEVE.ControlLibrary
     /// <summary>Joins the window's events to its views, filter panels and the given receivers.</summary>
     public class Framework
     {
+        /// <summary>
+        /// Joins the window's open and close events to every view and receiver, the filter panels' events to the
+        /// window, and the frame plot's selections to the window and to every view that follows the selected frame.
+        /// </summary>
         public void RegisterComponentEvent(IComponentSource source, Control.ControlCollection controls, ArrayList receivers)
+        {
+            List<object> all = new List<object>();
+            Walk(controls, all);
+            all.AddRange(receivers.Cast<object>());
+            foreach (object receiver in all)
+                Register(source, receiver);
+            foreach (IFrameSource frames in all.OfType<IFrameSource>())
+                foreach (IFilterSink sink in new[] { source }.OfType<IFilterSink>().Concat(all.OfType<IFilterSink>()))
+                    frames.FrameEvent += sink.HandleFrameEvent;
+        }
+
+        private static void Walk(Control.ControlCollection controls, List<object> all)
         {
             foreach (Control control in controls)
             {
-                Register(source, control);
-                RegisterComponentEvent(source, control.Controls, new ArrayList());
+                all.Add(control);
+                Walk(control.Controls, all);
             }
-            foreach (object receiver in receivers)
-                Register(source, receiver);
         }
 
         private static void Register(IComponentSource source, object receiver)

@@ -430,6 +430,71 @@ namespace LabelFree.Tests
         }
 
         [Fact]
+        public void ViewsShowTheChromatogramsAndTheFrameAClickSelects()
+        {
+            Fiona.Fiona window = WindowOnExperiment("LF10");
+            SetField(window, "_runall", true);
+            Field<AlignControl>(window, "alignControl").Run();
+            PumpUntil(() => State("Search") == "DONE" && !Field<bool>(window, "_runall"));
+
+            // base peaks on the aligned time scale: treated_2's caffeine apex at 4 min, not 4.4
+            PlotSeries late = Field<Basepeaks>(window, "basepeaks1").Series.Single(p => p.Name == "treated_2.raw");
+            Assert.Equal(4.0, late.X[Array.IndexOf(late.Y, late.Y.Max())], 3);
+            var scatter = Field<ScatterPlotFrameSelector>(window, "scatterPlotFrameSelector1");
+            Assert.Equal(5, scatter.FrameIDs.Length);
+            int caffeine = Convert.ToInt32(Frames()[0]["FrameID"]);
+            int i = Array.IndexOf(scatter.FrameIDs, caffeine);
+            System.Drawing.Point pixel = scatter.ToPixel(scatter.Series[0].X[i], scatter.Series[0].Y[i]);
+
+            typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(scatter, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pixel.X, pixel.Y, 0) });
+
+            Assert.Equal(caffeine, scatter.SelectedFrameID);
+            Assert.Same(Field<TabPageAdv>(window, "tabAnalysis"), Field<TabControlAdv>(window, "tabControlAdvTopNav").SelectedTab);
+            RICView ric = Field<RICView>(window, "ricView1");
+            Assert.Equal(new[] { 20050.0, 22050, 200050, 202050 }, ric.Series.Select(p => p.Y.Max()));
+            Assert.StartsWith("Caffeine\tm/z 195.0877\t4.02 min", Field<Identification>(window, "identification1").Rows.Single());
+            Assert.Equal("LF10: 4 raw file(s), aligned, 5 frame(s), 5 filtered, 1 identified", Field<SIEVEStatusBar>(window, "sieveStatusBar1").Text);
+        }
+
+        /// <summary>Chooses <paramref name="file"/> in the next file dialog, as a user types it and clicks Open.</summary>
+        private void WhenFileDialog(string file)
+        {
+            WhenShown("DialogForm", form =>
+            {
+                FileDialog dialog = form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    .Select(f => f.GetValue(form)).OfType<FileDialog>().Single();
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = file;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+            });
+        }
+
+        [Fact]
+        public void TemplateMenuCreatesTheExperimentAndOpenReopensIt()
+        {
+            Fiona.Fiona window = Window();
+            string template = Path.Combine(m_Dir, "menu.sxml");
+            File.WriteAllText(template, Template("Menu1"));
+            WhenFileDialog(template);
+
+            Call(window, "OnNewFromTemplate", null, EventArgs.Empty);
+
+            string db = Path.Combine(m_Dir, "Menu1.sdb");
+            Assert.True(File.Exists(db));
+            Assert.Equal(new[] { "Control", "Control", "Treated", "Treated" }, Query("SELECT Condition FROM RawFiles ORDER BY RawID").Rows.Cast<DataRow>().Select(r => r[0]));
+            Field<DbConnection>(window, "_dbconn").Close();
+            SetField(window, "config", Experiment.Instance(true));
+            WhenFileDialog(db);
+
+            Call(window, "OnOpenExistingExp", null, EventArgs.Empty);
+
+            Assert.Equal("Menu1", Field<Experiment>(window, "config").Name);
+            Assert.Equal(Path.Combine(m_Dir, "report.txt"), Field<Experiment>(window, "config").SearchReport);
+            Assert.EndsWith("Menu1.sdb", window.Text);
+            Assert.True(Field<ToolStripMenuItem>(window, "saveAsMenuItem").Enabled);
+        }
+
+        [Fact]
         public void RunAllStopsAtTheLicenceCheck()
         {
             Fiona.Fiona window = WindowOnExperiment("LF4");
