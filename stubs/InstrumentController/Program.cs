@@ -7,6 +7,9 @@
 //
 //   InstrumentController.exe <driverID> [--param "<parameter>=<value>"]... [--script <file>] [-c "<command>"]...
 //   InstrumentController.exe <driverID> --symbols <symbol-table file> ...   (no driver runs: the method editor only)
+// the product's version (7.3.2), which the DDK reads from the controller's file as the server version
+[assembly: System.Reflection.AssemblyFileVersion("7.3.2.0")]
+
 namespace Stubs.InstrumentController
 {
     using System;
