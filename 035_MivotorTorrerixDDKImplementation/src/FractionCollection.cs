@@ -30,6 +30,16 @@ namespace Mivotor.Torrerix.DDK.Implementation
 			MyDDKImpl.WriteToReplyFifo(fe, this.Index);
 		}
 
+		// the tube of a preflight goes on the preflight fifo, under the run context the preflight checks
+		public void PreflightSetCurrentTubeNumber(Mivotor.Torrerix.Symbols.IRunContext runContext, int currentTubeNumber)
+		{
+			Mivotor.Torrerix.DDK.Implementation.SetCurrentTubeNumberFE fe = new Mivotor.Torrerix.DDK.Implementation.SetCurrentTubeNumberFE();
+			fe.Value = currentTubeNumber;
+			fe.DeviceIndex = this.Index;
+			fe.Context = ((RunContextImpl)runContext).PfContext;
+			MyDDKImpl.WriteToPreflightFifo(fe);
+		}
+
 		public void SetTotalNumberOnRacks(int totalNumberOnRacks)
 		{
 			Mivotor.Torrerix.DDK.Implementation.SetTotalNumberOnRacksFE fe = new Mivotor.Torrerix.DDK.Implementation.SetTotalNumberOnRacksFE();

@@ -26,6 +26,13 @@ namespace Mivotor.Torrerix.Symbols
 		void SetNeedleVolume( double needleVolume );
 
 		/// <summary>
+		/// Tells chromeleon, which tube in the fraction collection is currently being used 
+		/// during preflight.
+		/// </summary>
+		/// <param name="currentTubeNumber">Current tube number in the fraction coollection</param>
+		void PreflightSetCurrentTubeNumber( IRunContext runContext, Int32 currentTubeNumber );
+
+		/// <summary>
 		/// Tells chromeleon, which tube in the fraction collection is currently being used
 		/// during the excecution phase.
 		/// </summary>
