@@ -306,6 +306,9 @@ namespace Stubs.InstrumentController
         private void OpenConfigurationPlugin(int? closeAfterSeconds, bool accept = false, string driverID = null, string configurationFile = null, string[] clicks = null, string[] texts = null)
         {
             var plugin = new CmDDKLoader().CreateInstance(ConfigurationItemType, driverID ?? m_Session.DriverID) as IConfigurationPlugin;
+            // a running driver whose ID no configuration plug-in names gets the kit's generic configuration dialog (088)
+            if (plugin == null && driverID == null)
+                plugin = new CmDDKGenericCfg();
             if (plugin == null)
             {
                 m_Print("no configuration plug-in is installed for " + (driverID ?? m_Session.DriverID));
@@ -379,7 +382,6 @@ namespace Stubs.InstrumentController
                     return;
                 }
                 m_Session.SetConfiguration(plugin.Configuration);
-                m_Print("configuration sent");
             }
         }
 

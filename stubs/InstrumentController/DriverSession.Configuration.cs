@@ -1,22 +1,20 @@
 // Stand-in for the instrument controller (see Program.cs): a configuration accepted in the driver's
-// configuration dialog is handed to the running driver, as the controller hands a stored one at start-up.
+// configuration dialog takes effect as the controller makes a changed configuration take effect: the driver host
+// is ended and started again on it (the DDK takes one configuration per host: the ports and the symbol table that
+// it makes from the configuration are made once).
 namespace Stubs.InstrumentController
 {
-    using System;
-    using Mivotor.Torrerix.DDK.SharedFifoNameSpace;
-    using Mivotor.Torrerix.SharedFifoNameSpace;
+    using System.Collections.Generic;
 
     internal sealed partial class DriverSession
     {
-        /// <summary>Sets the driver's configuration XML (IDriver.Configuration) on the command FIFO.</summary>
+        /// <summary>Restarts the driver on the configuration XML (IDriver.Configuration).</summary>
         public void SetConfiguration(string configuration)
         {
-            Received reply = Request(m_CommandFifo, WithText(new FifoElement(FifoElement_Type.GetConfig, (int)FifoConfiguration_Command.SetConfiguration, 0), configuration), configuration,
-                received => received.Fifo == m_CommandFifo
-                    && ((received.Element.Type == FifoElement_Type.Configuration && received.Element.Subtype == (int)FifoConfiguration_Command.SetConfiguration)
-                        || received.Element.Type == FifoElement_Type.ExceptionMessage));
-            if (reply.Element.Type != FifoElement_Type.Configuration || reply.Element.DeviceIndex != 1)
-                throw new InvalidOperationException("The driver refused its configuration: " + reply.Text);
+            Dispose();
+            m_Closing = false;
+            m_Readers.Clear();
+            Start(new KeyValuePair<string, string>[0], configuration);
         }
     }
 }

@@ -57,6 +57,19 @@ namespace ChargedAerosol.Tests
             Assert.Contains("The request is not supported.", output);
         }
 
+        // A configuration accepted in the dialog (039) is taken as the controller takes a changed one: the driver,
+        // whose input ports the DDK makes once per configuration, starts again on it and connects.
+        [Fact]
+        public void AnAcceptedConfiguration_RestartsTheDriverOnIt()
+        {
+            string output = Controller.Run("Mivotor.Corona", "updates off", "config 3 ok", "set Corona.Connected 1", "wait 3000");
+
+            string after = output.Substring(output.IndexOf("configuration dialog closed: OK"));
+            Assert.DoesNotContain("refused", output);
+            Assert.Contains("configuration sent", after);
+            Assert.Contains("Corona: Connected.", after);
+        }
+
         // J2 (real link): a configured USB address takes the driver to the USB library, where no detector is
         // plugged in: connecting fails with the driver's USB error, and the DDK is told the link is lost.
         [Fact]

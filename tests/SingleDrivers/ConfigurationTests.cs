@@ -65,5 +65,19 @@ namespace SingleDrivers.Tests
                 File.Delete(file);
             }
         }
+
+        // The UV/DAD detector (094) has no configuration plug-in of its own: config opens the kit's generic dialog
+        // (088), whose send/receive reaches the running driver, and OK restarts the driver on the configuration.
+        [Fact]
+        public void ADriverWithoutAPlugin_GetsTheGenericDialog()
+        {
+            string output = Controller.Run("Mivotor.GalleVan.LC200.DAD", new[] { "Demo Mode=true" }, "updates off",
+                "config 2 type=riTeBo_SendString=GetDemoFiles click=bu_Send", "config 2 ok");
+
+            Assert.Contains("configuration dialog: Mivotor.Torrerix.DDK.Implementation.CmDDKGenericCfg", output);
+            Assert.Contains("send/receive: GetDemoFiles -> Demo;", output);
+            Assert.Contains("configuration dialog closed: OK", output);
+            Assert.Contains("configuration sent", output.Substring(output.IndexOf("configuration dialog closed: OK")));
+        }
     }
 }
