@@ -344,7 +344,12 @@ namespace Stubs.InstrumentController
                                     ((TabControl)page.Parent).SelectedTab = (TabPage)page;
                             }
                             Application.DoEvents();
-                            box.Text = nameAndText[1];
+                            // left as a user leaves it: a box whose check refuses the text keeps the focus, and
+                            // the dialog can't be accepted
+                            string refusal = MethodEditorHost.TypeAsUser(box, nameAndText[1], m_Print);
+                            if (refusal != null)
+                                m_Print("  refused " + text + ": " + refusal);
+                            accept &= refusal == null;
                         }
                         // the buttons named by click=<control name>, in order, as a user would press them
                         foreach (string click in clicks ?? new string[0])

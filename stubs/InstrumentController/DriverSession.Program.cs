@@ -1,8 +1,9 @@
 // Stand-in for the instrument controller (see Program.cs and DriverSession.cs): a manual program, the way the
 // controller runs a user's direct settings and commands. Each device of the program is preflighted on the
-// preflight FIFO (Begin, the property assignments and commands at time 0, End), its preflight is handed to the
-// run (TransferDevData), the values are set and the commands run between a Latch and a Sync of the instrument,
-// and the preflight is deleted.
+// preflight FIFO as a pre-execution check of a manual program (Begin, the property assignments and commands at
+// time 0, End), its preflight is handed to the run (TransferDevData), the values are set and the commands run
+// between a Latch and a Sync of the instrument, and the preflight is deleted. A program whose check the driver
+// refuses (an audit message of level Error or Abort, at the End or the transfer) does not run.
 namespace Stubs.InstrumentController
 {
     using System;
@@ -15,14 +16,22 @@ namespace Stubs.InstrumentController
 
     internal sealed partial class DriverSession
     {
+        /// <summary>RunContextFlag PreExecCheck: the check made just before a program runs, on the device's state.</summary>
+        private const int PreExecCheckFlag = 4;
         private int m_ProgramContext = 100;
+        private volatile bool m_Checking;
+        private volatile bool m_Refused;
 
         /// <summary>Runs the assignments (property, value text) and commands (without parameters) as one manual program.</summary>
         public void RunProgram(IList<KeyValuePair<PropertyEntry, string>> assignments, IList<CommandEntry> commands)
         {
+            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
+                Check(assignment.Key, assignment.Key.Path, assignment.Value);
             int context = ++m_ProgramContext;
             string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
             int[] devices = assignments.Select(assignment => assignment.Key.DeviceIndex).Concat(commands.Select(command => command.DeviceIndex)).Distinct().ToArray();
+            m_Refused = false;
+            m_Checking = true;
             foreach (int device in devices)
             {
                 var begin = new RunContextInitFE
@@ -30,7 +39,7 @@ namespace Stubs.InstrumentController
                     Subtype = (int)PreflightControl.Begin,
                     Context = context,
                     DeviceIndex = device,
-                    ContextFlags = ManualFlag,
+                    ContextFlags = ManualFlag | PreExecCheckFlag,
                     UserAccess = ManualAccess,
                     InstrumentID = 1,
                 };
@@ -54,8 +63,25 @@ namespace Stubs.InstrumentController
             foreach (int device in devices)
                 Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context }, null,
                     received => IsPreflightEcho(received, PreflightControl.End));
-            foreach (int device in devices)
-                Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.TransferDevData, device) { Context = context }, null);
+            if (!m_Refused)
+            {
+                foreach (int device in devices)
+                    Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.TransferDevData, device) { Context = context }, null);
+                // the transfer's checks run on the driver's command thread: a request behind them waits for them,
+                // then their audit messages are read
+                Request(m_CommandFifo, new FifoElement(FifoElement_Type.GetConfig, (int)FifoConfiguration_Command.GetConfiguration, 0), null,
+                    received => received.Fifo == m_GetConfigFifo && received.Element.Type == FifoElement_Type.Configuration);
+                while (m_AuditFifo.GetTotalInUse() > 0 && !m_Closing)
+                    System.Threading.Thread.Sleep(20);
+                System.Threading.Thread.Sleep(100);
+            }
+            m_Checking = false;
+            if (m_Refused)
+            {
+                foreach (int device in devices)
+                    Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
+                throw new InvalidOperationException("the driver's preflight refused the program; it does not run");
+            }
             // the run of the program on instrument 1: its one time step is latched, set and synchronized
             Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
             foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)

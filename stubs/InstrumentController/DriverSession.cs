@@ -242,6 +242,7 @@ namespace Stubs.InstrumentController
 
         public void SetProperty(PropertyEntry property, string text)
         {
+            Check(property, property.Path, text);
             string value = property.ValueOf(text);
             FifoElement element;
             if (property.IsString)
@@ -273,6 +274,7 @@ namespace Stubs.InstrumentController
                         .Select(known => known.Value).FirstOrDefault();
                     if (declaration == null)
                         throw new ArgumentException(command.Path + " has no parameter " + parameter.Key + ".");
+                    Check(declaration, command.Path + " " + parameter.Key, parameter.Value);
                     XmlElement element = doc.CreateElement("Parameter");
                     element.SetAttribute("Name", command.Parameters.First(known => known.Value == declaration).Key);
                     element.SetAttribute("Value", declaration.ValueOf(parameter.Value));
@@ -282,6 +284,20 @@ namespace Stubs.InstrumentController
             }
             var execute = new ExecCommandFE { DeviceIndex = command.DeviceIndex, Index = command.Index, Context = ManualRunContext };
             Write(m_CommandFifo, execute, text);
+            // after a channel's acquisition off the controller tells the channel that its data are finished (the
+            // driver's OnDataFinished; the channel goes Idle)
+            StandardCommandID id;
+            if (Enum.TryParse(command.Path.Substring(command.Path.LastIndexOf('.') + 1), out id) && id == StandardCommandID.AcqOff
+                && Symbols.Devices.Any(device => device.Index == command.DeviceIndex && device.Kind.EndsWith("Channel", StringComparison.Ordinal)))
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.DevChannelControl, 0, command.DeviceIndex) { Context = ManualRunContext }, null);
+        }
+
+        /// <summary>A value outside what the symbol declares is refused here, as the controller does: nothing is sent.</summary>
+        private static void Check(ValueDeclaration declaration, string path, string text)
+        {
+            string refusal = declaration.Refusal(text);
+            if (refusal != null)
+                throw new ArgumentException(path + ": " + refusal + "; nothing is sent");
         }
 
         /// <summary>Hands a text to the driver's IDriverSendReceive and returns its answer.</summary>
@@ -393,6 +409,8 @@ namespace Stubs.InstrumentController
                         string text = received.Text ?? string.Empty;
                         int end = text.IndexOf('\0');
                         m_Print(string.Format("audit [{0}] {1}{2}", LevelName(element.Subtype), DevicePrefix(element.DeviceIndex), end < 0 ? text : text.Substring(0, end)));
+                        if (m_Checking && (element.Subtype == (int)AuditLevel.Error || element.Subtype == (int)AuditLevel.Abort))
+                            m_Refused = true;
                         return;
                     }
                 case FifoElement_Type.ExceptionMessage:

@@ -28,6 +28,8 @@ namespace Stubs.InstrumentController
         private ListBox m_Navigation;
         private List<KeyValuePair<string, IPage>> m_Entries;
         private IPage m_Current;
+        /// <summary>Why the last box typed into refused to be left; null when it was left.</summary>
+        private string m_Refusal;
 
         public MethodEditorHost(string driverID, Action<string> print)
         {
@@ -274,11 +276,16 @@ namespace Stubs.InstrumentController
                 {
                     if (Type(m_Current.Control, pair[0], pair[1]))
                     {
-                        m_Print(string.Format("  typed {0} = {1}", pair[0], pair[1]));
+                        m_Print((m_Refusal == null ? "  typed " : "  refused ") + pair[0] + " = " + pair[1] + (m_Refusal == null ? string.Empty : ": " + m_Refusal));
                         typed.Remove(pair);
                         Application.DoEvents();
                     }
+                    if (m_Refusal != null)
+                        break;
                 }
+                // a box that keeps the focus keeps the user on the page
+                if (m_Refusal != null)
+                    break;
                 // leaving the page may show or hide the pages after it
                 IPage left = m_Current;
                 if (!LeaveCurrent())
@@ -297,7 +304,7 @@ namespace Stubs.InstrumentController
         }
 
         /// <summary>Types a value into the control of a page that edits the path; false when the page has none.</summary>
-        private static bool Type(Control parent, string path, string value)
+        private bool Type(Control parent, string path, string value)
         {
             foreach (Control control in parent.Controls)
             {
@@ -313,7 +320,7 @@ namespace Stubs.InstrumentController
                     else if (item != null)
                         comboBox.SelectedItem = item;
                     else
-                        control.Text = value;
+                        m_Refusal = TypeAsUser(control, value, m_Print);
                     return true;
                 }
                 var grid = control as DataGridView;
@@ -325,6 +332,64 @@ namespace Stubs.InstrumentController
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Types a text into a box as a user does: the box takes the focus and the text, and the focus goes on to the
+        /// next control outside the box, so that its Validating handlers run (a message box they show is printed and
+        /// closed). Null when the box was left; else why it was not (the texts of its error providers), and its text is
+        /// put back. A box that shows another text once left (an up-down box keeps to its range) says so.
+        /// </summary>
+        internal static string TypeAsUser(Control box, string text, Action<string> print)
+        {
+            string before = box.Text;
+            bool cancelled = false;
+            System.ComponentModel.CancelEventHandler watch = (sender, e) => cancelled |= e.Cancel;
+            var messages = new Timer { Interval = 200 };
+            messages.Tick += (sender, e) =>
+            {
+                foreach (Form shown in Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    print("  message: " + string.Join(" ", shown.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                        .Where(field => field.FieldType == typeof(string)).Select(field => field.GetValue(shown)).OfType<string>()));
+                    shown.Close();
+                }
+            };
+            box.Focus();
+            box.Text = text;
+            // typed keys mark an up-down box's text as the user's, which the box then holds to its range
+            if (box is UpDownBase)
+                typeof(UpDownBase).GetProperty("UserEdit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(box, true, null);
+            Application.DoEvents();
+            box.Validating += watch;
+            messages.Start();
+            Form owner = box.FindForm();
+            Control next = box;
+            for (int step = 0; owner != null && next != null && step < 1000 && (next == box || box.Contains(next) || !next.CanSelect); step++)
+                next = owner.GetNextControl(next, true) ?? owner.GetNextControl(null, true);
+            if (next != null && next != box)
+                next.Focus();
+            Application.DoEvents();
+            messages.Dispose();
+            box.Validating -= watch;
+            if (!cancelled)
+            {
+                double typed, shown;
+                if (!(double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out typed) && double.TryParse(box.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out shown) && typed == shown)
+                    && box.Text != text)
+                    print("  the box shows " + box.Text);
+                return null;
+            }
+            var errors = new List<string>();
+            for (Control control = box; control != null; control = control.Parent)
+            {
+                for (Type type = control.GetType(); type != typeof(Control); type = type.BaseType)
+                    errors.AddRange(type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                        .Where(field => field.FieldType == typeof(ErrorProvider)).Select(field => field.GetValue(control) as ErrorProvider)
+                        .Where(provider => provider != null).Select(provider => provider.GetError(box)).Where(error => !string.IsNullOrEmpty(error)));
+            }
+            box.Text = before;
+            return errors.Count > 0 ? string.Join(" ", errors.Distinct()) : "the box keeps the focus";
         }
 
         private static string SymbolPathOf(Control control)

@@ -113,6 +113,8 @@ namespace Stubs.InstrumentController
     internal class ValueDeclaration
     {
         private readonly List<KeyValuePair<string, string>> m_NamedValues = new List<KeyValuePair<string, string>>();
+        /// <summary>Every value that Enums lists, named or not (a legal value may have no name).</summary>
+        private readonly List<double> m_ListedValues = new List<double>();
 
         public ValueDeclaration(XmlElement element)
         {
@@ -124,11 +126,16 @@ namespace Stubs.InstrumentController
             Digits = int.TryParse(element.GetAttribute("Digits"), NumberStyles.Integer, CultureInfo.InvariantCulture, out digits) ? digits : 0;
             int size;
             Size = int.TryParse(element.GetAttribute("Size"), NumberStyles.Integer, CultureInfo.InvariantCulture, out size) ? size : 0;
+            // Steps -2: only the listed values are allowed (the DDK's NamedValuesOnly)
+            NamedValuesOnly = element.GetAttribute("Steps") == "-2";
             // "Enums": one "<value> <name>" per line
             foreach (string line in element.GetAttribute("Enums").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 int space = line.IndexOf(' ');
                 string value = space < 0 ? line : line.Substring(0, space);
+                double listed;
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out listed))
+                    m_ListedValues.Add(listed);
                 string name = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
                 if (name.Length > 0)
                     m_NamedValues.Add(new KeyValuePair<string, string>(name, value));
@@ -141,6 +148,7 @@ namespace Stubs.InstrumentController
         public string Maximum { get; private set; }
         public int Digits { get; private set; }
         public int Size { get; private set; }
+        public bool NamedValuesOnly { get; private set; }
 
         public bool IsDouble
         {
@@ -161,6 +169,30 @@ namespace Stubs.InstrumentController
                     return named.Value;
             }
             return text;
+        }
+
+        /// <summary>
+        /// The controller's check of a value before a driver sees it: a number (whole for an int), then one of the
+        /// listed values, or, where not only those are allowed, one within Min..Max (a limit the DDK wrote as its
+        /// invalid value, int.MaxValue or double.MaxValue, is no limit). Null when the value passes, else why not.
+        /// </summary>
+        public string Refusal(string text)
+        {
+            if (IsString)
+                return null;
+            double number;
+            if (!double.TryParse(ValueOf(text), NumberStyles.Float, CultureInfo.InvariantCulture, out number) || (!IsDouble && number != Math.Truncate(number)))
+                return string.Format("\"{0}\" is not a valid value ({1})", text, Describe());
+            if (m_ListedValues.Contains(number))
+                return null;
+            if (NamedValuesOnly)
+                return string.Format("{0} is not one of the allowed values ({1})", text, Describe());
+            double minimum, maximum, noLimit = IsDouble ? 1e300 : int.MaxValue;
+            bool hasMinimum = double.TryParse(Minimum, NumberStyles.Float, CultureInfo.InvariantCulture, out minimum) && Math.Abs(minimum) < noLimit;
+            bool hasMaximum = double.TryParse(Maximum, NumberStyles.Float, CultureInfo.InvariantCulture, out maximum) && Math.Abs(maximum) < noLimit;
+            if ((hasMinimum && number < minimum) || (hasMaximum && number > maximum))
+                return string.Format("{0} is outside the limits {1}..{2}{3}", text, hasMinimum ? Minimum : string.Empty, hasMaximum ? Maximum : string.Empty, Unit.Length > 0 ? " " + Unit : string.Empty);
+            return null;
         }
 
         public string NameOf(string value)

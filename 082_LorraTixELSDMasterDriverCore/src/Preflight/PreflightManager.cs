@@ -268,12 +268,12 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             // Check laser, make sure it's on before acquisition
             LaserChecks laserChecks = new LaserChecks(Device.Name);
             Warnings.AddRange(laserChecks.LaserOnBeforeAcquisition(assignments, "Laser",
-                isPreExecCheck, "SignalChannel", currentDeviceState));
+                isPreExecCheck, SymbolTable.SignalChannel.Name, currentDeviceState));
 
             // Check gas valve, make sure it's open before acquisition
             GasValveChecks gasValveChecks = new GasValveChecks(Device.Name);
             Warnings.AddRange(gasValveChecks.GasValveOpenBeforeAcquisition(assignments, "GasValve",
-                isPreExecCheck, "SignalChannel", currentDeviceState));
+                isPreExecCheck, SymbolTable.SignalChannel.Name, currentDeviceState));
 
             // Check temperatures
             TemperatureChecks temperatureChecks = new TemperatureChecks(Device.Name);
@@ -324,7 +324,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             // Check laser, make sure it's on before acquisition
             LaserChecks laserChecks = new LaserChecks(Device.Name);
             Warnings.AddRange(laserChecks.LaserOnBeforeAcquisition(assignments, "Laser",
-                isPreExecCheck, "SignalChannel", currentDeviceStatus));
+                isPreExecCheck, SymbolTable.SignalChannel.Name, currentDeviceStatus));
             // Manual runs also check that the laser is not switched off while acquisition is
             // already running.
             Warnings.AddRange(laserChecks.LaserCannotBeTurnedOffDuringManualAcqusition(assignments, "Laser", isPreExecCheck, currentDeviceStatus));
@@ -332,7 +332,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             //Check gas valve, make sure it's open before acquisition
             GasValveChecks gasValveChecks = new GasValveChecks(Device.Name);
             Warnings.AddRange(gasValveChecks.GasValveOpenBeforeAcquisition(assignments, "GasValve",
-                isPreExecCheck, "SignalChannel", currentDeviceStatus));
+                isPreExecCheck, SymbolTable.SignalChannel.Name, currentDeviceStatus));
             // Manual runs also check that the gas valve is not closed while acquisition is already
             // running.
             Warnings.AddRange(gasValveChecks.GasValveCannotBeTurnedOffDuringManualAcqusition(assignments, "GasValve", isPreExecCheck, currentDeviceStatus));
@@ -364,12 +364,12 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             var Elsd_laser_state = this.SymbolTable.SignalChannel.Name;
             LaserChecks laserChecks = new LaserChecks(Device.Name);
             Warnings.AddRange(laserChecks.LaserOnBeforeAcquisition(assignments, "Laser",
-                false, "SignalChannel", null));
+                false, SymbolTable.SignalChannel.Name, null));
 
             // Check gas valve, make sure it's open before acquisition
             GasValveChecks gasValveChecks = new GasValveChecks(Device.Name);
             Warnings.AddRange(gasValveChecks.GasValveOpenBeforeAcquisition(assignments, "GasValve",
-                false, "SignalChannel", null));
+                false, SymbolTable.SignalChannel.Name, null));
 
             // Check temperatures
             TemperatureChecks temperatureChecks = new TemperatureChecks(Device.Name);
