@@ -24,6 +24,19 @@ namespace DiodeArray.Tests
         }
 
         [Fact]
+        public void Values_outside_a_symbols_limits_are_refused_by_the_controller_and_values_inside_go_on()
+        {
+            string output = Controller.Run(DriverID, "set UV.Connected 1", "wait 4000", "updates off",
+                "run UV.FindPeak At=900", "set UV_VIS_1.Wavelength 950", "set UV_VIS_1.Wavelength 254", "wait 1500", "get UV_VIS_1.Wavelength");
+
+            Assert.Contains("controller: UV.FindPeak At: 900 is outside the limits 190.0..800.0 nm; nothing is sent", output);
+            Assert.Contains("controller: UV_VIS_1.Wavelength: 950 is outside the limits 190.0..800.0 nm; nothing is sent", output);
+            Assert.DoesNotContain("An event handler of the driver failed", output);
+            Assert.DoesNotContain("Wavelength=9500", output);
+            Assert.Contains("UV_VIS_1.Wavelength = 254.0 nm", output);
+        }
+
+        [Fact]
         public void SmartX_startup_of_the_running_demo_detector_adds_its_steps()
         {
             string output = Controller.Run(DriverID, "set UV.Connected 1", "wait 4000", "updates off", "smartx");

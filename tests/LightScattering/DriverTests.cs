@@ -54,6 +54,29 @@ namespace LightScattering.Tests
         }
 
         [Fact]
+        public void AManualProgramRunsOnlyWhenItsPreExecutionCheckPasses()
+        {
+            string configuration = Controller.Configuration("Simulation.xml");
+            try
+            {
+                string output = Controller.Run(configuration,
+                    "set ELSD.Connected 1", "wait 2000", "updates off", "set ELSD.OperationMode 1", "wait 1000",
+                    "program ELSD.GasValve=0 ELSD.Laser=1 ELSD_Signal.AcquisitionOn", "wait 1500", "get ELSD_Signal.AcquisitionState",
+                    "program ELSD.GasValve=1 ELSD.Laser=1", "wait 1500", "get ELSD.GasValve");
+
+                Assert.Contains("ELSD.ELSD_Signal: Gas valve cannot be turned off before acquisition.", output);
+                Assert.Contains("the driver's preflight refused the program; it does not run", output);
+                Assert.Contains("ELSD_Signal.AcquisitionState = 0 (Idle)", output);
+                Assert.DoesNotContain("Preflight Error", output);
+                Assert.Matches(new Regex(@"ELSD\.GasValve = 1 \("), output);
+            }
+            finally
+            {
+                File.Delete(configuration);
+            }
+        }
+
+        [Fact]
         public void OnTheSerialLinkTheDriverTestsConnectsSetsRecordsAndReportsTheDetectorsError()
         {
             using (var detector = new Detector())

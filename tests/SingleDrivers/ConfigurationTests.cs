@@ -65,5 +65,25 @@ namespace SingleDrivers.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void AValueTypedIntoAPumpDialogIsCheckedWhenTheBoxIsLeftAndARefusedOneIsNotSaved()
+        {
+            string file = Path.GetTempFileName();
+            string original = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Drivers", "Mivotor.Torrerix.DDK.Pump4000DriverConfig", "Configurations", "Mivotor.PumpHPG3X00RS.xml");
+            File.Copy(original, file, true);
+            try
+            {
+                string output = Controller.Run("Mivotor.Brimerel.SurveyorPlus.Pump", new string[0], "config 3 ok Mivotor.PumpHPG3X00RS " + file + " type=mtbFlowMaximum=99");
+
+                Assert.Contains("refused mtbFlowMaximum=99: The value is above the allowed maximum.", output);
+                Assert.Contains("configuration dialog closed: cancelled", output);
+                Assert.Equal(File.ReadAllText(original), File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -25,6 +25,19 @@ namespace SingleDrivers.Tests
         }
 
         [Fact]
+        public void AfterAcquisitionOffTheControllerFinishesTheChannelsDataAndTheChannelGoesIdle()
+        {
+            string output = Controller.Run(DriverID, new[] { "Demo Mode=true" },
+                "set UV.Connected 1", "wait 1500", "updates off",
+                "program UV_VIS_1.Wavelength=280 UV_VIS_1.AcquisitionOn", "wait 2000",
+                "program UV_VIS_1.AcquisitionOff", "wait 2000", "get UV_VIS_1.AcquisitionState");
+
+            Assert.Contains("UV_VIS_1: Acquisition: Finishing > Idle.", output);
+            Assert.Contains("UV_VIS_1.AcquisitionState = 0 (Idle)", output);
+            Assert.DoesNotContain("cannot be disconnected while data are acquired", output);
+        }
+
+        [Fact]
         public void OnTheSerialLineTheChannelTakesItsParametersAndReceivesData()
         {
             using (Detector detector = new Detector())
