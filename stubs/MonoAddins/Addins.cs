@@ -131,7 +131,7 @@ namespace Mono.Addins
         /// </summary>
         public void Update(IProgressStatus monitor)
         {
-            string[] files = Directory.Exists(RegistryPath) ? Directory.GetFiles(RegistryPath, "*.dll", SearchOption.AllDirectories) : new string[0];
+            string[] files = Directory.Exists(RegistryPath) ? Directory.GetFiles(RegistryPath, "*.dll", SearchOption.AllDirectories).OrderBy(file => file, StringComparer.Ordinal).ToArray() : new string[0];
             lock (m_Sync)
             {
                 m_Files.Clear();

@@ -75,6 +75,8 @@ namespace Mono.Addins
         public static List<T> Read<T>(IEnumerable<Assembly> addins, string path) where T : ExtensionNode, new()
         {
             var nodes = new List<T>();
+            // an add-in installed twice (the same id in two folders) is one add-in of the registry: the first found
+            var ids = new HashSet<string>();
             foreach (Assembly assembly in addins)
             {
                 string manifest = System.IO.Path.ChangeExtension(assembly.Location, ".addin.xml");
@@ -93,6 +95,10 @@ namespace Mono.Addins
                     continue;
                 }
                 var addin = new RuntimeAddin((string)root.Attribute("id") ?? assembly.GetName().Name, (string)root.Attribute("version") ?? assembly.GetName().Version.ToString(), assembly);
+                if (!ids.Add(addin.Id))
+                {
+                    continue;
+                }
                 foreach (XElement extension in root.Elements("Extension").Where(extension => (string)extension.Attribute("path") == path))
                 {
                     foreach (XElement element in extension.Elements())

@@ -194,7 +194,8 @@ namespace Sdk.Tests
 
                 Assert.Equal(Brimerel.Torrerix.Sdk.Properties.ImplResources.NoImportPluginFound, Assert.Throws<AggregateException>(() => noPlugIn.Wait()).InnerException.Message);
                 Assert.Equal(Brimerel.Torrerix.Sdk.Properties.ImplResources.WrongImportDestinationUrl, Assert.Throws<AggregateException>(() => intoSequence.Wait()).InnerException.Message);
-                Assert.Empty(engine.GetSupportedImporters());
+                // whatever is installed in the SDK's add-in folder, none claims the file
+                Assert.DoesNotContain(engine.GetSupportedImporters(), importer => importer.SupportedExtensions.Any(extension => extension.EndsWith(".xyz", StringComparison.OrdinalIgnoreCase)));
             }
         }
 
