@@ -2759,6 +2759,11 @@ namespace Mivotor.Torrerix.Shell
                         break;
                     }
                 default:
+                    // the New commands of the selected console object (spectral library, view settings, query)
+                    if (ConsoleHelper.IsFeatureSupported(SelectedObject, feature))
+                    {
+                        SelectedObject.InvokeFeature(feature, arguments);
+                    }
                     break;
             }
         }

@@ -1,6 +1,8 @@
 using Mivotor.Torrerix.Common;
 using Brimerel.Torrerix.Common.LicenseManagement;
 using Brimerel.Torrerix.Sdk.Addins;
+using Mivotor.Torrerix.Common.InjectionQuery;
+using Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects;
 
 namespace Mivotor.Torrerix.Shell
 {
@@ -13,6 +15,7 @@ namespace Mivotor.Torrerix.Shell
         {
             registration.RegisterSingleton<ILicenseClient, LicenseClient>();
             registration.RegisterSingleton<IThirdPartyManager, ThirdPartyManager>();
+            registration.RegisterSingleton<IQueryEditorManager, QueryEditorManager>();
         }
     }
 }

@@ -361,17 +361,20 @@ namespace Mivotor.Torrerix.Shell
 
     private static void DoUnattendedJob(UnattendedArguments unattendedArgs)
     {
-      // Only services are set up here. There is no mutex, UI exception handler or add-in scope,
+      // Only services and the add-ins are set up here. There is no mutex or UI exception handler,
       // and failures are only logged.
       try
       {
-        s_ServiceScope = new ServiceLocatorScope(new ServiceSetup(reg => {
+        s_AddinScope = new AddinScope(s_Log);
+        var serviceSetup = new ServiceSetup(reg => {
                                                                          reg.RegisterDefaultServices();
                                                                          //To enable logon token during unattended mode
                                                                          reg.RegisterSingleton<ILicenseClient>(new LicenseClient());
                                                                          //needed for custom actions in add-ins
                                                                          AddinServiceRegistrationModule.Register(reg);
-                                                                       }));
+                                                                       });
+        serviceSetup.OnRegistrationComplete += OnServiceRegistrationComplete;
+        s_ServiceScope = new ServiceLocatorScope(serviceSetup);
         var unattendedWorker = new UnattendedWorker(unattendedArgs);
 
         unattendedWorker.DoWork();
@@ -387,6 +390,8 @@ namespace Mivotor.Torrerix.Shell
           s_ServiceScope.Dispose();
           s_ServiceScope = null;
         }
+        s_AddinScope?.Dispose();
+        s_AddinScope = null;
       }
     }
   }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CommandLine;
 using Mivotor.Torrerix.Common;
+using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Brimerel.Torrerix.Sdk.Addins;
 using log4net;
 
@@ -9,7 +10,8 @@ namespace Mivotor.Torrerix.Shell
 {
     /// <summary>
     /// The command line of an unattended job: "/command:&lt;name&gt;" runs the add-in command of that name without any
-    /// window, on the items "/item:&lt;url&gt;" names; "/token:&lt;token&gt;" is the logon token the job runs with.
+    /// window, on the items "/item:&lt;url&gt;" names; "/token:&lt;token&gt;" is the logon token the job runs with (the id of
+    /// a logon session of this program).
     /// </summary>
     internal class UnattendedArguments
     {
@@ -41,6 +43,10 @@ namespace Mivotor.Torrerix.Shell
         /// </summary>
         public bool DoWork()
         {
+            if (m_Arguments.Token != null && !LogOn(m_Arguments.Token))
+            {
+                return false;
+            }
             IThirdPartyManager manager;
             try
             {
@@ -66,6 +72,23 @@ namespace Mivotor.Torrerix.Shell
             Uri[] items = string.IsNullOrEmpty(m_Arguments.Item) ? new Uri[0] : new[] { new Uri(m_Arguments.Item) };
             command.Instance.Execute(items);
             s_Log.Info("Unattended job: " + m_Arguments.Command + " ran on " + items.Length + " item(s).");
+            return true;
+        }
+
+        /// <summary>
+        /// Goes on in the logon session the token names (a logon of another process of this program, as the data
+        /// importer's helper does); an unknown or ended one is logged.
+        /// </summary>
+        private static bool LogOn(string token)
+        {
+            Guid session;
+            LogonUserData logon = Guid.TryParse(token, out session) ? LogonData.ResumeLogon(session) : null;
+            if (logon == null)
+            {
+                s_Log.Error("Unattended job: the token " + token + " names no logon.");
+                return false;
+            }
+            LogonData.GlobalLogonUserData = logon;
             return true;
         }
     }

@@ -319,7 +319,8 @@ namespace Mivotor.BackupRestore.Engine
             }
         }
 
-        private static string NewName(IItemContainer parent, string name)
+        /// <summary>The name an item named <paramref name="name"/> gets in <paramref name="parent"/> where that is in use.</summary>
+        public static string NewName(IItemContainer parent, string name)
         {
             for (int i = 1; ; i++)
             {

@@ -47,12 +47,14 @@ namespace Mivotor.Torrerix.ConsoleFramework
         None,
         MainData, MainDataView, MainInjectionQueryDataView, InjectionQueryResultDataBrowser,
         InstrumentNavigator, InstrumentTree, InstrumentViewAndSetup,
-        EworkflowNavigator, EworkflowView, EworkflowEditor, EworkflowsDataBrowser,
+        EworkflowNavigator, EworkflowView, EworkflowsDataBrowser,
         DashboardNavigator, DashboardView,
         /// <summary>The data tree: new folders, rename, delete, undo and import of the Data category.</summary>
         DataBrowser = MainData,
         /// <summary>The data view: the items of the selected folder, sequence or vault.</summary>
         DataBrowserSubset = MainDataView,
+        /// <summary>The eWorkflow view, which creates and edits eWorkflows.</summary>
+        EworkflowEditor = EworkflowView,
     }
 
     /// <summary>

@@ -104,7 +104,14 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                 case ConsoleFeatures.Delete:
                 case ConsoleFeatures.Undo:
                 case ConsoleFeatures.Redo:
-                    InvokeEdit(feature);
+                case ConsoleFeatures.Cut:
+                case ConsoleFeatures.Copy:
+                case ConsoleFeatures.Paste:
+                case ConsoleFeatures.SaveAs:
+                case ConsoleFeatures.SpectralLibraryNew:
+                case ConsoleFeatures.ViewSettingControlNew:
+                case ConsoleFeatures.NewQueryDefinition:
+                    InvokeEdit(feature, arguments);
                     break;
                 case ConsoleFeatures.Import when arguments.FirstOrDefault() is string[]:
                     RestoreBackups((string[])arguments[0], arguments.OfType<IDataItem>().FirstOrDefault());
@@ -308,12 +315,13 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
     }
 
     /// <summary>
-    /// The view of the selected eWorkflow.
+    /// The view of the selected eWorkflow, its editor: New eWorkflow creates one in the selected folder or vault and
+    /// opens it.
     /// </summary>
     public class ProcedureViewConsoleObject : ConsoleObjectBase
     {
         public ProcedureViewConsoleObject(IConsoleEnvironment environment)
-            : base(environment, ConsoleObjectId.EworkflowView, ConsoleFeatures.Refresh)
+            : base(environment, ConsoleObjectId.EworkflowView, ConsoleFeatures.Refresh, ConsoleFeatures.NewEworkflow)
         {
             environment.SelectedEworkflowChanged += (sender, e) => Control.Text = Environment.SelectedEworkflow == null ? string.Empty : Environment.SelectedEworkflow.Name;
         }
@@ -321,6 +329,21 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         protected override Control CreateControl()
         {
             return new Label { Name = "EworkflowView", Dock = DockStyle.Fill };
+        }
+
+        public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
+        {
+            if (feature != ConsoleFeatures.NewEworkflow)
+            {
+                return;
+            }
+            using (var dialog = new CreateItemWizardForm("New eWorkflow", ItemTypeId.Procedure, ConsoleHelper.GetSelectedParentItem(Environment, typeof(IFolder)), "eWorkflow"))
+            {
+                if (dialog.ShowDialog(Control.FindForm()) == DialogResult.OK)
+                {
+                    Environment.NavigateToItem(dialog.CreatedItem.Url);
+                }
+            }
         }
     }
 

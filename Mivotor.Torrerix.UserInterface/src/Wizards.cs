@@ -56,6 +56,11 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         public IDataItem CreatedItem { get; private set; }
 
         /// <summary>
+        /// What Finish does with the location and the name; by default it creates an item of the wizard's type.
+        /// </summary>
+        public Func<IItemContainer, string, IDataItem> Creator { get; set; }
+
+        /// <summary>
         /// Creates the item; the wizard stays open with the reason when that fails.
         /// </summary>
         public void Finish()
@@ -68,7 +73,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
             }
             try
             {
-                CreatedItem = container.CreateItem(m_Type, ItemName.Trim());
+                CreatedItem = Creator != null ? Creator(container, ItemName.Trim()) : container.CreateItem(m_Type, ItemName.Trim());
                 DialogResult = DialogResult.OK;
             }
             catch (Exception e)
@@ -81,6 +86,43 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
 
 namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
 {
+    using System.Text.RegularExpressions;
+    using Mivotor.Torrerix.Common.InjectionQuery;
+    using Mivotor.Torrerix.ConsoleFramework;
+
+    /// <summary>
+    /// Creates queries: the name in the dialog of the New commands; the query of its kind is stored in the folder or
+    /// data vault of the location and, when the owner is the console, shown there.
+    /// </summary>
+    public class QueryEditorManager : IQueryEditorManager
+    {
+        public void CreateQuery(IWin32Window owner, RuleType ruleType, IDataItem location)
+        {
+            while (location != null && !(location is IFolder || location is IDataSource))
+            {
+                location = location.Parent;
+            }
+            string kind = Regex.Replace(ruleType.ToString(), "(\\B[A-Z])", " $1");
+            using (var wizard = new CreateItemWizardForm("New " + kind, ItemTypeId.InjectionQuery, location as IParentItem, kind)
+                   { Creator = (container, name) => CreateQuery(container, name, ruleType) })
+            {
+                var console = owner as IConsoleEnvironment;
+                if (wizard.ShowDialog(owner) == DialogResult.OK && console != null)
+                {
+                    console.NavigateToItem(wizard.CreatedItem.Url);
+                }
+            }
+        }
+
+        private static IDataItem CreateQuery(IItemContainer container, string name, RuleType ruleType)
+        {
+            var query = (InjectionQueryDataItem)container.CreateItem(ItemTypeId.InjectionQuery, name);
+            query.RuleType = ruleType;
+            query.Commit();
+            return query;
+        }
+    }
+
     /// <summary>
     /// Creates a sequence in a folder.
     /// </summary>

@@ -57,6 +57,52 @@ namespace Shell.Tests
         }
 
         [Fact]
+        public void CopyCutPasteAndSaveAsCopyOrMoveItemsUnderFreeNamesAndUndoTakesThemBack()
+        {
+            using (var shell = new Shell())
+            {
+                Uri run = new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+                shell.Open(run.ToString());
+                ItemCache.GetItem<IItemContainer>(run).CreateItem(ItemTypeId.InstrumentMethod, "Gradient");
+                shell.Menu("OnEditMenuDropDownOpening");
+                Assert.True(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemCopy", Private).GetValue(shell.Form)).Enabled);
+                Assert.False(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemPaste", Private).GetValue(shell.Form)).Enabled);
+
+                // a copy into the same folder, with all it holds
+                shell.Menu("OnCopy");
+                shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab/Caffeine%20Assay"));
+                shell.Menu("OnPaste");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201_1/Gradient")));
+                shell.Menu("OnUndo");
+                Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201_1")));
+
+                // a move into the vault, taken back
+                shell.Console.NavigateToItem(run);
+                shell.Menu("OnCut");
+                shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab"));
+                shell.Menu("OnPaste");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Run_1201/Gradient")));
+                Assert.False(ItemCache.TryExists(run));
+                shell.Menu("OnUndo");
+                Assert.True(ItemCache.TryExists(run));
+
+                // save as: a copy under the name the user gives
+                shell.Console.NavigateToItem(run);
+                shell.WhenShown("CreateItemWizardForm", dialog =>
+                {
+                    ((dynamic)dialog).ItemName = "Run_1201 reprocessed";
+                    ((dynamic)dialog).Finish();
+                });
+                shell.Menu("OnSaveAs");
+                shell.ThrowDriveErrors();
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed/Gradient")));
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Run_1201 reprocessed", shell.SelectedUrl);
+                shell.Menu("OnUndo");
+                Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed")));
+            }
+        }
+
+        [Fact]
         public void BackupIsOfferedForItemsNotForTheVaultAndRestoreRefusesFilesOfOtherTypes()
         {
             string file = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N") + ".txt");

@@ -58,6 +58,33 @@ namespace Shell.Tests
             get { return Program.GetType("Mivotor.Torrerix.Shell.InstanceController").GetProperty("AppController", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null); }
         }
 
+        /// <summary>The client's add-in folder, as its start names it to the add-in scope.</summary>
+        public static string AddinFolder
+        {
+            get
+            {
+                MethodInfo method = Program.GetType("Mivotor.Torrerix.Shell.ShellApplication").GetMethod("OnServiceRegistrationComplete", BindingFlags.Static | BindingFlags.NonPublic);
+                byte[] il = method.GetMethodBody().GetILAsByteArray();
+                // the string the method hands on (ldstr = 0x72)
+                string folder = Enumerable.Range(0, il.Length - 4).Where(i => il[i] == 0x72)
+                    .Select(i => TryResolveString(method.Module, BitConverter.ToInt32(il, i + 1)))
+                    .First(text => text != null && text.StartsWith("[CommonApplicationData]", StringComparison.Ordinal));
+                return folder.Replace("[CommonApplicationData]", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+            }
+        }
+
+        private static string TryResolveString(Module module, int token)
+        {
+            try
+            {
+                return module.ResolveString(token);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>
         /// The program's Main with <paramref name="args"/>, on a thread of its own (Main names its thread) that
         /// first runs <paramref name="prepare"/> (which sets up the driving of its windows).

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
-using Brimerel.Torrerix.Sdk.Addins;
+using Mivotor.Torrerix.Common.InjectionQuery;
 using Mivotor.Torrerix.Common.UserManagement.Logon;
 using Mivotor.Torrerix.ConsoleFramework;
 using Mivotor.Torrerix.Data;
@@ -168,6 +169,88 @@ namespace Shell.Tests
         }
 
         [Fact]
+        public void TheNewCommandsOfTheDataTreeCreateTheirItemInTheSelectedFolderAndShowIt()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay");
+                typeof(Mivotor.Torrerix.Shell.ShellForm).GetMethod("OnCreateMenuOpening", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(shell.Form, new object[] { null, new System.ComponentModel.CancelEventArgs() });
+                Assert.True(((ToolStripMenuItem)typeof(Mivotor.Torrerix.Shell.ShellForm).GetField("m_MenuItemNewSpectralLibrary", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell.Form)).Enabled);
+                var news = new[]
+                {
+                    Tuple.Create("OnNewSpectralLibrary", "Library 1", ItemTypeId.SpectraLibrary),
+                    Tuple.Create("OnNewViewSettings", "Layout 1", ItemTypeId.DataPresentationLayout),
+                    Tuple.Create("OnNewInjectionQuery", "Query 1", ItemTypeId.InjectionQuery),
+                    Tuple.Create("OnNewInstrumentAuditTrailsQuery", "Audit 1", ItemTypeId.InjectionQuery),
+                };
+                foreach (var create in news)
+                {
+                    shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab/Caffeine%20Assay"));
+                    shell.WhenShown("CreateItemWizardForm", dialog =>
+                    {
+                        ((dynamic)dialog).ItemName = create.Item2;
+                        ((dynamic)dialog).Finish();
+                    });
+                    shell.Menu(create.Item1);
+                    shell.ThrowDriveErrors();
+                    Assert.Equal("chrom://localhost/Lab/Caffeine Assay/" + create.Item2, shell.SelectedUrl);
+                    Assert.Equal(create.Item3, ItemCache.GetItemTypeFromUri(shell.Console.SelectedDataItem.Url).ItemTypeId);
+                }
+                // the kind of query is kept with it
+                ItemCache console = ItemCache.Current;
+                try
+                {
+                    ItemCache.Current = new ItemCache();
+                    Assert.Equal(RuleType.InstrumentAuditTrailsQuery, ItemCache.GetItem<IInjectionQueryDataItem>(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Audit%201")).RuleType);
+                    ItemCache.Current.Dispose();
+                }
+                finally
+                {
+                    ItemCache.Current = console;
+                }
+            }
+        }
+
+        [Fact]
+        public void NewEworkflowWarnsWithoutTheInstrumentLicenceAndBehindTheCheckCreatesItInTheSelectedFolderAndOpensIt()
+        {
+            using (var shell = new Shell())
+            {
+                shell.Open("chrom://localhost/Lab/Caffeine%20Assay");
+                string warning = null;
+                shell.WhenShown("MessageBoxForm", box =>
+                {
+                    warning = string.Join(" ", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Where(field => field.FieldType == typeof(string)).Select(field => (string)field.GetValue(box)));
+                    box.DialogResult = DialogResult.OK;
+                    box.Close();
+                });
+                shell.Menu("OnNewEworkflow");
+                Shell.PumpFor(500);
+                Assert.Contains("licen", warning, StringComparison.OrdinalIgnoreCase);
+
+                // behind the check: the eWorkflows category the console adds with the licence, and the menu's feature
+                foreach (string category in new[] { "CreateInstrumentCategoryItem", "CreateEworkflowCategoryItem" })
+                {
+                    typeof(Mivotor.Torrerix.Shell.MainConsole).GetMethod(category, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell.Console, null);
+                }
+                shell.WhenShown("CreateItemWizardForm", dialog =>
+                {
+                    ((dynamic)dialog).ItemName = "Assay Workflow";
+                    ((dynamic)dialog).Finish();
+                });
+                typeof(Mivotor.Torrerix.Shell.ShellForm).GetMethod("InvokeConsoleObjectFeature", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(shell.Form, new object[] { ConsoleCategory.EworkflowsConsole, ConsoleObjectId.EworkflowEditor, ConsoleFeatures.NewEworkflow, new object[0] });
+                Shell.PumpFor(500);
+                shell.ThrowDriveErrors();
+                Assert.Equal(ItemTypeId.Procedure, ItemCache.GetItemTypeFromUri(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Assay%20Workflow")).ItemTypeId);
+                Assert.Equal("Assay Workflow", shell.Console.SelectedEworkflow.Name);
+                Assert.Contains(shell.Console.SelectedEworkflow, ((ListBox)shell.Console.GetConsoleObject(ConsoleObjectId.EworkflowNavigator).Control).Items.Cast<object>());
+            }
+        }
+
+        [Fact]
         public void TheLockedClientRefusesAWrongPasswordAndUnlocksWithTheUsersOwn()
         {
             using (var shell = new Shell())
@@ -194,47 +277,34 @@ namespace Shell.Tests
         }
 
         [Fact]
-        public void AnUnattendedJobRunsTheAddInCommandOnItsItemWithoutAWindow()
+        public void AnUnattendedJobRunsTheCommandOfAnInstalledAddInOnItsItemUnderTheLogonOfItsToken()
         {
-            CountItems.Items.Clear();
-            int forms = Application.OpenForms.Count;
-            Shell.Main(() => { }, "/command:Count Items", "/item:chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
-            Assert.Equal(new[] { new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201") }, CountItems.Items);
-            Assert.Equal(forms, Application.OpenForms.Count);
-        }
-    }
+            using (var shell = new Shell())
+            {
+                // the add-in (tests/Shell/ToolsAddin) in a folder of its own below the client's add-in folder
+                string folder = Path.Combine(Shell.AddinFolder, "Shell.Tests." + System.Diagnostics.Process.GetCurrentProcess().Id);
+                Directory.CreateDirectory(folder);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Shell.ToolsAddin.dll"), Path.Combine(folder, "Shell.ToolsAddin.dll"), true);
+                try
+                {
+                    shell.LogOnAs("operator");
+                    Guid session = LogonData.GlobalLogonUserData.SessionId;
+                    int forms = Application.OpenForms.Count;
+                    Shell.Main(() => { }, "/command:Count Items", "/item:chrom://localhost/Lab/Caffeine%20Assay/Run_1201", "/token:" + Guid.NewGuid());
+                    Shell.Main(() => { }, "/command:No Such Command", "/item:chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+                    // (in this process the job's logon takes the place of the test's, which ends the session)
+                    Shell.Main(() => { }, "/command:Count Items", "/item:chrom://localhost/Lab/Caffeine%20Assay/Run_1201", "/token:" + session);
 
-    /// <summary>A Tools command of an add-in: it notes the items it runs on.</summary>
-    public class CountItems : IConsoleToolsCommand
-    {
-        public static readonly List<Uri> Items = new List<Uri>();
-
-        public string Name
-        {
-            get { return "Count Items"; }
-        }
-
-        public string Description
-        {
-            get { return "Counts the selected items."; }
-        }
-
-        public Image Image
-        {
-            get { return null; }
-        }
-
-        public ICommandContext CommandContext { get; set; }
-
-        public bool IsEnabled(out string reason)
-        {
-            reason = null;
-            return true;
-        }
-
-        public void Execute(IEnumerable<Uri> items)
-        {
-            Items.AddRange(items);
+                    var items = (List<string>)AppDomain.CurrentDomain.GetAssemblies().Single(assembly => assembly.GetName().Name == "Shell.ToolsAddin")
+                        .GetType("Shell.ToolsAddin.CountItems").GetField("Items").GetValue(null);
+                    Assert.Equal(new[] { "operator chrom://localhost/Lab/Caffeine Assay/Run_1201" }, items);
+                    Assert.Equal(forms, Application.OpenForms.Count);
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
         }
     }
 }

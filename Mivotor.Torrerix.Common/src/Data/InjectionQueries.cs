@@ -305,9 +305,12 @@ namespace Mivotor.Torrerix.Data
             PreferredChannel = PreferredDataPresentationLayoutName = PreferredReportDefinitionName = string.Empty;
         }
 
-        public Mivotor.Torrerix.Common.InjectionQuery.RuleType RuleType
+        /// <summary>What the query is over: injections (by default) or an audit trail; kept with the query.</summary>
+        public Mivotor.Torrerix.Common.InjectionQuery.RuleType RuleType { get; set; }
+
+        internal override void KeepValues(ItemValues values)
         {
-            get { return Mivotor.Torrerix.Common.InjectionQuery.RuleType.InjectionQuery; }
+            values.Keep("RuleType", () => RuleType, value => RuleType = value);
         }
 
         /// <summary>

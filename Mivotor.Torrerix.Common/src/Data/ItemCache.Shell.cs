@@ -66,6 +66,9 @@ namespace Mivotor.Torrerix.Data
                 : item is IProcessingMethod ? ItemTypeId.ProcessingMethod
                 : item is IReportDefinition ? ItemTypeId.ReportDefinition
                 : item is IElectronicReport ? ItemTypeId.ElectronicReport
+                : item is IInjectionQueryDataItem ? ItemTypeId.InjectionQuery
+                : item is ISpectraLibrary ? ItemTypeId.SpectraLibrary
+                : item is IDataPresentationLayout ? ItemTypeId.DataPresentationLayout
                 : ItemTypeId.Unknown;
             return new ItemType(id);
         }

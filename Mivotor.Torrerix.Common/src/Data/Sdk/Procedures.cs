@@ -203,6 +203,8 @@ namespace Mivotor.Torrerix.Data
     public partial class DataPresentationLayout : VaultItem, IDataPresentationLayout
     {
         public DataPresentationLayout(string name) : base(null, NewRecord(ItemTypeId.DataPresentationLayout, name)) { }
+
+        internal DataPresentationLayout(IVaultContainer parent, DataItemRecord record) : base(parent, record) { }
     }
 
     public abstract partial class VaultItem

@@ -231,6 +231,8 @@ namespace Mivotor.Torrerix.Data
                 case ItemTypeId.ReportDefinition: return new ReportDefinitionItem(parent, record);
                 case ItemTypeId.ElectronicReport: return new ElectronicReportItem(parent, record);
                 case ItemTypeId.InjectionQuery: return new InjectionQueryDataItem(parent, record);
+                case ItemTypeId.SpectraLibrary: return new SpectraLibrary(parent, record);
+                case ItemTypeId.DataPresentationLayout: return new DataPresentationLayout(parent, record);
                 case ItemTypeId.Signal: return new Signal(parent, record);
                 case ItemTypeId.Chromatogram: return new Chromatogram(parent, record);
                 case ItemTypeId.AssociatedFile: return new AssociatedFile(parent, record);
