@@ -228,7 +228,13 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         {
             list.Items.Clear();
             var access = new InstrumentAccess();
-            access.Initialize();
+            // the instruments are listed in the background: their list is read once it is complete
+            using (var listed = new System.Threading.ManualResetEventSlim())
+            {
+                access.InitializationComplete += (sender, e) => listed.Set();
+                access.Initialize();
+                listed.Wait(TimeSpan.FromSeconds(10));
+            }
             foreach (IInstrument instrument in access.Instruments)
             {
                 list.Items.Add(new InstrumentListItem(instrument));
@@ -251,10 +257,13 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
     }
 
     /// <summary>
-    /// The view of the selected instrument: its controller, run state and queue.
+    /// The view of the selected instrument: its controller, run state and queue; a panel file (.panx, an XML document
+    /// whose root names its instrument: &lt;Panel Instrument="instrument://host/name"&gt;) opens on its instrument.
     /// </summary>
     public class InstrumentViewConsoleObject : ConsoleObjectBase
     {
+        private string m_Panel;
+
         public InstrumentViewConsoleObject(IConsoleEnvironment environment)
             : base(environment, ConsoleObjectId.InstrumentViewAndSetup, ConsoleFeatures.Refresh, ConsoleFeatures.OpenFile)
         {
@@ -270,7 +279,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         {
             InstrumentListItem item = Environment.SelectedInstrumentListItem;
             Control.Text = item == null ? string.Empty
-                : item.Name + " on " + item.Instrument.ServerName + ": " + item.Instrument.RunState;
+                : (m_Panel == null ? string.Empty : "Panel " + m_Panel + ": ") + item.Name + " on " + item.Instrument.ServerName + ": " + item.Instrument.RunState;
         }
 
         public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
@@ -279,16 +288,26 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
             {
                 Show();
             }
+            else if (feature == ConsoleFeatures.OpenFile)
+            {
+                foreach (string file in arguments.OfType<string>())
+                {
+                    m_Panel = System.IO.Path.GetFileNameWithoutExtension(file);
+                    Environment.NavigateToItem(new Uri((string)System.Xml.Linq.XDocument.Load(file).Root.Attribute("Instrument")));
+                    Show();
+                }
+            }
         }
     }
 
     /// <summary>
-    /// The eWorkflow navigator: the eWorkflows of the selected data vault.
+    /// The eWorkflow navigator: the eWorkflows of the selected data vault. An eWorkflow file (.ewfx, an archive of the
+    /// backup) is restored into the selected vault as the data tree restores backups.
     /// </summary>
     public class ProcedureNavigatorConsoleObject : ConsoleObjectBase
     {
         public ProcedureNavigatorConsoleObject(IConsoleEnvironment environment)
-            : base(environment, ConsoleObjectId.EworkflowNavigator, ConsoleFeatures.Refresh, ConsoleFeatures.SelectItem)
+            : base(environment, ConsoleObjectId.EworkflowNavigator, ConsoleFeatures.Refresh, ConsoleFeatures.SelectItem, ConsoleFeatures.OpenFile)
         {
         }
 
@@ -302,6 +321,11 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
         {
             var list = (ListBox)Control;
+            if (feature == ConsoleFeatures.OpenFile)
+            {
+                Environment.GetConsoleObject(ConsoleObjectId.MainData).InvokeFeature(ConsoleFeatures.Import, new object[] { arguments.OfType<string>().ToArray() });
+                return;
+            }
             var procedure = arguments.OfType<IProcedure>().FirstOrDefault();
             if (feature == ConsoleFeatures.SelectItem && procedure != null)
             {
