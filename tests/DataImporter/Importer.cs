@@ -51,7 +51,8 @@ namespace DataImporter.Tests
         /// <summary>
         /// Copies the example plug-in (Example.CsvImport.dll and its manifest) into a folder of its own below the
         /// add-in folder that the importer's Main registers (removed again at <see cref="Dispose"/>), and loads the
-        /// add-ins.
+        /// add-ins. Where the README's example is installed too (Addins/Example.CsvImport), the registry keeps the
+        /// first copy of the add-in in path order: this one.
         /// </summary>
         public static void InstallPlugin()
         {
