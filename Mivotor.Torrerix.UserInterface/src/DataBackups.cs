@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
-using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Mivotor.BackupRestore.Engine;
 using Mivotor.Common.Controls;
@@ -88,73 +84,6 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                     Environment.MessageBarController.AddMessage(file + " was restored into " + destination.Name + ".", MessageImportance.Information);
                 }));
                 engine.Start(destination.Url, new OverwriteOptions(OverwriteActions.GenerateNewName, true), true, null);
-            }
-        }
-
-        /// <summary>
-        /// Copies <paramref name="item"/> with all it holds into <paramref name="target"/> by a backup and its restore
-        /// (a name in use there gets "_1", ...), then names the copy <paramref name="name"/> when one is given.
-        /// </summary>
-        private static IDataItem CopyAs(IDataItem item, IItemContainer target, string name)
-        {
-            string file = Path.GetTempFileName();
-            try
-            {
-                List<Uri> before = target.Children.Select(child => child.Url).ToList();
-                RunToEnd(ended =>
-                {
-                    BackupEngine backup = Backup.GetBackupEngine(false, new Version(2, 0), true);
-                    backup.ErrorOccurred += (sender, e) => ended(e.Exception);
-                    backup.BackupFinished += (sender, e) => ended(null);
-                    backup.Start(new[] { item.Url }, file, null, item.Name, new BackupOptions(false), true);
-                });
-                RunToEnd(ended =>
-                {
-                    RestoreEngine restore = Restore.GetRestoreEngine(file, false, null, true, false);
-                    restore.ErrorOccurred += (sender, e) => ended(e.Exception);
-                    restore.MissingPrivilege += (sender, e) => ended(e.MissingPrivilegeException);
-                    restore.RestoreFinished += (sender, e) => ended(null);
-                    restore.Start(target.Url, new OverwriteOptions(OverwriteActions.GenerateNewName, true), true, null);
-                });
-                var copy = (IEditableDataItem)target.Children.First(child => !before.Contains(child.Url));
-                if (name != null && copy.Name != name)
-                {
-                    try
-                    {
-                        copy.Rename(name);
-                    }
-                    catch
-                    {
-                        copy.Delete();
-                        throw;
-                    }
-                }
-                return copy;
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
-
-        /// <summary>
-        /// Starts a backup or restore and waits for its end (it works on a worker thread); its error is thrown here.
-        /// </summary>
-        private static void RunToEnd(Action<Action<Exception>> start)
-        {
-            Exception error = null;
-            using (var end = new ManualResetEventSlim())
-            {
-                start(exception =>
-                {
-                    error = exception;
-                    end.Set();
-                });
-                end.Wait();
-            }
-            if (error != null)
-            {
-                throw error;
             }
         }
 

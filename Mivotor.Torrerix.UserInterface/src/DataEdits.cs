@@ -12,8 +12,8 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
 {
     /// <summary>
     /// The edits of the data tree: a new folder below the selection (named in place), rename in place, delete (into
-    /// the vault's recycle bin; from there for good), cut, copy and paste into a folder or vault (a name in use there
-    /// gets "_1", ...), save as (a copy under a name the user gives), and undo and redo of these edits.
+    /// the vault's recycle bin; from there for good), cut, copy (with all the item holds and its values) and paste
+    /// into a folder or vault (a name in use there gets "_1", ...), save as (a copy under a name the user gives), and undo and redo of these edits.
     /// </summary>
     public partial class DataNavigatorConsoleObject
     {
@@ -190,6 +190,18 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
             m_Undo.Push(new Edit(() => copy = CopyAs(original, target, copyName), () => Delete((IEditableDataItem)copy, target)));
             m_Redo.Clear();
             Run(() => copy);
+        }
+
+        /// <summary>
+        /// Stores a copy of <paramref name="item"/> with all it holds in <paramref name="target"/>, named
+        /// <paramref name="name"/>, else by the item's name (where that is in use, as a restore names it).
+        /// </summary>
+        private static IDataItem CopyAs(IDataItem item, IItemContainer target, string name)
+        {
+            name = name ?? (target.Children.Any(child => string.Equals(child.Name, item.Name, StringComparison.OrdinalIgnoreCase))
+                ? RestoreEngine.NewName(target, item.Name) : item.Name);
+            item.CopyTo(target, name, CopyOptions.PreseveFileIds);
+            return target.Children.First(child => child.Name == name);
         }
 
         private static IDataItem MoveAs(IEditableDataItem item, IItemContainer target, string name)

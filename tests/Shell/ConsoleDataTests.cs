@@ -64,6 +64,9 @@ namespace Shell.Tests
                 Uri run = new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
                 shell.Open(run.ToString());
                 ItemCache.GetItem<IItemContainer>(run).CreateItem(ItemTypeId.InstrumentMethod, "Gradient");
+                ISequence sequence = ItemCache.GetItem<ISequence>(run);
+                sequence.Title = "Caffeine, 12 injections";
+                ((VaultItem)sequence).Commit();
                 shell.Menu("OnEditMenuDropDownOpening");
                 Assert.True(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemCopy", Private).GetValue(shell.Form)).Enabled);
                 Assert.False(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemPaste", Private).GetValue(shell.Form)).Enabled);
@@ -97,6 +100,7 @@ namespace Shell.Tests
                 shell.ThrowDriveErrors();
                 Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed/Gradient")));
                 Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Run_1201 reprocessed", shell.SelectedUrl);
+                Assert.Equal("Caffeine, 12 injections", ((ISequence)shell.Console.SelectedDataItem).Title);
                 shell.Menu("OnUndo");
                 Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed")));
             }
