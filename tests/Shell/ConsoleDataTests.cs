@@ -57,6 +57,104 @@ namespace Shell.Tests
         }
 
         [Fact]
+        public void CopyCutPasteAndSaveAsCopyOrMoveItemsUnderFreeNamesAndUndoTakesThemBack()
+        {
+            using (var shell = new Shell())
+            {
+                Uri run = new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201");
+                shell.Open(run.ToString());
+                ItemCache.GetItem<IItemContainer>(run).CreateItem(ItemTypeId.InstrumentMethod, "Gradient");
+                ISequence sequence = ItemCache.GetItem<ISequence>(run);
+                sequence.Title = "Caffeine, 12 injections";
+                ((VaultItem)sequence).Commit();
+                shell.Menu("OnEditMenuDropDownOpening");
+                Assert.True(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemCopy", Private).GetValue(shell.Form)).Enabled);
+                Assert.False(((ToolStripMenuItem)typeof(ShellForm).GetField("m_MenuItemPaste", Private).GetValue(shell.Form)).Enabled);
+
+                // a copy into the same folder, with all it holds
+                shell.Menu("OnCopy");
+                shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab/Caffeine%20Assay"));
+                shell.Menu("OnPaste");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201_1/Gradient")));
+                shell.Menu("OnUndo");
+                Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201_1")));
+
+                // a move into the vault, taken back
+                shell.Console.NavigateToItem(run);
+                shell.Menu("OnCut");
+                shell.Console.NavigateToItem(new Uri("chrom://localhost/Lab"));
+                shell.Menu("OnPaste");
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Run_1201/Gradient")));
+                Assert.False(ItemCache.TryExists(run));
+                shell.Menu("OnUndo");
+                Assert.True(ItemCache.TryExists(run));
+
+                // save as: a copy under the name the user gives
+                shell.Console.NavigateToItem(run);
+                shell.WhenShown("CreateItemWizardForm", dialog =>
+                {
+                    ((dynamic)dialog).ItemName = "Run_1201 reprocessed";
+                    ((dynamic)dialog).Finish();
+                });
+                shell.Menu("OnSaveAs");
+                shell.ThrowDriveErrors();
+                Assert.True(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed/Gradient")));
+                Assert.Equal("chrom://localhost/Lab/Caffeine Assay/Run_1201 reprocessed", shell.SelectedUrl);
+                Assert.Equal("Caffeine, 12 injections", ((ISequence)shell.Console.SelectedDataItem).Title);
+                shell.Menu("OnUndo");
+                Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Caffeine%20Assay/Run_1201%20reprocessed")));
+            }
+        }
+
+        [Fact]
+        public void AnEworkflowFileOnTheCommandLineIsRestoredIntoTheVaultAndAPanelOpensOnItsInstrumentBehindTheLicenceCheck()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N"));
+            string eworkflow = Path.Combine(folder, "Assay Workflow.ewfx"), panel = Path.Combine(folder, "Pump Panel.panx");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var shell = new Shell())
+                {
+                    shell.Open("chrom://localhost/Lab");
+                    var console = (MainConsole)shell.Console;
+                    ItemCache.GetItem<IItemContainer>(new Uri("chrom://localhost/Lab")).CreateItem(ItemTypeId.Procedure, "Assay Workflow");
+                    var backup = Mivotor.BackupRestore.Engine.Backup.GetBackupEngine(false, new Version(2, 0), true);
+                    bool written = false;
+                    backup.BackupFinished += (sender, e) => written = true;
+                    backup.Start(new[] { new Uri("chrom://localhost/Lab/Assay%20Workflow") }, eworkflow, null, "eWorkflow", new Mivotor.BackupRestore.Engine.BackupOptions(false), true);
+                    Until(() => written);
+                    File.WriteAllText(panel, "<Panel Instrument=\"instrument://LabPC1/HPLC_1\" />");
+                    Uri restored = new Uri("chrom://localhost/Lab/Assay%20Workflow_1");
+
+                    // without the instrument-operation licence the console has neither category, and both are ignored
+                    console.ProcessArguments(new[] { eworkflow });
+                    console.ProcessArguments(new[] { panel });
+                    Shell.PumpFor(1000);
+                    Assert.False(ItemCache.TryExists(restored));
+                    Assert.Null(shell.Console.SelectedInstrumentListItem);
+
+                    // behind the check: the categories the console adds with the licence
+                    foreach (string category in new[] { "CreateInstrumentCategoryItem", "CreateEworkflowCategoryItem" })
+                    {
+                        typeof(MainConsole).GetMethod(category, Private).Invoke(console, null);
+                    }
+                    console.ProcessArguments(new[] { eworkflow });
+                    Until(() => ItemCache.TryExists(restored));
+                    Assert.Equal(ItemTypeId.Procedure, ItemCache.GetItemTypeFromUri(restored).ItemTypeId);
+                    console.ProcessArguments(new[] { panel });
+                    Shell.PumpFor(1000);
+                    Assert.Equal("HPLC_1", shell.Console.SelectedInstrumentListItem.Name);
+                    Assert.StartsWith("Panel Pump Panel: HPLC_1 on LabPC1", shell.Console.GetConsoleObject(ConsoleObjectId.InstrumentViewAndSetup).Control.Text);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void BackupIsOfferedForItemsNotForTheVaultAndRestoreRefusesFilesOfOtherTypes()
         {
             string file = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N") + ".txt");
