@@ -39,6 +39,21 @@ namespace MethodEditor.Tests
             Assert.Contains("Sampler.GCCycleTime = 2.9", editing.Editor.Method.ToText());
         }
 
+        // A value typed for a symbol is read by its type: out of the range or no number, the page is not left.
+        [Fact]
+        public void MainPage_RefusesAValueOutsideTheRangeOfItsSymbol()
+        {
+            var editing = Open();
+            IPage main = editing.Page("Headspace");
+            editing.Editor.Enter(main);
+            Editing.Type(main.Control, "OvenTemp.Nominal", "300");
+            Assert.StartsWith("The value must lie within [40", editing.Editor.Leave(main));
+            Editing.Type(main.Control, "OvenTemp.Nominal", "abc");
+            Assert.Equal("\"abc\" is no number.", editing.Editor.Leave(main));
+            Editing.Type(main.Control, "OvenTemp.Nominal", "80");
+            Assert.Null(editing.Editor.Leave(main));
+        }
+
         // J2 and its rules: multiple headspace extraction excludes the parameter increments, and the two increments
         // exclude each other; each error sits on the values that break the rule and goes once they are mended.
         [Fact]
