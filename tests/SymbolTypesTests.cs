@@ -15,24 +15,6 @@ namespace Parts.Tests
         private const string EmptyFieldText = "An empty field is not allowed.";
         private const string NameErrorText = "The name is not a valid symbol name.";
 
-        // TypeDouble and TypeInt are abstract with a protected constructor; these add nothing
-        // but the abstract parse/format members, so only the part's own code is exercised.
-        private sealed class ClientDouble : TypeDouble
-        {
-            public override double? Parse(string parseString, SymbolParseFlags flags) { throw new NotSupportedException(); }
-            public override bool TryParse(string parseString, out double? result, SymbolParseFlags flags, out string errorMessage) { throw new NotSupportedException(); }
-            public override string ToString(double value) { throw new NotSupportedException(); }
-            public override bool CheckLimits(double value, out string errorMessage) { throw new NotSupportedException(); }
-        }
-
-        private sealed class ClientInt : TypeInt
-        {
-            public override int? Parse(string parseString, SymbolParseFlags flags) { throw new NotSupportedException(); }
-            public override bool TryParse(string parseString, out int? result, SymbolParseFlags flags, out string errorMessage) { throw new NotSupportedException(); }
-            public override string ToString(int value) { throw new NotSupportedException(); }
-            public override bool CheckLimits(int value, out string errorMessage) { throw new NotSupportedException(); }
-        }
-
         private static XmlNode Node(string xml)
         {
             var doc = new XmlDocument();
@@ -64,7 +46,7 @@ namespace Parts.Tests
         [Fact]
         public void TypeDouble_Deserialize_ReadsLimitsDigitsUnitNamedAndLegalValues()
         {
-            var type = Read<ClientDouble>(
+            var type = Read<ClientTypeDouble>(
                 "<Property Type='enum' Min='0' Max='100.5' Digits='2' Unit='bar'>" +
                 "<Enum-Value Name='Off' Value='0'/><Value-Set Value='1.5'/><Value-Set Value='3'/></Property>");
             Assert.Equal(0.0, type.Minimum);
@@ -80,7 +62,7 @@ namespace Parts.Tests
         public void TypeDouble_Deserialize_LeavesMissingOrUnreadableLimitsOpen()
         {
             // numbers are read in the invariant culture; the Type value is compared case-sensitively
-            var type = Read<ClientDouble>("<Property Type='Enum' Min='1,5' Max='oops'/>");
+            var type = Read<ClientTypeDouble>("<Property Type='Enum' Min='1,5' Max='oops'/>");
             Assert.Null(type.Minimum);
             Assert.Null(type.Maximum);
             Assert.Equal(0, type.Digits);
@@ -91,7 +73,7 @@ namespace Parts.Tests
         [Fact]
         public void TypeInt_Deserialize_ReadsWholeNumberLimitsAndTheBoolFlag()
         {
-            var type = Read<ClientInt>(
+            var type = Read<ClientTypeInt>(
                 "<Property Type='bool' Min='1e3' Max='2.5' Unit='V'><Enum-Value Name='On' Value='1'/><Value-Set Value='7'/></Property>");
             Assert.Equal(1000, type.Minimum);
             Assert.Null(type.Maximum);
@@ -99,6 +81,31 @@ namespace Parts.Tests
             Assert.False(type.NamedValuesOnly);
             Assert.Equal("On", type.NamedValues.Find(1).Name);
             Assert.Equal(new[] { 7 }, type.LegalValues);
+        }
+
+        [Fact]
+        public void ClientType_FromTheDriversTable_ReadsEnumsAndRefusesWhatTheTypeDoesNotAllow()
+        {
+            // the driver's form: Type "double"/"int", named values as "value name" lines of Enums
+            var temperature = (ITypeDouble)ClientType.CreateNumeric(Node("<Property Type='double' Min='-99' Max='450' Digits='1' Unit='°C' Enums='0 Off&#10;' />"));
+            Assert.True(temperature.TryParse("260 °C", out double? value, SymbolParseFlags.None, out string error));
+            Assert.Equal(260.0, value);
+            Assert.Equal("260.0", temperature.ToString(260));
+            Assert.True(temperature.TryParse("off", out value, SymbolParseFlags.None, out error));
+            Assert.Equal(0.0, value);
+            Assert.False(temperature.TryParse("999", out value, SymbolParseFlags.None, out error));
+            Assert.StartsWith("The value must lie within [", error);
+            Assert.False(temperature.TryParse("abc", out value, SymbolParseFlags.None, out error));
+            Assert.Equal("\"abc\" is no number.", error);
+            Assert.False(temperature.TryParse(" ", out value, SymbolParseFlags.None, out error));
+            Assert.Equal(EmptyFieldText, error);
+
+            var strokes = (ITypeInt)ClientType.CreateNumeric(Node("<Property Type='int' Min='0' Max='15' Enums='20 Max&#10;' />"));
+            Assert.False(strokes.TryParse("2.5", out int? whole, SymbolParseFlags.None, out error));
+            Assert.Equal("\"2.5\" is no whole number.", error);
+            Assert.True(strokes.TryParse("Max", out whole, SymbolParseFlags.None, out error));
+            Assert.Equal(20, whole);
+            Assert.Throws<Exception>(() => strokes.Parse("99", SymbolParseFlags.None));
         }
 
         [Fact]
@@ -202,7 +209,7 @@ namespace Parts.Tests
         [Fact]
         public void ToString_ShowsTheRangeWithDigitsNamedLimitsAndUnit()
         {
-            var type = Read<ClientDouble>(
+            var type = Read<ClientTypeDouble>(
                 "<Property Type='float' Min='0' Max='1500' Digits='2' Unit='bar'><Enum-Value Name='Off' Value='0'/></Property>");
             Assert.Equal("[Off...1,500.00 bar]", Invariant(type.ToString));
         }
@@ -210,20 +217,20 @@ namespace Parts.Tests
         [Fact]
         public void ToString_LeavesAMissingLimitEmptyAndOmitsAnEmptyUnit()
         {
-            Assert.Equal("[...5.0]", Invariant(Read<ClientDouble>("<Property Type='float' Max='5' Digits='1'/>").ToString));
+            Assert.Equal("[...5.0]", Invariant(Read<ClientTypeDouble>("<Property Type='float' Max='5' Digits='1'/>").ToString));
             Assert.Equal("[1...On]", Invariant(
-                Read<ClientInt>("<Property Type='int' Min='1' Max='3'><Enum-Value Name='On' Value='3'/></Property>").ToString));
-            Assert.Equal("[-2... mA]", Invariant(Read<ClientInt>("<Property Type='int' Min='-2' Unit='mA'/>").ToString));
+                Read<ClientTypeInt>("<Property Type='int' Min='1' Max='3'><Enum-Value Name='On' Value='3'/></Property>").ToString));
+            Assert.Equal("[-2... mA]", Invariant(Read<ClientTypeInt>("<Property Type='int' Min='-2' Unit='mA'/>").ToString));
         }
 
         [Fact]
         public void Setters_ThrowBecauseTypesAreReadOnlyOnTheClient()
         {
-            var type = new ClientDouble();
+            var type = new ClientTypeDouble();
             Assert.Throws<Exception>(() => type.Minimum = 1);
             Assert.Throws<Exception>(() => type.NamedValuesOnly = true);
             Assert.Throws<Exception>(() => type.AddNamedValue("On", 1));
-            Assert.Throws<Exception>(() => new ClientInt().AddNamedValue("On", 1));
+            Assert.Throws<Exception>(() => new ClientTypeInt().AddNamedValue("On", 1));
         }
     }
 }

@@ -335,6 +335,18 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
         {
             value = null;
             text = (text ?? string.Empty).Trim();
+            // a property of the symbol table: its client type (087) reads and checks the text
+            Mivotor.Torrerix.Symbols.IType client = SymbolTree.ClientTypeOf(type);
+            if (client != null)
+            {
+                string error;
+                var flags = allowNull ? Mivotor.Torrerix.Symbols.SymbolParseFlags.AllowEmpty : Mivotor.Torrerix.Symbols.SymbolParseFlags.None;
+                var typeDouble = client as Mivotor.Torrerix.Symbols.ITypeDouble;
+                int? whole = null;
+                bool parsed = typeDouble != null ? typeDouble.TryParse(text, out value, flags, out error) : ((Mivotor.Torrerix.Symbols.ITypeInt)client).TryParse(text, out whole, flags, out error);
+                value = value ?? whole;
+                return new ParseResult(parsed ? null : error);
+            }
             if (text.Length == 0)
                 return new ParseResult(allowNull ? null : "A value is required.");
             foreach (IDiscreteValue<double> discrete in type.DiscreteValues)

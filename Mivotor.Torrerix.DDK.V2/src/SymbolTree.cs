@@ -217,39 +217,41 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols.Client
             public double Maximum { get; set; }
         }
 
+        /// <summary>The client type (087) of a numeric property of the table; null for another type.</summary>
+        internal static Mivotor.Torrerix.Symbols.IType ClientTypeOf(ITypeNumeric type)
+        {
+            var numeric = type as NumericType;
+            return numeric == null ? null : numeric.ClientType;
+        }
+
+        /// <summary>A numeric property's type: the client type that 087 reads from the property's element.</summary>
         private sealed class NumericType : ITypeNumeric
         {
-            private readonly int m_Digits;
-
             public NumericType(XmlElement element)
             {
-                double minimum, maximum;
-                bool integer = !string.Equals(element.GetAttribute("Type"), "double", StringComparison.OrdinalIgnoreCase);
-                m_Digits = integer ? 0 : int.TryParse(element.GetAttribute("Digits"), NumberStyles.Integer, CultureInfo.InvariantCulture, out m_Digits) ? m_Digits : 3;
+                ClientType = Mivotor.Torrerix.Symbols.Implementation.ClientType.CreateNumeric(element);
+                var typeDouble = ClientType as Mivotor.Torrerix.Symbols.ITypeDouble;
+                var typeInt = ClientType as Mivotor.Torrerix.Symbols.ITypeInt;
                 Range = new Range
                 {
-                    Minimum = double.TryParse(element.GetAttribute("Min"), NumberStyles.Float, CultureInfo.InvariantCulture, out minimum) ? minimum : double.MinValue,
-                    Maximum = double.TryParse(element.GetAttribute("Max"), NumberStyles.Float, CultureInfo.InvariantCulture, out maximum) ? maximum : double.MaxValue,
+                    Minimum = (typeDouble != null ? typeDouble.Minimum : typeInt.Minimum) ?? double.MinValue,
+                    Maximum = (typeDouble != null ? typeDouble.Maximum : typeInt.Maximum) ?? double.MaxValue,
                 };
-                Unit = element.GetAttribute("Unit");
-                DiscreteValues = new List<IDiscreteValue<double>>();
-                foreach (string line in element.GetAttribute("Enums").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    string[] valueAndName = line.Trim().Split(new[] { ' ' }, 2);
-                    double value;
-                    if (valueAndName.Length == 2 && double.TryParse(valueAndName[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-                        DiscreteValues.Add(new DiscreteValue { Value = value, Name = valueAndName[1].Trim() });
-                }
+                Unit = typeDouble != null ? typeDouble.Unit : typeInt.Unit;
+                DiscreteValues = typeDouble != null
+                    ? typeDouble.NamedValues.Select(named => (IDiscreteValue<double>)new DiscreteValue { Value = named.Value, Name = named.Name }).ToList()
+                    : typeInt.NamedValues.Select(named => (IDiscreteValue<double>)new DiscreteValue { Value = named.Value, Name = named.Name }).ToList();
             }
 
+            public Mivotor.Torrerix.Symbols.IType ClientType { get; private set; }
             public IRange<double> Range { get; private set; }
             public string Unit { get; private set; }
             public IList<IDiscreteValue<double>> DiscreteValues { get; private set; }
 
             public string ToString(double value)
             {
-                IDiscreteValue<double> named = DiscreteValues.FirstOrDefault(discrete => discrete.Value == value);
-                return named != null ? named.Name : value.ToString("F" + m_Digits, CultureInfo.InvariantCulture);
+                var typeDouble = ClientType as Mivotor.Torrerix.Symbols.ITypeDouble;
+                return typeDouble != null ? typeDouble.ToString(value) : ((Mivotor.Torrerix.Symbols.ITypeInt)ClientType).ToString((int)Math.Round(value));
             }
 
             /// <summary>A number, or the name of a discrete value; null for an empty or unreadable text.</summary>

@@ -69,5 +69,37 @@ namespace Mivotor.Torrerix.Symbols.Implementation.Properties
                 return ResourceManager.GetString("SymbolValueNoValidSymbol", resourceCulture);
             }
         }
+
+        internal static string ValueNoNumber
+        {
+            get
+            {
+                return ResourceManager.GetString("ValueNoNumber", resourceCulture);
+            }
+        }
+
+        internal static string ValueNoWholeNumber
+        {
+            get
+            {
+                return ResourceManager.GetString("ValueNoWholeNumber", resourceCulture);
+            }
+        }
+
+        internal static string ValueOutOfRange
+        {
+            get
+            {
+                return ResourceManager.GetString("ValueOutOfRange", resourceCulture);
+            }
+        }
+
+        internal static string ValueNotLegal
+        {
+            get
+            {
+                return ResourceManager.GetString("ValueNotLegal", resourceCulture);
+            }
+        }
     }
 }
