@@ -15,7 +15,7 @@ namespace Mivotor.DDK.V2.AFC3000.EditorPlugIn
         public void Initialize(IEditorPlugIn plugIn)
         {
             IDeviceModel deviceModel = plugIn.DeviceModels.Add(plugIn.Symbol, DeviceIcon.Sampler);
-            IPage page = deviceModel.CreatePage(new FractionCollectionGeneralPage(new FractionCollectionContext()), Resources.PageCaption, plugIn.Symbol);
+            IPage page = deviceModel.CreatePage(new FractionCollectionGeneralPage(plugIn.System.FractionCollectionContext), Resources.PageCaption, plugIn.Symbol);
             deviceModel.WizardPages.Add(page, WizardPageOrder.CreateOtherDevice);
             deviceModel.EditorDeviceViews.Add(EditorViewOrder.InstrumentMethodView).Pages.Add(page);
         }

@@ -61,3 +61,27 @@ namespace Mivotor.Torrerix.DDK.V2.Symbols
     {
     }
 }
+
+namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor
+{
+    using Mivotor.DDK.V2.FractionCollection.Components;
+
+    /// <summary>The method's fraction collection mode, one for the instrument's plug-ins.</summary>
+    public partial interface ISystemComponent
+    {
+        FractionCollectionContext FractionCollectionContext { get; }
+    }
+
+    public sealed partial class MethodEditor
+    {
+        private sealed partial class SystemComponent
+        {
+            private readonly FractionCollectionContext m_FractionCollectionContext = new FractionCollectionContext();
+
+            public FractionCollectionContext FractionCollectionContext
+            {
+                get { return m_FractionCollectionContext; }
+            }
+        }
+    }
+}

@@ -107,32 +107,15 @@ namespace FractionCollector.Tests
             Assert.Equal("Drain", first.SymbolValue.BindingValue);
         }
 
-        private sealed class ContextPlugIn : IInitEditorPlugIn
-        {
-            public readonly FractionCollectionContext Context = new FractionCollectionContext();
-
-            public void Initialize(IEditorPlugIn plugIn)
-            {
-                IDeviceModel model = plugIn.DeviceModels.Add(plugIn.Symbol, DeviceIcon.Sampler);
-                model.WizardPages.Add(model.CreatePage(new FractionCollectionGeneralPage(Context), "page", plugIn.Symbol), WizardPageOrder.CreateOtherDevice);
-            }
-        }
-
-        // J5: the page follows the method's fraction collection mode.
+        // J5: the page follows the fraction collection mode the editor keeps for the instrument's plug-ins.
         [Fact]
         public void Page_IsOffWhileNoFractionsAreCollected()
         {
-            var plugIn = new ContextPlugIn();
-            var editor = new MethodEditor(EditMode.Wizard);
-            editor.AddPlugIn(plugIn, "Mivotor.AFC3000", m_Device);
-            editor.InitializePages();
-            IPage page = editor.WizardPages.Single();
-            m_Form.Controls.Add(page.Control);
-            plugIn.Context.FractionCollectionMode = FractionCollectionMode.Off;
-            Assert.False(page.Enabled);
-            Assert.False(page.Component.Enabled);
-            plugIn.Context.FractionCollectionMode = FractionCollectionMode.On;
-            Assert.True(page.Enabled);
+            m_Editor.System.FractionCollectionContext.FractionCollectionMode = FractionCollectionMode.Off;
+            Assert.False(m_Page.Enabled);
+            Assert.False(m_Page.Component.Enabled);
+            m_Editor.System.FractionCollectionContext.FractionCollectionMode = FractionCollectionMode.On;
+            Assert.True(m_Page.Enabled);
         }
     }
 }
