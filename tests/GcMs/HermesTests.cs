@@ -160,6 +160,21 @@ namespace GcMs.Tests
         }
 
         // the GC's side of the leak check
+        // 055: the network settings dialog opens with the configured port and refuses a port outside 50..65535.
+        [Fact]
+        public void NetworkSettings_ShowThePort_AndRefuseOneOutOfRange()
+        {
+            using (var dialog = new NetworkSettingsDlg { Port = 20, Timeout = System.TimeSpan.FromSeconds(10) })
+            {
+                dialog.Show();
+                Assert.Equal("20", Named<IntegerTextBox>(dialog, "txtPort").Text);
+                Assert.False(dialog.ValidateChildren());
+                dialog.Port = 8000;
+                Assert.True(dialog.ValidateChildren());
+                Assert.Equal(8000, dialog.Port);
+            }
+        }
+
         private sealed class LeakCheck : ILeakCheckControl
         {
             public InletLocation? Started;

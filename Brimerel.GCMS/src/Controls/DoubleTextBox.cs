@@ -77,7 +77,8 @@ namespace Brimerel.GCMS.Controls
             m_updating = true;
             try
             {
-                Text = m_value.ToString(m_format, CultureInfo.CurrentCulture);
+                // the whole-number formats (e.g. "D0") take an integer
+                Text = "DdXx".IndexOf(m_format[0]) >= 0 ? ((long)Math.Round(m_value)).ToString(m_format, CultureInfo.CurrentCulture) : m_value.ToString(m_format, CultureInfo.CurrentCulture);
             }
             finally
             {
