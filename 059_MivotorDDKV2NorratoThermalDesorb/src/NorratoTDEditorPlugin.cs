@@ -135,7 +135,14 @@ namespace Mivotor.DDK.V2.Norrato.ThermalDesorber.EditorPlugIn
                     allphases.Add(new KeyValuePair<string, SplitRatioCalculator.RatioVariable[]>(Properties.Resources.TDFlows, flows));
                 }
                 SplitRatioCalculator src = new SplitRatioCalculator(allphases, false, 5, null, false);
-                src.ShowDialog(owner);
+                // the flows changed in the calculator go into the page's controls, and so into the method
+                var seeded = allphases.SelectMany(phase => phase.Value).ToDictionary(flow => flow, flow => flow.Value);
+                if (src.ShowDialog(owner) == DialogResult.OK)
+                {
+                    foreach (var flow in src.Phases.SelectMany(phase => phase.Value).Where(flow => flow.Value != seeded[flow]))
+                        foreach (var control in FindAllControls(owner, c => c.Name == flow.PropertyName).OfType<AdvancedPropertyControl>())
+                            control.ValueControl.Text = flow.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                }
             }
         }
 

@@ -98,7 +98,7 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls.IMEPageFacto
     /// &lt;EditorDescription&gt;
     ///   &lt;Page Module="GasChromatograph" Caption="resource name" Type="PropertyPage" Select="OvenFan" Master="true" PerDevice="false"&gt;
     ///     &lt;Property Name="Temperature.Nominal" Label="page label name" Control="Numeric|LegalValues|BinaryChoice" /&gt;
-    ///     &lt;Uncontrolled Label="page label name" Select="SplitFlow" /&gt;
+    ///     &lt;Uncontrolled Label="page label name" Select="SplitFlow" Value="string property shown" /&gt;
     ///     &lt;Button Name="button name" Label="page label name" /&gt;
     ///   &lt;/Page&gt;
     /// &lt;/EditorDescription&gt;
@@ -158,8 +158,9 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls.IMEPageFacto
         private static string ValueText(Control control)
         {
             var advanced = control as AdvancedPropertyControl;
+            var uncontrolled = control as UncontrolledEditControl;
             if (advanced == null)
-                return control.Text;
+                return uncontrolled != null ? uncontrolled.PropertyValueTextBox.Text : control.Text;
             var checkBox = advanced.ValueControl as CheckBox;
             return checkBox != null ? checkBox.Checked.ToString() : advanced.ValueControl.Text;
         }
@@ -283,7 +284,17 @@ namespace Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls.IMEPageFacto
                     var controlType = (ControlType)Enum.Parse(typeof(ControlType), (string)item.Attribute("Control") ?? "Numeric");
                     return AdvancedControlFactory.Create(new AdvancedPropertyControlDefinition(name, label, controlType), device);
                 case "Uncontrolled":
-                    return firstDevice ? new UncontrolledEditControl(label) { Name = (string)item.Attribute("Label") } : null;
+                    if (!firstDevice)
+                        return null;
+                    var uncontrolled = new UncontrolledEditControl(label) { Name = (string)item.Attribute("Label") };
+                    // Value="child": shows the value of the device's child, which the page does not edit
+                    var shown = item.Attribute("Value") == null ? null : device.Child((string)item.Attribute("Value")) as IStringProperty;
+                    if (shown != null)
+                    {
+                        uncontrolled.PropertyValueTextBox.Text = shown.Value;
+                        uncontrolled.PropertyValueTextBox.ReadOnly = true;
+                    }
+                    return uncontrolled;
                 case "Button":
                     if (!firstDevice)
                         return null;

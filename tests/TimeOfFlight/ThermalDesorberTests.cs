@@ -1,3 +1,11 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Mivotor.DDK.V2.Norrato.ThermalDesorber.EditorPlugIn;
+using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
+using Mivotor.Torrerix.DDK.V2.SharedComponents.AdvancedControls;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
+using Norrato.TOFDS.Instrument.BonanzaTD;
 using Xunit;
 
 namespace TimeOfFlight.Tests
@@ -28,6 +36,40 @@ namespace TimeOfFlight.Tests
             Assert.Contains("Unity23StageDesorb.PrepurgeTime = 2.5", output);
             Assert.Contains("Unity23StageDesorb.TrapHoldTime = 4", output);
             Assert.Contains("ThermalDesorber.MethodMode = Unity23StageDesorb", output);
+        }
+
+        [Fact]
+        public void The_split_ratio_calculator_opens_from_the_page_and_its_flow_lands_in_the_method()
+        {
+            // the controller keeps the running driver's symbol table; the editor opens on it as the controller opens it
+            Controller.Run(DriverID, "wait 100");
+            var editor = new MethodEditor(EditMode.Wizard);
+            foreach (ISymbol device in SymbolTree.Load(File.ReadAllText(Path.Combine(Controller.Bin, "SymbolTables", DriverID + ".xml"))).Where(symbol => symbol.Type == SymbolType.Device))
+                editor.AddPlugIn(new NorratoTDEditorPlugin(), DriverID, device);
+            editor.InitializePages();
+            IPage page = editor.WizardPages.First(candidate => candidate.Caption == "Tube desorption");
+            using (var form = new Form())
+            {
+                form.Controls.Add(page.Control);
+                form.Show();
+                editor.Enter(page);
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (sender, e) =>
+                {
+                    SplitRatioCalculator calculator = Application.OpenForms.OfType<SplitRatioCalculator>().FirstOrDefault();
+                    if (calculator == null)
+                        return;
+                    timer.Stop();
+                    ((NumericUpDown)calculator.Controls.Find("TrapDesorbFlow1", true).Single()).Value = 40;
+                    calculator.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                ((Button)page.Control.Controls.Find("SpliRatioCalculatorButton", true).Single()).PerformClick();
+                Assert.False(timer.Enabled, "the calculator did not open");
+                Assert.Equal("40", ((AdvancedPropertyControl)page.Control.Controls.Find("TrapDesorbFlow1", true).Single()).ValueControl.Text);
+                Assert.Null(editor.Leave(page));
+                Assert.Contains(".TrapDesorbFlow1 = 40", editor.Method.ToText());
+            }
         }
 
         [Fact]
