@@ -112,6 +112,8 @@ namespace Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components
                     if (property == null)
                         continue;
                     ISymbolValue value = ((EditorComponent)component).ConnectPropertyStep(property).SymbolValue;
+                    // an empty cell passes here: the grid's page decides when it is refused (e.g. once the method is taken over)
+                    value.AllowNullValue = true;
                     editor.Values[column.PropertyName] = value;
                     row.Cells[column.PropertyName].Value = value.BindingValue;
                     string name = column.PropertyName;

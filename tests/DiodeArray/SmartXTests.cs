@@ -12,19 +12,19 @@ namespace DiodeArray.Tests
             <Property Name=""Ready"" Type=""int"" Value=""1"" />
             <Command Name=""Autozero"" />
             <Property Name=""UV_Lamp"" Type=""int"" Value=""1"" />
-            <Property Name=""UVLampIntensity"" Type=""double"" Read-Only=""true"" />
-            <Property Name=""PeakWidth"" Type=""double"" Value=""0.1"" />
-            <Property Name=""SlitWidth"" Type=""double"" Value=""4"" Read-Only=""true"" />
+            <Property Name=""UVLampIntensity"" Type=""double"" Digits=""3"" Read-Only=""true"" />
+            <Property Name=""PeakWidth"" Type=""double"" Digits=""3"" Value=""0.1"" />
+            <Property Name=""SlitWidth"" Type=""double"" Digits=""3"" Value=""4"" Read-Only=""true"" />
             <Property Name=""SerialNo_Flowcell"" Type=""string"" Value=""F123"" />
-            <Channel Name=""UV_VIS_1""><Property Name=""Wavelength"" Type=""double"" Value=""254"" />
-              <Struct Name=""Noise""><Property Name=""UpperLimit"" Type=""double"" /></Struct></Channel>
+            <Channel Name=""UV_VIS_1""><Property Name=""Wavelength"" Type=""double"" Digits=""3"" Value=""254"" />
+              <Struct Name=""Noise""><Property Name=""UpperLimit"" Type=""double"" Digits=""3"" /></Struct></Channel>
           </Device></Driver>";
 
         private const string PdaTable = @"<Driver><Device Name=""PDA"">
             <Command Name=""Autozero"" /><Property Name=""AZ_Done"" Type=""int"" />
-            <Channel Name=""UV_VIS_1""><Property Name=""Wavelength"" Type=""double"" Value=""254"" />
-              <Struct Name=""Noise""><Property Name=""UpperLimit"" Type=""double"" /></Struct>
-              <Struct Name=""Drift""><Property Name=""UpperLimit"" Type=""double"" /></Struct></Channel>
+            <Channel Name=""UV_VIS_1""><Property Name=""Wavelength"" Type=""double"" Digits=""3"" Value=""254"" />
+              <Struct Name=""Noise""><Property Name=""UpperLimit"" Type=""double"" Digits=""3"" /></Struct>
+              <Struct Name=""Drift""><Property Name=""UpperLimit"" Type=""double"" Digits=""3"" /></Struct></Channel>
             <Channel Name=""PDA_Diagnostic""><Command Name=""WavelengthVerTest"" />
               <Property Name=""DiagnosticInProgress"" Type=""int"" /><Property Name=""WavelengthVerTestResult"" Type=""int"" /></Channel>
             <Channel Name=""PDA_Calibration""><Command Name=""WavelengthCal"" /><Property Name=""CalibrationInProgress"" Type=""int"" /></Channel>
