@@ -297,7 +297,7 @@ namespace Brimerel.Vanquish.Utils
             }
 
             //no set low level value for an unknown valve type
-            if (m_ValveType != Vanquish_ValveType.Unknown && m_ValveType != reportedValveType)
+            if (m_ValveType != Vanquish_ValveType.None && m_ValveType != reportedValveType)
             {
                 // Whenever the reported type differs, the configured type is written to the
                 // instrument and a warning is audited.

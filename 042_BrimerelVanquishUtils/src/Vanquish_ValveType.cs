@@ -11,7 +11,6 @@ namespace Brimerel.Vanquish.Utils
         /// None is 0, the default value of an unset field.
         /// </summary>
         None = 0,
-        Unknown = None,
         ValcoHP_02Pos_06Port = 118,
         ValcoHP_02Pos_08Port = 120,
         ValcoHP_02Pos_10Port = 122,

@@ -65,6 +65,15 @@ namespace Vanquish.Tests
         }
 
         [Fact]
+        public void ValveTypeGivesItsFamilyPositionsAndName()
+        {
+            var type = Vanquish_ValveType.BrimerelDHPV_02Pos_06Port;
+            Assert.True(Vanquish_ValveTypeMap.IsDHPV(type));
+            Assert.Equal(2, Vanquish_ValveTypeMap.NoOfPositions(type));
+            Assert.Equal(type, Vanquish_ValveTypeMap.GetTypeFromFriendly(Vanquish_ValveTypeMap.GetFriendlyString(type)));
+        }
+
+        [Fact]
         public void LockStateIsTheHighestStateOfTheModules()
         {
             var manager = new LockingManager();
