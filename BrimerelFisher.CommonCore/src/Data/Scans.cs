@@ -64,7 +64,6 @@ namespace BrimerelFisher.CommonCore.Data.Business
             Intensities = new double[0];
             Flags = new PeakOptions[0];
             SegmentSizes = new int[0];
-            Ranges = new Range[0];
         }
 
         public int SegmentCount
