@@ -50,6 +50,7 @@ namespace Norrato.TOFDS.Interop
                 ss.numSamples = (int)header.uiNumSamples;
                 if (header.uiNumSamples > 0)
                     ReadSpectrum(uiBlockId, header.uiNumSamples, storedMassFactor, ref ss.intensityTIC, ss.sampleValue.PtrBegin, ss.intensity.PtrBegin, ss.bUncertainty.PtrBegin);
+                m_iBufferPos += (int)(header.uiNumSamples * SampleSize(uiBlockId));
                 ss.numProfiles = (int)header.uiNumProfiles;
                 if (header.uiNumProfiles > 0)
                 {
@@ -59,6 +60,7 @@ namespace Norrato.TOFDS.Interop
                         for (int i = 0; i < profile.Length; i++)
                             ss.profileIntensity[i] = profile[i];
                     }
+                    m_iBufferPos += (int)header.uiNumProfiles * 12;
                 }
                 ss.lPos = (int)lStart;
                 ss.lLen = (int)(getPosition() - lStart);

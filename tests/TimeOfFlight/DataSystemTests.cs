@@ -107,6 +107,39 @@ namespace TimeOfFlight.Tests
             }
         }
 
+        [Fact]
+        public void Consecutive_scansets_of_a_raw_file_are_read_in_turn()
+        {
+            // two scansets: block id "SD04", header (fraction, seconds, samples, profiles), 16-byte samples, 12-byte profiles
+            string file = Path.GetTempFileName();
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                for (uint scan = 0; scan < 2; scan++)
+                {
+                    w.Write(0x34304453u);
+                    w.Write(0u); w.Write(60u * scan); w.Write(3u); w.Write(1u);
+                    for (uint i = 0; i < 3; i++)
+                    {
+                        w.Write(1000u * (i + 1)); w.Write(10.0 * (scan + 1)); w.Write(0u);
+                    }
+                    w.Write(0u); w.Write(60u * scan); w.Write(100u + scan);
+                }
+            }
+            using (var buffer = new ReadAheadBuffer(file))
+            {
+                for (int scan = 0; scan < 2; scan++)
+                {
+                    Scanset ss = buffer.ReadScanset(buffer.ReadUInt32(), 0, 1000);
+                    Assert.Equal(3, ss.numSamples);
+                    Assert.Equal(new[] { 1.0, 2.0, 3.0 }, new[] { ss.sampleValue[0], ss.sampleValue[1], ss.sampleValue[2] });
+                    Assert.Equal(30.0 * (scan + 1), ss.intensityTIC);
+                    Assert.Equal(100.0 + scan, ss.profileIntensity[0]);
+                    Assert.Equal(80 * scan + 4, ss.lPos);
+                }
+            }
+            File.Delete(file);
+        }
+
         private class Chromatogram : SpectralData
         {
             public Chromatogram(string sFileName) : base(sFileName) { }
