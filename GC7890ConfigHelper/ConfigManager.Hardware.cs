@@ -63,7 +63,8 @@ namespace GC7890ConfigHelper
                 DetectorConfig detector = new DetectorConfig(AddDevice("Detector", typeID.ToString()));
                 detector.ExtendedConfiguration.DeviceName = name;
                 detector.ExtendedConfiguration.Location = GC789DetectorInfo.LocationStrOf(i);
-                detector.ExtendedConfiguration.TypeID = typeID;
+                // the driver's detector type (FID for FID_EPC); the EPC module is the EPC configuration below
+                detector.ExtendedConfiguration.TypeID = (DeviceTypeID)System.Enum.Parse(typeof(DeviceTypeID), typeID.ToString().Replace("_EPC", ""));
                 detector.ExtendedConfiguration.Installed = true;
                 detector.ExtendedConfiguration.ChannelRef_0 = 2 * i;
                 detector.ExtendedConfiguration.ChannelRef_1 = 2 * i + 1;

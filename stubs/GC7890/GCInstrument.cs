@@ -555,7 +555,7 @@ namespace Stubs.GC7890
                     },
                     Detector = new[]
                     {
-                        new ModuleFixedInfo { TypeID = DeviceTypeID.FID, Present = true },
+                        new ModuleFixedInfo { TypeID = DeviceTypeID.FID_EPC, Present = true },
                         new ModuleFixedInfo { TypeID = DeviceTypeID.UNKNOWN, Present = false },
                         new ModuleFixedInfo { TypeID = DeviceTypeID.UNKNOWN, Present = false },
                         new ModuleFixedInfo { TypeID = DeviceTypeID.UNKNOWN, Present = false },

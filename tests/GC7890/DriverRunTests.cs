@@ -81,6 +81,35 @@ namespace GC7890.Tests
         }
 
         [Fact]
+        public void Injector_HasItsSymbols_AndItsVolumeGoesIntoTheMethod()
+        {
+            string configuration = SaveConfiguration("gc7890-volume-test.xml");
+            Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
+            try
+            {
+                Assert.Contains("listening", gc.StandardOutput.ReadLine());
+                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
+                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                    " -c \"program GC.Temperature.Nominal=60 FrontInjector.Volume=1.5\" -c \"wait 3000\" -c \"set FrontInjector.Position 7\" -c \"run FrontInjector.Inject\" -c \"wait 3000\" -c quit");
+                string output = controller.StandardOutput.ReadToEnd();
+                controller.WaitForExit();
+
+                Assert.Contains("FrontInjector.L3Volume", output);
+                Assert.Contains("Sequencer: Idle -> Injecting on CM_INJECT", output);
+                Assert.DoesNotContain("An event handler of the driver failed", output);
+                // 1.5 µl is not a stop of the 10 µl syringe: 2 µl, 20 % of the syringe, is injected
+                var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
+                device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
+                Assert.Equal(20.0, device.GetMethod(null).Sampler.FrontInjector.Sample[0].Volume);
+            }
+            finally
+            {
+                gc.StandardInput.Close();
+                gc.WaitForExit(5000);
+            }
+        }
+
+        [Fact]
         public void Driver_DownloadsTheMethodOfAManualProgram()
         {
             string configuration = SaveConfiguration("gc7890-download-test.xml");
@@ -90,7 +119,7 @@ namespace GC7890.Tests
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
                     " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                    " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260\" -c \"wait 5000\" -c quit");
+                    " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260 GC_1.Temperature.Nominal=280 GC_1.Flame=0\" -c \"wait 5000\" -c quit");
                 string output = controller.StandardOutput.ReadToEnd();
                 controller.WaitForExit();
 
@@ -102,6 +131,9 @@ namespace GC7890.Tests
                 Method method = device.GetMethod(null);
                 Assert.Equal(60, method.GC.Oven.Setpoints.Temperature.InitialValue);
                 Assert.Equal(260, method.GC.Inlet[0].Setpoints.Temperature.InitialValue);
+                // the FID with its gas control (GC_1) takes its set-points too
+                Assert.Equal(280, method.GC.Detector[0].Setpoints.Temperature);
+                Assert.Equal(OnOffState.OFF, method.GC.Detector[0].Setpoints.Flame);
             }
             finally
             {

@@ -540,6 +540,13 @@ namespace GC7890Driver
             m_InjectHandler.InjectCommand.OnCommand += OnInject;
             m_InjectHandler.InjectCommand.OnPreflightCommand += InjectCommand_OnPreflightCommand;
             m_DeviceManager.Sequencer.NotifyInjectResponse += m_InjectHandler.NotifyInjectResponse;
+
+            // The volume is the total of all injections; the GC method holds one injection's share.
+            m_VolumeWrapper = new CmInjectVolumeSymbol(m_InjectHandler.VolumeProperty, m_DeviceManager.GetInstrumentMap(((GC7890ConfigHelper.ExtendedConfig)Config.ExtendedConfiguration).InstalledOnInstrument), Config.FixedConfiguration.NumberOfSampleStops, false, this);
+            m_VolumeWrapper.Syringe = m_Syringe;
+            string volume = "GC_Method.Sampler." + m_ReflectorLocation + "Sample[0].Volume";
+            m_VolumeWrapper.CustomizeSymbol(volume, volume);
+            m_VolumeWrapper.InitialUpdate(0.0);
         }
 
         private void VolumeProperty_OnSetProperty(SetPropertyEventArgs args)
