@@ -211,6 +211,7 @@ internal static unsafe class Native
   {
     d->m_FriendlyName = null;
     d->m_UsbHandle = -1;
+    UsbBus.Attached(null); // the devices plugged in now, with their driver's registry entries
     Set(d, new Link());
     return d;
   }

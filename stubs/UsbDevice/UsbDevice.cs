@@ -5,10 +5,14 @@
 // Each entry is product/address (the address is the one MUsbTcpDeviceId.SetAddress2 takes, the module's serial
 // number) and the TCP endpoint of a program that plays the instrument: what is written to the device goes there,
 // what that program sends comes back as the device's answer. Without the variable no USB device is attached.
+// A listed device also has the registry entries that Windows gives a plugged device and its driver (Mono keeps
+// the registry in files): HKLM\SYSTEM\CurrentControlSet\Enum\USB\<hardware id>\<address> names the driver's key
+// under Control\Class, which holds DriverVersion; products whose hardware id is known here get them.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
+using Microsoft.Win32;
 
 namespace UsbDevice
 {
@@ -29,6 +33,13 @@ namespace UsbDevice
   public static class UsbBus
   {
     public const string DevicesVariable = "USB_DEVICES";
+    /// <summary>Version of the USB driver the stand-in plays.</summary>
+    public const string DriverVersion = "1.1.0.19";
+    private const string UsbClass = "{36FC9E60-C465-11CF-8056-444553540000}";
+    private static readonly Dictionary<string, string> s_hardwareIds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+    {
+      { "DAD-3000", "Vid_0994&Pid_0025" },
+    };
 
     /// <summary>
     /// The devices named in USB_DEVICES; a product given (not null) keeps only that product's devices.
@@ -37,6 +48,7 @@ namespace UsbDevice
     {
       List<UsbDeviceInfo> devices = new List<UsbDeviceInfo>();
       string list = Environment.GetEnvironmentVariable(DevicesVariable) ?? string.Empty;
+      int instance = 0;
       foreach (string entry in list.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
       {
         string[] device = entry.Split('=');
@@ -53,6 +65,13 @@ namespace UsbDevice
         };
         if (product == null || string.Equals(product, info.Product, StringComparison.OrdinalIgnoreCase))
           devices.Add(info);
+        string hardwareId;
+        if (s_hardwareIds.TryGetValue(info.Product, out hardwareId))
+        {
+          string driver = UsbClass + "\\" + (instance++).ToString("0000");
+          Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Enum\USB\" + hardwareId + "\\" + info.Address.Replace("USB-", ""), "Driver", driver);
+          Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\Class\" + driver, "DriverVersion", DriverVersion);
+        }
       }
       return devices;
     }
