@@ -3,11 +3,16 @@
 //   0x01, 0x5A, length (2 bytes, little-endian: command and data), command (2 bytes: sub-command in the low 12 bits,
 //   system command in the high 4), data, CRC-32 (reflected 0xEDB88320, little-endian) over all bytes before it.
 // Control commands (system command 1) read and write the module's values: a set code is its get code + 0x100, an
-// actual position reads its commanded position; the options (0x301, 0x302) report every part installed. Download
+// actual position reads its commanded position; the options (0x301, 0x302) report every part installed. Any other
+// command (one with data, or one whose value the module does not keep) is done and answered without data. Download
 // commands (system command 3) take a firmware image: 1 starts it, 2 adds a 1024-byte block, 3 ends it (status 1
-// when an image arrived). Usage: IntegralModule.exe <port> [<serial number>]
-// The extraction module (the ASE 350 of driver 091) speaks the same protocol and is played by this stand-in too:
-//   USB_DEVICES="ASE 350/<serial number>=127.0.0.1:<port>".
+// when an image arrived). Usage: IntegralModule.exe <port> [<serial number> [extractor]]
+// The extraction module (the ASE 350 of driver 091) speaks the same protocol and is played by this stand-in too,
+// started with "extractor": USB_DEVICES="ASE 350/<serial number>=127.0.0.1:<port>". It is idle (extraction, method
+// and rinse state 1), its heaters are at their set points, a calibration (0x00C-0x019) keeps it in calibration mode
+// for two seconds, and an extraction start (0x07C) walks the extraction states from CheckTrayType to Finished, three
+// seconds each (the oven wait six, the running method through its states HeatOven to PressureRelief), then Idle; an
+// abort (0x07B) ends it in Abort, then Idle.
 namespace Stubs.IntegralModule
 {
     using System;
@@ -23,6 +28,9 @@ namespace Stubs.IntegralModule
         private static readonly Dictionary<int, byte[]> s_Values = new Dictionary<int, byte[]>();
         private static readonly uint[] s_CrcTable = new uint[256];
         private static MemoryStream s_Image;
+        private static bool s_Extractor;
+        private static volatile bool s_Abort;
+        private static Thread s_Run;
 
         private static int Main(string[] args)
         {
@@ -44,6 +52,12 @@ namespace Stubs.IntegralModule
             s_Values[0x003] = new byte[] { 3, 0 };
             s_Values[0x301] = BitConverter.GetBytes(uint.MaxValue);
             s_Values[0x302] = BitConverter.GetBytes(uint.MaxValue);
+            s_Extractor = args.Length > 2 && args[2] == "extractor";
+            if (s_Extractor)
+            {
+                foreach (int state in new[] { 0x009, 0x035, 0x03D, 0x052 })
+                    s_Values[state] = BitConverter.GetBytes((short)(state == 0x009 ? 0 : 1));
+            }
 
             var listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
             listener.Start();
@@ -124,14 +138,72 @@ namespace Stubs.IntegralModule
                 return new byte[0];
             }
             byte[] value;
-            if (s_Values.TryGetValue(ActualOf(command), out value))
+            if (data.Length == 0 && s_Values.TryGetValue(ActualOf(command), out value))
                 return value;
-            return new byte[2];
+            if (s_Extractor && command >= 0x00C && command <= 0x019)
+                Later(0x009, 2, 0, 2000);
+            else if (s_Extractor && command == 0x07C && s_Run == null)
+                (s_Run = new Thread(Extract) { IsBackground = true }).Start();
+            else if (s_Extractor && command == 0x07B)
+                s_Abort = true;
+            return new byte[0];
         }
 
-        // an actual position reads the commanded one: rotary valves 0x6C/0x6F/0x72, solenoids 0xAB..0xBD (odd)
+        // sets a state now and another one after some milliseconds
+        private static void Later(int command, short now, short then, int milliseconds)
+        {
+            s_Values[command] = BitConverter.GetBytes(now);
+            new Thread(() =>
+            {
+                Thread.Sleep(milliseconds);
+                lock (s_Values)
+                    s_Values[command] = BitConverter.GetBytes(then);
+            }) { IsBackground = true }.Start();
+        }
+
+        // an extraction: its states in turn, with the total and step times (seconds) the module reports
+        private static void Extract()
+        {
+            DateTime start = DateTime.Now;
+            s_Abort = false;
+            for (short state = 2; state <= 12 && !s_Abort; state++)
+            {
+                for (short step = 2; step <= (state == 8 ? 9 : 2) && !s_Abort; step++)
+                {
+                    DateTime begin = DateTime.Now;
+                    lock (s_Values)
+                    {
+                        s_Values[0x035] = BitConverter.GetBytes(state);
+                        s_Values[0x03D] = BitConverter.GetBytes(state == 8 ? step : (short)1);
+                    }
+                    while ((DateTime.Now - begin).TotalMilliseconds < (state == 5 ? 6000 : 3000) && !s_Abort)
+                    {
+                        Thread.Sleep(100);
+                        lock (s_Values)
+                        {
+                            s_Values[0x037] = BitConverter.GetBytes((int)(DateTime.Now - start).TotalSeconds);
+                            s_Values[0x036] = BitConverter.GetBytes((int)(DateTime.Now - begin).TotalSeconds);
+                        }
+                    }
+                }
+            }
+            lock (s_Values)
+            {
+                s_Values[0x03D] = BitConverter.GetBytes((short)1);
+                if (s_Abort)
+                    Later(0x035, 0, 1, 1000);
+                else
+                    s_Values[0x035] = BitConverter.GetBytes((short)1);
+                s_Run = null;
+            }
+        }
+
+        // an actual position reads the commanded one: rotary valves 0x6C/0x6F/0x72, solenoids 0xAB..0xBD (odd);
+        // the extractor's actual cell and plate heater temperatures (0x020, 0x043) read their set points
         private static int ActualOf(int command)
         {
+            if (s_Extractor)
+                return command == 0x020 ? 0x025 : command == 0x043 ? 0x048 : command;
             if (command == 0x6C || command == 0x6F || command == 0x72)
                 return command - 1;
             if (command >= 0xAB && command <= 0xBD && command % 2 == 1)

@@ -53,7 +53,7 @@ namespace Extraction.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             string bin = Path.GetDirectoryName(typeof(IDriver).Assembly.Location);
-            m_Module = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "IntegralModule.exe") + "\" " + port + " SN0007")
+            m_Module = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "IntegralModule.exe") + "\" " + port + " SN0007 extractor")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -75,6 +75,25 @@ namespace Extraction.Tests
         private string ModuleOutput
         {
             get { lock (m_ModuleOutput) return m_ModuleOutput.ToString(); }
+        }
+
+        // The driver on USB: the module stand-in plays the extractor, so the driver connects without link errors, the
+        // module is idle, and an extraction started by Extract runs the module's states until it is aborted.
+        [Fact]
+        public void Driver_OnUsb_RunsAnExtractionOnTheModule()
+        {
+            XDocument configuration = XDocument.Parse(new ASE350Driver().Configuration);
+            configuration.Descendants("SimulationMode").Single().Value = "False";
+            configuration.Descendants("USBAddress").Single().Value = "SN0007";
+            string file = Path.Combine(Path.GetTempPath(), "ase350-usb-test.xml");
+            configuration.Save(file);
+            string output = ExtractorRunTests.Controller("--configuration \"" + file + "\"", "run Extractor.Connect", "wait 3000",
+                "set Extractor.SolventARatio 100", "wait 5000", "run Extractor.Extract CellPosition=7 VialPosition=11", "wait 7000",
+                "get Extractor.CellPosition", "run Extractor.AbortExtraction", "wait 3000", "get Extractor.ExtractionState");
+
+            ExtractorRunTests.InOrder(output, "Extractor: Connected.", "Extraction status: CheckTrayType", "Extraction status: SafetyCheck",
+                "Extractor.CellPosition = 7", "Extraction status: Idle", "Extractor.ExtractionState = 1 (Idle)");
+            Assert.DoesNotContain("crc check error", output);
         }
 
         // J5 of the dialog: in live mode it lists the module found through the driver with its firmware version;

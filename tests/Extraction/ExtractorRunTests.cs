@@ -20,12 +20,13 @@ namespace Extraction.Tests
     {
         private static readonly string s_Bin = Path.GetDirectoryName(typeof(IDriver).Assembly.Location);
 
-        // runs the controller on the extractor's driver with the commands (then quit) and returns what it printed
-        private static string Controller(params string[] commands)
+        // runs the controller on the extractor's driver with the commands (then quit; one starting with "--" is an
+        // option) and returns what it printed
+        internal static string Controller(params string[] commands)
         {
             var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.ASE350");
             foreach (string command in commands.Concat(new[] { "quit" }))
-                arguments.Append(" -c \"" + command + "\"");
+                arguments.Append(command.StartsWith("--") ? " " + command : " -c \"" + command + "\"");
             var start = new ProcessStartInfo("mono", arguments.ToString())
             {
                 UseShellExecute = false,
@@ -49,7 +50,7 @@ namespace Extraction.Tests
                 return output.ToString();
         }
 
-        private static void InOrder(string output, params string[] texts)
+        internal static void InOrder(string output, params string[] texts)
         {
             int at = 0;
             foreach (string text in texts)

@@ -23,9 +23,12 @@ namespace IntegralSS.Tests
 
         private static string Controller(string usbDevices, params string[] commands)
         {
-            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.Integral.SS --param \"Demo Mode=1\"");
+            // a first command starting with "--" is an option in place of the demo mode
+            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.Integral.SS");
+            if (!commands[0].StartsWith("--"))
+                arguments.Append(" --param \"Demo Mode=1\"");
             foreach (string command in commands.Concat(new[] { "quit" }))
-                arguments.Append(" -c \"" + command.Replace("\"", "\\\"") + "\"");
+                arguments.Append(command.StartsWith("--") ? " " + command : " -c \"" + command.Replace("\"", "\\\"") + "\"");
             var start = new ProcessStartInfo("mono", arguments.ToString())
             {
                 UseShellExecute = false,
@@ -139,6 +142,37 @@ namespace IntegralSS.Tests
                 {
                     module.Kill();
                     File.Delete(file);
+                }
+            }
+        }
+
+        // On USB the module stand-in answers the driver's commands: the loading pump's deliver-volume start is done.
+        [Fact]
+        public void UsbModule_StartsTheLoadingPumpsDeliverVolume()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "integralss-usb-test.xml");
+            using (var driver = new Driver())
+                File.WriteAllText(file, driver.Configuration.Replace("<Parameter name=\"Demo Mode\">1<", "<Parameter name=\"Demo Mode\">0<")
+                    .Replace("<Address></Address>", "<Address>SN0042</Address>"));
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(s_Bin, "IntegralModule.exe") + "\" 0 SN0042")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            using (Process module = Process.Start(start))
+            {
+                try
+                {
+                    string port = module.StandardOutput.ReadLine().Split(':')[1];
+                    string output = Controller("SSPA/SN0042=127.0.0.1:" + port, "--configuration \"" + file + "\"", "set SamplePrep.Connected 1",
+                        "wait 2000", "run SamplePrep.StartLoadingPumpDeliverVolume Wait=0", "wait 2000");
+
+                    Assert.Contains("SamplePrep: Connected.", output);
+                    Assert.DoesNotContain("Comm err", output);
+                }
+                finally
+                {
+                    module.Kill();
                 }
             }
         }
