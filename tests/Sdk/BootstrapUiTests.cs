@@ -193,7 +193,7 @@ namespace Sdk.Tests
                 Task<IImportResult> intoSequence = engine.ImportNonTorrerixDataAsync(new Uri("chrom://localhost/Lab/Assays/Run_1"), new FileInfo(file), "Run");
 
                 Assert.Equal(Brimerel.Torrerix.Sdk.Properties.ImplResources.NoImportPluginFound, Assert.Throws<AggregateException>(() => noPlugIn.Wait()).InnerException.Message);
-                Assert.Equal(Brimerel.Torrerix.Sdk.Properties.ImplResources.WrongImportDestinationUrl, Assert.Throws<AggregateException>(() => intoSequence.Wait()).InnerException.Message);
+                Assert.Equal("Cannot determine the destination path for the file.", Assert.Throws<AggregateException>(() => intoSequence.Wait()).InnerException.Message);
                 Assert.Empty(engine.GetSupportedImporters());
             }
         }

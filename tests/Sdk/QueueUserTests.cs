@@ -152,6 +152,13 @@ namespace Sdk.Tests
             Assert.Throws<InvalidTokenException>(() => logon.PerformAuthenticatedAction(() => { }, Convert.ToBase64String(new byte[48])));
         }
 
+        // A wrong password fails the logon with a message in words.
+        [Fact]
+        public void DoSilentLogon_WithAWrongPassword_FailsWithAPlainMessage()
+        {
+            Assert.Equal("Logon failed.", Assert.Throws<UserManagementException>(() => CmSdk.GetLogon().DoSilentLogon("admin", "wrong", null)).Message);
+        }
+
         // In user mode, privileges need a logged-on user.
         [Fact]
         public void CheckPrivilege_WithoutLogon_ThrowsNotLoggedOn()
