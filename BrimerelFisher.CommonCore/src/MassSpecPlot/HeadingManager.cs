@@ -67,7 +67,13 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot
                 return;
             }
             float charWidth = graphics.MeasureString("0", Font).Width * 0.6f;
-            float width = System.Math.Min(plotArea.Width, entry.Block.Width * charWidth);
+            // A line wider than the block widens it, so that it is not cut at the plot's right edge.
+            float widest;
+            using (var bold = new Font(Font, FontStyle.Bold))
+            {
+                widest = entry.Block.Create().Select(l => graphics.MeasureString(l.Replace("<sup>", string.Empty).Replace("</sup>", string.Empty), bold).Width).DefaultIfEmpty(0).Max();
+            }
+            float width = System.Math.Min(plotArea.Width, System.Math.Max(entry.Block.Width * charWidth, widest));
             float height = entry.Block.Lines * Font.GetHeight(graphics);
             DrawEntry(graphics, entry, new RectangleF(plotArea.Right - width - 4, plotArea.Top + 4, width, height));
         }

@@ -601,7 +601,10 @@ namespace BrimerelFisher.CommonCore.MassSpecPlot.Controls
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             float lineHeight = font.GetHeight(graphics);
             float charWidth = graphics.MeasureString("0", font).Width * 0.6f;
-            var area = new RectangleF(bounds.Left + 8 * charWidth, bounds.Top + lineHeight, bounds.Width - 10 * charWidth, bounds.Height - 3.4f * lineHeight);
+            // The margins hold the widest y tick label, half of the last x tick label, and the y title above the top tick.
+            float left = Math.Max(8 * charWidth, Enumerable.Range(0, 5).Max(i => graphics.MeasureString((_dataRange.Height * i / 4).ToString("G3", CultureInfo.InvariantCulture), font).Width) + 4);
+            float right = Math.Max(2 * charWidth, graphics.MeasureString(_dataRange.Width.ToString("G3", CultureInfo.InvariantCulture), font).Width / 2 + 2);
+            var area = new RectangleF(bounds.Left + left, bounds.Top + 1.6f * lineHeight, bounds.Width - left - right, bounds.Height - 4f * lineHeight);
             if (area.Width <= 10 || area.Height <= 10)
             {
                 return;
