@@ -212,7 +212,7 @@ namespace MassSpec.Tests
                 Points = new List<CalibrationCurvePoint> { low, mid, high },
                 Included = new List<CalibrationCurvePoint> { low, mid },
                 Excluded = new List<CalibrationCurvePoint> { high },
-                Equation = "y = 2x + 1 ",
+                Equation = "y = 2x + 1",
                 RSquared = 0.998765
             };
             using (var control = new ComponentCalibrationCurveControl { Width = 600, Height = 400 })
@@ -220,7 +220,7 @@ namespace MassSpec.Tests
                 control.CreateCalibrationCurve(data, "ng/mL", "Caffeine", RegressionMethod.Unforced, Weighting.OneOverX, true, false, 3.456);
 
                 string[] heading = control.GetHeading(HeadingManager.HeaderPosition.Corner).Create();
-                Assert.Equal(new[] { "Caffeine", "y = 2x + 1 R<sup>2</sup>0.9988Weighting1/X", "RSD3.5" }, heading);
+                Assert.Equal(new[] { "Caffeine", "y = 2x + 1, R<sup>2</sup> = 0.9988, Weighting: 1/X", "RSD: 3.5" }, heading);
                 Assert.Equal("Peak Area", control.CalibrationCurve.YAxisTitle);
                 Assert.Equal("Amount [ng/mL]", control.CalibrationCurve.XAxisTitle);
                 Assert.True(InkedPixels(control) > 200);
