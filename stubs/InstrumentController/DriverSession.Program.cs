@@ -1,5 +1,5 @@
 // Stand-in for the instrument controller (see Program.cs and DriverSession.cs): a manual program, the way the
-// controller runs a user's direct settings and commands. Each device of the program is preflighted on the
+// controller runs a user's direct settings and commands. Each device of the driver is preflighted on the
 // preflight FIFO as a pre-execution check of a manual program (Begin, the property assignments and commands at
 // time 0, End), its preflight is handed to the run (TransferDevData), the values are set and the commands run
 // between a Latch and a Sync of the instrument, and the preflight is deleted. A program whose check the driver
@@ -29,7 +29,8 @@ namespace Stubs.InstrumentController
                 Check(assignment.Key, assignment.Key.Path, assignment.Value);
             int context = ++m_ProgramContext;
             string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
-            int[] devices = assignments.Select(assignment => assignment.Key.DeviceIndex).Concat(commands.Select(command => command.DeviceIndex)).Distinct().ToArray();
+            // as in an instrument's program, every device of the driver takes part, not only those the steps name
+            int[] devices = Symbols.Devices.Select(device => device.Index).ToArray();
             m_Refused = false;
             m_Checking = true;
             foreach (int device in devices)

@@ -33,9 +33,9 @@ namespace LightScattering.Tests
                 // the symbols and the simulated detector's values
                 Assert.Contains("symbol table: 7 device(s)", output);
                 Assert.Contains("value ELSD.SerialNumber = 9876543A25", output);
-                // preflight of an acquisition in standby, then acquisition of the demo file's peak (80.5 mV at 6 s)
+                // preflight of an acquisition in standby refuses the program, then acquisition of the demo file's peak (80.5 mV at 6 s)
                 Assert.Contains("Device in standby, cannot start acquisition", output);
-                Assert.Contains("Gas valve is closed, cannot start data acquisition", output);
+                Assert.Contains("controller: the driver's preflight refused the program; it does not run", output);
                 Assert.Contains("data ELSD_Signal: DoubleData2", output);
                 Assert.Matches(new Regex(@"value ELSD_Signal\.Signal = [1-8]\d\.\d+ mV"), output);
                 // a low laser number is a warning only (after the laser's warm-up), which leaves the acquisition running
