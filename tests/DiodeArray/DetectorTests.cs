@@ -1,3 +1,8 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -20,6 +25,47 @@ namespace DiodeArray.Tests
             Assert.Contains("Virtual mode read: demo.dad3000", output);
             Assert.Contains("UV: Connected.", output);
             Assert.Contains("Reading from demo file", output);
+            Assert.True(Regex.Matches(output, @"data UV_VIS_1: Int64Data").Count >= 5, output);
+        }
+
+        [Fact]
+        public void On_USB_the_driver_connects_to_the_detector_stand_in_and_a_channel_acquires_its_spectra()
+        {
+            // the module address names the DAD-3000 that the USB stand-in plugs in; no demo file is read or written
+            string configuration = Path.Combine(Controller.Bin, "usb-dad3000.xml");
+            File.WriteAllText(configuration, File.ReadAllText(Path.Combine(Controller.Bin, "Drivers", DriverID, "DAD3000DefaultConfig.xml"))
+                .Replace("<Address></Address>", "<Address>SN4711</Address>").Replace("<FileName>demo.dad3000</FileName>", "<FileName></FileName>"));
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Controller.Bin, "Dad3000Device.exe") + "\" " + port + " SN4711")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            string output;
+            using (Process detector = Process.Start(start))
+            {
+                try
+                {
+                    detector.StandardOutput.ReadLine(); // listening
+                    Environment.SetEnvironmentVariable("USB_DEVICES", "DAD-3000/SN4711=127.0.0.1:" + port);
+                    output = Controller.Run(DriverID, new[] { "--configuration " + configuration }, "set UV.Connected 1", "wait 4000",
+                        "updates off", "run UV_VIS_1.AcquisitionOn", "wait 2500", "run UV_VIS_1.AcquisitionOff", "wait 500");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("USB_DEVICES", null);
+                    detector.Kill();
+                }
+            }
+
+            Assert.Contains("UV: Usbdriverversion ok: 1.1.0.19", output);
+            Assert.Contains("UV: Connected.", output);
+            Assert.Contains("UV: Dad 3000: SN4711, SN4711, 1.10.0, DAD-3000", output);
+            Assert.Contains("UV_VIS_1: Acquisition: started > Running.", output);
+            Assert.DoesNotContain("demo file", output);
             Assert.True(Regex.Matches(output, @"data UV_VIS_1: Int64Data").Count >= 5, output);
         }
 

@@ -18,8 +18,9 @@ internal static class Controller
     public static string Run(string driverID, string[] parameters, params string[] commands)
     {
         var arguments = new StringBuilder(Quote(Path.Combine(Bin, "InstrumentController.exe")) + " " + Quote(driverID));
+        // an option of the controller (e.g. "--configuration <file>") goes as it is, any other is a --param
         foreach (string parameter in parameters)
-            arguments.Append(" --param ").Append(Quote(parameter));
+            arguments.Append(parameter.StartsWith("--") ? " " + parameter : " --param " + Quote(parameter));
         foreach (string command in commands.Concat(new[] { "quit" }))
             arguments.Append(" -c ").Append(Quote(command));
         var start = new ProcessStartInfo("mono", arguments.ToString())
