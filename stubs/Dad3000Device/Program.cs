@@ -105,7 +105,7 @@ namespace Stubs.Dad3000Device
                     return;
                 case "AutoZero":
                     Answer("AutoZero", ".");
-                    Frame("3DZ", 0, 0);
+                    Frame("3DZ", 0);
                     Answer("AutoZero", "OK");
                     return;
                 case "Service.Lock":
@@ -161,10 +161,8 @@ namespace Stubs.Dad3000Device
                 DateTime start = DateTime.Now;
                 for (int frame = 0; s_Acquiring; frame++)
                 {
-                    int rate = Math.Max(1, int.Parse(Get("DataRate"), CultureInfo.InvariantCulture));
-                    int elapsed = (int)(DateTime.Now - start).TotalMilliseconds;
-                    Frame("3DD", elapsed, rate);
-                    int next = (frame + 1) * 1000 / rate - (int)(DateTime.Now - start).TotalMilliseconds;
+                    Frame("3DD", (int)(DateTime.Now - start).TotalMilliseconds);
+                    int next = (frame + 1) * 1000 / Rate() - (int)(DateTime.Now - start).TotalMilliseconds;
                     if (next > 0)
                         Thread.Sleep(next);
                 }
@@ -173,10 +171,10 @@ namespace Stubs.Dad3000Device
         }
 
         // one spectrum: the sample count of the integration, 2 bytes reserved, then 1024 diode counts
-        private static void Frame(string type, int milliseconds, int rate)
+        private static void Frame(string type, int milliseconds)
         {
             byte[] payload = new byte[4 + 1024 * 4];
-            int samples = (Get("ADCMode") == "1" ? 100 : 200) / Math.Max(1, rate == 0 ? int.Parse(Get("DataRate"), CultureInfo.InvariantCulture) : rate);
+            int samples = (Get("ADCMode") == "1" ? 100 : 200) / Rate();
             payload[0] = (byte)(samples >> 8);
             payload[1] = (byte)samples;
             double t = (milliseconds / 1000.0) % 10.0;
@@ -190,6 +188,11 @@ namespace Stubs.Dad3000Device
                     payload[4 + diode * 4 + b] = (byte)(counts >> (24 - 8 * b));
             }
             Send(string.Format(CultureInfo.InvariantCulture, "@{0}{1:x8}{2:x4}{3}", type, milliseconds, payload.Length, Convert.ToBase64String(payload)));
+        }
+
+        private static int Rate()
+        {
+            return Math.Max(1, int.Parse(Get("DataRate"), CultureInfo.InvariantCulture));
         }
 
         private static void Answer(string id, string value)
