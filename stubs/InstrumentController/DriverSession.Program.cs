@@ -4,6 +4,8 @@
 // time 0, End), its preflight is handed to the run (TransferDevData), the values are set and the commands run
 // between a Latch and a Sync of the instrument, and the preflight is deleted. A program whose check the driver
 // refuses (an audit message of level Error or Abort, at the End or the transfer) does not run.
+// A program with an inject handler's Inject is an injection, which the controller does not run as a manual
+// program: it goes without the manual flag, and the injection's position and volume are those set before.
 namespace Stubs.InstrumentController
 {
     using System;
@@ -13,6 +15,7 @@ namespace Stubs.InstrumentController
     using System.Security;
     using Mivotor.Torrerix.DDK.SharedFifoNameSpace;
     using Mivotor.Torrerix.SharedFifoNameSpace;
+    using Mivotor.Torrerix.Symbols;
 
     internal sealed partial class DriverSession
     {
@@ -31,6 +34,10 @@ namespace Stubs.InstrumentController
             string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
             // as in an instrument's program, every device of the driver takes part, not only those the steps name
             int[] devices = Symbols.Devices.Select(device => device.Index).ToArray();
+            // a program that injects runs as the controller runs an injection, not as a manual program: the
+            // drivers refuse an Inject in a manual program and take the injection's position and volume, set
+            // before, at its transfer
+            bool injection = commands.Any(command => command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal));
             m_Refused = false;
             m_Checking = true;
             foreach (int device in devices)
@@ -40,7 +47,7 @@ namespace Stubs.InstrumentController
                     Subtype = (int)PreflightControl.Begin,
                     Context = context,
                     DeviceIndex = device,
-                    ContextFlags = ManualFlag | PreExecCheckFlag,
+                    ContextFlags = (injection ? 0 : ManualFlag) | PreExecCheckFlag,
                     UserAccess = ManualAccess,
                     InstrumentID = 1,
                 };

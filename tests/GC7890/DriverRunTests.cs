@@ -90,12 +90,14 @@ namespace GC7890.Tests
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
                     " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                    " -c \"program GC.Temperature.Nominal=60 FrontInjector.Volume=1.5\" -c \"wait 3000\" -c \"set FrontInjector.Position 7\" -c \"run FrontInjector.Inject\" -c \"wait 3000\" -c quit");
+                    " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 3000\" -c quit");
                 string output = controller.StandardOutput.ReadToEnd();
                 controller.WaitForExit();
 
                 Assert.Contains("FrontInjector.L3Volume", output);
-                Assert.Contains("Sequencer: Idle -> Injecting on CM_INJECT", output);
+                // the injection's program is transferred (its method downloaded), then its Inject is taken
+                Assert.Contains("Sequencer: Idle -> WaitForInject on ON_TRANSFERPREFLIGHT_TO_RUN", output);
+                Assert.Contains("Sequencer: WaitForInject -> Idle on CM_INJECT", output);
                 Assert.DoesNotContain("An event handler of the driver failed", output);
                 // 1.5 µl is not a stop of the 10 µl syringe: 2 µl, 20 % of the syringe, is injected
                 var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
