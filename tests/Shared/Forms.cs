@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -6,6 +7,13 @@ using System.Windows.Forms;
 // would act on it. Linked into the test families that drive a program's windows.
 internal static class Forms
 {
+    // Mono's file dialogs open on the desktop folder and first stop at a message where it does not exist, as on a
+    // new account: the tests' account gets one.
+    static Forms()
+    {
+        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+    }
+
     /// <summary>
     /// Runs <paramref name="drive"/> on the first visible form whose type is named <paramref name="formType"/>; an
     /// exception it throws goes to <paramref name="failed"/>, and the form is closed. The watching timer is returned.
