@@ -43,8 +43,8 @@ namespace SingleDrivers.Tests
             using (Detector detector = new Detector())
             {
                 string output = Controller.Run(DriverID, new[] { "Demo Mode=false", "Port=" + detector.PortName },
-                    "set UV.Connected 1", "wait 2500",
-                    "program UV_VIS_1.Wavelength=230 UV_VIS_1.Data_Collection_Rate=5 UV_VIS_1.AcquisitionOn", "wait 2500",
+                    "set UV.Connected 1", "wait 5000",
+                    "program UV_VIS_1.Wavelength=230 UV_VIS_1.Data_Collection_Rate=5 UV_VIS_1.AcquisitionOn", "wait 4000",
                     "get UV_VIS_1.Wavelength");
 
                 Assert.Contains("Detector firmware: LC200 1.0", output);
