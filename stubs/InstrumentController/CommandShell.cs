@@ -341,12 +341,7 @@ namespace Stubs.InstrumentController
                             m_Print(box == null || nameAndText.Length < 2 ? "no text box " + nameAndText[0] : "type " + text);
                             if (box == null || nameAndText.Length < 2)
                                 continue;
-                            for (Control page = box.Parent; page != null; page = page.Parent)
-                            {
-                                if (page is TabPage && page.Parent is TabControl)
-                                    ((TabControl)page.Parent).SelectedTab = (TabPage)page;
-                            }
-                            Application.DoEvents();
+                            ShowPageOf(box);
                             // left as a user leaves it: a box whose check refuses the text keeps the focus, and
                             // the dialog can't be accepted
                             string refusal = MethodEditorHost.TypeAsUser(box, nameAndText[1], m_Print);
@@ -365,7 +360,11 @@ namespace Stubs.InstrumentController
                         PrintLists(form);
                         IButtonControl ok = form.AcceptButton ?? form.Controls.OfType<Button>().FirstOrDefault(button => button.Text == "OK");
                         if (accept && ok != null)
+                        {
+                            // a button on a page that isn't shown can't be pressed
+                            ShowPageOf((Control)ok);
                             ok.PerformClick();
+                        }
                         else
                             form.Close();
                     }
@@ -388,6 +387,17 @@ namespace Stubs.InstrumentController
                 }
                 m_Session.SetConfiguration(plugin.Configuration);
             }
+        }
+
+        /// <summary>Shows the tab page that holds <paramref name="control"/>, as a user turns to it.</summary>
+        private static void ShowPageOf(Control control)
+        {
+            for (Control page = control.Parent; page != null; page = page.Parent)
+            {
+                if (page is TabPage && page.Parent is TabControl)
+                    ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+            }
+            Application.DoEvents();
         }
 
         /// <summary>The controller's instruments: the driver runs on instrument 1 ("Instrument1").</summary>

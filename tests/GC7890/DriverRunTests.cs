@@ -90,7 +90,7 @@ namespace GC7890.Tests
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
                     " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                    " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 3000\" -c quit");
+                    " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 6000\" -c quit");
                 string output = controller.StandardOutput.ReadToEnd();
                 controller.WaitForExit();
 
