@@ -5,9 +5,6 @@
 // hands it to a DDK (DDK.Init creates the start-up event "DDKHost7_<driverID>|<name>" and the FIFOs Audit7_<name>,
 // Command7_<name> ...), signals that event so the controller opens the FIFOs, and then serves the driver until
 // the controller shuts it down (or the controller's process ends).
-// the product's version (7.3.2), which the DDK reads from the controller's file as the server version
-[assembly: System.Reflection.AssemblyFileVersion("7.3.2.0")]
-
 namespace Mivotor.Torrerix.DDK.Host
 {
     using System;
