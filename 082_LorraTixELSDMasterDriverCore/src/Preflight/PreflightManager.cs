@@ -364,12 +364,12 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             var Elsd_laser_state = this.SymbolTable.SignalChannel.Name;
             LaserChecks laserChecks = new LaserChecks(Device.Name);
             Warnings.AddRange(laserChecks.LaserOnBeforeAcquisition(assignments, "Laser",
-                false, SymbolTable.SignalChannel.Name, null));
+                false, Elsd_laser_state, null));
 
             // Check gas valve, make sure it's open before acquisition
             GasValveChecks gasValveChecks = new GasValveChecks(Device.Name);
             Warnings.AddRange(gasValveChecks.GasValveOpenBeforeAcquisition(assignments, "GasValve",
-                false, SymbolTable.SignalChannel.Name, null));
+                false, Elsd_laser_state, null));
 
             // Check temperatures
             TemperatureChecks temperatureChecks = new TemperatureChecks(Device.Name);
