@@ -51,13 +51,11 @@ namespace SIEVE.Data
         {
             Raw = raw;
             RawID = rawId;
-            File = file;
             Scans = file.MsScans;
         }
 
         public Rawfile Raw { get; private set; }
         public int RawID { get; private set; }
-        public ScanFile File { get; private set; }
         /// <summary>The full scans in time order.</summary>
         public List<RawScan> Scans { get; private set; }
         /// <summary>Minutes this file runs late against the reference: its aligned time is time - Shift.</summary>
@@ -231,10 +229,16 @@ namespace SIEVE.Data
             frame.Ratio = frame.PValue = double.NaN;
             if (names.Length < 2)
                 return;
-            double[] a = frame.Intensities.Where((v, i) => conditions[i] == names[0]).ToArray();
-            double[] b = frame.Intensities.Where((v, i) => conditions[i] == names[1]).ToArray();
+            double[] a = Group(frame, conditions, 0), b = Group(frame, conditions, 1);
             frame.Ratio = a.Average() > 0 ? b.Average() / a.Average() : double.NaN;
             frame.PValue = Statistics.WelchP(a, b);
+        }
+
+        /// <summary>The intensities of the files of the n-th condition (in RawID order).</summary>
+        public static double[] Group(Frame frame, string[] conditions, int n)
+        {
+            string[] names = conditions.Distinct().ToArray();
+            return n < names.Length ? frame.Intensities.Where((v, i) => i < conditions.Length && conditions[i] == names[n]).ToArray() : new double[0];
         }
 
         /// <summary>Replaces the database's frames and per-file intensities.</summary>

@@ -69,8 +69,6 @@ namespace SIEVE.ControlLibrary.Annotators
 
         public int FramesSeen { get; private set; }
 
-        public string Summary { get; private set; }
-
         public void Process(FilterType type, SIEVEEventObj e)
         {
             if (e.SQLConn == null)
@@ -78,8 +76,7 @@ namespace SIEVE.ControlLibrary.Annotators
             string[] conditions;
             List<Frame> frames = Framer.Load(e.SQLConn, out conditions);
             FramesSeen = frames.Count;
-            Summary = Annotate(e.SQLConn, frames, conditions, e.Config ?? new Experiment());
-            new PopulateFrame(e.SQLConn).setOutputDetails(Name, Summary);
+            new PopulateFrame(e.SQLConn).setOutputDetails(Name, Annotate(e.SQLConn, frames, conditions, e.Config ?? new Experiment()));
         }
 
         /// <summary>Computes the annotation, stores it and gives its summary.</summary>
@@ -99,13 +96,6 @@ namespace SIEVE.ControlLibrary.Annotators
         protected static void Store(DbConnection conn, string column, List<Frame> frames, Func<Frame, double> value)
         {
             Store(conn, column, frames.Select(f => new KeyValuePair<int, object>(f.FrameID, Sql.Value(value(f)))));
-        }
-
-        /// <summary>The intensities of the files of the n-th condition (in RawID order).</summary>
-        protected static double[] Group(Frame frame, string[] conditions, int n)
-        {
-            string[] names = conditions.Distinct().ToArray();
-            return n < names.Length ? frame.Intensities.Where((v, i) => i < conditions.Length && conditions[i] == names[n]).ToArray() : new double[0];
         }
 
         protected static bool TableExists(DbConnection conn, string table)
@@ -143,7 +133,7 @@ namespace SIEVE.ControlLibrary.Annotators
     {
         public static double CV(Frame frame, string[] conditions)
         {
-            return conditions.Distinct().Select((c, n) => Group(frame, conditions, n)).Where(g => g.Length > 1 && g.Average() > 0)
+            return conditions.Distinct().Select((c, n) => Framer.Group(frame, conditions, n)).Where(g => g.Length > 1 && g.Average() > 0)
                 .Select(g => 100 * Math.Sqrt(Statistics.Variance(g)) / g.Average()).DefaultIfEmpty(double.NaN).Max();
         }
 
@@ -225,7 +215,7 @@ namespace SIEVE.ControlLibrary.Annotators
 
         protected override string Annotate(DbConnection conn, List<Frame> frames, string[] conditions, Experiment config)
         {
-            double[] auc = frames.Select(f => Auc(Group(f, conditions, 0), Group(f, conditions, 1))).ToArray();
+            double[] auc = frames.Select(f => Auc(Framer.Group(f, conditions, 0), Framer.Group(f, conditions, 1))).ToArray();
             Store(conn, "ROC", frames.Select((f, i) => new KeyValuePair<int, object>(f.FrameID, Sql.Value(auc[i]))));
             return Format("{0} of {1} frame(s) separate the conditions (area under the ROC curve 0 or 1)", auc.Count(a => a == 0 || a == 1), frames.Count);
         }

@@ -436,7 +436,7 @@ namespace SIEVE.ControlLibrary
             SetSeries(new PlotSeries[0]);
         }
 
-        public void HandleFilterEvent(object sender, SIEVEEventObj e) { }
+        public virtual void HandleFilterEvent(object sender, SIEVEEventObj e) { }
 
         public virtual void HandleFrameEvent(object sender, SIEVEEventObj e) { }
     }
@@ -485,6 +485,8 @@ namespace SIEVE.ControlLibrary
                 Y = rows.Select(r => -Math.Log10(Sql.Number(r[2]))).ToArray() } });
         }
 
+        public override void HandleFilterEvent(object sender, SIEVEEventObj e) { HandleOpenEvent(sender, e); }
+
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
@@ -530,8 +532,12 @@ namespace SIEVE.ControlLibrary
     public class PathwayView : ExperimentView { }
 
     /// <summary>The experiment's state: its raw files, the steps done, frames, filtered frames and identified frames.</summary>
-    public class SIEVEStatusBar : ExperimentView
+    public class SIEVEStatusBar : ExperimentView, IFilterSink
     {
+        public void HandleFilterEvent(object sender, SIEVEEventObj e) { HandleOpenEvent(sender, e); }
+
+        public void HandleFrameEvent(object sender, SIEVEEventObj e) { }
+
         public override void HandleOpenEvent(object sender, SIEVEEventObj e)
         {
             base.HandleOpenEvent(sender, e);
@@ -551,12 +557,13 @@ namespace SIEVE.ControlLibrary
 
     /// <summary>
     /// The frame filter panel: one row a filter (largest p-value, least fold change, least average intensity,
-    /// largest CV); applying it stores the filters set, rebuilds FilteredFrames and tells the window.
+    /// largest CV); applying it stores the filters set, rebuilds FilteredFrames and tells the window and the views.
     /// </summary>
     public class FrameFilter : ExperimentView, IFilterSource
     {
         private Experiment m_config;
         private DbConnection m_conn;
+        private SIEVEEventObj m_open;
         private readonly DataGridView m_filters = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
 
         public event EventHandler<SIEVEEventObj> FilterEvent;
@@ -587,6 +594,7 @@ namespace SIEVE.ControlLibrary
             base.HandleOpenEvent(sender, e);
             m_config = e.Config;
             m_conn = e.SQLConn;
+            m_open = e;
         }
 
         public void Apply()
@@ -604,7 +612,8 @@ namespace SIEVE.ControlLibrary
                 }
                 pf.createFilteredFrames();
             }
-            FilterEvent?.Invoke(this, new SIEVEEventObj(SIEVEEventObj.EvtType.EVT_STATSUPDATED) { Config = m_config, SQLConn = m_conn });
+            FilterEvent?.Invoke(this, new SIEVEEventObj(SIEVEEventObj.EvtType.EVT_STATSUPDATED) { Config = m_config, SQLConn = m_conn,
+                IsAligned = m_open.IsAligned, IsFramed = m_open.IsFramed, IsSearched = m_open.IsSearched });
         }
     }
 
@@ -613,7 +622,8 @@ namespace SIEVE.ControlLibrary
     {
         /// <summary>
         /// Joins the window's open and close events to every view and receiver, the filter panels' events to the
-        /// window, and the frame plot's selections to the window and to every view that follows the selected frame.
+        /// window and to every view that takes them, and the frame plot's selections to the window and to every view
+        /// that follows the selected frame.
         /// </summary>
         public void RegisterComponentEvent(IComponentSource source, Control.ControlCollection controls, ArrayList receivers)
         {
@@ -625,6 +635,9 @@ namespace SIEVE.ControlLibrary
             foreach (IFrameSource frames in all.OfType<IFrameSource>())
                 foreach (IFilterSink sink in new[] { source }.OfType<IFilterSink>().Concat(all.OfType<IFilterSink>()))
                     frames.FrameEvent += sink.HandleFrameEvent;
+            foreach (IFilterSource filters in all.OfType<IFilterSource>())
+                foreach (IFilterSink sink in all.OfType<IFilterSink>())
+                    filters.FilterEvent += sink.HandleFilterEvent;
         }
 
         private static void Walk(Control.ControlCollection controls, List<object> all)
