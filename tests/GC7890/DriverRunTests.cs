@@ -80,29 +80,24 @@ namespace GC7890.Tests
             }
         }
 
-        [Fact]
-        public void Injector_HasItsSymbols_AndItsVolumeGoesIntoTheMethod()
+        /// <summary>
+        /// Runs the controller's commands on a configuration saved as the given name, against a GC stand-in with its
+        /// sampler; hands back the controller's output and the method the GC holds after them.
+        /// </summary>
+        private string RunWithTheSampler(string name, string commands, out Method method)
         {
-            string configuration = SaveConfiguration("gc7890-volume-test.xml");
+            string configuration = SaveConfiguration(name);
             Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
             try
             {
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
-                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
-                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                    " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 6000\" -c quit");
+                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" + commands);
                 string output = controller.StandardOutput.ReadToEnd();
                 controller.WaitForExit();
-
-                Assert.Contains("FrontInjector.L3Volume", output);
-                // the injection's program is transferred (its method downloaded), then its Inject is taken
-                Assert.Contains("Sequencer: Idle -> WaitForInject on ON_TRANSFERPREFLIGHT_TO_RUN", output);
-                Assert.Contains("Sequencer: WaitForInject -> Idle on CM_INJECT", output);
-                Assert.DoesNotContain("An event handler of the driver failed", output);
-                // 1.5 µl is not a stop of the 10 µl syringe: 2 µl, 20 % of the syringe, is injected
                 var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
                 device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
-                Assert.Equal(20.0, device.GetMethod(null).Sampler.FrontInjector.Sample[0].Volume);
+                method = device.GetMethod(null);
+                return output;
             }
             finally
             {
@@ -112,36 +107,38 @@ namespace GC7890.Tests
         }
 
         [Fact]
+        public void Injector_HasItsSymbols_AndItsVolumeGoesIntoTheMethod()
+        {
+            Method method;
+            string output = RunWithTheSampler("gc7890-volume-test.xml",
+                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 6000\" -c quit", out method);
+
+            Assert.Contains("FrontInjector.L3Volume", output);
+            // the injection's program is transferred (its method downloaded), then its Inject is taken
+            Assert.Contains("Sequencer: Idle -> WaitForInject on ON_TRANSFERPREFLIGHT_TO_RUN", output);
+            Assert.Contains("Sequencer: WaitForInject -> Idle on CM_INJECT", output);
+            Assert.DoesNotContain("An event handler of the driver failed", output);
+            // 1.5 µl is not a stop of the 10 µl syringe: 2 µl, 20 % of the syringe, is injected
+            Assert.Equal(20.0, method.Sampler.FrontInjector.Sample[0].Volume);
+        }
+
+        [Fact]
         public void Driver_DownloadsTheMethodOfAManualProgram()
         {
-            string configuration = SaveConfiguration("gc7890-download-test.xml");
-            Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
-            try
-            {
-                Assert.Contains("listening", gc.StandardOutput.ReadLine());
-                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
-                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                    " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260 GC_1.Temperature.Nominal=280 GC_1.Flame=0\" -c \"wait 5000\" -c quit");
-                string output = controller.StandardOutput.ReadToEnd();
-                controller.WaitForExit();
+            Method method;
+            string output = RunWithTheSampler("gc7890-download-test.xml",
+                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260 GC_1.Temperature.Nominal=280 GC_1.Flame=0\" -c \"wait 5000\" -c quit", out method);
 
-                // the transaction of method and configuration succeeds, and the status read after it shows the GC's method
-                Assert.DoesNotContain("Method download error", output);
-                Assert.Contains("value GC.Temperature.Nominal = 60.0", output);
-                var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
-                device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
-                Method method = device.GetMethod(null);
-                Assert.Equal(60, method.GC.Oven.Setpoints.Temperature.InitialValue);
-                Assert.Equal(260, method.GC.Inlet[0].Setpoints.Temperature.InitialValue);
-                // the FID with its gas control (GC_1) takes its set-points too
-                Assert.Equal(280, method.GC.Detector[0].Setpoints.Temperature);
-                Assert.Equal(OnOffState.OFF, method.GC.Detector[0].Setpoints.Flame);
-            }
-            finally
-            {
-                gc.StandardInput.Close();
-                gc.WaitForExit(5000);
-            }
+            // the transaction of method and configuration succeeds, and the status read after it shows the GC's method
+            Assert.DoesNotContain("Method download error", output);
+            Assert.Contains("value GC.Temperature.Nominal = 60.0", output);
+            Assert.Equal(60, method.GC.Oven.Setpoints.Temperature.InitialValue);
+            Assert.Equal(260, method.GC.Inlet[0].Setpoints.Temperature.InitialValue);
+            // the FID with its gas control (GC_1) takes its set-points too
+            Assert.Equal(280, method.GC.Detector[0].Setpoints.Temperature);
+            Assert.Equal(OnOffState.OFF, method.GC.Detector[0].Setpoints.Flame);
         }
     }
 }

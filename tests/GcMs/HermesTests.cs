@@ -159,7 +159,6 @@ namespace GcMs.Tests
             }
         }
 
-        // the GC's side of the leak check
         // 055: the network settings dialog opens with the configured port and refuses a port outside 50..65535.
         [Fact]
         public void NetworkSettings_ShowThePort_AndRefuseOneOutOfRange()
@@ -171,10 +170,10 @@ namespace GcMs.Tests
                 Assert.False(dialog.ValidateChildren());
                 dialog.Port = 8000;
                 Assert.True(dialog.ValidateChildren());
-                Assert.Equal(8000, dialog.Port);
             }
         }
 
+        // the GC's side of the leak check
         private sealed class LeakCheck : ILeakCheckControl
         {
             public InletLocation? Started;

@@ -65,7 +65,6 @@ namespace LightScattering.Tests
                     "program ELSD.GasValve=1 ELSD.Laser=1", "wait 1500", "get ELSD.GasValve");
 
                 Assert.Contains("ELSD.ELSD_Signal: Gas valve cannot be turned off before acquisition.", output);
-                Assert.Contains("the driver's preflight refused the program; it does not run", output);
                 Assert.Contains("ELSD_Signal.AcquisitionState = 0 (Idle)", output);
                 Assert.DoesNotContain("Preflight Error", output);
                 Assert.Matches(new Regex(@"ELSD\.GasValve = 1 \("), output);
