@@ -87,7 +87,7 @@ namespace Extraction.Tests
             configuration.Descendants("USBAddress").Single().Value = "SN0007";
             string file = Path.Combine(Path.GetTempPath(), "ase350-usb-test.xml");
             configuration.Save(file);
-            string output = ExtractorRunTests.Controller("--configuration \"" + file + "\"", "run Extractor.Connect", "wait 3000",
+            string output = Controller.Run("Mivotor.ASE350", new[] { "--configuration \"" + file + "\"" }, "run Extractor.Connect", "wait 3000",
                 "set Extractor.SolventARatio 1", "wait 5000", "run Extractor.Extract CellPosition=7 VialPosition=11", "wait 7000",
                 "get Extractor.CellPosition", "run Extractor.AbortExtraction", "wait 3000", "get Extractor.ExtractionState");
 

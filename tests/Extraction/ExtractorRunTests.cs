@@ -1,9 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text;
-using Mivotor.Torrerix.DDK;
 using Xunit;
 
 namespace Extraction.Tests
@@ -18,38 +14,6 @@ namespace Extraction.Tests
     [Collection("ASE350")]
     public class ExtractorRunTests
     {
-        private static readonly string s_Bin = Path.GetDirectoryName(typeof(IDriver).Assembly.Location);
-
-        // runs the controller on the extractor's driver with the commands (then quit; one starting with "--" is an
-        // option) and returns what it printed
-        internal static string Controller(params string[] commands)
-        {
-            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.ASE350");
-            foreach (string command in commands.Concat(new[] { "quit" }))
-                arguments.Append(command.StartsWith("--") ? " " + command : " -c \"" + command + "\"");
-            var start = new ProcessStartInfo("mono", arguments.ToString())
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                WorkingDirectory = s_Bin,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            var output = new StringBuilder();
-            using (Process controller = Process.Start(start))
-            {
-                controller.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-                controller.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-                controller.BeginOutputReadLine();
-                controller.BeginErrorReadLine();
-                if (!controller.WaitForExit(120000))
-                    controller.Kill();
-                controller.WaitForExit();
-            }
-            lock (output)
-                return output.ToString();
-        }
-
         internal static void InOrder(string output, params string[] texts)
         {
             int at = 0;
@@ -67,7 +31,7 @@ namespace Extraction.Tests
         [Fact]
         public void DialogSetsSimulation_TheDriverRunsAnExtractionInIt_ReportingItsSteps_UntilAborted()
         {
-            string output = Controller("config 1 ok", "run Extractor.Connect", "wait 1500",
+            string output = Controller.Run("Mivotor.ASE350", "config 1 ok", "run Extractor.Connect", "wait 1500",
                 "run Extractor.Extract CellPosition=3 VialPosition=5", "wait 7000", "run Extractor.AbortExtraction", "wait 4000",
                 "get Extractor.ExtractionState", "get Extractor.ExtractionCompleted");
 
@@ -83,7 +47,7 @@ namespace Extraction.Tests
         [Fact]
         public void CellHeaterFollowsItsSetPoint_AndASecondCalibrationIsRefused()
         {
-            string output = Controller("run Extractor.Connect", "wait 1500", "set Extractor.CellHeaterTemperatureSet 120", "wait 2500",
+            string output = Controller.Run("Mivotor.ASE350", "run Extractor.Connect", "wait 1500", "set Extractor.CellHeaterTemperatureSet 120", "wait 2500",
                 "get Extractor.CellHeaterTemperatureActual", "run Calibration.CalibrateCellHeaterSlope", "wait 1000",
                 "run Calibration.CalibrateCellHeaterSlope", "wait 1000");
 

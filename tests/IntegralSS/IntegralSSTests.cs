@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Text;
 using Mivotor.Torrerix.IntegralSP;
 using Driver = Mivotor.Torrerix.IntegralSS.Driver;
 using Xunit;
@@ -19,37 +17,31 @@ namespace IntegralSS.Tests
     [Collection("IntegralSS controller")]
     public class IntegralSSDriverTests
     {
-        private static readonly string s_Bin = Path.GetDirectoryName(typeof(Driver).Assembly.Location);
+        private const string DriverID = "Mivotor.Integral.SS";
+        private static readonly string[] DemoMode = { "Demo Mode=1" };
 
-        private static string Controller(string usbDevices, params string[] commands)
+        // starts the module stand-in (stubs/IntegralModule) as SN0042, which the driver finds on USB, runs the test
+        // with it and ends it
+        private static void WithTheModule(Action<Process> test)
         {
-            // a first command starting with "--" is an option in place of the demo mode
-            var arguments = new StringBuilder("\"" + Path.Combine(s_Bin, "InstrumentController.exe") + "\" Mivotor.Integral.SS");
-            if (!commands[0].StartsWith("--"))
-                arguments.Append(" --param \"Demo Mode=1\"");
-            foreach (string command in commands.Concat(new[] { "quit" }))
-                arguments.Append(command.StartsWith("--") ? " " + command : " -c \"" + command.Replace("\"", "\\\"") + "\"");
-            var start = new ProcessStartInfo("mono", arguments.ToString())
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Controller.Bin, "IntegralModule.exe") + "\" 0 SN0042")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                WorkingDirectory = s_Bin,
             };
-            start.EnvironmentVariables["USB_DEVICES"] = usbDevices ?? string.Empty;
-            var output = new StringBuilder();
-            using (Process controller = Process.Start(start))
+            using (Process module = Process.Start(start))
             {
-                controller.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-                controller.ErrorDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
-                controller.BeginOutputReadLine();
-                controller.BeginErrorReadLine();
-                if (!controller.WaitForExit(120000))
-                    controller.Kill();
-                controller.WaitForExit();
+                try
+                {
+                    Environment.SetEnvironmentVariable("USB_DEVICES", "SSPA/SN0042=127.0.0.1:" + module.StandardOutput.ReadLine().Split(':')[1]);
+                    test(module);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("USB_DEVICES", null);
+                    module.Kill();
+                }
             }
-            lock (output)
-                return output.ToString();
         }
 
         // J1, J2, J3, J8: the default configuration publishes the module; connected in demo mode, the simulated module
@@ -57,7 +49,7 @@ namespace IntegralSS.Tests
         [Fact]
         public void DemoModule_PublishesItsSymbols_AndThePumpAndTheValveFollowTheirSettings()
         {
-            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+            string output = Controller.Run(DriverID, DemoMode, "set SamplePrep.Connected 1", "wait 2000", "updates off",
                 "set SamplePrep.LoadingPump.FlowRate 1.5", "set SamplePrep.LoadingPump.Mode 1", "set SamplePrep.RotaryValve_1.SetPosition 3",
                 "wait 3000", "get SamplePrep.LoadingPump.FlowRate", "get SamplePrep.LoadingPump.Mode", "get SamplePrep.RotaryValve_1.ActualPosition");
 
@@ -74,7 +66,7 @@ namespace IntegralSS.Tests
         [Fact]
         public void Commands_SwitchARelayForItsDuration_AndWriteTheSerialNumber()
         {
-            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+            string output = Controller.Run(DriverID, DemoMode, "set SamplePrep.Connected 1", "wait 2000", "updates off",
                 "run Relay_1.Open Duration=2", "run SamplePrep.SetSerialNumber SetSerialNumber=SN42", "wait 1000",
                 "get Relay_1.State", "wait 2500", "get Relay_1.State", "list SamplePrep");
 
@@ -88,7 +80,7 @@ namespace IntegralSS.Tests
         [Fact]
         public void LoadingPumpCalibration_StoresTheVolumePerStroke()
         {
-            string output = Controller(null, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+            string output = Controller.Run(DriverID, DemoMode, "set SamplePrep.Connected 1", "wait 2000", "updates off",
                 "run LoadingPumpCalibration.StartLoadingPumpCal VolumePerPumpStroke=0.2", "wait 3000",
                 "get LoadingPumpCalibration.LoadPumpVolPerStrokeCurVal");
 
@@ -102,8 +94,17 @@ namespace IntegralSS.Tests
         [Fact]
         public void HardwareBrowse_ListsTheModulesTheDriverFinds()
         {
-            string output = Controller("SSPA/SN0042=127.0.0.1:5999",
-                "send GetNumberOfValves", "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.BrowseForHardware 5");
+            string output;
+            Environment.SetEnvironmentVariable("USB_DEVICES", "SSPA/SN0042=127.0.0.1:5999");
+            try
+            {
+                output = Controller.Run(DriverID, DemoMode,
+                    "send GetNumberOfValves", "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.BrowseForHardware 5");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("USB_DEVICES", null);
+            }
 
             Assert.Contains("answer: 7", output);
             Assert.Contains("<BrowseForHardware state=\"begin\" /> -> <HardwareList />", output);
@@ -118,17 +119,11 @@ namespace IntegralSS.Tests
         {
             string file = Path.GetTempFileName();
             File.WriteAllBytes(file, new byte[2500]);
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(s_Bin, "IntegralModule.exe") + "\" 0 SN0042")
+            try
             {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            using (Process module = Process.Start(start))
-            {
-                try
+                WithTheModule(module =>
                 {
-                    string port = module.StandardOutput.ReadLine().Split(':')[1];
-                    string output = Controller("SSPA/SN0042=127.0.0.1:" + port,
+                    string output = Controller.Run(DriverID, DemoMode,
                         "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.Download 15 " + file + " SN0042");
 
                     Assert.Contains("send/receive: StartDownloadFW#SN0042#" + file + " -> OK", output);
@@ -137,12 +132,11 @@ namespace IntegralSS.Tests
                     Assert.Contains("send/receive: EndDownloadFW -> Firmware download completed.", output);
                     Assert.Contains("FirmwareVersion = 1.2.3", output);
                     Assert.Equal("firmware image received: 3072 bytes", module.StandardOutput.ReadLine());
-                }
-                finally
-                {
-                    module.Kill();
-                    File.Delete(file);
-                }
+                });
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
@@ -154,27 +148,14 @@ namespace IntegralSS.Tests
             using (var driver = new Driver())
                 File.WriteAllText(file, driver.Configuration.Replace("<Parameter name=\"Demo Mode\">1<", "<Parameter name=\"Demo Mode\">0<")
                     .Replace("<Address></Address>", "<Address>SN0042</Address>"));
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(s_Bin, "IntegralModule.exe") + "\" 0 SN0042")
+            WithTheModule(module =>
             {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            using (Process module = Process.Start(start))
-            {
-                try
-                {
-                    string port = module.StandardOutput.ReadLine().Split(':')[1];
-                    string output = Controller("SSPA/SN0042=127.0.0.1:" + port, "--configuration \"" + file + "\"", "set SamplePrep.Connected 1",
-                        "wait 2000", "run SamplePrep.StartLoadingPumpDeliverVolume Wait=0", "wait 2000");
+                string output = Controller.Run(DriverID, new[] { "--configuration \"" + file + "\"" }, "set SamplePrep.Connected 1",
+                    "wait 2000", "run SamplePrep.StartLoadingPumpDeliverVolume Wait=0", "wait 2000");
 
-                    Assert.Contains("SamplePrep: Connected.", output);
-                    Assert.DoesNotContain("Comm err", output);
-                }
-                finally
-                {
-                    module.Kill();
-                }
-            }
+                Assert.Contains("SamplePrep: Connected.", output);
+                Assert.DoesNotContain("Comm err", output);
+            });
         }
 
         // A module that is not attached: the download is aborted at its start and the dialog keeps no firmware version.
@@ -184,7 +165,7 @@ namespace IntegralSS.Tests
             string file = Path.GetTempFileName();
             try
             {
-                string output = Controller(null, "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.Download 3 " + file + " SN0042");
+                string output = Controller.Run(DriverID, DemoMode, "dialog Mivotor.Torrerix.IntegralSP Mivotor.Torrerix.IntegralSP.Config.Download 3 " + file + " SN0042");
 
                 Assert.Contains("send/receive: StartDownloadFW#SN0042#" + file + " -> ABORT", output);
                 Assert.DoesNotContain("send/receive: DownloadFW", output);
