@@ -7,6 +7,8 @@ namespace SingleDrivers.Tests
 {
     // The configuration plug-in of the electrochemical detector (004) on the configuration its folder ships
     // (CouloChemIII.xml; the detector's driver is not among the parts).
+    // one host per driver at a time: its FIFOs are named after the driver's instance ('DAD', 'Pump')
+    [Collection("Driver hosts")]
     public class ConfigurationTests
     {
         private static CouloChemIIIConfig Plugin()

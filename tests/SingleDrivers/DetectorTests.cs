@@ -6,6 +6,8 @@ namespace SingleDrivers.Tests
 {
     // The UV/DAD detector driver (094) under the controller stand-in: replaying its demo recording (Demo.ped beside the
     // driver), and on a serial line to the detector stand-in (stubs/DadDetector, a pseudo-terminal pair).
+    // one host per driver at a time: its FIFOs are named after the driver's instance ('DAD', 'Pump')
+    [Collection("Driver hosts")]
     public class DetectorTests
     {
         private const string DriverID = "Mivotor.GalleVan.LC200.DAD";
@@ -43,8 +45,8 @@ namespace SingleDrivers.Tests
             using (Detector detector = new Detector())
             {
                 string output = Controller.Run(DriverID, new[] { "Demo Mode=false", "Port=" + detector.PortName },
-                    "set UV.Connected 1", "wait 5000",
-                    "program UV_VIS_1.Wavelength=230 UV_VIS_1.Data_Collection_Rate=5 UV_VIS_1.AcquisitionOn", "wait 4000",
+                    "set UV.Connected 1", "wait 2500",
+                    "program UV_VIS_1.Wavelength=230 UV_VIS_1.Data_Collection_Rate=5 UV_VIS_1.AcquisitionOn", "wait 2500",
                     "get UV_VIS_1.Wavelength");
 
                 Assert.Contains("Detector firmware: LC200 1.0", output);

@@ -6,6 +6,8 @@ namespace SingleDrivers.Tests
 {
     // The quaternary LC pump driver (071) under the controller stand-in: in its demo (the emulator) and against the
     // pump stand-in on loopback (stubs/NetworkPump), which the configuration's Address points it at.
+    // one host per driver at a time: its FIFOs are named after the driver's instance ('DAD', 'Pump')
+    [Collection("Driver hosts")]
     public class PumpTests
     {
         private const string DriverID = "Mivotor.Brimerel.SurveyorPlus.Pump";
