@@ -569,6 +569,9 @@ namespace Mivotor.Torrerix.Shell
                         else if (Path.GetExtension(arguments[0]).Equals(".ewfx", StringComparison.InvariantCultureIgnoreCase)
                             && m_EworkflowCategoryItem != null)
                         {
+                            // The data tree picks the vault or folder to restore into, as for a .cmbx
+                            SelectedCategory = ConsoleCategory.Data;
+
                             // Select the Eworkflow container
                             SelectedCategory = ConsoleCategory.Eworkflow;
 

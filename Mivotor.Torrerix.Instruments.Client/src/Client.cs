@@ -34,7 +34,7 @@ namespace Mivotor.Torrerix.Instruments.Client
     }
 
     /// <summary>
-    /// An instrument of an instrument controller. Its run state and queue are those of the last connection.
+    /// An instrument of an instrument controller. Its run state and queue are those of the last connection or refresh.
     /// </summary>
     public partial interface IInstrument
     {

@@ -267,7 +267,11 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         public InstrumentViewConsoleObject(IConsoleEnvironment environment)
             : base(environment, ConsoleObjectId.InstrumentViewAndSetup, ConsoleFeatures.Refresh, ConsoleFeatures.OpenFile)
         {
-            environment.SelectedInstrumentListItemChanged += (sender, e) => Show();
+            environment.SelectedInstrumentListItemChanged += (sender, e) =>
+            {
+                m_Panel = null;
+                Show();
+            };
         }
 
         protected override Control CreateControl()
@@ -278,6 +282,10 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         private void Show()
         {
             InstrumentListItem item = Environment.SelectedInstrumentListItem;
+            if (item != null)
+            {
+                item.Instrument.Refresh();
+            }
             Control.Text = item == null ? string.Empty
                 : (m_Panel == null ? string.Empty : "Panel " + m_Panel + ": ") + item.Name + " on " + item.Instrument.ServerName + ": " + item.Instrument.RunState;
         }
@@ -292,8 +300,8 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
             {
                 foreach (string file in arguments.OfType<string>())
                 {
-                    m_Panel = System.IO.Path.GetFileNameWithoutExtension(file);
                     Environment.NavigateToItem(new Uri((string)System.Xml.Linq.XDocument.Load(file).Root.Attribute("Instrument")));
+                    m_Panel = System.IO.Path.GetFileNameWithoutExtension(file);
                     Show();
                 }
             }

@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows.Forms;
 using Mivotor.BackupRestore.Engine;
 using Mivotor.Common.Controls;
+using Mivotor.Torrerix.ConsoleFramework;
 using Mivotor.Torrerix.Data;
 using Mivotor.Torrerix.DataViews;
 
@@ -62,7 +64,8 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
 
         /// <summary>
         /// Restores the archives into the folder or data vault of <paramref name="target"/> (else of the selected
-        /// item); an item whose name is taken there gets a new name.
+        /// item); an item whose name is taken there gets a new name. An eWorkflow restored while the eWorkflows are
+        /// shown is shown there.
         /// </summary>
         private void RestoreBackups(string[] files, IDataItem target)
         {
@@ -74,6 +77,7 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
             }
             foreach (string file in files)
             {
+                var before = destination.Children.Select(child => child.Url).ToList();
                 RestoreEngine engine = Restore.GetRestoreEngine(file, true, null, true, false);
                 engine.ErrorOccurred += (sender, e) => Tell(e.Exception.Message, MessageImportance.Error);
                 engine.MissingPrivilege += (sender, e) => Tell(e.MissingPrivilegeException.Message, MessageImportance.Error);
@@ -82,6 +86,11 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                     DataTreeView.SetLastSelectedItemUri(destination.Url);
                     TreeView.Reload();
                     Environment.MessageBarController.AddMessage(file + " was restored into " + destination.Name + ".", MessageImportance.Information);
+                    IProcedure eworkflow = destination.Children.OfType<IProcedure>().FirstOrDefault(child => !before.Contains(child.Url));
+                    if (eworkflow != null && Environment.SelectedCategory == ConsoleCategory.EworkflowsConsole)
+                    {
+                        Environment.NavigateToItem(eworkflow.Url);
+                    }
                 }));
                 engine.Start(destination.Url, new OverwriteOptions(OverwriteActions.GenerateNewName, true), true, null);
             }

@@ -153,7 +153,7 @@ namespace Mivotor.Torrerix.DataViews
             {
                 return;
             }
-            foreach (IDataItem child in parent.Children.Where(child => child is IParentItem))
+            foreach (IDataItem child in parent.Children.Where(child => child is IParentItem || child is IDataPresentationLayout))
             {
                 node.Nodes.Add(CreateNode(child));
             }

@@ -107,16 +107,16 @@ namespace Shell.Tests
         }
 
         [Fact]
-        public void AnEworkflowFileOnTheCommandLineIsRestoredIntoTheVaultAndAPanelOpensOnItsInstrumentBehindTheLicenceCheck()
+        public void AnEworkflowFileAtTheStartIsRestoredAndShownAndAPanelShowsItsInstrumentsStateBehindTheLicenceCheck()
         {
             string folder = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N"));
-            string eworkflow = Path.Combine(folder, "Assay Workflow.ewfx"), panel = Path.Combine(folder, "Pump Panel.panx");
+            string eworkflow = Path.Combine(folder, "Assay Workflow.ewfx"), panel = Path.Combine(folder, "IC Panel.panx");
             Directory.CreateDirectory(folder);
             try
             {
                 using (var shell = new Shell())
                 {
-                    shell.Open("chrom://localhost/Lab");
+                    shell.Open();
                     var console = (MainConsole)shell.Console;
                     ItemCache.GetItem<IItemContainer>(new Uri("chrom://localhost/Lab")).CreateItem(ItemTypeId.Procedure, "Assay Workflow");
                     var backup = Mivotor.BackupRestore.Engine.Backup.GetBackupEngine(false, new Version(2, 0), true);
@@ -124,28 +124,30 @@ namespace Shell.Tests
                     backup.BackupFinished += (sender, e) => written = true;
                     backup.Start(new[] { new Uri("chrom://localhost/Lab/Assay%20Workflow") }, eworkflow, null, "eWorkflow", new Mivotor.BackupRestore.Engine.BackupOptions(false), true);
                     Until(() => written);
-                    File.WriteAllText(panel, "<Panel Instrument=\"instrument://LabPC1/HPLC_1\" />");
-                    Uri restored = new Uri("chrom://localhost/Lab/Assay%20Workflow_1");
+                    File.WriteAllText(panel, "<Panel Instrument=\"instrument://LabPC2/IC_1\" />");
 
                     // without the instrument-operation licence the console has neither category, and both are ignored
                     console.ProcessArguments(new[] { eworkflow });
                     console.ProcessArguments(new[] { panel });
                     Shell.PumpFor(1000);
-                    Assert.False(ItemCache.TryExists(restored));
+                    Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Assay%20Workflow_1")));
                     Assert.Null(shell.Console.SelectedInstrumentListItem);
+                }
+                // behind the check, started with the file: restored where a .cmbx goes, and shown
+                using (var shell = new Shell { InstrumentOperation = true })
+                {
+                    shell.Open(eworkflow);
+                    Until(() => shell.Console.SelectedEworkflow != null);
+                    Assert.Equal(ConsoleCategory.EworkflowsConsole, shell.Console.SelectedCategory);
+                    Assert.Equal("chrom://localhost/Lab/Assay%20Workflow", shell.Console.SelectedEworkflow?.Url.AbsoluteUri);
 
-                    // behind the check: the categories the console adds with the licence
-                    foreach (string category in new[] { "CreateInstrumentCategoryItem", "CreateEworkflowCategoryItem" })
-                    {
-                        typeof(MainConsole).GetMethod(category, Private).Invoke(console, null);
-                    }
-                    console.ProcessArguments(new[] { eworkflow });
-                    Until(() => ItemCache.TryExists(restored));
-                    Assert.Equal(ItemTypeId.Procedure, ItemCache.GetItemTypeFromUri(restored).ItemTypeId);
-                    console.ProcessArguments(new[] { panel });
+                    // a panel file handed on opens on its instrument with the state its controller reports
+                    ((MainConsole)shell.Console).ProcessArguments(new[] { panel });
                     Shell.PumpFor(1000);
-                    Assert.Equal("HPLC_1", shell.Console.SelectedInstrumentListItem.Name);
-                    Assert.StartsWith("Panel Pump Panel: HPLC_1 on LabPC1", shell.Console.GetConsoleObject(ConsoleObjectId.InstrumentViewAndSetup).Control.Text);
+                    Control view = shell.Console.GetConsoleObject(ConsoleObjectId.InstrumentViewAndSetup).Control;
+                    Assert.Equal("Panel IC Panel: IC_1 on LabPC2: Ready", view.Text);
+                    shell.Console.NavigateToItem(new Uri("instrument://LabPC1/HPLC_1"));
+                    Assert.Equal("HPLC_1 on LabPC1: Running", view.Text);
                 }
             }
             finally

@@ -48,6 +48,9 @@ namespace Shell.Tests
 
         public ShellForm Form { get; private set; }
 
+        /// <summary>Whether <see cref="Open"/> creates the console as after a granted instrument-operation licence too.</summary>
+        public bool InstrumentOperation { get; set; }
+
         public IConsoleEnvironment Console
         {
             get { return Form.ConsoleEnvironment; }
@@ -130,12 +133,28 @@ namespace Shell.Tests
             }));
             LogOnAs("admin");
             ItemCache.Current = new ItemCache((IThreadSwitcher)controller);
+            // a start remembers no selection of an earlier console of this process
+            Mivotor.Torrerix.DataViews.DataTreeView.SetLastSelectedItemUri(null);
             Form = ShellForm.CreateMainWindow(args);
+            if (InstrumentOperation)
+            {
+                // the categories its load adds with that licence
+                ((UserControl)Console).Load += (sender, e) => AddInstrumentCategories();
+            }
             typeof(Microsoft.VisualBasic.ApplicationServices.WindowsFormsApplicationBase)
                 .GetProperty("MainForm", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(controller, Form);
             Form.Show();
             PumpFor(1500);
             return Form;
+        }
+
+        /// <summary>Adds the categories the console adds with the instrument-operation licence.</summary>
+        public void AddInstrumentCategories()
+        {
+            foreach (string category in new[] { "CreateInstrumentCategoryItem", "CreateEworkflowCategoryItem" })
+            {
+                typeof(MainConsole).GetMethod(category, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Console, null);
+            }
         }
 
         public void LogOnAs(string user)

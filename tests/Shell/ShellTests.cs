@@ -195,6 +195,7 @@ namespace Shell.Tests
                     shell.Menu(create.Item1);
                     shell.ThrowDriveErrors();
                     Assert.Equal("chrom://localhost/Lab/Caffeine Assay/" + create.Item2, shell.SelectedUrl);
+                    Assert.Equal(create.Item2, Shell.Find<TreeView>(shell.Form, "DataTreeView").SelectedNode.Text);
                     Assert.Equal(create.Item3, ItemCache.GetItemTypeFromUri(shell.Console.SelectedDataItem.Url).ItemTypeId);
                 }
                 // the kind of query is kept with it
@@ -231,10 +232,7 @@ namespace Shell.Tests
                 Assert.Contains("licen", warning, StringComparison.OrdinalIgnoreCase);
 
                 // behind the check: the eWorkflows category the console adds with the licence, and the menu's feature
-                foreach (string category in new[] { "CreateInstrumentCategoryItem", "CreateEworkflowCategoryItem" })
-                {
-                    typeof(Mivotor.Torrerix.Shell.MainConsole).GetMethod(category, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell.Console, null);
-                }
+                shell.AddInstrumentCategories();
                 shell.WhenShown("CreateItemWizardForm", dialog =>
                 {
                     ((dynamic)dialog).ItemName = "Assay Workflow";

@@ -357,7 +357,7 @@ namespace Mivotor.Torrerix.Instruments.Client
         /// <summary>
         /// Reads the run state, the queue and the new audit trail messages from the controller.
         /// </summary>
-        private void Refresh()
+        public void Refresh()
         {
             InstrumentReport report = m_Directory.GetInstruments(ServerName).FirstOrDefault(item => item.Name == Name);
             if (report == null)

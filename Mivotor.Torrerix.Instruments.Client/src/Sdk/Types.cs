@@ -234,5 +234,8 @@ namespace Mivotor.Torrerix.Instruments.Client
         void ContinueToNextStage();
 
         void ContinueToNextInjection();
+
+        /// <summary>Reads the run state, the queue and the new audit trail messages from the controller.</summary>
+        void Refresh();
     }
 }
