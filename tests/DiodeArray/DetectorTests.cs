@@ -61,9 +61,9 @@ namespace DiodeArray.Tests
                 }
             }
 
-            Assert.Contains("UV: Usbdriverversion ok: 1.1.0.19", output);
+            Assert.Contains("UV: USB driver version 1.1.0.19", output);
             Assert.Contains("UV: Connected.", output);
-            Assert.Contains("UV: Dad 3000: SN4711, SN4711, 1.10.0, DAD-3000", output);
+            Assert.Contains("UV: DAD-3000 serial number SN4711 (SN4711), firmware version 1.10.0, model DAD-3000", output);
             Assert.Contains("UV_VIS_1: Acquisition: started > Running.", output);
             Assert.DoesNotContain("demo file", output);
             Assert.True(Regex.Matches(output, @"data UV_VIS_1: Int64Data").Count >= 5, output);

@@ -251,7 +251,8 @@ namespace IntegralSS.Tests
         [Fact]
         public void EmptySampleProgram_LacksTheSamplePrepBlockAndTheStream()
         {
-            Assert.Equal(new[] { "Error begin SP not in pgm.", "Error end SP not in pgm.", "Error stream not in pgm." }, Preflight(false));
+            Assert.Equal(new[] { "The program has no BeginSSSamplePrep command.", "The program has no EndSSSamplePrep command.",
+                "The program selects no stream." }, Preflight(false));
         }
 
         [Fact]

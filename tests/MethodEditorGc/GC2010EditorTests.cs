@@ -32,7 +32,7 @@ namespace MethodEditorGc.Tests
             var editing = Open();
             Assert.Same(editing.Device, editing.Editor.System.InjectorSubsystem.ReadyForInjectDevices.Single().Symbol);
             Assert.Same(editing.Device.Child("AOC1"), editing.Editor.System.InjectorSubsystem.InjectorDevices.SelectedInjector.Symbol);
-            Assert.Equal(new[] { "GC oven", "Fluidic setup", "AOC1", "INJ1", "FID1 (FID)", "Relays and events", "Relay91", "Aux apc", "APC1" },
+            Assert.Equal(new[] { "GC oven", "Fluidic setup", "AOC1", "INJ1", "FID1 (FID)", "Relays and events", "Relay91", "Aux APC", "APC1" },
                 editing.Editor.WizardPages.Select(page => page.Caption));
         }
 
