@@ -137,6 +137,21 @@ namespace GC7890ConfigHelper
                 samplerConfig.TrayConfiguration.ExtendedConfiguration.Positions = tray.Positions;
         }
 
+        /// <summary>
+        /// Gives each detector the type of the configuration dialog (withEPC: FID_EPC for an FID whose EPC module is
+        /// installed; the dialog installs the EPC module of a type that names it) or of the driver's devices (FID).
+        /// </summary>
+        public void SetDetectorTypes(bool withEPC)
+        {
+            foreach (DetectorConfig detector in GetDetectorConfig())
+            {
+                DeviceTypeID type;
+                string name = detector.ExtendedConfiguration.TypeID.ToString().Replace("_EPC", "");
+                if (System.Enum.TryParse(withEPC && detector.EPCConfig.ExtendedConfiguration.Installed ? name + "_EPC" : name, out type))
+                    detector.ExtendedConfiguration.TypeID = type;
+            }
+        }
+
         private void AddInjector(string location, ALSInjectorInfo info)
         {
             if (info == null || !info.Present)

@@ -23,7 +23,8 @@ namespace Stubs.InstrumentController
             "  set <device>.<property> <value>   set a property (a number, or a named value)\n" +
             "  run <device>.<command> [<parameter>=<value>]...   run a command\n" +
             "  program <device>.<property>=<value>|<device>.<command>...   set properties and run commands (without\n" +
-            "                                    parameters) as one manual program: preflight, then run\n" +
+            "                                    parameters) as one manual program: preflight, then run; a number\n" +
+            "                                    (minutes) before steps is their time, <minutes> End the program's length\n" +
             "  batch                             the batch check (batch preflight) of a queue on the instrument\n" +
             "  instrument <device>.<property> <value> [<unit>]   a property of another device of the instrument, as the\n" +
             "                                    controller answers the driver's requests for it\n" +
@@ -275,27 +276,37 @@ namespace Stubs.InstrumentController
 
         private void Program(string text)
         {
-            var assignments = new List<KeyValuePair<PropertyEntry, string>>();
-            var commands = new List<CommandEntry>();
+            var steps = new List<DriverSession.ProgramStep>();
+            double minutes = 0, end = 0;
             foreach (string word in text.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
             {
+                // as in the controller's programs, a time (minutes) stands before its steps; the latest is the End's
+                double time;
+                if (double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out time))
+                {
+                    minutes = time;
+                    end = Math.Max(end, time);
+                    continue;
+                }
+                if (word == "End")
+                    continue;
                 string[] pair = word.Split(new[] { '=' }, 2);
                 if (pair.Length != 2)
                 {
                     CommandEntry command = m_Session.Symbols.FindCommand(word);
                     if (command == null)
                         throw new ArgumentException("no command " + word + " (\"list\" shows them)");
-                    commands.Add(command);
+                    steps.Add(new DriverSession.ProgramStep { Minutes = minutes, Command = command });
                     continue;
                 }
                 PropertyEntry property = Property(pair[0]);
                 if (property.ReadOnly)
                     throw new ArgumentException(property.Path + " is read-only");
-                assignments.Add(new KeyValuePair<PropertyEntry, string>(property, pair[1]));
+                steps.Add(new DriverSession.ProgramStep { Minutes = minutes, Property = property, Value = pair[1] });
             }
-            if (assignments.Count + commands.Count == 0)
-                throw new ArgumentException("program <device>.<property>=<value>|<device>.<command>...");
-            m_Session.RunProgram(assignments, commands);
+            if (steps.Count == 0)
+                throw new ArgumentException("program [<minutes>] <device>.<property>=<value>|<device>.<command>... [<minutes> End]");
+            m_Session.RunProgram(steps, end);
         }
 
         /// <summary>

@@ -1,15 +1,18 @@
 // Stand-in for the instrument controller (see Program.cs and DriverSession.cs): a manual program, the way the
 // controller runs a user's direct settings and commands. Each device of the driver is preflighted on the
 // preflight FIFO as a pre-execution check of a manual program (Begin, the property assignments and commands at
-// time 0, End), its preflight is handed to the run (TransferDevData), the values are set and the commands run
-// between a Latch and a Sync of the instrument, and the preflight is deleted. A program whose check the driver
-// refuses (an audit message of level Error or Abort, at the End or the transfer) does not run.
+// their times, End at the program's length), its preflight is handed to the run (TransferDevData), at each time the
+// values are set and the commands run between a Latch and a Sync of the instrument, and the preflight is deleted.
+// A program whose check the driver refuses (an audit message of level Error or Abort, at the End or the transfer)
+// does not run.
 // A program with an inject handler's Inject is an injection, which the controller does not run as a manual
-// program: it goes without the manual flag, and the injection's position and volume are those set before.
+// program: it goes without the manual flag, and the injection's position and volume are those set before; at the
+// End of its program the run ends (the sample's end is broadcast).
 namespace Stubs.InstrumentController
 {
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.Globalization;
     using System.Linq;
     using System.Security;
@@ -25,11 +28,22 @@ namespace Stubs.InstrumentController
         private volatile bool m_Checking;
         private volatile bool m_Refused;
 
-        /// <summary>Runs the assignments (property, value text) and commands (without parameters) as one manual program.</summary>
-        public void RunProgram(IList<KeyValuePair<PropertyEntry, string>> assignments, IList<CommandEntry> commands)
+        /// <summary>A step of a program: at its time (minutes), a property's value (text) or a command (without parameters).</summary>
+        public sealed class ProgramStep
         {
-            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
-                Check(assignment.Key, assignment.Key.Path, assignment.Value);
+            public double Minutes;
+            public PropertyEntry Property;
+            public string Value;
+            public CommandEntry Command;
+        }
+
+        /// <summary>Runs the steps as one manual program whose End is at <paramref name="end"/> minutes.</summary>
+        public void RunProgram(IList<ProgramStep> program, double end)
+        {
+            // in time order, at one time the assignments before the commands
+            List<ProgramStep> steps = program.OrderBy(step => step.Minutes).ThenBy(step => step.Command != null).ToList();
+            foreach (ProgramStep step in steps.Where(step => step.Property != null))
+                Check(step.Property, step.Property.Path, step.Value);
             int context = ++m_ProgramContext;
             string user = "<RunContext><UserID>" + SecurityElement.Escape(Environment.UserName) + "</UserID></RunContext>";
             // as in an instrument's program, every device of the driver takes part, not only those the steps name
@@ -37,7 +51,7 @@ namespace Stubs.InstrumentController
             // a program that injects runs as the controller runs an injection, not as a manual program: the
             // drivers refuse an Inject in a manual program and take the injection's position and volume, set
             // before, at its transfer
-            bool injection = commands.Any(command => command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal));
+            bool injection = steps.Any(step => step.Command != null && step.Command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal));
             m_Refused = false;
             m_Checking = true;
             foreach (int device in devices)
@@ -53,23 +67,24 @@ namespace Stubs.InstrumentController
                 };
                 Request(m_PreflightFifo, WithText(begin, user), user, received => IsPreflightEcho(received, PreflightControl.Begin));
             }
-            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
+            foreach (ProgramStep step in steps)
             {
-                PropertyEntry property = assignment.Key;
+                PropertyEntry property = step.Property;
                 FifoElement element;
-                if (property.IsString)
-                    element = new SetStringPropertyFE(assignment.Value, property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetStringProperty };
+                if (step.Command != null)
+                    element = new ExecCommandFE { Type = FifoElement_Type.PfCommand, DeviceIndex = step.Command.DeviceIndex, Index = step.Command.Index };
+                else if (property.IsString)
+                    element = new SetStringPropertyFE(step.Value, property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetStringProperty };
                 else if (property.IsDouble)
-                    element = new SetDoublePropertyFE(double.Parse(property.ValueOf(assignment.Value), NumberStyles.Float, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetDoubleProperty };
+                    element = new SetDoublePropertyFE(double.Parse(property.ValueOf(step.Value), NumberStyles.Float, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetDoubleProperty };
                 else
-                    element = new SetIntPropertyFE(int.Parse(property.ValueOf(assignment.Value), NumberStyles.Integer, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetIntProperty };
+                    element = new SetIntPropertyFE(int.Parse(property.ValueOf(step.Value), NumberStyles.Integer, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex) { Type = FifoElement_Type.PfSetIntProperty };
                 element.Context = context;
-                Write(m_PreflightFifo, element, property.IsString ? assignment.Value : null);
+                element.Retention = new RetentionTime(step.Minutes).HundredthSeconds;
+                Write(m_PreflightFifo, element, property != null && property.IsString ? step.Value : null);
             }
-            foreach (CommandEntry command in commands)
-                Write(m_PreflightFifo, new ExecCommandFE { Type = FifoElement_Type.PfCommand, DeviceIndex = command.DeviceIndex, Index = command.Index, Context = context }, null);
             foreach (int device in devices)
-                Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context }, null,
+                Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context, Retention = new RetentionTime(end).HundredthSeconds }, null,
                     received => IsPreflightEcho(received, PreflightControl.End));
             if (!m_Refused)
             {
@@ -90,13 +105,28 @@ namespace Stubs.InstrumentController
                     Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
                 throw new InvalidOperationException("the driver's preflight refused the program; it does not run");
             }
-            // the run of the program on instrument 1: its one time step is latched, set and synchronized
-            Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
-            foreach (KeyValuePair<PropertyEntry, string> assignment in assignments)
-                SetProperty(assignment.Key, assignment.Value);
-            foreach (CommandEntry command in commands)
-                RunCommand(command, new List<KeyValuePair<string, string>>());
-            Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Sync, 0) { Context = 1 }, null);
+            // the run of the program on instrument 1: each time step is latched, set and synchronized at its time
+            var clock = Stopwatch.StartNew();
+            Action<double> waitFor = minutes => System.Threading.Thread.Sleep(Math.Max(0, (int)(minutes * 60000 - clock.ElapsedMilliseconds)));
+            foreach (IGrouping<double, ProgramStep> time in steps.GroupBy(step => step.Minutes))
+            {
+                waitFor(time.Key);
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
+                foreach (ProgramStep step in time)
+                {
+                    if (step.Command != null)
+                        RunCommand(step.Command, new List<KeyValuePair<string, string>>());
+                    else
+                        SetProperty(step.Property, step.Value);
+                }
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Sync, 0) { Context = 1 }, null);
+            }
+            if (injection && end > 0)
+            {
+                waitFor(end);
+                foreach (int device in devices)
+                    Write(m_CommandFifo, new BroadcastFE { DeviceIndex = device, Context = 1, RunContextID = -1, Broadcast = (int)Broadcast.SampleEnd, Subtype = (int)Broadcast.SampleEnd }, null);
+            }
             foreach (int device in devices)
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
         }

@@ -60,7 +60,7 @@ namespace GC7890.Tests
             var inlet = config.GetInletConfig().Single();
             Assert.Equal(new object[] { "Front", "SS", true }, new object[] { inlet.ExtendedConfiguration.Location, inlet.ExtendedConfiguration.TypeID, inlet.ExtendedConfiguration.Installed });
             var detector = config.GetDetectorConfig().Single();
-            Assert.Equal(Agilent.Analytical.WS7890.Client.DeviceTypeID.FID, detector.ExtendedConfiguration.TypeID);
+            Assert.Equal(Agilent.Analytical.WS7890.Client.DeviceTypeID.FID_EPC, detector.ExtendedConfiguration.TypeID);
             Assert.Equal(detector.ExtendedConfiguration.ChannelRef_0, config.GetChannelInfoConfig().Single().ExtendedConfiguration.ChannelInfoID);
             Assert.Equal("G4513A", config.GetInjectorConfig().Single().FixedConfiguration.Model);
             Assert.True(config.GetSamplerConfig().ExtendedConfiguration.Installed);

@@ -124,6 +124,30 @@ namespace GC7890.Tests
         }
 
         [Fact]
+        public void Detector_KeepsItsGasControlThroughTheDialogsOK()
+        {
+            Method method;
+            string output = RunWithTheSampler("gc7890-dialog-test.xml",
+                " -c \"config 3 ok\" -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                " -c \"program GC_1.H2Flow.Nominal=35\" -c \"wait 3000\" -c quit", out method);
+
+            Assert.Contains("configuration dialog closed: OK", output);
+            Assert.Equal(35, method.GC.Detector[0].Setpoints.FuelFlow);
+        }
+
+        [Fact]
+        public void AnInjectionsTimedProgram_StartsTheGC_AndItsRunEndsAtTheEnd()
+        {
+            Method method;
+            string output = RunWithTheSampler("gc7890-timed-test.xml",
+                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
+                " -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c quit", out method);
+
+            Assert.Contains("Sequencer: WaitForInject -> Injecting on CM_INJECT", output);
+            Assert.Contains("Sequencer: Running -> WaitForIdle on SAMPLE_END", output);
+        }
+
+        [Fact]
         public void Driver_DownloadsTheMethodOfAManualProgram()
         {
             Method method;

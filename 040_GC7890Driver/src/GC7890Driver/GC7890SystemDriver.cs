@@ -51,6 +51,7 @@ namespace GC7890Driver
             ConfigManager configManager = new ConfigManager();
             configManager.SetXmlDriverConfig(m_Configuration);
             configManager.CreateConfigObjectsFromXmlDocument();
+            configManager.SetDetectorTypes(false);
             Communication.CreateCommunication(configManager.GetMainDeviceConfig().ExtendedConfiguration.IP, GCPort);
 
             m_DeviceManager = new DeviceManager(configManager, ddk);
@@ -140,7 +141,7 @@ namespace GC7890Driver
             }
         }
 
-        /// <summary>The GC's effective configuration as an encoded driver configuration; empty when the GC does not answer.</summary>
+        /// <summary>The GC's effective configuration as an encoded driver configuration (with the dialog's detector types); empty when the GC does not answer.</summary>
         private static string RetrieveConfiguration(string ip, uint port)
         {
             Transaction_OpenAndGetEffectiveConfiguration retrieve = new Transaction_OpenAndGetEffectiveConfiguration(ip, port);
@@ -151,6 +152,7 @@ namespace GC7890Driver
             ConfigManager configManager = new ConfigManager();
             configManager.CreateConfigFromHardware(retrieve.EffectiveConfiguration);
             configManager.GetMainDeviceConfig().ExtendedConfiguration.IP = ip;
+            configManager.SetDetectorTypes(true);
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(configManager.GetXmlDriverConfig());
             ConfigManager.EncodeDriverConfig(ref doc);
