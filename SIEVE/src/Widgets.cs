@@ -556,7 +556,7 @@ namespace SIEVE.ControlLibrary
     }
 
     /// <summary>
-    /// The frame filter panel: one row a filter (largest p-value, least fold change, least average intensity,
+    /// The frame filter panel: one column a filter (largest p-value, least fold change, least average intensity,
     /// largest CV); applying it stores the filters set, rebuilds FilteredFrames and tells the window and the views.
     /// </summary>
     public class FrameFilter : ExperimentView, IFilterSource
@@ -570,23 +570,20 @@ namespace SIEVE.ControlLibrary
 
         public FrameFilter()
         {
-            m_filters.Columns.Add("Filter", "Filter");
-            m_filters.Columns.Add("Value", "Value");
-            m_filters.Columns[0].ReadOnly = true;
             foreach (string[] filter in PopulateFrame.FrameFilters)
-                m_filters.Rows.Add(filter[0], string.Empty);
-            Button apply = new Button { Text = "Apply filter", Dock = DockStyle.Bottom };
+                m_filters.Columns.Add(filter[0], filter[0]);
+            m_filters.Rows.Add();
+            Button apply = new Button { Text = "Apply filter", Dock = DockStyle.Right, Width = 100 };
             apply.Click += (s, e) => Apply();
             Controls.Add(m_filters);
             Controls.Add(apply);
+            m_filters.BringToFront();
         }
 
         /// <summary>Sets a filter's value (null clears it) as a user types it in the panel.</summary>
         public void SetFilter(string name, double? value)
         {
-            foreach (DataGridViewRow row in m_filters.Rows)
-                if ((string)row.Cells[0].Value == name)
-                    row.Cells[1].Value = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
+            m_filters.Rows[0].Cells[name].Value = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
         }
 
         public override void HandleOpenEvent(object sender, SIEVEEventObj e)
@@ -604,10 +601,10 @@ namespace SIEVE.ControlLibrary
             if (m_conn != null)
             {
                 PopulateFrame pf = new PopulateFrame(m_conn);
-                foreach (DataGridViewRow row in m_filters.Rows)
+                foreach (DataGridViewCell cell in m_filters.Rows[0].Cells)
                 {
                     double value;
-                    pf.setFrameFilter((string)row.Cells[0].Value, double.TryParse(Convert.ToString(row.Cells[1].Value), NumberStyles.Float,
+                    pf.setFrameFilter(cell.OwningColumn.Name, double.TryParse(Convert.ToString(cell.Value), NumberStyles.Float,
                         CultureInfo.InvariantCulture, out value) ? value : (double?)null);
                 }
                 pf.createFilteredFrames();

@@ -31,6 +31,13 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public new SplitterPanelAdv Panel2 => m_Panel2;
 
+        /// <summary>Vertical puts the panels one above the other, Horizontal side by side: the reverse of SplitContainer's.</summary>
+        public new Orientation Orientation
+        {
+            get { return base.Orientation == Orientation.Vertical ? Orientation.Horizontal : Orientation.Vertical; }
+            set { base.Orientation = value == Orientation.Vertical ? Orientation.Horizontal : Orientation.Vertical; }
+        }
+
         public new Enums.FixedPanel FixedPanel
         {
             get { return (Enums.FixedPanel)base.FixedPanel; }
