@@ -215,7 +215,31 @@ namespace Stubs.InstrumentController
             m_Navigation.SelectedIndex = index;
             m_Print(string.Format("page \"{0}\"", m_Entries[index].Key));
             m_Editor.Enter(page);
+            if (System.Type.GetType("Mono.Runtime") != null)
+                FitGroupBoxes(page.Control);
             return true;
+        }
+
+        /// <summary>
+        /// Under Mono a group box takes its preferred size from the bounds of a panel docked to fill it, so an AutoSize
+        /// group around a panel sized to its contents keeps its first size (and a narrower one cuts the contents):
+        /// such groups are given the size of their panel's contents, as .NET's AutoSize gives them.
+        /// </summary>
+        private static void FitGroupBoxes(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                FitGroupBoxes(control);
+                var group = control as GroupBox;
+                if (group == null || group.Controls.Count != 1 || group.Controls[0].Dock != DockStyle.Fill || !group.Controls[0].AutoSize)
+                    continue;
+                Size contents = group.Controls[0].GetPreferredSize(Size.Empty);
+                if (!group.AutoSize && contents.Width <= group.DisplayRectangle.Width)
+                    continue;
+                group.AutoSize = false;
+                group.Size = new Size(Math.Max(group.Width, contents.Width + group.Width - group.DisplayRectangle.Width),
+                    contents.Height + group.Height - group.DisplayRectangle.Height);
+            }
         }
 
         /// <summary>Finishes the wizard, takes the method over in the device views and writes its steps out.</summary>
