@@ -24,7 +24,12 @@ namespace Stubs.InstrumentController
             "  run <device>.<command> [<parameter>=<value>]...   run a command\n" +
             "  program <device>.<property>=<value>|<device>.<command>...   set properties and run commands (without\n" +
             "                                    parameters) as one manual program: preflight, then run; a number\n" +
-            "                                    (minutes) before steps is their time, <minutes> End the program's length\n" +
+            "                                    (minutes) before steps is their time, <minutes> End the program's length;\n" +
+            "                                    a program with the driver's Inject runs as a sample\n" +
+            "  sample <as program>               run the program as a sample whose injection is another module's: its\n" +
+            "                                    preflight and run carry the sample flag, its start and end are broadcast\n" +
+            "  broadcast <name>                  send a broadcast (a name of Broadcast: Hold, Continue, Abort, SampleStart...)\n" +
+            "                                    to the driver's devices, as the controller does\n" +
             "  batch                             the batch check (batch preflight) of a queue on the instrument\n" +
             "  instrument <device>.<property> <value> [<unit>]   a property of another device of the instrument, as the\n" +
             "                                    controller answers the driver's requests for it\n" +
@@ -154,6 +159,17 @@ namespace Stubs.InstrumentController
                     case "program":
                         Program(rest);
                         break;
+                    case "sample":
+                        Program(rest, true);
+                        break;
+                    case "broadcast":
+                        {
+                            Mivotor.Torrerix.Symbols.Broadcast broadcast;
+                            if (!Enum.TryParse(rest, true, out broadcast) || !Enum.IsDefined(typeof(Mivotor.Torrerix.Symbols.Broadcast), broadcast))
+                                throw new ArgumentException("broadcast <name> (a name of Broadcast: Hold, Continue, Abort, SampleStart...)");
+                            m_Session.SendBroadcast(broadcast);
+                            break;
+                        }
                     case "batch":
                         m_Session.RunBatchPreflight();
                         break;
@@ -274,7 +290,7 @@ namespace Stubs.InstrumentController
             m_Session.RunCommand(command, parameters);
         }
 
-        private void Program(string text)
+        private void Program(string text, bool sample = false)
         {
             var steps = new List<DriverSession.ProgramStep>();
             double minutes = 0, end = 0;
@@ -306,7 +322,7 @@ namespace Stubs.InstrumentController
             }
             if (steps.Count == 0)
                 throw new ArgumentException("program [<minutes>] <device>.<property>=<value>|<device>.<command>... [<minutes> End]");
-            m_Session.RunProgram(steps, end);
+            m_Session.RunProgram(steps, end, sample);
         }
 
         /// <summary>

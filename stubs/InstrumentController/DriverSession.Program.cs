@@ -6,8 +6,10 @@
 // A program whose check the driver refuses (an audit message of level Error or Abort, at the End or the transfer)
 // does not run.
 // A program with an inject handler's Inject is an injection, which the controller does not run as a manual
-// program: it goes without the manual flag, and the injection's position and volume are those set before; at the
-// End of its program the run ends (the sample's end is broadcast).
+// program but as a sample of a sequence: it goes with the sample flag, and the injection's position and volume are
+// those set before. A program given as a sample (its injection another module's) runs so too. A sample has a run
+// context of its own; its start is broadcast before its steps and its end at the End of its program.
+// An audit message of level Abort while a program runs aborts it: the abort is broadcast and no later step runs.
 namespace Stubs.InstrumentController
 {
     using System;
@@ -24,9 +26,15 @@ namespace Stubs.InstrumentController
     {
         /// <summary>RunContextFlag PreExecCheck: the check made just before a program runs, on the device's state.</summary>
         private const int PreExecCheckFlag = 4;
+        /// <summary>RunContextFlag Sample: a sample of a sequence, as the controller runs an injection.</summary>
+        private const int SampleFlag = 16;
         private int m_ProgramContext = 100;
         private volatile bool m_Checking;
         private volatile bool m_Refused;
+        private volatile bool m_Running;
+        private volatile bool m_Aborted;
+        /// <summary>The run context of the settings and commands: the manual one, or that of a running sample.</summary>
+        private int m_RunContext = ManualRunContext;
 
         /// <summary>A step of a program: at its time (minutes), a property's value (text) or a command (without parameters).</summary>
         public sealed class ProgramStep
@@ -37,8 +45,8 @@ namespace Stubs.InstrumentController
             public CommandEntry Command;
         }
 
-        /// <summary>Runs the steps as one manual program whose End is at <paramref name="end"/> minutes.</summary>
-        public void RunProgram(IList<ProgramStep> program, double end)
+        /// <summary>Runs the steps as one manual program (or as a sample) whose End is at <paramref name="end"/> minutes.</summary>
+        public void RunProgram(IList<ProgramStep> program, double end, bool sample = false)
         {
             // in time order, at one time the assignments before the commands
             List<ProgramStep> steps = program.OrderBy(step => step.Minutes).ThenBy(step => step.Command != null).ToList();
@@ -52,6 +60,7 @@ namespace Stubs.InstrumentController
             // drivers refuse an Inject in a manual program and take the injection's position and volume, set
             // before, at its transfer
             bool injection = steps.Any(step => step.Command != null && step.Command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal));
+            sample |= injection;
             m_Refused = false;
             m_Checking = true;
             foreach (int device in devices)
@@ -61,7 +70,7 @@ namespace Stubs.InstrumentController
                     Subtype = (int)PreflightControl.Begin,
                     Context = context,
                     DeviceIndex = device,
-                    ContextFlags = (injection ? 0 : ManualFlag) | PreExecCheckFlag,
+                    ContextFlags = (sample ? SampleFlag : ManualFlag) | PreExecCheckFlag,
                     UserAccess = ManualAccess,
                     InstrumentID = 1,
                 };
@@ -105,12 +114,36 @@ namespace Stubs.InstrumentController
                     Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
                 throw new InvalidOperationException("the driver's preflight refused the program; it does not run");
             }
+            // a sample runs in a run context of its own, whose start the drivers hear
+            if (sample)
+            {
+                var run = new RunContextInitFE
+                {
+                    Type = FifoElement_Type.PreflightControl,
+                    Subtype = (int)PreflightControl.RunContextInit,
+                    Context = context,
+                    ContextFlags = SampleFlag,
+                    UserAccess = ManualAccess,
+                    InstrumentID = 1,
+                };
+                Write(m_CommandFifo, WithText(run, user), user);
+                m_RunContext = context;
+                SendBroadcast(Broadcast.SampleStart);
+            }
             // the run of the program on instrument 1: each time step is latched, set and synchronized at its time
+            m_Aborted = false;
+            m_Running = true;
             var clock = Stopwatch.StartNew();
-            Action<double> waitFor = minutes => System.Threading.Thread.Sleep(Math.Max(0, (int)(minutes * 60000 - clock.ElapsedMilliseconds)));
+            Action<double> waitFor = minutes =>
+            {
+                while (!m_Aborted && clock.ElapsedMilliseconds < minutes * 60000)
+                    System.Threading.Thread.Sleep(20);
+            };
             foreach (IGrouping<double, ProgramStep> time in steps.GroupBy(step => step.Minutes))
             {
                 waitFor(time.Key);
+                if (m_Aborted)
+                    break;
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
                 foreach (ProgramStep step in time)
                 {
@@ -121,14 +154,28 @@ namespace Stubs.InstrumentController
                 }
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Sync, 0) { Context = 1 }, null);
             }
-            if (injection && end > 0)
-            {
+            if (sample)
                 waitFor(end);
-                foreach (int device in devices)
-                    Write(m_CommandFifo, new BroadcastFE { DeviceIndex = device, Context = 1, RunContextID = -1, Broadcast = (int)Broadcast.SampleEnd, Subtype = (int)Broadcast.SampleEnd }, null);
-            }
+            m_Running = false;
+            if (m_Aborted)
+                SendBroadcast(Broadcast.Abort);
+            else if (sample)
+                SendBroadcast(Broadcast.SampleEnd);
             foreach (int device in devices)
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
+            if (sample)
+                Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.RunContextDelete, 0) { Context = context }, null);
+            m_RunContext = ManualRunContext;
+            if (m_Aborted)
+                m_Print("controller: the run was aborted");
+        }
+
+        /// <summary>Sends a broadcast to every device of the driver, as the controller does on instrument 1 (in the
+        /// run context of a running sample, else in the manual one).</summary>
+        public void SendBroadcast(Broadcast broadcast)
+        {
+            foreach (DeviceEntry device in Symbols.Devices)
+                Write(m_CommandFifo, new BroadcastFE { DeviceIndex = device.Index, Context = 1, RunContextID = m_RunContext, Broadcast = (int)broadcast, Subtype = (int)broadcast }, null);
         }
 
         private bool IsPreflightEcho(Received received, PreflightControl step)

@@ -247,7 +247,7 @@ namespace Stubs.InstrumentController
             FifoElement element;
             if (property.IsString)
             {
-                element = new SetStringPropertyFE(text, property.Offset, property.DeviceIndex) { Context = ManualRunContext };
+                element = new SetStringPropertyFE(text, property.Offset, property.DeviceIndex) { Context = m_RunContext };
                 Write(m_CommandFifo, element, text);
                 return;
             }
@@ -255,7 +255,7 @@ namespace Stubs.InstrumentController
                 element = new SetDoublePropertyFE(double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex);
             else
                 element = new SetIntPropertyFE(int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture), property.Offset, property.DeviceIndex);
-            element.Context = ManualRunContext;
+            element.Context = m_RunContext;
             Write(m_CommandFifo, element, null);
         }
 
@@ -282,7 +282,7 @@ namespace Stubs.InstrumentController
                 }
                 text = doc.OuterXml;
             }
-            var execute = new ExecCommandFE { DeviceIndex = command.DeviceIndex, Index = command.Index, Context = ManualRunContext };
+            var execute = new ExecCommandFE { DeviceIndex = command.DeviceIndex, Index = command.Index, Context = m_RunContext };
             Write(m_CommandFifo, execute, text);
             // after a channel's acquisition off the controller tells the channel that its data are finished (the
             // driver's OnDataFinished; the channel goes Idle)
@@ -411,6 +411,9 @@ namespace Stubs.InstrumentController
                         m_Print(string.Format("audit [{0}] {1}{2}", LevelName(element.Subtype), DevicePrefix(element.DeviceIndex), end < 0 ? text : text.Substring(0, end)));
                         if (m_Checking && (element.Subtype == (int)AuditLevel.Error || element.Subtype == (int)AuditLevel.Abort))
                             m_Refused = true;
+                        // as the controller does, an Abort while a program runs aborts the run
+                        if (m_Running && element.Subtype == (int)AuditLevel.Abort)
+                            m_Aborted = true;
                         return;
                     }
                 case FifoElement_Type.ExceptionMessage:
