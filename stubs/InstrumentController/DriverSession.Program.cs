@@ -92,8 +92,9 @@ namespace Stubs.InstrumentController
                 element.Retention = new RetentionTime(step.Minutes).HundredthSeconds;
                 Write(m_PreflightFifo, element, property != null && property.IsString ? step.Value : null);
             }
+            // a sample without an End has no run time: its End is at the initial time
             foreach (int device in devices)
-                Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context, Retention = new RetentionTime(end).HundredthSeconds }, null,
+                Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context, Retention = (sample && end == 0 ? new RetentionTime() : new RetentionTime(end)).HundredthSeconds }, null,
                     received => IsPreflightEcho(received, PreflightControl.End));
             if (!m_Refused)
             {

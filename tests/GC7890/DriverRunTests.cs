@@ -112,12 +112,12 @@ namespace GC7890.Tests
             Method method;
             string output = RunWithTheSampler("gc7890-volume-test.xml",
                 " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject\" -c \"wait 6000\" -c quit", out method);
+                " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c \"wait 6000\" -c quit", out method);
 
             Assert.Contains("FrontInjector.L3Volume", output);
             // the injection's program is transferred (its method downloaded), then its Inject is taken
             Assert.Contains("Sequencer: Idle -> WaitForInject on ON_TRANSFERPREFLIGHT_TO_RUN", output);
-            Assert.Contains("Sequencer: WaitForInject -> Idle on CM_INJECT", output);
+            Assert.Contains("Sequencer: WaitForInject -> Injecting on CM_INJECT", output);
             Assert.DoesNotContain("An event handler of the driver failed", output);
             // 1.5 µl is not a stop of the 10 µl syringe: 2 µl, 20 % of the syringe, is injected
             Assert.Equal(20.0, method.Sampler.FrontInjector.Sample[0].Volume);
@@ -141,10 +141,25 @@ namespace GC7890.Tests
             Method method;
             string output = RunWithTheSampler("gc7890-timed-test.xml",
                 " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c quit", out method);
+                " -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c quit", out method);
 
             Assert.Contains("Sequencer: WaitForInject -> Injecting on CM_INJECT", output);
             Assert.Contains("Sequencer: Running -> WaitForIdle on SAMPLE_END", output);
+        }
+
+        [Fact]
+        public void AnAbortMessageDuringTheRun_AbortsIt()
+        {
+            Method method;
+            string output = RunWithTheSampler("gc7890-abort-test.xml",
+                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\" -c \"set FrontInjector.Position 0\"" +
+                " -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.2 End\" -c \"wait 3000\" -c quit", out method);
+
+            Assert.Contains("audit [Abort] FrontInjector: Invalid position", output);
+            Assert.Contains("controller: the run was aborted", output);
+            // the driver's sequencer takes the abort broadcast; the sample's end is not reached
+            Assert.Contains("on CANCEL", output);
+            Assert.DoesNotContain("on SAMPLE_END", output);
         }
 
         [Fact]

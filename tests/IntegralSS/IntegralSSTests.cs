@@ -158,6 +158,16 @@ namespace IntegralSS.Tests
             });
         }
 
+        // J7 through the controller: a sample's preflight applies the block rules; without BeginSSSamplePrep it does not run.
+        [Fact]
+        public void ASampleWithoutItsSamplePrepBlock_IsRefused()
+        {
+            string output = Controller.Run(DriverID, DemoMode, "updates off", "sample SamplePrep.StreamPosition=1");
+
+            Assert.Contains("audit [Error] SamplePrep: The program has no BeginSSSamplePrep command.", output);
+            Assert.Contains("controller: the driver's preflight refused the program; it does not run", output);
+        }
+
         // A module that is not attached: the download is aborted at its start and the dialog keeps no firmware version.
         [Fact]
         public void FirmwareDownload_ToAModuleThatIsNotThere_Aborts()
