@@ -52,6 +52,23 @@ namespace MethodEditorGc.Tests
             Assert.Equal("150", ((IPropertyStep)ramp.SymbolSteps.Last(step => step.Symbol.Path == "GC.Temperature.Nominal")).SymbolValue.BindingValue);
         }
 
+        // J2: the equilibration time is read as the number of its symbol: no number or an empty box keeps the page,
+        // a number lands in the method.
+        [Fact]
+        public void OvenPage_TakesTheEquilibrationTimeOnlyAsANumber()
+        {
+            var editing = Open();
+            IPage oven = editing.Page("GC oven");
+            editing.Editor.Enter(oven);
+            Editing.Type(oven.Control, "EquilibrationTime", "abc");
+            Assert.Equal("\"abc\" is no number.", editing.Editor.Leave(oven));
+            Editing.Type(oven.Control, "EquilibrationTime", "");
+            Assert.Equal("An empty field is not allowed.", editing.Editor.Leave(oven));
+            Editing.Type(oven.Control, "EquilibrationTime", "2.5");
+            Assert.Null(editing.Editor.Leave(oven));
+            Assert.Equal("2.5", editing.ValueOf("EquilibrationTime"));
+        }
+
         // J3: the inlet's flow mode shows the nominal it controls.
         [Fact]
         public void InletPage_ShowsTheNominalOfTheFlowMode()
