@@ -83,6 +83,15 @@ namespace DiodeArray.Tests
         }
 
         [Fact]
+        public void An_error_log_entry_whose_code_has_no_text_shows_the_detectors_message()
+        {
+            // the demo detector reports its error log on connecting; no text is known for its code 2026
+            string output = Controller.Run(DriverID, "set UV.Connected 1", "wait 4000", "updates off");
+
+            Assert.Contains("error 2026, , 1919154: Unknown error 2026 (\"Slit width change failed.\")", output);
+        }
+
+        [Fact]
         public void SmartX_startup_of_the_running_demo_detector_adds_its_steps()
         {
             string output = Controller.Run(DriverID, "set UV.Connected 1", "wait 4000", "updates off", "smartx");
