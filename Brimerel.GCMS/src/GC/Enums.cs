@@ -46,7 +46,7 @@ namespace Brimerel.GCMS.GC
     public enum AuxHeaterType
     {
         None = 0, AUX_HEATER_TYPE_NONE = 0,
-        AUX1_c = 1, AUX2_ez = 2,
+        [Description("Aux 1")] AUX1_c = 1, [Description("Aux 2")] AUX2_ez = 2,
         Auxheat1 = 3, Auxheat2 = 4, Auxheat3 = 5, Auxheat4 = 6,
         ColumnOven = 7, ValveOven = 8, HTValveOven = 9, Transfer = 10, FileA = 11, FileB = 12
     }
