@@ -2572,7 +2572,11 @@ namespace Mivotor.Torrerix.Shell
 
         void IConsoleEnvironment.NavigateToItem(Uri url)
         {
-            NavigateToItem(url);
+            // A console object's instrument (a panel's) that is not found is told as one named at the start
+            if (!NavigateToItem(url) && InstrumentListItem.IsValidUri(url))
+            {
+                ShowInstrumentErrorMessage(url);
+            }
         }
 
         bool IConsoleEnvironment.NavigationPaneWasCollapsed

@@ -309,7 +309,8 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
     }
 
     /// <summary>
-    /// The eWorkflow navigator: the eWorkflows of the selected data vault. An eWorkflow file (.ewfx, an archive of the
+    /// The eWorkflow navigator: the eWorkflows of the selected data vault (in its folders too, not in its recycle bin;
+    /// of every vault of the data tree while none is selected). An eWorkflow file (.ewfx, an archive of the
     /// backup) is restored into the selected vault as the data tree restores backups.
     /// </summary>
     public class ProcedureNavigatorConsoleObject : ConsoleObjectBase
@@ -323,7 +324,36 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
         {
             var list = new ListBox { Name = "EworkflowList", DisplayMember = "Name" };
             list.SelectedIndexChanged += (sender, e) => Environment.SelectedEworkflow = list.SelectedItem as IProcedure;
+            Fill(list, null, false);
             return list;
+        }
+
+        /// <summary>
+        /// Lists the eWorkflows of the vault of <paramref name="shown"/> (else of the selected data item; of every vault
+        /// of the data tree while neither is), read again from the vaults when <paramref name="reread"/>.
+        /// </summary>
+        private void Fill(ListBox list, IProcedure shown, bool reread)
+        {
+            IDataItem item = shown ?? Environment.SelectedDataItem;
+            if (!ItemCache.RootItem.DataSourceHosts.Any())
+            {
+                ItemCache.GetHost("localhost");
+            }
+            IEnumerable<IDataSource> vaults = item != null && item.DataSource != null ? new[] { item.DataSource }
+                : ItemCache.RootItem.DataSourceHosts.SelectMany(host => host.DataSources);
+            list.Items.Clear();
+            list.Items.AddRange(vaults.SelectMany(vault => EworkflowsOf(vault, reread)).ToArray<object>());
+        }
+
+        private static IEnumerable<IProcedure> EworkflowsOf(IParentItem parent, bool reread)
+        {
+            if (reread)
+            {
+                parent.Reload();
+            }
+            List<IDataItem> children = parent.Children.ToList();
+            return children.OfType<IProcedure>().Concat(children.OfType<IFolder>().Where(folder => !RecycleBin.IsRecycleBin(folder))
+                .SelectMany(folder => EworkflowsOf(folder, reread)));
         }
 
         public override void InvokeFeature(ConsoleFeatures feature, params object[] arguments)
@@ -335,8 +365,15 @@ namespace Mivotor.Torrerix.UserInterface.CommonControls.ContainedObjects
                 return;
             }
             var procedure = arguments.OfType<IProcedure>().FirstOrDefault();
+            if (feature == ConsoleFeatures.Refresh)
+            {
+                procedure = Environment.SelectedEworkflow;
+                Fill(list, procedure, true);
+                list.SelectedItem = procedure;
+            }
             if (feature == ConsoleFeatures.SelectItem && procedure != null)
             {
+                Fill(list, procedure, false);
                 if (!list.Items.Contains(procedure))
                 {
                     list.Items.Add(procedure);

@@ -110,7 +110,7 @@ namespace Shell.Tests
         public void AnEworkflowFileAtTheStartIsRestoredAndShownAndAPanelShowsItsInstrumentsStateBehindTheLicenceCheck()
         {
             string folder = Path.Combine(Path.GetTempPath(), "Shell.Tests." + Guid.NewGuid().ToString("N"));
-            string eworkflow = Path.Combine(folder, "Assay Workflow.ewfx"), panel = Path.Combine(folder, "IC Panel.panx");
+            string eworkflow = Path.Combine(folder, "Assay Workflow.ewfx"), panel = Path.Combine(folder, "IC Panel.panx"), missing = Path.Combine(folder, "Missing Panel.panx");
             Directory.CreateDirectory(folder);
             try
             {
@@ -125,6 +125,7 @@ namespace Shell.Tests
                     backup.Start(new[] { new Uri("chrom://localhost/Lab/Assay%20Workflow") }, eworkflow, null, "eWorkflow", new Mivotor.BackupRestore.Engine.BackupOptions(false), true);
                     Until(() => written);
                     File.WriteAllText(panel, "<Panel Instrument=\"instrument://LabPC2/IC_1\" />");
+                    File.WriteAllText(missing, "<Panel Instrument=\"instrument://LabPC1/NoSuchLC\" />");
 
                     // without the instrument-operation licence the console has neither category, and both are ignored
                     console.ProcessArguments(new[] { eworkflow });
@@ -133,13 +134,30 @@ namespace Shell.Tests
                     Assert.False(ItemCache.TryExists(new Uri("chrom://localhost/Lab/Assay%20Workflow_1")));
                     Assert.Null(shell.Console.SelectedInstrumentListItem);
                 }
-                // behind the check, started with the file: restored where a .cmbx goes, and shown
+                // behind the check, started with the file: restored where a .cmbx goes, and shown among the vault's eWorkflows
                 using (var shell = new Shell { InstrumentOperation = true })
                 {
+                    using (ItemCache.Current = new ItemCache())
+                    {
+                        ItemCache.GetItem<IItemContainer>(new Uri("chrom://localhost/Lab")).CreateItem(ItemTypeId.Procedure, "Assay Workflow");
+                    }
                     shell.Open(eworkflow);
                     Until(() => shell.Console.SelectedEworkflow != null);
                     Assert.Equal(ConsoleCategory.EworkflowsConsole, shell.Console.SelectedCategory);
-                    Assert.Equal("chrom://localhost/Lab/Assay%20Workflow", shell.Console.SelectedEworkflow?.Url.AbsoluteUri);
+                    Assert.Equal("chrom://localhost/Lab/Assay%20Workflow_1", shell.Console.SelectedEworkflow?.Url.AbsoluteUri);
+                    var eworkflows = (ListBox)shell.Console.GetConsoleObject(ConsoleObjectId.EworkflowNavigator).Control;
+                    Assert.Equal(new[] { "Assay Workflow", "Assay Workflow_1" }, eworkflows.Items.Cast<IDataItem>().Select(item => item.Name));
+
+                    // Refresh reads the vault again: an eWorkflow another client stored in a folder is listed
+                    ItemCache console = ItemCache.Current;
+                    using (ItemCache.Current = new ItemCache())
+                    {
+                        ItemCache.GetItem<IItemContainer>(new Uri("chrom://localhost/Lab/Caffeine%20Assay")).CreateItem(ItemTypeId.Procedure, "Folder Workflow");
+                    }
+                    ItemCache.Current = console;
+                    shell.Menu("OnRefresh");
+                    Assert.Equal(new[] { "Assay Workflow", "Assay Workflow_1", "Folder Workflow" }, eworkflows.Items.Cast<IDataItem>().Select(item => item.Name));
+                    Assert.Equal("Assay Workflow_1", shell.Console.SelectedEworkflow?.Name);
 
                     // a panel file handed on opens on its instrument with the state its controller reports
                     ((MainConsole)shell.Console).ProcessArguments(new[] { panel });
@@ -148,6 +166,12 @@ namespace Shell.Tests
                     Assert.Equal("Panel IC Panel: IC_1 on LabPC2: Ready", view.Text);
                     shell.Console.NavigateToItem(new Uri("instrument://LabPC1/HPLC_1"));
                     Assert.Equal("HPLC_1 on LabPC1: Running", view.Text);
+
+                    // a panel of an unknown instrument selects none and is told as an instrument named at the start
+                    ((MainConsole)shell.Console).ProcessArguments(new[] { missing });
+                    Until(() => shell.MessageBar.Contains("NoSuchLC"));
+                    Assert.Equal("The instrument instrument://labpc1/NoSuchLC was not found.", shell.MessageBar);
+                    Assert.Null(shell.Console.SelectedInstrumentListItem);
                 }
             }
             finally
