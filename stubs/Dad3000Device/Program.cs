@@ -6,9 +6,7 @@
 // an acquisition: one "@3DD" frame per 1/DataRate s (time in ms since the start, 8 hex digits, payload length, 4 hex
 // digits, then base64 of the sample count and 1024 big-endian diode counts: a lamp spectrum, absorbed around
 // 250 nm by a peak every ten seconds); "Stop" ends it ("~Stop=OK"), "AutoZero" sends one "@3DZ" spectrum.
-// Commands the detector does not know answer "!generic,2,3,...". A line on its standard input goes to the driver as it
-// is (e.g. an entry of the detector's error log, "~ErrorLog=<n>,...,generic,<severity>,<code>,\"<message>\"").
-// Usage: Dad3000Device.exe <port> [<serial number>]
+// Commands the detector does not know answer "!generic,2,3,...". Usage: Dad3000Device.exe <port> [<serial number>]
 namespace Stubs.Dad3000Device
 {
     using System;
@@ -48,12 +46,6 @@ namespace Stubs.Dad3000Device
             var listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
             listener.Start();
             Console.WriteLine("DAD-3000 {0} on 127.0.0.1:{1}", Get("Serial"), args[0]);
-            new Thread(() =>
-            {
-                string input;
-                while ((input = Console.ReadLine()) != null)
-                    Send(input);
-            }) { IsBackground = true }.Start();
             while (true)
             {
                 using (TcpClient client = listener.AcceptTcpClient())
