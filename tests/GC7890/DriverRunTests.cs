@@ -3,6 +3,7 @@ using System.IO;
 using Agilent.Analytical.WS7890.Client;
 using GC7890Communication;
 using Xunit;
+using Xunit.Abstractions;
 
 namespace GC7890.Tests
 {
@@ -15,11 +16,13 @@ namespace GC7890.Tests
     public class DriverRunTests
     {
         private readonly GCDeviceFixture m_GC;
+        private readonly ITestOutputHelper m_Output;
         private readonly string m_BinDir = Path.GetDirectoryName(typeof(Communication).Assembly.Location);
 
-        public DriverRunTests(GCDeviceFixture gc)
+        public DriverRunTests(GCDeviceFixture gc, ITestOutputHelper output)
         {
             m_GC = gc;
+            m_Output = output;
         }
 
         private Process Mono(string arguments)
@@ -94,6 +97,8 @@ namespace GC7890.Tests
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" + commands);
                 string output = controller.StandardOutput.ReadToEnd();
                 controller.WaitForExit();
+                // a failing test shows what the controller printed
+                m_Output.WriteLine(output);
                 var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
                 device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
                 method = device.GetMethod(null);
