@@ -1,5 +1,7 @@
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 using Agilent.Analytical.WS7890.Client;
 using GC7890Communication;
 using Xunit;
@@ -57,52 +59,59 @@ namespace GC7890.Tests
         [Fact]
         public void Driver_ConnectsShowsTheModulesAndAcquiresTheSignalOfARun()
         {
-            string configuration = SaveConfiguration("gc7890-run-test.xml");
-            Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
-            try
-            {
-                Assert.Contains("listening", gc.StandardOutput.ReadLine());
-                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" +
-                    " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"list FrontInlet\" -c \"list GC\" -c \"updates off\" -c \"run GC_1.AcquisitionOn\"" +
-                    " -c \"run FrontInjector.Inject\" -c \"wait 6000\" -c \"run GC_1.AcquisitionOff\" -c quit");
-                string output = controller.StandardOutput.ReadToEnd();
-                controller.WaitForExit();
+            string output = RunWithTheSampler("gc7890-run-test.xml", out _, "set GC.Connected 1", "list FrontInlet", "list GC", "updates off",
+                "run GC_1.AcquisitionOn", "run FrontInjector.Inject", "wait 6000", "run GC_1.AcquisitionOff", "quit");
 
-                Assert.Contains("symbol table: 6 device(s)", output);
-                Assert.Contains("FrontInlet.Temperature.Value = 250.0", output);
-                Assert.Contains("GC.Temperature.Value", output);
-                Assert.Contains("GC: Connected.", output);
-                Assert.Contains("Sequencer: Idle -> Injecting on CM_INJECT", output);
-                Assert.Contains("data GC_1: DoubleData2", output);
-                Assert.Contains("driver host ended (exit code 0)", output);
-            }
-            finally
-            {
-                gc.StandardInput.Close();
-                gc.WaitForExit(5000);
-            }
+            Assert.Contains("symbol table: 6 device(s)", output);
+            Assert.Contains("FrontInlet.Temperature.Value = 250.0", output);
+            Assert.Contains("GC.Temperature.Value", output);
+            Assert.Contains("GC: Connected.", output);
+            Assert.Contains("Sequencer: Idle -> Injecting on CM_INJECT", output);
+            Assert.Contains("data GC_1: DoubleData2", output);
+            Assert.Contains("driver host ended (exit code 0)", output);
         }
 
         /// <summary>
         /// Runs the controller's commands on a configuration saved as the given name, against a GC stand-in with its
-        /// sampler; hands back the controller's output and the method the GC holds after them.
+        /// sampler; hands back the controller's output and the method the GC holds after them. The commands go to the
+        /// controller's input one by one, as a user types them: the one after "set GC.Connected 1" waits until the
+        /// driver reports the connection, which takes longer than usual on a busy machine.
         /// </summary>
-        private string RunWithTheSampler(string name, string commands, out Method method)
+        private string RunWithTheSampler(string name, out Method method, params string[] commands)
         {
             string configuration = SaveConfiguration(name);
             Process gc = Mono("GC7890Device.exe --sampler --quiet --stdin");
             try
             {
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
-                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"" + commands);
-                string output = controller.StandardOutput.ReadToEnd();
+                Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"");
+                var output = new StringBuilder();
+                var connected = new ManualResetEvent(false);
+                controller.OutputDataReceived += (sender, line) =>
+                {
+                    if (line.Data == null)
+                        return;
+                    lock (output)
+                        output.AppendLine(line.Data);
+                    if (line.Data.Contains("GC: Connected."))
+                        connected.Set();
+                };
+                controller.BeginOutputReadLine();
+                foreach (string command in commands)
+                {
+                    controller.StandardInput.WriteLine(command);
+                    controller.StandardInput.Flush();
+                    if (command == "set GC.Connected 1")
+                        connected.WaitOne(60000);
+                }
+                controller.StandardInput.Close();
                 controller.WaitForExit();
                 // a failing test shows what the controller printed
-                m_Output.WriteLine(output);
+                m_Output.WriteLine(output.ToString());
                 var device = new GCDevice { Url = "http://127.0.0.1:9110", Proxy = new System.Net.WebProxy() };
                 device.RequestHeaderValue = new RequestHeader { LicenseKey = device.GetConnectionContext(null) };
                 method = device.GetMethod(null);
-                return output;
+                return output.ToString();
             }
             finally
             {
@@ -115,9 +124,10 @@ namespace GC7890.Tests
         public void Injector_HasItsSymbols_AndItsVolumeGoesIntoTheMethod()
         {
             Method method;
-            string output = RunWithTheSampler("gc7890-volume-test.xml",
-                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"updates off\" -c \"list FrontInjector\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"set FrontInjector.Volume 1.5\" -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c \"wait 6000\" -c quit", out method);
+            string output = RunWithTheSampler("gc7890-volume-test.xml", out method,
+                "set GC.Connected 1", "updates off", "list FrontInjector", "run GC.PrivilegeLevel Level=Owner",
+                "set FrontInjector.Volume 1.5", "set FrontInjector.Position 7",
+                "program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End", "wait 6000", "quit");
 
             Assert.Contains("FrontInjector.L3Volume", output);
             // the injection's program is transferred (its method downloaded), then its Inject is taken
@@ -132,9 +142,8 @@ namespace GC7890.Tests
         public void Detector_KeepsItsGasControlThroughTheDialogsOK()
         {
             Method method;
-            string output = RunWithTheSampler("gc7890-dialog-test.xml",
-                " -c \"config 3 ok\" -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"program GC_1.H2Flow.Nominal=35\" -c \"wait 3000\" -c quit", out method);
+            string output = RunWithTheSampler("gc7890-dialog-test.xml", out method,
+                "config 3 ok", "set GC.Connected 1", "run GC.PrivilegeLevel Level=Owner", "program GC_1.H2Flow.Nominal=35", "wait 3000", "quit");
 
             Assert.Contains("configuration dialog closed: OK", output);
             Assert.Equal(35, method.GC.Detector[0].Setpoints.FuelFlow);
@@ -144,9 +153,9 @@ namespace GC7890.Tests
         public void AnInjectionsTimedProgram_StartsTheGC_AndItsRunEndsAtTheEnd()
         {
             Method method;
-            string output = RunWithTheSampler("gc7890-timed-test.xml",
-                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"set FrontInjector.Position 7\" -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End\" -c quit", out method);
+            string output = RunWithTheSampler("gc7890-timed-test.xml", out method,
+                "set GC.Connected 1", "run GC.PrivilegeLevel Level=Owner", "set FrontInjector.Position 7",
+                "program GC.Temperature.Nominal=60 FrontInjector.Inject 0.1 End", "quit");
 
             Assert.Contains("Sequencer: WaitForInject -> Injecting on CM_INJECT", output);
             Assert.Contains("Sequencer: Running -> WaitForIdle on SAMPLE_END", output);
@@ -156,9 +165,9 @@ namespace GC7890.Tests
         public void AnAbortMessageDuringTheRun_AbortsIt()
         {
             Method method;
-            string output = RunWithTheSampler("gc7890-abort-test.xml",
-                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\" -c \"set FrontInjector.Position 0\"" +
-                " -c \"program GC.Temperature.Nominal=60 FrontInjector.Inject 0.2 End\" -c \"wait 3000\" -c quit", out method);
+            string output = RunWithTheSampler("gc7890-abort-test.xml", out method,
+                "set GC.Connected 1", "run GC.PrivilegeLevel Level=Owner", "set FrontInjector.Position 0",
+                "program GC.Temperature.Nominal=60 FrontInjector.Inject 0.2 End", "wait 3000", "quit");
 
             Assert.Contains("audit [Abort] FrontInjector: Invalid position", output);
             Assert.Contains("controller: the run was aborted", output);
@@ -171,9 +180,10 @@ namespace GC7890.Tests
         public void Driver_DownloadsTheMethodOfAManualProgram()
         {
             Method method;
-            string output = RunWithTheSampler("gc7890-download-test.xml",
-                " -c \"set GC.Connected 1\" -c \"wait 5000\" -c \"run GC.PrivilegeLevel Level=Owner\"" +
-                " -c \"program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260 GC_1.Temperature.Nominal=280 GC_1.Flame=0\" -c \"wait 5000\" -c quit", out method);
+            string output = RunWithTheSampler("gc7890-download-test.xml", out method,
+                "set GC.Connected 1", "run GC.PrivilegeLevel Level=Owner",
+                "program GC.Temperature.Nominal=60 FrontInlet.Temperature.Nominal=260 GC_1.Temperature.Nominal=280 GC_1.Flame=0",
+                "wait 5000", "quit");
 
             // the transaction of method and configuration succeeds, and the status read after it shows the GC's method
             Assert.DoesNotContain("Method download error", output);
