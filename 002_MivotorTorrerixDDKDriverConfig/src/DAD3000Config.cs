@@ -105,10 +105,10 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			InitializeWorkers();
 
 			// carries all parameters for the expansion board sub-config
-			m_SebSignalList = new PropertyRepositoryList();
+			m_SebSignalList = new PropertyRepositoryList(daGrVi_SEBSignals);
 
 			// list of all signals of the detector
-			m_SignalList = new PropertyRepositoryList();
+			m_SignalList = new PropertyRepositoryList(daGrVi_Signals);
 
 			// list of all available virtual files read from a device is binding list by design
 			m_VirtualFileList = new BindingList<VirtualFile>();
@@ -1418,10 +1418,14 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
 				DataGridView grid = sender as DataGridView;
 				string columnName = grid.Columns[e.ColumnIndex].Name;
-				// The grid's data source must be a BindingList of PropertyRepository, and every
-				// column name must match a property name; the read-only and number-format flags
-				// come from the XML attributes via BuildPropertyData.
+				// The grid's data source must be a BindingList of PropertyRepository; a repository
+				// without the column's property (a signal without a factor) leaves its cell as it is;
+				// the read-only and number-format flags come from the XML attributes via BuildPropertyData.
 				PropertyData data = (grid.DataSource as BindingList<PropertyRepository>)[e.RowIndex].FindProperty(columnName);
+				if (data == null)
+				{
+					return;
+				}
 				grid[e.ColumnIndex, e.RowIndex].ReadOnly = data.ReadOnly;
 				if (data.ReadOnly)
 				{
