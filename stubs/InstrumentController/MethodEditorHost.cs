@@ -153,7 +153,7 @@ namespace Stubs.InstrumentController
         private void CreateForm()
         {
             m_Entries = Entries();
-            m_Form = new Form { Text = "Instrument Method Editor - " + m_DriverID, ClientSize = new Size(820, 560), StartPosition = FormStartPosition.CenterScreen };
+            m_Form = new EditorForm { Text = "Instrument Method Editor - " + m_DriverID, ClientSize = new Size(820, 560), StartPosition = FormStartPosition.CenterScreen };
             m_Navigation = new ListBox { Dock = DockStyle.Left, Width = 220, IntegralHeight = false };
             m_Navigation.Items.AddRange(m_Entries.Select(entry => (object)entry.Key).ToArray());
             m_Navigation.SelectedIndexChanged += (sender, e) =>
@@ -171,6 +171,18 @@ namespace Stubs.InstrumentController
             m_Form.Controls.Add(m_PagePanel);
             m_Form.Controls.Add(m_Navigation);
             m_Form.Controls.Add(finish);
+        }
+
+        /// <summary>
+        /// The editor's window. Under Mono a message box (ShowDialog) disables the other open forms through Enabled, which
+        /// raises EnabledChanged on every control of the form (055's Aux temperature page then unticks and locks its row);
+        /// .NET disables only the window, which Mono's modal loop does as well. So the form's Enabled goes no further.
+        /// </summary>
+        private sealed class EditorForm : Form
+        {
+            protected override void OnEnabledChanged(EventArgs e)
+            {
+            }
         }
 
         /// <summary>The visible wizard pages, then the device views' pages (a page shows or hides as others are left).</summary>
