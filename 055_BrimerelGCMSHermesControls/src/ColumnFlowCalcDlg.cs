@@ -78,7 +78,7 @@ namespace Brimerel.GCMS.Hermes.Controls
 
                 switch (value)
                 {
-                    case PressureUnits.Bar:
+                    case PressureUnits.BAR:
                         toolTip.SetToolTip(trkInletPressure, Resources.TooltipColumnInletPressureBar);
                         toolTip.SetToolTip(trkOutletPressure, Resources.TooltipColumnOutletPressureBar);
                         break;
@@ -253,7 +253,7 @@ namespace Brimerel.GCMS.Hermes.Controls
                 {
                     case PressureUnits.KPA:
                         return "F1";
-                    case PressureUnits.Bar:
+                    case PressureUnits.BAR:
                         return "F3";
                     case PressureUnits.PSI:
                         return "F2";
@@ -426,7 +426,7 @@ namespace Brimerel.GCMS.Hermes.Controls
                 case PressureUnits.KPA:
                     returnValue = pressure.KPA;
                     break;
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     returnValue = pressure.Bar;
                     break;
                 case PressureUnits.PSI:
@@ -446,7 +446,7 @@ namespace Brimerel.GCMS.Hermes.Controls
                 case PressureUnits.KPA:
                     returnValue = Pressure.FromKPA(pressure);
                     break;
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     returnValue = Pressure.FromBar(pressure);
                     break;
                 case PressureUnits.PSI:

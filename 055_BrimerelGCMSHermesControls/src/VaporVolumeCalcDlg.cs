@@ -93,7 +93,7 @@ namespace Brimerel.GCMS.Hermes.Controls
 
             // Setting PressureUnits also updates the unit label, so it runs after
             // InitializeComponent.
-            PressureUnits = PressureUnits.kPa;
+            PressureUnits = PressureUnits.KPA;
             Mode = CalculationMode.IdealGas;
             ShowLiners = LinerInletType.All;
             LinersGC = GCType.Hermes;
@@ -244,9 +244,9 @@ namespace Brimerel.GCMS.Hermes.Controls
             {
                 switch (PressureUnits)
                 {
-                    case PressureUnits.kPa:
+                    case PressureUnits.KPA:
                         return "F1";
-                    case PressureUnits.Bar:
+                    case PressureUnits.BAR:
                         return "F3";
                     case PressureUnits.PSI:
                         return "F2";
@@ -542,9 +542,9 @@ namespace Brimerel.GCMS.Hermes.Controls
         {
             switch (PressureUnits)
             {
-                case PressureUnits.kPa:
+                case PressureUnits.KPA:
                     return pressure.KPA;
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     return pressure.Bar;
                 case PressureUnits.PSI:
                     return pressure.PSI;
@@ -557,9 +557,9 @@ namespace Brimerel.GCMS.Hermes.Controls
         {
             switch (PressureUnits)
             {
-                case PressureUnits.kPa:
+                case PressureUnits.KPA:
                     return Pressure.FromKPA(pressure);
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     return Pressure.FromBar(pressure);
                 case PressureUnits.PSI:
                     return Pressure.FromPSI(pressure);

@@ -983,7 +983,7 @@ namespace Brimerel.GCMS.Chromeleon.Hermes.Editor
                 case Brimerel.GCMS.GC.ValveType.Switching:
                     info = String.Format(Resources.Method_Event_ValveOvenSwitching, evt.RunTimeString, evt.Index + 1, evt.On.ToOnOff());
                     break;
-                case Brimerel.GCMS.GC.ValveType.OvenValve:
+                case Brimerel.GCMS.GC.ValveType.AirActuatedSampleValve:
                     // Sampling valves show a duration in minutes instead of an on/off state.
                     info = String.Format(Resources.Method_Event_ValveOvenSampling, evt.RunTimeString, evt.Index + 1, evt.Duration.TotalMinutes);
                     break;

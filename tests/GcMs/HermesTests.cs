@@ -89,6 +89,24 @@ namespace GcMs.Tests
             }
         }
 
+        // 055 J1: a PTV back inlet, with or without backflush (entries its inlet list offers), comes back as it went in.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ConfigurationDialogGivesBackAPtvInlet(bool backflush)
+        {
+            HermesConfig config = new HermesConfig();
+            config.Inlet[1].InletType = InletType.PTV;
+            config.Inlet[1].HasBackflush = backflush;
+            using (var dialog = new ConfigDlg())
+            {
+                dialog.SetConfig(config);
+                HermesConfig result = dialog.GetConfig();
+                Assert.Equal(InletType.PTV, result.Inlet[1].InletType);
+                Assert.Equal(backflush, result.Inlet[1].HasBackflush);
+            }
+        }
+
         // 055 J8: the column flow of 30 m x 0.25 mm at 100 °C with 100 kPa helium (Poiseuille, referred to 25 °C).
         [Fact]
         public void ColumnFlowCalculatorComputesTheFlow()

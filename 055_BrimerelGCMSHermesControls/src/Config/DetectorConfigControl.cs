@@ -777,8 +777,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 					enabled			= false;
 					break;
 
-				case DetectorType.Flame_Ionization:
-				case DetectorType.Thermal_Conductivity:
+				case DetectorType.FID:
+				case DetectorType.TCD:
 					validTypes		= new MakeupGasType[] {
 										  MakeupGasType.None,
 										  MakeupGasType.LTGN,
@@ -786,7 +786,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 									  };
 					break;
 
-				case DetectorType.Electron_Capture:
+				case DetectorType.ECD:
 					validTypes		= new MakeupGasType[] {
 										  MakeupGasType.None,
 										  MakeupGasType.Nitrogen,
@@ -794,8 +794,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 									  };
 					break;
 
-				case DetectorType.Nitrogen_Phosphorus:
-				case DetectorType.Flame_Photometric:
+				case DetectorType.NPD:
+				case DetectorType.FPD:
 					validTypes		= new MakeupGasType[] {MakeupGasType.None};
 					enabled			= false;
 					break;

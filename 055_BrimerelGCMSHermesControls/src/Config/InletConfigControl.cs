@@ -60,7 +60,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 				}
 
 				// Add SSL subtypes if applicable
-				if (type == InletType.SpiltSplitless)
+				if (type == InletType.SSL)
 				{
 					inlet = new InletTypeItem(type, InletSubtype.SSLHeliumConserving, true);
 					this.cboInletTypeFront.Items.Add(inlet);
@@ -183,8 +183,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 		/// <summary>
 		/// Selects the first entry matching the value's inlet type. None matches on type alone.
 		/// Split/splitless must also match subtype, and backflush only when there is no subtype.
-		/// Cold on-column must also match backflush. Other types never match, and when nothing
-		/// matches the current selection stays unchanged.
+		/// PTV and cold on-column must also match backflush. When nothing matches the current
+		/// selection stays unchanged.
 		/// </summary>
 		private void SelectMatchingInlet(ComboBox cbo, InletTypeItem value)
 		{
@@ -199,7 +199,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 						case InletType.None:
 							foundMatch = true;
 							break;
-						case InletType.SpiltSplitless:
+						case InletType.SSL:
 							if (test.InletSubtype != value.InletSubtype)
 							{
 								break;
@@ -213,6 +213,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 								foundMatch = true;
 							}
 							break;
+						case InletType.PTV:
 						case InletType.ColdOnColumn:
 							foundMatch = test.HasBackflush == value.HasBackflush;
 							break;
@@ -301,7 +302,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 				string inletTypeString = this.InletType.ToStringMsg();
 				// A split/splitless subtype has its own text, which takes the place of the
 				// backflush wording.
-				if (this.InletType == InletType.SpiltSplitless && this.InletSubtype != InletSubtype.None)
+				if (this.InletType == InletType.SSL && this.InletSubtype != InletSubtype.None)
 				{
 					switch (this.InletSubtype)
 					{

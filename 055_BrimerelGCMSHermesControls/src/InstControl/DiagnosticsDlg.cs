@@ -441,7 +441,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 					value = string.Format(Resources.RunLog_Pressure_KPA, pressure.KPA);
 					break;
 
-				case PressureUnits.Bar:
+				case PressureUnits.BAR:
 					value = string.Format(Resources.RunLog_Pressure_BAR, pressure.Bar);
 					break;
 
@@ -467,7 +467,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 					value = string.Format(Resources.Diagnostics_Pressure_KPA, pressure.KPA);
 					break;
 
-				case PressureUnits.Bar:
+				case PressureUnits.BAR:
 					value = string.Format(Resources.Diagnostics_Pressure_BAR, pressure.Bar);
 					break;
 
@@ -506,7 +506,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 			// selects the front or back label.
 			for (int i = 0; i < 2; i++)
 			{
-				if (m_diagnostics.InletType != null && m_diagnostics.InletType[i] != (int) InletType.Inactive)
+				if (m_diagnostics.InletType != null && m_diagnostics.InletType[i] != (int) InletType.None)
 				{
 					string inletName = Inlet.GetName(m_diagnostics.InletType[i], m_diagnostics.InletSubtype[i]);
 					string label = string.Format(InletLabelVersion[i], inletName);
@@ -519,7 +519,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 			// back, aux right, aux left order.
 			for (int i = 0; i < 4; i++)
 			{
-				if (m_diagnostics.DetectorType != null && m_diagnostics.DetectorType[i] != DetectorType.Inactive)
+				if (m_diagnostics.DetectorType != null && m_diagnostics.DetectorType[i] != DetectorType.None)
 				{
 					string label = string.Format(DetLabelVersion[i], m_diagnostics.DetectorType[i].ToStringMsg());
 
@@ -573,7 +573,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 
 			for (int i = 0; i < 2; i++)
 			{
-				if (m_diagnostics.InletType != null && m_diagnostics.InletType[i] != (int) InletType.Inactive)
+				if (m_diagnostics.InletType != null && m_diagnostics.InletType[i] != (int) InletType.None)
 				{
 					string inletName = Inlet.GetName(m_diagnostics.InletType[i], m_diagnostics.InletSubtype[i]);
 					string label = string.Format(InletLabelSerialNum[i], inletName);
@@ -584,7 +584,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 
 			for (int i = 0; i < 4; i++)
 			{
-				if (m_diagnostics.DetectorType != null && m_diagnostics.DetectorType[i] != DetectorType.Inactive)
+				if (m_diagnostics.DetectorType != null && m_diagnostics.DetectorType[i] != DetectorType.None)
 				{
 					string label = string.Format(DetLabelSerialNum[i], m_diagnostics.DetectorType[i].ToStringMsg());
 
@@ -653,7 +653,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 			{
 				// Unlike the firmware and hardware pages, this loop does not check InletType or
 				// DetectorType for null before indexing into them.
-				if (m_diagnostics.InletType[i] != (int) InletType.Inactive)
+				if (m_diagnostics.InletType[i] != (int) InletType.None)
 				{
 					AddListItem(InletLabelManifoldTemperature[i], Resources.Diagnostics_Temperature,
 						m_diagnostics.InletManifoldTemperature[i].Celsius);
@@ -662,7 +662,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 
 			for (int i = 0; i < 4; i++)
 			{
-				if (m_diagnostics.DetectorType[i] != DetectorType.Inactive)
+				if (m_diagnostics.DetectorType[i] != DetectorType.None)
 				{
 					AddListItem(DetLabelManifoldTemperature[i], Resources.Diagnostics_Temperature,
 						m_diagnostics.DetectorManifoldTemperature[i].Celsius);

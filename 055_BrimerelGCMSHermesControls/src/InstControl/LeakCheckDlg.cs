@@ -76,7 +76,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
             m_control = control;
 
             // Explicitly set before the inlet location to update formatting when it changes.
-            PressureUnits = PressureUnits.kPa;
+            PressureUnits = PressureUnits.KPA;
             // Setting the index raises SelectedIndexChanged, but the handler only fetches settings
             // once the form is Visible. During construction nothing is read from the GC; OnShown
             // does the first fetch instead.
@@ -122,13 +122,13 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
             {
                 switch (PressureUnits)
                 {
-                    case PressureUnits.kPa:
+                    case PressureUnits.KPA:
                         return "F1";
 
-                    case PressureUnits.bar:
+                    case PressureUnits.BAR:
                         return "F3";
 
-                    case PressureUnits.psi:
+                    case PressureUnits.PSI:
                         return "F2";
 
                     default:
@@ -492,13 +492,13 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
             {
                 // Unlisted units are read as kPa, matching PressureToUserValue, so converting a
                 // value to user units and back returns the same value.
-                case PressureUnits.kPa:
+                case PressureUnits.KPA:
                     return Pressure.FromKPA(value);
 
-                case PressureUnits.bar:
+                case PressureUnits.BAR:
                     return Pressure.FromBar(value);
 
-                case PressureUnits.psi:
+                case PressureUnits.PSI:
                     return Pressure.FromPSI(value);
 
                 default:
@@ -515,13 +515,13 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
         {
             switch (m_pressureUnits)
             {
-                case PressureUnits.kPa:
+                case PressureUnits.KPA:
                     return pressure.KPA;
 
-                case PressureUnits.bar:
+                case PressureUnits.BAR:
                     return pressure.Bar;
 
-                case PressureUnits.psi:
+                case PressureUnits.PSI:
                     return pressure.PSI;
 
                 default:

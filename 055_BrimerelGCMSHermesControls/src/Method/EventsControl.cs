@@ -192,7 +192,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
             DetectorType type = 0;
             for (int idx = 0; idx < 4; idx++)
             {
-                if (m_config.Detector[idx].DetectorType != DetectorType.Null)
+                if (m_config.Detector[idx].DetectorType != DetectorType.None)
                 {
                     loc = (Location)idx;
                     type = m_config.Detector[idx].DetectorType;
@@ -342,10 +342,10 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
             string name = string.Empty;
             switch (evt.ValveType)
             {
-                case ValveType.NonTimedValve:
+                case ValveType.Switching:
                     name = evt.On ? Resources.RunTimeEvent_On : Resources.RunTimeEvent_Off;
                     break;
-                case ValveType.TimedValve:
+                case ValveType.AirActuatedSampleValve:
                     name = string.Format(Resources.ValveOvenEvent_Duration, evt.Duration.TotalMinutes);
                     break;
             }

@@ -123,7 +123,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
                         // configuration at the chosen index and is not taken from the control.
                         switch (GetValveType())
                         {
-                            case ValveType.SwitchingValve:
+                            case ValveType.Switching:
                                 valveEvent = new EventsMethod.ValveOvenEvent(runTime, ValveIndex, SwitchingValveOn);
                                 break;
                             case ValveType.AirActuatedSampleValve:
@@ -221,7 +221,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
                     // into a panel that stays hidden.
                     switch (valveEvent.ValveType)
                     {
-                        case ValveType.SwitchingValve:
+                        case ValveType.Switching:
                             SwitchingValveOn = valveEvent.On;
                             break;
                         case ValveType.AirActuatedSampleValve:
@@ -628,18 +628,18 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
 
             switch (DetectorType)
             {
-                case DetectorType.FlameIonization:
-                case DetectorType.FlamePhotometric:
+                case DetectorType.FID:
+                case DetectorType.FPD:
                     cboDetectorAction.Items.Add(
                         new DetectorActionItem(
                                 EventsMethod.DetectorEvent.ActionType.FlameOnOff));
                     break;
-                case DetectorType.ThermalConductivity:
+                case DetectorType.TCD:
                     cboDetectorAction.Items.Add(
                         new DetectorActionItem(
                             EventsMethod.DetectorEvent.ActionType.NegativePolarity));
                     break;
-                case DetectorType.NitrogenPhosphorus:
+                case DetectorType.NPD:
                     cboDetectorAction.Items.Add(
                         new DetectorActionItem(
                             EventsMethod.DetectorEvent.ActionType.SourceCurrent));
@@ -679,7 +679,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
             // panels.
             ValveType type = GetValveType();
             lblValveType.Text = type.ToStringMsg();
-            pnlSwitchingValveSetting.Visible = (type == ValveType.SwitchingValve);
+            pnlSwitchingValveSetting.Visible = (type == ValveType.Switching);
             pnlSamplingValveSetting.Visible = (type == ValveType.AirActuatedSampleValve);
         }
 

@@ -113,7 +113,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Status
         /// </summary>
         private bool HasCellTemperature(DetectorType detType)
         {
-            return detType == DetectorType.GC_DETECTOR_TYPE_NFD;
+            return detType == DetectorType.None;
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Status
             for (int i = 0; i < 2; ++i)
             {
                 InletType inletType = config.Inlet[i].InletType;
-                if (inletType == InletType.INLET_NONE)
+                if (inletType == InletType.None)
                 {
                     // The inlet labels are resource format strings that take the device name as
                     // {0}.
@@ -211,7 +211,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Status
                 int indexCell = index + 1;
 
                 DetectorType detType = config.Detector[i].DetectorType;
-                if (detType == DetectorType.GC_DETECTOR_TYPE_NULL)
+                if (detType == DetectorType.None)
                 {
                     // A missing detector hides both rows of its pair, whatever its type.
                     HideRows(DetectorRows[index], DetectorRows[indexCell]);

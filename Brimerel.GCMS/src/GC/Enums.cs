@@ -1,5 +1,6 @@
 // The GC model's enumerations. The parts spell several members more than one way (driver and
-// dialog names); each such spelling is a second name of the same value, the first name is the text.
+// dialog names); each such spelling is a second name of the same value, the first name is the text. An enum whose
+// values a list offers (Enum.GetValues gives one entry per name) keeps one name per value.
 using System.ComponentModel;
 
 namespace Brimerel.GCMS.GC
@@ -20,8 +21,8 @@ namespace Brimerel.GCMS.GC
 
     public enum InletType
     {
-        None = 0, INLET_NONE = 0, NoUse = 0, Inactive = 0,
-        SSL = 1, SpiltSplitless = 1,
+        None = 0,
+        SSL = 1,
         PTV = 2,
         ColdOnColumn = 3
     }
@@ -35,12 +36,7 @@ namespace Brimerel.GCMS.GC
 
     public enum DetectorType
     {
-        None = 0, Null = 0, Inactive = 0, GC_DETECTOR_TYPE_NULL = 0, GC_DETECTOR_TYPE_NFD = 0,
-        FID = 1, FlameIonization = 1, Flame_Ionization = 1,
-        TCD = 2, ThermalConductivity = 2, Thermal_Conductivity = 2,
-        ECD = 3, Electron_Capture = 3,
-        NPD = 4, NitrogenPhosphorus = 4, Nitrogen_Phosphorus = 4,
-        FPD = 5, FlamePhotometric = 5, Flame_Photometric = 5
+        None = 0, FID = 1, TCD = 2, ECD = 3, NPD = 4, FPD = 5
     }
 
     public enum AuxHeaterType
@@ -64,7 +60,7 @@ namespace Brimerel.GCMS.GC
 
     public enum PressureUnits
     {
-        [Description("kPa")] KPA = 0, kPa = 0, [Description("bar")] Bar = 1, BAR = 1, bar = 1, [Description("psi")] PSI = 2, psi = 2
+        [Description("kPa")] KPA = 0, [Description("bar")] BAR = 1, [Description("psi")] PSI = 2
     }
 
     /// <summary>Carrier modes, in the order of the carrier page's mode list.</summary>
@@ -115,9 +111,9 @@ namespace Brimerel.GCMS.GC
     {
         Unknown = 0,
         /// <summary>A switching valve: turned on or off.</summary>
-        Switching = 1, SwitchingValve = 1, NonTimedValve = 1,
+        Switching = 1,
         /// <summary>A sampling valve: switched for a duration.</summary>
-        AirActuatedSampleValve = 2, TimedValve = 2, OvenValve = 2
+        AirActuatedSampleValve = 2
     }
 
     public enum CryogenicsType

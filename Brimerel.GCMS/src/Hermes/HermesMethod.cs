@@ -54,7 +54,7 @@ namespace Brimerel.GCMS.Hermes
         {
             switch (units)
             {
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     return pressure.Bar;
                 case PressureUnits.PSI:
                     return pressure.PSI;
@@ -67,7 +67,7 @@ namespace Brimerel.GCMS.Hermes
         {
             switch (units)
             {
-                case PressureUnits.Bar:
+                case PressureUnits.BAR:
                     return Pressure.FromBar(value);
                 case PressureUnits.PSI:
                     return Pressure.FromPSI(value);

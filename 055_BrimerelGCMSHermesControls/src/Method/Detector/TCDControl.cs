@@ -584,13 +584,13 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
             // Clearing the items leaves no selection; a following ShowMethod must set
             // CarrierSource again to select an entry.
             this.cboCarrierSource.Items.Clear();
-            // Inlets marked NoUse are not offered as a source; a method naming one falls back to
+            // Inlets of type None are not offered as a source; a method naming one falls back to
             // Combo when shown.
-            if (config.Inlet[0].InletType != InletType.NoUse)
+            if (config.Inlet[0].InletType != InletType.None)
             {
                 this.cboCarrierSource.Items.Add(new TCDCarrierSourceItem(TCDCarrierSource.FrontInlet));
             }
-            if (config.Inlet[1].InletType != InletType.NoUse)
+            if (config.Inlet[1].InletType != InletType.None)
             {
                 this.cboCarrierSource.Items.Add(new TCDCarrierSourceItem(TCDCarrierSource.BackInlet));
             }
