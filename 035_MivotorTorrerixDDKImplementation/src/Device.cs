@@ -718,7 +718,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
             IDoubleProperty injVolumeProp = CreateStandardProperty(StandardPropertyID.InjVol, tInjectionVolume);
             IIntProperty injPositionProp = CreateStandardProperty(StandardPropertyID.InjPosNum, tInjectionPosition);
 
-            injCmd.AddParameter(StandardPropertyID.InjPosNum.ToString(), "", tInjectionPosition);
+            // named Position, as UpdateDataTypes and the drivers find it (InjPosNum names the same value, and Mono's
+            // ToString of that value gives InjPosNum)
+            injCmd.AddParameter(nameof(StandardPropertyID.Position), "", tInjectionPosition);
             injCmd.AddParameter(StandardPropertyID.InjVol.ToString(), "", tInjectionVolume);
             ITypeInt inject = MyDDKImpl.CreateInt(0, 1);
             inject.AddNamedValue("Skip", 0);

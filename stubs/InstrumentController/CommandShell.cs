@@ -25,11 +25,17 @@ namespace Stubs.InstrumentController
             "  program <device>.<property>=<value>|<device>.<command>...   set properties and run commands (without\n" +
             "                                    parameters) as one manual program: preflight, then run; a number\n" +
             "                                    (minutes) before steps is their time, <minutes> End the program's length;\n" +
-            "                                    a program with the driver's Inject runs as a sample\n" +
+            "                                    a program with the driver's Inject runs as a sample; at one time the steps\n" +
+            "                                    go in the order given\n" +
             "  sample <as program>               run the program as a sample whose injection is another module's: its\n" +
-            "                                    preflight and run carry the sample flag, its start and end are broadcast\n" +
+            "                                    preflight and run carry the sample flag, its start and end are broadcast;\n" +
+            "                                    it runs as the one sample of a sequence (batch check, sequence start, the\n" +
+            "                                    sample, sequence end), whose Position=<text> and InjectVolume=<number>\n" +
+            "                                    may stand among the steps (else 1 and 1)\n" +
             "  broadcast <name>                  send a broadcast (a name of Broadcast: Hold, Continue, Abort, SampleStart...)\n" +
-            "                                    to the driver's devices, as the controller does\n" +
+            "                                    to the driver's devices, as the controller does; while a program or sample\n" +
+            "                                    runs it goes to the run (Abort aborts it), and so does wait; any other\n" +
+            "                                    command waits for the run's end\n" +
             "  batch                             the batch check (batch preflight) of a queue on the instrument\n" +
             "  instrument <device>.<property> <value> [<unit>]   a property of another device of the instrument, as the\n" +
             "                                    controller answers the driver's requests for it\n" +
@@ -60,6 +66,8 @@ namespace Stubs.InstrumentController
 
         private readonly string m_DriverID;
         private readonly string m_SymbolTable;
+        /// <summary>The program or sample that runs, while the user may send broadcasts.</summary>
+        private Thread m_Run;
 
         /// <param name="session">the running driver; null when only a symbol table is given (--symbols)</param>
         public CommandShell(DriverSession session, string driverID, string symbolTable, Action<string> print)
@@ -76,6 +84,9 @@ namespace Stubs.InstrumentController
             string[] words = line.Trim().Split(new[] { ' ', '\t' }, 2);
             string verb = words[0].ToLowerInvariant();
             string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+            // while a program runs, a broadcast (or a wait) goes at once; any other command after the run
+            if (verb != "broadcast" && verb != "wait")
+                WaitForRun();
             try
             {
                 switch (verb)
@@ -167,6 +178,9 @@ namespace Stubs.InstrumentController
                             Mivotor.Torrerix.Symbols.Broadcast broadcast;
                             if (!Enum.TryParse(rest, true, out broadcast) || !Enum.IsDefined(typeof(Mivotor.Torrerix.Symbols.Broadcast), broadcast))
                                 throw new ArgumentException("broadcast <name> (a name of Broadcast: Hold, Continue, Abort, SampleStart...)");
+                            // typed while a program is checked, it goes once the program runs
+                            while (m_Run != null && m_Run.IsAlive && !m_Session.Running)
+                                Thread.Sleep(20);
                             m_Session.SendBroadcast(broadcast);
                             break;
                         }
@@ -290,10 +304,19 @@ namespace Stubs.InstrumentController
             m_Session.RunCommand(command, parameters);
         }
 
+        /// <summary>Waits until the program or sample that runs has ended.</summary>
+        public void WaitForRun()
+        {
+            if (m_Run != null)
+                m_Run.Join();
+            m_Run = null;
+        }
+
         private void Program(string text, bool sample = false)
         {
             var steps = new List<DriverSession.ProgramStep>();
-            double minutes = 0, end = 0;
+            double minutes = 0, end = 0, injectVolume = 1;
+            string position = "1";
             foreach (string word in text.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 // as in the controller's programs, a time (minutes) stands before its steps; the latest is the End's
@@ -307,6 +330,17 @@ namespace Stubs.InstrumentController
                 if (word == "End")
                     continue;
                 string[] pair = word.Split(new[] { '=' }, 2);
+                // the sample's data in its sequence
+                if (pair[0] == "Position" && pair.Length == 2)
+                {
+                    position = pair[1];
+                    continue;
+                }
+                if (pair[0] == "InjectVolume" && pair.Length == 2)
+                {
+                    injectVolume = double.Parse(pair[1], NumberStyles.Float, CultureInfo.InvariantCulture);
+                    continue;
+                }
                 if (pair.Length != 2)
                 {
                     CommandEntry command = m_Session.Symbols.FindCommand(word);
@@ -322,7 +356,19 @@ namespace Stubs.InstrumentController
             }
             if (steps.Count == 0)
                 throw new ArgumentException("program [<minutes>] <device>.<property>=<value>|<device>.<command>... [<minutes> End]");
-            m_Session.RunProgram(steps, end, sample);
+            // the run goes on while the shell takes broadcasts
+            m_Run = new Thread(() =>
+            {
+                try
+                {
+                    m_Session.RunProgram(steps, end, sample, position, injectVolume);
+                }
+                catch (Exception exception) when (!(exception is OutOfMemoryException))
+                {
+                    m_Print("controller: " + exception.Message);
+                }
+            }) { Name = "Program run", IsBackground = true };
+            m_Run.Start();
         }
 
         /// <summary>

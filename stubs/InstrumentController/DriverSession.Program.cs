@@ -3,13 +3,18 @@
 // preflight FIFO as a pre-execution check of a manual program (Begin, the property assignments and commands at
 // their times, End at the program's length), its preflight is handed to the run (TransferDevData), at each time the
 // values are set and the commands run between a Latch and a Sync of the instrument, and the preflight is deleted.
-// A program whose check the driver refuses (an audit message of level Error or Abort, at the End or the transfer)
-// does not run.
+// A program whose check the driver refuses (an audit message of level Error or Abort, at the End, a sample's batch
+// check or the transfer) does not run.
 // A program with an inject handler's Inject is an injection, which the controller does not run as a manual
 // program but as a sample of a sequence: it goes with the sample flag, and the injection's position and volume are
-// those set before. A program given as a sample (its injection another module's) runs so too. A sample has a run
-// context of its own; its start is broadcast before its steps and its end at the End of its program.
-// An audit message of level Abort while a program runs aborts it: the abort is broadcast and no later step runs.
+// those set before. A program given as a sample (its injection another module's) runs so too. A sample's check is a
+// ready and pre-execution check, and it runs as the one sample of a sequence: its check is the entry of a batch
+// check (with the sample's position and inject volume), the batch is transferred to the run (the sequence's start)
+// before the sample's transfer, and from the run (the sequence's end) after the sample. A sample has a run context
+// of its own; its start is broadcast before its steps and its end at the End of its program.
+// An audit message of level Abort while a program runs aborts it, and so does the driver's AbortSample (a message
+// of level Error with the runtime string table's ID) and the user's Abort broadcast: the abort is broadcast and no
+// later step runs.
 namespace Stubs.InstrumentController
 {
     using System;
@@ -26,6 +31,8 @@ namespace Stubs.InstrumentController
     {
         /// <summary>RunContextFlag PreExecCheck: the check made just before a program runs, on the device's state.</summary>
         private const int PreExecCheckFlag = 4;
+        /// <summary>RunContextFlag ReadyCheck: the check of a sample on the instrument's state, which its pre-execution check includes.</summary>
+        private const int ReadyCheckFlag = 2;
         /// <summary>RunContextFlag Sample: a sample of a sequence, as the controller runs an injection.</summary>
         private const int SampleFlag = 16;
         private int m_ProgramContext = 100;
@@ -46,10 +53,10 @@ namespace Stubs.InstrumentController
         }
 
         /// <summary>Runs the steps as one manual program (or as a sample) whose End is at <paramref name="end"/> minutes.</summary>
-        public void RunProgram(IList<ProgramStep> program, double end, bool sample = false)
+        public void RunProgram(IList<ProgramStep> program, double end, bool sample = false, string position = "1", double injectVolume = 1)
         {
-            // in time order, at one time the assignments before the commands
-            List<ProgramStep> steps = program.OrderBy(step => step.Minutes).ThenBy(step => step.Command != null).ToList();
+            // in time order, at one time in the order given
+            List<ProgramStep> steps = program.OrderBy(step => step.Minutes).ToList();
             foreach (ProgramStep step in steps.Where(step => step.Property != null))
                 Check(step.Property, step.Property.Path, step.Value);
             int context = ++m_ProgramContext;
@@ -70,7 +77,7 @@ namespace Stubs.InstrumentController
                     Subtype = (int)PreflightControl.Begin,
                     Context = context,
                     DeviceIndex = device,
-                    ContextFlags = (sample ? SampleFlag : ManualFlag) | PreExecCheckFlag,
+                    ContextFlags = (sample ? SampleFlag | ReadyCheckFlag : ManualFlag) | PreExecCheckFlag,
                     UserAccess = ManualAccess,
                     InstrumentID = 1,
                 };
@@ -96,8 +103,13 @@ namespace Stubs.InstrumentController
             foreach (int device in devices)
                 Request(m_PreflightFifo, new FifoElement(FifoElement_Type.PfControl, (int)PreflightControl.End, device) { Context = context, Retention = (sample && end == 0 ? new RetentionTime() : new RetentionTime(end)).HundredthSeconds }, null,
                     received => IsPreflightEcho(received, PreflightControl.End));
+            // a sample is checked in its sequence's batch, which then starts the sequence
+            int batch = sample && !m_Refused ? BeginSampleBatch(context, position, injectVolume) : 0;
+            bool started = batch != 0 && !m_Refused;
             if (!m_Refused)
             {
+                if (started)
+                    TransferBatch(0, batch);
                 foreach (int device in devices)
                     Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.TransferDevData, device) { Context = context }, null);
                 // the transfer's checks run on the driver's command thread: a request behind them waits for them,
@@ -111,6 +123,10 @@ namespace Stubs.InstrumentController
             m_Checking = false;
             if (m_Refused)
             {
+                if (started)
+                    TransferBatch(batch, 0);
+                if (batch != 0)
+                    DeleteBatch(batch);
                 foreach (int device in devices)
                     Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
                 throw new InvalidOperationException("the driver's preflight refused the program; it does not run");
@@ -129,11 +145,12 @@ namespace Stubs.InstrumentController
                 };
                 Write(m_CommandFifo, WithText(run, user), user);
                 m_RunContext = context;
-                SendBroadcast(Broadcast.SampleStart);
             }
             // the run of the program on instrument 1: each time step is latched, set and synchronized at its time
             m_Aborted = false;
             m_Running = true;
+            if (sample)
+                SendBroadcast(Broadcast.SampleStart);
             var clock = Stopwatch.StartNew();
             Action<double> waitFor = minutes =>
             {
@@ -162,6 +179,11 @@ namespace Stubs.InstrumentController
                 SendBroadcast(Broadcast.Abort);
             else if (sample)
                 SendBroadcast(Broadcast.SampleEnd);
+            if (sample)
+            {
+                TransferBatch(batch, 0);
+                DeleteBatch(batch);
+            }
             foreach (int device in devices)
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.PreflightControl, (int)PreflightControl.DeletePreflight, device) { Context = context }, null);
             if (sample)
@@ -175,8 +197,20 @@ namespace Stubs.InstrumentController
         /// run context of a running sample, else in the manual one).</summary>
         public void SendBroadcast(Broadcast broadcast)
         {
+            // the user's Abort aborts a running program as an Abort message does (the run broadcasts it)
+            if (broadcast == Broadcast.Abort && m_Running)
+            {
+                m_Aborted = true;
+                return;
+            }
             foreach (DeviceEntry device in Symbols.Devices)
                 Write(m_CommandFifo, new BroadcastFE { DeviceIndex = device.Index, Context = 1, RunContextID = m_RunContext, Broadcast = (int)broadcast, Subtype = (int)broadcast }, null);
+        }
+
+        /// <summary>Whether a program runs (its checks have passed and its steps go).</summary>
+        public bool Running
+        {
+            get { return m_Running; }
         }
 
         private bool IsPreflightEcho(Received received, PreflightControl step)

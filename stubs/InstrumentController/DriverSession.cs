@@ -32,6 +32,8 @@ namespace Stubs.InstrumentController
         private const int ManualAccess = 16 | 32 | 16384;
         /// <summary>The DDK's value for an int property without a value (a double one has double.MaxValue).</summary>
         private const int InvalidInt = int.MaxValue;
+        /// <summary>The runtime string table's ID that marks a driver's AbortSample (an audit message of level Error).</summary>
+        private const int AbortSampleMessage = unchecked((int)0xC1300012);
 
         private readonly string m_DriverID;
         private readonly string m_Name;
@@ -411,8 +413,9 @@ namespace Stubs.InstrumentController
                         m_Print(string.Format("audit [{0}] {1}{2}", LevelName(element.Subtype), DevicePrefix(element.DeviceIndex), end < 0 ? text : text.Substring(0, end)));
                         if (m_Checking && (element.Subtype == (int)AuditLevel.Error || element.Subtype == (int)AuditLevel.Abort))
                             m_Refused = true;
-                        // as the controller does, an Abort while a program runs aborts the run
-                        if (m_Running && element.Subtype == (int)AuditLevel.Abort)
+                        // as the controller does, an Abort while a program runs aborts the run, and so does the
+                        // driver's AbortSample
+                        if (m_Running && (element.Subtype == (int)AuditLevel.Abort || (element.Subtype == (int)AuditLevel.Error && element.Index == AbortSampleMessage)))
                             m_Aborted = true;
                         return;
                     }

@@ -120,6 +120,7 @@ namespace Stubs.InstrumentController
                     if (!shell.Execute(line))
                         break;
                 }
+                shell.WaitForRun();
             }
             return 0;
         }

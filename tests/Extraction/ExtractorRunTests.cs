@@ -42,6 +42,19 @@ namespace Extraction.Tests
             Assert.DoesNotContain("Extraction status: Finished", output);
         }
 
+        // A sample runs as the one sample of a sequence: its position is in the batch check, where the driver queues its
+        // cell and vial, and at the sample's start the extractor takes them.
+        [Fact]
+        public void ASampleInItsSequence_ExtractsAtItsPosition()
+        {
+            string output = Controller.Run("Mivotor.ASE350", "run Extractor.Connect", "wait 1500", "updates off",
+                "sample Position=C3V5 Extractor.Extract 0.05 End", "get Extractor.CellPosition", "get Extractor.VialPosition",
+                "run Extractor.AbortExtraction", "wait 3000");
+
+            InOrder(output, "Run extraction in simulation mode", "Extractor.CellPosition = 3", "Extractor.VialPosition = 5");
+            Assert.DoesNotContain("No more extraction to run", output);
+        }
+
         // Manual control in the simulation: the cell heater reaches what it is set to; a calibration started by the
         // software blocks a second one.
         [Fact]
