@@ -75,7 +75,7 @@ namespace GC7890.Tests
         /// Runs the controller's commands on a configuration saved as the given name, against a GC stand-in with its
         /// sampler; hands back the controller's output and the method the GC holds after them. The commands go to the
         /// controller's input one by one, as a user types them: the one after "set GC.Connected 1" waits until the
-        /// driver reports the connection, which takes longer than usual on a busy machine.
+        /// driver reports the GC ready (the GC is not ready for its first seconds, and a connection on a busy machine takes longer).
         /// </summary>
         private string RunWithTheSampler(string name, out Method method, params string[] commands)
         {
@@ -86,15 +86,15 @@ namespace GC7890.Tests
                 Assert.Contains("listening", gc.StandardOutput.ReadLine());
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"");
                 var output = new StringBuilder();
-                var connected = new ManualResetEvent(false);
+                var ready = new ManualResetEvent(false);
                 controller.OutputDataReceived += (sender, line) =>
                 {
                     if (line.Data == null)
                         return;
                     lock (output)
                         output.AppendLine(line.Data);
-                    if (line.Data.Contains("GC: Connected."))
-                        connected.Set();
+                    if (line.Data.Contains("GCReadyness=Ready"))
+                        ready.Set();
                 };
                 controller.BeginOutputReadLine();
                 foreach (string command in commands)
@@ -102,7 +102,7 @@ namespace GC7890.Tests
                     controller.StandardInput.WriteLine(command);
                     controller.StandardInput.Flush();
                     if (command == "set GC.Connected 1")
-                        connected.WaitOne(60000);
+                        ready.WaitOne(60000);
                 }
                 controller.StandardInput.Close();
                 controller.WaitForExit();
