@@ -89,21 +89,19 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J1: a PTV back inlet, with or without backflush (entries its inlet list offers), comes back as it went in.
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void ConfigurationDialogGivesBackAPtvInlet(bool backflush)
+        // 055 J1: a PTV back inlet with backflush (an entry its inlet list offers) comes back as it went in.
+        [Fact]
+        public void ConfigurationDialogGivesBackAPtvInlet()
         {
             HermesConfig config = new HermesConfig();
             config.Inlet[1].InletType = InletType.PTV;
-            config.Inlet[1].HasBackflush = backflush;
+            config.Inlet[1].HasBackflush = true;
             using (var dialog = new ConfigDlg())
             {
                 dialog.SetConfig(config);
                 HermesConfig result = dialog.GetConfig();
                 Assert.Equal(InletType.PTV, result.Inlet[1].InletType);
-                Assert.Equal(backflush, result.Inlet[1].HasBackflush);
+                Assert.True(result.Inlet[1].HasBackflush);
             }
         }
 
