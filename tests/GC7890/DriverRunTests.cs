@@ -75,7 +75,8 @@ namespace GC7890.Tests
         /// Runs the controller's commands on a configuration saved as the given name, against a GC stand-in with its
         /// sampler; hands back the controller's output and the method the GC holds after them. The commands go to the
         /// controller's input one by one, as a user types them: the one after "set GC.Connected 1" waits until the
-        /// driver reports the GC ready (the GC is not ready for its first seconds, and a connection on a busy machine takes longer).
+        /// driver has said both that it is connected and that the GC is ready, in whichever order they come (the GC is
+        /// not ready for its first seconds, and a connection on a busy machine takes longer).
         /// </summary>
         private string RunWithTheSampler(string name, out Method method, params string[] commands)
         {
@@ -87,6 +88,7 @@ namespace GC7890.Tests
                 Process controller = Mono("InstrumentController.exe Mivotor.Agilent.GC7890 --configuration \"" + configuration + "\"");
                 var output = new StringBuilder();
                 var ready = new ManualResetEvent(false);
+                var connected = new ManualResetEvent(false);
                 controller.OutputDataReceived += (sender, line) =>
                 {
                     if (line.Data == null)
@@ -95,6 +97,8 @@ namespace GC7890.Tests
                         output.AppendLine(line.Data);
                     if (line.Data.Contains("GCReadyness=Ready"))
                         ready.Set();
+                    if (line.Data.Contains("GC: Connected."))
+                        connected.Set();
                 };
                 controller.BeginOutputReadLine();
                 foreach (string command in commands)
@@ -102,7 +106,7 @@ namespace GC7890.Tests
                     controller.StandardInput.WriteLine(command);
                     controller.StandardInput.Flush();
                     if (command == "set GC.Connected 1")
-                        ready.WaitOne(60000);
+                        WaitHandle.WaitAll(new WaitHandle[] { ready, connected }, 60000);
                 }
                 controller.StandardInput.Close();
                 controller.WaitForExit();
