@@ -11,7 +11,8 @@
 // ready and pre-execution check, and it runs as the one sample of a sequence: its check is the entry of a batch
 // check (with the sample's position and inject volume), the batch is transferred to the run (the sequence's start)
 // before the sample's transfer, and from the run (the sequence's end) after the sample. A sample has a run context
-// of its own; its start is broadcast before its steps and its end at the End of its program.
+// of its own; its start is broadcast before its steps, its injection before its Inject and its end at the End of its
+// program.
 // An audit message of level Abort while a program runs aborts it, and so does the driver's AbortSample (a message
 // of level Error with the runtime string table's ID) and the user's Abort broadcast: the abort is broadcast and no
 // later step runs.
@@ -66,7 +67,8 @@ namespace Stubs.InstrumentController
             // a program that injects runs as the controller runs an injection, not as a manual program: the
             // drivers refuse an Inject in a manual program and take the injection's position and volume, set
             // before, at its transfer
-            bool injection = steps.Any(step => step.Command != null && step.Command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal));
+            Func<ProgramStep, bool> isInject = step => step.Command != null && step.Command.Path.EndsWith("." + StandardCommandID.Inject, StringComparison.Ordinal);
+            bool injection = steps.Any(isInject);
             sample |= injection;
             m_Refused = false;
             m_Checking = true;
@@ -165,6 +167,8 @@ namespace Stubs.InstrumentController
                 Write(m_CommandFifo, new FifoElement(FifoElement_Type.Control, (int)FifoControl_Command.Latch, 0) { Context = 1 }, null);
                 foreach (ProgramStep step in time)
                 {
+                    if (isInject(step))
+                        SendBroadcast(Broadcast.Inject);
                     if (step.Command != null)
                         RunCommand(step.Command, new List<KeyValuePair<string, string>>());
                     else

@@ -28,6 +28,17 @@ namespace TimeOfFlight.Tests
         }
 
         [Fact]
+        public void An_abort_during_an_injection_aborts_the_desorbers_run()
+        {
+            // the desorber follows the run from the controller's Inject broadcast; only then does the Abort reach it
+            string output = Controller.Run(DriverID,
+                "run ThermalDesorber.Connect", "wait 3000",
+                "program ThermalDesorber.Position=8 ThermalDesorber.Inject 0.2 End", "wait 500", "broadcast Abort", "wait 3000");
+            Assert.Contains("controller: the run was aborted", output);
+            Assert.Contains("Report item Run: Aborted", output);
+        }
+
+        [Fact]
         public void The_method_editor_pages_write_the_desorber_method()
         {
             string output = Controller.Run(DriverID, "method 2 PrepurgeTime=2.5 TrapHoldTime=4");
