@@ -12,10 +12,10 @@
 // check (with the sample's position and inject volume), the batch is transferred to the run (the sequence's start)
 // before the sample's transfer, and from the run (the sequence's end) after the sample. A sample has a run context
 // of its own; its start is broadcast before its steps, its injection before its Inject and its end at the End of its
-// program.
+// program, then the stop of the run's clock (ClockStop).
 // An audit message of level Abort while a program runs aborts it, and so does the driver's AbortSample (a message
-// of level Error with the runtime string table's ID) and the user's Abort broadcast: the abort is broadcast and no
-// later step runs.
+// of level Error with the runtime string table's ID) and the user's Abort broadcast: the abort is broadcast, then
+// ClockStop, and no later step runs.
 namespace Stubs.InstrumentController
 {
     using System;
@@ -183,6 +183,9 @@ namespace Stubs.InstrumentController
                 SendBroadcast(Broadcast.Abort);
             else if (sample)
                 SendBroadcast(Broadcast.SampleEnd);
+            // the run's clock stops after its abort or end (095's ClockStop, 069's InjectExternalEnd)
+            if (m_Aborted || sample)
+                SendBroadcast(Broadcast.ClockStop);
             if (sample)
             {
                 TransferBatch(batch, 0);

@@ -33,9 +33,12 @@ namespace TimeOfFlight.Tests
             // the desorber follows the run from the controller's Inject broadcast; only then does the Abort reach it
             string output = Controller.Run(DriverID,
                 "run ThermalDesorber.Connect", "wait 3000",
-                "program ThermalDesorber.Position=8 ThermalDesorber.Inject 0.2 End", "wait 500", "broadcast Abort", "wait 3000");
+                "program ThermalDesorber.Position=8 ThermalDesorber.Inject 0.2 End", "wait 500", "broadcast Abort", "wait 8000",
+                "program ThermalDesorber.Position=9 ThermalDesorber.Inject 0.1 End", "wait 6000");
             Assert.Contains("controller: the run was aborted", output);
             Assert.Contains("Report item Run: Aborted", output);
+            // the run's ClockStop after the Abort returns the desorber to Idle: the next injection runs
+            Assert.Contains("Report item Run: Complete", output.Substring(output.IndexOf("Report item Run: Aborted")));
         }
 
         [Fact]
