@@ -120,9 +120,9 @@ namespace Mivotor.Torrerix.DataVaultSetup
 				m_ChangedMountedDatasources = true;
 				m_Chromeleon6DataVaultManagementClient.MountAccessDatasource(result.Comment);
 			}
-			catch (System.Runtime.InteropServices.COMException comException)
+			catch (Exception exception)
 			{
-				ErrorMessageBox.Show(this, comException);
+				ErrorMessageBox.Show(this, exception);
 			}
 			finally
 			{
