@@ -612,10 +612,9 @@ namespace Mivotor.Torrerix.DataVaultSetup
       // Index 0 is the default-unit entry and maps to an empty string. An index of -1 (no
       // selection) also maps to empty.
       orgUnit = m_ComboBoxOrganizationalUnit.SelectedIndex <= 0 ? string.Empty : m_ComboBoxOrganizationalUnit.SelectedItem.ToString();
-      // This is an ordinal, case-sensitive comparison, so the same name with different casing
-      // counts as a change. A null stored org unit compared with an empty selection also counts as
-      // a change.
-      return orgUnit != m_DataVault.OrgUnit;
+      // This is an ordinal, case-insensitive comparison, so the same name with different casing
+      // does not count as a change. A null stored org unit is treated as empty.
+      return !string.Equals(orgUnit, m_DataVault.OrgUnit ?? string.Empty, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>
