@@ -33,7 +33,7 @@ namespace Mivotor.Torrerix.DataVaultSetup
                 // and gets the stored password; any other typed password is kept as entered.
                 if (builder.Password.All(c => c == c_PasswordChar))
                 {
-                    builder.Password = m_Password;
+                    builder.Password = m_Password ?? string.Empty;
                 }
 
                 return builder.ConnectionString;
