@@ -372,8 +372,12 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
                 // driver still runs to completion.
                 this.m_BrowseWorker.CancelAsync();
             }
-            // End is sent whenever the form closes, even if no browse ever finished.
-            this.m_ShutdownWorker.RunWorkerAsync();
+            // End is sent whenever the form closes, even if no browse ever finished, unless an
+            // end command is still running.
+            if (!this.m_ShutdownWorker.IsBusy)
+            {
+                this.m_ShutdownWorker.RunWorkerAsync();
+            }
 
             base.OnClosed(e);
         }
