@@ -406,7 +406,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 						// default to the demo file
 						VirtualFile tmp = new VirtualFile("demo.dad3000");
 						int index = m_VirtualFileList.IndexOf(tmp);
-						coBo_VirtualModeFile.SelectedIndex = index;
+						coBo_VirtualModeFile.SelectedIndex = (index < 0 && m_VirtualFileList.Count > 0) ? 0 : index;
 						
 					}
 
@@ -550,8 +550,8 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			{
 				// Read mode clears the address because the data comes only from the file.
 				Address.InnerText = "";
-				// In read mode the name is taken by index from the bound list; SelectedIndex -1,
-				// for example when the demo file is missing, throws here.
+				// In read mode the name is taken by index from the bound list, so a file must be
+				// selected here.
 				FileName.InnerText = m_VirtualFileList[coBo_VirtualModeFile.SelectedIndex].Name;
 			}
 			else if (m_VirtualMode == "write")
@@ -2567,7 +2567,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			// 
 			// bu_OK
 			// 
-			this.bu_OK.DialogResult = DialogResult.OK;
+			this.bu_OK.DialogResult = DialogResult.None;
 			resources.ApplyResources(this.bu_OK, "bu_OK");
 			this.bu_OK.Name = "bu_OK";
 			this.bu_OK.Click += new System.EventHandler(this.bu_OK_Click);

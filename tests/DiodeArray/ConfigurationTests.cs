@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Mivotor.Torrerix.DDK;
 using Mivotor.Torrerix.DDK.DriverConfig;
 using Xunit;
@@ -39,6 +41,49 @@ namespace DiodeArray.Tests
             ((IConfigurationPlugin)plugin).Configuration = DefaultConfiguration().Replace("<Address></Address>", "<Address>DAD-3000/12345</Address>");
 
             Assert.Equal("DAD-3000/12345", ((IConfigurationDescriptors)plugin).ConnectInfo);
+        }
+
+        // OK with an entry that a check refuses shows the problem and leaves the dialog open: it does not end as accepted.
+        [Fact]
+        public void Ok_with_no_file_name_for_virtual_mode_write_does_not_accept_the_dialog()
+        {
+            var plugin = new DAD3000Config();
+            ((IConfigurationPlugin)plugin).Configuration = DefaultConfiguration().Replace("<Address></Address>", "<Address>DAD-3000/12345</Address>");
+            bool clicked = false;
+            // Mono's timer does not tick again while its handler runs: the message box is answered by a second one
+            var boxes = new Timer { Interval = 100 };
+            boxes.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                    box.Close();
+            };
+            var user = new Timer { Interval = 200 };
+            user.Tick += (sender, e) =>
+            {
+                if (clicked || !plugin.Visible)
+                    return;
+                clicked = true;
+                ((RadioButton)plugin.Controls.Find("raBu_VirtualModeWrite", true).Single()).Checked = true;
+                plugin.Controls.Find("coBo_VirtualModeFile", true).Single().Text = string.Empty;
+                ((Button)plugin.Controls.Find("bu_OK", true).Single()).PerformClick();
+                plugin.Close();
+            };
+            boxes.Start();
+            user.Start();
+
+            bool accepted = ((IConfigurationPlugin)plugin).ShowConfigurationDialog(new Exchange());
+            user.Dispose();
+            boxes.Dispose();
+
+            Assert.True(clicked);
+            Assert.False(accepted);
+        }
+
+        private sealed class Exchange : IConfigDriverExchange
+        {
+            public IWin32Window ParentWindow { get { return null; } }
+
+            public bool DebugMode { get { return false; } }
         }
     }
 }
