@@ -82,7 +82,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			}
 			// Compares the displayed value, so for a translated read-only "Type" the resource
 			// string is compared with the raw default.
-			return !this.GetValue(component).Equals(property.DefaultValue);
+			return !object.Equals(this.GetValue(component), property.DefaultValue);
 		}
 
 
@@ -101,10 +101,10 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
             
             //This code is used only for Types combobox, try to find a translation for the read only value in the resource manager
 			//If not existing, return the value directly
-            if ((property.Name == "Type") && property.ReadOnly)
+            if ((property.Name == "Type") && property.ReadOnly && (property.Value != null))
 			{
                 // The lookup key is the value with "Type" appended, e.g. a value of "Pump" looks
-                // up "PumpType"; a null Value throws here.
+                // up "PumpType"; a null Value is returned as it is.
                 string typeName = ConfigResourceManager.GetString(property.Value.ToString() + "Type");
                 if (typeName != null)
                 {
