@@ -106,8 +106,10 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 		/// </summary>
 		PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty()
 		{
-			// Throws when the list is empty, and uses the first property without the description
+			// Returns null when the list is empty, and otherwise uses the first property without the description
 			// and ReadOnly attributes added in GetProperties.
+			if (m_PropertyList.Count == 0)
+				return null;
 			return new PropertyDataDescriptor(Type.GetType(m_PropertyList[0].TypeName), typeof(PropertyRepository), m_PropertyList[0].Name, m_PropertyList[0].Attributes);
 		}
 
