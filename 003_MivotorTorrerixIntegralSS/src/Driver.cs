@@ -111,6 +111,7 @@ namespace Mivotor.Torrerix.IntegralSS
             {
                 res.Dispose();
             }
+            m_comm = null;
         }
 
         public void Exit()

@@ -140,6 +140,19 @@ namespace IntegralSS.Tests
             }
         }
 
+        // After a disconnect the firmware version is read from the module over a link of its own.
+        [Fact]
+        public void FirmwareVersion_AfterADisconnect_IsReadFromTheModule()
+        {
+            WithTheModule(module =>
+            {
+                string output = Controller.Run(DriverID, DemoMode, "set SamplePrep.Connected 1", "wait 2000", "updates off",
+                    "set SamplePrep.Connected 0", "wait 1500", "send GetDownloadFW#SN0042");
+
+                Assert.Contains("answer: 1.2.3", output);
+            });
+        }
+
         // On USB the module stand-in answers the driver's commands: the loading pump's deliver-volume start is done.
         [Fact]
         public void UsbModule_StartsTheLoadingPumpsDeliverVolume()
