@@ -323,21 +323,20 @@ namespace Mivotor.Torrerix.IntegralSS
     }
 
     /// <summary>
-    /// Inverted like the TTL status: State 1 is reported as 0, and any other state is reported as
-    /// 1.
+    /// Reports the stored state as is, the same as the group relay output.
     /// </summary>
     void GetRelayValue(byte[] rspData, uint sizeRspData, ushort index)
     {
       if (rspData != null && (index >= 0 && index < Driver.Constants.MainRelayTotalCount))
       {
-        m_DataVar.Int32s = Driver.Main.Relay(index).State == 1 ? 0 : 1;
+        m_DataVar.Int32s = Driver.Main.Relay(index).State;
         GetValue(rspData);
       }
     }
 
     /// <summary>
     /// The raw value is stored with no inversion. A read through GetRelayValue straight after a
-    /// write therefore returns the opposite of what was written when 0 or 1 was sent.
+    /// write therefore returns what was written.
     /// </summary>
     void SetRelayValue(byte[] cmdData, uint sizeCmdData, short index)
     {
