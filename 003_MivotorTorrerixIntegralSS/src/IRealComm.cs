@@ -588,6 +588,11 @@ namespace Mivotor.Torrerix.IntegralSS
                         m_SuccessiveBadStatusPolls++;
                     }
                 }
+                else
+                {
+                    // no reply event after cleanup or disconnect, so no response can arrive
+                    m_SuccessiveBadStatusPolls++;
+                }
             }
             if (!poll_success)
             {
