@@ -513,9 +513,9 @@ namespace Mivotor.Torrerix.IntegralSS
                     IntegralSSDevice.m_LastCmdTimeInPGM = args.RetentionTime;
 					IntegralSSDevice.m_RunningStateInPGM = args.RunContext.IsSample;
 					int state = 0;
-					// "Energized" corresponds 1 and "DeEnergized" corresponds 0
+					// "Open" (switch-on command) corresponds 1 and "Closed" corresponds 0
 					// Check locale strings for "Open" and "Closed" in IntegralSS Relay.xsl, if they are changed, we should use different method to check.
-					if ("Energized" == args.Command.Name)
+					if ("Open" == args.Command.Name)
 					{
 						state = 1;
 					}
