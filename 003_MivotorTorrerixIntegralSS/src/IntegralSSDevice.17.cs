@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 
@@ -743,9 +744,9 @@ namespace Mivotor.Torrerix.IntegralSS
                 string tempVal = xmlDoc.SelectSingleNode(xPathExpression).InnerText;
                 if (tempVal.Length > 0)
                 {
-                    // float.Parse uses the current culture, so a decimal separator that does not
-                    // match the culture throws and gives 0.0.
-                    temp = float.Parse(tempVal);
+                    // float.Parse uses the invariant culture, as the configuration XML writes
+                    // numbers with a decimal point.
+                    temp = float.Parse(tempVal, CultureInfo.InvariantCulture);
                 }
             }
             catch
@@ -793,7 +794,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 string tempVal = xmlDoc.SelectSingleNode(xPathExpression).InnerText;
                 if (tempVal.Length > 0)
                 {
-                    temp = float.Parse(tempVal);
+                    temp = float.Parse(tempVal, CultureInfo.InvariantCulture);
                 }
             }
             catch
@@ -897,7 +898,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     string val = xmlDoc.SelectSingleNode(xPathExpression).InnerText;
                     if (val.Length > 0)
                     {
-                        flowRate = float.Parse(val);
+                        flowRate = float.Parse(val, CultureInfo.InvariantCulture);
                     }
                 }
                 catch
@@ -1049,7 +1050,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 string paramVal = xmlDoc.SelectSingleNode(xPathExpression).InnerText;
                 if (paramVal.Length > 0)
                 {
-                    val = float.Parse(paramVal);
+                    val = float.Parse(paramVal, CultureInfo.InvariantCulture);
                 }
             }
             catch
@@ -1198,8 +1199,8 @@ namespace Mivotor.Torrerix.IntegralSS
                 string valStr = xmlDoc.SelectSingleNode(xPathExpression).InnerText;
                 if (valStr.Length > 0)
                 {
-                    // double.Parse uses the current culture.
-                    val = double.Parse(valStr);
+                    // double.Parse uses the invariant culture.
+                    val = double.Parse(valStr, CultureInfo.InvariantCulture);
                 }
             }
             catch

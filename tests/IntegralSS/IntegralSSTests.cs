@@ -61,6 +61,27 @@ namespace IntegralSS.Tests
             Assert.Contains("SamplePrep.RotaryValve_1.ActualPosition = 3 (3)", output);
         }
 
+        // On a host whose culture writes a decimal comma, the configured flow rate and heater temperature are read as
+        // the configuration writes them.
+        [Fact]
+        public void ConfiguredSetPoints_AreReadAlikeUnderACommaCulture()
+        {
+            string output;
+            Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+            try
+            {
+                output = Controller.Run(DriverID, DemoMode, "set SamplePrep.Connected 1", "wait 3000", "updates off",
+                    "get SamplePrep.LoadingPump.FlowRate", "get SamplePrep.VesselHeater.SetPoint");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", null);
+            }
+
+            Assert.Contains("SamplePrep.LoadingPump.FlowRate = 1.0 mL/min", output);
+            Assert.Contains("SamplePrep.VesselHeater.SetPoint = 40.0 ", output);
+        }
+
         // J4: a relay command with a duration switches the relay on (state 1) and back when the duration is over; the
         // serial number command reaches the module.
         [Fact]
