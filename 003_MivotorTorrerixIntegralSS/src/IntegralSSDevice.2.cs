@@ -38,7 +38,7 @@ namespace Mivotor.Torrerix.IntegralSS {
             // The queue holds only the next sample's commands. Anything left from an earlier pass
             // is dropped before refilling.
             WaitQueue.Clear();
-            foreach (IProgramStep step in m_CurrentSequencePreflight.Entries[m_NextSampleID].RunContext.ProgramSteps) {
+            foreach (IProgramStep step in m_CurrentSequencePreflight.Samples[m_NextSampleID].RunContext.ProgramSteps) {
                 resMessage = string.Empty;
                 if (step is ICommandStep) {
                     ICommandStep cmdStep = step as ICommandStep;
