@@ -190,9 +190,10 @@ namespace Mivotor.Torrerix.IntegralSS
         }
         private void CreateInternalPumpCalProperties()
         {
-            // One scratch type for all calibration values: 0..100000 with one decimal, so a stroke
-            // count or a gram reading above 100000 is out of range.
+            // One scratch type for the calibration values other than the ratio: 0..100000 with one
+            // decimal, so a stroke count or a gram reading above 100000 is out of range.
             ITypeDouble aType = m_DDK.CreateDouble(0, 100000, 1);
+            ITypeDouble aRatioType = m_DDK.CreateDouble(0, 100000, 4);
 
             // Calibration helpers live on the device itself, not in a pump struct, and are audited
             // internally only; each has its own set handler because the values feed one another.
@@ -218,7 +219,7 @@ namespace Mivotor.Torrerix.IntegralSS
             m_GramsMeasuredProperty.OnSetProperty += new SetPropertyEventHandler(OnSetPropertyGramsMeasured);
             m_GramsMeasuredProperty.Update(0.0);
 
-            m_RatioGramstoStrokesProperty = this.Device.CreateProperty("RatioGramstoStrokes", Resources.HID_Temporary_Pump_Cal_Prop, aType);
+            m_RatioGramstoStrokesProperty = this.Device.CreateProperty("RatioGramstoStrokes", Resources.HID_Temporary_Pump_Cal_Prop, aRatioType);
             m_RatioGramstoStrokesProperty.AuditLevel = AuditLevel.InternalAudit;
             m_RatioGramstoStrokesProperty.OnSetProperty += new SetPropertyEventHandler(OnSetPropertyRatioGramstoStrokes);
             m_RatioGramstoStrokesProperty.Update(0.0);
