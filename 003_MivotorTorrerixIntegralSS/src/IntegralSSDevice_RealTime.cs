@@ -190,7 +190,7 @@ namespace Mivotor.Torrerix.IntegralSS
 			{
                 IIntProperty p = m_RotaryValve1ActualPositionProperty;
                 if (p.Value != null)
-                    return (int)m_RotaryValve1PositionProperty.Value;
+                    return (int)p.Value;
                 else
 				    return 0;
 			}
@@ -257,7 +257,7 @@ namespace Mivotor.Torrerix.IntegralSS
 		{
 			get
 			{
-                IIntProperty p = m_RotaryValve2PositionProperty;
+                IIntProperty p = m_RotaryValve2ActualPositionProperty;
                 if (p.Value != null)
                     return (int)p.Value;
                 else
@@ -326,7 +326,7 @@ namespace Mivotor.Torrerix.IntegralSS
 		{
 			get
 			{
-                IIntProperty p = m_RotaryValve3PositionProperty;
+                IIntProperty p = m_RotaryValve3ActualPositionProperty;
                 if (p.Value != null)
                     return (int)p.Value;
                 else
@@ -1123,15 +1123,15 @@ namespace Mivotor.Torrerix.IntegralSS
                 m_DelayTimer.Dispose();
                 m_DelayTimer = null;
             }
+            // DelayWait is cleared only by OnDelayTimeOut, which runs on a thread-pool thread when
+            // the timer fires.
+            DelayWait = true;
+
             // The duration is in minutes and is converted to whole milliseconds with truncation.
             // For example, 0.5 gives 0.5 * 60 * 1000 = 30000 ms. A period of -1 makes the timer
             // fire once only. The old timer is disposed first, so a new delay replaces a pending
             // one rather than running alongside it.
             m_DelayTimer = new Timer(timerDelegate, null, (int)(duration * 60 * 1000), -1);
-
-            // DelayWait is cleared only by OnDelayTimeOut, which runs on a thread-pool thread when
-            // the timer fires.
-            DelayWait = true;
         }
 
         // Called by timer
