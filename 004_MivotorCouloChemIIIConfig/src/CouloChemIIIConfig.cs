@@ -2353,7 +2353,7 @@ namespace Mivotor.CouloChemIII.Config
             // 
             // bu_OK
             // 
-            this.bu_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.bu_OK.DialogResult = System.Windows.Forms.DialogResult.None;
             resources.ApplyResources(this.bu_OK, "bu_OK");
             this.bu_OK.Name = "bu_OK";
             this.bu_OK.Click += new System.EventHandler(this.bu_OK_Click);
