@@ -60,7 +60,7 @@ namespace Mivotor.CouloChemIII.Config
 		// override base class function for the hash code
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return Name == null ? 0 : System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(Name);
 		}
 		#endregion
 	}
