@@ -348,9 +348,9 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                             
             // With no mode control the mode stays Indeterminate, so the && short-circuits before
             // m_FlowCtrlControl is read and both fields end up disabled. A field is enabled only
-            // when its mode is selected and the APC box is checked.
-            EnableDisableControl(m_Flow, flowMode == FlowMode.Flow && m_FlowCtrlControl.Checked);
-            EnableDisableControl(m_Pressure, flowMode == FlowMode.Pressure && m_FlowCtrlControl.Checked);
+            // when its mode is selected and the APC box, if present, is checked.
+            EnableDisableControl(m_Flow, flowMode == FlowMode.Flow && (m_FlowCtrlControl == null || m_FlowCtrlControl.Checked));
+            EnableDisableControl(m_Pressure, flowMode == FlowMode.Pressure && (m_FlowCtrlControl == null || m_FlowCtrlControl.Checked));
         }
 
         #endregion Control, Page related Events and Event Handlers
