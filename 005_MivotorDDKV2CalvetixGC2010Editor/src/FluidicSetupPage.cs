@@ -275,7 +275,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             DeselectAllItems();
             // With no selected injector, every box stays unchecked and m_PagesToShow stays empty,
             // so leaving the page hides all device pages.
-            m_SelectedInjector = m_Page.Component.SystemComponent.InjectorSubsystem.InjectorDevices.SelectedInjector;
+            m_SelectedInjector = m_Page != null ? m_Page.Component.SystemComponent.InjectorSubsystem.InjectorDevices.SelectedInjector : null;
             if (m_SelectedInjector == null)
             {
                 return;
