@@ -447,6 +447,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
 			CorrectRelationBetweenRadioButtonsAndPropertyValues();
 
 			// This sets the initial page state from the current device selection.
+			m_UseThisInjector.Checked = InjectorSelected;
 			ActivateDeactivatePage(InjectorSelected);
 
 		}
