@@ -239,11 +239,11 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             if ((((ISymbol)m_Device).Child("Diameter") != null
                 || ((ISymbol)m_Device).Child("Length") != null
                 || ((ISymbol)m_Device).Child("FilmThickness") != null
-                || ((ISymbol)m_Device).Child("LeftDiameter") != null
-                || ((ISymbol)m_Device).Child("LeftLength") != null
+                || ((ISymbol)m_Device).Child("LeftInnerDia") != null
+                || ((ISymbol)m_Device).Child("LeftColLength") != null
                 || ((ISymbol)m_Device).Child("LeftFilmThickness") != null
-                || ((ISymbol)m_Device).Child("RightDiameter") != null
-                || ((ISymbol)m_Device).Child("RightLength") != null
+                || ((ISymbol)m_Device).Child("RightInnerDia") != null
+                || ((ISymbol)m_Device).Child("RightColLength") != null
                 || ((ISymbol)m_Device).Child("RightFilmThickness") != null))
             {
                 panel = new GroupBox
@@ -748,7 +748,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 // This is the reverse of the flow-mode check. Leaving direct injection while total
                 // flow is selected puts the error on the mode control. Any other combination
                 // clears both the flow component message and the provider.
-                if (m_SelectedFlowMode == m_FlowNominalProperty && m_InjectionMode != InjectionMode.Direct && m_InjectionModeCtrl != null)
+                if (m_FlowNominalProperty != null && m_SelectedFlowMode == m_FlowNominalProperty && m_InjectionMode != InjectionMode.Direct && m_InjectionModeCtrl != null)
                 {       
                     errorProvider1.SetError(m_InjectionModeCtrl, Resources.ErrDirectInjectionOnlyWithTotalFlow);
                 }
@@ -954,8 +954,8 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 EnableDisableControl(m_GasSaver, m_InjectionMode == InjectionMode.Split || m_InjectionMode == InjectionMode.Splitless);
                 // An indeterminate gas saver check state counts as on, because only Unchecked
                 // disables the ratio and time.
-                EnableDisableControl(m_GasSaverSplitRatio, (m_InjectionMode == InjectionMode.Split || m_InjectionMode == InjectionMode.Splitless) && m_GasSaver.CheckState != CheckState.Unchecked);
-                EnableDisableControl(m_GasSaverTime, (m_InjectionMode == InjectionMode.Split || m_InjectionMode == InjectionMode.Splitless) && m_GasSaver.CheckState != CheckState.Unchecked);
+                EnableDisableControl(m_GasSaverSplitRatio, (m_InjectionMode == InjectionMode.Split || m_InjectionMode == InjectionMode.Splitless) && (m_GasSaver == null || m_GasSaver.CheckState != CheckState.Unchecked));
+                EnableDisableControl(m_GasSaverTime, (m_InjectionMode == InjectionMode.Split || m_InjectionMode == InjectionMode.Splitless) && (m_GasSaver == null || m_GasSaver.CheckState != CheckState.Unchecked));
             }
         }
 
