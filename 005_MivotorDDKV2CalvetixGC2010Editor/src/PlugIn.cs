@@ -448,9 +448,9 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
 
 		private void FillDetectorList()
 		{
-			// When m_Devices is empty this returns before the Detector-typed children are read, so
+			// When m_Devices is null this returns before the Detector-typed children are read, so
 			// no detectors are collected at all.
-			if (m_Devices == null || m_Devices.Count == 0) return;
+			if (m_Devices == null) return;
 
 			List<ISymbol> symDetectorChildren = new List<ISymbol>();
 			symDetectorChildren.AddRange((IEnumerable<ISymbol>) m_GcSystem.ChildrenOfType(SymbolType.Detector));
