@@ -179,9 +179,9 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
 
         private void UpdateStepValue()
         {
-            if (this.m_RadioButtonValues != null)
+            if ((this.m_RadioButtonValues != null) && this.IsAnyRadioButtonSelected())
             {
-                // Upper is the fallback, so when no button is checked the upper value is written.
+                // Nothing is written when no button is checked.
                 // Third wins over lower if both report checked.
                 double num = this.m_RadioButtonValues[0];
                 if (this.IsThirdButtonSelected())
@@ -360,7 +360,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             else if (((this.m_SymbolStep != null) && (this.m_SymbolStep.ConnectedStep != null)) && ((this.m_SymbolStep.PropertySymbolValue != null) && (this.m_SymbolStep.PropertySymbolValue is INumericSymbolValue)))
             {
                 double? nullable = (this.m_SymbolStep.PropertySymbolValue as INumericSymbolValue).Value;
-                if (nullable.HasValue)
+                if (nullable.HasValue && (this.m_RadioButtonValues != null))
                 {
                     // Uses exact double equality, so a stored 1.0000001 matches no button.
                     int index = this.m_RadioButtonValues.IndexOf(nullable.Value);
