@@ -118,9 +118,14 @@ namespace Mivotor.Torrerix.IntegralSP
                     // Type lookup ignores case. The type needs a constructor taking one string,
                     // and it receives only the message. The stack trace and inner exception are
                     // not carried over.
-                    ex = (Exception)Assembly.Load(exceptionTypeAssemblyFullName).CreateInstance(
+                    Type exceptionType = Assembly.Load(exceptionTypeAssemblyFullName).GetType(
                         exceptionTypeName, // TypeName
-                        true, // Ignore case
+                        false, // Throw on error
+                        true); // Ignore case
+                    if (exceptionType == null || !typeof(Exception).IsAssignableFrom(exceptionType))
+                        throw new InvalidOperationException("The type is not an exception type");
+                    ex = (Exception)Activator.CreateInstance(
+                        exceptionType,
                         BindingFlags.CreateInstance,
                         null, // Binder
                         new object[] { exceptionMessage }, // Args
