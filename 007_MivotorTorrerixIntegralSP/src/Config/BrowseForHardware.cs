@@ -93,8 +93,8 @@ namespace Mivotor.Torrerix.IntegralSP.Config
         private void OnGetConnectedHardware(object sender, DoWorkEventArgs e)
         {
             Trace.WriteLine("Get the connected hardware called");
-            // Set back to true only by MergeHardwareListToGrid on the UI thread, after a
-            // successful result.
+            // Set back to true on the UI thread, by MergeHardwareListToGrid after a successful
+            // result, or by the completed handler after an error.
             m_HardwareMerged = false;
 
             var reply = string.Empty;
@@ -151,6 +151,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
             {
                 Trace.WriteLine("Exception while getting the connected hardware - Thread terminated: "
                                       + e.Error.Message);
+                m_HardwareMerged = true;
                 return;
             }
             if (e.Cancelled)
