@@ -158,7 +158,7 @@ namespace Brimerel.Vanquish.VFLD.ConfigHelper
     /// <returns>the resulting hash code.</returns>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_Address);
     }
 
     #endregion
