@@ -232,17 +232,17 @@ namespace Trace1300Utils
 
             // Configurations with version above 1 list the valve oven's valves; older ones list
             // its relays instead.
-            if (IsValveConfigSupported(cfg) && cfg.ValveOvenConfig.InstalledValveConfigs != null)
+            if (IsValveConfigSupported(cfg) && cfg.ValveOvenConfig != null && cfg.ValveOvenConfig.InstalledValveConfigs != null)
             {
                 cfg.ValveOvenConfig.InstalledValveConfigs.FindAll(mod => mod.IsUsed || !isUsedOnly).ForEach(configModules.Add);
             }
-            else if ((cfg.ValveOvenConfig.InstalledRelayConfigs != null))
+            else if (cfg.ValveOvenConfig != null && (cfg.ValveOvenConfig.InstalledRelayConfigs != null))
             {
                 cfg.ValveOvenConfig.InstalledRelayConfigs.FindAll(mod => mod.IsUsed || !isUsedOnly).ForEach(configModules.Add);
             }
 
 
-            if (cfg.ValveOvenConfig.InstalledAuxTempConfigs != null)
+            if (cfg.ValveOvenConfig != null && cfg.ValveOvenConfig.InstalledAuxTempConfigs != null)
                 (cfg.ValveOvenConfig.InstalledAuxTempConfigs.FindAll(mod => mod.IsUsed || !isUsedOnly)).ForEach(configModules.Add);
 
             return configModules;
