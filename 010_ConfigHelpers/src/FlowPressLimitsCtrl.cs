@@ -16,6 +16,8 @@ namespace ConfigHelpers
         double m_flowRangeMinimum,m_flowRangeMaximum;
         int m_flowPrecision;
         string m_flowRangeUnit;
+        // unit in which m_flowRangeMinimum/m_flowRangeMaximum are currently held
+        string m_flowLimitUnit;
         double m_pressureRangeMinimum, m_pressureRangeMaximum;
         int m_pressurePrecision;
         string m_pressureRangeUnit;
@@ -92,6 +94,7 @@ namespace ConfigHelpers
             {
                 m_flowRangeMaximum = newMax;
                 m_flowRangeMinimum = newMin;
+                m_flowLimitUnit = m_flowRangeUnit;
 
                 RewriteFlowSettings();
             }
@@ -124,6 +127,7 @@ namespace ConfigHelpers
                     m_flowRangeMaximum = double.Parse(m_LimitsNode.SelectSingleNode("Flow/RangeMaximum").InnerText, CultureInfo.InvariantCulture);
                     m_flowPrecision = int.Parse(m_LimitsNode.SelectSingleNode("Flow/RangePrecision").InnerText, CultureInfo.InvariantCulture);
                     m_flowRangeUnit = m_LimitsNode.SelectSingleNode("Flow/RangeUnit").InnerText;
+                    m_flowLimitUnit = m_flowRangeUnit;
 
                     m_pressureRangeMinimum = double.Parse(m_LimitsNode.SelectSingleNode("Pressure/RangeMinimum").InnerText, CultureInfo.InvariantCulture);
                     m_pressureRangeMaximum = double.Parse(m_LimitsNode.SelectSingleNode("Pressure/RangeMaximum").InnerText, CultureInfo.InvariantCulture);
@@ -444,9 +448,9 @@ namespace ConfigHelpers
             if (!string.IsNullOrEmpty(cboFlowUnit.Text))
                 e = uc.PhysUnitFindLatin(cboFlowUnit.Text);
 
-            double flowMin = uc.PhysUnitConvert(uc.PhysUnitFindLatin(m_flowRangeUnit),
+            double flowMin = uc.PhysUnitConvert(uc.PhysUnitFindLatin(m_flowLimitUnit),
                 e, m_flowRangeMinimum);
-            double flowMax = uc.PhysUnitConvert(uc.PhysUnitFindLatin(m_flowRangeUnit),
+            double flowMax = uc.PhysUnitConvert(uc.PhysUnitFindLatin(m_flowLimitUnit),
                 e, m_flowRangeMaximum * m_maxFlowFactor);
             double rangeInc = Math.Pow(10, -Convert.ToDouble(flowDigits));
             double nMin = Math.Round(flowMin, flowDigits, MidpointRounding.AwayFromZero);
@@ -482,8 +486,11 @@ namespace ConfigHelpers
             nfi.NumberDecimalDigits = flowDigits;
             // This writes the unscaled range maximum. The double factor is not stored here, and
             // loading rebuilds it from Flow/Maximum.
-            m_LimitsNode.SelectSingleNode("Flow/RangeMinimum").InnerText = m_flowRangeMinimum.ToString(CultureInfo.InvariantCulture);
-            m_LimitsNode.SelectSingleNode("Flow/RangeMaximum").InnerText = m_flowRangeMaximum.ToString(CultureInfo.InvariantCulture);
+            if (m_flowLimitUnit == m_flowRangeUnit)
+            {
+                m_LimitsNode.SelectSingleNode("Flow/RangeMinimum").InnerText = m_flowRangeMinimum.ToString(CultureInfo.InvariantCulture);
+                m_LimitsNode.SelectSingleNode("Flow/RangeMaximum").InnerText = m_flowRangeMaximum.ToString(CultureInfo.InvariantCulture);
+            }
 
             lblFlowRange.Text = string.Format(Resources.FlowRange, nMin.ToString("N", nfi), nMax.ToString("N", nfi), uc.PhysUnitName(e));
 
@@ -513,6 +520,7 @@ namespace ConfigHelpers
                 uc.PhysUnitFindLatin(cboFlowUnit.Text), m_flowRangeMinimum);
             m_flowRangeMaximum = uc.PhysUnitConvert(uc.PhysUnitFindLatin(fromUnit),
                 uc.PhysUnitFindLatin(cboFlowUnit.Text), m_flowRangeMaximum);
+            m_flowLimitUnit = cboFlowUnit.Text;
 
             // The displayed upper bound includes the double-flow factor, as in LoadSettings.
             lblFlowRange.Text = string.Format(Resources.FlowRange, m_flowRangeMinimum.ToString("N", info),(m_maxFlowFactor*m_flowRangeMaximum).ToString("N", info), cboFlowUnit.Text);
