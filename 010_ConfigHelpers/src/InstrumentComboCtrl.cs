@@ -128,9 +128,11 @@ namespace ConfigHelpers
         private void coBo_Instruments_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
             InstrumentInfo selectedInstrumentInfo = coBo_Instruments.SelectedItem as InstrumentInfo;
+            if (selectedInstrumentInfo == null)
+                return;
             if (InstrumentMapChanged != null)
             {
-                // Throws when no item is selected and a handler is attached.
+                // Reached only when an item is selected.
                 SelectedInstrumentMapValidatingArgs args = new SelectedInstrumentMapValidatingArgs(selectedInstrumentInfo.ID);
                 InstrumentMapChanged(this, args);
                 e.Cancel = !args.Validated;
