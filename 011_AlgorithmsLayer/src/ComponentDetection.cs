@@ -540,6 +540,8 @@ namespace AlgorithmsLayer
 
         if (line.StartsWith(">"))
         {
+          referenceNumber++;
+
           database.Contents += line + "\r\n";
 
           database.Descriptions.Add(line.TrimStart('>'));
@@ -577,7 +579,6 @@ namespace AlgorithmsLayer
 
           if (startPos > 0)
           {
-            referenceNumber++;
 
             // Everything after the first "=" following \ModRes is parsed, for example
             // "=(12,45|MOD:00046|Phosphorylation)(7|Oxidation)". Splitting on "(" leaves an empty
@@ -1597,7 +1598,7 @@ namespace AlgorithmsLayer
           // Peak Width,0.0068 Min
 
           if (split1.Length == 2)
-            DeamidationPeptideData.PeakWidth = Convert.ToDouble(split1[1]);
+            DeamidationPeptideData.PeakWidth = Convert.ToDouble(split1[1].Trim().Split(' ')[0]);
         }
 
         if (line.StartsWith("Width-Abundance Factor"))
@@ -1846,7 +1847,7 @@ namespace AlgorithmsLayer
           // Peak Width (abundance=0),0.0256 min.
 
           if (split1.Length == 2)
-            DeamidationPeptideData.PeakWidth = Convert.ToDouble(split1[1]);
+            DeamidationPeptideData.PeakWidth = Convert.ToDouble(split1[1].Trim().Split(' ')[0]);
         }
 
         if (line.StartsWith("Peak Tailing"))
@@ -1882,7 +1883,7 @@ namespace AlgorithmsLayer
 
             if (str.Contains(" Da"))
             {
-              str2 = split1[1].Replace(" Da", "");
+              str2 = split1[1].Replace(" Da", "").TrimEnd('.');
             }
             DeamidationPeptideData.MassShift = Convert.ToDouble(str2);
           }
@@ -1939,9 +1940,9 @@ namespace AlgorithmsLayer
 
             string[] split = line.Split(',');
 
-            // A row is stored only when it splits into exactly eight fields. The first six are
+            // A row is stored only when it splits into at least eight fields. The first six are
             // kept as time, area and four modification values.
-            if (split.Length == 8)
+            if (split.Length >= 8)
             {
               var data = new DeamidationData();
 

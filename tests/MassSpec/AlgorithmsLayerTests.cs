@@ -122,6 +122,19 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void NumbersPeffEntriesWithoutModificationsToo()
+        {
+            using (var run = new SampleRun())
+            using (var detection = new ComponentDetection())
+            {
+                Database peff = detection.ReadPeffDatabase(Write(run.Folder, "db.peff", "# PEFF", ">sp:P1 first", "MKWV",
+                    @">sp:P2 \Pname=(Serum albumin) \ModRes=(3|MOD:00046|Phosphorylation)", "MKSVSY"));
+                Assert.Equal(2, peff.NumberEntries);
+                Assert.Equal(2, peff.Modifications.Single().ProteinNumber);
+            }
+        }
+
+        [Fact]
         public void ReadsCometIdentificationsAboveTheThreshold()
         {
             using (var run = new SampleRun())
