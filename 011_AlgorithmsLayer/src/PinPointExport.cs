@@ -65,7 +65,7 @@ namespace AlgorithmsLayer
             // composition. CalculateIsotopeMasses adds the entry's Mass, divided by the charge
             // magnitude, to each peak instead. Unsigned formulas such as "C2H2O" are merged into
             // the adduct formula when the charge is positive.
-            _listAlternateModifications.Add(new ModificationInfo("Amidation",           "Amide",               "+NH-O",                   0.984016));
+            _listAlternateModifications.Add(new ModificationInfo("Amidation",           "Amide",               "+NH-O",                  -0.984016));
             _listAlternateModifications.Add(new ModificationInfo("Carbamylation",       "Carbamylation",       "CHNO",                   43.005814));
             _listAlternateModifications.Add(new ModificationInfo("Carboxymethylation",  "Carboxymethylation",  "C2H2O2",                 58.005479));
             _listAlternateModifications.Add(new ModificationInfo("Carboxyamidomethylation", "Carbamidomethylation", "C2H3NO",               57.021464));
@@ -1116,14 +1116,22 @@ namespace AlgorithmsLayer
         }
 
         /// <summary>
-        /// Returns the mass of the first table entry whose Name or AlternateName occurs anywhere in
-        /// the given text, or 0.0 when none does. The test is an ordinal substring match, not
-        /// equality, so the order of _listAlternateModifications decides the result. A shorter name
-        /// listed before a longer name that contains it is also returned for the longer text. A 0.0
+        /// Returns the mass of the entry whose Name or AlternateName equals the text exactly; failing
+        /// that, of the first table entry whose Name or AlternateName occurs anywhere in the given
+        /// text, or 0.0 when none does. The fallback is an ordinal substring match, so the order of
+        /// _listAlternateModifications decides its result. A shorter name listed before a longer
+        /// name that contains it is returned for longer text that has no exact match. A 0.0
         /// result looks the same as an entry given a mass of 0.0, such as Isomerization.
         /// </summary>
         private double FindMassForModification(string modification)
         {
+            foreach(ModificationInfo info in  _listAlternateModifications)
+            {
+                if (modification == info.Name || modification == info.AlternateName)
+                {
+                    return info.Mass;
+                }
+            }
             foreach(ModificationInfo info in  _listAlternateModifications)
             {
                 if (modification.Contains(info.Name) || modification.Contains(info.AlternateName))
@@ -1227,11 +1235,10 @@ namespace AlgorithmsLayer
                 }
                 else
                 {
-                    // The count is the first ASCII digit anywhere in the text, not necessarily the
-                    // one after "Ac". Only one digit is read, so counts above 9 cannot be
-                    // expressed. If the base name has a digit before the "Ac" part, that earlier
-                    // digit becomes the count and the token to remove changes with it.
-                    string z = new Regex(@"([0-9])").Match(modification).Value;
+                    // The count is the first ASCII digit directly after "Ac", so digits in the
+                    // base name are not read. Only one digit is read, so counts above 9 cannot be
+                    // expressed.
+                    string z = new Regex(@"Ac([0-9])").Match(modification).Groups[1].Value;
                     if (!string.IsNullOrEmpty(z))
                     {
                         n = Convert.ToInt32(z);
