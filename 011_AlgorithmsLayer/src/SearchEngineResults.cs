@@ -172,7 +172,7 @@ namespace AlgorithmsLayer
                 else
                 {
                     fields = s.Split(new char[] { '\t' });
-                    if (fields.Length > 0)
+                    if (fields.Length > Math.Max(Math.Max(evalindex, nidindex), Math.Max(pepindex, probindex)))
                     {
                         bool masterflag = false;
                         // Rows with an empty e-value are skipped, and so are rows whose e-value
@@ -262,9 +262,9 @@ namespace AlgorithmsLayer
 
                             foreach (SequenceEntry item2 in _listSequences)
                             {
-                                // Prefix match: an existing entry is reused when the hit's protein
-                                // name starts with the entry name.
-                                if (item2.Name.StartsWith(nameMatch))
+                                // Exact match: an existing entry is reused when the hit's protein
+                                // name equals the entry name.
+                                if (item2.Name == nameMatch)
                                 {
                                     entry = item2;
                                     break;
@@ -358,7 +358,12 @@ namespace AlgorithmsLayer
                                     nOffset = 1;
                                 }
                                 string peptidesearchstring = string.Format("{0}{1}{2}", pre, item.Peptide, post);
-                                int nMatch = item2.Sequence.IndexOf(peptidesearchstring) + nOffset;
+                                int nFound = item2.Sequence.IndexOf(peptidesearchstring);
+                                if (nFound < 0)
+                                {
+                                    break;
+                                }
+                                int nMatch = nFound + nOffset;
 
                                 // Label format: protein number, first residue and start, last
                                 // residue and end, then the mass to five decimals followed by "m".
@@ -426,10 +431,10 @@ namespace AlgorithmsLayer
                                 {
                                     foreach (SequenceEntry entry in _listSequences)
                                     {
-                                        // A header fills every still-empty entry whose name is a
-                                        // prefix of it, so entry "P1" also matches a header that
+                                        // A header fills every still-empty entry whose name is its
+                                        // first word, so entry "P1" does not match a header that
                                         // begins "P12".
-                                        if (seqName.StartsWith(entry.Name) && entry.Sequence.Length == 0)
+                                        if (HeaderNamesEntry(seqName, entry.Name) && entry.Sequence.Length == 0)
                                         {
                                             entry.Sequence = sequence;
                                             nUpdates++;
@@ -455,12 +460,12 @@ namespace AlgorithmsLayer
                     }
                 }
                 // The last record has no following header to flush it. It goes to the first
-                // prefix-matching entry, whether or not that entry already has a sequence.
+                // entry whose name is its first word, whether or not that entry already has a sequence.
                 if (sequence != null && seqName != null)
                 {
                     foreach (SequenceEntry entry in _listSequences)
                     {
-                        if (seqName.StartsWith(entry.Name))
+                        if (HeaderNamesEntry(seqName, entry.Name))
                         {
                             entry.Sequence = sequence;
                             break;
@@ -469,6 +474,11 @@ namespace AlgorithmsLayer
                 }
                 sr.Close();
             }
+        }
+
+        private static bool HeaderNamesEntry(string header, string name)
+        {
+            return header.StartsWith(name) && (header.Length == name.Length || char.IsWhiteSpace(header[name.Length]));
         }
 
         /// <summary>

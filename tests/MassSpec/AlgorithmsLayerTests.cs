@@ -161,6 +161,24 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void LabelsCometHitsOfProteinsWhoseNamesStartAlike()
+        {
+            using (var run = new SampleRun())
+            {
+                string fasta = Write(run.Folder, "proteins.fasta", ">P1 first", "MKPEPTIDER", ">P12 second", "MKLLDLVDGTLRS");
+                string header = "NativeSpectrumId\tcalc_neutral_mass\te-value\tplain_peptide\tmodifications\tprev_aa\tnext_aa\tprotein\tprotein_count";
+                var comet = new SearchEngineResults
+                {
+                    Filename = Write(run.Folder, "comet.txt", "CometVersion 2024.01\tsearch\t2024\t" + fasta, header,
+                        "12\t799.35996\t0.0001\tPEPTIDE\t-\tK\tR\tP1\t1",
+                        "13\t1085.6\t0.0001\tLLDLVDGTLR\t-\tK\tS\tP12\t1")
+                };
+                Assert.True(comet.ReadCometResults(0, 0.01));
+                Assert.Equal(new[] { "1:P3-E9", "2:L3-R12" }, comet.ListIdentifications.OrderBy(hit => hit.IdNumber).Select(hit => hit.PeptideId.Split(' ')[0]));
+            }
+        }
+
+        [Fact]
         public void ExportsTargetsWithIsotopeMassesOfParsedPeptides()
         {
             using (var export = new PinPointExport())
