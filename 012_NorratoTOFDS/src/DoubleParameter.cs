@@ -35,7 +35,7 @@ namespace Norrato.TOFDS
                     }
                     else if (value == Double.MaxValue)
                     {
-                        m_Control.Value = m_Control.Minimum;
+                        m_Control.Value = m_Control.Maximum;
                     }
                     else if ((Decimal)value < m_Control.Minimum)
                     {
