@@ -147,8 +147,9 @@ namespace Norrato.TOFDS
                 for (int i = 0; i < m_Control.Items.Count; i++)
                 {
                     // The setter calls ToString on the stored value and on the new value, so a
-                    // null new value or a blank entry with a null Value throws here.
-                    if (((EnumValue)m_Control.Items[i]).Value.ToString() == value.ToString())
+                    // null new value throws here; blank entries with a null Value are skipped.
+                    Enum stored = ((EnumValue)m_Control.Items[i]).Value;
+                    if (stored != null && stored.ToString() == value.ToString())
                     {
                         m_Control.SelectedIndex = i;
                         UpdateValue();
