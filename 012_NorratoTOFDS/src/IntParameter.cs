@@ -83,11 +83,11 @@ namespace Norrato.TOFDS
             m_Control.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             m_Control.DecimalPlaces = 0;
             DisplayName = _displayName;
-            // The value is set before the limits, so the control may adjust it against its
-            // existing limits, and the new limits can adjust it again.
-            m_Control.Value = _initialValue;
+            // The limits are set before the value, and the value is pulled to the nearest
+            // limit if it lies outside them.
             m_Control.Minimum = _minimumValue;
             m_Control.Maximum = _maximumValue;
+            m_Control.Value = Math.Max(m_Control.Minimum, Math.Min(m_Control.Maximum, (decimal)_initialValue));
         }
 
         public override Double ToDouble()
