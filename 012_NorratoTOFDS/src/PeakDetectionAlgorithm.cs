@@ -408,6 +408,7 @@ namespace Norrato.TOFDS
         protected void ParseLSCFile(string strFilePath, ref List<Scanset> elutionScansets)
         {
             elutionScansets = new List<Scanset>();
+            BinaryReader br = null;
             try {
                 FileStream fileStream = Preferences.WaitFileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, 256);
                 Int32 iFileStreamLength = (Int32)fileStream.Length;
@@ -415,7 +416,7 @@ namespace Norrato.TOFDS
 
                 // The stream is reopened with a buffer as large as the whole file, so later seeks
                 // stay within one buffer.
-                BinaryReader br = new BinaryReader(Preferences.WaitFileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, iFileStreamLength));
+                br = new BinaryReader(Preferences.WaitFileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, iFileStreamLength));
 
                 ulong llDI01Position;
                 // The file must begin with one of the FT blocks, or nothing is read. The directory
@@ -478,6 +479,11 @@ namespace Norrato.TOFDS
                 }
             }
             catch (Exception) {
+            }
+            finally {
+                if (br != null) {
+                    br.Close();
+                }
             }
         }
 
@@ -1174,7 +1180,9 @@ namespace Norrato.TOFDS
             // returned peak scansets are new objects, and CreateMergedChartData copies the profile
             // arrays it needs with ToArray before this point.
             foreach (Scanset ss in allSubpeakScansets) {
-                ss.Dispose();
+                if (ss != null) {
+                    ss.Dispose();
+                }
             }
 
             return peaks;
