@@ -296,7 +296,7 @@ namespace Norrato.TOFDS
                 }
                 else
                 {
-                    if (UseLog)
+                    if (UseLog && leftValue > 0)
                     {
                         calculatedValue = leftRI + ((rightRI - leftRI) * ((Math.Log10(_retentionTime) - Math.Log10(leftValue)) / (Math.Log10(rightValue) - Math.Log10(leftValue))));
                     }
@@ -347,7 +347,7 @@ namespace Norrato.TOFDS
                         rightValue = _rI;
                         if (UseLog)
                         {
-                            rightValueRT = leftValueRT + ((leftValueRT - leftLessRT) * ((Math.Pow(_rI, 10) - Math.Pow(leftValue, 10)) / (Math.Pow(leftValue, 10) - Math.Pow(leftLessValue, 10))));
+                            rightValueRT = Math.Pow(10, Math.Log10(leftValueRT) + ((Math.Log10(leftValueRT) - Math.Log10(leftLessRT)) * ((_rI - leftValue) / (leftValue - leftLessValue))));
                         }
                         else
                         {
@@ -399,9 +399,9 @@ namespace Norrato.TOFDS
                 }
                 else
                 {
-                    if (UseLog)
+                    if (UseLog && leftValueRT > 0)
                     {
-                        calculatedValue = leftValueRT + ((rightValueRT - leftValueRT) * ((Math.Pow(_rI, 10) - Math.Pow(leftValue, 10)) / (Math.Pow(rightValue, 10) - Math.Pow(leftValue, 10))));
+                        calculatedValue = Math.Pow(10, Math.Log10(leftValueRT) + ((Math.Log10(rightValueRT) - Math.Log10(leftValueRT)) * ((_rI - leftValue) / (rightValue - leftValue))));
                     }
                     else
                     {
@@ -605,7 +605,7 @@ namespace Norrato.TOFDS
                 {
                     returnData.Add(new ListItemHolder(p.Key.ToString(), p.Name));
                 }
-                if (p.Key.ToString() == sSelectPatternKey)
+                if (p.ColType == colType && p.Key.ToString() == sSelectPatternKey)
                 {
                     iMatch = returnData.Count - 1;
                 }
@@ -671,6 +671,15 @@ namespace Norrato.TOFDS
                         }
                         catch
                         {
+                            // A source that cannot be read would fail under every backup name.
+                            try
+                            {
+                                using (File.OpenRead(sFinalPath)) { }
+                            }
+                            catch
+                            {
+                                break;
+                            }
                             sTmpPath += "1";
                         }
                     } while (!copySuccedded);

@@ -66,6 +66,19 @@ namespace TimeOfFlight.Tests
         }
 
         [Fact]
+        public void A_log_retention_index_pattern_converts_times_to_indices_and_back()
+        {
+            var pattern = new RetentionIndexManager.RIPattern { UseLog = true };
+            pattern.UpdatePattern(2, 800);
+            pattern.UpdatePattern(4, 900);
+            pattern.UpdatePattern(8, 1000);
+
+            Assert.Equal(400.0, pattern.CalculateRI(1), 6);
+            Assert.Equal(3.0, pattern.CalculateRTFromRI(pattern.CalculateRI(3)), 6);
+            Assert.Equal(16.0, pattern.CalculateRTFromRI(pattern.CalculateRI(16)), 6);
+        }
+
+        [Fact]
         public void Peaks_and_valleys_of_a_chromatogram_alternate()
         {
             var x = new double[41];
