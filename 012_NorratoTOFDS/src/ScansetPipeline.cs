@@ -524,6 +524,7 @@ namespace Norrato.TOFDS
                                         }
                                         catch (Exception)
                                         {
+                                            sink.iLastIndex--;
                                             if (m_bIsComplete)
                                             {
                                                 sink.NoMoreScansets(m_sdSource, iScanset);

@@ -158,6 +158,38 @@ namespace TimeOfFlight.Tests
             public Chromatogram(string sFileName) : base(sFileName) { }
         }
 
+        private class SlowSource : SpectralData
+        {
+            public bool bFailedOnce;
+
+            public override Scanset GetScanSet(int iScanset, string sMass, System.Threading.ManualResetEvent mreCancelGet, ref int iType)
+            {
+                // the source is not ready for scanset 1 at the first fetch
+                if (iScanset == 1 && !bFailedOnce)
+                {
+                    bFailedOnce = true;
+                    throw new Exception("not yet acquired");
+                }
+                return new Scanset(1, 1);
+            }
+        }
+
+        [Fact]
+        public void A_pipeline_sink_gets_a_scanset_that_the_source_had_not_ready_at_first()
+        {
+            var delivered = new List<int>();
+            var ended = new System.Threading.ManualResetEvent(false);
+            var pipeline = new ScansetPipeline(new SlowSource(), false, false);
+            pipeline.m_iMaxScanset = 2;
+            pipeline.AddSink("sink", () => "TIC", (sd, ss, n) => delivered.Add(n), (sd, n) => ended.Set(), true);
+            for (int i = 0; i < 100 && delivered.Count < 3; i++)
+                System.Threading.Thread.Sleep(50);
+            pipeline.Complete();
+            Assert.True(ended.WaitOne(5000));
+            pipeline.Close();
+            Assert.Equal(new[] { 0, 1, 2 }, delivered);
+        }
+
         [Fact]
         public void The_remote_chart_server_answers_its_proxy_on_loopback()
         {
