@@ -2079,7 +2079,7 @@ namespace Norrato.TOFDS {
 				m_pScansets = Marshal.AllocHGlobal(4);
 				m_bNoLog = ((sdp & SpectralDataProperties.NOLOG) != SpectralDataProperties.NONE);
 				m_bPassthrough = ((sdp & SpectralDataProperties.PASSTHROUGH) != SpectralDataProperties.NONE);
-				m_bUseFileCache = ((sdp & SpectralDataProperties.NOFILECACHE) != SpectralDataProperties.NONE);
+				m_bUseFileCache = ((sdp & SpectralDataProperties.NOFILECACHE) == SpectralDataProperties.NONE);
 				m_bMethodDesignMode = ((sdp & SpectralDataProperties.METHODDESIGNER) != SpectralDataProperties.NONE);
 				m_pipeline = new ScansetPipeline(this, GetParentAll, PauseWhenCongested);
 				if (m_bUseFileCache) {
@@ -3175,6 +3175,7 @@ namespace Norrato.TOFDS {
 						DataProcessorDefinition pdd = Preferences.GetStaticElement(sd.GetType().FullName);
 						if (pdd.supportsQualQuantInterface && !lstForBegin.Contains(sd.GetType().FullName)) {
 							//Copy the combined settings into the actual list, assume this to be the "LIBRARY" source.
+							vd = null;
 							if (this.InstanceMethod != null) {
 								vd = InstanceMethod.SharedProcessingData(m_objInstance, MultiIndex, sd.GetType());
 							}
@@ -3483,7 +3484,6 @@ namespace Norrato.TOFDS {
 							}
 							iCounter++;
 						}
-						iCounter++;
 					}
 					if (sTarget == null) {
 						for (int i = 0; i < m_lstDataListeners.Count; i++) {
@@ -4222,7 +4222,7 @@ namespace Norrato.TOFDS {
 								for (int i = 0; i < arrParams.Length; i++) {
 									if (arrParams[i] != null) {
 										if ((dispCall = GetType().GetMethod(sData + "Dispose", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)) != null) {
-											dispCall.Invoke(this, arrParams);
+											dispCall.Invoke(this, arrParams.Take(dispCall.GetParameters().Length).ToArray());
 										} else if ((dispCall = arrParams[i].GetType().GetMethod("Dispose", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { }, null)) != null) {
 											dispCall.Invoke(arrParams[i], null);
 										}
