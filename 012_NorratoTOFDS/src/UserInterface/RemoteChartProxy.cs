@@ -105,6 +105,7 @@ namespace Norrato.TOFDS.UserInterface
             }
           } catch (Exception e) {
             Tracer.Exception(e);
+            rcp = null;
           }
             return rcp;
         }
@@ -2155,7 +2156,8 @@ namespace Norrato.TOFDS.UserInterface
                         // The child created for an addition carries the key and forwards its
                         // ScansetAdded to this proxy's subscribers.
                         rcpChild = RemoteChartProxy.GetChartProxy(sClass, sIPAddr, iPort, responseKey);
-                        rcpChild.ScansetAdded += ScansetAdded;
+                        if (rcpChild != null)
+                            rcpChild.ScansetAdded += ScansetAdded;
                     }
                     else
                     {
