@@ -264,9 +264,10 @@ namespace Telbezo.Palplus.PalPlusApi
             if (!reader.IsEmptyElement)
             {
                 reader.MoveToElement();
-                // ReadToDescendant leaves the reader on RuntimeError if found; when it is absent
-                // the reader has already moved past this element.
-                if (reader.ReadToDescendant("RuntimeError"))
+                // Moves onto the first child; RuntimeError, when present, comes before Parameters.
+                reader.Read();
+                reader.MoveToContent();
+                if (reader.IsStartElement("RuntimeError"))
                 {
                     string message = null;
                     string key = null;
@@ -310,7 +311,8 @@ namespace Telbezo.Palplus.PalPlusApi
                     this.runtimeError = new PalActivityRuntimeError(message, reason, null, key, args.ToArray());
                 }
 
-                if (reader.ReadToDescendant("Parameters"))
+                reader.MoveToContent();
+                if (reader.IsStartElement("Parameters"))
                 {
                     if (!reader.IsEmptyElement)
                     {
@@ -328,6 +330,7 @@ namespace Telbezo.Palplus.PalPlusApi
                     }
                     reader.Read();
                 }
+                reader.MoveToContent();
             }
             reader.Read();
         }

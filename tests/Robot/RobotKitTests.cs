@@ -204,6 +204,20 @@ namespace Robot.Tests
       }
     }
 
+    // J3: an activity result read back through the kit's serializer keeps its output values.
+    [Fact]
+    public void ActivityResultKeepsItsOutputThroughTheSerializer()
+    {
+      var result = new ActivityResultData(Simulated().GetService<IMachineDataService>().GetActivityDescription("ReadBarcode"), null);
+      result.SetValue("ReturnValue", "TRAY-0001");
+      using (var stream = new MemoryStream())
+      {
+        new PalPlusDataContractSerializer().WriteObject(stream, result);
+        stream.Position = 0;
+        Assert.Equal("TRAY-0001", ((IActivityResultData)new PalPlusDataContractSerializer().ReadObject(stream)).Parameters.Single().Value);
+      }
+    }
+
     // J8: the simulated remote service connects through its offline context and reports the state.
     [Fact]
     public void SimulatedRemoteServiceConnects()
