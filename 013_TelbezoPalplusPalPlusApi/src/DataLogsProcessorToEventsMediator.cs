@@ -177,14 +177,17 @@ namespace Telbezo.Palplus.PalPlusApi
 
                 //try find in cache
                 IMachineObjectData mobjToUpdate;
-                // The cache is used without a lock, although tasks run in parallel.
-                if (!_updateableObject.TryGetValue(packet.ObjectId, out mobjToUpdate))
+                // The cache is guarded by a lock, as tasks run in parallel.
+                lock (_updateableObject)
                 {
-                    // get all objects which are listen for updates in data service to get valid
-                    mobjToUpdate = _dataService.GetMachineObject(packet.ObjectId, ParameterFragment.ClientData);
-                    // A null result is stored too, so an unknown id is not looked up again and
-                    // keeps being logged as unknown.
-                    _updateableObject[packet.ObjectId] = mobjToUpdate;
+                    if (!_updateableObject.TryGetValue(packet.ObjectId, out mobjToUpdate))
+                    {
+                        // get all objects which are listen for updates in data service to get valid
+                        mobjToUpdate = _dataService.GetMachineObject(packet.ObjectId, ParameterFragment.ClientData);
+                        // A null result is stored too, so an unknown id is not looked up again and
+                        // keeps being logged as unknown.
+                        _updateableObject[packet.ObjectId] = mobjToUpdate;
+                    }
                 }
 
                 if (mobjToUpdate == null)
