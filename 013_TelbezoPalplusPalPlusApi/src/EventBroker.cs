@@ -164,7 +164,7 @@ namespace Telbezo.Palplus.PalPlusApi
             lock (this.messages)
             {
 				// Capacity is the gap to the newest id, e.g. last 5 and current 12 gives 7.
-				List<EventMessage> list = new List<EventMessage>((int)(currentIndex - lastReceivedMsgId));
+				List<EventMessage> list = new List<EventMessage>((int)Math.Max(0, currentIndex - lastReceivedMsgId));
 				for (long i = lastReceivedMsgId + 1; i <= currentIndex; i++)
                 {
 					EventMessage message = this.messages[i % this.messages.Length];
