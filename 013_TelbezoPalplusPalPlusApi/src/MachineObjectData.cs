@@ -667,7 +667,7 @@ namespace Telbezo.Palplus.PalPlusApi
 
             // The input is copied at most once so that counting it and adding it do not enumerate
             // a lazy sequence twice.
-            var teachpointsCopy = teachpoints as IList<Vector> ?? teachpoints.ToList();
+            var teachpointsCopy = teachpoints.ToList();
             int count = teachpointsCopy.Count();
             
             // Only 0, 1 or 3 points are accepted. Any other count is ignored without an error and

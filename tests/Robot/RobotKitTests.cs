@@ -218,6 +218,16 @@ namespace Robot.Tests
       }
     }
 
+    // J2: teach points handed back to the object they came from are kept.
+    [Fact]
+    public void TeachPointsSetAgainAreKept()
+    {
+      var tray = Object(Simulated(), "Tray 1");
+      tray.SetTeachPoints(RobotResources.RightHead, new[] { new Telbezo.Palplus.Base.Mathematics.Vector(10, 20, 30) });
+      tray.SetTeachPoints(RobotResources.RightHead, tray.GetTeachPoints(RobotResources.RightHead));
+      Assert.Single(tray.GetTeachPoints(RobotResources.RightHead));
+    }
+
     // J8: the simulated remote service connects through its offline context and reports the state.
     [Fact]
     public void SimulatedRemoteServiceConnects()
