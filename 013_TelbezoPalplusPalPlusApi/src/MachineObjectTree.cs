@@ -120,7 +120,7 @@ namespace Telbezo.Palplus.PalPlusApi
           child.ReadXml(reader);
           children.Add(child);
         }
-        if (reader.NodeType != XmlNodeType.EndElement && reader.Name != "MachineObjectTree")
+        if (reader.NodeType != XmlNodeType.EndElement || reader.Name != "MachineObjectTree")
         {
           throw new XmlException("Excepted MachineObjectTree end element.");
         }
