@@ -242,9 +242,9 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
         {
             if (reader == null) throw new ArgumentNullException("reader");
 
-            // An empty element at this point is treated as "nothing cached" and returns without
-            // error.
-            if (reader.IsEmptyElement)
+            // An empty element other than ActivityDescriptions at this point is treated as
+            // "nothing cached" and returns without error.
+            if (reader.IsEmptyElement && reader.Name != "ActivityDescriptions")
             {
                 reader.Read();
                 return;
@@ -254,11 +254,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
                 throw new XmlException("missing element ActivityDescriptions");
             }
 
-            if (reader.IsEmptyElement)
-            {
-                reader.Read();
-            }
-            else
+            // ReadToFollowing below moves on from an empty element by itself.
+            if (!reader.IsEmptyElement)
             {
                 reader.Read();
                 // Because this uses &&, the block is skipped only when the node is an end element
@@ -288,11 +285,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
                 throw new XmlException("missing element MachineObjectDescriptions");
             }
 
-            if (reader.IsEmptyElement)
-            {
-                reader.Read();
-            }
-            else
+            // ReadToFollowing below moves on from an empty element by itself.
+            if (!reader.IsEmptyElement)
             {
                 reader.Read();
                 if (reader.NodeType != XmlNodeType.EndElement && reader.Name != "MachineObjectDescriptions")
