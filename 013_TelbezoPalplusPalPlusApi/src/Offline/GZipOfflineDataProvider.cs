@@ -72,7 +72,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 		{
 			// Only the last writer is kept, so Flush finalizes only the most recently returned
 			// compressor.
-			innerZipWrite = new GZipStream(inner, CompressionMode.Compress);
+			innerZipWrite = new GZipStream(inner, CompressionMode.Compress, true);
 			return innerZipWrite;
 		}
 
