@@ -102,14 +102,17 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 		{
 			this._descriptionDataCache.Clear();
 			this._activityVersion.Clear();
-			// The dictionary is modified here under the read lock.
-			using (_machineDataObjectsLock.ReadLock())
+			// The dictionary is modified here under the write lock.
+			using (_machineDataObjectsLock.WriteLock())
 			{
 				this.machineObjectDataObjects.Clear();
 			}
 			this._machineVersion.Clear();
-			// The parent map is cleared without taking the lock.
-			this.children.Clear();
+			// The parent map is cleared under its own lock.
+			lock (this.children)
+			{
+				this.children.Clear();
+			}
 		}
 
 		/// <summary>
@@ -236,8 +239,9 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 					// and stored under their own id.
 					machineObjectDataObjects[childObjectData.ObjectId] = childObjectData;
 				}
+				lock (this.children)
 				{
-					// The parent map is written outside the lock.
+					// The parent map is written under its own lock.
 					this.children[childObjectData.ObjectId] = parent.ObjectId;
 				}
 			}
@@ -285,7 +289,10 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 							{
 								parent.AddChild(modObjRef);
 							}
-							this.children[newObject.ObjectId] = args.Parent.ObjectId;
+							lock (this.children)
+							{
+								this.children[newObject.ObjectId] = args.Parent.ObjectId;
+							}
 						}
 						// The whole subtree of a created object is loaded, because the event
 						// carries only references to its children.
@@ -385,7 +392,10 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 				// map is not written to XML.
 				foreach (MachineObjectReference childReference in objData.Children)
 				{
-					this.children[childReference.ObjectId] = objData.ObjectId;
+					lock (this.children)
+					{
+						this.children[childReference.ObjectId] = objData.ObjectId;
+					}
 				}
 			}
 		}
@@ -404,7 +414,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 				// finishes or the enumerator is disposed.
 				foreach (MachineObjectData machineObject in this.machineObjectDataObjects.Values.ToList())
 				{
-					if (!recurse && this.children.ContainsKey(machineObject.ObjectId))
+					if (!recurse && HasParentEntry(machineObject.ObjectId))
 					{
 						continue;
 					}
@@ -435,8 +445,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 		{
 			using (_machineDataObjectsLock.ReadLock())
 			{
-				// The query is lazy: it runs after the lock has been released.
-				return this.machineObjectDataObjects.Values.Where(machineObjectData => machineObjectData.Name == name);
+				// The query runs while the lock is held.
+				return this.machineObjectDataObjects.Values.Where(machineObjectData => machineObjectData.Name == name).ToList();
 			}
 		}
 
@@ -539,7 +549,10 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 				if (parent != null && machineObjectDataObjects.TryGetValue(parent.ObjectId, out parentData))
 				{	
 					// Dictionary.Add throws if the object already has a parent entry.
-					children.Add(newMachineObject.ObjectId, parent.ObjectId);		
+					lock (this.children)
+					{
+						children.Add(newMachineObject.ObjectId, parent.ObjectId);
+					}
 					((MachineObjectData)parentData).AddChild(newMachineObject.GetReference());
 				}
 			}
@@ -573,9 +586,14 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 			}
 
 			Guid parentId;
-			if (this.children.TryGetValue(objectId, out parentId))
+			bool hadParent;
+			lock (this.children)
 			{
+				hadParent = this.children.TryGetValue(objectId, out parentId);
 				this.children.Remove(objectId);
+			}
+			if (hadParent)
+			{
 				using (_machineDataObjectsLock.ReadLock())
 				{
 					IMachineObjectData parent;
@@ -617,7 +635,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 			MachineObjectReference newObjReference = newObject.GetReference();
 
 			Guid oldParentId;
-			if (children.TryGetValue(oldObject.ObjectId, out oldParentId))
+			if (TryGetParentId(oldObject.ObjectId, out oldParentId))
 			{
 				MachineObjectData oldParent = (MachineObjectData)GetMachineObject(oldParentId);
 				if (oldParent != null)
@@ -803,7 +821,23 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 		{
 			// Any object without a parent entry counts as a root, including objects that are not
 			// cached.
-			return !this.children.ContainsKey(machineObject.ObjectId);
+			return !HasParentEntry(machineObject.ObjectId);
+		}
+
+		private bool HasParentEntry(Guid objectId)
+		{
+			lock (this.children)
+			{
+				return this.children.ContainsKey(objectId);
+			}
+		}
+
+		private bool TryGetParentId(Guid objectId, out Guid parentId)
+		{
+			lock (this.children)
+			{
+				return this.children.TryGetValue(objectId, out parentId);
+			}
 		}
 
 		/// <summary>
@@ -823,7 +857,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 			}
 
 			Guid parentId;
-			if (children.TryGetValue(reference.ObjectId, out parentId))
+			if (TryGetParentId(reference.ObjectId, out parentId))
 			{
 				return GetMachineObject(parentId);
 			}
@@ -843,7 +877,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 			}
 
 			Guid parentId;
-			if (children.TryGetValue(machineObjectToFind.ObjectId, out parentId))
+			if (TryGetParentId(machineObjectToFind.ObjectId, out parentId))
 			{
 				return GetMachineObject(parentId);
 			}
