@@ -954,7 +954,11 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
             else if (!descriptionReference.IsDescriptionReference)
             {                
                 // to support also ObjectId reference, for example {%FFFFFFFF-0000-0000-0000-0000FFFFFFFF%}
-                yield return GetMachineObject(descriptionReference);
+                var referencedObject = GetMachineObject(descriptionReference);
+                if (referencedObject != null)
+                {
+                    yield return referencedObject;
+                }
                 yield break;
             }
 
@@ -1304,7 +1308,10 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
             this.systemInformation = new SystemInformation();
             while (reader.NodeType != System.Xml.XmlNodeType.Element || reader.Name != "SystemInformation")
             {
-                reader.Read();
+                if (!reader.Read())
+                {
+                    throw new System.Xml.XmlException("SystemInformation element not found.");
+                }
             }
             ((IXmlSerializable)this.systemInformation).ReadXml(reader);
 
