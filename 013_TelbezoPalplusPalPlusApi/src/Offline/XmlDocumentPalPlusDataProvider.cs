@@ -68,9 +68,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 				{
 					configuration.Save(writer);
 				}
-				// GetBuffer returns the whole internal buffer, which can be longer than the
-				// written data and end in trailing zero bytes.
-				inputStream = new MemoryStream(inputStream.GetBuffer());
+				// ToArray copies only the written data, without the unused part of the buffer.
+				inputStream = new MemoryStream(inputStream.ToArray());
 			}
 
 			return inputStream;
@@ -82,10 +81,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 		/// <returns>Stream.</returns>
 		public Stream GetStreamForWriting()
 		{
-			if (configurationStream == null)
-			{
-				configurationStream = new MemoryStream();
-			}
+			// Each write starts a fresh stream, so a new document replaces the previous one.
+			configurationStream = new MemoryStream();
 
 			// Marks that the document must be rebuilt from the stream on the next read.
 			dirty = true;
@@ -131,7 +128,7 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 			{
 				// The written stream is positioned at its end, so a new stream over its buffer is
 				// needed to read from the start.
-				configurationStream = new MemoryStream(configurationStream.GetBuffer());
+				configurationStream = new MemoryStream(configurationStream.ToArray());
 
 				configuration = new XmlDocument();
 				// Clearing the resolver stops the load from fetching external DTDs or entities.
