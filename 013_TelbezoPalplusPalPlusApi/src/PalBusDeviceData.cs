@@ -55,12 +55,11 @@ namespace Telbezo.Palplus.PalPlusApi
             HardwareType = reader.ReadContentAsString();
             
             reader.MoveToRequiredAttribute("hardwareRevision");
-            // Read as int and cast, so values above int.MaxValue cannot be read back, although
-            // WriteXml writes them as long.
-            HardwareRevision = (UInt32)reader.ReadContentAsInt();    
+            // Read as long and cast, matching WriteXml, which writes them as long.
+            HardwareRevision = (UInt32)reader.ReadContentAsLong();    
 
             reader.MoveToRequiredAttribute("firmwareVersion");
-            FirmwareVersion = (UInt32)reader.ReadContentAsInt();
+            FirmwareVersion = (UInt32)reader.ReadContentAsLong();
 
             // The machine object is optional and left unchanged when the attribute is absent.
             if (reader.MoveToAttribute("machineObject"))
