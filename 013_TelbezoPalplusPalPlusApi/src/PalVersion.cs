@@ -117,7 +117,7 @@ namespace Telbezo.Palplus.PalPlusApi
                 // Anything that is not a PalVersion sorts before this one.
                 return -1;
             }
-            int compareValue = Version.CompareTo(other.Version);
+            int compareValue = Normalize(Version).CompareTo(Normalize(other.Version));
             if (compareValue != 0)
             {
                 return compareValue;
@@ -128,6 +128,15 @@ namespace Telbezo.Palplus.PalPlusApi
                 return compareValue;
             }
             return 0;
+        }
+
+        private static Version Normalize(Version v)
+        {
+            if (v == null)
+            {
+                return null;
+            }
+            return new Version(v.Major, v.Minor, Math.Max(v.Build, 0), Math.Max(v.Revision, 0));
         }
 
 
