@@ -205,9 +205,8 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                     {
                         foreach (var e in events)
                         {
-                            // This runs before the null check below, so a null entry throws here
-                            // when trace logging is on.
-                            if (logger.IsTraceEnabled)
+                            // Null entries are skipped here and by the check below.
+                            if (e != null && logger.IsTraceEnabled)
                             {
                                 object dataObj = null;
                                 if (e.Detail != null && e.Detail.Args != null) { dataObj = e.Detail.Args; }
@@ -232,7 +231,16 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                     // This is a timeout exception during wait for any event message.
                     // Reopen the client if it was closed by the timeout.
                     if (this.IsRunning && this.eventChannel.State != CommunicationState.Opened)
+                    {
+                        // A faulted channel cannot be reopened and is replaced by a new proxy.
+                        if (this.eventChannel.State == CommunicationState.Faulted)
+                        {
+                            this.eventChannel.Abort();
+                            this.eventChannel = this.proxyFactory.CreateProxy();
+                            this.eventChannel.InnerChannel.OperationTimeout = TimeSpan.FromSeconds(10);
+                        }
                         eventChannel.Open();
+                    }
                 }
                 catch (CommunicationException ex)
                 {
