@@ -61,7 +61,16 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                 {
                     // Blocks or throws here while the connection is unavailable, before any
                     // service call is made.
-                    this.ConnectionContext.CheckOrWait();
+                    try
+                    {
+                        this.ConnectionContext.CheckOrWait();
+                    }
+                    catch (Exception ex)
+                    {
+                        logger.WarnException("Connection unavailable while polling.", ex);
+                        Thread.Sleep(interval);
+                        continue;
+                    }
 
                     if (this.statusChannel != null)
                     {
@@ -87,8 +96,17 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                             catch (PalException)
                             {
                             }
-                            catch (System.ServiceModel.CommunicationException)
+                            catch (System.ServiceModel.CommunicationException ex)
                             {
+                                logger.WarnException("Status poll failed.", ex);
+                                var faulted = this.statusChannel;
+                                if (faulted != null && faulted.State == System.ServiceModel.CommunicationState.Faulted)
+                                {
+                                    faulted.Abort();
+                                    var channel = this.proxyFactory.CreateProxy();
+                                    channel.InnerChannel.OperationTimeout = new TimeSpan(0, 0, 0, 10);
+                                    this.statusChannel = channel;
+                                }
                             }
                             catch (TimeoutException)
                             {
