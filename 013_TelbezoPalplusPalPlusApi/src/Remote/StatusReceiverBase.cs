@@ -53,11 +53,11 @@ namespace Telbezo.Palplus.PalPlusApi.Remote {
 		/// Start receiving subscription updates from the remote server.
 		/// </summary>
 		public void Start() {
-			// The receiver is started only if exactly one handler is registered. With zero
+			// The receiver is started only if at least one handler is registered. With zero
 			// handlers it starts later, when AddSubscriptionHandler adds the first.
 			if(!running) {
 				running = true;
-				if (subscriptionHandlers.Count == 1) {
+				if (subscriptionHandlers.Count > 0) {
 					StartReceiver();
 				}
 			}
