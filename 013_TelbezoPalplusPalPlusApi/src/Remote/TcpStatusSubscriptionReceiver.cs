@@ -82,12 +82,14 @@ namespace Telbezo.Palplus.PalPlusApi.Remote {
 
 		private void RunInternal() {
 
-			// The loop also exits once Disconnect or StopReceiver clears connected or enabled. The
-			// constructor starts this thread, so Connect and StartReceiver must both have run
-			// before it first waits. Otherwise the thread ends at once and is never restarted.
-			while(start.WaitOne() && connected && enabled) {
+			// The event is set only while both connected and enabled, so the thread waits here
+			// after Disconnect or StopReceiver and resumes once Connect and StartReceiver have run.
+			while(start.WaitOne()) {
 				if (Disposed) {
 					return;
+				}
+				if (!connected || !enabled) {
+					continue;
 				}
 					
 				Exception ex = null;
@@ -172,10 +174,14 @@ namespace Telbezo.Palplus.PalPlusApi.Remote {
 
 		public override void Connect() {
 			connected = true;
+			if (enabled) {
+				start.Set();
+			}
 			KeepAliveEnabled = true;
 		}
 
 		public override void Disconnect() {
+			start.Reset();
 			connected = false;
 			KeepAliveEnabled = false;
 		}
@@ -201,7 +207,9 @@ namespace Telbezo.Palplus.PalPlusApi.Remote {
 		protected override void StartReceiver() {
 			if (!enabled) {
 				enabled = true;
-				start.Set();
+				if (connected) {
+					start.Set();
+				}
 			}
 		}
 
