@@ -108,10 +108,12 @@ namespace Telbezo.Palplus.PalPlusApi.Remote {
 		public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher) {
 			ChannelDispatcher channelDispatcher = endpointDispatcher.ChannelDispatcher;
 			if (channelDispatcher != null) {
-				// Adds an inspector to every endpoint on the channel dispatcher, not only this
-				// one. Applying the behavior to several endpoints therefore adds duplicate
-				// inspectors.
+				// Adds an inspector only to this endpoint on the channel dispatcher, so
+				// applying the behavior to several endpoints adds one inspector to each.
 				foreach (EndpointDispatcher epDispatcher in channelDispatcher.Endpoints) {
+					if (epDispatcher != endpointDispatcher) {
+						continue;
+					}
 					var messageHeaderInspector = new MessageHeaderInspector(clientId);
 					epDispatcher.DispatchRuntime.MessageInspectors.Add(messageHeaderInspector);
 				}
