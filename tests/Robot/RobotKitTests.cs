@@ -109,6 +109,16 @@ namespace Robot.Tests
       }
     }
 
+    // J3: an activity's position in millimetres goes to the robot in millimetres.
+    [Fact]
+    public void ActivityPositionIsSentInItsUnit()
+    {
+      var position = new ParameterFactory<Telbezo.Palplus.Base.Mathematics.Vector>().Create("Position", "Position");
+      var move = new ActivityDescriptionData("MoveTo", default(AccessLevels), default(VisibilityLevels), default(ActivityCharacteristics), new[] { position }, null, null, "test");
+      var sent = XmlObjectFactory.CreateActivity(new ActivityData(move, new[] { position.CreateParameter(new Telbezo.Palplus.Base.Mathematics.Vector(50, 0, 0, "mm")) }));
+      Assert.Equal(50.0, ((Telbezo.Palplus.PalPlusApi.PalPlusWebservice.PositionParameterType)sent.Parameters.Items.Single()).Vector.x, 6);
+    }
+
     // J4: a data-logging subscription receives the robot's status packets, and the mediator writes
     // temperature packets into the machine object and reports the change.
     [Fact]

@@ -247,11 +247,11 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                     PositionParameterType paramType = new PositionParameterType();
                     paramType.name = param.Name;
                     // Unlike teach points, position vectors keep their own unit symbol, and the
-                    // coordinates are copied as they are.
+                    // coordinates are converted out of SI into that unit.
                     var vectorContainer = new Vector();
-                    vectorContainer.x = tmp.Value.X;
-                    vectorContainer.y = tmp.Value.Y;
-                    vectorContainer.z = tmp.Value.Z;
+                    vectorContainer.x = tmp.Value.Unit.ConvertFromSI(tmp.Value.X);
+                    vectorContainer.y = tmp.Value.Unit.ConvertFromSI(tmp.Value.Y);
+                    vectorContainer.z = tmp.Value.Unit.ConvertFromSI(tmp.Value.Z);
                     vectorContainer.unit = tmp.Value.Unit.UnitSymbol;
                     paramType.Vector = vectorContainer;
                     parameters.Add(paramType);
