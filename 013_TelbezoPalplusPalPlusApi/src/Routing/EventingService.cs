@@ -106,7 +106,12 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
             QueueEventMessage(eventMessage);
 
             // notify all subscribers.
-            foreach (KeyValuePair<string, IEventingCallback> item in subscriptions.ToArray())
+            KeyValuePair<string, IEventingCallback>[] snapshot;
+            lock (subscriptions)
+            {
+                snapshot = subscriptions.ToArray();
+            }
+            foreach (KeyValuePair<string, IEventingCallback> item in snapshot)
             {
                 try
                 {
@@ -122,6 +127,11 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
                 catch (CommunicationObjectFaultedException)
                 {
                     logger.Error("Removing faulted subscription.");
+                    TerminateSubscription(item.Key);
+                }
+                catch (TimeoutException ex)
+                {
+                    logger.ErrorException("Removing timed out subscription.", ex);
                     TerminateSubscription(item.Key);
                 }
                 catch (CommunicationException ex)
@@ -203,8 +213,9 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
             // Only sessionful bindings give a SessionId; without one, no subscription is stored.
             if (sessionId != null && callback != null)
             {                
-                // Called without the lock used by TerminateSubscription; re-subscribing from the
+                // Called under the lock used by TerminateSubscription; re-subscribing from the
                 // same session replaces the callback.
+                lock (subscriptions)
                 subscriptions.Put(context.SessionId, callback);             
             }
         }
@@ -216,7 +227,10 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
         {
             OperationContext context = OperationContext.Current;
             // Unsubscribing without an active subscription leaves the dictionary unchanged.
-            subscriptions.Remove(context.SessionId);
+            lock (subscriptions)
+            {
+                subscriptions.Remove(context.SessionId);
+            }
         }
 
         /// <summary>
