@@ -124,11 +124,11 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
                 serviceHost.AddServiceEndpoint(typeof(IRouterService), service.CreateBinding(), "/PalPlusWebservice");
                 serviceHost.AddServiceEndpoint(typeof(IRouterService), service.CreateBinding(), "/PalPlusSchedulerWebservice");
 
-                // enable debugging.
+                // configure debugging.
                 ServiceDebugBehavior debuggerBehavior = serviceHost.Description.Behaviors.Find<ServiceDebugBehavior>();
                 // ServiceHost always adds a ServiceDebugBehavior, so Find does not return null
-                // here. Exception details are sent to clients in faults.
-                debuggerBehavior.IncludeExceptionDetailInFaults = true; //Set this to false during production for security reasons.
+                // here. Exception details are not sent to clients in faults.
+                debuggerBehavior.IncludeExceptionDetailInFaults = false;
 
                 // The eventing host opens before the router host. If the router fails to open, the
                 // eventing service stays running.
@@ -371,8 +371,8 @@ namespace Telbezo.Palplus.PalPlusApi.Routing
             }
 
             CheckConnected();
-            // Buffers the request, up to 4096 bytes, into a fresh message for forwarding.
-            var bufferMessage = requestMessage.CreateBufferedCopy(4096);
+            // Buffers the request, limited by the binding's quotas, into a fresh message for forwarding.
+            var bufferMessage = requestMessage.CreateBufferedCopy(int.MaxValue);
             var message = bufferMessage.CreateMessage();
 
             // check if request is for master or slave scheduler.
