@@ -115,13 +115,14 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
         internal static void SetDataMemberValues(IEnumerable<KeyValuePair<string, object>> parameters, object configuration)
         {
             ReflectorPropertys info;
+            lock (infos)
             if( !infos.TryGetValue( configuration.GetType(), out info  ) )
             {
                 info = new ReflectorPropertys();
                 // ToDictionary throws if two properties resolve to the same member name.
                 info.Properties = configuration.GetType().GetProperties(flags).Where((p)=> GetPropertyName(p) != null ).ToDictionary((p)=> GetPropertyName(p), (p)=> p );
                 
-                // The static cache is not locked, so concurrent calls can race on it.
+                // The static cache is only read and written while holding its lock.
                 infos[configuration.GetType()] = info;
             }
 
