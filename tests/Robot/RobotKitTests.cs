@@ -307,6 +307,21 @@ namespace Robot.Tests
       Assert.Equal(typeof(MachineObjectReference), TypeHelper.GetType(typeof(MachineObjectReference).FullName));
     }
 
+    // J10: an array and a dictionary with number keys survive the serializer.
+    [Fact]
+    public void SerializerRoundTripsArraysAndNumberKeys()
+    {
+      var serializer = new PalPlusDataContractSerializer();
+      using (var stream = new MemoryStream())
+      {
+        serializer.WriteObject(stream, new object[] { new[] { 1, 2 }, new Dictionary<int, string> { { 7, "seven" } } });
+        stream.Position = 0;
+        var read = (List<object>)serializer.ReadObject(stream);
+        Assert.Equal(new[] { 1, 2 }, (List<int>)read[0]);
+        Assert.Equal("seven", ((Dictionary<int, string>)read[1])[7]);
+      }
+    }
+
     /// <summary>
     /// The host's routing controller: connected, with one transport each way.
     /// </summary>

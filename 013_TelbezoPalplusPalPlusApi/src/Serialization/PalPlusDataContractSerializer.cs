@@ -215,8 +215,9 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 					return obj;
 				}
 				case XDOCUMENT: {
-					var xnode = XNode.ReadFrom(reader);
-					return XDocument.Parse(xnode.ToString());
+					var xnode = (XElement)XNode.ReadFrom(reader);
+					var root = xnode.Elements().FirstOrDefault();
+					return root != null ? new XDocument(root) : new XDocument();
 				}
 				case DATETIME: { return DateTime.ParseExact(reader.ReadString(), DATETIMEPattern, CultureInfo.InvariantCulture); }
 				case URI: { return new Uri(reader.ReadString()); }
@@ -257,7 +258,14 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 						throw new XmlException("Dictionary Value Element has no Key defined");
 
 					var value = ReadXmlObject(reader);
-					dictionary[key] = value;
+					object typedKey = key;
+					var dictType = dictionary.GetType();
+					if(dictType.IsGenericType) {
+						var keyType = dictType.GetGenericArguments()[0];
+						if(keyType != typeof(string) && keyType != typeof(object))
+							typedKey = System.ComponentModel.TypeDescriptor.GetConverter(keyType).ConvertFromString(key);
+					}
+					dictionary[typedKey] = value;
 
 					if(reader.Name != dictionaryName && reader.NodeType == XmlNodeType.EndElement)
 						reader.ReadEndElement();
@@ -560,8 +568,9 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 				} else {
 					try {
 						WriteXmlConvertableObject(writer, value, key);
-					} catch(Exception ex) { //  ok lets give up...but debug log first
+					} catch(Exception ex) { //  debug log first, then pass the error on
 						logger.DebugException(ex.Message, ex);
+						throw;
 					}
 				}
 			}
@@ -587,7 +596,8 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 			writer.WriteStartElement(DICTIONARY, NAMESPACE);
 			if(referencedDictionaryKey != null)
 				writer.WriteAttributeString(keyName ?? "Key", referencedDictionaryKey);
-			WriteTypeAttribute(writer, dictionary.GetType());
+			if(dictionary.GetType().IsGenericType)
+				WriteTypeAttribute(writer, dictionary.GetType());
 
 			foreach(var key in dictionary.Keys) {
 				var value = dictionary[key];
@@ -617,7 +627,11 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 			writer.WriteStartElement(LIST, NAMESPACE);
 			if(dictionaryKey != null)
 				writer.WriteAttributeString(keyName ?? "Key", dictionaryKey);
-			WriteTypeAttribute(writer, list.GetType());
+			var listType = list.GetType();
+			if(listType.IsArray)
+				writer.WriteAttributeString(TYPE, listType.GetElementType().FullName);
+			else if(listType.IsGenericType)
+				WriteTypeAttribute(writer, listType);
 
 			foreach(var value in list)
 				WriteXmlObject(writer, value);
