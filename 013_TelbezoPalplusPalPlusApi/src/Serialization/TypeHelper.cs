@@ -25,8 +25,17 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
             {
                 return "null";
             }
+            if (_describing == null)
+            {
+                _describing = new List<object>();
+            }
+            if (_describing.Any(o => ReferenceEquals(o, obj)))
+            {
+                return "<" + obj.GetType().Name + " >";
+            }
 
             StringBuilder sb = new StringBuilder();
+            _describing.Add(obj);
             try
             {
                 Type type = obj.GetType();
@@ -95,8 +104,8 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
                         }
                         else if (result != null && Type.GetTypeCode(result.GetType()) == TypeCode.Object)
                         {
-                            // Nested objects recurse with no depth limit or cycle check, so a
-                            // self-referencing graph overflows the stack.
+                            // Nested objects recurse; an object already being described on
+                            // this thread is printed as a bare tag.
                             result = DescribeObject(result);
                         }
                     }
@@ -124,6 +133,10 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
                 // ToString is appended after it.
                 sb.Append(obj);
             }
+            finally
+            {
+                _describing.RemoveAt(_describing.Count - 1);
+            }
             return sb.ToString();
         }
 
@@ -145,11 +158,14 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
             return Activator.CreateInstance(type, BINDINGS, null, null, CultureInfo.InvariantCulture);
         }
 
+        [ThreadStatic]
+        private static List<object> _describing;
+
         private static readonly NLog.Logger logger = NLog.LogManager.GetLogger(typeof(TypeHelper).FullName);
         private static Assembly _lastAssemblyUsed = null;
         /// <summary>
         /// Cache keyed by the exact type name string. Failed lookups are stored as null, so a type
-        /// loaded later under the same name is never found. The dictionary is not locked.
+        /// loaded later under the same name is never found. Access is locked on the dictionary.
         /// </summary>
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
@@ -178,10 +194,13 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization
             Type result = null;
             // A null name throws from TryGetValue before GetTypeInternal can check it; an empty
             // name reaches the check and throws ArgumentNullException.
-            if (!_types.TryGetValue(typeName, out result))
+            lock (_types)
             {
-                result = GetTypeInternal(typeName);
-                _types[typeName] = result;
+                if (!_types.TryGetValue(typeName, out result))
+                {
+                    result = GetTypeInternal(typeName);
+                    _types[typeName] = result;
+                }
             }
 
             return result;
