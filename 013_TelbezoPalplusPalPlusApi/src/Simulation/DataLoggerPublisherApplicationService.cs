@@ -91,14 +91,14 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             catch (Exception exception)
             {
                 logger.ErrorException("status broker has terminated", exception);
-                // Rethrowing on the background thread leaves the exception unhandled on that
-                // thread.
-                throw;
+                // The error is logged and the thread ends quietly, so the process keeps running.
+                return;
             }
             finally
             {
                 // Clearing the reference here, on every exit path, is what lets Start create a new
                 // thread.
+                serviceState = ServiceState.Stopped;
                 dataPublisherThread = null;
             }
         }
