@@ -119,6 +119,21 @@ namespace Robot.Tests
       Assert.Equal(50.0, ((Telbezo.Palplus.PalPlusApi.PalPlusWebservice.PositionParameterType)sent.Parameters.Items.Single()).Vector.x, 6);
     }
 
+    // J3: a second client does not take an arm that another client has locked.
+    [Fact]
+    public void LockedArmStaysWithItsClient()
+    {
+      var factory = Simulated();
+      var first = Guid.NewGuid();
+      var second = Guid.NewGuid();
+      factory.GetService<IMachineLocalService>().OpenClientSession(first, Telbezo.Palplus.Base.Session.ClientLocation.Local, "Operator", "test");
+      factory.GetService<IMachineLocalService>().OpenClientSession(second, Telbezo.Palplus.Base.Session.ClientLocation.Remote, "Service", "test");
+      var control = factory.GetService<IMachineControlService>();
+      Assert.True(control.LockResource(first, RobotResources.LeftHead));
+      Assert.False(control.LockResource(second, RobotResources.LeftHead));
+      Assert.Equal(RobotResources.LeftHead, control.GetStateDescription().LockedResources);
+    }
+
     // J4: a data-logging subscription receives the robot's status packets, and the mediator writes
     // temperature packets into the machine object and reports the change.
     [Fact]

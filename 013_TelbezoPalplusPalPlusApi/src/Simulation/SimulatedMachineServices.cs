@@ -294,8 +294,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// <summary>
         /// GetClientSession throws PalAccessDeniedException for an unknown id. When nothing is
         /// locked, the caller gets the requested resources. If the caller already holds a lock, the
-        /// call returns true without changing state or raising an event. In the remaining case the
-        /// state is rebuilt from the caller's own lock, which is None.
+        /// call returns true without changing state or raising an event. In the remaining case
+        /// another client holds the lock and the call returns false without changing state.
         /// </summary>
         public bool LockResource(Guid clientId, RobotResources resource)
         {
@@ -312,6 +312,10 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             else if (client.LockedResources != RobotResources.None)
             {
                 return true;
+            }
+            else
+            {
+                return false;
             }
 
             this._stateDescription = new StateDescription(MachineOperationState.Ready, AccessMode.Shared, client.LockedResources, MachineStatePendingAction.None);
