@@ -194,9 +194,9 @@ namespace Telbezo.Palplus.PalPlusApi
             // empty element needs to be skipped, otherwise reading fails
             if (!reader.IsEmptyElement)
                 reader.Skip();
-
-            // read end element (or empty element)
-            reader.Read();
+            else
+                // read empty element
+                reader.Read();
 
             // read system settings end element
             reader.Read();
