@@ -114,7 +114,14 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             Running = true;
 
             // Start background operation
-            DispatchCallback(Run, state);
+            if (Enabled && !IsAbortPending)
+            {
+                SynchronizationContext.Post(Run, state);
+            }
+            else
+            {
+                Running = false;
+            }
         }
 
         /// <summary>
@@ -137,8 +144,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
 
         protected internal void DispatchCallback(Action<object> action, object state)
         {
-            // When disabled, aborting or given a null action, the call is silently dropped; Run
-            // never executes and Running set by Start is never reset.
+            // When disabled, aborting or given a null action, the call is silently dropped.
             if (action != null && Enabled && !IsAbortPending)
             {
                 // Post is asynchronous: the action runs later on the context's thread, not inside
