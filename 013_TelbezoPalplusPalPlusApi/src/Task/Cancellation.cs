@@ -103,7 +103,11 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                 // it; cancelling the new source does not affect the parents. Tokens without a
                 // source are skipped.
                 if (t.CanBeCanceled && t.Source != null)
+                {
+                    if (t.Source.IsCancellationRequested)
+                        retVal.Cancel();
                     t.Source.linkedSources.Add(retVal);
+                }
             }
             return retVal;
         }
