@@ -106,9 +106,10 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             // other exception is rethrown instead and no handler runs.
             if (!terminatedTask.Failed || terminatedTask.Exception is PalException)
             {
-                // A cancelled task goes to OnFail even without an exception. OnRefuse is never
-                // invoked here.
-                var onCondition = terminatedTask.Cancelled || terminatedTask.Failed ? continuation.OnFail : continuation.OnSucceed;
+                // A cancelled or refused task goes to OnRefuse when it is set; otherwise a
+                // cancelled one goes to OnFail even without an exception.
+                var onCondition = (terminatedTask.Cancelled || terminatedTask.Refused) && continuation.OnRefuse != null ? continuation.OnRefuse
+                    : terminatedTask.Cancelled || terminatedTask.Failed ? continuation.OnFail : continuation.OnSucceed;
                 if (onCondition != null)
                 {
                     // The cast assumes the terminated task is a Task<TResult>; another task type
@@ -244,8 +245,9 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             // calls the handlers, any other exception is rethrown.
             if (!terminatedTask.Failed || terminatedTask.Exception is PalException)
             {
-                // Cancelled counts as failure here, so OnFail gets cancelled tasks as well.
-                var onCondition = terminatedTask.Cancelled || terminatedTask.Failed ? continuation.OnFail : continuation.OnSucceed;
+                // Cancelled or refused goes to OnRefuse when it is set; otherwise cancelled counts as failure, so OnFail gets cancelled tasks as well.
+                var onCondition = (terminatedTask.Cancelled || terminatedTask.Refused) && continuation.OnRefuse != null ? continuation.OnRefuse
+                    : terminatedTask.Cancelled || terminatedTask.Failed ? continuation.OnFail : continuation.OnSucceed;
                 if (onCondition != null)
                 {
                     onCondition(terminatedTask);
