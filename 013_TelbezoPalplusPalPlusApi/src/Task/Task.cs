@@ -467,7 +467,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             }
 
             var me = this;
-            Action<Task> wrapped = completedTask => InvokeCallbackHandler(me, continueAction);
+            Action<Task> wrapped = completedTask => completedTask.TaskScheduler.DispatchCallback(continueAction, me);
 
             return ContinueWithInternal(wrapped, scheduler);
         }
