@@ -73,9 +73,8 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             {
                 throw new ArgumentNullException("action");
             }
-            // This overload passes defaultScheduler unchanged, so with the parameterless factory
-            // it is null and Start throws ArgumentNullException.
-            return StartNewInternal(action, state, defaultCancellationToken, defaultCreationOptions, defaultScheduler);
+            // Without a default scheduler the current scheduler is used, since Start rejects null.
+            return StartNewInternal(action, state, defaultCancellationToken, defaultCreationOptions, defaultScheduler ?? TaskScheduler.Current);
         }
 
         public Task StartNew(Action action, object state, CancellationToken token, TaskCreationOptions options, TaskScheduler scheduler)
