@@ -159,6 +159,15 @@ namespace Robot.Tests
       Assert.Equal(60.0, update.ModifiedMachineObject.GetQuantity("ActualTemperature").Value - 273.15, 6);
     }
 
+    // J4: the kit's own tasks run a continuation of a continuation once the first one has ended.
+    [Fact]
+    public void ContinuationOfAContinuationRuns()
+    {
+      var ran = new ManualResetEvent(false);
+      Telbezo.Palplus.PalPlusApi.Task.Task.Factory.StartNew(() => { }).ContinueWith(t => { }).ContinueWith(t => ran.Set());
+      Assert.True(ran.WaitOne(5000));
+    }
+
     // J5: the event broker hands each client the messages of the event types it enabled.
     [Fact]
     public void EventBrokerDeliversEnabledEventTypes()

@@ -145,10 +145,10 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                     task.Ancestor.TerminateContinuation(task);
                 }
 
-                // For a continuation, the walk starts at the task it continues from, so that task
-                // can close once its last continuation ends; otherwise it starts at the task
-                // itself.
-                Task ancestor = task.Ancestor ?? task;
+                // The walk starts at the task itself; for a continuation, it then runs again from
+                // the task it continues from, so that task can close once its last continuation
+                // ends.
+                Task[] starts = task.Ancestor != null ? new[] { task, task.Ancestor } : new[] { task };
 
                 // A task that finished its own body but still has active children cannot close
                 // yet; the loop below closes it once its child count reaches zero.
@@ -158,6 +158,10 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                     task.ProcessingState = Task.TaskProcessingState.WaitingForChildren;
                 }
 
+                foreach (Task start in starts)
+                {
+                list.Clear();
+                Task ancestor = start;
                 // On en profite pour compléter l'ancètre....
                 while (ancestor != null)
                 {
@@ -193,6 +197,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                     }
 
                     ancestor = ancestor.Parent;
+                }
                 }
             }
 		}
