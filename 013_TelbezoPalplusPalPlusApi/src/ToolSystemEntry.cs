@@ -110,9 +110,9 @@ namespace Telbezo.Palplus.PalPlusApi
                 
                 bool toolControlBesteht = ControllerOrSlot.DescriptionName == "ToolControlRsiDescription";
 
-                // An already tracked tool is normally kept, and is reloaded only on this
+                // The same tracked tool is normally kept, and is reloaded only on this
                 // description.
-                if (CurrentTool == null || toolControlBesteht)
+                if (CurrentTool == null || CurrentTool.ObjectId != firstToolRef.ObjectId || toolControlBesteht)
                 {
                     CurrentTool = _dataService.GetMachineObject(firstToolRef.ObjectId, ParameterFragment.RealUnits);
                 }
