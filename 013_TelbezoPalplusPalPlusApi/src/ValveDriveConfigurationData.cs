@@ -163,6 +163,10 @@ namespace Telbezo.Palplus.PalPlusApi
             Data = new byte[maxLength];
 
             reader.ReadContentAsBase64( Data, 0, maxLength ) ;
+
+            // Return to the element and move past it, so the caller continues after this object.
+            reader.MoveToElement();
+            reader.Skip();
         }
 
         /// <summary>
