@@ -45,8 +45,8 @@ namespace Mivotor.DDK.V2.VTCC.SmartXPlugIn
                     int index = internalModuleName.IndexOf(':');
                     // InternalName is expected as "<module index>:<name>", e.g. "1:CC" gives
                     // module index 1 and name "CC". A value without ':' gives index -1, and
-                    // Substring(0, -1) throws instead of skipping the symbol.
-                    if (int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int moduleIndex))
+                    // the symbol is skipped.
+                    if (index >= 0 && int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int moduleIndex))
                     {
                         internalModuleName = internalModuleName.Substring(index + 1);
                         if (internalModuleName == "CC" ||
@@ -133,7 +133,7 @@ namespace Mivotor.DDK.V2.VTCC.SmartXPlugIn
                     int index = internalModuleName.IndexOf(':');
                     // Module indexes start at 0, so any structure with an index above 0 means a
                     // second module is present and every node name needs a module prefix.
-                    if (int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int moduleIndex) && moduleIndex > 0)
+                    if (index >= 0 && int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int moduleIndex) && moduleIndex > 0)
                     {
                         return true;
                     }
