@@ -152,12 +152,12 @@ namespace GC7890Config
             numericUpDownMaxPressure.DecimalPlaces = unitMapRecord.DecimalPlaces;
             numericUpDownMaxPressure.Increment = unitMapRecord.Increment;
 
-            // The device stores the pressure in psi, need to convert to current unit
+            // The device stores the pressure in dyn/cm^2, need to convert to current unit
             m_ToDisplayedPressureUnitFactor = Convert.ToDecimal(UnitConverter.ConvertValue(1.0, "dyn/cm^2", unitMapRecord.cmName));
-            // The display factor maps 1 dyn/cm^2 into the shown unit; 0.1 divided by it maps a
-            // shown value back to the stored unit. If the shown unit is the stored one, the factor
-            // is 0.1 and the reverse factor is 1.
-            m_FromDisplayedPressureUnitFactor = 0.1M / m_ToDisplayedPressureUnitFactor;
+            // The display factor maps 1 dyn/cm^2 into the shown unit; 1 divided by it maps a
+            // shown value back to the stored unit. If the shown unit is the stored one, both
+            // factors are 1.
+            m_FromDisplayedPressureUnitFactor = 1M / m_ToDisplayedPressureUnitFactor;
         }
 
         private void UpDateNumericUpDownLimits()

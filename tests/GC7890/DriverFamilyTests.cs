@@ -142,6 +142,26 @@ namespace GC7890.Tests
         }
 
         [Fact]
+        public void InletControl_ShowsTheMaxPressureInPsi_AndStoresAnEnteredOneBackInDynPerCm2()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(RetrieveConfiguration());
+            ConfigManager.DecodeDriverConfig(ref doc);
+            var config = new ConfigManager();
+            config.SetXmlDriverConfig(doc.OuterXml);
+            config.CreateConfigObjectsFromXmlDocument();
+            var control = new GC7890Config.InletControl();
+            control.CreateControl();
+            control.Bind(config, "Front");
+            var maxPressure = (System.Windows.Forms.NumericUpDown)control.Controls["numericUpDownMaxPressure"];
+
+            Assert.Equal(100m, decimal.Round(maxPressure.Value, 2));
+            maxPressure.Value = 50m;
+            maxPressure.DataBindings["Value"].WriteValue();
+            Assert.Equal(3447378.6, config.GetInletConfig().Single().ExtendedConfiguration.MaxPressure, 0);
+        }
+
+        [Fact]
         public void StateMachine_TakesTheFirstTransitionWhoseGuardPasses_ExitEffectEnterInOrder()
         {
             var steps = new System.Collections.Generic.List<string>();
