@@ -114,7 +114,7 @@ namespace GC7890Config
             int selectedIndex = comboBoxCryoType.SelectedIndex;
             // Ignores repeated events for the same index, such as those raised while the data
             // source is bound.
-            if (selectedIndex != m_LastTypeIndex)
+            if (selectedIndex != m_LastTypeIndex && selectedIndex >= 0)
             {
                 // Get the type by index. That is the most reliable approach at this stage, when the .xml config file has not been updated yet.
                 // The ComboBox will still show the old friendlyName. 
