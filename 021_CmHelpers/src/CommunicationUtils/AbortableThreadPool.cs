@@ -193,21 +193,20 @@ namespace CmHelpers.CommunicationUtils
                         node = s_Callbacks.First;
                     }
                 }
-            }
 
-            // Cleared outside the lock, so this can race with HandleItem adding or removing
-            // entries.
-            if (s_Threads != null)
-            {
-                s_Threads.Clear();
+                // Cleared inside the lock, so this cannot race with HandleItem adding or removing
+                // entries.
+                if (s_Threads != null)
+                {
+                    s_Threads.Clear();
+                }
             }
         }
 
         internal static void CleanupThreads()
         {
-            // Locks s_Threads rather than s_Callbacks, so it does not exclude HandleItem or
-            // Cancel.
-            lock (s_Threads)
+            // Locks s_Callbacks, the same lock used by HandleItem and Cancel.
+            lock (s_Callbacks)
             {
                 if (s_Threads != null)
                 {
