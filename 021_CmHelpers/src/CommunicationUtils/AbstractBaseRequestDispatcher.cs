@@ -170,13 +170,15 @@ namespace CmHelpers.CommunicationUtils
         {
             // Does nothing when no item is active. Items that already finished have removed
             // themselves from the list, so only running or queued ones are cancelled.
-            if ((m_ActiveRequest != null) && (m_ActiveRequest.Count > 0))
+            List<WorkItem> activeItems;
+            lock (m_SyncObject)
             {
-                foreach (WorkItem workItem in m_ActiveRequest)
-                {
-                    AbortableThreadPool.Cancel(workItem, true);
-                }
+                activeItems = new List<WorkItem>(m_ActiveRequest);
                 m_ActiveRequest.Clear();
+            }
+            foreach (WorkItem workItem in activeItems)
+            {
+                AbortableThreadPool.Cancel(workItem, true);
             }
         }
 
