@@ -128,8 +128,8 @@ namespace CmHelpers.CommunicationUtils
             {
                 return false;
             }
-            // With the base FindPlaceToInsert every item goes in front of the current first one,
-            // so GetNext returns the most recently added item.
+            // With the base FindPlaceToInsert every item is appended at the end, so GetNext
+            // returns the oldest item.
             LinkedListNode<T> place = FindPlaceToInsert(m_ItemList, toAdd);
             if (place != null)
             {
@@ -157,7 +157,7 @@ namespace CmHelpers.CommunicationUtils
         /// <returns>The node to insert the item before, or null to append it</returns>
         protected virtual LinkedListNode<T> FindPlaceToInsert(LinkedList<T> list, T toInsert)
         {
-            return list.First;
+            return null;
         }
 
 
