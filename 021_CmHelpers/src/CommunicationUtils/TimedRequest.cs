@@ -78,14 +78,14 @@ namespace CmHelpers.CommunicationUtils
             StartImmediatley = startImmediately;
             Period = period;
             SafeDelay = safeDelay;
-            ExecutionTime = (startImmediately ? DateTime.Now : DateTime.Now.Add(period));
+            m_ComputedExecutionTime = ExecutionTime = (startImmediately ? DateTime.Now : DateTime.Now.Add(period));
             if (time != null)
             {
                 // Adds day, hour, minute, second and millisecond of the given time as an offset.
                 // Example: 0 days 00:00:05.000 shifts the start by 5 s.
                 ExecutionTime = ExecutionTime.Add(new TimeSpan(time.Value.Day, time.Value.Hour, time.Value.Minute, time.Value.Second, time.Value.Millisecond));
-                // The schedule base becomes the given time itself, not the shifted ExecutionTime.
-                m_ComputedExecutionTime = (DateTime)time;
+                // The schedule base becomes the shifted ExecutionTime.
+                m_ComputedExecutionTime = ExecutionTime;
             }
             // A period of 1 ms or less means run once.
             ExecutePeriodically = (period.TotalMilliseconds > 1);
