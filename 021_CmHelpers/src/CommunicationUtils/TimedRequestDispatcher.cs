@@ -92,9 +92,9 @@ namespace CmHelpers.CommunicationUtils
                 {
                     foreach (var request in packages)
                     {
-                        // Short-circuits: after the first failed add, the remaining requests are
-                        // not added at all. A null collection returns true.
-                        ok = ok && this.AddPackageToStorage(request);
+                        // Every request is tried; a failed add only makes the result false.
+                        // A null collection returns true.
+                        ok = this.AddPackageToStorage(request) && ok;
                     }
                 }
 
