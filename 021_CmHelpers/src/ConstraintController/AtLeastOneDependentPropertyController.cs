@@ -273,15 +273,16 @@ namespace CmHelpers.ConstraintController {
               }
 
               object[] dependentPropValues;
-              // Only dependents that have allowed values are tracked. Their first allowed value
-              // fixes the type the step is read as. A later assignment to the same property
-              // overwrites an earlier one.
-              if (m_DependentPropertiesAndValues.TryGetValue(targetProp, out dependentPropValues)
-                  && dependentPropValues != null && dependentPropValues.Length > 0) {
+              // Every dependent is tracked. Presence-only dependents are stored without a value; for
+              // the others the first allowed value fixes the type the step is read as. A later
+              // assignment to the same property overwrites an earlier one.
+              if (m_DependentPropertiesAndValues.TryGetValue(targetProp, out dependentPropValues)) {
+                object dependentValue = (dependentPropValues != null && dependentPropValues.Length > 0)
+                  ? GetValueFromPropertyStep(pStep, dependentPropValues[0]) : null;
                 if (activeProperties.ContainsKey(targetProp)) {
-                  activeProperties[targetProp] = GetValueFromPropertyStep(pStep, dependentPropValues[0]);
+                  activeProperties[targetProp] = dependentValue;
                 } else {
-                  activeProperties.Add(targetProp, GetValueFromPropertyStep(pStep, dependentPropValues[0]));
+                  activeProperties.Add(targetProp, dependentValue);
                 }
               }
             }
