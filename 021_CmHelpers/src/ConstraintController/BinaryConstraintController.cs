@@ -186,9 +186,9 @@ namespace CmHelpers.ConstraintController
             {
                 if ( UnitConversionEx.PhysUnitIsConvertible( unit1, unit2 ) )
                 {
-                    // Converts 1.0 from unit2 into unit1, and the result is later multiplied onto
+                    // Converts 1.0 from unit1 into unit2, and the result is later multiplied onto
                     // the first value.
-                    m_ConversionFactor = UnitConversionEx.PhysUnitConvert( unit2, unit1, 1.0 );
+                    m_ConversionFactor = UnitConversionEx.PhysUnitConvert( unit1, unit2, 1.0 );
                 }
                 else
                 {
@@ -257,12 +257,15 @@ namespace CmHelpers.ConstraintController
             foreach ( IProgramStep step in steps )
             {
                 bool execute = false;
-                // In per-step mode a sync step triggers a comparison. Here, though, only
-                // assignment and ramp steps reach the comparison code, so sync steps in this
-                // double path run no check.
+                // In per-step mode a sync step triggers a comparison of the current values.
                 if ( step is ISyncStep )
                 {
                     execute = ExecuteCheckOnEachTimeStep;
+                    if ( execute && ExecuteCheckForDoubles( firstVal, secondVal ) )
+                    {
+                        secondVal = null;
+                        firstVal = null;
+                    }
                 }
                 else if ( step is IPropertyAssignmentStep )
                 {
@@ -364,11 +367,10 @@ namespace CmHelpers.ConstraintController
                         }
                     }
 
-                    // The end value is compared only when the start-value comparison already
-                    // reported a violation.
-                    if ( execute && checkExecuted )
+                    // The end value is compared after the start value has been compared.
+                    if ( execute )
                     {
-                        ExecuteCheckForDoubles( firstVal, secondVal );
+                        checkExecuted = ExecuteCheckForDoubles( firstVal, secondVal );
                         if ( ExecuteCheckOnEachTimeStep )
                         {
                             secondVal = null;
