@@ -147,6 +147,24 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void ControllerSetPointController_ReportsARampOfTheSetPointWithoutTheController()
+        {
+            var device = new Mock<IDevice>();
+            var control = new Mock<IIntProperty>();
+            control.SetupGet(p => p.Device).Returns(device.Object);
+            var temperature = DoubleProperty(device.Object, "Temperature", "°C");
+            new ControllerSetPointConstraintController(control.Object, temperature.Object) { FailOnSemanticCheck = true }.Activate();
+            var start = new Mock<IDoublePropertyValue>();
+            start.SetupGet(v => v.Property).Returns(temperature.Object);
+            var ramp = new Mock<IRampStep>();
+            ramp.SetupGet(r => r.StartValue).Returns(start.Object);
+            ramp.SetupGet(r => r.Retention).Returns(new RetentionTime(0));
+
+            device.Raise(d => d.OnPreflightEnd += null, new object[] { new PreflightEventArgs(Program(ramp.Object, new Mock<ISyncStep>().Object)) });
+            device.Verify(d => d.AuditMessage(AuditLevel.Message, It.Is<string>(m => m.Contains("Temperature"))), Times.Once());
+        }
+
+        [Fact]
         public void FlowRampHandler_ReportsFlowRampsSteeperThanTheMaximumRamp()
         {
             var device = new Mock<IDevice>();

@@ -167,7 +167,7 @@ namespace CmHelpers.ConstraintController
                 }
 
                 IPropertyAssignmentStep ctrlStep = null;
-                IPropertyAssignmentStep propStep = null;
+                IProgramStep propStep = null;
 
                 foreach (IProgramStep step in steps)
                 {
@@ -203,9 +203,8 @@ namespace CmHelpers.ConstraintController
                     {
                         if (rampStep.StartValue.Property == m_DependentProperty)
                         {
-                            // propertyAssignmentStep is always null for a ramp step, so this
-                            // resets propStep to null rather than recording the ramp.
-                            propStep = propertyAssignmentStep;
+                            // Record the ramp as the dependent step.
+                            propStep = rampStep;
                         }
                     }
 
