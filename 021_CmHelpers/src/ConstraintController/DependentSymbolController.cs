@@ -184,8 +184,8 @@ namespace CmHelpers.ConstraintController
     }
 
     /// <summary>
-    /// Returns the first mapped property that is missing or whose assigned value fails
-    /// ParamValuesDiffer against any entry of its value array; null when all pass.
+    /// Returns the first mapped property that is missing or whose assigned value matches no
+    /// entry of its value array; null when all pass.
     /// </summary>
     protected internal ISymbol FirstInactiveSymbol(Dictionary<IProperty, IPropertyValue> activeSymbolsWithValue)
     {
@@ -203,6 +203,8 @@ namespace CmHelpers.ConstraintController
         IIntPropertyValue dependentNumIntValue = dependentValue as IIntPropertyValue;
 
         // An empty value array means only presence is checked.
+        bool anyValueMatches = false;
+        bool anyValueDiffers = false;
         foreach (var valueSet in dependentProperty.Value)
         {
           // in the case that the used property assignment contains an explicit unit
@@ -213,7 +215,9 @@ namespace CmHelpers.ConstraintController
             if (dependentNumDoubleValue.Value.HasValue)
             {
               if (ParamValuesDiffer(dependentProperty.Key, valueSet, dependentNumDoubleValue.Value.Value))
-                return dependentProperty.Key;
+                anyValueDiffers = true;
+              else
+                anyValueMatches = true;
             }
           }
           if (dependentNumIntValue != null)
@@ -221,10 +225,14 @@ namespace CmHelpers.ConstraintController
             if (dependentNumIntValue.Value.HasValue)
             {
               if (ParamValuesDiffer(dependentProperty.Key, valueSet, dependentNumIntValue.Value.Value))
-                return dependentProperty.Key;
+                anyValueDiffers = true;
+              else
+                anyValueMatches = true;
             }
           }
         }
+        if (anyValueDiffers && !anyValueMatches)
+          return dependentProperty.Key;
       }
       return null;
     }
@@ -300,11 +308,12 @@ namespace CmHelpers.ConstraintController
         foreach (IProgramStep step in runContext.ProgramSteps)
         {
           // Sync steps invoke the mentioned check
-          if (step is ISyncStep && ExecuteCheckOnEachTimeStep && masterFound)
+          if (step is ISyncStep && ExecuteCheckOnEachTimeStep)
           {
             // Example: "0.0 Min Master=1, Dep=2" then a sync step reports nothing; a group with
             // the master but no Dep reports Dep.
-            ReportAnyErrors(activeSymbols, activeSymbolsWithValue);
+            if (masterFound)
+              ReportAnyErrors(activeSymbols, activeSymbolsWithValue);
             // clear all collections, to collect data for next step
             activeSymbols.Clear();
             // Both collections and the flag are reset so each group is judged on its own steps.
