@@ -165,6 +165,21 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void ValueConstantAfterBroadCastController_TakesTheSameValueAfterTheInjectAndItsTimeSteps()
+        {
+            var device = new Mock<IDevice>();
+            var temperature = DoubleProperty(device.Object, "Temperature", "°C");
+            new ValueConstantAfterBroadCastController(Broadcast.Inject, temperature.Object).Activate();
+            var inject = new Mock<IBroadcastStep>();
+            inject.SetupGet(b => b.Broadcast).Returns(Broadcast.Inject);
+            inject.SetupGet(b => b.Retention).Returns(new RetentionTime(0));
+
+            device.Raise(d => d.OnPreflightEnd += null, new object[] { new PreflightEventArgs(Program(
+                Assignment(temperature.Object, 30), inject.Object, new Mock<ISyncStep>().Object, Assignment(temperature.Object, 30))) });
+            device.Verify(d => d.AuditMessage(It.IsAny<AuditLevel>(), It.IsAny<string>()), Times.Never());
+        }
+
+        [Fact]
         public void FlowRampHandler_ReportsFlowRampsSteeperThanTheMaximumRamp()
         {
             var device = new Mock<IDevice>();

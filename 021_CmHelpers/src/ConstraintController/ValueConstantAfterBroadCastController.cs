@@ -60,14 +60,14 @@ namespace CmHelpers.ConstraintController
             if (!ExecuteChecks(args.RunContext))
                 return;
 
-            // Declared outside the property loop, so a ramp from an earlier property can carry
-            // over into the check for the next one.
+            // Declared outside the property loop and reset at the start of each property.
             IRampStep lastUnchangedValueInStep = null;
 
             foreach (IProperty property in m_Properties)
             {
                 if (property != null)
                 {
+                    lastUnchangedValueInStep = null;
                     IEnumerable<IProgramStep> programSteps = PreflightHelper.GetSystemAndPropertySteps(args.RunContext, property);
 
                     // Set to false at the first matching broadcast step. All steps after it are
@@ -118,9 +118,14 @@ namespace CmHelpers.ConstraintController
                                 {
                                     lastUnchangedValueInStep = rampStep;
                                 }
+                                else if (valueAlwaysConstantAfterBroadcast &&
+                                         ps is IPropertyAssignmentStep)
+                                {
+                                    lastUnchangedValueInStep = null;
+                                }
 
-                                // The broadcast step itself reaches this branch and, not being an
-                                // assignment, is reported as an error.
+                                // Steps of no symbol (the broadcast itself, time steps) reach
+                                // this branch but are not reported as an error.
                                 if (!valueAlwaysConstantAfterBroadcast)
                                 {
                                     if (ps is IPropertyAssignmentStep)
@@ -147,7 +152,8 @@ namespace CmHelpers.ConstraintController
                                             }
                                         }
                                     }
-                                    else
+                                    else if (rampStep == null &&
+                                             PreflightHelper.GetSymbolOfProgramStep(ps) != null)
                                     {
                                         ReportError(property.Device,
                                                     String.Format(CultureInfo.CurrentCulture,
@@ -157,8 +163,7 @@ namespace CmHelpers.ConstraintController
                                                                   GetUserFriendlyNameForBroadCast(m_Broadcast)));
                                         return;
                                     }
-                                    // This block cannot run: a ramp is not an assignment step, so
-                                    // it has already returned above.
+                                    // Ramps after the broadcast must keep a constant value.
                                     if (rampStep != null)
                                     {
                                         // See if start value is same as end value
