@@ -114,11 +114,11 @@ namespace CmHelpers.ConstraintController
             // Until a broadcast of interest is met, errors name the first configured broadcast, or
             // Broadcast.Any when none is set.
             Broadcast causingBroadcast = m_Broadcasts.Count > 0 ? m_Broadcasts[0] : Broadcast.Any;
-            // Shared across all properties, so ramps of an earlier property are still in the list
-            // when a later property's broadcast is checked.
+            // Reused for each property and cleared before that property's steps are collected.
             List<IRampStep> rampSteps = new List<IRampStep>();
 
             foreach ( IProperty property in m_Properties ) {
+                rampSteps.Clear();
                 if ( property == null )
                 {
                     continue;
