@@ -237,7 +237,7 @@ namespace CmHelpers.ConstraintController
                         }
                         else if (typeof(T) == typeof(System.String))
                         {
-                            if (!controldata.Value.ToString().Equals(data.ToString()))
+                            if (data == null || !controldata.Value.ToString().Equals(data.ToString()))
                             {
                                 msg = String.Format(
                                     ConstraintMessages.ErrorPropertyValueIncorrectBeforeAcq,
