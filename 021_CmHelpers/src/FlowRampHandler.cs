@@ -856,20 +856,12 @@ namespace CmHelpers
                         // (100+100+50+50)*2/600 = 1.0 ml.
                         p.eluentConsumption[i] += ((2 * v0 * p0 + 2 * v1 * p1 + v1 * p0 + v0 * p1)
                             *(double)p.DurationNextRampStep/600.0);
-                            // When the inject time falls inside this step, one extra minute of
-                            // this component at the step-start flow is added on top of the
-                            // integral.
-                            if (p.m_injectTime != null && t0.Minutes <= p.m_injectTime.Minutes
-                                && t1.Minutes > p.m_injectTime.Minutes)
-                            {
-                                p.eluentConsumption[i] += v0*p0/100;
-                            }
                     }
                     return;
                 }
             }
             // there might be a gap in the flow ramp preflight events, so catch this here and correct it
-            if (bEnd && p.eluentConsumption[0] == 0 && p.m_flowRamp != null)
+            if (bEnd && p != null && p.eluentConsumption[0] == 0 && p.m_flowRamp != null)
             {
                 RetentionTime t0 = p.retTimeThisTimestep;
                 RetentionTime t1 = args.RunContext.ProgramTime;
