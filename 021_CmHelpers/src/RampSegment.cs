@@ -351,7 +351,7 @@ namespace CmHelpers
     /// Weights for the linear part of curved ramps, indexed by curve 0 to 9. Curve 10 would fall
     /// outside this table.
     /// </summary>
-    private static int[] m_kValues = {4, 0, 1, 2, 3, 4, 3, 2, 1, 0};
+    private static int[] m_kValues = {0, 0, 1, 2, 3, 4, 3, 2, 1, 0};
     /// <summary>
     /// 2^-10. It normalises the exponential term so that it is exactly 1 at t=0 and exactly 0 at
     /// t=duration.
