@@ -169,7 +169,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                 var portName = port.Attributes.GetNamedItem(m_Name).Value;
                 var portLink = drvName + @"\" + portName;
 
-                if (drvName.IndexOf("ICS-") > 0)
+                if (drvName.IndexOf("ICS-") >= 0)
                 {
                     comboBox.Items.Add(portLink);
                     if (portLink == serialLineText)
