@@ -1128,9 +1128,9 @@ namespace Mivotor.Torrerix.DDK.IC.Common
         private double? GetNumericData(string value)
         {
             double data;
-            // Parsed with the invariant culture: '.' is the decimal point and ',' the group
-            // separator; surrounding spaces, a sign and an exponent are allowed, currency symbols
-            // and parentheses are not.
+            // Parsed with the current culture, as UI controls format numbers: its decimal point
+            // and group separator apply; surrounding spaces, a sign and an exponent are allowed,
+            // currency symbols and parentheses are not.
             if (double.TryParse(value,
                                 NumberStyles.AllowLeadingWhite
                                 | NumberStyles.AllowTrailingWhite
@@ -1138,7 +1138,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                                 | NumberStyles.AllowDecimalPoint
                                 | NumberStyles.AllowThousands
                                 | NumberStyles.AllowExponent,
-                                CultureInfo.InvariantCulture.NumberFormat,
+                                CultureInfo.CurrentCulture.NumberFormat,
                                 out data))
             {
                 return data;
