@@ -112,9 +112,11 @@ namespace Mivotor.CoronaVeo
 
 				Trace.WriteLine("stopping reader thread");
 				m_reader.Stop();
-				// The reader thread is joined without a self check. A Disconnect started from the
-				// reader thread would wait here until JoinTimeout.
-				if (!m_readerThread.Join(JoinTimeout))
+				// When the reader thread itself calls Disconnect, Join is skipped because a thread
+				// joining itself would block until timeout.
+				if (ReferenceEquals(Thread.CurrentThread, m_readerThread))
+					Trace.WriteLine("<self>");
+				else if (!m_readerThread.Join(JoinTimeout))
 				{
 					Trace.WriteLine("killing reader thread");
 					m_readerThread.Abort();
