@@ -2491,9 +2491,9 @@ namespace Mivotor.CoronaVeo
         // Autozero Offset, A
 
         double autozeroOffset = ParseDouble(resp[18]);
-        // The reported offset is multiplied by 1.0E+15 before it is stored. For example, 2.5E-15
+        // The reported offset is multiplied by 1.0E+12 before it is stored. For example, 2.5E-12
         // is shown as 2.5.
-        m_prop_Autozero_Offset.Update(autozeroOffset * 1.0E+15);    // Chromeleon wants to see pA here, not A.
+        m_prop_Autozero_Offset.Update(autozeroOffset * 1.0E+12);    // Chromeleon wants to see pA here, not A.
 
         // resp[19] - spare status flags
 
