@@ -112,7 +112,11 @@ namespace Agilent.G1888HS
                     // Any failure, a timeout or a closed port, comes back as the "-timeout-"
                     // marker rather than an exception. The partial input is dropped so it cannot
                     // be mixed into the next reply.
-                    this.m_SerialPort.DiscardInBuffer();
+                    if (this.m_SerialPort.IsOpen)
+                    {
+                        this.m_SerialPort.DiscardInBuffer();
+                    }
+
                     return "-timeout-";
                 }
             }
