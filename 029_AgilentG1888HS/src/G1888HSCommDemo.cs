@@ -1387,9 +1387,12 @@ namespace Agilent.G1888HS
                 this.m_DemoGcCycleCounter = 0.0;
             }
 
-            // Clearing this here means a stop-after-sample request applies only to the vial that
-            // is running when it arrives.
-            this.m_StopAfterCurrentSample = false;
+            // Clearing this only at the start of a run means a stop-after-sample request applies
+            // to the vial that is running when it arrives, including its remaining extractions.
+            if (this.m_DemoInitRun)
+            {
+                this.m_StopAfterCurrentSample = false;
+            }
         }
 
         /// <summary>

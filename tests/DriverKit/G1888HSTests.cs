@@ -381,5 +381,25 @@ namespace DriverKit.Tests
             Assert.Equal("CMHSCP 7\r", demo.SendCmd("HSCMCP ?"));
             Assert.StartsWith("CMHSCS ", demo.SendCmd("HSCMCS"));
         }
+
+        // J7: with two extractions a vial, a stop after the sample ends the run with that vial.
+        [Fact]
+        public void DemoSampler_StopsAfterTheCurrentVial_WithTwoExtractionsAVial()
+        {
+            var demo = new G1888HSCommDemo(new Mock<IDevice>().Object, "");
+            Assert.Equal("CMHSAM OK\r", demo.SendCmd("HSCMAM 60,70,80,OFF,1,3,2,0,0,0,0,0,0,0,ON"));
+            demo.SendCmd("HSCMST");
+            demo.SendCmd("HSCMCS");
+            Assert.Equal("CMHSSR OK\r", demo.SendCmd("HSCMSR 1"));
+            string events = "";
+            for (int poll = 0; poll < 20; poll++)
+            {
+                Thread.Sleep(5);
+                demo.SendCmd("HSCMCS");
+                events += demo.SendCmd("");
+            }
+            Assert.Contains("EVHSRE", events);
+            Assert.DoesNotContain("EVHSLV 2", events);
+        }
     }
 }
