@@ -2924,7 +2924,7 @@ namespace Agilent.G1888HS
 			// the fault, parameter and error texts, and index 6 holds the comma-separated
 			// remainder.
 			string[] valuesSplittedSTF = response.Split(splitSeparatorsSTF, StringSplitOptions.None);
-			if (valuesSplittedSTF.Length < 6)
+			if (valuesSplittedSTF.Length < 7)
 			{
 				m_MyDevice.AuditMessage( AuditLevel.ImportantSingle, "Invalid status format." ) ;
 				return false;	// assert error only while connect
