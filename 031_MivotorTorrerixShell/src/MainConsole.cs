@@ -680,9 +680,7 @@ namespace Mivotor.Torrerix.Shell
                 // Determine whether the forward navigation entry corresponds to an existing data item which still is available.
                 bool itemIsAvailable = false;
                 // Each pass either finds an available item or removes one URI, so the loop ends.
-                // An entry whose item type is unknown is neither removed nor accepted. The loop
-                // then exits only when an available entry follows, or it keeps picking that same
-                // entry.
+                // An entry whose item type is unknown is accepted and left to NavigateToUrl.
                 while (!itemIsAvailable && ForwardNavigationHistory.Any(item => item.Scheme == "chrom"))
                 {
                     // Get the next forward history item.
@@ -720,6 +718,10 @@ namespace Mivotor.Torrerix.Shell
                             m_NavigationHistory.Remove(nextavailableforwardurl);
                         }
 
+                    }
+                    else
+                    {
+                        itemIsAvailable = true;
                     }
                 }
             }
@@ -866,6 +868,10 @@ namespace Mivotor.Torrerix.Shell
                         {
                             m_NavigationHistory.Remove(nextavailablebackurl);
                         }
+                    }
+                    else
+                    {
+                        itemIsAvailable = true;
                     }
                 }
             }
