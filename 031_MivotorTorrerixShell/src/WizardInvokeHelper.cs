@@ -203,7 +203,7 @@ namespace Mivotor.Torrerix.Shell
                         if (ereportWiz.ShowDialog(owner) == DialogResult.OK)
                         {
                             // If the wizard returns no location, or the location is not in the
-                            // cache, nothing is saved and the sequence lock is not released.
+                            // cache, nothing is saved and the sequence lock is released.
                             if (ereportWiz.WizardContext.Location != null &&
                                 ItemCache.TryExists(ereportWiz.WizardContext.Location))
                             {
@@ -255,6 +255,14 @@ namespace Mivotor.Torrerix.Shell
                                         frame?.ActivateFrame();
                                     }
                                 }
+                                else
+                                {
+                                    sequence.TryReleaseRecursiveLock();
+                                }
+                            }
+                            else
+                            {
+                                sequence.TryReleaseRecursiveLock();
                             }
                         }
                         else
