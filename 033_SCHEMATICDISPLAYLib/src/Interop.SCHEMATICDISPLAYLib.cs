@@ -328,9 +328,33 @@ namespace SCHEMATICDISPLAYLib
 		}
 		public void Dispose()
 		{
-			// Dispose runs the finalizer logic now, then stops the runtime from running it again.
-			this.Finalize();
+			// Dispose unadvises every sink and releases the connection point now, then stops the
+			// runtime from running the finalizer.
+			this.ReleaseSinks();
 			GC.SuppressFinalize(this);
+		}
+		private void ReleaseSinks()
+		{
+			System.Threading.Monitor.Enter(this);
+			try
+			{
+				if (this.m_ConnectionPoint != null)
+				{
+					int count = this.m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+						this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(this.m_ConnectionPoint);
+					this.m_ConnectionPoint = null;
+					this.m_aEventSinkHelpers = null;
+				}
+			}
+			finally
+			{
+				System.Threading.Monitor.Exit(this);
+			}
 		}
 	}
 	/// <summary>
