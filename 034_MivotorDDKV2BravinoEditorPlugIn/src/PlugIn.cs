@@ -104,7 +104,7 @@ namespace Mivotor.DDK.V2.Bravino.EditorPlugIn
                 return;
             }
 
-            Boolean isEnabled = m_Injector.Selected;
+            Boolean isEnabled = m_Injector != null && m_Injector.Selected;
             component.Enabled = isEnabled;
 
             if (m_SamplerPage != null) { m_SamplerPage.PageEnabled = isEnabled; }

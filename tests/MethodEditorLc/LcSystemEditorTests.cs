@@ -10,6 +10,7 @@ namespace MethodEditorLc.Tests
     public class LcSystemEditorTests
     {
         private const string WithoutOvens = "<Driver><Device Name=\"LC\"><Device Name=\"Sampler\"><Command Name=\"Inject\" /></Device></Device></Driver>";
+        private const string WithoutSampler = "<Driver><Device Name=\"LC\"><Device Name=\"ColumnOven\"><Property Name=\"TempCtrl\" Type=\"int\" Enums=\"0 Off&#10;1 On\" Value=\"1\" /></Device></Device></Driver>";
 
         private static Editing Open()
         {
@@ -80,6 +81,15 @@ namespace MethodEditorLc.Tests
 
             var without = new Editing(new Bravino.PlugIn(), "Mivotor.Waters.269x", WithoutOvens);
             Assert.Equal(new[] { "Sampler" }, without.Editor.WizardPages.Select(candidate => candidate.Caption));
+        }
+
+        // J6: a module without a sampler is no injector: its pages open, disabled.
+        [Fact]
+        public void Initialize_WithoutASampler_OpensThePagesDisabled()
+        {
+            var editing = new Editing(new Bravino.PlugIn(), "Mivotor.Waters.269x", WithoutSampler);
+            Assert.Empty(editing.Editor.System.InjectorSubsystem.InjectorDevices);
+            Assert.False(editing.Page("Oven and Sample Heater").Enabled);
         }
     }
 }
