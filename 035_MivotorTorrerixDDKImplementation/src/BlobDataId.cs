@@ -62,11 +62,10 @@ namespace Mivotor.Torrerix.DDK.Implementation
         {
             try
             {
-                // The default ASCII encoding replaces unmappable characters instead of throwing.
-                // So this call only raises EncoderFallbackException if the encoder was set up with
-                // an exception fallback. The byte count itself is discarded; the call is made only
-                // for that possible exception.
-                Encoding.ASCII.GetByteCount(id);
+                // The ASCII encoding is set up with an exception fallback, so this call raises
+                // EncoderFallbackException for any non-ASCII character. The byte count itself is
+                // discarded; the call is made only for that possible exception.
+                Encoding.GetEncoding("us-ascii", EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback).GetByteCount(id);
             }
             catch (EncoderFallbackException exception)
             {
