@@ -49,9 +49,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
 			    D.IParameterValue parameterValue = null;
 			    foreach (D.IParameterValue pv in m_parameterValues)
 			    {
-				    // Slots for unknown parameter names are left null, and reading pv.Parameter on
-				    // such a slot throws.
-				    if (pv.Parameter == parameter)
+				    // Slots for unknown parameter names are left null, so such slots are
+				    // skipped.
+				    if (pv != null && pv.Parameter == parameter)
 				    {
 					    parameterValue = pv;
 					    break;
