@@ -712,14 +712,16 @@ namespace Mivotor.Torrerix.DDK.Implementation
         {
             // The last chunk is shortened to the characters that remain, so joining the chunks in
             // order gives back the input.
+            if (input.Length == 0)
+                yield return input;
             for (var i = 0; i < input.Length; i += DEFAULT_CHUNK_SIZE)
                 yield return input.Substring(i, Math.Min(DEFAULT_CHUNK_SIZE, input.Length - i));
         }
 
         private int NoOfPackagesForPipe(string input)
         {
-            // An empty response still counts as one package, but SplitLargeResponseForPipe yields
-            // no chunk for it. In that case no element is written at all.
+            // An empty response counts as one package, and SplitLargeResponseForPipe yields
+            // one empty chunk for it.
             if (string.IsNullOrEmpty(input))
                 return 1;
             // This is the ceiling of Length / DEFAULT_CHUNK_SIZE. With a chunk size of 1000, a
