@@ -900,7 +900,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                 // OnSyncPoint and OnStrokeError are unsolicited messages. They raise events on the
                 // delivering thread and do not touch m_lastResult or the wait event.
                 case "OnSyncPoint":
-                    OnSyncPoint(this);
+                    if (OnSyncPoint != null)
+                        OnSyncPoint(this);
                     break;
 
                 case "OnStrokeError":
@@ -911,7 +912,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     int errorCode = (int)uint.Parse(nodeExceptionCode.InnerText);
                     string errorMessage = nodeExceptionMessage.InnerText;
 
-                    OnStrokeError(this, errorCode, errorMessage);
+                    if (OnStrokeError != null)
+                        OnStrokeError(this, errorCode, errorMessage);
                     break;
             }
         }
@@ -1207,11 +1209,11 @@ namespace Mivotor.Torrerix.DDK.Implementation
             XmlNode nodeFunctionName = xDocReplyMessage.SelectSingleNode("/ExecuteCall/FunctionName");
             string functionName = nodeFunctionName.InnerText;
 
-                // Only the listed names release a waiting call. GetPumpFlowPortType is not among
-                // them, so its call can only end in the timeout exception.
+                // Only the listed names release a waiting call.
                 switch (functionName)
                 {
                     case "GetFlowRate":
+                    case "GetPumpFlowPortType":
                     case "GetTypeCount":
                     case "IsCapillaryPumpType":
                     case "IsVirtualMode":
@@ -1229,7 +1231,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                             System.Globalization.CultureInfo.InvariantCulture);
 
                         // call C# event
-                        OnPumpMessage(this, pumpMessage);
+                        if (OnPumpMessage != null)
+                            OnPumpMessage(this, pumpMessage);
                         break;
 
                     case "FireSetFlowRate":
@@ -1238,7 +1241,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                             System.Globalization.CultureInfo.InvariantCulture);
 
                         // call C# event
-                        OnSetFlowRate(this, flow_2);
+                        if (OnSetFlowRate != null)
+                            OnSetFlowRate(this, flow_2);
                         break;
 
                     case "PreflightOnSetFlowRate":
@@ -1253,7 +1257,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         // Find run context that corresponds to this 'index'
                         IRunContext runContext = MyDDKImpl.FindPfContext(index);
 
-                        PreflightOnSetFlowRate(this, runContext, flow);
+                        if (PreflightOnSetFlowRate != null)
+                            PreflightOnSetFlowRate(this, runContext, flow);
                         break;
                 }            
         }

@@ -263,6 +263,23 @@ namespace DriverKit.Tests
             }
         }
 
+        // A pump-flow port's user asks for the pump's type; the controller's answer ends the call.
+        [Fact]
+        public async Task APumpFlowPortsUser_GetsThePumpsType()
+        {
+            var userDriver = new PortUserTestDriver();
+            using (var user = new ControllerSide(userDriver, "DriverKit.Tests.PortUserTestDriver"))
+            {
+                RunningPump.Start(user);
+                var port = (PumpFlowPort_User)userDriver.DDK.AllocatePort(userDriver, PortTypes.PumpFlow, Controller.Name + "\\Flow");
+                Task<int> type = Task.Run(() => port.GetPumpFlowPortType());
+                string call = user.Expect("Reply7_", (e, t) => e.Type == FifoElement_Type.DDKImpl_EXECUTE_CALL).Item2;
+                user.Send("Port7_", new FifoElement(FifoElement_Type.PortUserExecuteCall, 0, 0),
+                    call.Replace("</ExecuteCall>", "<Result>1</Result></ExecuteCall>"));
+                Assert.Equal(1, await type);   // the call gives up by itself after 10 s
+            }
+        }
+
         // Part 021's symbol attributes reach the host with the symbols they were attached to.
         [Fact]
         public void CmHelpersSymbolAttributes_ArePublishedWithTheirSymbols()
