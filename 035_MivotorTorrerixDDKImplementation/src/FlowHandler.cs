@@ -260,15 +260,15 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     // k/4 weights the linear share against the exponential share. Only m_kValues
                     // entries 0 to 9 exist, so a curve of 10 throws IndexOutOfRangeException.
                     return m_startValue +
-                           (1 - (m_kValues[m_curve] / 4)) * (m_endValue - m_startValue) * (1 - intermedtimevalue) +
-                           (m_kValues[m_curve] / 4) * (m_endValue - m_startValue) * t / m_duration;
+                           (1 - (m_kValues[m_curve] / 4.0)) * (m_endValue - m_startValue) * (1 - intermedtimevalue) +
+                           (m_kValues[m_curve] / 4.0) * (m_endValue - m_startValue) * t / m_duration;
                 }
                 else // concave
                 {
                     intermedtimevalue = (Math.Pow(2, -10 * (m_duration - t) / m_duration) - cFactor) / (1 - cFactor);
                     return m_startValue +
-                           (1 - (m_kValues[m_curve] / 4)) * (m_endValue - m_startValue) * intermedtimevalue +
-                           (m_kValues[m_curve] / 4) * (m_endValue - m_startValue) * t / m_duration;
+                           (1 - (m_kValues[m_curve] / 4.0)) * (m_endValue - m_startValue) * intermedtimevalue +
+                           (m_kValues[m_curve] / 4.0) * (m_endValue - m_startValue) * t / m_duration;
                 }
             }
         }
@@ -305,14 +305,14 @@ namespace Mivotor.Torrerix.DDK.Implementation
         public double ValueAt(RetentionTime time)
 	    {
 		    // An initial time or a missing start time returns the end value. If the time falls
-		    // before the start, it returns the raw start value, which can be -1.
+		    // before the start, it returns the start value, which for a constant segment is its end value.
 		    if (time.Initial || m_retentionStart == null)
 			    return m_endValue;
 
 		    double dt = time.Minutes - m_retentionStart.Minutes;
 		    if (dt < 0)
 		    {
-			    return m_startValue;
+			    return StartValue;
 		    }
 		    else if (dt >= Duration || Duration < 0.00017)
 		    {
