@@ -855,7 +855,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
             if( fhpfData != null && fhpfData.bFlowRampSetThisTimestep )
             {
-                if( fhpfData.DurationNextRampStep != null && fhpfData.retTimeThisTimestep != null )
+                if( fhpfData.DurationNextRampStep != null && fhpfData.retTimeThisTimestep != null && fhpfData.m_flowRamp != null )
                 {
                     Devices.RetentionTime startTime = fhpfData.retTimeThisTimestep;
                     Devices.RetentionTime endTime   = new Devices.RetentionTime( fhpfData.retTimeThisTimestep.Minutes + fhpfData.DurationNextRampStep.Value );
@@ -869,6 +869,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     fhpfData.eluentConsumption[0] += 0.5 * (flowStart + flowEnd) * fhpfData.DurationNextRampStep.Value;
                     for( int i = 1; i < fhpfData.m_gradientRamps.Length; ++i )
                     {
+                        if( fhpfData.m_gradientRamps[i] == null )
+                            continue;
+
                         double cbStart = fhpfData.m_gradientRamps[i].ValueAt( startTime );
                         double cbEnd   = fhpfData.m_gradientRamps[i].ValueAt( endTime );
 
@@ -896,7 +899,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             // flow and composition stay constant from the last set time to the program end. It
             // assigns with = rather than adding, so it replaces the totals instead of summing into
             // them.
-            if( bEnd && fhpfData.eluentConsumption[0] == 0.0 && fhpfData.m_flowRamp != null )
+            if( bEnd && fhpfData != null && fhpfData.eluentConsumption[0] == 0.0 && fhpfData.m_flowRamp != null )
             {
                 // May be sole solvent program, where no Flow_OnSetRamp occured. 
 
@@ -946,7 +949,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         // though both the sync and the end handlers call this method.
                         fhpfData.eluentConsumption[0] += flowNow;
 
-                        for( int i = 1; i < fhpfData.m_gradientRamps.Length; ++i )
+                        // The non-A solvents already got their share when this step was integrated.
+                        bool bNonAAdded = fhpfData.bFlowRampSetThisTimestep && startTime.Minutes <= fhpfData.m_injectTime.Minutes;
+                        for( int i = 1; i < fhpfData.m_gradientRamps.Length && !bNonAAdded; ++i )
                         {
                             double cbNow = fhpfData.m_gradientRamps[i].ValueAt( startTime );
 
