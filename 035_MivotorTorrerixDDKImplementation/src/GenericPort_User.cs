@@ -100,7 +100,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
                 ExecuteCallFE tMyReplyMessage = new ExecuteCallFE();
                 // Message type being sent
-                tMyReplyMessage.Type = FifoElement_Type.IsSamplerPurging;
+                tMyReplyMessage.Type = FifoElement_Type.DDKImpl_EXECUTE_CALL;
                 string strMessageToSend = @"<ExecuteCall>";
                 strMessageToSend += @"<PortIdentifier>" + PortIdentifier + @"</PortIdentifier>";
                 strMessageToSend += @"<PortType>genericPort</PortType>";
