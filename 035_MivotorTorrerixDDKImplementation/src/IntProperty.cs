@@ -102,8 +102,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
 		#endregion
 		internal override IPropertyValue PropertyValue
 		{
-			// Snapshots use the same invalid marker for null.
-			get { return new IntPropertyValue(this, m_value == null ? TypeInt.s_internalInvalidValue : (int)m_value); }
+			// Snapshots keep null as null.
+			get { return new IntPropertyValue(this, m_value); }
 		}
 		private bool GetNamedValue(ref int newIntValue, string newValue)
 		{
