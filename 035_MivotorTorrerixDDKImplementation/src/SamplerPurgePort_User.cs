@@ -12,6 +12,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
         private string m_driverName;
         private string m_portName;
         private string m_lastResult;
+        private volatile string m_pendingCall; // Name of the function whose reply ExecuteCall is waiting for
         /// <summary>
         /// The handle stays signalled after a reply until the next ExecuteCall resets it, so its
         /// state only means something inside the lock.
@@ -180,6 +181,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             {
                 // Reset WaitEvent
                 m_waitExecuteCallHasReturned.Reset();
+                m_pendingCall = callToCall;
 
                 // The driver and port names are joined with a single backslash to form the
                 // identifier that routes the reply back to this port.
@@ -245,17 +247,27 @@ namespace Mivotor.Torrerix.DDK.Implementation
                 case "GetStatus":
                     // Store the result before signalling, because the waiting thread reads
                     // m_lastResult as soon as the handle is set.
-                    m_lastResult = result;
-                    m_waitExecuteCallHasReturned.Set();
+                    if (functionName == m_pendingCall)
+                    {
+                        m_lastResult = result;
+                        m_waitExecuteCallHasReturned.Set();
+                    }
                     break;
                 case "OnPurgeStarted":
-                    // The events are raised without a null check, so a notification that arrives
-                    // with no subscriber throws a NullReferenceException.
-                    OnPurgeStarted(this);
-                    break;
+                    {
+                        // The events are only raised when a handler is subscribed.
+                        PortEventHandler startedHandler = OnPurgeStarted;
+                        if (startedHandler != null)
+                            startedHandler(this);
+                        break;
+                    }
                 case "OnPurgeStopped":
-                    OnPurgeStopped(this);
-                    break;
+                    {
+                        PortEventHandler stoppedHandler = OnPurgeStopped;
+                        if (stoppedHandler != null)
+                            stoppedHandler(this);
+                        break;
+                    }
                 case "OnPurgeError":
                     {
                         System.Xml.XmlNode node2 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
@@ -265,7 +277,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         int ErrorCode = (int)UInt32.Parse(node2.InnerText);
                         string ErrorMessage = node3.InnerText;
 
-                        OnPurgeError(this, ErrorCode, ErrorMessage);
+                        PortErrorHandler errorHandler = OnPurgeError;
+                        if (errorHandler != null)
+                            errorHandler(this, ErrorCode, ErrorMessage);
                         break;
                     }
             }
