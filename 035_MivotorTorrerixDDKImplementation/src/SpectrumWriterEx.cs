@@ -111,7 +111,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
       {
         // The setter is blocked because the range must come through ScanAxisMinimum and
         // ScanAxisMaximum.
-        return base.WavelengthMinimum;
+        return ScanAxisMinimum;
       }
       set
       {
@@ -128,7 +128,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
     {
       get
       {
-        return base.WavelengthMaximum;
+        return ScanAxisMaximum;
       }
       set
       {
