@@ -226,6 +226,14 @@ namespace Mivotor.Torrerix.DDK.Implementation
             // after; either is -1 when none exists on that side.
             int i1 = First(time, property);
             int i2 = Last(time, property);
+            if (i2 == -1)
+            {
+                return Value(i1);
+            }
+            if (i1 == -1)
+            {
+                return Value(i2);
+            }
             RetentionTime t1 = Time(i1);
             RetentionTime t2 = Time(i2);
             // Linear case, e.g. value 10 at 100 and 30 at 300 gives 20 at time 200.
@@ -464,7 +472,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             {
                 index++;
             }
-            while (t == Time(index) || property.Offset != Offset(index));
+            while (index < Size && (t == Time(index) || property.Offset != Offset(index)));
             return index;
         }
 
@@ -501,11 +509,11 @@ namespace Mivotor.Torrerix.DDK.Implementation
             int index = Size - 1;
             // Mirror of First: walks back from the end, then steps forward one when the entry
             // found is earlier than time.
-            while (Time(index).HundredthSeconds > time.HundredthSeconds)
+            while (index >= 0 && Time(index).HundredthSeconds > time.HundredthSeconds)
             {
                 index--;
             }
-            if (index < Size - 1 && Time(index).HundredthSeconds < time.HundredthSeconds)
+            if (index < Size - 1 && (index < 0 || Time(index).HundredthSeconds < time.HundredthSeconds))
             {
                 index++;
             }
@@ -545,7 +553,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
             int i = Size - 1;
             // Records the nearest matching entry after time. At an exact time the latest matching
             // entry at that time replaces it.
-            while (Time(i).HundredthSeconds > time.HundredthSeconds)
+            while (i >= 0 && Time(i).HundredthSeconds > time.HundredthSeconds)
             {
                 if (Offset(i) == property.Offset)
                 {
