@@ -307,8 +307,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
             }
             if (foundCategory && !foundName)
             {
-                String.Format(Resources.Diagnostic_Start_Without_Name_Error,
-                    Name);
+                throw new InvalidOperationException(String.Format(Resources.Diagnostic_Start_Without_Name_Error,
+                    Name));
             }
         }
 
