@@ -307,9 +307,9 @@ namespace Norrato.TOFDS.Interop
     this.m_llFilePosBS = value;
     this.m_iBufferPos = 0;
     long fileLastPosUpperBoundry = (this.m_llFileSize - value);
-    if (fileLastPosUpperBoundry > 0x100000L)
+    if (fileLastPosUpperBoundry > Math.Max(0x100000L, (long)iOffset))
     {
-      fileLastPosUpperBoundry = 0x100000L;
+      fileLastPosUpperBoundry = Math.Max(0x100000L, (long)iOffset);
     }
     int iLength = (int)fileLastPosUpperBoundry;
     this.m_pBuffer = null;
