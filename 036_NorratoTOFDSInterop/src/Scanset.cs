@@ -173,7 +173,7 @@ namespace Norrato.TOFDS.Interop
                                         vMass.Add(pair);
                                     }
                                 }
-                                else
+                                else if (s == 3)
                                 {
                                     if (double.TryParse(splitResult[1].Replace("±", "").Replace(")", "").Replace(",", ""), out b))
                                     {
@@ -313,7 +313,7 @@ namespace Norrato.TOFDS.Interop
             // allocation. Arrays grow but never shrink, so their Length can exceed numSamples.
             set
             {
-                var iOldSize = m_numSamples;
+                var iOldSize = m_numSamples < 0 ? 0 : m_numSamples;
                 m_numSamples = value;
 
                 value = value <= 0 ? 0 : value; // ensure positive
