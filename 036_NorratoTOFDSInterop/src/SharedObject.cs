@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.ExceptionServices;
 using System.Runtime.CompilerServices;
@@ -38,10 +39,52 @@ namespace Norrato.TOFDS.Interop
 		private static object ByteArrayToObj(Type t, byte[] buffer, int iOffset, int iLen)
 		{
 			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new ExpectedTypeBinder(t);
 			MemoryStream ms = new MemoryStream(buffer, iOffset, iLen);
 			object obj = bf.Deserialize(ms);
 			ms.Dispose();
 			return obj;
+		}
+
+		/// <summary>
+		/// Limits the types that may be reconstituted from a byte stream.
+		/// </summary>
+		private sealed class ExpectedTypeBinder : SerializationBinder
+		{
+			private readonly Type m_typeExpected;
+
+			public ExpectedTypeBinder(Type t)
+			{
+				m_typeExpected = t;
+			}
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				if (type == null || !IsAllowed(type))
+					throw new SerializationException("Type not permitted: " + typeName);
+				return type;
+			}
+
+			private bool IsAllowed(Type type)
+			{
+				if (type.HasElementType)
+					return IsAllowed(type.GetElementType());
+				if (type.IsGenericType)
+				{
+					foreach (Type arg in type.GetGenericArguments())
+						if (!IsAllowed(arg))
+							return false;
+				}
+				if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) ||
+					type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+					return true;
+				if (type.Namespace == "System.Collections.Generic")
+					return true;
+				Assembly asm = type.Assembly;
+				return asm == typeof(SharedObject).Assembly ||
+					(m_typeExpected != null && asm == m_typeExpected.Assembly && asm != typeof(object).Assembly);
+			}
 		}
 
 		private delegate object ByteArrayToObjDelegate(Type t,byte[] buffer, int iOffset, int iLen);
