@@ -96,6 +96,7 @@ namespace Norrato.TOFDS.Interop
                 {
                     try
                     {
+                        lock ( m_localSharedObjects )
                         if ( !m_localSharedObjects.ContainsKey( sIdentifier ) )
                         {
                             status = 0xffffffff;
@@ -135,6 +136,7 @@ namespace Norrato.TOFDS.Interop
                         // 0 when none held it.
                         response = BitConverter.GetBytes( 0 );
 
+                        lock ( m_localSharedObjects )
                         foreach ( SharedObjectInterface obj in m_localSharedObjects.Values )
                         {
                             // Only the first object that reports the removal is affected; the loop
@@ -315,6 +317,7 @@ namespace Norrato.TOFDS.Interop
 
             // Adding an identifier that already exists replaces the earlier object instead of
             // throwing.
+            lock ( m_localSharedObjects )
             if ( !m_localSharedObjects.ContainsKey( sIdentifier ) )
             {
                 m_localSharedObjects.Add( sIdentifier, obj );
@@ -333,6 +336,7 @@ namespace Norrato.TOFDS.Interop
             SharedObjectInterface obj = null;
 
             // Returns null when no object is registered under the identifier.
+            lock ( m_localSharedObjects )
             m_localSharedObjects.TryGetValue( sIdentifier, out obj );
 
             return obj;
