@@ -194,7 +194,7 @@ namespace Norrato.TOFDS.Interop
 						if (0 == WaitHandle.WaitAny(handles))
 						{
 							// Read response
-							bResult = true;
+							bResult = state.iRead >= state.iLen;
 						}
 						else if (state.evtError.WaitOne(0) && !m_evtClose.WaitOne(0)) 
 						{
