@@ -135,7 +135,7 @@ namespace Mivotor.Pump4000Communication
 					// The reply is judged by the first character after the first '='. With no '=',
 					// IndexOf gives -1, so the first character of the reply is checked.
 					int colonPos = m_Response.IndexOf('=') + 1;
-					switch (m_Response[colonPos])
+					switch (colonPos < m_Response.Length ? m_Response[colonPos] : '\0')
 					{
 						case '.':
 							m_Result = ECommunicationResults.Busy;
@@ -373,7 +373,7 @@ namespace Mivotor.Pump4000Communication
 		/// <param name="value">Value of the command</param>
 		/// <param name="cb">Callback for async</param>
 		public Pump4000ComPackage(string id, int index, int value, Pump4000CommCallback cb)
-			: this(id, value.ToString(), cb)
+			: this(id, index, value.ToString(), cb)
 		{
 		}
 
@@ -435,7 +435,7 @@ namespace Mivotor.Pump4000Communication
 		public Pump4000ComPackage(Pump4000ComPackage cmd)
 		{
 			m_Id = cmd.ID;
-			m_value = cmd.Value;
+			m_value = cmd.m_value;
 			m_Response = cmd.Response;
 			m_indexInList = cmd.IndexInList;
 			if (cmd.DataPackage != null)

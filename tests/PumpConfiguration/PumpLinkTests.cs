@@ -93,6 +93,48 @@ namespace PumpConfiguration.Tests
             }
         }
 
+        // a command for one slot of a property array: the driver's answer keeps the slot and its value
+        [Fact]
+        public void AnswerToASlotCommand_KeepsTheSlotsValue()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (var reader = new StreamReader(client.GetStream(), Encoding.ASCII))
+                using (var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\n" })
+                {
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                        writer.WriteLine(line.Substring(0, line.IndexOf('=')) + "=OK");
+                }
+            }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("USB_DEVICES", "PUMP-3000RS/SN0042=127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            var driver = new Driver();
+            var link = new Pump4000_Comm_Real(0);
+            try
+            {
+                link.Attach(driver);
+                link.Connect();
+                link.Send(new Pump4000ComPackage("Valve", 2, "7", null));
+
+                Pump4000ComPackage answer = null;
+                for (int i = 0; i < 50 && answer == null; i++, Thread.Sleep(100))
+                    lock (driver.Responses)
+                        answer = driver.Responses.Find(p => p.ID == "Valve");
+                Assert.Equal(ECommunicationResults.Ok, answer.Result);
+                Assert.EndsWith("~Valve=,,7", answer.SendString);
+                Assert.Equal("7", answer.Value);
+            }
+            finally
+            {
+                link.Disconnect();
+                listener.Stop();
+                Environment.SetEnvironmentVariable("USB_DEVICES", null);
+            }
+        }
+
         // the answer's values by position (Pump4000Utilities), as a package with an index reads them
         [Fact]
         public void PackageValue_PicksItsSlotOfTheValueList()
