@@ -56,6 +56,7 @@ namespace Mivotor.Pump4000Communication
         internal void disconnect() {
             DateTime startTime = DateTime.Now;
             TimeSpan timeUsed = DateTime.Now - startTime;
+            m_stopPumpViewClientConnectThread = true;
             if (m_TcpClientWorkingThread != null)
             {//make sure all those threads stops.                    
                 m_stopPumpViewClientThread = true;
@@ -162,6 +163,7 @@ namespace Mivotor.Pump4000Communication
             {
                 NetworkStream clientStream = m_clientResponder.GetStream();
                 Byte[] buffer = new Byte[1024];
+                StringBuilder cmdsb = new StringBuilder();
                 while (m_clientResponder.Connected && (!m_stopPumpViewClientThread) && clientStream != null)
                 {
                     if (clientStream.CanRead && clientStream.DataAvailable)
@@ -170,7 +172,6 @@ namespace Mivotor.Pump4000Communication
                         if (len > 0 && len < buffer.Length - 1)
                         {
                             int i = 0;
-                            StringBuilder cmdsb = new StringBuilder();
                             for (; i < len; i++)
                             {
                                 if (buffer[i] != 10) //read till'\n'
@@ -203,6 +204,16 @@ namespace Mivotor.Pump4000Communication
             }
             catch
             {
+                try
+                {
+                    if (PumpViewInstanceDisonnected != null)
+                        PumpViewInstanceDisonnected();
+                    if (!m_stopPumpViewClientConnectThread)
+                        InitiateWaitConnect();
+                }
+                catch
+                {
+                }
             }
             return;
         }
