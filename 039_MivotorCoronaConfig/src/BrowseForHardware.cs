@@ -393,7 +393,10 @@ namespace Mivotor.Corona.Config
             }
             // "end" is sent even when the browse worker is only being cancelled. Cancelling does
             // not interrupt a request that is already waiting for a reply.
-            this.m_ShutdownWorker.RunWorkerAsync();
+            if (!this.m_ShutdownWorker.IsBusy)
+            {
+                this.m_ShutdownWorker.RunWorkerAsync();
+            }
 
             base.OnClosed(e);
         }
