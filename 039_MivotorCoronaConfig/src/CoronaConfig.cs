@@ -1587,7 +1587,10 @@ namespace Mivotor.Corona.Config
 				// Close then ends ShowDialog with OK.
 				this.DialogResult = DialogResult.OK;
 				FetchGeneralTabPage();
+				TabPage selectedTab = taCo_ConfigOptions.SelectedTab;
+				taCo_ConfigOptions.SelectedTab = taCo_ConfigOptions.TabPages["taPa_Detector"];
 				FetchDetectorTabPage();
+				taCo_ConfigOptions.SelectedTab = selectedTab;
 				FetchDevicesTabPages();
 				Close();
 			}

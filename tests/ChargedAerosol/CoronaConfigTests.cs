@@ -96,7 +96,7 @@ namespace ChargedAerosol.Tests
             Assert.Equal("blank.corona", configuration.SelectSingleNode("Configuration/Driver/General/VirtualMode/FileName").InnerText);
             string report = plugin.ConfigurationReport;
             Assert.Contains("Virtual Mode: Read from blank.corona", report);
-            Assert.Contains("Monitor Waste Level Off", report);
+            Assert.Contains("Monitor Waste Level On", report);
             Assert.Contains("CAD_1", report);
         }
 
