@@ -110,7 +110,7 @@ namespace Mivotor.Corona.Config
         /// <returns>Hashable int value</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.m_Address == null ? 0 : System.StringComparer.CurrentCulture.GetHashCode(this.m_Address);
         }
 
         #endregion Methods
