@@ -52,10 +52,8 @@ namespace Mivotor.Corona.Config
                 }
                 else
                 {
-                    // Compares against the displayed value. For a read-only "Type" property that
-                    // value may be the localized text and not the stored one. A null value throws
-                    // here.
-                    return !this.GetValue(component).Equals(actProperty.DefaultValue);
+                    // Compares the stored value, not the displayed one, against the default.
+                    return !actProperty.DefaultValue.Equals(actProperty.Value);
                 }
             }
         }
