@@ -122,9 +122,13 @@ namespace Mivotor.Corona.Config
         /// <returns>Default Property.</returns>
         PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty()
         {
-            // The first list entry is the default property. An empty list throws
-            // ArgumentOutOfRangeException. Unlike GetProperties, this descriptor carries no
+            // The first list entry is the default property. An empty list has no default
+            // property. Unlike GetProperties, this descriptor carries no
             // description or ReadOnlyAttribute.
+            if (this.m_PropertyList.Count == 0)
+            {
+                return null;
+            }
             return new PropertyDataDescriptor(Type.GetType(this.m_PropertyList[0].TypeName), typeof(PropertyRepository), this.m_PropertyList[0].Name,
                 this.m_PropertyList[0].Attributes);
         }
