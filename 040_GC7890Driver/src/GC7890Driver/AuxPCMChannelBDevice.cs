@@ -95,8 +95,8 @@ namespace GC7890Driver
                 IAttributeDefinition DdkDeviceAttribPtr = m_DdkDevicePointer as IAttributeDefinition;
                 DdkDeviceAttribPtr.AddVoid(AttributeIDLC.ALLOW_RAMP_IN_SEQUENCE);
                 DdkDeviceAttribPtr.AddSmall((short)AttributeIDGC.CANCONNECT, ((char)(int)ConnectionTypeFlags.INLET));
-                // Advertises the module number so a column connection can name this device.
-                DdkDeviceAttribPtr.AddSmall((short)AttributeIDGC.CONNECTION_NO, ((char)this.Index));
+                // Advertises the registered connection number so a column connection can name this device.
+                DdkDeviceAttribPtr.AddSmall((short)AttributeIDGC.CONNECTION_NO, ((char)(12 + this.Config.ExtendedConfiguration.Index)));
                 CreatePress();
                 CreatePressCtrl();
                 // Setting the nominal pressure in a method implicitly switches pressure control
