@@ -1001,6 +1001,7 @@ namespace GC7890Driver
                     // Without both an AcqOn and an AcqOff, no duration is sent. The subscribe
                     // calls then pass 0 as the duration.
                     m_acqDurationThisRun = null;
+                    m_TimeStampOfFirstDataPoint = acqTime != null ? acqTime.HundredthSeconds * 10.0 : (double?)null;
                 }
                 m_zeroInfoThisRun = new SubscribeToDataRequestZeroInfo();
                 // Zero information is only sent when the run has a complete AcqOn/AcqOff window.
@@ -1019,6 +1020,7 @@ namespace GC7890Driver
             else
             {
                 m_isManualAcq = true;
+                m_TimeStampOfFirstDataPoint = null;
             }
 
             
@@ -1256,11 +1258,16 @@ namespace GC7890Driver
             {
                 System.Diagnostics.Trace.WriteLine("Dispose Detector " + m_Channel.Name);
             }
-            // Dispose stops the reader but does not close the data socket.
+            // Dispose stops the reader and closes the data socket.
             if (m_reader != null)
             {
                 m_reader.Stop();
             }            
+            if (m_DataSocket != null)
+            {
+                try { m_DataSocket.Close(); } catch { }
+                m_DataSocket = null;
+            }
         }
 
         #endregion
