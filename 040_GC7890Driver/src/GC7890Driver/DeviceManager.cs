@@ -483,7 +483,10 @@ namespace GC7890Driver
             if (m_MainDevice.CreateCmSymbols(null))
                 DeviceList.Add(m_MainDevice);
             else
+            {
                 m_MainDevice = null; // Propogate error
+                return;
+            }
 
             // The main device's symbols are created first because every other device uses its
             // DdkDevicePointer as the parent.
