@@ -751,7 +751,7 @@ namespace GC7890Driver
 
             if (((GC7890ConfigHelper.ExtendedConfig)m_DeviceManager.SamplerDevice.Config.TrayConfiguration.ExtendedConfiguration).Installed == true
                 &&
-                trayInfo.Present == true
+                trayInfo != null && trayInfo.Present == true
                 &&
                 alsInfo.CompatibleWithTray == true)
             {
@@ -1101,7 +1101,7 @@ namespace GC7890Driver
                 {
 
 
-                    if ((newPositionInfo.NewValue.Value <= trayFixed.Positions) && (newPositionInfo.NewValue.Value >= 1) && (injectorFixed.CompatibleWithTray))
+                    if ((trayFixed != null) && (newPositionInfo.NewValue.Value <= trayFixed.Positions) && (newPositionInfo.NewValue.Value >= 1) && (injectorFixed.CompatibleWithTray))
                     {
 
                         if (m_DeviceManager.SamplerDevice != null)
