@@ -652,13 +652,16 @@ namespace GC7890Driver
 
             // Mode-Nominal greater or equal Min and Nominal less or equal Max. Check applies to auto sensing devices also.
             Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_TempCtrl.IntProperty, m_TempNom.DoubleProperty);
-            // For PCM inlets the pressure and flow fields are never created, so their IntProperty
-            // and DoubleProperty are dereferenced on null here.
-            Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_PressCtrl.IntProperty, m_PressNom.DoubleProperty);
-            Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_FlowCtrl.IntProperty, m_FlowNom.DoubleProperty);
-            // For PCM inlets the septum purge fields stay null, and dereferencing them here
-            // throws.
-            Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_SeptumPurgeCtrl.IntProperty, m_SeptumPurgeFlow.DoubleProperty);
+            // For PCM inlets the pressure and flow fields are never created, so these checks are
+            // skipped for them.
+            if (m_PressCtrl != null && m_PressNom != null)
+                Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_PressCtrl.IntProperty, m_PressNom.DoubleProperty);
+            if (m_FlowCtrl != null && m_FlowNom != null)
+                Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_FlowCtrl.IntProperty, m_FlowNom.DoubleProperty);
+            // For PCM inlets the septum purge fields stay null, so this check is skipped for
+            // them.
+            if (m_SeptumPurgeCtrl != null && m_SeptumPurgeFlow != null)
+                Preflighting.ControlSetpointConstraints(m_DdkDevicePointer, pgmContext, m_SeptumPurgeCtrl.IntProperty, m_SeptumPurgeFlow.DoubleProperty);
         }
 
         public override void PreflightEndReadyCheck(PreflightEventArgs pgmContext)
@@ -674,7 +677,7 @@ namespace GC7890Driver
 
             // Column protection checks against the oven settings apply only when a column is
             // connected.
-            if (m_connectedColumn != null)
+            if (m_connectedColumn != null && m_PressCtrl != null && m_PressNom != null && m_FlowCtrl != null && m_FlowNom != null)
             {
                 Preflighting.ProtectColumnContrains(m_DdkDevicePointer, pgmContext, m_PressCtrl.IntProperty,
                     m_DeviceManager.OvenDevice.TempCtrl.IntProperty, m_DeviceManager.OvenDevice.TempNom.DoubleProperty);
@@ -691,7 +694,7 @@ namespace GC7890Driver
         {
             // A flow setpoint needs a connected, fully defined column, because inlet flow is
             // driven through the column.
-            if (Preflighting.IsUsed(pgmContext.RunContext, m_FlowNom.DoubleProperty))
+            if (m_FlowNom != null && Preflighting.IsUsed(pgmContext.RunContext, m_FlowNom.DoubleProperty))
             {
                 // flow must be set  manually or by the linked column
                 if (m_connectedColumn != null)
@@ -712,7 +715,7 @@ namespace GC7890Driver
         // Find current command with exclusive pressure or flow constraints
         private void CheckExclusiveFlowAndPressureUse(PreflightEventArgs pgmContext)
         {
-            if (m_connectedColumn == null)
+            if (m_connectedColumn == null && m_FlowNom != null && m_PressNom != null)
             {
                 // define "exclusive constraints" given in the MST PressureFlowConstraint sense:
                 List<IProperty> exclusivities = new List<IProperty>();
