@@ -165,6 +165,18 @@ namespace GC7890.Tests
             Assert.Contains("Sequencer: Running -> WaitForIdle on SAMPLE_END", output);
         }
 
+        // a sample-prep command of the sampler outside an injector's Init/Done bracket: the preflight refuses the sample
+        [Fact]
+        public void ASamplePrepCommandOutsideItsBracket_IsRefused()
+        {
+            Method method;
+            string output = RunWithTheSampler("gc7890-prep-test.xml", out method,
+                "set GC.Connected 1", "sample Sampler.ReturnAll 0.1 End", "wait 2000", "quit");
+
+            Assert.Contains("audit [Error] Sampler: Error: sample prep command used outside the sample prep", output);
+            Assert.Contains("controller: the driver's preflight refused the program", output);
+        }
+
         [Fact]
         public void AnAbortMessageDuringTheRun_AbortsIt()
         {

@@ -378,10 +378,10 @@ namespace GC7890Driver
             }
 
             // Neither flag can start true, because the method has already returned when
-            // injector[0] is null. A second injector that is absent counts as permanently pending,
+            // injector[0] is null. A second injector that is absent never opens a bracket,
             // so only the first injector's bracket decides.
             bool inject1InitPending = injector[0] == null ? true : false;
-            bool inject2InitPending = injector[1] == null ? true : false;
+            bool inject2InitPending = false;
             bool isError = false;
 
             List<ICommand> sampleCmds = GetAllSamplePrepCommands();
