@@ -139,7 +139,12 @@ namespace GC7890Driver
 
             try
             {
-                // Blocks until the peer connects; the stop flag is not looked at while waiting.
+                // Waits for the peer in short polls, so the stop flag is looked at while waiting.
+                while (!m_DataSocket.Poll(100000, SelectMode.SelectRead))
+                {
+                    if (!m_keepgoingDataThread)
+                        return;
+                }
                 ClientSocket = m_DataSocket.Accept();
 
                 if (ClientSocket == null)
@@ -249,6 +254,14 @@ namespace GC7890Driver
                             PrintServiceAuditMessage(e.StackTrace);
                         }
                     }
+                    else
+                    {
+                        // The peer closed the connection; no more data will arrive.
+                        m_keepgoingDataThread = false;
+                        m_channel.NoMoreData();
+                        m_channel.AuditMessage(AuditLevel.Alarm, Properties.DetectorResources.ERR_LostAcquisitionSocket);
+                        m_channel.AuditMessage(AuditLevel.Audit, "reader thread: connection closed by peer.");
+                    }
                     Thread.Sleep(10);
                 }
             }
@@ -346,7 +359,8 @@ namespace GC7890Driver
                     }
 
                     m_channel.UpdateDataEx(Package);
-                    Trace.WriteLine("timestamp: " + Package[Package.Length - 1].Retention.ToString() + " value: " + Package[Package.Length - 1].Data.ToString());
+                    if (Package.Length > 0)
+                        Trace.WriteLine("timestamp: " + Package[Package.Length - 1].Retention.ToString() + " value: " + Package[Package.Length - 1].Data.ToString());
                 }
             }
         }
