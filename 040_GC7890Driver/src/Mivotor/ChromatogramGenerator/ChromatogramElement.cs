@@ -49,8 +49,8 @@ namespace Mivotor.ChromatogramGenerator
         {
             if (CurrentTime > Duration)
                 bValid = false;
-
-            bValid = true;
+            else
+                bValid = true;
             return bValid;
         }
 
