@@ -148,9 +148,11 @@ namespace Fiona
             sf.CheckFileExists = false;
             sf.OverwritePrompt = true;
 
-            sf.ShowDialog();
-            // The dialog result is not checked. A cancel with a file name prefilled from
-            // config.Name still writes the file.
+            // A cancel writes nothing, even with a file name prefilled from config.Name.
+            if (sf.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             if (sf.FileName.Equals(""))
             {
                 return;
@@ -161,7 +163,7 @@ namespace Fiona
             try
             {
                 // An existing file is deleted first. If the write then fails, the old file is gone
-                // and the error is dropped.
+                // and the error is reported.
                 if (f.Exists)
                 {
                     f.Delete();
@@ -171,8 +173,9 @@ namespace Fiona
                 w.WriteRaw(s);
                 w.Close();
             }
-            catch
+            catch (Exception x)
             {
+                MessageBox.Show("Unable to save SIEVE parameters to " + f.FullName + ": " + x.Message);
             }
         }
 
@@ -459,10 +462,10 @@ UPDATE Version SET id='90909A';";
 
                 if (finfo.Exists)
                 {
-                    // MessageBox.Show with no buttons argument shows only an OK button, so only
-                    // closing the box counts as refusal.
-                    DialogResult r = MessageBox.Show("SIEVE results file " + this.databasename + " already exists. Create new version?.");
-                    if (r != DialogResult.OK)
+                    // Only a Yes answer creates a new version; No or closing the box counts as
+                    // refusal.
+                    DialogResult r = MessageBox.Show("SIEVE results file " + this.databasename + " already exists. Create new version?.", "SIEVE", MessageBoxButtons.YesNo);
+                    if (r != DialogResult.Yes)
                     {
                         return;
                     }
