@@ -121,7 +121,13 @@ namespace Brimerel.Vanquish.Utils
             /// </summary>
             internal bool NeedToLog()
             {
-                return (Environment.TickCount & int.MaxValue) - LastAuditMessgeLogTickCount > TimeSpanMs;
+                long elapsed = (Environment.TickCount & int.MaxValue) - LastAuditMessgeLogTickCount;
+                if (elapsed < 0)
+                {
+                    elapsed += (long)int.MaxValue + 1;
+                }
+
+                return elapsed > TimeSpanMs;
             }
         }
 
