@@ -267,7 +267,7 @@ namespace Brimerel.Vanquish.Utils
         public double DoubleDeviceParameter(string desiredDevice, string desiredParameter, double defaultValue)
         {
             double retval;
-            string s = DeviceParameter(desiredDevice, desiredParameter, defaultValue.ToString());
+            string s = DeviceParameter(desiredDevice, desiredParameter, defaultValue.ToString(CultureInfo.InvariantCulture));
             try
             {
                 retval = Convert.ToDouble(s, CultureInfo.InvariantCulture);
@@ -765,7 +765,7 @@ namespace Brimerel.Vanquish.Utils
 
         public double DoubleLimitParameter(string desiredDevice, string limitModule, string paramName, double defaultValue)
         {
-            string limit = LimitParameter(desiredDevice, limitModule, paramName, defaultValue.ToString());
+            string limit = LimitParameter(desiredDevice, limitModule, paramName, defaultValue.ToString(CultureInfo.InvariantCulture));
 
             double retval = defaultValue;
             try
