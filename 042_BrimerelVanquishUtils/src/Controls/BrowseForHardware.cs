@@ -150,11 +150,6 @@ namespace Brimerel.Vanquish.Utils.Controls
 
             if (worker.CancellationPending)
                 e.Cancel = true;
-
-            // Needed for the begin request started in OnShown, which bypasses the tick. Without
-            // it, the first tick would send "begin" again.
-            if (browseState == BrowseState.Begin)
-                m_BrowseBegin = false;
         }
 
         private void GetConnectedHardwareCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -189,6 +184,9 @@ namespace Brimerel.Vanquish.Utils.Controls
         {
             base.OnShown(e);
             Trace.WriteLine("Browse for hardware - State: BEGIN");
+            // This begin request bypasses the tick. Without this, the first tick would send
+            // "begin" again.
+            m_BrowseBegin = false;
             m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             m_PollHardwareList.Start();
         }
@@ -299,8 +297,9 @@ namespace Brimerel.Vanquish.Utils.Controls
             if (m_BrowseWorker.IsBusy)
                 m_BrowseWorker.CancelAsync();
 
-            // The end request is sent on every close, including a close by Cancel.
-            m_ShutdownWorker.RunWorkerAsync();
+            // The end request is sent, or is already running, on every close, including a close by Cancel.
+            if (!m_ShutdownWorker.IsBusy)
+                m_ShutdownWorker.RunWorkerAsync();
            
             base.OnClosed(e);
         }
