@@ -292,9 +292,14 @@ namespace Brimerel.Vanquish.Utils.Controls
 
       // If an error occured during the evaluation, we don't abort the firmware upgrade until the user wants this specifically
       var xmlDocResponse = new XmlDocument();
-      // This parse sits outside the try, so a response that is not XML throws out of the click
-      // handler.
-      xmlDocResponse.LoadXml(response);
+      // A response that is not XML leaves the document empty, so the check below is skipped.
+      try
+      {
+        xmlDocResponse.LoadXml(response);
+      }
+      catch
+      {
+      }
       var xmlNodeIsFirmwareDownloadPossibleResult = xmlDocResponse.SelectSingleNode("SendReceiveResponse/IsFirmwareDownloadPossible/Result");
       var xmlNodeIsFirmwareDownloadPossibleFailReason = xmlDocResponse.SelectSingleNode("SendReceiveResponse/IsFirmwareDownloadPossible/FailReason");
       // When Result or FailReason is absent, the download proceeds without this check.
@@ -339,7 +344,7 @@ namespace Brimerel.Vanquish.Utils.Controls
       int index = coBo_FirmwareFile.SelectedIndex;
       // Guards against no selection and against placeholder entries once the list has been
       // emptied.
-      if (index < 0 || index >= m_FirmwareFileList.Count)
+      if (index < 0 || null == m_FirmwareFileList || index >= m_FirmwareFileList.Count)
       {
         MessageBox.Show(Resources.NoFirmwareFileSelected,
           Resources.CantDownloadFirmware,
