@@ -44,7 +44,7 @@ namespace Brimerel.Vanquish.Utils.Controls
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_Address);
         }
     }
 }
