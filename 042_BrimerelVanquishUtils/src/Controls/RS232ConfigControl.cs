@@ -50,7 +50,8 @@ namespace Brimerel.Vanquish.Utils.Controls
 
             //Evaluate firmware answer
             XmlDocument resDoc = new XmlDocument();
-            resDoc.LoadXml(strResponse);
+            if (!string.IsNullOrEmpty(strResponse))
+                resDoc.LoadXml(strResponse);
             XmlNode comPortListNode = resDoc.SelectSingleNode("SendReceiveResponse/COMPortList");
             // An absent node, an empty text or a text starting with '@' is not taken as a port
             // list; Try Connect is then disabled and no dialog state is raised.
@@ -135,7 +136,7 @@ namespace Brimerel.Vanquish.Utils.Controls
             get
             {
                 // The selected port is returned only after virtual mode was reported as false.
-                if ((m_isVirtual != null) && (!m_isVirtual.Value))
+                if ((m_isVirtual != null) && (!m_isVirtual.Value) && (coBoCOMPort.SelectedItem != null))
                     return coBoCOMPort.SelectedItem.ToString();
                 else
                     return string.Empty;
