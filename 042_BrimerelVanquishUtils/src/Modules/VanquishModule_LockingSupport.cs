@@ -644,7 +644,7 @@ namespace Brimerel.Vanquish.Utils.Modules
 
                 string locker = VanquishUtilities.GetParametersFromResponse(package.Response);
                 // A reply without parameters (null) leaves the property unchanged. An empty
-                // parameter clears it without raising LockedByPropertyChanged.
+                // parameter clears it and raises LockedByPropertyChanged.
                 if (locker != null)
                 {
                     // when a module is locked the response can be for example "Systems-USB-1, systems-USB-2"
@@ -652,6 +652,7 @@ namespace Brimerel.Vanquish.Utils.Modules
                     {
                         // LockedBy property with no value received
                         m_LockedByProperty.Update(String.Empty);
+                        FireLockedByPropertyChanged(String.Empty);
                     }
                     else
                     {
