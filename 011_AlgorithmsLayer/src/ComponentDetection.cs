@@ -1618,7 +1618,7 @@ namespace AlgorithmsLayer
           // Peak Tailing,0.0208 Min
 
           if (split1.Length == 2)
-            DeamidationPeptideData.PeakTailing = Convert.ToDouble(split1[1]);
+            DeamidationPeptideData.PeakTailing = Convert.ToDouble(split1[1].Trim().Split(' ')[0]);
         }
 
         if (line.StartsWith("Tailing-Abundance Factor"))
@@ -1857,7 +1857,7 @@ namespace AlgorithmsLayer
           // Peak Tailing,0.0030 min.
 
           if (split1.Length == 2)
-            DeamidationPeptideData.PeakTailing = Convert.ToDouble(split1[1]);
+            DeamidationPeptideData.PeakTailing = Convert.ToDouble(split1[1].Trim().Split(' ')[0]);
         }
 
         if (line.StartsWith("Width-Abundance Factor"))
@@ -1902,7 +1902,7 @@ namespace AlgorithmsLayer
 
             if (str.Contains(" Da"))
             {
-              str2 = split1[1].Replace(" Da", "");
+              str2 = split1[1].Replace(" Da", "").TrimEnd('.');
             }
             DeamidationPeptideData.PeakWidthMs = Convert.ToDouble(str2);
           }

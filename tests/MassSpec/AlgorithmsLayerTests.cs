@@ -135,6 +135,26 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void ReadsOldFormatPeptideFileWithUnits()
+        {
+            using (var run = new SampleRun())
+            using (var detection = new ComponentDetection())
+            {
+                string folder = Path.Combine(run.Folder, "deamidation");
+                Directory.CreateDirectory(folder);
+                Write(folder, "Peptide7.csv", "Peptide Id = (7) LLDLVDGTLR (2+)", "Peak Width (abundance=0),0.0256 min.", "Peak Tailing,0.0030 min.",
+                    "Mass Shift,0.0025 Da.", "MS Peak Width,0.0030 Da.", "Time,Original Peptide,Deamidation,Deamidation,Succinimide,Isoaspartylation,x,y,Chi^2",
+                    "13.54,2049,0,26,0,24,257,54,0.001194453");
+
+                var peptide = detection.ReadDeamidationResults(folder).ListDeamidationPeptideData.Single();
+                Assert.Equal(0.0256, peptide.PeakWidth);
+                Assert.Equal(0.0030, peptide.PeakTailing);
+                Assert.Equal(0.0025, peptide.MassShift);
+                Assert.Equal(2049, peptide.ListDeamidationData.Single().Area);
+            }
+        }
+
+        [Fact]
         public void ReadsCometIdentificationsAboveTheThreshold()
         {
             using (var run = new SampleRun())
