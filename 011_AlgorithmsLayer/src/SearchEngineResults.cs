@@ -311,9 +311,9 @@ namespace AlgorithmsLayer
                         {
                             foreach (ExternalIdentification item2 in _listIdentifications)
                             {
-                                // A multi-protein name such as "A,B" starts with "A", so it takes
+                                // A multi-protein name such as "A,B" starts with "A,", so it takes
                                 // the number of entry A.
-                                if (item2.Name.StartsWith(item.Name))
+                                if (item2.Name == item.Name || item2.Name.StartsWith(item.Name + ","))
                                 {
                                     item2.ProteinNumber = item.ProteinNumber;
                                 }
