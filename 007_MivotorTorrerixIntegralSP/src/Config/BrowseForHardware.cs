@@ -411,7 +411,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_Address);
         }
     }
 }
