@@ -103,11 +103,11 @@ namespace Norrato.TOFDS
             m_Control.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             m_Control.DecimalPlaces = _decimalPlaces;
             DisplayName = _displayName;
-            // The value is set before the limits, so it may be adjusted against the old limits and
-            // again against the new ones.
-            m_Control.Value = (Decimal)_initialValue;
+            // The limits are set before the value, and the value is pulled to the nearest
+            // limit if it lies outside them.
             m_Control.Minimum = (Decimal)_minimumValue;
             m_Control.Maximum = (Decimal)_maximumValue;
+            m_Control.Value = Math.Max(m_Control.Minimum, Math.Min(m_Control.Maximum, (Decimal)_initialValue));
         }
 
         public override Double ToDouble()
