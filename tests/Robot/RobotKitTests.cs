@@ -262,6 +262,18 @@ namespace Robot.Tests
       Assert.Single(tray.GetTeachPoints(RobotResources.RightHead));
     }
 
+    // J7: an offline configuration without activity descriptions still brings its machine objects.
+    [Fact]
+    public void OfflineConfigurationWithoutActivitiesIsRead()
+    {
+      var document = new System.Xml.XmlDocument();
+      document.Load(Configuration);
+      ((System.Xml.XmlElement)document.GetElementsByTagName("ActivityDescriptions")[0]).IsEmpty = true;
+      var factory = PalPlusMachineServiceFactory.CreateOffline();
+      factory.GetService<IMachineOfflineService>().ReadConfiguration(new XmlDocumentPalPlusDataProvider(document));
+      Assert.Equal(6, Object(factory, "Tray 1").GetValue<int>("Rows"));
+    }
+
     // J8: the simulated remote service connects through its offline context and reports the state.
     [Fact]
     public void SimulatedRemoteServiceConnects()

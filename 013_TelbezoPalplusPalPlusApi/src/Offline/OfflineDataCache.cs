@@ -692,7 +692,8 @@ namespace Telbezo.Palplus.PalPlusApi.Offline
 				throw new ArgumentNullException("reader");
 			}
 
-			if (reader.IsEmptyElement)
+			// An empty ActivityDescriptions element still has the other sections after it.
+			if (reader.IsEmptyElement && reader.Name != "ActivityDescriptions")
 			{
 				reader.Read();
 				return;
