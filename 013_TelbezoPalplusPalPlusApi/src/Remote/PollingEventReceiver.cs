@@ -139,6 +139,13 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                 {
                     logger.Warn("Timeout connect EventDispatcher to endpoint");
                     // okay - event collection was cancelled, go for a retry
+                    // A faulted channel cannot be used again and is replaced by a new proxy.
+                    if (this.IsRunning && this.eventChannel.State == CommunicationState.Faulted)
+                    {
+                        this.eventChannel.Abort();
+                        this.eventChannel = this.proxyFactory.CreateProxy();
+                        this.eventChannel.InnerChannel.OperationTimeout = TimeSpan.FromSeconds(10);
+                    }
                 }
                 catch (ObjectDisposedException)
                 {
