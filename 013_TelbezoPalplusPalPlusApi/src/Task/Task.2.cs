@@ -64,7 +64,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
             }
 
             var me = this;
-            Action<Task> wrapped = completedTask => InvokeCallbackHandler(me, invokeTask => continueAction(invokeTask as Task<TResult>));
+            Action<Task> wrapped = completedTask => completedTask.TaskScheduler.DispatchCallback(invokeTask => continueAction(invokeTask as Task<TResult>), me);
 
             return ContinueWithInternal(wrapped, scheduler);
         }
