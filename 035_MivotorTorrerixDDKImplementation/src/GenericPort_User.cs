@@ -152,9 +152,9 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     {
                         string someXml= ConfigDoc.SelectSingleNode("/ExecuteCall/Result").InnerXml;
 
-                        // There is no null check, so an event that arrives with no subscriber
-                        // throws a NullReferenceException.
-                        OnAsyncEvent(this, someXml);
+                        // The events are only raised when a handler is subscribed.
+                        if (OnAsyncEvent != null)
+                            OnAsyncEvent(this, someXml);
                     }
                     break;
                 case "OnAsyncError":
@@ -166,7 +166,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
                         int ErrorCode = (int)UInt32.Parse(node2.InnerText);
                         string ErrorMessage = node3.InnerText;
 
-                        OnAsyncError(this, ErrorCode, ErrorMessage);
+                        if (OnAsyncError != null)
+                            OnAsyncError(this, ErrorCode, ErrorMessage);
                         break;
                     }
             }
