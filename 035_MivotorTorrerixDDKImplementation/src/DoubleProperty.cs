@@ -106,8 +106,8 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
 		internal override IPropertyValue PropertyValue
 		{
-			// Null is mapped to Double.MaxValue here too, so a snapshot never holds null.
-			get { return new DoublePropertyValue(this, Value == null ? double.MaxValue : (double)Value); }
+			// Snapshots keep null as null.
+			get { return new DoublePropertyValue(this, Value); }
 		}
 
 		private bool GetNamedValue(ref double newDoubleValue, string newVal)
