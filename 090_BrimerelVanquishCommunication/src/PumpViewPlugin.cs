@@ -77,6 +77,7 @@ namespace Brimerel.Vanquish.Communication
             // seconds, 5 for the worker thread and the remainder for the connect thread.
             DateTime oStarTimeCount = DateTime.Now;
             TimeSpan oSpan = DateTime.Now - oStarTimeCount;
+            m_stopPumpViewClientConnectThread = true;
             if (m_TcpClientWorkingThread != null)
             {
                 m_stopPumpViewClientThread = true;                
@@ -223,6 +224,7 @@ namespace Brimerel.Vanquish.Communication
                     NetworkStream stream = m_clientResponder.GetStream();
 
                     Byte[] bytebuffer = new byte[1024];
+                    StringBuilder oS = new StringBuilder();
                     while (m_clientResponder.Connected == true && m_stopPumpViewClientThread == false && stream != null)
                     {
                         if (stream.CanRead && stream.DataAvailable)
@@ -234,7 +236,6 @@ namespace Brimerel.Vanquish.Communication
                             if (bytes > 0 && bytes < (bytebuffer.Length - 1))
                             {
                                 int index = 0;
-                                StringBuilder oS = new StringBuilder();
                                 for (;index < bytes; index++)
                                 {
                                     // Commands end with LF (0x0A). Each byte is widened to a char,
@@ -247,8 +248,7 @@ namespace Brimerel.Vanquish.Communication
                                     else
                                     {
                                         // Empty lines are skipped. A partial line left at the end
-                                        // of a read is lost, because oS is recreated for every
-                                        // read.
+                                        // of a read is completed by the next read.
                                         string value = oS.ToString();
                                             if (string.IsNullOrEmpty(value) == false && PumpViewGotCommand != null)
                                             {
@@ -274,7 +274,19 @@ namespace Brimerel.Vanquish.Communication
                 InitiateWaitConnect();
 
             }
-            catch { }
+            catch
+            {
+                try
+                {
+                    if (PumpViewInstanceDisonnected != null)
+                    {
+                        PumpViewInstanceDisonnected();
+                    }
+                    if(m_stopPumpViewClientConnectThread == false)
+                    InitiateWaitConnect();
+                }
+                catch { }
+            }
         }
     }
 }
