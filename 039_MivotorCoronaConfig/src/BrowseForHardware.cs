@@ -240,13 +240,6 @@ namespace Mivotor.Corona.Config
             {
                 e.Cancel = true;
             }
-
-            // After the first "begin" request, every later timer tick sends "poll" until F5 resets
-            // the flag.
-            if (actState == BrowseState.Begin)
-            {
-                this.m_BrowseBegin = false;
-            }
         }
 
         /// <summary>
@@ -288,6 +281,9 @@ namespace Mivotor.Corona.Config
             // polls every 2000 ms, and its ticks are skipped while this request is still busy.
             base.OnShown(e);
             Trace.WriteLine("Browse for hardware - State: BEGIN");
+            // After this first "begin" request, every later timer tick sends "poll" until F5
+            // resets the flag.
+            this.m_BrowseBegin = false;
             this.m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             this.m_PollHardwareList.Start();
         }
