@@ -452,7 +452,7 @@ namespace Brimerel.Vanquish.Utils
             // A copy keeps the original command index and takes no new one, so replies still match
             // it.
             m_Id = cmd.ID;
-            m_value = cmd.Value;
+            m_value = cmd.m_value;
             // Assigned to the field rather than the property, so the reply is not classified
             // again. Result is copied below.
             m_Response = cmd.Response;
