@@ -153,14 +153,6 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       {
         e.Cancel = true;
       }
-
-      // After the first call the following calls only poll
-      if (status == BrowseState.Begin)
-      {
-        // This write happens on the worker thread, while the timer and F5 handlers read and write
-        // the same flag on the UI thread.
-        m_BrowseBegin = false;
-      }
     }
 
     /// <summary>
@@ -206,7 +198,8 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       // Start sending the BrowseForHardware message
       Trace.WriteLine("Browse for hardware - State: BEGIN");
       // The first request is sent right away so the list fills without waiting for the first 2000
-      // ms tick.
+      // ms tick. After this first call the following calls only poll.
+      m_BrowseBegin = false;
       this.m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
 
       // Start merging the hardware
@@ -320,9 +313,12 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       {
         this.m_BrowseWorker.CancelAsync();
       }
-      // An end command is always sent on close, even when no begin was answered, so the driver
-      // stops browsing.
-      this.m_ShutdownWorker.RunWorkerAsync();
+      // An end command is sent, or is already running, on every close, even when no begin was
+      // answered, so the driver stops browsing.
+      if (!this.m_ShutdownWorker.IsBusy)
+      {
+        this.m_ShutdownWorker.RunWorkerAsync();
+      }
 
       base.OnClosed(e);
     }
@@ -432,9 +428,8 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
     /// </returns>
     public override int GetHashCode()
     {
-      // The hash stays per instance while Equals compares addresses, so two equal objects may hash
-      // differently; the List and BindingList lookups here use Equals only.
-      return base.GetHashCode();
+      // Equal addresses give equal hashes, as Equals compares the addresses.
+      return this.m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(this.m_Address);
     }
     #endregion
   }
