@@ -77,9 +77,8 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
         /// <returns>The hash code</returns>
 		public override int GetHashCode()
 		{
-			// The hash comes from object identity, so it does not follow Equals; the list searches
-			// with Contains, which uses only Equals.
-			return base.GetHashCode();
+			// Equal addresses give equal hashes, as Equals compares the addresses.
+			return Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(Address);
 		}
     }
 }
