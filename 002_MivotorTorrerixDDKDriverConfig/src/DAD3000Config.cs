@@ -38,6 +38,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 	{
 		#region private fields
 		private bool m_DebugMode;
+		private bool m_DebugInfoShown;
 		private bool m_SeBoardInUse;
 		private int m_VirtualFileNotAvailable = -1;
 		private string m_ModuleAddress = string.Empty;
@@ -592,9 +593,9 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			DetectorNode.SelectSingleNode("VISLamp").InnerText = chBo_VISLamp.Checked.ToString();
 			DetectorNode.SelectSingleNode("DACBoard").InnerText = chBo_DACBoard.Checked.ToString();
 
-			// The debug node is written only while its check box is visible, so a hidden setting
+			// The debug node is written only when its check box is shown, so a hidden setting
 			// keeps its stored value.
-			if (chBo_AdditionalDebugInfo.Visible)
+			if (m_DebugInfoShown)
 			{
 				DetectorNode.SelectSingleNode("AdditionalDebugInfo").InnerText = chBo_AdditionalDebugInfo.Checked.ToString();
 			}
@@ -887,6 +888,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			if (m_DebugMode || (!m_DebugMode && !hidden))
 			{
 				chBo_AdditionalDebugInfo.Visible = true;
+				m_DebugInfoShown = true;
 				chBo_AdditionalDebugInfo.Checked = bool.Parse(debugInfoNode.InnerText);
 			}
 		}
