@@ -30,6 +30,7 @@ namespace Mivotor.CouloChemIII.Config
     {
 
         private bool                        m_DebugMode;
+        private bool                        m_DebugInfoShown;
 
         private BackgroundWorker            m_VirtualModeWorker;
         private BackgroundWorker            m_FetchFirmwareWorker;
@@ -643,7 +644,7 @@ namespace Mivotor.CouloChemIII.Config
 
             // The value is written only when the checkbox is shown; otherwise the XML keeps what
             // was read.
-            if( chBo_AdditionalDebugInfo.Visible)
+            if( m_DebugInfoShown)
             {
                 XmlNode AdditionalDebugInfo = detectorNode.SelectSingleNode("AdditionalDebugInfo");
                 AdditionalDebugInfo.InnerText = chBo_AdditionalDebugInfo.Checked.ToString();
@@ -919,6 +920,7 @@ namespace Mivotor.CouloChemIII.Config
             if (m_DebugMode || (!m_DebugMode && !isHidden))
             {
                 chBo_AdditionalDebugInfo.Visible = true;
+                m_DebugInfoShown = true;
                 chBo_AdditionalDebugInfo.Checked = bool.Parse( AdditionalDebugInfo.InnerText );
             }
 
