@@ -50,11 +50,9 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
         public override int GetHashCode()
         {
-            // This hash comes from object identity, not from Name, so two files that Equals calls
-            // equal usually get different hashes. Hash-based collections and lookups will then
-            // treat them as distinct; only linear searches such as List.Contains or IndexOf use
-            // the name match.
-            return base.GetHashCode();
+            // Hashes the name as Equals compares it, so files that Equals calls equal get equal
+            // hashes.
+            return m_Name == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(m_Name);
         }
     }
 
