@@ -26,7 +26,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return this.m_Name == null ? 0 : System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.m_Name);
     }
 
     private string m_Name;
