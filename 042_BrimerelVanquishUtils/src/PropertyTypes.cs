@@ -230,7 +230,7 @@ namespace Brimerel.Vanquish.Utils
                 return false;
             }
 
-            return !this.GetValue(component).Equals(pData.DefaultValue);
+            return !object.Equals(this.GetValue(component), pData.DefaultValue);
         }
 
         public override object GetValue(object component)
@@ -243,7 +243,7 @@ namespace Brimerel.Vanquish.Utils
             }
 
             // Check if property is readonly and if a special readonly-type text should be returned
-            if (pData.Name == "Type" && pData.ReadOnly)
+            if (pData.Name == "Type" && pData.ReadOnly && pData.Value != null)
             {
                 string value = UtilsResourceManager.GetString(pData.Value.ToString() + "Type");
                 if (value != null)
