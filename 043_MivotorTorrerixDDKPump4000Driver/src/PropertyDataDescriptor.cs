@@ -68,7 +68,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
       }
       // Compares the value GetValue returns, so a read-only "Type" property compares its resource
       // text with the raw default.
-      return !(GetValue(component).Equals(propData.DefaultValue));
+      return !object.Equals(GetValue(component), propData.DefaultValue);
     }
 
     /// <summary>
@@ -86,8 +86,8 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 
       // For a read-only property named "Type", the resource under value + "Type" is shown instead,
       // e.g. a value of X looks up "XType"; if that key is missing, the raw value is shown. A null
-      // value throws here.
-      if (prop.Name == "Type" && prop.ReadOnly)
+      // value is shown as it is.
+      if (prop.Name == "Type" && prop.ReadOnly && prop.Value != null)
       {
         string configType = ConfigResourceManager.GetString(prop.Value.ToString() + "Type");
         if(configType != null)
