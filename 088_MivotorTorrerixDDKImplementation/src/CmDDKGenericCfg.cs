@@ -516,7 +516,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
             // Reset is offered only when there is a default value and the current value differs
             // from it. For example, text "9600" edited to "19200" can be reset back to "9600".
-            return !this.GetValue(component).Equals(this.m_PropertyItem.DefaultValue);
+            return !object.Equals(this.GetValue(component), this.m_PropertyItem.DefaultValue);
         }
 
         public override object GetValue(object component)
