@@ -68,10 +68,14 @@ namespace Brimerel.Vanquish.Utils
         }
 
         /// <summary>
-        /// The first entry is the default, so this needs at least one entry in the list.
+        /// The first entry is the default; an empty list has no default property.
         /// </summary>
         PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty()
         {
+            if (m_PropertyList.Count == 0)
+            {
+                return null;
+            }
             return new PropertyDataDescriptor(
                 Type.GetType(m_PropertyList[0].TypeName),
                 typeof(PropertyRepository), 
