@@ -92,7 +92,11 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
     /// <see cref="ICustomTypeDescriptor.GetDefaultProperty"/>
     PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty()
     {
-      // Takes the first entry as the default property, so an empty repository throws here.
+      // Takes the first entry as the default property; an empty repository has none.
+      if (m_PropertyList.Count == 0)
+      {
+        return null;
+      }
       return new PropertyDataDescriptor(Type.GetType(m_PropertyList[0].TypeName), typeof(PropertyRepository), m_PropertyList[0].Name, m_PropertyList[0].Attributes);
     }
 
