@@ -569,6 +569,11 @@ namespace Mivotor.Torrerix.ASE350Driver
 						m_SuccessiveBadStatusPolls++;
 					}
 				}
+				else
+				{
+					// no reply event after cleanup or disconnect, so no response can arrive
+					m_SuccessiveBadStatusPolls++;
+				}
 			}
 
 			if (!getResponse)
