@@ -213,12 +213,6 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
                 e.Cancel = true;
             }
 
-            // Set here as well as in the timer tick because OnShown sends Begin without going
-            // through the tick.
-            if (pBrowseState == BrowseState.Begin)
-            {
-                m_BrowseBegin = false;
-            }
         }
 
         /// <summary>
@@ -261,7 +255,9 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
             Trace.WriteLine("Browse for hardware - State: BEGIN");
 
-            // The first Begin is sent right away instead of waiting 2 seconds for the first tick.
+            // The first Begin is sent right away instead of waiting 2 seconds for the first tick,
+            // so the tick must not send it again.
+            m_BrowseBegin = false;
             this.m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             this.m_PollHardwareList.Start();
         }
