@@ -137,12 +137,6 @@ namespace Mivotor.Torrerix.IntegralSP.Config
                 e.Cancel = true;
             }
 
-            // OnShown starts Begin without touching the flag, so clearing it here keeps the timer
-            // from sending a second Begin.
-            if (browseState == BrowseState.Begin)
-            {
-                m_BrowseBegin = false;
-            }
         }
 
         private void OnGetConnectedHardwareCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -170,7 +164,9 @@ namespace Mivotor.Torrerix.IntegralSP.Config
         {
             base.OnShown(e);
             Trace.WriteLine("Browse for hardware - State: BEGIN");
-            // The first Begin goes out directly. The timer then polls every 2000 ms.
+            // The first Begin goes out directly, so the flag is cleared here and the timer then
+            // polls every 2000 ms.
+            m_BrowseBegin = false;
             m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             m_PollHardwareList.Start();
         }
