@@ -310,7 +310,7 @@ namespace Mivotor.FLD3000.ConfigHelper
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_Address);
         }
     }
     [XmlRoot]
