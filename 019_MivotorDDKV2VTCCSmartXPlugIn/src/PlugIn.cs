@@ -184,7 +184,7 @@ namespace Mivotor.DDK.V2.VTCC.SmartXPlugIn
                     int index = internalModuleName.IndexOf(':');
                     // The module index only has to parse here, since valves from every module are
                     // returned.
-                    if (int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int _))
+                    if (index >= 0 && int.TryParse(internalModuleName.Substring(0, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out int _))
                     {
                         internalModuleName = internalModuleName.Substring(index + 1);
                         if (internalModuleName == "UpperValve" || internalModuleName == "LowerValve")
