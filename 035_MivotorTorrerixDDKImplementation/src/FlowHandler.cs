@@ -333,7 +333,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
 	    #region curve interpolation calculation helper
 		// convex has 5 possible values (0-4). This array gives the actual k-value for each.
-	    static int[] m_kValues = new int[]{4,0,1,2,3,4,3,2,1,0};
+	    static int[] m_kValues = new int[]{0,0,1,2,3,4,3,2,1,0};
 
 	    static double cFactor = 0.0009765625; //// same as Math.Pow(2, -10) but much faster
 	    #endregion
