@@ -213,12 +213,6 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
                 e.Cancel = true;
             }
 
-            // Set here as well as in the timer tick because OnShown sends Begin without going
-            // through the tick.
-            if (pBrowseState == BrowseState.Begin)
-            {
-                m_BrowseBegin = false;
-            }
         }
 
         /// <summary>
@@ -261,7 +255,9 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
             Trace.WriteLine("Browse for hardware - State: BEGIN");
 
-            // The first Begin is sent right away instead of waiting 2 seconds for the first tick.
+            // The first Begin is sent right away instead of waiting 2 seconds for the first tick,
+            // so the tick must not send it again.
+            m_BrowseBegin = false;
             this.m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             this.m_PollHardwareList.Start();
         }
@@ -372,8 +368,12 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
                 // driver still runs to completion.
                 this.m_BrowseWorker.CancelAsync();
             }
-            // End is sent whenever the form closes, even if no browse ever finished.
-            this.m_ShutdownWorker.RunWorkerAsync();
+            // End is sent whenever the form closes, even if no browse ever finished, unless an
+            // end command is still running.
+            if (!this.m_ShutdownWorker.IsBusy)
+            {
+                this.m_ShutdownWorker.RunWorkerAsync();
+            }
 
             base.OnClosed(e);
         }

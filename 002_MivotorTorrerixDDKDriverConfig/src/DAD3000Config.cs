@@ -38,6 +38,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 	{
 		#region private fields
 		private bool m_DebugMode;
+		private bool m_DebugInfoShown;
 		private bool m_SeBoardInUse;
 		private int m_VirtualFileNotAvailable = -1;
 		private string m_ModuleAddress = string.Empty;
@@ -406,7 +407,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 						// default to the demo file
 						VirtualFile tmp = new VirtualFile("demo.dad3000");
 						int index = m_VirtualFileList.IndexOf(tmp);
-						coBo_VirtualModeFile.SelectedIndex = index;
+						coBo_VirtualModeFile.SelectedIndex = (index < 0 && m_VirtualFileList.Count > 0) ? 0 : index;
 						
 					}
 
@@ -550,8 +551,8 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			{
 				// Read mode clears the address because the data comes only from the file.
 				Address.InnerText = "";
-				// In read mode the name is taken by index from the bound list; SelectedIndex -1,
-				// for example when the demo file is missing, throws here.
+				// In read mode the name is taken by index from the bound list, so a file must be
+				// selected here.
 				FileName.InnerText = m_VirtualFileList[coBo_VirtualModeFile.SelectedIndex].Name;
 			}
 			else if (m_VirtualMode == "write")
@@ -592,9 +593,9 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			DetectorNode.SelectSingleNode("VISLamp").InnerText = chBo_VISLamp.Checked.ToString();
 			DetectorNode.SelectSingleNode("DACBoard").InnerText = chBo_DACBoard.Checked.ToString();
 
-			// The debug node is written only while its check box is visible, so a hidden setting
+			// The debug node is written only when its check box is shown, so a hidden setting
 			// keeps its stored value.
-			if (chBo_AdditionalDebugInfo.Visible)
+			if (m_DebugInfoShown)
 			{
 				DetectorNode.SelectSingleNode("AdditionalDebugInfo").InnerText = chBo_AdditionalDebugInfo.Checked.ToString();
 			}
@@ -887,6 +888,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			if (m_DebugMode || (!m_DebugMode && !hidden))
 			{
 				chBo_AdditionalDebugInfo.Visible = true;
+				m_DebugInfoShown = true;
 				chBo_AdditionalDebugInfo.Checked = bool.Parse(debugInfoNode.InnerText);
 			}
 		}
@@ -2567,7 +2569,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			// 
 			// bu_OK
 			// 
-			this.bu_OK.DialogResult = DialogResult.OK;
+			this.bu_OK.DialogResult = DialogResult.None;
 			resources.ApplyResources(this.bu_OK, "bu_OK");
 			this.bu_OK.Name = "bu_OK";
 			this.bu_OK.Click += new System.EventHandler(this.bu_OK_Click);

@@ -122,6 +122,39 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void NumbersPeffEntriesWithoutModificationsToo()
+        {
+            using (var run = new SampleRun())
+            using (var detection = new ComponentDetection())
+            {
+                Database peff = detection.ReadPeffDatabase(Write(run.Folder, "db.peff", "# PEFF", ">sp:P1 first", "MKWV",
+                    @">sp:P2 \Pname=(Serum albumin) \ModRes=(3|MOD:00046|Phosphorylation)", "MKSVSY"));
+                Assert.Equal(2, peff.NumberEntries);
+                Assert.Equal(2, peff.Modifications.Single().ProteinNumber);
+            }
+        }
+
+        [Fact]
+        public void ReadsOldFormatPeptideFileWithUnits()
+        {
+            using (var run = new SampleRun())
+            using (var detection = new ComponentDetection())
+            {
+                string folder = Path.Combine(run.Folder, "deamidation");
+                Directory.CreateDirectory(folder);
+                Write(folder, "Peptide7.csv", "Peptide Id = (7) LLDLVDGTLR (2+)", "Peak Width (abundance=0),0.0256 min.", "Peak Tailing,0.0030 min.",
+                    "Mass Shift,0.0025 Da.", "MS Peak Width,0.0030 Da.", "Time,Original Peptide,Deamidation,Deamidation,Succinimide,Isoaspartylation,x,y,Chi^2",
+                    "13.54,2049,0,26,0,24,257,54,0.001194453");
+
+                var peptide = detection.ReadDeamidationResults(folder).ListDeamidationPeptideData.Single();
+                Assert.Equal(0.0256, peptide.PeakWidth);
+                Assert.Equal(0.0030, peptide.PeakTailing);
+                Assert.Equal(0.0025, peptide.MassShift);
+                Assert.Equal(2049, peptide.ListDeamidationData.Single().Area);
+            }
+        }
+
+        [Fact]
         public void ReadsCometIdentificationsAboveTheThreshold()
         {
             using (var run = new SampleRun())
@@ -144,6 +177,24 @@ namespace MassSpec.Tests
                 comet.Filename = Write(run.Folder, "comet2.txt", "CometVersion 2024.01", header, "12\t799.35996\t0.0001\tPEPTIDE\t-\tK\tR\tsp|P1|PROT1\t1");
                 Assert.True(comet.ReadCometResults(0, 0.01));
                 Assert.Equal("", comet.Fastasname);
+            }
+        }
+
+        [Fact]
+        public void LabelsCometHitsOfProteinsWhoseNamesStartAlike()
+        {
+            using (var run = new SampleRun())
+            {
+                string fasta = Write(run.Folder, "proteins.fasta", ">P1 first", "MKPEPTIDER", ">P12 second", "MKLLDLVDGTLRS");
+                string header = "NativeSpectrumId\tcalc_neutral_mass\te-value\tplain_peptide\tmodifications\tprev_aa\tnext_aa\tprotein\tprotein_count";
+                var comet = new SearchEngineResults
+                {
+                    Filename = Write(run.Folder, "comet.txt", "CometVersion 2024.01\tsearch\t2024\t" + fasta, header,
+                        "12\t799.35996\t0.0001\tPEPTIDE\t-\tK\tR\tP1\t1",
+                        "13\t1085.6\t0.0001\tLLDLVDGTLR\t-\tK\tS\tP12\t1")
+                };
+                Assert.True(comet.ReadCometResults(0, 0.01));
+                Assert.Equal(new[] { "1:P3-E9", "2:L3-R12" }, comet.ListIdentifications.OrderBy(hit => hit.IdNumber).Select(hit => hit.PeptideId.Split(' ')[0]));
             }
         }
 

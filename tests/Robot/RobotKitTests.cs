@@ -109,6 +109,31 @@ namespace Robot.Tests
       }
     }
 
+    // J3: an activity's position in millimetres goes to the robot in millimetres.
+    [Fact]
+    public void ActivityPositionIsSentInItsUnit()
+    {
+      var position = new ParameterFactory<Telbezo.Palplus.Base.Mathematics.Vector>().Create("Position", "Position");
+      var move = new ActivityDescriptionData("MoveTo", default(AccessLevels), default(VisibilityLevels), default(ActivityCharacteristics), new[] { position }, null, null, "test");
+      var sent = XmlObjectFactory.CreateActivity(new ActivityData(move, new[] { position.CreateParameter(new Telbezo.Palplus.Base.Mathematics.Vector(50, 0, 0, "mm")) }));
+      Assert.Equal(50.0, ((Telbezo.Palplus.PalPlusApi.PalPlusWebservice.PositionParameterType)sent.Parameters.Items.Single()).Vector.x, 6);
+    }
+
+    // J3: a second client does not take an arm that another client has locked.
+    [Fact]
+    public void LockedArmStaysWithItsClient()
+    {
+      var factory = Simulated();
+      var first = Guid.NewGuid();
+      var second = Guid.NewGuid();
+      factory.GetService<IMachineLocalService>().OpenClientSession(first, Telbezo.Palplus.Base.Session.ClientLocation.Local, "Operator", "test");
+      factory.GetService<IMachineLocalService>().OpenClientSession(second, Telbezo.Palplus.Base.Session.ClientLocation.Remote, "Service", "test");
+      var control = factory.GetService<IMachineControlService>();
+      Assert.True(control.LockResource(first, RobotResources.LeftHead));
+      Assert.False(control.LockResource(second, RobotResources.LeftHead));
+      Assert.Equal(RobotResources.LeftHead, control.GetStateDescription().LockedResources);
+    }
+
     // J4: a data-logging subscription receives the robot's status packets, and the mediator writes
     // temperature packets into the machine object and reports the change.
     [Fact]
@@ -132,6 +157,15 @@ namespace Robot.Tests
       Assert.True(updated.WaitOne(5000));
       Assert.Equal("ActualTemperature", update.ParameterName);
       Assert.Equal(60.0, update.ModifiedMachineObject.GetQuantity("ActualTemperature").Value - 273.15, 6);
+    }
+
+    // J4: the kit's own tasks run a continuation of a continuation once the first one has ended.
+    [Fact]
+    public void ContinuationOfAContinuationRuns()
+    {
+      var ran = new ManualResetEvent(false);
+      Telbezo.Palplus.PalPlusApi.Task.Task.Factory.StartNew(() => { }).ContinueWith(t => { }).ContinueWith(t => ran.Set());
+      Assert.True(ran.WaitOne(5000));
     }
 
     // J5: the event broker hands each client the messages of the event types it enabled.
@@ -204,6 +238,42 @@ namespace Robot.Tests
       }
     }
 
+    // J3: an activity result read back through the kit's serializer keeps its output values.
+    [Fact]
+    public void ActivityResultKeepsItsOutputThroughTheSerializer()
+    {
+      var result = new ActivityResultData(Simulated().GetService<IMachineDataService>().GetActivityDescription("ReadBarcode"), null);
+      result.SetValue("ReturnValue", "TRAY-0001");
+      using (var stream = new MemoryStream())
+      {
+        new PalPlusDataContractSerializer().WriteObject(stream, result);
+        stream.Position = 0;
+        Assert.Equal("TRAY-0001", ((IActivityResultData)new PalPlusDataContractSerializer().ReadObject(stream)).Parameters.Single().Value);
+      }
+    }
+
+    // J2: teach points handed back to the object they came from are kept.
+    [Fact]
+    public void TeachPointsSetAgainAreKept()
+    {
+      var tray = Object(Simulated(), "Tray 1");
+      tray.SetTeachPoints(RobotResources.RightHead, new[] { new Telbezo.Palplus.Base.Mathematics.Vector(10, 20, 30) });
+      tray.SetTeachPoints(RobotResources.RightHead, tray.GetTeachPoints(RobotResources.RightHead));
+      Assert.Single(tray.GetTeachPoints(RobotResources.RightHead));
+    }
+
+    // J7: an offline configuration without activity descriptions still brings its machine objects.
+    [Fact]
+    public void OfflineConfigurationWithoutActivitiesIsRead()
+    {
+      var document = new System.Xml.XmlDocument();
+      document.Load(Configuration);
+      ((System.Xml.XmlElement)document.GetElementsByTagName("ActivityDescriptions")[0]).IsEmpty = true;
+      var factory = PalPlusMachineServiceFactory.CreateOffline();
+      factory.GetService<IMachineOfflineService>().ReadConfiguration(new XmlDocumentPalPlusDataProvider(document));
+      Assert.Equal(6, Object(factory, "Tray 1").GetValue<int>("Rows"));
+    }
+
     // J8: the simulated remote service connects through its offline context and reports the state.
     [Fact]
     public void SimulatedRemoteServiceConnects()
@@ -271,6 +341,21 @@ namespace Robot.Tests
       Assert.Equal(tray.GetReference(), roundTrip(tray.GetReference()));
       Assert.Equal(new[] { "a", "b" }, (List<string>)roundTrip(new List<string> { "a", "b" }));
       Assert.Equal(typeof(MachineObjectReference), TypeHelper.GetType(typeof(MachineObjectReference).FullName));
+    }
+
+    // J10: an array and a dictionary with number keys survive the serializer.
+    [Fact]
+    public void SerializerRoundTripsArraysAndNumberKeys()
+    {
+      var serializer = new PalPlusDataContractSerializer();
+      using (var stream = new MemoryStream())
+      {
+        serializer.WriteObject(stream, new object[] { new[] { 1, 2 }, new Dictionary<int, string> { { 7, "seven" } } });
+        stream.Position = 0;
+        var read = (List<object>)serializer.ReadObject(stream);
+        Assert.Equal(new[] { 1, 2 }, (List<int>)read[0]);
+        Assert.Equal("seven", ((Dictionary<int, string>)read[1])[7]);
+      }
     }
 
     /// <summary>

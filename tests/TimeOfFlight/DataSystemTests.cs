@@ -66,6 +66,19 @@ namespace TimeOfFlight.Tests
         }
 
         [Fact]
+        public void A_log_retention_index_pattern_converts_times_to_indices_and_back()
+        {
+            var pattern = new RetentionIndexManager.RIPattern { UseLog = true };
+            pattern.UpdatePattern(2, 800);
+            pattern.UpdatePattern(4, 900);
+            pattern.UpdatePattern(8, 1000);
+
+            Assert.Equal(400.0, pattern.CalculateRI(1), 6);
+            Assert.Equal(3.0, pattern.CalculateRTFromRI(pattern.CalculateRI(3)), 6);
+            Assert.Equal(16.0, pattern.CalculateRTFromRI(pattern.CalculateRI(16)), 6);
+        }
+
+        [Fact]
         public void Peaks_and_valleys_of_a_chromatogram_alternate()
         {
             var x = new double[41];
@@ -143,6 +156,38 @@ namespace TimeOfFlight.Tests
         private class Chromatogram : SpectralData
         {
             public Chromatogram(string sFileName) : base(sFileName) { }
+        }
+
+        private class SlowSource : SpectralData
+        {
+            public bool bFailedOnce;
+
+            public override Scanset GetScanSet(int iScanset, string sMass, System.Threading.ManualResetEvent mreCancelGet, ref int iType)
+            {
+                // the source is not ready for scanset 1 at the first fetch
+                if (iScanset == 1 && !bFailedOnce)
+                {
+                    bFailedOnce = true;
+                    throw new Exception("not yet acquired");
+                }
+                return new Scanset(1, 1);
+            }
+        }
+
+        [Fact]
+        public void A_pipeline_sink_gets_a_scanset_that_the_source_had_not_ready_at_first()
+        {
+            var delivered = new List<int>();
+            var ended = new System.Threading.ManualResetEvent(false);
+            var pipeline = new ScansetPipeline(new SlowSource(), false, false);
+            pipeline.m_iMaxScanset = 2;
+            pipeline.AddSink("sink", () => "TIC", (sd, ss, n) => delivered.Add(n), (sd, n) => ended.Set(), true);
+            for (int i = 0; i < 100 && delivered.Count < 3; i++)
+                System.Threading.Thread.Sleep(50);
+            pipeline.Complete();
+            Assert.True(ended.WaitOne(5000));
+            pipeline.Close();
+            Assert.Equal(new[] { 0, 1, 2 }, delivered);
         }
 
         [Fact]

@@ -93,8 +93,8 @@ namespace Mivotor.Torrerix.IntegralSP.Config
         private void OnGetConnectedHardware(object sender, DoWorkEventArgs e)
         {
             Trace.WriteLine("Get the connected hardware called");
-            // Set back to true only by MergeHardwareListToGrid on the UI thread, after a
-            // successful result.
+            // Set back to true on the UI thread, by MergeHardwareListToGrid after a successful
+            // result, or by the completed handler after an error.
             m_HardwareMerged = false;
 
             var reply = string.Empty;
@@ -137,12 +137,6 @@ namespace Mivotor.Torrerix.IntegralSP.Config
                 e.Cancel = true;
             }
 
-            // OnShown starts Begin without touching the flag, so clearing it here keeps the timer
-            // from sending a second Begin.
-            if (browseState == BrowseState.Begin)
-            {
-                m_BrowseBegin = false;
-            }
         }
 
         private void OnGetConnectedHardwareCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -151,6 +145,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
             {
                 Trace.WriteLine("Exception while getting the connected hardware - Thread terminated: "
                                       + e.Error.Message);
+                m_HardwareMerged = true;
                 return;
             }
             if (e.Cancelled)
@@ -169,7 +164,9 @@ namespace Mivotor.Torrerix.IntegralSP.Config
         {
             base.OnShown(e);
             Trace.WriteLine("Browse for hardware - State: BEGIN");
-            // The first Begin goes out directly. The timer then polls every 2000 ms.
+            // The first Begin goes out directly, so the flag is cleared here and the timer then
+            // polls every 2000 ms.
+            m_BrowseBegin = false;
             m_BrowseWorker.RunWorkerAsync(BrowseState.Begin);
             m_PollHardwareList.Start();
         }
@@ -410,7 +407,7 @@ namespace Mivotor.Torrerix.IntegralSP.Config
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Address == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_Address);
         }
     }
 }
