@@ -109,7 +109,7 @@ namespace Brimerel.Vanquish.Utils
 
                 // A send is wanted only when the slot changes from a known position. Setting a
                 // slot that was 0xff stores the value but does not send.
-                m_SendRequested = (m_Values[valveIndex] != value) && (m_Values[valveIndex] != 0xff);
+                m_SendRequested = m_SendRequested || ((m_Values[valveIndex] != value) && (m_Values[valveIndex] != 0xff));
 
                 m_Values[valveIndex] = value;
 
