@@ -54,6 +54,8 @@ namespace Brimerel.Vanquish.Utils
         protected bool bSentUninitializedWarning = false;
 
         protected System.Timers.Timer acqTimer = null;
+        private readonly object m_timerLock = new object();
+        private bool m_stopSending = false;
         
         protected IStringProperty m_prop_SignalSource = null;
         protected IIntProperty m_prop_DCR = null;
@@ -360,7 +362,11 @@ namespace Brimerel.Vanquish.Utils
             acqTimer = new System.Timers.Timer(1000.0 / m_prop_DCR.Value.Value);
             acqTimer.Elapsed += new ElapsedEventHandler(OnAcqusitionSendNewPoint);
             acqTimer.AutoReset = false;
-            acqTimer.Enabled = true;
+            lock (m_timerLock)
+            {
+                m_stopSending = false;
+                acqTimer.Enabled = true;
+            }
         }
 
         private void OnAcqusitionSendNewPoint(object sender, ElapsedEventArgs e)
@@ -414,7 +420,13 @@ namespace Brimerel.Vanquish.Utils
 
             // Re-armed outside the try, so the loop survives errors. It stops only in
             // On_DataFinished.
-            acqTimer.Enabled = true;        // START
+            lock (m_timerLock)
+            {
+                if (!m_stopSending)
+                {
+                    acqTimer.Enabled = true;        // START
+                }
+            }
         }
 
         private void On_AcquisitionOff(CommandEventArgs e)
@@ -426,7 +438,11 @@ namespace Brimerel.Vanquish.Utils
         {
             m_driverInfo.DumpWithTime("[{0}]: Received ceaseAcq, Number of points: {1:d}", Channel.Name, m_noPointsSend);
             // AcqOff only logs. This is where the send loop stops.
-            acqTimer.Enabled = false;
+            lock (m_timerLock)
+            {
+                m_stopSending = true;
+                acqTimer.Enabled = false;
+            }
         }
         
         /// <summary>
