@@ -96,9 +96,9 @@ namespace Brimerel.Vanquish.Utils
         {
             if (m_ledBarStatusProperty != null && m_ledBarStatusProperty.Property != null)
             {
-                // Writes 2 only when no value is set yet, so a status already received from the
-                // controller is kept.
-                if (!m_ledBarStatusProperty.Property.Value.HasValue)
+                // Writes 2 when no value is set yet or the inactive value 1 is still held, so any
+                // other status already received from the controller is kept.
+                if (!m_ledBarStatusProperty.Property.Value.HasValue || m_ledBarStatusProperty.Property.Value == 1)
                 {
                     m_ledBarStatusProperty.Property.Update(2);
                 }
