@@ -161,7 +161,8 @@ namespace Brimerel.Vanquish.Utils
             CreateSymbol(cmDDK, parentDevice, name, helpString, level, min, max, null, enumType, null);
             // This is set after CreateSymbol because the type only exists once it has run.
             // Afterwards only the named values are accepted.
-            m_MyIntType.NamedValuesOnly = true;
+            if (m_MyIntType != null)
+                m_MyIntType.NamedValuesOnly = true;
         }
 
         /// <summary>
