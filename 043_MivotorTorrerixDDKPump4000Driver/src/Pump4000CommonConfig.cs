@@ -1392,7 +1392,7 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 						currentSCAttachedTo = c_pressureChannelTB_NCS35[ channelIndex ];
 					}
 				}
-				if(!HasSecondFlowUnit || ( attachedTo == currentSCAttachedTo ) )
+				if(!HasSecondFlowUnit || ( attachedTo == IsAttachedTo.All ) || ( attachedTo == currentSCAttachedTo ) )
 				{
 					PropertyData propDataName = sPropRepo.FindProperty("Name");
 					PropertyData propDataEnabled = sPropRepo.FindProperty("Enabled");
@@ -1919,6 +1919,10 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 
 			//Download Firmware
 			int selectedUpdateItem = coBo_FirmwareFile.SelectedIndex;
+			if(selectedUpdateItem < 0 || selectedUpdateItem >= m_FirmwareFileList.Count)
+			{
+				return;
+			}
 			if(MessageBox.Show(String.Format(Resources.DownloadFirmwareQuestion, m_CurrentFirmwareVersion, m_FirmwareFileList[selectedUpdateItem].Version), Resources.DownloadFirmwareQuestionCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes )
 			{
 				// NCP_32 firmware is accepted only at "1.09.99" or later. This is a string
@@ -2750,7 +2754,14 @@ namespace Mivotor.Torrerix.DDK.Pump4000DriverConfig
 					// 25.34 becomes 253.4 + 0.05 = 253.45, which converts to 253 and gives 25.3.
 					// Convert.ToInt32 rounds to the nearest integer, so the added 0.05 can push a
 					// borderline value up by one tenth.
-					double viscosity = Convert.ToDouble(Convert.ToInt32(Convert.ToDouble(e.FormattedValue)*10+0.05))/10;
+					double typedViscosity;
+					if(!Double.TryParse(e.FormattedValue.ToString(), out typedViscosity))
+					{
+						dataGridView.CurrentRow.ErrorText = Resources.ErrorViscosityValueOutOfRange;
+						e.Cancel = true;
+						return;
+					}
+					double viscosity = Convert.ToDouble(Convert.ToInt32(typedViscosity*10+0.05))/10;
 					// Only 20.0 through 300.0 is accepted after rounding, so 19.96 (199.65, which
 					// converts to 200) passes as 20.0.
 					if(viscosity < 20.0 || viscosity > 300.0)
