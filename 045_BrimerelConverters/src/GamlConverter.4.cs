@@ -91,7 +91,7 @@ namespace Brimerel.Converters
                                     {
                                         string derivedChannelGroup2 = "PDATimedWavelengths" + i.ToString ();
 
-                                        GamlParameters.Add (_parameters, paramName, ((IDerivedChannel)derivedChannel).Get (paramName, 0), derivedChannelGroup2);
+                                        GamlParameters.Add (_parameters, paramName, pdaTimedWavelength.Get (paramName, 0), derivedChannelGroup2);
 
                                         i++;
                                     }
