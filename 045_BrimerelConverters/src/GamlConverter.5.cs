@@ -111,7 +111,7 @@ namespace Brimerel.Converters
                         long pdaExtract = _extractParameters[extractId].PDAExtract;
                         long msExtract = _extractParameters[extractId].MSExtract;
 
-                        if (msExtract == 1 || pdaExtract == 2 || pdaExtract == 5)
+                        if (msExtract == 1 || msExtract == 2 || msExtract == 5)
                         {
                             idExtra = "MS";
                             // Extraction failures are logged and the method carries on. If the
@@ -194,13 +194,13 @@ namespace Brimerel.Converters
                 // Extract the data
                 float[] mtkX = (float[])bmiChrom[0];
 
-                // The plotted data is chosen by PDAExtract, also for MS channels. Value 5 (MS
+                // The plotted data is chosen by PDAExtract, or by MSExtract for MS channels. Value 5 (MS
                 // only) takes the summed data, value 2 takes the max plot, and anything else takes
                 // the raw chromatogram from bmiChrom[1].
                 long extractType = 0;
                 if (_extractParameters.Count > 0)
                 {
-                    extractType = _extractParameters[extractId].PDAExtract;
+                    extractType = (mtkChannelType == mtkChannelType.mtkChannel3dMS) ? _extractParameters[extractId].MSExtract : _extractParameters[extractId].PDAExtract;
                 }
                 float[] figData;
                 if (extractType == 5 && mtkChannelType == mtkChannelType.mtkChannel3dMS)
