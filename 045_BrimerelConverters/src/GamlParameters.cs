@@ -38,9 +38,9 @@ namespace Brimerel.Converters
 					}
 					else if (fieldName.Equals("PeakType"))
 					{
-						// PeakType is added under its own name, so the field then appears twice:
-						// once described, once raw at the end.
-						Add(parameters, "PeakType", Utils.GetPeakType(fieldValueObject), groupName);
+						// PeakType is described like the other coded fields; the raw value follows
+						// at the end.
+						Add(parameters, fieldName + " Description", Utils.GetPeakType(fieldValueObject), groupName);
 					}
 					else if (fieldName.Equals("Switch1") || fieldName.Equals("Switch2") 
 						|| fieldName.Equals("Switch3") || fieldName.Equals("Switch4"))
