@@ -44,9 +44,9 @@ namespace GC7890Sequencer
                         // of the sink, so each handler sees the previous step done.
                         this.OnExit();
                         transaction.Effect();
-                        nextState = transaction.Sink;
-                        // A transition built without a sink leaves Sink null, and this call would
-                        // then throw.
+                        nextState = transaction.Sink ?? this;
+                        // A transition built without a sink leaves Sink null; it then re-enters
+                        // this state.
                         nextState.OnEnter();
 
                         // Stop the loop when found one "executable" transition for the given event
