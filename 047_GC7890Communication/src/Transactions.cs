@@ -378,11 +378,11 @@ namespace GC7890Communication
                 bool bRetValue = true;
 
                 bRetValue = m_Communication.GetGC_Status(out m_GC_Status) && bRetValue;
-                bRetValue = m_Communication.GetEffectiveConfiguration(out m_EffectiveConfiguration);
+                bRetValue = m_Communication.GetEffectiveConfiguration(out m_EffectiveConfiguration) && bRetValue;
                 // The method is fetched only when requested, because it is not needed for every
                 // status poll.
                 if (m_bUpdateMethod) {
-                    bRetValue = m_Communication.GetGC_Method(out m_GC_Method);
+                    bRetValue = m_Communication.GetGC_Method(out m_GC_Method) && bRetValue;
                 }
 
                 // Listeners are updated only when the reads reported success, so they never see a
