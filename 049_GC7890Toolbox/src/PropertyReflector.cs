@@ -96,7 +96,7 @@ namespace GC7890Toolbox
                 if (Instance != null)
                 {
                     SetPropertyValue(Qualifier[Qualifier.Length - 1], Instance, NewValue);
-                    lRetVal = true;
+                    lRetVal = HasProperty(Qualifier[Qualifier.Length - 1], Instance);
                 }
                 else
                     lRetVal = false;
@@ -205,14 +205,24 @@ namespace GC7890Toolbox
 
             foreach (PropertyInfo Property in Properties)
             {
-                // Unlike the get path, the name is compared without stripping "[n]", so an indexed
-                // final segment never matches and nothing is set.
-                if (Property.Name == sProperty)
+                // As in the get path, the name is compared with any "[n]" suffix stripped, and an
+                // indexed array segment sets that element.
+                if (Property.Name == StrippedName(sProperty))
                 {
-                    Property.SetValue(Object, NewValue, null);
-                    // Reads back with a direct cast, so the call throws when T differs from the
-                    // property type even though the set has already taken place.
-                    return (T)Property.GetValue(Object, null);
+                    object Value;
+                    if (Property.PropertyType.IsArray && sProperty.Contains("["))
+                    {
+                        System.Array Items = (System.Array)Property.GetValue(Object, null);
+                        Items.SetValue(NewValue, IndexOfArrayElement(sProperty));
+                        Value = Items.GetValue(IndexOfArrayElement(sProperty));
+                    }
+                    else
+                    {
+                        Property.SetValue(Object, NewValue, null);
+                        Value = Property.GetValue(Object, null);
+                    }
+                    // Reads back the value, giving default(T) when it is not of type T.
+                    return Value is T ? (T)Value : default(T);
                 }
             }
 
@@ -228,6 +238,18 @@ namespace GC7890Toolbox
         private string StrippedName(string sSource)
         {
             return sSource.Split('[')[0];
+        }
+
+        /// <summary>
+        /// Returns true if the object has a public instance property with the
+        /// given name, ignoring any "[n]" suffix.
+        /// </summary>
+        private bool HasProperty(string sProperty, object Object)
+        {
+            foreach (PropertyInfo Property in Object.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                if (Property.Name == StrippedName(sProperty))
+                    return true;
+            return false;
         }
 
         /// <summary>
