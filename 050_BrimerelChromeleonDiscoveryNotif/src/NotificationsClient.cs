@@ -55,6 +55,7 @@ namespace Brimerel.Chromeleon.Discovery.Notifications.Client
             // Connecting starts here whether or not the caller waits for it.
             var initTask = InitSignalR();
             if (waitForConnection) await initTask;
+            else _ = initTask.ContinueWith(t => _logger?.LogError(t.Exception, "Could not connect to SignalR hub"), TaskContinuationOptions.OnlyOnFaulted);
             // Handlers are registered after the await when waitForConnection is true; otherwise
             // they are registered while the connection is still starting.
             WireEvents();
