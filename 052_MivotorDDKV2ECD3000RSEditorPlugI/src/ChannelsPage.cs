@@ -290,7 +290,9 @@ namespace Mivotor.DDK.V2.ECD3000RS.EditorPlugIn
 				return 0;
 
             List<ISymbolStep> steps = new List<ISymbolStep>();
-			ITimeStepCollection stages = m_EditMethod.Stages.GetStage(SeparationMethodStage.RunTimeTable, false).TimeSteps;
+			ITimeStepCollection stages = m_EditMethod.Stages.GetStage(SeparationMethodStage.RunTimeTable, false) != null
+				? m_EditMethod.Stages.GetStage(SeparationMethodStage.RunTimeTable, false).TimeSteps
+				: null;
 			// Returns 0 when the run time table has no time steps.
 			if(stages == null ||  stages.Count == 0) return 0;
 			foreach( ITimeStep timeStep in stages)
