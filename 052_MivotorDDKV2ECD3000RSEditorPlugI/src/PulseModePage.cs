@@ -130,9 +130,9 @@ namespace Mivotor.DDK.V2.ECD3000RS.EditorPlugIn
             // Init visibility of temperature controls
             m_panelTemperature.Visible = m_DetectorConfiguration.TempControlAvailable;
 
-            // With no channel there is nothing to compare on leave, so the channel counts as
-            // initially off.
-            if (m_Detector.Channels.Count == 0)
+            // Unless there is exactly one channel there is nothing to compare on leave, so the
+            // channel counts as initially off.
+            if (m_Detector.Channels.Count != 1)
             {
                 m_bChannelActivatedInitially = false;
                 return;
@@ -306,7 +306,7 @@ namespace Mivotor.DDK.V2.ECD3000RS.EditorPlugIn
             IChannelDescription channel = m_Detector.Channels[0];
 
             var stage = m_EditMethod.Stages.GetStage(SeparationMethodStage.Configuration, false);
-            var timetableSteps = stage.TimeSteps;
+            var timetableSteps = stage != null ? stage.TimeSteps : null;
             if (timetableSteps == null || timetableSteps.Count == 0)
                 return 0;
 
