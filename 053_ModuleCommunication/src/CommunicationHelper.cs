@@ -89,11 +89,11 @@ namespace ModuleCommunication
                 else
                 {
                     List<FieldInfo> fi = new List<FieldInfo>();
-                    fi.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+                    fi.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
                     // GetFields on the type itself does not return private fields declared in base
                     // classes, so every base type is walked.
                     for (Type ti = t.BaseType; ti != null; ti = ti.BaseType)
-                        fi.AddRange(ti.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+                        fi.AddRange(ti.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
                     
 
                     Object[] obs = FormatterServices.GetObjectData(source, fi.ToArray());
