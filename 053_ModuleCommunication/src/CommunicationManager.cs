@@ -303,8 +303,8 @@ namespace ModuleCommunication
                     if (transaction != null)
                     {
                         transaction.TransactionStateChanged(TransactionStatus.Disconnected);
-                        // This event carries no message id, and ValidateTransaction maps
-                        // TransactionNotExecuted to Undefined.
+                        // This event carries no message id, so ValidateTransaction finds no
+                        // transaction for it.
                         CommunicationEvent evt = new CommunicationEvent(Communication.TransactionNotExecuted, transaction.Name, transaction);
                         EventManager.GetInstance().RaiseEvent(evt);
                         ValidateTransaction(evt);
@@ -337,7 +337,10 @@ namespace ModuleCommunication
                     m_transactions[messageId] = transaction;
                     // While m_lastTransaction is set, WorkLoop takes no new transaction from the
                     // queue.
-                    m_lastTransaction = messageId;
+                    if (transaction.ExecutionBehaviour.Blocking != BlockingTransactionType.None)
+                    {
+                        m_lastTransaction = messageId;
+                    }
                 }
                 // forward message to the layer next to the client
                 result = m_next.ForwardMessage(transaction, messageId);
@@ -478,8 +481,8 @@ namespace ModuleCommunication
         {       
             string messageId = evt.MessageId;
 
-            // Event types not listed below, such as DataPackageReceived, MissingData and
-            // TransactionNotExecuted, leave the state Undefined.
+            // Event types not listed below, such as DataPackageReceived and MissingData, leave
+            // the state Undefined.
             TransactionStatus state = TransactionStatus.Undefined;
             switch (evt.Type)
             {
@@ -497,6 +500,9 @@ namespace ModuleCommunication
                     break;
                 case Communication.TransactionTimeout:
                     state = TransactionStatus.Timeout;
+                    break;
+                case Communication.TransactionNotExecuted:
+                    state = TransactionStatus.NotExecuted;
                     break;
                 case Communication.TransactionSucceeded:
                 case Communication.ModuleStatusReceived:
