@@ -214,10 +214,9 @@ namespace ModuleCommunication
       {
         // Message is an event or tunnling message and will not have a message id.
         string[] splitMessage = messageText.Split(new char[] { '=' }, 2);
-        // The text before the first '=' is taken as the id and must parse as hex below. The
-        // content gets its '=' back, so the later split yields an empty action and the value.
-        transactionId = splitMessage[0];
-        messageContent = (splitMessage.Length > 1) ? "=" + splitMessage[1] : null;
+        // The whole text is the content, so the later split yields the event name and the value.
+        transactionId = null;
+        messageContent = (splitMessage.Length > 1) ? messageText : null;
       }
 
       // A message without '~' or '=', or with nothing after the separator, is rejected.
@@ -477,9 +476,9 @@ namespace ModuleCommunication
         else if (valueText.Contains("."))
         {
           double doubleValue;
-          // Only digits and a decimal point are accepted, in invariant culture. Text that does not
+          // Signs, a decimal point and an exponent are accepted, in invariant culture. Text that does not
           // parse leaves null.
-          if (double.TryParse(valueText, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out doubleValue))
+          if (double.TryParse(valueText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out doubleValue))
           {
             property = doubleValue;
           }
@@ -1081,7 +1080,7 @@ namespace ModuleCommunication
               {
                 // Here the format is a custom DateTime pattern passed to ToString, not a composite
                 // string as in the other branches. It uses the current culture.
-                format = @"yyyy'-'MM'-'dd'T'hh':'mm':'sszzz";
+                format = @"yyyy'-'MM'-'dd'T'HH':'mm':'sszzz";
               }
               serializedProperty = time.ToString(format);
             }
