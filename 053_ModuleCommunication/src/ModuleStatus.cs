@@ -230,7 +230,10 @@ namespace ModuleCommunication
                     {
                         // Setting a collection replaces the whole content, so positions left over
                         // from a longer earlier collection do not survive.
-                        m_content.Clear();
+                        lock (m_content)
+                        {
+                            m_content.Clear();
+                        }
                         AssignCollectionValue(value, contentType, context);
                     }
                 }
@@ -395,7 +398,7 @@ namespace ModuleCommunication
             if (other != null)
             {
                 // we store a collection in the internal form : "Field1" : [value], "Field2" : [value].... and the complete Content in this form : "Content" : [ { "Field1" : [value] , "Field2" : [value] ....} ]
-                if(fieldAttributes.Count == 1 && fieldAttributes.ContainsKey("[]"))
+                if(fieldAttributes != null && fieldAttributes.Count == 1 && fieldAttributes.ContainsKey("[]"))
                 {
                     Type contentType = fieldAttributes["[]"].ContentType;
                     if (contentType != null)
@@ -441,13 +444,14 @@ namespace ModuleCommunication
             {
                 if (o == null)
                 {
-                    if (!requestedType.IsValueType || requestedType.IsValueType && requestedType.IsSubclassOf(typeof(Nullable)))
+                    if (!requestedType.IsValueType || Nullable.GetUnderlyingType(requestedType) != null)
                     {
                         idList.Add(o);
                     }
                     else
                     {
                         exceptionString = CommunicationHelper.FormatString("Assignment of null to a non nullable type! Class {0} Field: {1}", GetType().Name, "Collection");
+                        EventManager.GetInstance().RaiseEvent(new CommunicationEvent(Communication.AuditMessage, "AssignCollectionValue", AuditMessageLevel.Error, exceptionString));
                     }
                 }
                 else if (o.GetType() == requestedType || requestedType.IsAssignableFrom(o.GetType()))
@@ -477,14 +481,14 @@ namespace ModuleCommunication
                 else
                 {
                     // Convert.ChangeType cannot target Nullable<T>, so the conversion uses the
-                    // underlying type; the changed type is also used for the later items of this
-                    // call.
+                    // underlying type.
+                    Type conversionType = requestedType;
                     if (requestedType.IsGenericType && requestedType.Name == "Nullable`1")
                     {
                         Type[] typeArray = requestedType.GetGenericArguments();
                         if (typeArray.Length == 1)
                         {
-                            requestedType = typeArray[0];
+                            conversionType = typeArray[0];
                         }
                     }
 
@@ -492,7 +496,7 @@ namespace ModuleCommunication
                     {
                         // Convert.ChangeType uses the current culture, so a string such as "1.5"
                         // parses differently under a culture with a decimal comma.
-                        object v = Convert.ChangeType(o, requestedType);
+                        object v = Convert.ChangeType(o, conversionType);
                         idList.Add(v);
                     }
                     catch (System.Exception e)
