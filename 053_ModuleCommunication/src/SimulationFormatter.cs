@@ -164,7 +164,12 @@ namespace ModuleCommunication
         {
             
             //show the already as set recognized modulestatus containers
-            foreach (var item in m_moduleStatus)
+            List<KeyValuePair<string, ModuleStatus>> initialStatus;
+            lock (m_moduleStatus)
+            {
+                initialStatus = new List<KeyValuePair<string, ModuleStatus>>(m_moduleStatus);
+            }
+            foreach (var item in initialStatus)
             {
                 // Each stored status is announced once per start, with message id "0", before any
                 // request is handled.
