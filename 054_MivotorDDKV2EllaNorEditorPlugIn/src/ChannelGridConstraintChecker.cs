@@ -65,7 +65,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			}
 
 			int index = this.m_PropertyNames.IndexOf(e.PropertyName);
-			if (index < 0)
+			if (index < 0 || index >= this.m_SymbolValues.Count)
 			{
 				return;
 			}
