@@ -59,7 +59,7 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 
 		private void ChannelGrid_PropertyValueChanged(object sender, ChannelGridPropertyChangedArgs e)
 		{
-			if (e.ChannelIndex != this.m_ChannelIndex)
+			if (e.ChannelIndex != this.m_ChannelIndex || this.m_PropertyNames == null)
 			{
 				return;
 			}

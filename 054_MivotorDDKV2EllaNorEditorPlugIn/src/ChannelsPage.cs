@@ -149,15 +149,14 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			// will initialize grid columns and rows
 			m_ChannelsGrid.Init(m_Page.Component, channelDescriptions, m_PropertiesToEdit);
 
-			// m_WavelengthChecker is sized by the channels that have a Wavelength symbol.
-			// m_ReferenceChecker has one entry per grid editor.
+			// m_WavelengthChecker and m_ReferenceChecker have one entry per grid editor.
 			int count = m_Detector.Channels.Count(delegate(IChannelDescription channel)
 			{
 				return channel.Symbol.Child("Wavelength") != null;
 			});
 
-			m_WavelengthChecker = new ChannelGridConstraintChecker[count];
-			for (int i = 0; i < count; i++)
+			m_WavelengthChecker = new ChannelGridConstraintChecker[m_ChannelsGrid.ChannelsEditors.Count];
+			for (int i = 0; i < m_ChannelsGrid.ChannelsEditors.Count; i++)
 			{
 				m_WavelengthChecker[i] = new ChannelGridConstraintChecker(m_ChannelsGrid, i);
 			}
