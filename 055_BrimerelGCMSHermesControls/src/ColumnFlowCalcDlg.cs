@@ -75,6 +75,8 @@ namespace Brimerel.GCMS.Hermes.Controls
                 var pressureUnits = value.ToStringMsg();
                 lblInletPressureUnits.Text = pressureUnits;
                 lblOutletPressureUnits.Text = pressureUnits;
+                txtInletPressure.Format = PressureFormat;
+                txtOutletPressure.Format = PressureFormat;
 
                 switch (value)
                 {
