@@ -12,7 +12,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
         {
             InitializeComponent();
             // Each gas type except the -1 value is offered; -1 never appears in any list, so
-            // setting a slot to it leaves nothing selected and the getter then throws on the cast.
+            // setting a slot to it leaves nothing selected and the getter then returns -1.
             foreach (CarrierGasType gasType in Enum.GetValues(typeof(CarrierGasType)))
             {
                 if (gasType == (CarrierGasType)(-1))
@@ -45,9 +45,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 
         private CarrierGasType AuxCarrier1
         {
-            // Throws if nothing is selected, so CommitConfig needs every slot set, even for a
-            // module that is unchecked.
-            get { return ((CarrierGasTypeItem)cboCarrierGas1.SelectedItem).GasType; }
+            // Returns the -1 value if nothing is selected, so an unset slot is committed as -1.
+            get { return cboCarrierGas1.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas1.SelectedItem).GasType; }
             // Selection works with a fresh item because struct Equals compares the single GasType
             // field, matching the entry already in the list.
             set { cboCarrierGas1.SelectedItem = new CarrierGasTypeItem(value); }
@@ -55,31 +54,31 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 
         private CarrierGasType AuxCarrier2
         {
-            get { return ((CarrierGasTypeItem)cboCarrierGas2.SelectedItem).GasType; }
+            get { return cboCarrierGas2.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas2.SelectedItem).GasType; }
             set { cboCarrierGas2.SelectedItem = new CarrierGasTypeItem(value); }
         }
 
         private CarrierGasType AuxCarrier3
         {
-            get { return ((CarrierGasTypeItem)cboCarrierGas3.SelectedItem).GasType; }
+            get { return cboCarrierGas3.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas3.SelectedItem).GasType; }
             set { cboCarrierGas3.SelectedItem = new CarrierGasTypeItem(value); }
         }
 
         private CarrierGasType AuxCarrier4
         {
-            get { return ((CarrierGasTypeItem)cboCarrierGas4.SelectedItem).GasType; }
+            get { return cboCarrierGas4.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas4.SelectedItem).GasType; }
             set { cboCarrierGas4.SelectedItem = new CarrierGasTypeItem(value); }
         }
 
         private CarrierGasType AuxCarrier5
         {
-            get { return ((CarrierGasTypeItem)cboCarrierGas5.SelectedItem).GasType; }
+            get { return cboCarrierGas5.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas5.SelectedItem).GasType; }
             set { cboCarrierGas5.SelectedItem = new CarrierGasTypeItem(value); }
         }
 
         private CarrierGasType AuxCarrier6
         {
-            get { return ((CarrierGasTypeItem)cboCarrierGas6.SelectedItem).GasType; }
+            get { return cboCarrierGas6.SelectedItem == null ? (CarrierGasType)(-1) : ((CarrierGasTypeItem)cboCarrierGas6.SelectedItem).GasType; }
             set { cboCarrierGas6.SelectedItem = new CarrierGasTypeItem(value); }
         }
 
