@@ -455,6 +455,8 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
                     e.Cancel = true;
                     return;
                 }
+
+                Stop();
             }
 
             base.OnClosing(e);
