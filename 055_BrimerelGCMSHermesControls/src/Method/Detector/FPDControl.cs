@@ -301,12 +301,12 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
             try
             {
                 FPDMethod fpdMethod = method.Detector[(int)InletDetectorLocation] as FPDMethod;
-                // FlameOn is loaded before AirEnable and HydrogenEnable, so its handler's cascade
-                // is overwritten by the stored gas settings rather than the other way round.
-                FlameOn = fpdMethod.FlameOn;
                 // If this changes the box from checked to unchecked, its handler also clears
                 // FlameOn, and with it air and hydrogen, before they are reloaded below.
                 BaseTemperatureEnable = fpdMethod.TemperatureEnable;
+                // FlameOn is loaded before AirEnable and HydrogenEnable, so its handler's cascade
+                // is overwritten by the stored gas settings rather than the other way round.
+                FlameOn = fpdMethod.FlameOn;
                 BaseTemperature = fpdMethod.Temperature;
                 CellTemperatureEnable = fpdMethod.CellTemperatureEnable;
                 CellTemperature = fpdMethod.CellTemperature;
@@ -452,6 +452,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
             this.txtIgnitionThreshold.Format = "F1";
             this.txtIgnitionThreshold.Name = "txtIgnitionThreshold";
             this.toolTip.SetToolTip(this.txtIgnitionThreshold, resources.GetString("txtIgnitionThreshold.ToolTip"));
+            this.txtIgnitionThreshold.TextChanged += new System.EventHandler(this.ctrl_IsModified);
             this.txtIgnitionThreshold.Validating += new System.ComponentModel.CancelEventHandler(this.txtIgnitionThreshold_Validating);
             // 
             // label8
