@@ -641,6 +641,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
 
                 // フィラメント温度がデフォルトの温度に等しければ、デフォルト設定にみなす。
                 this.UseDefaultFilamentTemperature = AreEqual(detector.FilamentTemperature.Celsius, this.FilamentTemperature_Default.Celsius);
+                this.FilamentTemperature = detector.FilamentTemperature;
 
                 // フィラメントの温度欄の表示を制御する。
                 this.SetFilamentTemperatureControl();
