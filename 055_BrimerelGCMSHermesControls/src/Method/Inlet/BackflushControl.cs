@@ -147,6 +147,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Inlet
         private void rbDurationGCRunTime_CheckedChanged(object sender, EventArgs e)
         {
             SetDurationTextBoxEnable();
+            IsModified = true;
         }
 
         private void rbDurationCustom_CheckedChanged(object sender, EventArgs e)
