@@ -478,7 +478,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Inlet
 		protected virtual void OnInitialFlowChanged()
 		{
 			if (this.InitialFlowChanged != null)
-				this.InitialFlowChanged(this.InitialFlowChanged, new EventArgs());
+				this.InitialFlowChanged(this, new EventArgs());
 		}
 
 		#endregion
