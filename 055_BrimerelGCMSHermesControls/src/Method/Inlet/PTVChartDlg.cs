@@ -150,6 +150,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Inlet
             // The layout depends on the panel size, so it is recomputed here. OnLoad also calls it
             // once the times are known.
             CalcRectangles();
+            pnlChart.Invalidate();
         }
         private void pnlChart_Paint(object sender, PaintEventArgs e)
         {
