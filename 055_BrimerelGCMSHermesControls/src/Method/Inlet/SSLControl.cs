@@ -478,7 +478,7 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Inlet
             // Split flow is recomputed from the ratio only after initialization has finished, only
             // in split mode, and only when the carrier runs in flow mode. While ShowMethod loads
             // values, a ratio change must not overwrite the split flow read from the method.
-            if (!Initializing && IsSplitMode && ctrlCarrier.IsFlowMode && SplitRatio >= MinSplitRatio && MinSplitRatio <= MaxSplitRatio)
+            if (!Initializing && IsSplitMode && ctrlCarrier.IsFlowMode && SplitRatio >= MinSplitRatio && SplitRatio <= MaxSplitRatio)
             {
                 SplitFlow = ctrlCarrier.InitialFlow * SplitRatio;
             }
