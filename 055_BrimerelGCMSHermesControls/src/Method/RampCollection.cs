@@ -22,8 +22,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Method
                     Ramp ramp = this[i];
                     // The first ramp has no predecessor, so its rate is never used and only its
                     // hold time counts.
-                    if (i > 0)
-                        result += TimeSpan.FromMinutes((ramp.FinalValue - this[i - 1].FinalValue) / ramp.Rate);
+                    if (i > 0 && ramp.Rate != 0)
+                        result += TimeSpan.FromMinutes(Math.Abs((ramp.FinalValue - this[i - 1].FinalValue) / ramp.Rate));
                     result += ramp.HoldTime;
                 }
                 return result;
