@@ -415,12 +415,12 @@ namespace Mivotor.Corona
     }
 
     /// <summary>
-    /// The argument is not used; the step factor and divisor are always set to 1.
+    /// The argument is not used; the step factor is always set to 1 and the divisor to 10.
     /// </summary>
     internal void SetEffectiveDCR(double newDCR)
     {
       Device.TimeStepFactorProperty.Update(1);
-      Device.TimeStepDivisorProperty.Update(1);
+      Device.TimeStepDivisorProperty.Update(10);
     }
 
     private void On_AcquisitionOn(CommandEventArgs e)
