@@ -417,13 +417,17 @@ namespace Mivotor.Corona
 					Driver.Main.Device.AuditMessage(AuditLevel.Normal, userMessage);
 				}
 
+				if (m_demoReader == null)
+				{
+					return;
+				}
+
 				// Announces the run before reading starts, so replies replayed from the file
 				// follow it.
 				Driver.OnTextModeResponse("CAD,RUN,1");
 				m_demoStartTime        = DateTime.Now;
 				// The file must begin with the timestamp of the first frame; every replay time is
-				// measured from it. If no demo file path is available, m_demoReader is null here
-				// and this read throws.
+				// measured from it.
 				m_demoCurrentFrameTime = m_demoFirstFrameTime = DateTime.FromBinary( m_demoReader.ReadInt64() );
 				m_demoLoopOffset       = new TimeSpan(0);
 				// Set last so the reader thread sees a fully initialised stream once it takes the
