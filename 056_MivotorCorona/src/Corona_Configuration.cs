@@ -210,7 +210,7 @@ namespace Mivotor.Corona
                 document.LoadXml(XML);
 
                 XmlNode node = document.SelectSingleNode("Configuration/Driver/General/Connection/Address");
-                string index = node.InnerText;
+                string index = node == null ? null : node.InnerText;
                 return index;
             }
         }
