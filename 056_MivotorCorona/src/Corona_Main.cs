@@ -976,7 +976,7 @@ namespace Mivotor.Corona
                                     CalculateReady();
                                     break;
                                 case "DISPLAY":
-                                    m_prop_Temperature.Update(double.Parse(resp[3]));
+                                    m_prop_Temperature.Update(ParseDouble(resp[3]));
                                     CalculateReady();
                                     break;
                                 case "STATUS":
