@@ -305,6 +305,7 @@ namespace Brimerel.TriPlusII.Controls
             catch (System.Exception exc)
             {
                 LogUtility.LogError(exc);
+                result = false;
             }
 
             return result;
