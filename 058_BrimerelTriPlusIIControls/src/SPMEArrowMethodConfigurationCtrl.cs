@@ -221,6 +221,7 @@ namespace Brimerel.TriPlusII.Controls
             catch (Exception ex)
             {
                 LogUtility.LogError(ex);
+                ok = false;
             }
 
             return ok;
