@@ -215,9 +215,9 @@ namespace Brimerel.TriPlusII.Controls
             }
             catch (Exception Ex)
             {
-                // An exception is logged, and the method then returns true, the unchanged value of
-                // valid.
+                // An exception is logged, and the method then returns false.
                 LogUtility.LogError(Ex);
+                valid = false;
             }
             return valid;
         }
