@@ -494,6 +494,12 @@ namespace Mivotor.AFC3000
 
 			// parse comma separated values: <val1>,<val2>,...,<val6>
 			string[] valList = reply.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries);
+			if (valList.Length < 6)
+			{
+				Trace.WriteLine("GETRACKS reply incomplete: " + reply);
+				rack1 = rack2 = rack3 = rack4 = rack5 = rack6 = 0;
+				return;
+			}
 			rack1 = Int32.Parse(valList[0], CultureInfo.InvariantCulture);
 			rack2 = Int32.Parse(valList[1], CultureInfo.InvariantCulture);
 			rack3 = Int32.Parse(valList[2], CultureInfo.InvariantCulture);
