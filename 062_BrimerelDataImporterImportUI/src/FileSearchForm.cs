@@ -156,9 +156,9 @@ namespace Brimerel.DataImporter.ImportUI
             Files = m_BackgroundWorker.Files;
             SequenceArrangementDialog = m_BackgroundWorker.SequenceArrangementDialog;
 
-            // Only the worker's Cancelled flag selects Cancel; any other completion, including one
-            // with an error, closes with OK.
-            DialogResult = runWorkerCompletedEventArgs.Cancelled
+            // The worker's Cancelled flag or an error selects Cancel; only a clean completion
+            // closes with OK.
+            DialogResult = runWorkerCompletedEventArgs.Cancelled || runWorkerCompletedEventArgs.Error != null
                                ? DialogResult.Cancel
                                : DialogResult.OK;
             Close();
