@@ -217,7 +217,7 @@ namespace Brimerel.DataImporter.ImportUI
 
             var realDest = destination;
 
-            if (destArray.Length > 1)
+            if (destArray.Length == 1)
             {
                 realDest = destArray[0];
             }
