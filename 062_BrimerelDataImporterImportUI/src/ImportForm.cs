@@ -1126,11 +1126,13 @@ namespace Brimerel.DataImporter.ImportUI
                         m_Tasks.Add(task);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
 
+            var handledFolderPlugins = new HashSet<IImportPluginInfo>();
             // ToArray runs every folder search dialog before any folder result is handled here.
             foreach (var folderNodeData in GetFilesInFolders(folderNodes).ToArray())
             {
@@ -1179,8 +1181,12 @@ namespace Brimerel.DataImporter.ImportUI
                 }
                 else
                 {
-                    var foldersInfo = folderNodes.Select(folderNode => folderNode.FolderNodeInfo).ToList();
-                    m_Tasks.AddRange(plugin.PluginSpecificFolderHandling(foldersInfo, pluginInfo));
+                    if (handledFolderPlugins.Add(pluginInfo))
+                    {
+                        var foldersInfo = folderNodes.Where(folderNode => folderNode.PluginWrapper.Plugin == null || folderNode.PluginWrapper.Plugin == pluginInfo)
+                                                     .Select(folderNode => folderNode.FolderNodeInfo).ToList();
+                        m_Tasks.AddRange(plugin.PluginSpecificFolderHandling(foldersInfo, pluginInfo));
+                    }
                 }
             }
         }
