@@ -185,6 +185,13 @@ namespace Brimerel.DataImporter.ImportUI
                 return;
             }
 
+            if (InvokeRequired)
+            {
+                Action<object, TaskStateChangedEventArgs> worker = BackgroundWorkerOnTaskStateChanged;
+                Invoke(worker, sender, taskStateChangedEventArgs);
+                return;
+            }
+
             // Only InProgress and Cancelled are singled out. Every other state marks the node
             // complete as a success.
             Guid guid = taskStateChangedEventArgs.Guid;
