@@ -562,7 +562,6 @@ namespace Norrato.TOFDS.GlobalObject
     {
             if (m_miSaveMethod != null)
             {
-                description = "test";
                 // The value written by the module to a by-reference parameter appears only in this
                 // array, so it has to be read back after Invoke.
                 object[] oargs = new object[] { objVData, archive, description};
