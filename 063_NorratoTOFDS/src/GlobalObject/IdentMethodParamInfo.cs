@@ -971,10 +971,10 @@ public class IdentMethodParamInfo
         {
             do
             {
-                text = $"{text}{arrQualifiers[num].Mass}\0";
-                text = $"{text}{m_arrQualifiers[num].tolMass}\0";
-                text = $"{text}{m_arrQualifiers[num].Ratio}\0";
-                text = $"{text}{m_arrQualifiers[num].Uncertainty}\0";
+                text = $"{text}{getQMass(num)}\0";
+                text = $"{text}{getQTolerance(num)}\0";
+                text = $"{text}{getQRatio(num)}\0";
+                text = $"{text}{getQUncertainty(num)}\0";
                 num++;
                 arrQualifiers = m_arrQualifiers;
             }
@@ -1029,10 +1029,10 @@ public class IdentMethodParamInfo
         {
             do
             {
-                bw.Write(arrQualifiers[num].Mass);
-                bw.Write(m_arrQualifiers[num].tolMass.ToString());
-                bw.Write(m_arrQualifiers[num].Ratio);
-                bw.Write(m_arrQualifiers[num].Uncertainty);
+                bw.Write(getQMass(num));
+                bw.Write(getQTolerance(num).ToString());
+                bw.Write(getQRatio(num));
+                bw.Write(getQUncertainty(num));
                 num++;
                 arrQualifiers = m_arrQualifiers;
             }
