@@ -224,7 +224,7 @@ namespace Norrato.TOFDS.GlobalObject
                 if (!String.IsNullOrEmpty(result) && @params != null && @params.Length > 0)
                     result = String.Format(result, @params);
                 if (!String.IsNullOrEmpty(result))
-                    result = result.Replace(@"\\r", "\r").Replace(@"\\n", "\n").Replace(@"\\t", "\t").Replace("\"", "");
+                    result = result.Replace(@"\r", "\r").Replace(@"\n", "\n").Replace(@"\t", "\t").Replace("\"", "");
             }
             catch (System.Exception ex)
             {
@@ -1153,6 +1153,8 @@ namespace Norrato.TOFDS.GlobalObject
                 // whatever its kind.
                 if (String.IsNullOrEmpty(sResourceName) && rgNames.Length > 0)
                     sResourceName = rgNames[0];
+                if (String.IsNullOrEmpty(sResourceName))
+                    return;
 
                 ResourceReader reader = new ResourceReader(_asmTarget.GetManifestResourceStream(sResourceName));
                 IDictionaryEnumerator en = reader.GetEnumerator();
