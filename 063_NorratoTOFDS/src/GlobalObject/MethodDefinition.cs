@@ -64,6 +64,7 @@ namespace Norrato.TOFDS.GlobalObject
 				}
 				m.description = description;
 				m.iDDId = iDDId;
+				m.ignore = ignore;
 				if (children != null)
 				{
 					m.children = new MethodElement[children.Length];
