@@ -58,6 +58,8 @@ namespace Norrato.TOFDS.GlobalObject
 		{
 			// If the clipboard cannot be opened, nothing is written and no error is raised.
 			if (OpenClipboard(GetDesktopWindow()) == 0) return;
+			try
+			{
 
 			IntPtr ptrData = IntPtr.Zero;
 
@@ -122,6 +124,10 @@ namespace Norrato.TOFDS.GlobalObject
 						// release the device context if we have one
 						if (hdcSrc != IntPtr.Zero)
 							g1.ReleaseHdc(hdcSrc);
+
+						// delete the source bitmap handle if we have one
+						if (hBitmap != IntPtr.Zero)
+							DeleteObject(hBitmap);
 					}
 				}
 				finally
@@ -167,14 +173,21 @@ namespace Norrato.TOFDS.GlobalObject
 				else
 					Marshal.FreeHGlobal(ptrData);
 			}
-			CloseClipboard();
+			}
+			finally
+			{
+				CloseClipboard();
+			}
 		}
 
 		public static void Empty()
 		{
-			// The clipboard stays open here because CloseClipboard is not called.
+			// The clipboard is closed again once it has been emptied.
 			if (OpenClipboard(GetDesktopWindow()) != 0)
+			{
 				EmptyClipboard();
+				CloseClipboard();
+			}
 		}
 
 		#endregion
