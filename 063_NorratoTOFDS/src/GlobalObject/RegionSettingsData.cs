@@ -448,6 +448,8 @@ namespace Norrato.TOFDS.GlobalObject {
                 return false;
             if (baselineCorrection != _compare.baselineCorrection)
                 return false;
+            if (peakBaseline != _compare.peakBaseline)
+                return false;
             double[] bcp1 = baselineCorrectionParams;
             // Null and empty are different here, although both are stored with a count of 0. A
             // round trip turns an empty array into null.
