@@ -162,7 +162,7 @@ namespace Norrato.TOFDS.GlobalObject
 
       /// <summary>
       /// This returns sDefault when the key element or the requested attribute is missing. Without
-      /// an attribute it returns the raw inner XML, so entities come back escaped.
+      /// an attribute it returns the element's text, with entities unescaped.
       /// </summary>
       private static string ExtractXmlValue(System.Xml.XmlNode node, string sKey, string sAttribute, string sDefault)
       {
@@ -180,7 +180,7 @@ namespace Norrato.TOFDS.GlobalObject
             }
             else
             {
-               sRet = child.InnerXml;
+               sRet = child.InnerText;
             }
          }
 
@@ -192,7 +192,7 @@ namespace Norrato.TOFDS.GlobalObject
       /// </summary>
       static private string ExtractXmlValue(System.Xml.XmlNode node, string sKey, string sDefault)
       {
-         // A null attribute selects the element's inner XML.
+         // A null attribute selects the element's inner text.
          return ExtractXmlValue(node, sKey, null, sDefault);
       }
 
@@ -263,7 +263,8 @@ namespace Norrato.TOFDS.GlobalObject
          }
 
          // add custom status layout sequences - do not overwrite loaded preferences if already set.
-         m_ConfigurableItems.Add("CustomStatusLayout", "");
+         if (!m_ConfigurableItems.ContainsKey("CustomStatusLayout"))
+            m_ConfigurableItems.Add("CustomStatusLayout", "");
 
          // create operations
          m_Operations = new Dictionary<string, bool>();
