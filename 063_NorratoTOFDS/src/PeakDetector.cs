@@ -121,8 +121,8 @@ namespace Norrato.TOFDS
 
 		/// <summary>
 		/// Draws straight lines from index 0 through each marker and on to the last index. Every
-		/// output point is X times slope plus intercept, so a zero width segment gives infinite or
-		/// NaN values.
+		/// output point is X times slope plus intercept, so a zero width segment keeps the line of
+		/// the segment before it.
 		/// </summary>
 		private static void ConstructBaselineFromMarkers(double[] arrXData, double[] arrYData, int[] arrBaselineMarker, ref double[] arrDblBaseLine)
 		{
@@ -172,8 +172,11 @@ namespace Norrato.TOFDS
 							nextY = arrYData[arrXData.Length - 1];
 						}
 
-						slope = (nextY - lastY) / (nextX - lastX);
-						intercept = lastY - slope * lastX;
+						if (nextX != lastX)
+						{
+							slope = (nextY - lastY) / (nextX - lastX);
+							intercept = lastY - slope * lastX;
+						}
 					}
 
 					// Constructs base line
@@ -241,6 +244,12 @@ namespace Norrato.TOFDS
 			{
 				// Maps positions in the valley array back to indices in the original trace.
 				arrBaselineMarker[i] = arrValleyIndex[arrBaselineMarker[i]];
+			}
+
+			// The first sample is kept as a marker so the leading segment is checked as well.
+			if (arrBaselineMarker.Length > 0 && arrBaselineMarker[0] > 0)
+			{
+				arrBaselineMarker = new int[] { 0 }.Concat(arrBaselineMarker).ToArray();
 			}
 
 			arrNewBaselineMarker = arrBaselineMarker;
@@ -316,15 +325,15 @@ namespace Norrato.TOFDS
 		private static bool DoesBaselineIntersectChromatogramEx(double dblStartTime, double dblStartSignal, double dblEndTime, double dblEndSignal,
 			double[] arrXData, double[] arrYData)
 		{
-			// Returns false when the straight line from start to end crosses the trace, and also
-			// when start and end share the same X.
+			// Returns false when the straight line from start to end crosses the trace; start and
+			// end sharing the same X count as no crossing.
 			int j;
 			double dblIntercept, dblSlope;
 			bool result = true;
 
 			if (dblEndTime == dblStartTime)
 			{
-				result = false;
+				result = true;
 			}
 			else
 			{
@@ -348,11 +357,12 @@ namespace Norrato.TOFDS
 					num_j = dblY1 - dblX1 * dblSlope - dblIntercept;
 					num_j2 = dblY2 - dblY2_ - dblIntercept;
 					// A crossing needs a change of sign of the residual between neighbours, with
-					// both residuals at least 1e-6 away from zero, so points touching the line do
-					// not count.
-					if ((Math.Sign(num_j) != Math.Sign(num_j2))
+					// both residuals at least 1e-6 away from zero, or a point at least 1e-6 below
+					// the line, so points touching the line do not count.
+					if (((Math.Sign(num_j) != Math.Sign(num_j2))
 						&& (Math.Abs(num_j2) >= 0.000001)
 						&& (Math.Abs(num_j) >= 0.000001))
+						|| (num_j2 <= -0.000001))
 					{
 						result = false;
 						break;
