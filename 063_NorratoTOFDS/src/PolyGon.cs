@@ -97,7 +97,7 @@ namespace Norrato.TOFDS
                 dblArea += (this.m_Points[j].X + this.m_Points[i].X) * (this.m_Points[j].Y - this.m_Points[i].Y);
                 j = i;
             }
-            return (dblArea * 0.5);
+            return Math.Abs(dblArea * 0.5);
         }
 
         /// <summary>
