@@ -2613,6 +2613,7 @@ namespace Norrato.TOFDS
 						{
 							string s = e.Message;
 							Thread.Sleep(100);
+							throw;
 						}
 					}
 					// rewrite existing
@@ -2911,19 +2912,19 @@ namespace Norrato.TOFDS
 			StringBuilder sb = new StringBuilder(strName);
 			string sRet = strName;
 			try {
-				sRet = strName.Replace(".alpha.", "ॅ");	// U+0945
-				sRet = sRet.Replace(".alfa.", "ॅ");		// U+0945
-				sRet = sRet.Replace(".beta.", "ॆ");		// U+0946
-				sRet = sRet.Replace(".gamma.", "े");		// U+0947
-				sRet = sRet.Replace(".delta.", "ै");		// U+0948
-				sRet = sRet.Replace(".epsilon.", "ॉ");	// U+0949
-				sRet = sRet.Replace(".pi.", "ॠ");			// U+0960
-				sRet = sRet.Replace(".sigma.", "ॣ");		// U+0963
-				sRet = sRet.Replace(".mu.", "ॖ");			// U+0956
-				sRet = sRet.Replace(".psi.", "२");		// U+0968
-				sRet = sRet.Replace(".omega.", "३");		// U+0969
-				sRet = sRet.Replace(".+/-.", "ŷ");			// U+0177
-				sRet = sRet.Replace(".eta.", "॑");		// U+0951
+				sRet = strName.Replace(".alpha.", "α");	// U+03B1
+				sRet = sRet.Replace(".alfa.", "α");		// U+03B1
+				sRet = sRet.Replace(".beta.", "β");		// U+03B2
+				sRet = sRet.Replace(".gamma.", "γ");		// U+03B3
+				sRet = sRet.Replace(".delta.", "δ");		// U+03B4
+				sRet = sRet.Replace(".epsilon.", "ε");	// U+03B5
+				sRet = sRet.Replace(".pi.", "π");			// U+03C0
+				sRet = sRet.Replace(".sigma.", "σ");		// U+03C3
+				sRet = sRet.Replace(".mu.", "μ");			// U+03BC
+				sRet = sRet.Replace(".psi.", "ψ");		// U+03C8
+				sRet = sRet.Replace(".omega.", "ω");		// U+03C9
+				sRet = sRet.Replace(".+/-.", "±");			// U+00B1
+				sRet = sRet.Replace(".eta.", "η");		// U+03B7
 				strName = sRet;
 			} catch (Exception /*e*/) {
 			} finally {
@@ -3204,6 +3205,7 @@ namespace Norrato.TOFDS
 						dValue *= 6.89475728;
 						break;
 					case Units.bar:
+						dValue *= 100.0;
 						break;
 					case Units.kPa:
 						break;
@@ -3265,6 +3267,7 @@ namespace Norrato.TOFDS
 						dValue *= 0.145038;
 						break;
 					case Units.bar:
+						dValue *= 0.01;
 						break;
 					case Units.kPa:
 						break;
