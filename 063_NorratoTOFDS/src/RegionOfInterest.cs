@@ -546,9 +546,9 @@ namespace Norrato.TOFDS
                     // The shift per period is truncated to whole pixels. For example, a period of
                     // 5 at 0.3 units per pixel gives a shift of 16 rather than 16.67, so copies
                     // far from zero drift a little from their true offset.
-                    iMod -= (int)(dModPeriod / m_wt.PtPerPxlY);
+                    iMod -= Math.Max(1, (int)(dModPeriod / m_wt.PtPerPxlY));
                     double d = (dModPeriod / m_wt.PtPerPxlY);
-                    r.Y -= (int)d;
+                    r.Y -= Math.Max(1, (int)d);
                 }
                 r = Bounds;
                 iMod = 0;
@@ -556,9 +556,9 @@ namespace Norrato.TOFDS
                 {
                     if (!aModPath.Contains(iMod))
                         aModPath.Add(iMod);
-                    iMod += (int)(dModPeriod / m_wt.PtPerPxlY);
+                    iMod += Math.Max(1, (int)(dModPeriod / m_wt.PtPerPxlY));
                     double d = (dModPeriod / m_wt.PtPerPxlY);
-                    r.Y += (int)d;
+                    r.Y += Math.Max(1, (int)d);
                 }
                 Point ptNew = new Point();
                 Point ptPin = m_wt.WorldToView(ptModding);
@@ -704,15 +704,15 @@ namespace Norrato.TOFDS
 
 
             // The scale is chosen so that the far edge lands near a fixed magnitude before GDI+
-            // builds the region. Math.Log is the natural logarithm. For example, a right edge of
-            // 20 gives ceil(3 - 3.0) = 0, so the multiplier is 1. A right or bottom edge of 0 or
+            // builds the region. Math.Log10 is the base-ten logarithm. For example, a right edge of
+            // 20 gives ceil(3 - 1.3) = 2, so the multiplier is 100. A right or bottom edge of 0 or
             // below gives an infinite or NaN multiplier.
-            xMult = (float)Math.Pow(10, Math.Ceiling(3 - Math.Log(bounds.Right)));
-            yMult = (float)Math.Pow(10, Math.Ceiling(3 - Math.Log(bounds.Bottom)));
+            xMult = (float)Math.Pow(10, Math.Ceiling(3 - Math.Log10(bounds.Right)));
+            yMult = (float)Math.Pow(10, Math.Ceiling(3 - Math.Log10(bounds.Bottom)));
 
             for (int i = 0; i < path.Count; ++i)
             {
-                pathTypes[i] = 1;
+                pathTypes[i] = (byte)(i == 0 ? 0 : 1);
                 PointF floatMeshPix = new PointF((float)((double)path[i].X * xMult), (float)((double)path[i].Y * yMult));
                 pathPoints[i] = floatMeshPix;
             }
@@ -892,15 +892,15 @@ namespace Norrato.TOFDS
                 centre = new PointF((float)dVal, (float)dVal2);
                 if (Path.Count > 2 && !Contains(this.m_wt.WorldToView(centre)))
                 {
-                    Point newPt;
+                    PointF newPt;
                     for (int i = 0; i < Path.Count; ++i)
                     {
                         // (n*mean - v)/(n-1) is the mean of the other n-1 vertices. For example,
                         // with X values 0, 0 and 9 and vertex 9 left out, the result is (9 - 9)/2
                         // = 0.
-                        newPt = new Point((int)((dVal * Path.Count - Path[i].X) / (Path.Count - 1)),
-                            (int)((dVal2 * Path.Count - Path[i].Y) / (Path.Count - 1)));
-                        if (Contains(newPt))
+                        newPt = new PointF((float)((dVal * Path.Count - Path[i].X) / (Path.Count - 1)),
+                            (float)((dVal2 * Path.Count - Path[i].Y) / (Path.Count - 1)));
+                        if (Contains(this.m_wt.WorldToView(newPt)))
                         {
                             centre = newPt;
                             break;
