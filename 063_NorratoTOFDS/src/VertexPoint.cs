@@ -4,6 +4,8 @@ using System.Runtime.Serialization;
 
 using System.IO;
 
+using System.Globalization;
+
 
 namespace Norrato.TOFDS
 {
@@ -41,8 +43,8 @@ namespace Norrato.TOFDS
 			sPt = sPt.Trim(new char[] {'(', ')'});
 			string[] arrPt = sPt.Split(new char[] {','});
 
-			float.TryParse(arrPt[0], out this.X);
-			float.TryParse(arrPt[1], out this.Y);
+			float.TryParse(arrPt[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.X);
+			float.TryParse(arrPt[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.Y);
 		}
 
 		public VertexPoint(BinaryReader br)
@@ -85,7 +87,7 @@ namespace Norrato.TOFDS
 
 		public override string ToString()
 		{
-			return "(" + X + ", " + Y + ")";
+			return "(" + X.ToString(CultureInfo.InvariantCulture) + ", " + Y.ToString(CultureInfo.InvariantCulture) + ")";
 		}
 	}
 }
