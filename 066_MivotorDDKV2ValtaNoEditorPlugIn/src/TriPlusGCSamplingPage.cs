@@ -43,6 +43,7 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
                 advancedSettingsChanged |= !String.IsNullOrEmpty(pStepTeBoDelayBetweenStrokes.Text);
 
                 checkBoxUseAdvancedSettings.CheckState = advancedSettingsChanged ? CheckState.Checked : CheckState.Unchecked;
+                UpdateAdvancedSettings(advancedSettingsChanged);
             }
             else
             {
