@@ -227,32 +227,38 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
         /// </summary>
         private void OnColumnUseNodeSelectedChanged(object sender, EventArgs e)
         {
-            m_ColumnTemperatureActualNode.Enabled = m_ColumnUseNode.Selected;
+            if (m_ColumnTemperatureActualNode != null)
+                m_ColumnTemperatureActualNode.Enabled = m_ColumnUseNode.Selected;
         }
 
         private void OnColumnUseStandbySelectedChanged(object sender, EventArgs e)
         {
-            m_ColumnTemperatureActualStandby.Enabled = m_ColumnUseStandby.Selected;
+            if (m_ColumnTemperatureActualStandby != null)
+                m_ColumnTemperatureActualStandby.Enabled = m_ColumnUseStandby.Selected;
         }
 
         private void OnCompartmentUseNodeSelectedChanged(object sender, EventArgs e)
         {
-            m_CompartmentTemperatureActualNode.Enabled = m_CompartmentUseNode.Selected;
+            if (m_CompartmentTemperatureActualNode != null)
+                m_CompartmentTemperatureActualNode.Enabled = m_CompartmentUseNode.Selected;
         }
 
         private void OnCompartmentUseStandbySelectedChanged(object sender, EventArgs e)
         {
-            m_CompartmentTemperatureActualStandby.Enabled = m_CompartmentUseStandby.Selected;
+            if (m_CompartmentTemperatureActualStandby != null)
+                m_CompartmentTemperatureActualStandby.Enabled = m_CompartmentUseStandby.Selected;
         }
 
         private void OnRCUseNodeSelectedChanged(object sender, EventArgs e)
         {
-            m_RCTemperatureActualNode.Enabled = m_RCUseNode.Selected;
+            if (m_RCTemperatureActualNode != null)
+                m_RCTemperatureActualNode.Enabled = m_RCUseNode.Selected;
         }
 
         private void OnRCUseStandbySelectedChanged(object sender, EventArgs e)
         {
-            m_RCTemperatureActualStandby.Enabled = m_RCUseStandby.Selected;
+            if (m_RCTemperatureActualStandby != null)
+                m_RCTemperatureActualStandby.Enabled = m_RCUseStandby.Selected;
         }
 
         #endregion
