@@ -294,11 +294,14 @@ namespace Brimerel.Automation.Motion.Devices.ChargerCommon
             {
                 if (value != this.optimiseInventory)
                 {
-                    // Unlike the other setting properties, this write does not lock Mover, so it
-                    // is not serialised with Update.
-                    this.Mover.SettingSet("optimiseInventory", value ? 1 : 0);
-                    this.optimiseInventory = value;
-                    this.configurationHasChanged = true;
+                    // Like the other setting properties, this write locks Mover, so it is
+                    // serialised with Update.
+                    lock (this.Mover)
+                    {
+                        this.Mover.SettingSet("optimiseInventory", value ? 1 : 0);
+                        this.optimiseInventory = value;
+                        this.configurationHasChanged = true;
+                    }
                 }
             }
         }
