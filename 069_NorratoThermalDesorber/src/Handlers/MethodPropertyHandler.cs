@@ -83,12 +83,13 @@ namespace Norrato.ThermalDesorber.Handlers
 
                     // Perform the scan for all properties once for each of the possible method modes
                     // and store their method mode specific configuration on their DDK properties
-                    foreach (var ev in mmProperty.EnumValues)
+                    foreach (var ev in mmProperty.EnumValues.ToList())
                     {
                         // Each mode is selected in turn on the same method object, so each mode's
                         // exploration starts from the state the previous one left. A failure while
-                        // selecting a mode leaves that mode out of the lookup. A failure during
+                        // selecting a mode leaves that mode out of the lookup and the enum. A failure during
                         // examination keeps the mode, with the entries created so far.
+                        bool modeAdded = false;
                         try
                         {
                             MethodMode methodMode;
@@ -110,12 +111,15 @@ namespace Norrato.ThermalDesorber.Handlers
                             {
                                 m_MethodModeLookup.Add(methodMode);
                             }
+                            modeAdded = true;
 
                             ExaminePropertyEntries(config, methodMode, bvd);
                         }
                         catch (Exception)
                         {
                             // Ignore errors for invalid methods
+                            if (!modeAdded)
+                                RemoveMethodModeEnumValue(mmProperty, ev);
                         }
                     }
                 }
@@ -1764,14 +1768,32 @@ namespace Norrato.ThermalDesorber.Handlers
                 var methodMode = mmProperty.EnumValues.Where(v => v.ChromeleonName.Contains("VDA278")).ToList();
                 foreach (var val in methodMode)
                 {
-                    mmProperty.EnumValues.Remove(val);
+                    RemoveMethodModeEnumValue(mmProperty, val);
                     lock (m_Sync)
                     {
-                        foreach (var mm in m_MethodModeLookup.Where(mm => mm.BonanzaName == val.ChromeleonName).ToList())
+                        foreach (var mm in m_MethodModeLookup.Where(mm => mm.BonanzaName == val.BonanzaName).ToList())
                             m_MethodModeLookup.Remove(mm);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Removes an enum value and shifts the Chromeleon values above it down by one.
+        /// </summary>
+        private static void RemoveMethodModeEnumValue(MethodPropertyEntry entry, EnumValue enumValue)
+        {
+            if (enumValue.ChromeleonValue != null)
+            {
+                var cValue = enumValue.ChromeleonValue.Value;
+                foreach (var value in entry.EnumValues)
+                {
+                    if (value.ChromeleonValue != null && value.ChromeleonValue.Value > cValue)
+                        value.ChromeleonValue = value.ChromeleonValue - 1;
+                }
+            }
+
+            entry.EnumValues.Remove(enumValue);
         }
 
         /// <summary>
