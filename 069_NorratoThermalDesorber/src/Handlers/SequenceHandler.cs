@@ -271,7 +271,10 @@ namespace Norrato.ThermalDesorber.Handlers
                 if (LastMethodSent != m_ActiveSequencePreflight.RunningSample.ID)
                 {
                     SendMethodForSample(index, args.RunContext);
-                    customData.MethodSent = true;
+                    if (customData != null)
+                    {
+                        customData.MethodSent = true;
+                    }
                 }
 
                 if (OverlapPossible(index, nextIndex))
@@ -366,6 +369,8 @@ namespace Norrato.ThermalDesorber.Handlers
                                     m_StopAfterCurrentSample = false;
                                     LastMethodSent = null;
                                     LastRunContextSent = null;
+                                    Driver.MainDevice.DDKDevice.DelayTermination = false;
+                                    Driver.DumpWithTime("Delay Termination = false (Manual unload done)");
                                 }
                             }
                             else
