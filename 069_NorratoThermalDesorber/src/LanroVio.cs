@@ -300,6 +300,7 @@ namespace Norrato.ThermalDesorber {
         }
 
         public void Exit() {
+            m_CheckRunningTimer.Change(Timeout.Infinite, Timeout.Infinite);
             if (RequestDispatcher != null) {
                 RequestDispatcher.Dispose();
                 RequestDispatcher = null;
@@ -540,7 +541,11 @@ namespace Norrato.ThermalDesorber {
             }
             // Repeats the request every 5 seconds until the instrument reports that it is running.
             lock (m_BonanzaInstrumentSync) {
-                MainDevice.AuditMessage(AuditLevel.Debug, Norrato.ThermalDesorber.Properties.Resources.RetryStart);
+                var device = MainDevice;
+                if (device == null || m_BonanzaInstrument == null) {
+                    return;
+                }
+                device.AuditMessage(AuditLevel.Debug, Norrato.ThermalDesorber.Properties.Resources.RetryStart);
                 DumpWithTime("Retrying setting DPAState to running, currently {0}", m_BonanzaInstrument.Status);
                 m_BonanzaInstrument.ChangeDPAState(DPAStatus.dpaRunning);
             }
