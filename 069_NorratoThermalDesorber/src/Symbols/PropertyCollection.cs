@@ -282,8 +282,8 @@ namespace Norrato.ThermalDesorber.Symbols
 		{
 			lock (m_Sync)
 			{
-				// On purpose: Just ChromeleonName is considered
-				return m_PropertyEntriesByChromeleonName.ContainsKey(propertyEntry.ChromeleonName);
+				// On purpose: Just ChromeleonKey is considered
+				return m_PropertyEntriesByChromeleonName.ContainsKey(propertyEntry.ChromeleonKey);
 			}
 		}
 
