@@ -50,6 +50,7 @@ namespace Brimerel.Torrerix.Sdk.Common
         public IDictionary<Type, int> GetItemCounts()
         {
             var result = new Dictionary<Type, int>();
+            lock (m_Cache)
             foreach (var item in from item in m_Cache
                 where item.Value != null && item.Value.IsAlive && item.Value.Target != null
                 select item)
