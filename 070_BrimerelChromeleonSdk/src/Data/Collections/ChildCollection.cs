@@ -272,7 +272,7 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
         /// <summary>
         /// Checks source privileges only for an item that currently has a parent, i.e. one that
         /// already lives somewhere. The privilege ids come from the item, and the check is made
-        /// through this collection's Parent.
+        /// through the item's current Parent.
         /// </summary>
         private void CheckSourcePrivilege(IDataItem affectedItem, PrivilegedOperation operation)
         {
@@ -288,7 +288,7 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
 
                 foreach (var id in ids)
                 {
-                    Parent.CheckPrivilege(id);
+                    ((IParentItem)affectedItem.Parent).CheckPrivilege(id);
                 }
             }
         }
