@@ -65,6 +65,10 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
 		public int IndexOf(TItemAdapter item)
 		{
 			var index = ChildCollection.IndexOf(item);
+			if (index < 0)
+			{
+				return -1;
+			}
 			// Local indices are offset by the items of other types stored ahead of this type; with
 			// 3 such items, collection index 3 is local index 0.
 			return index - ChildCollection.CountBeforeCollection(typeof(TItemAdaptee));
