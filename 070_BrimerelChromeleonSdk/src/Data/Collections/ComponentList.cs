@@ -161,7 +161,7 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
         internal IComponent GetSdkWrapper(CmComponent adaptee)
         {
             // Matches by reference, since == on interface types compares references.
-            return m_CachedList.FirstOrDefault(c => ((IAdapterItem<CmComponent>)c).Adaptee == adaptee);
+            return m_CachedList?.FirstOrDefault(c => ((IAdapterItem<CmComponent>)c).Adaptee == adaptee);
         }
 
         /// <summary>
