@@ -62,9 +62,9 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
         if (e.ListChangingType == ListChangingType.ItemAdding)
         {
           Parent.CheckPrivilege("AddNewInjection");
-          // Only injections at an index strictly greater than e.Index count. Example: a finished
+          // Only injections at an index greater than or equal to e.Index count. Example: a finished
           // injection at index 5 makes an insert at index 4 need this privilege.
-          if (this.Any(inj => IndexOf(inj) > e.Index && (inj.Status == Interfaces.Data.InjectionStatus.Finished || inj.Status == Interfaces.Data.InjectionStatus.Aborted)))
+          if (this.Any(inj => IndexOf(inj) >= e.Index && (inj.Status == Interfaces.Data.InjectionStatus.Finished || inj.Status == Interfaces.Data.InjectionStatus.Aborted)))
           {
             Parent.CheckPrivilege("InsertInjectionBetweenFinished");
           }
