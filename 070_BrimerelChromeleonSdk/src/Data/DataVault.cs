@@ -179,9 +179,8 @@ namespace Brimerel.Torrerix.Sdk.Data
             // Workflows with no associated instruments always pass. Any other workflow passes only
             // if one of its instruments has an ApplicationUri that matches a given instrument.
             return from workflow in Children.OfType<Brimerel.Torrerix.Sdk.Interfaces.Data.IWorkflow>()
-                   from instrument in instruments
                    where workflow.AssociatedInstruments.Count() == 0 ||
-                         workflow.AssociatedInstruments.Any(ai => IsInstrumentMatch(ai, instrument))
+                         workflow.AssociatedInstruments.Any(ai => instruments.Any(instrument => IsInstrumentMatch(ai, instrument)))
                    select workflow;
         }
 
