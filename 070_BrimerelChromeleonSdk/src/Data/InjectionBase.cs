@@ -847,7 +847,8 @@ namespace Brimerel.Torrerix.Sdk.Data
             // This step overwrites the component found above, including with null.
             if (this.Adaptee.HasMsData() && Mivotor.Torrerix.Functionality.DataItemUtilities.ChannelHelpers.IsMsQuantitationChannelName(channelName))
             {
-                component = this.AdapteeProcessingMethod.TryGetMSPeakComponent(peakName);
+                var msProcessingMethod = this.AdapteeProcessingMethod;
+                component = msProcessingMethod != null ? msProcessingMethod.TryGetMSPeakComponent(peakName) : null;
                 if (component != null)
                 {
                     Mivotor.Torrerix.Data.IChannel msChannel = Mivotor.Torrerix.Data.ComponentTraces.CreateComponentMassTraces(component).QuantificationChannel;
@@ -879,8 +880,14 @@ namespace Brimerel.Torrerix.Sdk.Data
                 return null;
             }
 
+            var processingMethod = this.AdapteeProcessingMethod;
+            if (processingMethod == null)
+            {
+                return null;
+            }
+
             var peaks =
-                this.AdapteeProcessingMethod.Components.Where(
+                processingMethod.Components.Where(
                     p => string.Equals(
                         p.Name.Value,
                         peakName,
