@@ -30,11 +30,22 @@ namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
             
             try
             {
-                this.Adaptee.Parse(expression, cmOptions);
+                PerformExpressionAction(
+                    () => this.Adaptee.Parse(expression, cmOptions)
+                    );
             }
             catch (ExpressionException ex)
             {
                 return new ExpressionValidationResult(ex);
+            }
+            catch (Interfaces.Data.InstrumentMethodScript.ScriptException ex)
+            {
+                var inner = ex.InnerException as ExpressionException;
+                if (inner == null)
+                {
+                    throw;
+                }
+                return new ExpressionValidationResult(inner);
             }
             return new ExpressionValidationResult();
         }
