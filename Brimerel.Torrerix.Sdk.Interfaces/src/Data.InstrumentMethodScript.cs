@@ -168,7 +168,7 @@ namespace Brimerel.Torrerix.Sdk.Interfaces.Data.InstrumentMethodScript
     public enum StepType { Unresolved, Command, SetProperty, Comment, IfBlock, If, ElseIf, Else, While, Trigger, ExternalSignal }
 
     /// <summary>Where in a step an error is.</summary>
-    public enum ScriptElementErrorLocation { None, Symbol, Sequence, Comment }
+    public enum ScriptElementErrorLocation { None, Symbol, Sequence, Comment, Condition, ParameterList }
 
     /// <summary>How an expression text is parsed.</summary>
     [Flags]

@@ -55,11 +55,11 @@ namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
             // For command steps, the symbol and command list are mapped to the one property 'ParameterList'.
             switch (property)
             {
-                // Condition and ParameterList map to None, so CreateError produces no error for
-                // them, the same as for any unlisted property.
+                // Condition and ParameterList errors are reported at their own locations.
                 case SyntaxNodeProperty.Condition:
+                    return ScriptElementErrorLocation.Condition;
                 case SyntaxNodeProperty.ParameterList:
-                    return ScriptElementErrorLocation.None;
+                    return ScriptElementErrorLocation.ParameterList;
                 // Property value errors are reported at the Symbol location, together with symbol
                 // and command errors.
                 case SyntaxNodeProperty.PropertyValue:
