@@ -61,8 +61,8 @@ namespace Brimerel.Torrerix.Sdk.Data.InstrumentMethodScript
                 }
 
                 // The index is checked against the full adapter list; the element is then taken
-                // from the IStep-filtered sequence.
-                return AdapterList.OfType<IStep>().ElementAt(index);
+                // from the same list.
+                return AdapterList.Cast<object>().ElementAt(index) as IStep;
             }
             set
             {
