@@ -828,16 +828,16 @@ namespace Brimerel.Torrerix.Sdk.Data
 		}
 
         /// <summary>
-        ///  Logs an <see cref="SdkException"/> built from the given message and inner exception.
+        ///  Logs and throws an <see cref="SdkException"/> built from the given message and inner exception.
         /// </summary>
         /// <param name="message">The exception message.</param>
         /// <param name="inner">The inner exception.</param>
         private static void ThrowSdkException(string message, Exception inner)
         {
-            // The exception is built only so it can be logged with its message and inner
-            // exception.
+            // The exception is logged with its message and inner exception, then thrown.
             var exception = new SdkException(message, inner);
             s_Logger.Error(exception);
+            throw exception;
         }
 
         /// <summary>
