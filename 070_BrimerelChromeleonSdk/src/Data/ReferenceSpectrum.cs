@@ -40,6 +40,7 @@ namespace Brimerel.Torrerix.Sdk.Data
             m_ScanAxisAdapter = null;
             m_SignalAxisAdapter = null;
             m_DataPointListAdapter = null;
+            m_AdditionalMetadata = null;
         }
 
         #endregion IInternalDataItem Overrides
