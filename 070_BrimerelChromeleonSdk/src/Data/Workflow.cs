@@ -299,7 +299,7 @@ namespace Brimerel.Torrerix.Sdk.Data
 
 			// Uses the default-value pattern whose instrument URI item name equals the instrument
 			// name. It is null when there are no defaults or none match.
-			var preparedSamplePattern = Adaptee.AssignDefaultValues?.FirstOrDefault(x => x.InstrumentUri.ItemName() == context.Instrument.Name);
+			var preparedSamplePattern = context.Instrument == null ? null : Adaptee.AssignDefaultValues?.FirstOrDefault(x => x.InstrumentUri.ItemName() == context.Instrument.Name);
 
 			InjectionListBuilder builder;
 
