@@ -90,7 +90,7 @@ namespace Brimerel.Torrerix.Sdk.Instruments.Collections
         {
             lock (m_CachedList)
             {
-                return m_CachedList.GetEnumerator();
+                return new List<IAuditTrailMessage>(m_CachedList).GetEnumerator();
             }
         }
 
@@ -98,7 +98,7 @@ namespace Brimerel.Torrerix.Sdk.Instruments.Collections
         {
             lock (m_CachedList)
             {
-                return m_CachedList.GetEnumerator();
+                return new List<IAuditTrailMessage>(m_CachedList).GetEnumerator();
             }
         }
 
