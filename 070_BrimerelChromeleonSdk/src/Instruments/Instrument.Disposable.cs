@@ -52,6 +52,11 @@ namespace Brimerel.Torrerix.Sdk.Instruments
             OnlineAuditTrail.Modified += OnOnlineAuditTrailModified;
 
             m_Connection = Connection;
+            m_CmSymbols = Adaptee.SymbolTable;
+            if (m_CmSymbols != null)
+            {
+                m_CmSymbols.PropertyChanged += OnSymbolTablePropertyChanged;
+            }
             UpdateOnlineValuesReady();
 
         }
