@@ -967,7 +967,8 @@ namespace Brimerel.Torrerix.Sdk.Instruments.Queue
                                     adapteeState,
                                     updatePosition);
 
-                                if (foundItem.RunState == SequenceQueueItemState.Waiting)
+                                if ((!requestedState.HasValue && foundItem.RunState == SequenceQueueItemState.Waiting)
+                                    || (requestedState.HasValue && requestedState.Value == foundItem.RunState))
                                 {
                                     resetEvent.Set();
                                 }
