@@ -23,6 +23,7 @@ namespace Brimerel.Torrerix.Sdk.Types.Collections
         {
             var adaptee = new Mivotor.Torrerix.Common.DataTypes.DiscreteValueCollection<T>();
             Adaptee = adaptee;
+            Adaptee.DiscreteValueCollectionChanged += OnAdapteeDiscreteValueCollectionChanged;
         }
 
         /// <summary>
