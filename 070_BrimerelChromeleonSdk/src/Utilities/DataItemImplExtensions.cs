@@ -651,6 +651,8 @@ namespace Brimerel.Torrerix.Sdk.Utilities
           return Mivotor.Torrerix.Data.InjectionStatus.Unknown;
         case Sdk.Interfaces.Data.InjectionStatus.Paused:
           return Mivotor.Torrerix.Data.InjectionStatus.Paused;
+        case Sdk.Interfaces.Data.InjectionStatus.Canceled:
+          return Mivotor.Torrerix.Data.InjectionStatus.Canceled;
         default:
           throw new ArgumentOutOfRangeException("status");
       }
