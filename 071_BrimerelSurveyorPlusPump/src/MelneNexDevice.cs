@@ -1214,10 +1214,9 @@ namespace Brimerel.SurveyorPlus.Pump {
                     // the method has finished.
                     preflightVariables.Method.FinalTime = args.RunContext.ProgramTime.Minutes;
 
-                    DownloadMethod(preflightVariables.Method);
                     // From here on, a sample end, abort or timeout restores final conditions and
                     // clears this method.
-                    m_ActiveMethod = preflightVariables.Method;
+                    m_ActiveMethod = DownloadMethod(preflightVariables.Method) ? preflightVariables.Method : null;
 
                     m_DownloadingProperty.Update(0);
                 }
@@ -1232,14 +1231,15 @@ namespace Brimerel.SurveyorPlus.Pump {
                   preflightVariables.Method.FinalPercentageC = preflightVariables.Method.InitialPercentageC;
                   preflightVariables.Method.FinalPercentageD = preflightVariables.Method.InitialPercentageD;
                   
-                  // The assignments made by the program are replaced here by the current limit
-                  // property values.
-                  preflightVariables.Method.PressureMin = this.m_PressureLowerLimit.Value.Value;
-                  preflightVariables.Method.PressureMax = this.m_PressureUpperLimit.Value.Value;
+                  // A limit left unset by the program falls back to the current limit property
+                  // value, converted to pump units.
+                  if (preflightVariables.Method.PressureMin==null)
+                      preflightVariables.Method.PressureMin = UserToPump(this.m_PressureLowerLimit.Value.Value);
+                  if (preflightVariables.Method.PressureMax==null)
+                      preflightVariables.Method.PressureMax = UserToPump(this.m_PressureUpperLimit.Value.Value);
                   preflightVariables.Method.FinalTime = args.RunContext.ProgramTime.Minutes;
                   
-                  DownloadMethod(preflightVariables.Method);
-                  m_ActiveMethod = preflightVariables.Method;
+                  m_ActiveMethod = DownloadMethod(preflightVariables.Method) ? preflightVariables.Method : null;
 
                   m_DownloadingProperty.Update(0);                  
                 }
@@ -1432,7 +1432,7 @@ namespace Brimerel.SurveyorPlus.Pump {
                     if(m_ActiveMethod != null)
                     {
                         if(m_ActiveMethod.FinalTime != null && m_RunTimeProperty.Value != null)
-                        if(m_RunTimeProperty.Value.Value > m_ActiveMethod.FinalTime)
+                        if(m_RunTimeProperty.Value.Value / 60.0 > m_ActiveMethod.FinalTime)
                         {
                             StopMethodAndSetIsocraticConditions();
                         }
@@ -1520,11 +1520,12 @@ namespace Brimerel.SurveyorPlus.Pump {
                 m_MyDevice.AuditMessage(AuditLevel.InformationalAudit, "FinalTime: " + Method.FinalTime);
 
                 // The pump is resumed only after the binary method is downloaded. Any exception
-                // makes the result false, and the caller ignores that result.
+                // is audited and makes the result false, and the caller then sets no active method.
                 byte[] data = Method.ConvertToBinary();
                 m_MyDriver.Comm.Download(data);
                 m_MyDriver.Comm.ResumePump();
-            } catch (Exception) {
+            } catch (Exception e) {
+                m_MyDevice.AuditMessage(AuditLevel.PseudoError, e.Message);
                 return false;
             }
             m_MyDevice.AuditMessage(AuditLevel.InformationalAudit, "**** DownloadMethod OK ****");
