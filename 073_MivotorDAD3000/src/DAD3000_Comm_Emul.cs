@@ -236,9 +236,11 @@ namespace Mivotor.DAD3000 {
 						// count from the start of this acquisition.
 						m_readModeStartTime =m_lastSEBPackageTime= DateTime.Now;
 						// The first Int64 in the demo file is the timestamp of the first frame,
-						// and every replay offset is measured from it. This line runs even when no
-						// file name is configured, so it needs a demo reader to already exist.
-						m_demoCurrentFrameTime = m_demoFirstFrameTime = DateTime.FromBinary(m_demoReader.ReadInt64());
+						// and every replay offset is measured from it. It is read only when a demo
+						// file was opened.
+						if (m_demoReader != null) {
+							m_demoCurrentFrameTime = m_demoFirstFrameTime = DateTime.FromBinary(m_demoReader.ReadInt64());
+						}
 						// The loop offset is reset, so the first pass replays at the recorded
 						// times.
 						m_demoLoopOffset = new TimeSpan();
@@ -1698,6 +1700,9 @@ namespace Mivotor.DAD3000 {
 							// goes negative.
 							if (start < 0) {
 								start = 0;
+							}
+							if (start + count > m_comm.DemoHoValidationSpecNm.Length) {
+								count = Math.Max(0, m_comm.DemoHoValidationSpecNm.Length - start);
 							}
 							m_comm.Driver.Main.SpecWriter.DataPoints = new int[count];
 							for (int i = 0; i < count; i++) {
