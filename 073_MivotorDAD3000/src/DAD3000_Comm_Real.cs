@@ -568,22 +568,21 @@ namespace Mivotor.DAD3000
                                     line.StartsWith("S2") ||
                                     line.StartsWith("S3"))
                                 {
-                                    sbuffer += line;
-                                    lineCount++;
-                                    checksum++;
-                                    
-                                    // Records are concatenated until the text passes 950
+                                    // Records are concatenated while the text stays within 950
                                     // characters. Adding the "Z" marker, a 2-digit hex record
                                     // count and the command prefix keeps each command under the
-                                    // bootloader's 1 KiB buffer. For example, 20 records of 50
-                                    // characters give 1000 characters followed by "Z14".
-                                    if (sbuffer.Length > 950) // fixed buffer size in DAD bootloader is 1KiB
+                                    // bootloader's 1 KiB buffer. For example, 19 records of 50
+                                    // characters give 950 characters followed by "Z13".
+                                    if (lineCount > 0 && sbuffer.Length + line.Length > 950) // fixed buffer size in DAD bootloader is 1KiB
                                     {
                                         IncrementCommandCounter();
                                         this.Driver.Comm.Send(commandCounter.ToString("x4") + "~Download.SRec", sbuffer + "Z" + lineCount.ToString("x2"));
                                         sbuffer = "";
                                         lineCount = 0;
                                     }
+                                    sbuffer += line;
+                                    lineCount++;
+                                    checksum++;
 
                                     // The reply to the previous SRec command is checked after each
                                     // record. An error reply stops the download at once.
@@ -665,10 +664,12 @@ namespace Mivotor.DAD3000
                 catch (SEHException)
                 {
                     // not connected
+                    throw;
                 }                                                                                 
                 catch (Exception)
                 {
                     // not connected
+                    throw;
                 }
             }
             catch (SEHException e)
