@@ -324,7 +324,11 @@ namespace Mivotor.DAD3000
 			if (!(acqOffTime > m_AcqStartTime))
 				return;
 
-			string msg = string.Format("stop diagnostic acquisition {0} at {1}", m_AcqChannel.Device.Name, acqOffTime.Minutes);
+			DAD3000_UvChannel channel = m_AcqChannel;
+			if (channel == null)
+				return;
+
+			string msg = string.Format("stop diagnostic acquisition {0} at {1}", channel.Device.Name, acqOffTime.Minutes);
 			m_dev.AuditMessage(AuditLevel.DebugTrace, msg);
 
 			// Clearing the channel is the signal that ends the loop in DiagDummyAcquisitionProc.
