@@ -346,8 +346,9 @@ namespace Mivotor.DAD3000
         private void On_ServiceCode(SetPropertyEventArgs e)
         {
             int serviceCode = Int32FromIntEventArgs(e);
-            // These two codes enable service mode locally and send nothing to the device. A code
-            // of 0 locks service. Any other code is forwarded for the firmware to check.
+            // These two codes enable service mode through ServiceEnable, which sends the driver's
+            // own code. A code of 0 locks service. Any other code is forwarded for the firmware to
+            // check.
             if (serviceCode == 9137 ||
                 serviceCode == 87794)
             {
@@ -608,6 +609,11 @@ namespace Mivotor.DAD3000
 
         private void On_FindPeak(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareFindPeak();
             IDoubleParameterValue sPar = e.ParameterValue(m_cmd_FindPeak.FindParameter("At")) as IDoubleParameterValue;
             if (sPar == null)
@@ -629,6 +635,11 @@ namespace Mivotor.DAD3000
         }
         private void On_FWFindPeak(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareFindPeak();
             IDoubleParameterValue sPar = e.ParameterValue(m_cmd_FWFindPeak.FindParameter("At")) as IDoubleParameterValue;
             if (sPar == null)
