@@ -511,9 +511,12 @@ namespace Mivotor.DAD3000
 
 			m_trackedProperties.uvLampState = m_prop_UVLamp.Value;
 			m_trackedProperties.visLampState = m_prop_VISLamp.Value;
-			m_trackedProperties.threeDMinWavelength = m_driver.ThreeDField().MinimumWavelength;
-			m_trackedProperties.threeDMaxWavelength = m_driver.ThreeDField().MaximumWavelength;
-			m_trackedProperties.threeDRefWavelength = m_driver.ThreeDField().ReferenceWavelength;
+			if (m_driver.ThreeDField() != null)
+			{
+				m_trackedProperties.threeDMinWavelength = m_driver.ThreeDField().MinimumWavelength;
+				m_trackedProperties.threeDMaxWavelength = m_driver.ThreeDField().MaximumWavelength;
+				m_trackedProperties.threeDRefWavelength = m_driver.ThreeDField().ReferenceWavelength;
+			}
 
 			m_trackedProperties.twoDWavelength = new double?[8];
 			m_trackedProperties.twoDRefWavelength = new double?[8];
@@ -551,17 +554,20 @@ namespace Mivotor.DAD3000
 				if (visLamp.HasValue)
 					m_trackedProperties.visLampState = visLamp.Value;
 
-				double? p3dMinWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.MinimumWavelengthProperty);
-				if (p3dMinWl.HasValue)
-					m_trackedProperties.threeDMinWavelength = p3dMinWl.Value;
+				if (m_driver.ThreeDField() != null)
+				{
+					double? p3dMinWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.MinimumWavelengthProperty);
+					if (p3dMinWl.HasValue)
+						m_trackedProperties.threeDMinWavelength = p3dMinWl.Value;
 
-				double? p3dMaxWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.MaximumWavelengthProperty);
-				if (p3dMaxWl.HasValue)
-					m_trackedProperties.threeDMaxWavelength = p3dMaxWl.Value;
+					double? p3dMaxWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.MaximumWavelengthProperty);
+					if (p3dMaxWl.HasValue)
+						m_trackedProperties.threeDMaxWavelength = p3dMaxWl.Value;
 
-				double? p3dRefWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.ReferenceWavelengthProperty);
-				if (p3dRefWl.HasValue)
-					m_trackedProperties.threeDRefWavelength = p3dRefWl.Value;
+					double? p3dRefWl = GetPropertyStateAtPgmEnd(args.BatchEntryPreflight.RunContext, m_driver.ThreeDField().Device.ReferenceWavelengthProperty);
+					if (p3dRefWl.HasValue)
+						m_trackedProperties.threeDRefWavelength = p3dRefWl.Value;
+				}
 
 				// if the batch method never got started, the channels are all null!
 				for (uint i = 0; i < 8; i++)
@@ -594,7 +600,7 @@ namespace Mivotor.DAD3000
 				ICommandStep cmdStep = step as ICommandStep;
 				if (cmdStep != null)
 				{
-					if (cmdStep.Command == m_driver.ThreeDField().Device.AcquisitionOnCommand)
+					if (m_driver.ThreeDField() != null && cmdStep.Command == m_driver.ThreeDField().Device.AcquisitionOnCommand)
 					{
 						threeDAcqOn = true;
 						CheckLamps(rc, m_trackedProperties.uvLampState, m_trackedProperties.visLampState, m_trackedProperties.twoDWavelength, m_trackedProperties.twoDRefWavelength, twoDAcqOn, m_trackedProperties.threeDMinWavelength, m_trackedProperties.threeDMaxWavelength, m_trackedProperties.threeDRefWavelength, threeDAcqOn);
@@ -651,7 +657,7 @@ namespace Mivotor.DAD3000
 						}
 					}
 				}
-				if (set != null && set.Value.Property == m_driver.ThreeDField().Device.MinimumWavelengthProperty)
+				if (set != null && m_driver.ThreeDField() != null && set.Value.Property == m_driver.ThreeDField().Device.MinimumWavelengthProperty)
 				{
 					IDoublePropertyValue dblVal = set.Value as IDoublePropertyValue;
 					if (dblVal != null)
@@ -667,7 +673,7 @@ namespace Mivotor.DAD3000
 						}
 					}
 				}
-				if (set != null && set.Value.Property == m_driver.ThreeDField().Device.MaximumWavelengthProperty)
+				if (set != null && m_driver.ThreeDField() != null && set.Value.Property == m_driver.ThreeDField().Device.MaximumWavelengthProperty)
 				{
 					IDoublePropertyValue dblVal = set.Value as IDoublePropertyValue;
 					if (dblVal != null)
@@ -683,7 +689,7 @@ namespace Mivotor.DAD3000
 						}
 					}
 				}
-				if (set != null && set.Value.Property == m_driver.ThreeDField().Device.ReferenceWavelengthProperty)
+				if (set != null && m_driver.ThreeDField() != null && set.Value.Property == m_driver.ThreeDField().Device.ReferenceWavelengthProperty)
 				{
 					IDoublePropertyValue dblVal = set.Value as IDoublePropertyValue;
 					if (dblVal != null)
