@@ -439,7 +439,7 @@ namespace Mivotor.DAD3000
 								_3DMin, _3DMax, _3DRef, _3DAcqOn);
 				}
 				// track 3D Min/Max during the run
-				if (assignment != null && (object)assignment.Property == Driver.ThreeDField().Device.MinimumWavelengthProperty)
+				if (assignment != null && Driver.ThreeDField() != null && (object)assignment.Property == Driver.ThreeDField().Device.MinimumWavelengthProperty)
 				{
 					IPropertyValue _3dmin = assignment.Value;
 					IDoublePropertyValue dpv_min = _3dmin as IDoublePropertyValue;
@@ -447,7 +447,7 @@ namespace Mivotor.DAD3000
 					CheckLamps(e.RunContext, UVBefore, VISBefore, signalWavelengthsBefore, signalReferencesBefore, signalAcqOn,
 								_3DMin, _3DMax, _3DRef, _3DAcqOn);
 				}
-				if (assignment != null && (object)assignment.Property == Driver.ThreeDField().Device.MaximumWavelengthProperty)
+				if (assignment != null && Driver.ThreeDField() != null && (object)assignment.Property == Driver.ThreeDField().Device.MaximumWavelengthProperty)
 				{
 					IPropertyValue _3dmax = assignment.Value;
 					IDoublePropertyValue dpv_max = _3dmax as IDoublePropertyValue;
@@ -456,7 +456,7 @@ namespace Mivotor.DAD3000
 								_3DMin, _3DMax, _3DRef, _3DAcqOn);
 				}
 				// track 3D Reference during the run
-				if (assignment != null && (object)assignment.Property == Driver.ThreeDField().Device.ReferenceWavelengthProperty)
+				if (assignment != null && Driver.ThreeDField() != null && (object)assignment.Property == Driver.ThreeDField().Device.ReferenceWavelengthProperty)
 				{
 					IPropertyValue _3dref = assignment.Value;
 					IDoublePropertyValue dpv_ref = _3dref as IDoublePropertyValue;
