@@ -462,8 +462,8 @@ namespace Mivotor.DAD3000
 				// passes see the same units as the unfiltered path before the final division.
 				DoubleDataPoint inputValue = new DoubleDataPoint(timeStampMs, absorption * 1000 * m_signalFactor);
 				DoubleDataPoint[] outputValue = new DoubleDataPoint[2];
-				// No point is stored until the first filter returns true; dataPoints[0] then stays
-				// default and is still handed to UpdateDataEx below.
+				// No point is stored until the first filter returns true; until then the sample
+				// is skipped and nothing is handed to UpdateDataEx.
 				if (m_filter1.Next_IIR(inputValue, out outputValue[0]))
 				{
 					dataPoints[0] = new DataPointInt64(outputValue[0].Retention * 1000L * 1000L, (Int64)(outputValue[0].Data / Device.SignalFactorProperty.Value));
@@ -478,6 +478,8 @@ namespace Mivotor.DAD3000
 						}
 					}
 				}
+				else
+					return;
 			}
 			// The value is cast back to double before the check because the scaled result can
 			// become non-finite before conversion.
