@@ -196,6 +196,7 @@ namespace Mivotor.DAD3000
             // and the history stays untouched.
             switch (Device.Filter)
             {
+                case null:
                 case 0: // None
                     yOut = xIn;
                     return true;
