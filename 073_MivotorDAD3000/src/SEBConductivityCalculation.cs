@@ -183,6 +183,7 @@ namespace Mivotor.DAD3000
             // perform factory calibration
             m_cmd_OnePointFactoryCalibration = parent.CreateCommand("CondOnePointFactoryCalibration", SensorExpansionBoard.Resources.hidCondOnePointFactoryCalibration);
             m_cmd_OnePointFactoryCalibration.AddParameter("Conductivity", SensorExpansionBoard.Resources.hidSetCalibrationCond, doubleSym_Conductivity_microSiemens);
+            m_cmd_OnePointFactoryCalibration.AddParameter("Temperature", SensorExpansionBoard.Resources.hidSetCalibrationTemp, doubleSym_CalTemperature);
             m_cmd_OnePointFactoryCalibration.AuditLevel = AuditLevel.AL_buffer1;
             m_cmd_OnePointFactoryCalibration.OnCommand += OnePointFactoryCalibration_OnCommand;
 
@@ -789,7 +790,7 @@ namespace Mivotor.DAD3000
                 m_dev.AuditMessage(AuditLevel.AL_fatal, SensorExpansionBoard.Resources.ErrorCondSensorNotAvailable);
                 m_prop_calibrationProgress.Update((int)SEBDevice.CheckState.Error);
             }
-            else if (m_prop_CalibPoint1Status.Value == 0 || m_prop_CalibPoint2Status.Value == 0)
+            else if (m_prop_CalibPoint1Status.Value != 1 || m_prop_CalibPoint2Status.Value != 1)
             {
                 m_dev.AuditMessage(AuditLevel.AL_fatal, SensorExpansionBoard.Resources.ErrorCondMissingCalibrationPoints);
                 m_prop_calibrationProgress.Update((int)SEBDevice.CheckState.Error);
@@ -828,7 +829,7 @@ namespace Mivotor.DAD3000
                     // calculate user factor and beta
                     // use reference rho
                     double RhoRefSiemens = 0.0002;
-                    if (m_prop_RhoRefMilliSiemens.Value.HasValue)
+                    if (m_prop_RhoRefMilliSiemens.Value.HasValue && m_prop_RhoRefMilliSiemens.Value.Value != 0)
                     {
                         RhoRefSiemens = m_prop_RhoRefMilliSiemens.Value.Value * 0.001;
                     }
@@ -907,7 +908,7 @@ namespace Mivotor.DAD3000
                 m_prop_calibrationProgress.Update((int)SEBDevice.CheckState.Error);
                 return;
             }
-            if (!m_sebDevice.pHSensorAvailable())
+            if (!m_sebDevice.CondSensorAvailable())
             {
                 m_dev.AuditMessage(AuditLevel.AL_fatal, SensorExpansionBoard.Resources.ErrorCondSensorNotAvailable);
                 m_prop_calibrationProgress.Update((int)SEBDevice.CheckState.Error);
