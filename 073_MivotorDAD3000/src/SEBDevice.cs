@@ -1114,7 +1114,7 @@ namespace Mivotor.DAD3000
 
             // A response without a value part, or with a value starting with "!", is handed to the
             // main device's error parsing instead of the switch below.
-            if (value.StartsWith("!"))
+            if ((value == null) || value.StartsWith("!"))
             {
                 m_mainDevice.ParseError(response, property);
                 return;
