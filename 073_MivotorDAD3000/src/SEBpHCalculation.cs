@@ -694,8 +694,8 @@ namespace Mivotor.DAD3000
             else
             {
                 // check whether both two points are set.
-                if ((m_prop_pHCalibPoint1Status.Value == 0) ||
-                    (m_prop_pHCalibPoint2Status.Value == 0))
+                if ((m_prop_pHCalibPoint1Status.Value != 1) ||
+                    (m_prop_pHCalibPoint2Status.Value != 1))
                 {
                     m_dev.AuditMessage(AuditLevel.Warning, Resources.ErrorpHMissingCalibrationPoints);
                     m_prop_CalibrationProgress.Update(SEBDevice.Check_Error);
