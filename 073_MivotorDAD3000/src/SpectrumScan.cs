@@ -45,16 +45,16 @@ namespace Mivotor.DAD3000
         {
             get
             {
-                return m_acc.Length;
+                return m_acc == null ? 0 : m_acc.Length;
             }
         }
         public double ResultAt(int index)
         {
+            if (m_count == 0)
+                return 0;
             if (index < 0 || index >= Points)
                 throw new ArgumentOutOfRangeException("index");
 
-            if (m_count == 0)
-                return 0;
             return m_acc[index] / m_count;
         }
         public double this[int index]
