@@ -172,15 +172,16 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn {
                 m_DetectorComponent = new BasicDetectorComponent(detectorComponent, page.Component);
                 m_DetectorComponent.Detector.SelectedChanged += DetectorSelectionChanged;
                 // Assumes the channel has an Autozero child; m_AutoZeroCmd is null when there is
-                // no channel, and this call uses it unchecked.
-                if (m_EditMethod.Mode == EditMode.MethodEdit)
+                // no channel, and this call is skipped then.
+                if (m_EditMethod.Mode == EditMode.MethodEdit && m_AutoZeroCmd != null)
                     m_AutoZeroCmd.TryToGetSymbolStep(m_Page.Component.EditMethod, ref m_AutozeroStep);
                 // The device viewer has no acquisition settings, and an autozero startup step is
-                // always created here.
+                // created here when there is an autozero command.
                 if (m_EditMethod.Mode == EditMode.DeviceViewer) {
                     //Remove ACQ Controls when in Device View
                     m_FlowPanel.Controls.Remove(m_DataAcquisitionControl);
-                    m_AutozeroStep = m_AutoZeroCmd.CreateStep(m_Page.Component, SeparationMethodStage.Startup);
+                    if (m_AutoZeroCmd != null)
+                        m_AutozeroStep = m_AutoZeroCmd.CreateStep(m_Page.Component, SeparationMethodStage.Startup);
                     m_Page.Enabled = !m_DeactivatePageInWizard;
                     m_Page.Visible = !m_DeactivatePageInWizard;
                 }
