@@ -21,6 +21,7 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
 	{
         private readonly IDevice m_Device;
 		private IPage m_Page;
+        private bool m_PageEnabled = true;
         private readonly GcRampComponent m_RampComponent;
 
 		/// <summary>
@@ -94,7 +95,10 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
                 // Before Initialize there is no host page, so the value is dropped rather than
                 // stored.
                 if (m_Page != null)
+                {
+                    m_PageEnabled = value;
                     m_Page.Enabled = value;
+                }
             }
         }
 
@@ -109,7 +113,7 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
                 {
                     // Hiding a page in wizard mode also disables it, so hidden settings cannot be
                     // edited.
-                    m_Page.Enabled = value;
+                    m_Page.Enabled = value && m_PageEnabled;
                     m_Page.Visible = value;
                 }
             }
