@@ -917,6 +917,11 @@ namespace Mivotor.AdminConsole
         /// <param name="isOnline">True when a connection exists</param>
         private void DomainControllerConnectionStatusChanged(object sender, bool isOnline)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(() => DomainControllerConnectionStatusChanged(sender, isOnline)));
+                return;
+            }
             m_DomainControllerIsOnline = isOnline;
             if (isOnline)
             {
