@@ -113,8 +113,13 @@ namespace Brimerel.galnovel.CommonDDK.V1
 		public TConfiguration GetConfiguration<TConfiguration>() where TConfiguration : DriverConfigurationBase, new()
 		{
 			// When this configuration is found, it is added to the held list, so its element is
-			// removed and written again on the next XmlData read. Calling it twice for the same
-			// type adds two entries.
+			// removed and written again on the next XmlData read. A configuration of this type
+			// that is already held is returned as it is.
+			var held = _configurations.FirstOrDefault(c => c.GetType() == typeof(TConfiguration)) as TConfiguration;
+			if (held != null)
+			{
+				return held;
+			}
 			foreach (XmlNode node in DriverNode.ChildNodes)
 			{
 				if (typeof(TConfiguration).FullName == node.Name)
