@@ -32,8 +32,9 @@ namespace Brimerel.GamlIO.Library
             // Create a new GSpcIO object, set its properties and save to disk...
             GSpcIOLib.GSpcIO spcIo = new GSpcIOLib.GSpcIO();
 
-            // The file is written only when the copy returns true.
-            if (CopyToSpcIo(ref spcIo, trace, xAxisDataIndex))
+            // The file is written when the copy returns true, or when both axes have data and the
+            // copy used the evenly spaced layout.
+            if (CopyToSpcIo(ref spcIo, trace, xAxisDataIndex) || (XData != null && XData.Count > 0 && YData != null && YData.NumValues > 0))
             {
                 // Save to disk...       
                 ((GSpcIOLib.IGSpcIO)spcIo).SaveFile(filePath, -1);
