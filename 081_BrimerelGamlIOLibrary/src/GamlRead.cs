@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using Brimerel.GamlIO.Library.Model;
@@ -14,16 +15,23 @@ namespace Brimerel.GamlIO.Library
         #region Private Variables
 
         private static readonly XmlReaderSettings ReaderSettings = new XmlReaderSettings();
+        [ThreadStatic]
         private static XmlReader _xmlReader;
 
         //Define reading parameters
+        [ThreadStatic]
         private static bool _readValues = true;
+        [ThreadStatic]
         private static bool _readParameters = true;
+        [ThreadStatic]
         private static int _experimentIndex = 0;
+        [ThreadStatic]
         private static int _traceIndex = 0;
 
         //Define reading option
+        [ThreadStatic]
         private static ExperimentReadMode _experimentsReadMode = ExperimentReadMode.ReadAllExperiments;
+        [ThreadStatic]
         private static TracesReadMode _tracesReadMode = TracesReadMode.ReadAllTraces;
 
         private enum ExperimentReadMode
@@ -39,6 +47,7 @@ namespace Brimerel.GamlIO.Library
             ReadNoTraces
         }
 
+        [ThreadStatic]
         private static string _tmpFileOut = string.Empty;
         private readonly static StreamReader TmpFileOutStreamReader = null;
         private static readonly Dbg Dbg = new Dbg();
@@ -721,14 +730,16 @@ namespace Brimerel.GamlIO.Library
         private static void ParseGaml(Gaml gaml)
         {
             var experimentIndex = 0;
+            var skipped = false;
 
             if (_xmlReader == null)
             {
                 throw new ArgumentException("ParseGaml: XmlReader object is null.");
             }
 
-            while (_xmlReader.Read())
+            while (skipped || _xmlReader.Read())
             {
+                skipped = false;
                 if (_xmlReader.NodeType == XmlNodeType.Element)
                 {
                     if (string.Compare(_xmlReader.Name, "integrity", StringComparison.OrdinalIgnoreCase) == 0)
@@ -751,6 +762,7 @@ namespace Brimerel.GamlIO.Library
                             }
 
                             _xmlReader.Skip();
+                            skipped = true;
                         }
                         else
                         {
@@ -1364,11 +1376,11 @@ namespace Brimerel.GamlIO.Library
                     }
                     else if (string.Compare(_xmlReader.Name, "peakXvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        peak.XValue = Convert.ToDouble(_xmlReader.ReadElementString());
+                        peak.XValue = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                     }
                     else if (string.Compare(_xmlReader.Name, "peakYvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        peak.YValue = Convert.ToDouble(_xmlReader.ReadElementString());
+                        peak.YValue = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                     }
                 }
                 if (_xmlReader.NodeType == XmlNodeType.EndElement &&
@@ -1409,22 +1421,22 @@ namespace Brimerel.GamlIO.Library
                 {
                     if (string.Compare(_xmlReader.Name, "startXvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        startX = Convert.ToDouble(_xmlReader.ReadElementString());
+                        startX = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                         bStartX = true;
                     }
                     else if (string.Compare(_xmlReader.Name, "endXvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        endX = Convert.ToDouble(_xmlReader.ReadElementString());
+                        endX = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                         bEndX = true;
                     }
                     else if (string.Compare(_xmlReader.Name, "startYvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        startY = Convert.ToDouble(_xmlReader.ReadElementString());
+                        startY = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                         bStartY = true;
                     }
                     else if (string.Compare(_xmlReader.Name, "endYvalue", StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        endY = Convert.ToDouble(_xmlReader.ReadElementString());
+                        endY = Convert.ToDouble(_xmlReader.ReadElementString(), CultureInfo.InvariantCulture);
                         bEndY = true;
                     }
                     else if (string.Compare(_xmlReader.Name, "basecurve", StringComparison.OrdinalIgnoreCase) == 0)
