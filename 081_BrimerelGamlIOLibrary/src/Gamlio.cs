@@ -407,7 +407,7 @@ namespace Brimerel.GamlIO.Library
                 //validating the content in the clipboard
                 if (!string.IsNullOrWhiteSpace(text))
                 {
-                    byte[] bytes = Encoding.ASCII.GetBytes(text);
+                    byte[] bytes = Encoding.UTF8.GetBytes(text);
                     if (bytes.Length > 0)
                     {
                         tempFile = Path.Combine(Path.GetTempPath(), System.IO.Path.GetTempFileName());
