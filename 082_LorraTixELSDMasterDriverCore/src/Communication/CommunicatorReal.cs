@@ -46,8 +46,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
         }
 
         /// <summary>
-        /// This constructor leaves _configuration null, so StartAcquiringData would fail with a
-        /// null reference on an instance built this way.
+        /// This constructor leaves _configuration null, so an instance built this way does not
+        /// record during acquisition.
         /// </summary>
         public CommunicatorReal(bool logging)
         {
@@ -338,13 +338,16 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
 
         /// <summary>
         /// Requests aux channel 0 and keeps requesting until the id 4 block reports channel 0 in
-        /// byte 6, then decodes the pressure. Nothing here limits how many times it loops.
+        /// byte 6, then decodes the pressure. Requests are spaced 50 ms apart, and it throws after
+        /// 45 seconds.
         /// </summary>
         public double GetGasPressure()
         {
             SetAuxRead(0);
             var que = -1;
             WaitForData();
+            var sw = TimeSpan.FromSeconds(45);
+            var start = DateTime.Now;
             while (que != 0)
             {
                 que = this.GetValueAndConvert<int>(4, 6);
@@ -355,6 +358,11 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
                     return Helpers.CalculateGasPressure(highByte, lowByte);
                 }
 
+                if (DateTime.Now - start > sw)
+                {
+                    throw new TimeoutException("Timeout while waiting for data block.");
+                }
+                Thread.Sleep(50);
                 SetAuxRead(0);
             }
             return 0;
@@ -633,7 +641,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
         {
             try {
                 _isWritingNeeded = true;
-                if (!_configuration.SimulationWrite ||
+                if (_configuration == null ||
+                !_configuration.SimulationWrite ||
                 _isSimulationWriting ||
                 string.IsNullOrEmpty(_configuration.RecordingPath))
                 {
