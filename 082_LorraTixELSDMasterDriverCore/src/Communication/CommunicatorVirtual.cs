@@ -493,7 +493,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
 
         private void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-           while(! _dataAcquisitionWorker.CancellationPending)
+           var worker = (BackgroundWorker)sender;
+           while(! worker.CancellationPending)
            {
                 List<byte[]> queue = ReadData();
 
@@ -501,7 +502,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
                 // ends.
                 if(_isDataFinished)
                 {
-                    _dataAcquisitionWorker.CancelAsync();
+                    worker.CancelAsync();
                 }
 
                 var handler = SendAcquistionData;
