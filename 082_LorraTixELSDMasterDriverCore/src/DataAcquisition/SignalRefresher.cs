@@ -13,6 +13,10 @@ namespace LorraTix.ELSD.Master.DriverCore.DataAcquisition
 
         readonly Timer _signalRefreshTimer;
 
+        readonly object _timerLock = new object();
+
+        volatile bool _isRefreshing;
+
         public SignalRefresher()
         {
             // Created disarmed. A -1 ms due time means "never fire" until StartRefreshingSignal is
@@ -23,6 +27,10 @@ namespace LorraTix.ELSD.Master.DriverCore.DataAcquisition
 
         void TimerElapsed(object state)
         {
+            if (!_isRefreshing)
+            {
+                return;
+            }
             var handler = SendSignalToSymbolTable;
             if (handler != null)
             {
@@ -30,18 +38,32 @@ namespace LorraTix.ELSD.Master.DriverCore.DataAcquisition
             }
             // Rearming happens after the handler runs. If the handler throws, the timer is not
             // rearmed.
-            _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(500), TimeSpan.FromMilliseconds(-1));
+            lock (_timerLock)
+            {
+                if (_isRefreshing)
+                {
+                    _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(500), TimeSpan.FromMilliseconds(-1));
+                }
+            }
         }
 
         public void StartRefreshingSignal()
         {
-            _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(500),
-                     TimeSpan.FromMilliseconds(-1));
+            lock (_timerLock)
+            {
+                _isRefreshing = true;
+                _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(500),
+                         TimeSpan.FromMilliseconds(-1));
+            }
         }
 
         public void StopRefreshingSignal()
         {
-            _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(-1), TimeSpan.FromMilliseconds(-1));
+            lock (_timerLock)
+            {
+                _isRefreshing = false;
+                _signalRefreshTimer.Change(TimeSpan.FromMilliseconds(-1), TimeSpan.FromMilliseconds(-1));
+            }
         }
 
        
