@@ -21,8 +21,7 @@ namespace LorraTix.ELSD.Master.DriverCore
     /// <summary>
     /// Driver core for one detector. It owns the polling timer, turns operator set-point changes
     /// into communicator calls, hooks the preflight checks, and handles connect, disconnect and
-    /// test-connection requests. The configuration and communicator fields are static, so
-    /// constructing a second instance replaces them for every instance.
+    /// test-connection requests. Each instance keeps its own configuration and communicator.
     /// </summary>
     public class Operations : IDisposable
     {
@@ -34,8 +33,8 @@ namespace LorraTix.ELSD.Master.DriverCore
         private readonly IDDK _ddk;
         private readonly OperationsInterfaces.ISymbolTable _symbolTable;
         private readonly OperationsInterfaces.IPreflightManager _preflightManager;
-        private static DriverConfigurationMaster _configuration;
-        private static ICommunicator _communicator;
+        private DriverConfigurationMaster _configuration;
+        private ICommunicator _communicator;
         /// <summary>
         /// One-shot timer: its period is always infinite, and each poll schedules the next one
         /// itself, so two polls never run at the same time.
@@ -653,11 +652,16 @@ namespace LorraTix.ELSD.Master.DriverCore
 
                     _preflightManager.StatusResults = _statusResults;
                     _errorHandler.CheckForErrors();
-                    // Re-armed only after a full successful poll, so the next poll starts 500 ms
+                    // Re-armed after the poll, so the next poll starts 500 ms
                     // after this one ends rather than at a fixed rate.
                     _refreshTimer.Change(TimeSpan.FromMilliseconds(500), TimeSpan.FromMilliseconds(Timeout.Infinite));
                 }
                 );
+                // A failed read still leaves polling running while the link is up.
+                if (IsConnected && _communicator.IsConnected)
+                {
+                    _refreshTimer.Change(TimeSpan.FromMilliseconds(500), TimeSpan.FromMilliseconds(Timeout.Infinite));
+                }
             }
         }
 
