@@ -265,9 +265,9 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
 			// if acquiring and gas valve is disabled, build second message
 			if (currentGasValveState == DriverEnabled.Disabled)
 			{
-				// Matches the severity rule of the before-acquisition check: Failure in pre-exec,
+				// Only a warning in pre-exec, where the driver list state is relied on instead,
 				// otherwise Error.
-				AuditLevel severity = isPreExec ? AuditLevel.Failure : AuditLevel.Error;
+				AuditLevel severity = isPreExec ? AuditLevel.Warning : AuditLevel.Error;
 				var message = new PreflightMessage(DeviceName, null, gasValveSymbol,
 					PreflightMessages.GasValveCannotBeTurnedOffDuringAcquisition, severity);
 				messages.Add(message);
