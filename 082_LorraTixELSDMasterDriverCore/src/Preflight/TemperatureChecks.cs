@@ -50,6 +50,13 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 messages.AddRange(CheckTemperatureIsInsideRange(upperLimit, tempNominal, temperatureSymbol));                
             }
 
+            // Without a nominal step the passed-in nominal stays in force and is checked against
+            // the final limit.
+            if (temperatureAssignments.All(assignment => assignment.ContainsSymbolWithName(temperatureUpperSymbol)))
+            {
+                messages.AddRange(CheckTemperatureIsInsideRange(upperLimit, tempNominal, temperatureSymbol));
+            }
+
             return messages.ToArray();
         }
         
