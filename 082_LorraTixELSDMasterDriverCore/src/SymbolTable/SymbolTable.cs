@@ -860,8 +860,8 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
 
         public event CommandEventHandler EtTempChannelOnPreflightCommand
         {
-            add { EtTemperatureChannel.AcquisitionOnCommand.OnPreflightCommand += value; }
-            remove { EtTemperatureChannel.AcquisitionOnCommand.OnPreflightCommand -= value; }
+            add { if (IsNotOneThousandThreeUndredDevice()) EtTemperatureChannel.AcquisitionOnCommand.OnPreflightCommand += value; }
+            remove { if (IsNotOneThousandThreeUndredDevice()) EtTemperatureChannel.AcquisitionOnCommand.OnPreflightCommand -= value; }
         }
 
         public event CommandEventHandler DtTempChannelOnPreflightCommand
