@@ -192,6 +192,8 @@ namespace Mivotor.DDK.V2.CD3000.EditorPlugIn
                 // Other modes only flush the channel scripts on leave.
                 CommitAutoZero();
                 CommitCellHeater_Mode();
+                // commit channel state to script
+                m_ChannelControl.WriteScripts();
             }
             else {
                 // when page leaves, commit channel state to script
