@@ -119,11 +119,14 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 					m_PressureGradient.ControllerProperty = flowRampDescriptions.ControllerProperty;
 				}
 
-				// Unlike the flow ramp, this call is not guarded against a null description.
-				m_PressureGradient.AddSupportedRampMode(
-					RampTypes.None,
-					Properties.Resources.Text_Disabled,
-					nameValue: ReturnMode.Method);
+				// Like the flow ramp, this call is guarded against a null description.
+				if (m_PressureGradient != null)
+				{
+					m_PressureGradient.AddSupportedRampMode(
+						RampTypes.None,
+						Properties.Resources.Text_Disabled,
+						nameValue: ReturnMode.Method);
+				}
 
 				// add descriptions to list
 				m_Gradients.Add(m_PressureGradient);
@@ -176,9 +179,12 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 						velocityRampDescription.ControllerProperty = flowRampDescriptions.ControllerProperty;
 					}
 
-					velocityRampDescription.AddSupportedRampMode(RampTypes.None,
-						Properties.Resources.Text_Disabled,
-						nameValue: ReturnMode.Method);
+					if (velocityRampDescription != null)
+					{
+						velocityRampDescription.AddSupportedRampMode(RampTypes.None,
+							Properties.Resources.Text_Disabled,
+							nameValue: ReturnMode.Method);
+					}
 
 					// add descriptions to list
 					m_Gradients.Add(velocityRampDescription);
