@@ -273,8 +273,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 
         /// <summary>
         /// Pushes the selection to the pages: every page in m_PagesToShow is shown and every other
-        /// inlet, column or detector page is hidden. The injector page is not in m_AllPages, so
-        /// only the first loop can change it.
+        /// inlet, column, detector or injector page is hidden.
         /// </summary>
         private void NotifyDependendDevices()
         {
@@ -284,7 +283,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
             }
 
             // Contains scans the list for each page, which is fine for the few pages a GC has.
-            List<IGcPage> pagesToHide = m_AllPages.Where(page => !m_PagesToShow.Contains(page)).ToList();
+            List<IGcPage> pagesToHide = m_AllPages.Concat(m_Injectors).Where(page => !m_PagesToShow.Contains(page)).ToList();
 
             foreach (IGcPage page in pagesToHide)
             {
