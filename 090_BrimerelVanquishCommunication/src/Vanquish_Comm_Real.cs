@@ -769,6 +769,16 @@ namespace Brimerel.Vanquish.Communication
 
                                     if (reconnectTries >= 1)
                                     {
+                                        if (m_comm != null && m_comm.IsOpen())
+                                        {
+                                            try
+                                            {
+                                                Disconnect();
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
                                         m_bInFWDownloadReconnectState = false;
                                     }
 
