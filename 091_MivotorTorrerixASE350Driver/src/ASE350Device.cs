@@ -615,13 +615,13 @@ namespace Mivotor.Torrerix.ASE350Driver
                 return;
             }
 
-            Byte[] errorBuffer = new Byte[Define.MaxNumberOfErrors * 4];
+            Byte[] errorBuffer = new Byte[2 + (Define.MaxNumberOfErrors * 4)];
 
             this.TakeSnapshot();
             if (this.Driver.Communication.SendCommand(
                 (UInt16)CommandId.GetDeviceErrorStatus,
                 errorBuffer,
-                (UInt32)(Define.MaxNumberOfErrors * 4)))
+                (UInt32)errorBuffer.Length))
             {
                 this.ProcessErrorBuffer(errorBuffer);
                 this.ReportError();
@@ -672,7 +672,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         /// </summary>
         private void TakeSnapshot()
         {
-            this.m_InactiveErrors.Clear();
+            this.m_InactiveErrors.RemoveAll(inactiveError => inactiveError.RepeatCount == 0);
             this.m_InactiveErrors.AddRange(this.m_ActiveErrors);
             this.m_ActiveErrors.Clear();
         }
@@ -1192,13 +1192,15 @@ namespace Mivotor.Torrerix.ASE350Driver
         private Single GetTemperatureSetPoint(IProgramSteps steps)
         {
             Double temperature = this.m_Method.TemperatureSetPoint;
+            Double assignedTemperature;
 
             foreach (Object step in steps)
             {
                 IPropertyAssignmentStep propertyAssignment = step as IPropertyAssignmentStep;
                 if ((propertyAssignment != null) &&
-                    ASE350Device.GetDoublePropertyValue(propertyAssignment, Define.Oven + Define.Temperature, out temperature))
+                    ASE350Device.GetDoublePropertyValue(propertyAssignment, Define.Oven + Define.Temperature, out assignedTemperature))
                 {
+                    temperature = assignedTemperature;
                     break;
                 }
             }
