@@ -207,7 +207,9 @@ namespace Mivotor.Torrerix.ASE350Driver
             }
             catch
             {
+                var previousRealCommunicationExisted = m_PreviousRealCommunicationExisted;
                 CloseRealCommunication();
+                m_PreviousRealCommunicationExisted = previousRealCommunicationExisted;
                 result = false;
             }
 
@@ -393,7 +395,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                     CloseRealCommunication();
 
                     // The last time is connected, now need to restore the last usb address.
-                    CreateRealCommunication( m_OriginalUsbAddress );
+                    m_PreviousRealCommunicationExisted = CreateRealCommunication( m_OriginalUsbAddress );
                 }
             }
             else
@@ -418,7 +420,9 @@ namespace Mivotor.Torrerix.ASE350Driver
                 }
                 else
                 {
+                    var previousRealCommunicationExisted = m_PreviousRealCommunicationExisted;
                     Disconnect();
+                    m_PreviousRealCommunicationExisted = previousRealCommunicationExisted;
 
                     if ( CreateRealCommunication( usbAddress ) )
                     {
@@ -500,8 +504,8 @@ namespace Mivotor.Torrerix.ASE350Driver
                 // after the reboot.
                 if ( m_RealCommunication != null )
                 {
-                    m_PreviousRealCommunicationExisted = true;
                     Disconnect();
+                    m_PreviousRealCommunicationExisted = true;
                 }
 
                 CreateRealCommunication( m_UsbAddress );
@@ -599,15 +603,16 @@ namespace Mivotor.Torrerix.ASE350Driver
                 }
 
                 // Because now the system is rebooting
+                var previousRealCommunicationExisted = m_PreviousRealCommunicationExisted;
                 CloseRealCommunication();
 
                 // Wait for system reboot
                 Thread.Sleep( 6000 );
 
-                if ( m_PreviousRealCommunicationExisted )
+                if ( previousRealCommunicationExisted )
                 {
                     // The last time is connected, need to restore the last state by calling OnConnection()
-                    CreateRealCommunication( m_UsbAddress );
+                    m_PreviousRealCommunicationExisted = CreateRealCommunication( m_OriginalUsbAddress );
                 }
             }
             catch ( SEHException se )
