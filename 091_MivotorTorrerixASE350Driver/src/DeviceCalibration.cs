@@ -385,11 +385,11 @@ namespace Mivotor.Torrerix.ASE350Driver
 
         private void OnCloseAutoSealCommand(CommandEventArgs args)
         {
-            // this command opens the Auto Seal
+            // this command closes the Auto Seal
             m_MainDevice.QueueCommand(
                 m_MainDevice.RetentionTimeZero,
                 CommandId.SetAutoSealPosition,
-                (short)DigitalControl.Open);
+                (short)DigitalControl.Close);
         }
     }
 
