@@ -175,7 +175,10 @@ namespace Mivotor.DDK.V2.VAS.SmartXPlugIn
         /// <param name="e">The event context</param>
         private void OnBaseMethodChanged(object sender, SmartXMethodChangedArgs e)
         {
-            UpdateActiveSampler();
+            if (m_CategoryNode != null)
+            {
+                UpdateActiveSampler();
+            }
         }
     }
 }
