@@ -61,7 +61,7 @@ namespace Mivotor.DDK.V2.VAS.SmartXPlugIn
                     DeviceCategory.SampleChanger);
 
                 Standby.Tasks.Add(
-                    SharedDeviceTask.CreateTaskForShutdown(DeviceSymbol, () => ShutdownParentNode.CanCreateSteps),
+                    SharedDeviceTask.CreateTaskForShutdown(DeviceSymbol, () => StandbyParentNode.CanCreateSteps),
                     DeviceCategory.SampleChanger);
             }
         }
