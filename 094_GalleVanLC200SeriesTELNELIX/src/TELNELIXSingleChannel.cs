@@ -333,6 +333,7 @@ namespace GalleVan.LC200Series.TELNELIX
                 // Only the acquisition-on push sets this flag; sending pending parameters above
                 // does not.
                 sentChannelParameter = true;
+                m_startAcqRetTime = null;
             }
 
             /* turn on autozero */
