@@ -5,7 +5,7 @@ namespace Mivotor.Torrerix.Symbols
     /// <summary>
     /// A collection of command parameters. 
     /// </summary> 
-    public interface ICommandParameterList : IEnumerable<ICommandParameterList>
+    public interface ICommandParameterList : IEnumerable<IParameter>
     {
         /// <summary>
         /// Gets the number of parameters.
