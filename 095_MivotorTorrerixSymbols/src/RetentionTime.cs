@@ -98,9 +98,9 @@ namespace Mivotor.Torrerix.Symbols
         /// </summary>
         public static int Maximum
         {
-            // 1e7 min × 6000 = 6e10, which exceeds Int32.MaxValue, so this unchecked cast does not
-            // yield the intended magnitude.
-            get { return (int)(1e7 * FactorMinutesToHundredthOfSeconds + 0.5); }
+            // 1e7 min × 6000 = 6e10, which exceeds Int32.MaxValue, so the value is limited to
+            // Int32.MaxValue before the cast.
+            get { return (int)Math.Min(1e7 * FactorMinutesToHundredthOfSeconds + 0.5, Int32.MaxValue); }
         }
 
         /// <summary>
