@@ -176,7 +176,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			emulatorHelper.Add(m_Command.ProductBestUsedByDate.Getter(), rfidTag.GetProductBestUsedByDate);
 
 			// Data Common Directly Updated Properties
-			var propertyType = ddk.CreateInt(0, 2147483547);
+			var propertyType = ddk.CreateInt(0, int.MaxValue);
 			propertyType.Unit = UnitConversionEx.PhysUnitName(UnitConversion.PhysUnitEnum.MinutesShort);
 			m_MinutesSinceDataStale = device.CreateProperty(GetPropertyName("MinutesSinceDataStale"),
 				Properties.HelpId.MinutesSinceDataStale, propertyType);
