@@ -259,9 +259,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
 
                 //Give USB write any chance to send something to device if need be
                 Thread.Sleep(m_DelayBeforeStart);
-                // Thread.Start can be called only once per Thread object. Since StopThread clears
-                // m_Thread only on the abort path, a second Open after a clean stop calls Start on
-                // a thread that has already finished, which throws.
+                // Thread.Start can be called only once per Thread object, so StopThread clears
+                // m_Thread and a later Open creates a new thread.
                 StartThread();
             }
             catch (SEHException ex)
@@ -431,6 +430,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
             if (m_Thread.Join(m_DefaultStopThreadTimeout))
             {
                 Trace.WriteLine("Communication thread terminates.");
+                m_Thread = null;
             }
             else
             {
@@ -611,16 +611,18 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
                 }
             }
 
-            // After every attempt has timed out, a timeout exception is thrown while the counter
-            // is below its maximum. After that the method returns normally, and ProcessResponse
-            // then parses whatever ReceivedBuffer still holds.
-            if (!responseReceived && m_TotalCmdTimeoutError < MaxCmdTimeoutError)
+            // After every attempt has timed out, a timeout exception is thrown. The counter
+            // stops increasing at its maximum.
+            if (!responseReceived)
             {
-                m_TotalCmdTimeoutError++;
-                if (m_TotalCmdTimeoutError == MaxCmdTimeoutError)
+                if (m_TotalCmdTimeoutError < MaxCmdTimeoutError)
                 {
-                    var message = string.Format(CultureInfo.CurrentCulture, Error.MaxCmdTimeoutErrorReached, MaxCmdTimeoutError);
-                    m_Context.AuditMessage(AuditLevel.Warning, message);
+                    m_TotalCmdTimeoutError++;
+                    if (m_TotalCmdTimeoutError == MaxCmdTimeoutError)
+                    {
+                        var message = string.Format(CultureInfo.CurrentCulture, Error.MaxCmdTimeoutErrorReached, MaxCmdTimeoutError);
+                        m_Context.AuditMessage(AuditLevel.Warning, message);
+                    }
                 }
                 throw new CommunicationException(Resources.CommandTimeout);
             }
