@@ -40,7 +40,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
             // Only the command id is compared, so two commands that share an id are treated alike.
             // PermittedCommands comes from the base class, and the three-argument constructor
             // passes null for that list.
-            return PermittedCommands.Contains(command.CmdId);
+            return PermittedCommands != null && PermittedCommands.Contains(command.CmdId);
         }
     }
 }
