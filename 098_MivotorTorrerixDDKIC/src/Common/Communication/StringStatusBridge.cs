@@ -47,8 +47,10 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
                 throw new InvalidOperationException("StatusBridge not initialized");
             }
 
-            if (ByteConverterHelper.TryConvertToValue(data, out m_Value))
+            char[] converted;
+            if (ByteConverterHelper.TryConvertToValue(data, out converted))
             {
+                m_Value = converted;
                 // Trailing NUL padding is removed, so "AB\0\0" becomes "AB".
                 var valueString = new String(m_Value).TrimEnd((char)0);
 
