@@ -148,10 +148,11 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
                 if (thisReadBytes == 0)
                 {
                     // The attempts > s_ReadMax check allows 12 empty reads in a row. Giving up
-                    // returns without setting bytes, so the caller's value is left unchanged.
+                    // reports the bytes copied so far in bytes.
                     if (attempts > s_ReadMax)
                     {
                         // we failed to read any bytes and have reached the retry limit, move on...
+                        bytes = totalBytes;
                         return;
                     }
                     UsbTcp.WaitForIO(s_WaitForIO);
