@@ -564,7 +564,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                 {
                     // FromOADate throws ArgumentException for day counts out of its range, and
                     // that case falls back to not applicable.
-                    result = DateTime.FromOADate(date).ToLocalTime().ToString(format);
+                    result = DateTime.FromOADate(date).ToString(format);
                 }
                 catch (ArgumentException)
                 {
