@@ -1274,9 +1274,14 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                     disconnectAction.Invoke();
                 }
 
-                // The return value is ignored. If the connection fails to open, the Execute call
-                // below is what surfaces the failure.
+                // The return value is ignored. If no connection is left at all, Abort is returned;
+                // otherwise a failed open is surfaced by the Execute call below.
                 CreateRealCommunication(communicationContext, usbAddress, modelNo, ref communication);
+                if (communication == null)
+                {
+                    return output;
+                }
+
                 stream = System.IO.File.OpenRead(filename);
                 // The stream is positioned at the start so that DownloadFirmware reads the image
                 // from its first byte.
