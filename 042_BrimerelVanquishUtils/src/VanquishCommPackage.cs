@@ -116,7 +116,7 @@ namespace Brimerel.Vanquish.Utils
                             // Corrupt.
                             case 'O':
                                 // check if we really get OK from the device
-                                if (m_Response[position + 1] == 'K')
+                                if ((position + 1 < m_Response.Length) && (m_Response[position + 1] == 'K'))
                                 {
                                     m_Result = ECommunicationResults.Ok;
                                 }
