@@ -146,7 +146,7 @@ namespace Mivotor.Pump4000Communication
 						// "O" must be followed by "K". Any other letter marks the reply as
 						// corrupt.
 						case 'O':
-							if (m_Response[colonPos + 1] == 'K')
+							if ((colonPos + 1 < m_Response.Length) && (m_Response[colonPos + 1] == 'K'))
 							{
 								m_Result = ECommunicationResults.Ok;
 							}
