@@ -371,7 +371,7 @@ namespace Mivotor.DDK.V2.Brimerel.UV1000.EditorPlugIn
             if (null != editor.ChannelDescription && null != m_EditorMethod && m_EditorMethod.IsDeviceViewSessionOpen)
             {
                 List<ISymbolStep> stepsToRemove = new List<ISymbolStep>();
-                ITimeStepCollection timeTable = m_EditorMethod.Stages.GetStage(SeparationMethodStage.CommandTableBody, false).TimeSteps;
+                ITimeStepCollection timeTable = m_EditorMethod.Stages.GetStage(SeparationMethodStage.CommandTableBody, false)?.TimeSteps;
                 if (timeTable != null && timeTable.Count > 0)
                 {
                     foreach (ITimeStep timeStep in timeTable)
