@@ -293,7 +293,7 @@ namespace Mivotor.DDK.V2.Brimerel.UV3000.EditorPlugIn
 
             List<ISymbolStep> steps2Remove = new List<ISymbolStep>();
 
-            var timeTableCollection = m_EditorMethod.Stages.GetStage(SeparationMethodStage.Method, false).TimeSteps;
+            var timeTableCollection = m_EditorMethod.Stages.GetStage(SeparationMethodStage.Method, false)?.TimeSteps;
             // Returns 0 when the Method stage has no time steps.
             if (timeTableCollection == null || timeTableCollection.Count == 0)
                 return 0;
