@@ -50,6 +50,14 @@ namespace Vanquish.Tests
         }
 
         [Fact]
+        public void ReplyEndingInALoneOIsCorrupt()
+        {
+            var cmd = new VanquishCommPackage("Temperature", "?");
+            cmd.Response = cmd.SendString.Replace("=?", "=O");
+            Assert.Equal(ECommunicationResults.Corrupt, cmd.Result);
+        }
+
+        [Fact]
         public void ErrorReplyTakesItsTextFromTheFirmwareErrorList()
         {
             string message, name;
