@@ -140,6 +140,16 @@ namespace Parts.Tests
         }
 
         [Fact]
+        public void PropertyReflector_AssignSetsAnIndexedLastSegmentAndFailsForAMissingProperty()
+        {
+            var order = new Order();
+            var line = new Line { Price = 7m };
+            Assert.True(new PropertyReflector<Line>().AssignPropertyValueByReflection("Lines[1]", order, line));
+            Assert.Same(line, order.Lines[1]);
+            Assert.False(new PropertyReflector<string>().AssignPropertyValueBySingleReflectionString("Customer.Age", order, "B"));
+        }
+
+        [Fact]
         public void AssignList_TriesEveryPathAndFailsIfOneFails()
         {
             var order = new Order();
