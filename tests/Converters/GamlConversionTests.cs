@@ -90,6 +90,26 @@ namespace Converters.Tests
     }
 
     [Fact]
+    public void TimedWavelengthsOfADerivedChannelGiveTheirOwnValues()
+    {
+      using (var store = new ProjectStore())
+      {
+        string storeFile = store.PathOf("MillenniumToolkit.Store.xml");
+        XDocument project = XDocument.Load(storeFile);
+        project.Descendants("DerivedChannel").First().Add(new XElement("PDATimedWavelength",
+          new XElement("Field", new XAttribute("Name", "Wavelength"), new XAttribute("Type", "int"), "280")));
+        project.Save(storeFile);
+
+        string gamlFile = store.PathOf("Caffeine_Run.gaml");
+        object converter = LoggedInConverter();
+        ProjectStore.Call(converter, "DoCreateGamlFile", ProjectStore.Database, ProjectStore.Project, "Caffeine_Run", "1201", gamlFile, null);
+        ProjectStore.Call(converter, "DoLogout");
+
+        Assert.Equal("280", Gamlio.ReadAll(gamlFile).Parameters.ByGroup("PDATimedWavelengths1").ByName("Wavelength")[0].Value);
+      }
+    }
+
+    [Fact]
     public void ExportsTheConvertedResultsOrElseTheSampleSetToABackupFile()
     {
       using (var store = new ProjectStore())
