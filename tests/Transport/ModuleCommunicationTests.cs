@@ -151,6 +151,29 @@ namespace Transport.Tests
       }
     }
 
+    [Fact]
+    public void UnansweredNonBlockingTransactionLetsTheNextOneThrough()
+    {
+      var manager = new CommunicationManager("SimulationFormatter", null, new Dictionary<string, object>());
+      try
+      {
+        Send(manager, new TransactionConnect());
+        var silent = new CommandTransaction("Lamp") { CommunicationInstance = manager };
+        silent.SimulationBehaviour = new SimulationBehaviour(TimeSpan.Zero, TimeSpan.Zero, null);
+        silent.ExecutionBehaviour.Blocking = BlockingTransactionType.None;
+        manager.PostTransaction(silent);
+        var next = new CommandTransaction("Lamp") { CommunicationInstance = manager };
+        next.SimulationBehaviour = new SimulationBehaviour(TimeSpan.FromMilliseconds(100), TimeSpan.FromMilliseconds(200), null);
+        manager.PostTransaction(next);
+        WaitFor(() => next.IsExecuted());
+        Assert.Equal(TransactionStatus.ExecutionSuccess, next.TransactionStatus);
+      }
+      finally
+      {
+        manager.DestroyCommunicationInstance();
+      }
+    }
+
     // J3: requests travel as numbered text lines, answers come back as module status or failure.
     [Fact]
     public void RequestsTravelAsTextAndAnswersComeBack()
