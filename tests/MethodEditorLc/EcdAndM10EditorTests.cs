@@ -115,5 +115,17 @@ namespace MethodEditorLc.Tests
             Assert.Null(editing.Editor.FinishWizard());
             Assert.Contains("PDA.UV_VIS_1.Autozero", editing.Steps);
         }
+
+        // A cell of the 3D field's row, which has no wavelength of its own, takes a typed value without harm.
+        [Fact]
+        public void ChannelsPage_TakesATypedCellOfThe3DFieldRow()
+        {
+            var editing = Open();
+            IPage page = editing.Page("Channel Settings");
+            editing.Editor.Enter(page);
+            Editing.Type(page, "3DFIELD.Wavelength", "230");
+            Editing.Type(page, "UV_VIS_1.Wavelength", "230");
+            Assert.Null(editing.Editor.Leave(page));
+        }
     }
 }
