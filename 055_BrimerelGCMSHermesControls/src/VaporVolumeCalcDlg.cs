@@ -110,6 +110,7 @@ namespace Brimerel.GCMS.Hermes.Controls
             {
                 m_pressureUnits = value;
                 lblInletPressureUnits.Text = value.ToStringMsg();
+                txtInletPressure.Format = PressureFormat;
             }
         }
         private PressureUnits m_pressureUnits;
