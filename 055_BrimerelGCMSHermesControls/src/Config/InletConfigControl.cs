@@ -116,13 +116,13 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 
 		private CarrierGasType CarrierGasType_Front
 		{
-			get { return ((CarrierGasTypeItem)this.cboCarrierGasFront.SelectedItem).GasType; }
+			get { return this.cboCarrierGasFront.SelectedItem == null ? CarrierGasType.Invalid : ((CarrierGasTypeItem)this.cboCarrierGasFront.SelectedItem).GasType; }
 			set { this.cboCarrierGasFront.SelectedItem = new CarrierGasTypeItem(value); }
 		}
 
 		private CarrierGasType CarrierGasType_Back
 		{
-			get { return ((CarrierGasTypeItem)this.cboCarrierGasBack.SelectedItem).GasType; }
+			get { return this.cboCarrierGasBack.SelectedItem == null ? CarrierGasType.Invalid : ((CarrierGasTypeItem)this.cboCarrierGasBack.SelectedItem).GasType; }
 			set { this.cboCarrierGasBack.SelectedItem = new CarrierGasTypeItem(value); }
 		}
 
