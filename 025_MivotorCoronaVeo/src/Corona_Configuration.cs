@@ -121,7 +121,7 @@ namespace Mivotor.CoronaVeo
                 document.LoadXml(XML);
 
                 XmlNode node = document.SelectSingleNode("Configuration/Driver/General/Connection/Address");
-                string index = node.InnerText;
+                string index = node == null ? null : node.InnerText;
                 return index;
             }
         }
