@@ -255,8 +255,8 @@ namespace Mivotor.DAD3000
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(XML);
             XmlNode node = doc.SelectSingleNode("Configuration/Driver/General/Connection/Address");
-            // Throws when the Address element is missing; an empty element gives an empty string.
-            string address = node.InnerText;
+            // A missing Address element gives null; an empty element gives an empty string.
+            string address = node == null ? null : node.InnerText;
 
             return address;
          }
