@@ -1072,9 +1072,9 @@ namespace Mivotor.Corona
                                             Properties.Resources.msg_ManufUnexpected, response);
                                             if (resp.Length > 5)
                                             {
-                                                m_prop_manufGasPressureFactor.Update(double.Parse(resp[4]));
-                                                m_prop_manufGasFlowRatio.Update(double.Parse(resp[5]));
-                                                m_prop_manufGasTotalFlow.Update(double.Parse(resp[6]));
+                                                m_prop_manufGasPressureFactor.Update(ParseDouble(resp[4]));
+                                                m_prop_manufGasFlowRatio.Update(ParseDouble(resp[5]));
+                                                m_prop_manufGasTotalFlow.Update(ParseDouble(resp[6]));
                                                 switch (resp[3])
                                                 {
                                                     case "RESET":
