@@ -105,6 +105,24 @@ namespace GcMs.Tests
             }
         }
 
+        // 055: an unused aux carrier module's slots hold the invalid gas type, and the configuration still comes back.
+        [Fact]
+        public void ConfigurationDialogGivesBackUnsetAuxCarrierSlots()
+        {
+            HermesConfig config = new HermesConfig();
+            config.HasAuxCarrierModule1 = true;
+            config.AuxCarrierGasType4 = CarrierGasType.Invalid;
+            config.AuxCarrierGasType5 = CarrierGasType.Invalid;
+            config.AuxCarrierGasType6 = CarrierGasType.Invalid;
+            using (var dialog = new ConfigDlg())
+            {
+                dialog.SetConfig(config);
+                HermesConfig result = dialog.GetConfig();
+                Assert.Equal(CarrierGasType.He, result.AuxCarrierGasType1);
+                Assert.Equal(CarrierGasType.Invalid, result.AuxCarrierGasType6);
+            }
+        }
+
         // 055 J8: the column flow of 30 m x 0.25 mm at 100 °C with 100 kPa helium (Poiseuille, referred to 25 °C).
         [Fact]
         public void ColumnFlowCalculatorComputesTheFlow()
