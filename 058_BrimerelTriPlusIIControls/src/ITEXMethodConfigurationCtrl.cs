@@ -197,6 +197,7 @@ namespace Brimerel.TriPlusII.Controls
             catch (Exception excep)
             {
                 LogUtility.LogError(excep);
+                retVal = false;
             }
 
             return retVal;
