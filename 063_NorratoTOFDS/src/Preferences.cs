@@ -2571,6 +2571,7 @@ namespace Norrato.TOFDS
 							catch (Exception /*e*/)
 							{
 								Thread.Sleep(100);
+								throw;
 							}
 						}
 						while (br.BaseStream.Position < br.BaseStream.Length)
