@@ -291,9 +291,11 @@ namespace Norrato.TOFDS.PeakDetection
                     if ((double.IsNaN(curr_time) == false) && (double.IsNaN(next_time) == false))
                     {
                         // A crossing is a sign change of signal minus line between neighbouring
-                        // samples, with both residuals at or beyond the tolerance.
-                        if ((Math.Sign(curr_sig - slope * curr_time - Y0) != Math.Sign(next_sig - slope * next_time - Y0)) 
+                        // samples, with both residuals at or beyond the tolerance, or a sample at
+                        // least the tolerance below the line.
+                        if (((Math.Sign(curr_sig - slope * curr_time - Y0) != Math.Sign(next_sig - slope * next_time - Y0)) 
                             && (Math.Abs(next_sig - slope * next_time - Y0) >= tolerance && Math.Abs(curr_sig - slope * curr_time - Y0) >= tolerance))
+                            || (next_sig - slope * next_time - Y0 <= -tolerance))
                         {
                             bIntersect = false;
                         }
