@@ -95,6 +95,29 @@ namespace TimeOfFlight.Tests
         }
 
         [Fact]
+        public void The_in_house_baseline_ends_on_the_last_sample()
+        {
+            var x = new double[41];
+            var y = new double[41];
+            for (int i = 0; i < x.Length; i++)
+            {
+                x[i] = i;
+                y[i] = 1.0 + 100 * Math.Exp(-(i - 10) * (i - 10) / 8.0) + 50 * Math.Exp(-(i - 30) * (i - 30) / 8.0);
+            }
+            double[] baseline = null;
+            PeakDetector.GenerateInHouseBaseLine(x, y, 1, 1, ref baseline);
+            Assert.Equal(41, baseline.Length);
+            Assert.Equal(y[40], baseline[40], 6);
+        }
+
+        [Fact]
+        public void A_pressure_in_bar_converts_to_kilopascal_and_back()
+        {
+            Assert.Equal(100.0, Preferences.ConvertUnits(1.0, Norrato.TOFDS.GlobalObject.Units.bar, Norrato.TOFDS.GlobalObject.Units.kPa), 6);
+            Assert.Equal(2.0, Preferences.ConvertUnits(200.0, Norrato.TOFDS.GlobalObject.Units.kPa, Norrato.TOFDS.GlobalObject.Units.bar), 6);
+        }
+
+        [Fact]
         public void A_scanset_goes_into_native_memory_and_back_whole()
         {
             var ss = new Scanset(3, 1);
