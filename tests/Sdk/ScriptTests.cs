@@ -200,6 +200,19 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public void Script_AnInvalidConditionIsReportedAtTheCondition()
+        {
+            IScript script = NewScript("AS-3000");
+            IStep block = script.ElementFactory.CreateConditionalStep(StepType.IfBlock);
+            IStep branch = script.ElementFactory.CreateConditionalStep(StepType.If);
+            block.Steps.Add(branch);
+
+            IScriptElementError error = Assert.Single(branch.GetErrors());
+            Assert.Equal(ScriptElementErrorLocation.Condition, error.Location);
+            Assert.Same(branch, error.ScriptElement);
+        }
+
+        [Fact]
         public void PlugInData_BlockWithoutDriverIsAPlugInLoadErrorAndLegacyBlocksGoInPairs()
         {
             var method = MethodFactory.CreateMethod(Symbols("AS-3000").CmSymbolTable, CmMethodType.InstrumentMethod);
