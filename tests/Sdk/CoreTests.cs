@@ -95,6 +95,16 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public void ReadingAnInstrumentMethodFromMalformedXmlThrows()
+        {
+            using (var sdk = new SdkSession())
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<InstrumentMethod")))
+            {
+                Assert.Throws<Brimerel.Torrerix.Sdk.Interfaces.Common.SdkException>(() => sdk.Factory.ReadInstrumentMethodFrom(stream));
+            }
+        }
+
+        [Fact]
         public void AParentsChildrenKeepEachKindTogetherAndTellOfAnAddedItem()
         {
             using (var sdk = new SdkSession())
