@@ -110,6 +110,26 @@ namespace Sdk.Tests
             }
         }
 
+        // A preview without an instrument passes over the eWorkflow's default values of its instruments.
+        [Fact]
+        public void AWorkflowPreviewWithoutInstrumentPassesOverTheInstrumentsDefaultValues()
+        {
+            using (var sdk = new SdkSession())
+            {
+                IWorkflow workflow = Workflow(sdk, 1);
+                var procedure = (CmData.Procedure)((Brimerel.Torrerix.Sdk.Data.IDataItemAdapter)workflow).Adaptee;
+                procedure.AssignDefaultValues = new List<CmData.IProcedureSample> { new CmData.ProcedureSample("Defaults") { InstrumentUri = new Uri("instrument://Lab/HPLC_1") } };
+                ISequenceCreationContext context = sdk.Factory.CreateWorkflowRunContext();
+                context.RackPositions = new[] { "A1", "A2" }
+                    .Select(tube => (IRackPosition)new Brimerel.Torrerix.Sdk.Instruments.RackPosition(new TrayPosition("Red", tube, "R")))
+                    .ToList();
+
+                IList<IInjection> preview = workflow.GetInjectionListPreview(1, context, "R:A1", false);
+
+                Assert.Equal(new[] { "Sample 1" }, preview.Select(injection => injection.Name));
+            }
+        }
+
         // An eWorkflow run without an instrument creates no sequence and says why.
         [Fact]
         public void AWorkflowRunWithoutInstrumentCreatesNoSequence()
