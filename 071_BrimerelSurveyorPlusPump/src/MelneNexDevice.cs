@@ -1206,9 +1206,9 @@ namespace Brimerel.SurveyorPlus.Pump {
                 
                     // A limit left unset falls back to the current limit property value.
                     if (preflightVariables.Method.PressureMin==null)
-                        preflightVariables.Method.PressureMin = this.m_PressureLowerLimit.Value.Value;
+                        preflightVariables.Method.PressureMin = UserToPump(this.m_PressureLowerLimit.Value.Value);
                     if (preflightVariables.Method.PressureMax==null)
-                        preflightVariables.Method.PressureMax = this.m_PressureUpperLimit.Value.Value;
+                        preflightVariables.Method.PressureMax = UserToPump(this.m_PressureUpperLimit.Value.Value);
 
                     // The program length, in minutes, is used by the status loop to detect when
                     // the method has finished.
