@@ -272,7 +272,8 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
 
         private void EnableColumnTemperatureComponents(bool enabled)
         {
-            m_ColumnTemperatureActualNode.Enabled = enabled;
+            if (m_ColumnTemperatureActualNode != null)
+                m_ColumnTemperatureActualNode.Enabled = enabled;
             m_ColumnReadyTempDeltaNode.Enabled = enabled;
         }
 
@@ -285,7 +286,8 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
         }
         private void EnableCompartmentTemperatureComponents(bool enabled)
         {
-            m_CompartmentTemperatureActualNode.Enabled = enabled;
+            if (m_CompartmentTemperatureActualNode != null)
+                m_CompartmentTemperatureActualNode.Enabled = enabled;
             m_CompartmentReadyTempDeltaNode.Enabled = enabled;
         }
 
@@ -299,7 +301,8 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
 
         private void EnableRCTemperatureComponents(bool enabled)
         {
-            m_RCTemperatureActualNode.Enabled = enabled;
+            if (m_RCTemperatureActualNode != null)
+                m_RCTemperatureActualNode.Enabled = enabled;
             m_RCReadyTempDeltaNode.Enabled = enabled;
         }
 
