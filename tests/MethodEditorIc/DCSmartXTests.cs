@@ -75,6 +75,21 @@ namespace MethodEditorIc.Tests
             Assert.Contains("RunStop            0.00 min  DC.IC_Cube.Cube1_TC.TemperatureSet = 30", method);
         }
 
+        // A heater without a TemperatureSet gets no setpoint node: ticking its "use" node again must not throw.
+        [Fact]
+        public void HeaterWithoutSetpoint_ItsUseNodeToggles()
+        {
+            string xml = File.ReadAllText(Path.Combine("SymbolTables", "DC-3000.xml"));
+            int start = xml.IndexOf("<Property Name=\"TemperatureSet\"");
+            ISymbol device = SymbolTree.Load(xml.Remove(start, xml.IndexOf("/>", start) + 2 - start)).Single();
+            var editor = new SmartXEditor();
+            editor.AddPlugIn(new Mivotor.DDK.V2.DC.SmartXPlugIn.PlugIn(), "DC-3000", device);
+            ISmartXSettingsNode use = Node(editor.Shutdown, "DC", "Column temperature");
+            use.Selected = false;
+            use.Selected = true;
+            Assert.Contains("DC.Column_TC.AcquireExclusiveAccess", editor.MethodText(editor.Shutdown));
+        }
+
         // Under DC-6000 only the DC6000 suppressors and cubes count: the DC3000SRS and DC5000CUBE get no settings.
         [Fact]
         public void DC6000_SkipsThe3000SuppressorAndCube()
