@@ -882,6 +882,7 @@ namespace Brimerel.GamlIO.Library
         private static void ParseExperiment(Gaml gaml)
         {
             var traceIndex = 0;
+            var skipped = false;
 
             if (_xmlReader == null)
             {
@@ -899,8 +900,9 @@ namespace Brimerel.GamlIO.Library
                 }
             }
 
-            while (_xmlReader.Read())
+            while (skipped || _xmlReader.Read())
             {
+                skipped = false;
                 if (_xmlReader.NodeType == XmlNodeType.Element)
                 {
                     if (string.Compare(_xmlReader.Name, "collectdate", StringComparison.OrdinalIgnoreCase) == 0)
@@ -934,6 +936,7 @@ namespace Brimerel.GamlIO.Library
                             }
 
                             _xmlReader.Skip();
+                            skipped = true;
                         }
                         else
                         {
