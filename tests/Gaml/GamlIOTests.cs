@@ -91,6 +91,21 @@ namespace Gaml.Tests
     }
 
     [Fact]
+    public void AnExperimentAndATraceAreFoundByIndexWithoutWhitespaceBetweenElements()
+    {
+      string xml = "<GAML version=\"1.20\"><experiment name=\"A\"><trace name=\"a1\"></trace></experiment>"
+        + "<experiment name=\"B\"><trace name=\"b1\"></trace><trace name=\"b2\"></trace></experiment></GAML>";
+      using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+      {
+        Assert.Equal("B", GamlRead.ReadExperiment(stream, 1, false, false, false).Name);
+      }
+      using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+      {
+        Assert.Equal("b2", GamlRead.ReadTrace(stream, 1, 1, false, false).Name);
+      }
+    }
+
+    [Fact]
     public void IntegrityHoldsForASavedFileAndFailsOnceItIsChanged()
     {
       string path = Saved("run.gaml");
