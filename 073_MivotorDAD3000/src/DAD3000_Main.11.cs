@@ -688,6 +688,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_WavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             Driver.m_wavelengthCalibration = new DAD3000_SpecCal(Driver);
             TaskSend("Calibrate.External");
@@ -700,6 +705,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWFullWavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             // This returns without waiting, unlike the external calibration. Readiness stays
             // affected until the flag is cleared elsewhere.
@@ -707,6 +717,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWWavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             TaskSend("Calibrate", "*");
         }
@@ -803,6 +818,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_WavelengthValidation(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthValidation();
             // As with calibration, the object is created before Validate.External and released
             // after uvdSpecVal.
@@ -817,6 +837,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWWavelengthValidation(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthValidation();
             TaskSend("Validate", "*");
             while (m_WavelengthValidationInProgress)
