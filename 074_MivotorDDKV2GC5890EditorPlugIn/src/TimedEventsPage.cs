@@ -16,6 +16,7 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
     {
         private readonly IDevice m_Device;
         private IPage m_Page;
+        private bool m_PageEnabled = true;
     
         /// <summary>
         /// Constructor, needed by designer
@@ -90,7 +91,7 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
                 if (m_Page != null)
                 {
                     // Hidden pages are also disabled, matching the oven page behaviour.
-                    m_Page.Enabled = value;
+                    m_Page.Enabled = value && m_PageEnabled;
                     m_Page.Visible = value;
                 }
             }
@@ -104,7 +105,10 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
             set
             {
                 if (m_Page != null)
+                {
+                    m_PageEnabled = value;
                     m_Page.Enabled = value;
+                }
             }
         }
 
