@@ -30,6 +30,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                                                        };
 
         private IPage m_Page;
+        private bool m_PageEnabled = true;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="OvenPage"/> class.
@@ -158,6 +159,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             {
                 if (m_Page != null)
                 {
+                    m_PageEnabled = value;
                     m_Page.Enabled = value;
                 }
             }
@@ -174,8 +176,8 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 if (m_Page != null)
                 {
                     // Hiding the page also disables it, and showing it enables it again,
-                    // overriding an earlier PageEnabled of false.
-                    m_Page.Enabled = value;
+                    // unless PageEnabled was set to false.
+                    m_Page.Enabled = value && m_PageEnabled;
                     m_Page.Visible = value;
                 }
             }
