@@ -15,6 +15,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
         /// set before then.
         /// </summary>
         private IPage m_Page;
+        private bool m_PageEnabled = true;
         private IDevice m_Device;
 
         public TimedEvents(IDevice device)
@@ -67,6 +68,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             {
                 if (m_Page != null)
                 {
+                    m_PageEnabled = value;
                     m_Page.Enabled = value;
                 }
             }
@@ -80,7 +82,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                 {
                     // Hiding the page in the wizard also disables it; a later PageEnabled change
                     // can re-enable it while it stays hidden.
-                    m_Page.Enabled = value;
+                    m_Page.Enabled = value && m_PageEnabled;
                     m_Page.Visible = value; 
                 }
             }
