@@ -18,6 +18,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 
 		/// <summary> Reference to host page. </summary>
 		private IPage m_Page;
+		private bool m_PageEnabled = true;
 
 		/// <summary> returns the name of device ( = oven). </summary>
 		public string DeviceName
@@ -40,7 +41,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 				// nothing.
 				if (m_Page != null)
 				{
-					m_Page.Enabled = value;
+					m_Page.Enabled = value && m_PageEnabled;
 					m_Page.Visible = value;
 				}
 			}
@@ -57,7 +58,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
 		{
 			// Unlike ShowPageInWizard, this has no null check and throws if called before
 			// Initialize.
-			set { m_Page.Enabled = value; }
+			set { m_PageEnabled = value; m_Page.Enabled = value; }
 		}
 
 		/// <summary> Constructor. </summary>
