@@ -15,6 +15,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
   {
     private readonly IDevice m_Device;
     private IPage m_Page;
+    private bool m_PageEnabled = true;
     private System.ComponentModel.IContainer components;
 
     /// <summary>
@@ -106,6 +107,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
         // Both setters do nothing until Initialize has stored the page.
         if (m_Page != null)
         {
+          m_PageEnabled = value;
           m_Page.Enabled = value;
         }
       }
@@ -122,7 +124,7 @@ namespace Mivotor.DDK.V2.ZALVELOR.EditorPlugIn
       {
         if (m_Page != null)
         {
-          m_Page.Enabled = value;
+          m_Page.Enabled = value && m_PageEnabled;
           m_Page.Visible = value;
         }
       }
