@@ -895,6 +895,8 @@ namespace Mivotor.DAD3000
         /// </param>
         private void PreflightCheckWavelengthRange( IRunContext rc )
         {
+            if (m_driver.ThreeDField() == null)
+                return;
             double? MinimumWavelength_nm = m_driver.ThreeDField().PreflightMinimumWavelength( rc );
             double? MaximumWavelength_nm = m_driver.ThreeDField().PreflightMaximumWavelength( rc );
             if ((MinimumWavelength_nm.HasValue) && (MaximumWavelength_nm.HasValue) &&
