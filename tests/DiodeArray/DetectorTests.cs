@@ -83,6 +83,20 @@ namespace DiodeArray.Tests
         }
 
         [Fact]
+        public void A_sample_is_checked_and_runs_on_a_configuration_without_the_3D_field()
+        {
+            string configuration = Path.Combine(Controller.Bin, "no-3dfield-dad3000.xml");
+            File.WriteAllText(configuration, Regex.Replace(File.ReadAllText(Path.Combine(Controller.Bin, "Drivers", DriverID, "DAD3000DefaultConfig.xml")),
+                @"(<Signal id=""3dfield""[^>]*>.*?<Enabled>)True(</Enabled>)", "${1}False${2}"));
+            string output = Controller.Run(DriverID, new[] { "--configuration " + configuration }, "set UV.Connected 1", "wait 4000",
+                "updates off", "sample UV_VIS_1.Wavelength=260 0.05 End", "wait 500");
+
+            Assert.Contains("UV: Connected.", output);
+            Assert.DoesNotContain("preflight event handler of the driver failed", output);
+            Assert.DoesNotContain("refused the program", output);
+        }
+
+        [Fact]
         public void An_error_log_entry_whose_code_has_no_text_shows_the_detectors_message()
         {
             // the demo detector reports its error log on connecting; no text is known for its code 2026
