@@ -481,43 +481,43 @@ namespace Mivotor.Torrerix.ASE350Driver
 		public void Send(ushort subCmd, ushort data)
 		{
 			uint sizeData = sizeof(ushort);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		public void Send(ushort subCmd, short data)
 		{
 			uint sizeData = sizeof(short);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		public void Send(ushort subCmd, int data)
 		{
 			uint sizeData = sizeof(int);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		public void Send(ushort subCmd, float data)
 		{
 			uint sizeData = sizeof(float);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		public void Send(ushort subCmd, long data)
 		{
 			uint sizeData = sizeof(long);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		public void Send(ushort subCmd, ulong data)
 		{
 			uint sizeData = sizeof(ulong);
-			m_Buffer = BitConverter.GetBytes(data);
-			Transmit(subCmd, m_Buffer, sizeData, null, 0, FunctionCommand);
+			byte[] buffer = BitConverter.GetBytes(data);
+			Transmit(subCmd, buffer, sizeData, null, 0, FunctionCommand);
 		}
 
 		private void SendCmd(ushort subCmd, byte[] cmdData, uint cmdDataSize, byte systemCmd)
