@@ -121,10 +121,9 @@ namespace Brimerel.Vanquish.Communication
         {
             try
             {
-                // len must be strictly less than data.Length, so a buffer filled to its full
-                // length is never sent. For example, 10 bytes with len 10 is dropped, while len 9
-                // sends 9 bytes.
-                if (IsConnected() && data != null && len > 0 && len < data.Length && m_clientResponder.GetStream().CanWrite)
+                // len may be at most data.Length, so a buffer filled to its full length is sent.
+                // For example, 10 bytes with len 10 sends 10 bytes, while len 9 sends 9 bytes.
+                if (IsConnected() && data != null && len > 0 && len <= data.Length && m_clientResponder.GetStream().CanWrite)
                 {
                     m_clientResponder.GetStream().Write(data, 0, (int)len);
                 }
@@ -227,13 +226,16 @@ namespace Brimerel.Vanquish.Communication
                     StringBuilder oS = new StringBuilder();
                     while (m_clientResponder.Connected == true && m_stopPumpViewClientThread == false && stream != null)
                     {
+                        // A readable socket with no data means the peer closed the connection.
+                        if (m_clientResponder.Client.Poll(0, SelectMode.SelectRead) && !stream.DataAvailable)
+                            break;
                         if (stream.CanRead && stream.DataAvailable)
                         {
                             // At most 1023 bytes are read per call.
                             int bytes = stream.Read(bytebuffer, 0, bytebuffer.Length - 1);
-                            // A read that fills all 1023 bytes is dropped whole, so a burst of
-                            // 1023 bytes or more loses its commands.
-                            if (bytes > 0 && bytes < (bytebuffer.Length - 1))
+                            // A read that fills all 1023 bytes is processed; any further bytes
+                            // are taken by the next read.
+                            if (bytes > 0)
                             {
                                 int index = 0;
                                 for (;index < bytes; index++)
