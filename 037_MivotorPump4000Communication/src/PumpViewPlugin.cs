@@ -166,10 +166,13 @@ namespace Mivotor.Pump4000Communication
                 StringBuilder cmdsb = new StringBuilder();
                 while (m_clientResponder.Connected && (!m_stopPumpViewClientThread) && clientStream != null)
                 {
+                    // a readable socket without data: the peer closed the connection
+                    if (m_clientResponder.Client.Poll(0, SelectMode.SelectRead) && !clientStream.DataAvailable)
+                        break;
                     if (clientStream.CanRead && clientStream.DataAvailable)
                     {
                         int len = clientStream.Read(buffer, 0, buffer.Length - 1);
-                        if (len > 0 && len < buffer.Length - 1)
+                        if (len > 0)
                         {
                             int i = 0;
                             for (; i < len; i++)
