@@ -175,5 +175,52 @@ namespace Vanquish.Tests
                 module.Stop();
             }
         }
+
+        [Fact]
+        public void APumpViewClientThatClosesIsReportedAndTheNextOneIsServed()
+        {
+            var module = new TcpListener(IPAddress.Loopback, 0);
+            module.Start();
+            new Thread(() =>
+            {
+                using (var client = module.AcceptTcpClient())
+                    new StreamReader(client.GetStream()).ReadToEnd();
+            }) { IsBackground = true }.Start();
+
+            var driver = new LoopbackDriver { InstrumentPort = ((IPEndPoint)module.LocalEndpoint).Port };
+            var pumpViewListener = new TcpListener(IPAddress.Loopback, 0);
+            pumpViewListener.Start();
+            int pumpViewPort = ((IPEndPoint)pumpViewListener.LocalEndpoint).Port;
+            pumpViewListener.Stop();
+
+            var comm = new Vanquish_Comm_Real(pumpViewPort);
+            comm.Attach(driver);
+            comm.Connect();
+            try
+            {
+                byte[] text = Encoding.ASCII.GetBytes("PumpView=1\n");
+                using (var pumpView = new TcpClient("localhost", pumpViewPort))
+                {
+                    pumpView.GetStream().Write(text, 0, text.Length);
+                    Assert.True(driver.GotPumpView.WaitOne(10000));
+                }
+
+                // the client closed its connection: the driver hears PumpView=0, and a new client is served
+                Assert.True(driver.GotPumpView.WaitOne(10000));
+                Assert.Equal("PumpView=0", driver.LastPumpViewCommand);
+                using (var pumpView = new TcpClient("localhost", pumpViewPort))
+                {
+                    pumpView.GetStream().Write(text, 0, text.Length);
+                    Assert.True(driver.GotPumpView.WaitOne(10000));
+                    Assert.Equal("PumpView=1", driver.LastPumpViewCommand);
+                }
+            }
+            finally
+            {
+                comm.Disconnect();
+                comm.Detach();
+                module.Stop();
+            }
+        }
     }
 }
