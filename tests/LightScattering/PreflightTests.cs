@@ -35,6 +35,15 @@ namespace LightScattering.Tests
             return Assignment.ConvertProgramStepToAssignment(step.Object);
         }
 
+        private static Assignment GasValve(int value)
+        {
+            var step = new Mock<IPropertyAssignmentStep>();
+            step.Setup(s => s.Property).Returns(Symbol<IIntProperty>("GasValve", SymbolType.Property, Device));
+            step.Setup(s => s.Value).Returns(Mock.Of<IIntPropertyValue>(v => v.Value == value));
+            step.Setup(s => s.Retention).Returns(new RetentionTime(0));
+            return Assignment.ConvertProgramStepToAssignment(step.Object);
+        }
+
         private static Assignment AcquisitionOn()
         {
             var step = new Mock<ICommandStep>();
@@ -62,6 +71,21 @@ namespace LightScattering.Tests
             Assert.Equal(AuditLevel.Abort, off.AuditLevel);
 
             Assert.Empty(checks.LaserOnBeforeAcquisition(new[] { Laser(1), AcquisitionOn() }, "Laser", true, "ELSD_Signal", Status(DriverEnabled.Off)));
+        }
+
+        // The gas valve turned off while a manual acquisition runs: an error in the program's check, only a warning
+        // before its execution, where the device's driver list is relied on.
+        [Fact]
+        public void TheGasValveTurnedOffDuringAcquisitionIsOnlyAWarningBeforeExecution()
+        {
+            var checks = new GasValveChecks("ELSD");
+            var acquiring = new StatusResults(40, 50, 45, 60, DriverEnabled.On, DriverEnabled.On, AcquisitionState.Running, 1, 0, "", 120);
+
+            PreflightMessage preExec = checks.GasValveCannotBeTurnedOffDuringManualAcqusition(new[] { GasValve(0) }, "GasValve", true, acquiring).Single();
+            Assert.Equal(AuditLevel.Warning, preExec.AuditLevel);
+
+            PreflightMessage check = checks.GasValveCannotBeTurnedOffDuringManualAcqusition(new[] { GasValve(0) }, "GasValve", false, acquiring).Single();
+            Assert.Equal(AuditLevel.Error, check.AuditLevel);
         }
     }
 }
