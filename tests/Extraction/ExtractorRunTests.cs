@@ -67,5 +67,17 @@ namespace Extraction.Tests
             InOrder(output, "Extractor.CellHeaterTemperatureActual = 120");
             Assert.Single(output.Split('\n').Where(line => line.Contains("Device is not idle")));
         }
+
+        // A sample whose steps set another property but no oven temperature: at its injection the cell is heated to
+        // the method's oven temperature (100 degrees).
+        [Fact]
+        public void ASampleWithoutAnOvenTemperatureStep_HeatsTheCellToTheMethodsTemperature()
+        {
+            string output = Controller.Run("Mivotor.ASE350", "run Extractor.Connect", "wait 1500", "updates off",
+                "sample Position=C3V5 Extractor.PlateHeaterTemperatureSet=50 Extractor.Extract 0.05 End", "wait 2000",
+                "get Extractor.CellHeaterTemperatureSet", "run Extractor.AbortExtraction", "wait 3000");
+
+            InOrder(output, "Run extraction in simulation mode", "Extractor.CellHeaterTemperatureSet = 100 ");
+        }
     }
 }
