@@ -97,9 +97,12 @@ namespace Mivotor.Torrerix.DDK.IC.Common
     /// </summary>
     protected void TakeSnapshot()
     {
-      // After this runs, the inactive set holds only the errors that were active in the previous
-      // cycle.
-      this.m_InactiveErrors.Clear();
+      // Inactive errors not yet reported as cleared stay, so their clear count can reach the limit.
+      foreach (ushort code in new List<ushort>(this.m_InactiveErrors.Keys))
+      {
+        if (this.m_InactiveErrors[code].RepeatCount == 0U)
+          this.m_InactiveErrors.Remove(code);
+      }
       foreach (KeyValuePair<ushort, DriverError> error in this.m_ActiveErrors)
         this.m_InactiveErrors.Add(error.Key, error.Value);
       this.m_ActiveErrors.Clear();
@@ -169,7 +172,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
           if ((long) driverError.ClearCount >= (long) ErrorManager.m_MinErrorClearCount)
           {
             // The error is kept after it clears, but only for one more cycle: the next snapshot
-            // drops anything not reported again.
+            // drops it unless it is reported again.
             driverError.RepeatCount = 0U;
             string text = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Error.ErrorCleared, new object[1]
             {
