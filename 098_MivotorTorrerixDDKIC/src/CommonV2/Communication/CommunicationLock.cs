@@ -29,7 +29,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
     /// </summary>
     public bool CanExecuteCommand(IFirmwareCommand command)
     {
-      return PermittedCommands.Contains(command.FirmwareCommandInfo.UniqueCommandId);
+      return PermittedCommands != null && PermittedCommands.Contains(command.FirmwareCommandInfo.UniqueCommandId);
     }
   }
 }
