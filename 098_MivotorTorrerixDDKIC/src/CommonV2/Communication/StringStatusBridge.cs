@@ -37,8 +37,10 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
         throw new System.InvalidOperationException("StatusBridge not initialized");
       }
 
-      if (ByteConverterHelper.TryConvertToValue(bytes, out m_Chars))
+      char[] converted;
+      if (ByteConverterHelper.TryConvertToValue(bytes, out converted))
       {
+        m_Chars = converted;
         string value = m_Chars.GetTextTrimmedZeroTerminated();
         // An IStringProperty is updated in place. Any other property receives the string by
         // reflection, so it must accept a string value.
