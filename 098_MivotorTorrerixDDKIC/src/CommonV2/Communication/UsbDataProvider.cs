@@ -142,7 +142,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
 
     /// <summary>
     /// Reads until size bytes have arrived and returns the elapsed milliseconds, not a byte count.
-    /// bytes is assigned only when all size bytes arrived.
+    /// bytes reports the bytes copied so far, also when the reads give up.
     /// </summary>
     public long Read(byte[] buffer, uint size, ref uint bytes)
     {
@@ -171,6 +171,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
             // Stop the stopwatch, used to verify how long it query took in debug mode
             m_Stopwatch.Stop();
 
+            bytes = totalbytes;
             return m_Stopwatch.ElapsedMilliseconds;
           }
           else
