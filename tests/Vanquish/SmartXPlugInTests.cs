@@ -176,5 +176,19 @@ namespace Vanquish.Tests
                 "Shutdown 2.50 min Delay 150", "Disconnect 0.00 min Autosampler.AcquireExclusiveAccess", "End 0.00 min Autosampler.ReleaseExclusiveAccess",
             }, Steps(editor, editor.Shutdown));
         }
+
+        // 093 J2: standby holds the shared module as long as the standby's own device node is selected, whatever the
+        // shutdown's node is.
+        [Fact]
+        public void Sampler_standby_holds_the_module_by_its_own_selection()
+        {
+            SmartXEditor editor = Sampler();
+            SmartXEditor.SettingsNodes(editor.Shutdown).Single().Selected = false;
+            Assert.Contains("Disconnect 0.00 min Autosampler.AcquireExclusiveAccess", Steps(editor, editor.Standby));
+
+            SmartXEditor.SettingsNodes(editor.Shutdown).Single().Selected = true;
+            SmartXEditor.SettingsNodes(editor.Standby).Single().Selected = false;
+            Assert.DoesNotContain("Disconnect 0.00 min Autosampler.AcquireExclusiveAccess", Steps(editor, editor.Standby));
+        }
     }
 }
