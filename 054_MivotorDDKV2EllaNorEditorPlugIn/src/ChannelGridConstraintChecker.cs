@@ -59,13 +59,13 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 
 		private void ChannelGrid_PropertyValueChanged(object sender, ChannelGridPropertyChangedArgs e)
 		{
-			if (e.ChannelIndex != this.m_ChannelIndex)
+			if (e.ChannelIndex != this.m_ChannelIndex || this.m_PropertyNames == null)
 			{
 				return;
 			}
 
 			int index = this.m_PropertyNames.IndexOf(e.PropertyName);
-			if (index < 0)
+			if (index < 0 || index >= this.m_SymbolValues.Count)
 			{
 				return;
 			}

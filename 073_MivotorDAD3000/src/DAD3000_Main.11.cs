@@ -346,8 +346,9 @@ namespace Mivotor.DAD3000
         private void On_ServiceCode(SetPropertyEventArgs e)
         {
             int serviceCode = Int32FromIntEventArgs(e);
-            // These two codes enable service mode locally and send nothing to the device. A code
-            // of 0 locks service. Any other code is forwarded for the firmware to check.
+            // These two codes enable service mode through ServiceEnable, which sends the driver's
+            // own code. A code of 0 locks service. Any other code is forwarded for the firmware to
+            // check.
             if (serviceCode == 9137 ||
                 serviceCode == 87794)
             {
@@ -608,6 +609,11 @@ namespace Mivotor.DAD3000
 
         private void On_FindPeak(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareFindPeak();
             IDoubleParameterValue sPar = e.ParameterValue(m_cmd_FindPeak.FindParameter("At")) as IDoubleParameterValue;
             if (sPar == null)
@@ -629,6 +635,11 @@ namespace Mivotor.DAD3000
         }
         private void On_FWFindPeak(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareFindPeak();
             IDoubleParameterValue sPar = e.ParameterValue(m_cmd_FWFindPeak.FindParameter("At")) as IDoubleParameterValue;
             if (sPar == null)
@@ -677,6 +688,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_WavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             Driver.m_wavelengthCalibration = new DAD3000_SpecCal(Driver);
             TaskSend("Calibrate.External");
@@ -689,6 +705,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWFullWavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             // This returns without waiting, unlike the external calibration. Readiness stays
             // affected until the flag is cleared elsewhere.
@@ -696,6 +717,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWWavelengthCalibration(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthCalibration();
             TaskSend("Calibrate", "*");
         }
@@ -792,6 +818,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_WavelengthValidation(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthValidation();
             // As with calibration, the object is created before Validate.External and released
             // after uvdSpecVal.
@@ -806,6 +837,11 @@ namespace Mivotor.DAD3000
         }
         internal void On_FWWavelengthValidation(CommandEventArgs e)
         {
+            if (Driver.Diagnostics.DiagnosticsInProgress)
+            {
+                Device.AuditMessage(AuditLevel.Error, Resources.Not_while_DiagnosticTest);
+                return;
+            }
             PrepareWavelengthValidation();
             TaskSend("Validate", "*");
             while (m_WavelengthValidationInProgress)
