@@ -32,9 +32,10 @@ namespace Mivotor.Torrerix.DDK.IC.Common
             // and save cycle on the file is serialized.
             using (var mutex = new Mutex(false, s_MutexName))
             {
-                // The mutex is never released explicitly; disposing it at the end of the using
-                // block ends this process's hold on it.
+                // The mutex is released in the finally block once the file has been saved.
                 mutex.WaitOne();
+                try
+                {
 
                 // Load returns an empty list when the file is missing or cannot be read, so such a
                 // failure wipes out the other entries on save.
@@ -62,6 +63,11 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                 }
 
                 Save(masterList);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
         }
 
@@ -79,12 +85,19 @@ namespace Mivotor.Torrerix.DDK.IC.Common
             using (var mutex = new Mutex(false, s_MutexName))
             {
                 mutex.WaitOne();
+                try
+                {
 
                 var masterList = Load();
                 // Remove old entries of the same tray (avoid duplicates)
                 masterList.RemoveAll(item => item.UsbAddress == deviceInfo.UsbAddress);
 
                 Save(masterList);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
         }
 
@@ -221,6 +234,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common
             using (var mutex = new Mutex(false, s_MutexName))
             {
                 mutex.WaitOne();
+                try
+                {
 
                 var masterList = Load();
 
@@ -243,6 +258,11 @@ namespace Mivotor.Torrerix.DDK.IC.Common
                         return false;
                     }
                 }).ToList();
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
         }
 
