@@ -419,6 +419,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
     /// <summary>
     /// bytes must hold whole packets back to back. Each packet's first two bytes give its length,
     /// and a 0x2B,0x0D marker counts as a 2-byte packet.
+    /// A zero length ends the split; the bytes from there on are left out.
     /// </summary>
     public static List<byte[]> BytesArrayToPacketList(byte[] bytes)
     {
@@ -427,6 +428,10 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
       for(int index = 0; index < bytes.Length;)
       {
         int packetLength = GetPacketLength(new[] { bytes[index], bytes[index + 1] });
+        if(packetLength == 0)
+        {
+          break;
+        }
         byte[] packet = new byte[packetLength];
         Array.Copy(bytes, index, packet, 0, packetLength);
         list.Add(packet);
