@@ -546,12 +546,9 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
     /// </returns>
     public override int GetHashCode()
     {
-      // Hashes the callback and the array reference, while Equals ignores the callback and
-      // compares array contents, so equal commands can hash differently.
+      // Hashes only the command id and payload size, which equal commands always share.
       return FirmwareCommandInfo.CommandId.GetHashCode() ^ 
-        FirmwareCommandInfo.CommandName.GetHashCode() ^ 
-        (DeviceCallback == null ? 0 : DeviceCallback.GetHashCode()) ^ 
-        (CommandData == null ? 0 : CommandData.GetHashCode());
+        CommandDataSize.GetHashCode();
     }
   }
 }
