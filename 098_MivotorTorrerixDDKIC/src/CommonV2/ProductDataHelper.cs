@@ -291,11 +291,11 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2
                 throw new ArgumentOutOfRangeException("properties");
             }
 
-            (properties[0] as IStringProperty).Update(string.Empty);
-            (properties[1] as IStringProperty).Update(string.Empty);
-            (properties[3] as IStringProperty).Update(string.Empty);
-            (properties[2] as IStringProperty).Update(string.Empty);
-            (properties[4] as IStringProperty).Update(string.Empty);
+            (properties[0] as IStringProperty)?.Update(string.Empty);
+            (properties[1] as IStringProperty)?.Update(string.Empty);
+            (properties[3] as IStringProperty)?.Update(string.Empty);
+            (properties[2] as IStringProperty)?.Update(string.Empty);
+            (properties[4] as IStringProperty)?.Update(string.Empty);
         }
 
         /// <summary>
