@@ -109,9 +109,9 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2
             var output = new byte[Communication.Emulator.GetAllBufferSize];  // make it bigger than we need in case we have chunk data in it
             int dataLength = 0;
 
-            // Reads the field, not StatusCommands, so StatusCommands must have been read at least
-            // once before this runs or the loop gets a null sequence.
-            foreach (var statusCommand in m_StatusCommands)
+            // Reads StatusCommands, so the cached sequence is built here if it has not been read
+            // yet.
+            foreach (var statusCommand in StatusCommands)
             {
                 // Upload-data commands are skipped because they carry chunk data rather than a
                 // status reply.
