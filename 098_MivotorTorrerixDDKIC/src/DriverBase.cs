@@ -802,9 +802,9 @@ namespace Mivotor.Torrerix.DDK.IC
                 {
                     this.FirmwareVersionMajor = version.Major;
                     this.FirmwareVersionMinor = version.Minor;
-                    // For "1.2" the Build value is -1, which FirmwareVersion would then reject
-                    // when it builds a Version.
-                    this.FirmwareVersionBuild = version.Build;
+                    // For "1.2" the Build value is -1, which is stored as 0 so FirmwareVersion
+                    // can build a Version.
+                    this.FirmwareVersionBuild = Math.Max(version.Build, 0);
                 }
 
                 Log.PropertyChanged(Name, "FirmwareVersion", FirmwareVersion, callerMethodName);
