@@ -256,7 +256,10 @@ namespace Mivotor.DDK.V2.Brimerel.UV1000.EditorPlugIn
                 }
                 else
                 {
-                    RemoveAutozeroCommand(detectorParentSymbol);
+                    if (NumberOfActivatedChannels == 0)
+                    {
+                        RemoveAutozeroCommand(detectorParentSymbol);
+                    }
                     // Time-table steps are removed only for channels that were active when the
                     // page was entered, not for channels that were already inactive.
                     if (m_channelActivatedInitially[i])
