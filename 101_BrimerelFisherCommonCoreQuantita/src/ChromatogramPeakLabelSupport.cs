@@ -355,7 +355,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             {
             // An empty peak list returns before the annotation is touched, so no label styling is
             // applied either.
-            if( detected.Count == 0 )
+            if( detected.Count == 0 || detectedAnnotation == null )
                 {
                 return;
                 }
@@ -418,6 +418,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             StringBuilder timeLabelFormat, Peak thisPeak, string[] lineList, TextLabel detectedAnnotation, int traceId )
             {
             int iNextLine = 0;
+            Array.Clear( formula, 0, formula.Length );
 
             // A peak counts as manual if either edge is manual. This selects the manual prefixes
             // for area and height.
@@ -492,7 +493,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
                     EndPosition = thisPeak.Apex.RetentionTime,
                     EndIntensity = fLabelBasedCoordinate,
                     Trace = traceId,
-                    Formula = formula
+                    Formula = (bool[])formula.Clone()
                     } );
                 }
             }
