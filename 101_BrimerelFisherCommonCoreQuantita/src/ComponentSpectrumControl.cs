@@ -285,8 +285,8 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
         }
 
         graphicsScans[index] = SegmentedScanToGraphicsScan(item.SegmentedScan, item.ScanStatistics, item.CentroidScan, plotCentroidDataOnly);
-        // AddLabels clears the label builder every time, so after the loop only the last scan's
-        // centroid labels stay, under that scan's trace index.
+        // AddLabels keeps earlier labels, so after the loop each scan's centroid labels stay,
+        // under that scan's trace index.
         AddLabels(item.CentroidScan, index);
         index++;
       }
@@ -556,8 +556,11 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
     /// <param name="traceId">The trace id.</param>
     private void AddLabels(CentroidStream labels, int traceId)
     {
-      // This clears the labels of every trace, not just traceId.
-      this.CentroidStreamLabelBuilder.ClearLabels();
+      // The first trace clears the labels of every trace; later traces add to them.
+      if (traceId == 0)
+      {
+        this.CentroidStreamLabelBuilder.ClearLabels();
+      }
       this.CentroidStreamLabelBuilder.SetLabelData(traceId, labels);
       PeakLabelBuilder = this.CentroidStreamLabelBuilder;
     }
