@@ -270,9 +270,9 @@ namespace GC7890Client
             }
             else // named state - look up in our table
             {
-                // The lookup goes by array position, not by the CmNamedValue field, which here is
-                // one lower; cmValue 0 gives "S_HOME" and -1 gives "S_NO_MOVE".
-                int i = -cmValue;
+                // The array position is one less than the negated CmNamedValue;
+                // cmValue -1 gives "S_HOME" and -2 gives "S_NO_MOVE".
+                int i = -cmValue - 1;
 
                 // out of range leaves the string empty
                 if ((i >= 0) && (i < CmdTurretPositionEntries.Length)) // in range
@@ -286,7 +286,7 @@ namespace GC7890Client
 
         /// <summary>
         /// This lookup table is used to save the CM values sent in prepared commands for
-        /// later sending to the GC. CM sends the negative index of this array as its
+        /// later sending to the GC. CM sends an entry's CmNamedValue (its negated index minus one) as its
         /// parameter value, and the string specified in the table is what gets sent to the
         /// GC.
         /// </summary>
