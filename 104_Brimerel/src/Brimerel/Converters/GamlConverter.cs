@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using MillenniumToolkit;
 using Brimerel.Millennium.Common.Interfaces;
 
@@ -222,9 +223,11 @@ namespace Brimerel.Converters
           throw new COMException("Cannot start process");
         }
 
-        // Only standard output is read, and only after the process exits; standard error is
-        // redirected but never read.
+        // Standard output is read on a separate task while the process runs; standard error is
+        // drained and discarded.
         StreamReader stream = process.StandardOutput;
+        var outputTask = Task.Factory.StartNew(() => stream.ReadToEnd());
+        process.BeginErrorReadLine();
 
         // Wait for executable.
         _dbg.Trace4("[CreateGamlFile] Waiting for executable to finish ...");
@@ -244,7 +247,7 @@ namespace Brimerel.Converters
         // output becomes the error message. On Unix an exit status is one byte, so -2 arrives as 254.
         if ((Environment.OSVersion.Platform == PlatformID.Unix ? (sbyte)process.ExitCode : process.ExitCode) < 0)
         {
-          string errorMessage = stream.ReadToEnd();
+          string errorMessage = outputTask.Result;
           if (string.IsNullOrEmpty(errorMessage))
           {
             errorMessage = "Conversion failed.  Unknown error.";
@@ -271,6 +274,8 @@ namespace Brimerel.Converters
       _dbg.Trace4(string.Format("[DeleteSampleSet] projectName: {0}", projectName));
       _dbg.Trace4(string.Format("[DeleteSampleSet] sampleSetNameAndId: {0}", sampleSetNameAndId));
 
+      _databaseName = databaseName;
+      _projectName = projectName;
       DoLogin();
       try
       {
@@ -566,12 +571,15 @@ namespace Brimerel.Converters
                   }
                 }
                 // Get next channel and then compare injection ID.
-                i += 1;
-                if (i >= channels.Count)
+                if (i + 1 >= channels.Count)
                 {
                   break;
                 }
-                channel = (Channel)channels.Item(i);
+                channel = (Channel)channels.Item(i + 1);
+                if (channel.Get("InjectionId") == injectionId2)
+                {
+                  i += 1;
+                }
               }
             }
           }
