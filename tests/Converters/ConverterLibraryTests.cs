@@ -96,7 +96,7 @@ namespace Converters.Tests
         converter.ReadWorkList();
 
         Assert.Equal(1, converter.GetWorkListCount());
-        Assert.Equal("WRK=" + Environment.MachineName.Replace(" ", "_") + ";DB=;PRJ=Caffeine_Assay;SMP=Caffeine_Run_1201.gaml", converter.BuildGAMLName(0));
+        Assert.Equal("WRK=" + Environment.MachineName.Replace(" ", "_") + ";DB=ChromData;PRJ=Caffeine_Assay;SMP=Caffeine_Run_1201.gaml", converter.BuildGAMLName(0));
         Assert.Equal(new DateTime(2021, 3, 4, 9, 16, 10), converter.GetCreateDate(0));
         Assert.Equal(new DateTime(2021, 3, 4, 9, 40, 0), converter.GetLastModifiedDate(0));
         Assert.Equal("Worklist index is out of range.", Assert.Throws<COMException>(() => converter.BuildGAMLName(1)).Message);

@@ -180,6 +180,7 @@ namespace Brimerel.Converters
             _parmsFile = new ParmsFile();
             _parmsFile.ParseFile(parmsFilePath);
             _projectName = _parmsFile.Project;
+            _databaseName = _parmsFile.Database;
             // Settings from the file replace any values set earlier through CreateDBExportFile or
             // FailOnExportError.
             _createDbExportFile = _parmsFile.CreateDbExport;
@@ -269,8 +270,8 @@ namespace Brimerel.Converters
             // The machine name is part of the name so files from different workstations do not
             // collide.
             string file = Environment.MachineName;
-            // _databaseName starts empty and nothing in this class assigns it, so the DB= field
-            // comes out empty. Example: "WRK=PC1;DB=;PRJ=Proj A;SMP=Set 1.gaml".
+            // _databaseName is set from the parameters file or the wizard login; when it is empty
+            // the DB= field comes out empty. Example: "WRK=PC1;DB=;PRJ=Proj A;SMP=Set 1.gaml".
             string name = string.Format("WRK={0};DB={1};PRJ={2};SMP={3}.gaml", file, _databaseName, _projectName, value);
             // Path separators, colons and spaces are removed so the name works as a single file
             // name. The example becomes "WRK=PC1;DB=;PRJ=Proj_A;SMP=Set_1.gaml".
@@ -399,6 +400,7 @@ namespace Brimerel.Converters
                 // converter.
                 _gamlConverter.Login(logInForm.dataBaseTextBox.Text, logInForm.userNameTextBox.Text,
                     logInForm.passwordTextBox.Text);
+                _databaseName = logInForm.dataBaseTextBox.Text;
 
                 // The form gets the logged-in converter so it can list projects and sample sets.
                 var selectList = new SampleSetsForm(_gamlConverter);
