@@ -67,6 +67,26 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
             // clamp when it is retrieved from the UI. We saw that as being a poor UI experience.
         }
 
+        // UpdateEditText keeps invalid text, so the arrows reset it from the value before they step
+        // from it; otherwise they could not correct it.
+        public override void UpButton()
+        {
+            if (!IsTextValid())
+            {
+                base.UpdateEditText();
+            }
+            base.UpButton();
+        }
+
+        public override void DownButton()
+        {
+            if (!IsTextValid())
+            {
+                base.UpdateEditText();
+            }
+            base.DownButton();
+        }
+
         /// <summary>
         /// Empty text, unparsable text and values outside Minimum..Maximum all count as invalid;
         /// the bounds are inclusive, so 0 passes when Minimum is 0.
