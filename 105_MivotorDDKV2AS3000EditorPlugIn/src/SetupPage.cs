@@ -282,11 +282,15 @@ namespace Mivotor.DDK.V2.AS3000.EditorPlugIn
 
 		private void GetPropertyWaitForTemperatureStatus()
 		{
+			if (m_Page.Component.Symbol.Child(m_PropertyWaitForTemperature) == null)
+			{
+				return;
+			}
 			var setupTime = m_EditMethod.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Setup);
 			var step = DDKHelper.FindStepInStage(GetSymbolPath(m_PropertyWaitForTemperature), setupTime) as IPropertyStep;
 			// Checked only when the stored binding is the string "True"; any other value leaves
 			// the box clear.
-			m_CheckBoxWait.Checked = step.SymbolValue.BindingValue == m_TrueState;
+			m_CheckBoxWait.Checked = step != null && step.SymbolValue.BindingValue == m_TrueState;
 		}
 
 		private void WriteInstrumentMethodCommands()
