@@ -227,6 +227,9 @@ namespace Mivotor.DDK.V2.PDA.SmartXPlugIn
                 var diagnosticInProgressPath = m_DiagnosticChannel.Child(SymbolName.DiagnosticInProgress).Path;
                 var wlCalPath = m_DiagnosticChannel.Child(SymbolName.WavelengthVerTestResult).Path;
 
+                // Wait for the verification test to finish before its result is checked.
+                method.AddSystemCommandStep(timeStep, "Wait", string.Format("Not {0}", diagnosticInProgressPath));
+
                 // The result is "(Not X.DiagnosticInProgress) And (X.WavelengthVerTestResult =
                 // Failed)". Recalibration runs only if the test has finished with Failed when this
                 // step is reached.
