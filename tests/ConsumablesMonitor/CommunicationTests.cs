@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Mivotor.Torrerix.DDK.IC.Common;
 using Mivotor.Torrerix.DDK.IC.Common.Communication;
 using Mivotor.Torrerix.Symbols;
@@ -101,6 +103,29 @@ namespace ConsumablesMonitor.Tests
                     reply = null;
                     Assert.False(communication.Execute(new Command(1, 4, data => reply = data)));
                     Assert.Null(reply);
+                }
+            }
+        }
+
+        // the master list's named mutex is released after each use: a thread reads the list while another thread
+        // that read it before still runs
+        [Fact]
+        public void MasterList_IsReadWhileAnotherThreadThatReadItRuns()
+        {
+            using (var read = new ManualResetEventSlim())
+            using (var end = new ManualResetEventSlim())
+            {
+                var first = new Thread(() => { MasterList.GetConfiguredSerialNumbers("VID_0000"); read.Set(); end.Wait(); });
+                first.Start();
+                try
+                {
+                    Assert.True(read.Wait(5000));
+                    Assert.True(Task.Run(() => MasterList.GetConfiguredSerialNumbers("VID_0000")).Wait(5000));
+                }
+                finally
+                {
+                    end.Set();
+                    first.Join();
                 }
             }
         }
