@@ -25,7 +25,13 @@ namespace ConsumablesMonitor.Tests
         // runs the controller with the commands (connected first, property updates off) and returns what it printed
         private static string Controller(params string[] commands)
         {
-            var arguments = "\"" + Path.Combine(s_BinDir, "InstrumentController.exe") + "\" CDM -c \"set CDM.Connected 1\" -c \"wait 4000\" -c \"updates off\""
+            return ControllerWith(string.Empty, commands);
+        }
+
+        // the same with controller options (e.g. " --configuration <file>") before the commands
+        private static string ControllerWith(string options, params string[] commands)
+        {
+            var arguments = "\"" + Path.Combine(s_BinDir, "InstrumentController.exe") + "\" CDM" + options + " -c \"set CDM.Connected 1\" -c \"wait 4000\" -c \"updates off\""
                             + string.Concat(commands.Select(command => " -c \"" + command + "\"")) + " -c quit";
             var start = new ProcessStartInfo("mono", arguments)
             {
@@ -62,6 +68,26 @@ namespace ConsumablesMonitor.Tests
             // J6: the polling asks the host for the instrument's queue state; the controller knows no such property, and
             // the driver's error manager reports it in the audit trail
             Assert.Contains("audit [Error] CDM: Error property value name not found: Instrument1.System.QueueStartTime", output);
+        }
+
+        // J1: the dialog stores the firmware version as the module reports it, e.g. "1.50" (no build part); the driver
+        // takes such a configuration and connects.
+        [Fact]
+        public void Driver_TakesAConfigurationWithATwoPartFirmwareVersion()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, Mivotor.Torrerix.DDK.IC.CDM.Config.ConfigDriver.DefaultXmlText.Replace(">0.0.0<", ">1.50<"));
+                string output = ControllerWith(" --configuration \"" + file + "\"", "get CDM.Connected");
+
+                Assert.DoesNotContain("refused its configuration", output);
+                Assert.Contains("CDM.Connected = 1 (Connected)", output);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         // J2: the configuration dialog's requests: the idle module, no USB module to offer, and a firmware download
