@@ -40,8 +40,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
       char[] converted;
       if (ByteConverterHelper.TryConvertToValue(bytes, out converted))
       {
-        m_Chars = converted;
-        string value = m_Chars.GetTextTrimmedZeroTerminated();
+        string value = converted.GetTextTrimmedZeroTerminated();
         // An IStringProperty is updated in place. Any other property receives the string by
         // reflection, so it must accept a string value.
         if (PropertyInfo.PropertyType == typeof(Mivotor.Torrerix.Symbols.IStringProperty))
