@@ -10,8 +10,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
     internal class StringStatusBridge : IStatusBridge
     {
         /// <summary>
-        /// The length given at construction fixes DataSize. Conversion then replaces this array
-        /// with the one decoded from data.
+        /// The length given at construction fixes DataSize.
         /// </summary>
         private char[] m_Value;
 
@@ -50,9 +49,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
             char[] converted;
             if (ByteConverterHelper.TryConvertToValue(data, out converted))
             {
-                m_Value = converted;
                 // Trailing NUL padding is removed, so "AB\0\0" becomes "AB".
-                var valueString = new String(m_Value).TrimEnd((char)0);
+                var valueString = new String(converted).TrimEnd((char)0);
 
                 // A property of type IStringProperty is updated through its own Update method. Any
                 // other property is assigned the string by reflection.
