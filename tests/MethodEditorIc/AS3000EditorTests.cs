@@ -71,6 +71,34 @@ namespace MethodEditorIc.Tests
             Assert.Equal(new[] { "AS.Home", "AS.BeginOverlap", "AS.ReleaseExclusiveAccess" }, Steps(editing, "Method"));
         }
 
+        // 105 CustomNumericUpDown: a flush volume typed out of range is refused when the box is left, and the arrow
+        // that moves the value puts the text right.
+        [Fact]
+        public void FlushVolume_OutOfRangeText_IsRefused_AndTheArrowPutsItRight()
+        {
+            var box = new FlushVolumeBox { Minimum = 100, Maximum = 9999, Value = 100 };
+            Assert.NotEqual(System.IntPtr.Zero, box.Handle);
+            Assert.True(box.TypeAndLeave("20000"));
+            Assert.Equal("20000", box.Text);
+            box.DownButton();
+            Assert.Equal("9998", box.Text);
+        }
+
+        private sealed class FlushVolumeBox : CustomNumericUpDown
+        {
+            /// <summary>Types the text as the controller stand-in does and leaves the box (its text box loses the
+            /// focus, then the box validates); whether the validation refuses the text.</summary>
+            public bool TypeAndLeave(string text)
+            {
+                Text = text;
+                UserEdit = true;
+                OnTextBoxLostFocus(this, System.EventArgs.Empty);
+                var e = new System.ComponentModel.CancelEventArgs();
+                OnValidating(e);
+                return e.Cancel;
+            }
+        }
+
         // J4: a preparation step added from the list gets the page's default parameters.
         [Fact]
         public void PreparationPage_FillsTheDefaultParameters()
