@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Mivotor.DDK.V2.AS3000.EditorPlugIn;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Xunit;
 
 namespace MethodEditorIc.Tests
@@ -69,6 +70,21 @@ namespace MethodEditorIc.Tests
             Assert.Equal(new[] { "AS.Concentrate Position=LoadPosition, Count=3, Cycles=1" }, Steps(editing, "SamplePreparation"));
             Assert.Equal(new[] { "Wait Condition=AS.CycleTimeState, Run=Hold, Timeout=Infinite", "AS.Sampler_InjectValve.InjectPosition" }, Steps(editing, "Reinjection"));
             Assert.Equal(new[] { "AS.Home", "AS.BeginOverlap", "AS.ReleaseExclusiveAccess" }, Steps(editing, "Method"));
+        }
+
+        // 105 SetupPage: an existing method whose setup holds no wait-for-temperature step opens on the setup page,
+        // with the wait box cleared.
+        [Fact]
+        public void SetupPage_OpensAMethodWithoutTheWaitForTemperatureStep()
+        {
+            var editor = new MethodEditor(EditMode.Establish);
+            ISymbol device = SymbolTree.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(Editing).Assembly.Location), "SymbolTables", "AS-3000.xml"))).Single();
+            editor.AddPlugIn(new PlugIn(), "AS-3000", device);
+            editor.InitializePages();
+            editor.Method.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Setup).SymbolSteps.Add(editor.Method.CreateStep(device.Child("CycleTime"), null));
+            IPage setup = editor.WizardPages.First(page => page.Caption == "Sampler Setup");
+            editor.Enter(setup);
+            Assert.False(Control<CheckBox>(setup, "m_CheckBoxWait").Checked);
         }
 
         // 105 CustomNumericUpDown: a flush volume typed out of range is refused when the box is left, and the arrow
