@@ -82,5 +82,13 @@ namespace DiodeArray.Tests
             Assert.Matches(@"min  Log PDA\.PDA_Diagnostic\.WavelengthVerTestResult", method);
             Assert.Contains("PDA.UV_VIS_1.Drift.UpperLimit = 3", method);
         }
+
+        // 106: the If on the verification's result comes only after a wait for the verification test to finish.
+        [Fact]
+        public void Pda_recalibration_check_waits_for_the_verification_test()
+        {
+            SmartXEditor editor = Editor(new Mivotor.DDK.V2.PDA.SmartXPlugIn.PlugIn(), "PDA-3000", PdaTable, true);
+            Assert.Matches(@"min  PDA\.PDA_Diagnostic\.WavelengthVerTest\r?\n.*min  Wait Not PDA\.PDA_Diagnostic\.DiagnosticInProgress\r?\n.*min  If ", editor.MethodText(editor.Startup));
+        }
     }
 }
