@@ -168,6 +168,42 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void FlagsTheRmsSignalToNoiseLineOnlyForPeaksWithRmsNoise()
+        {
+            var times = Enumerable.Range(0, 200).Select(i => i * 0.05).ToArray();
+            var signal = new Signal(times, times.Select(t => 100 + Gauss(t, 4, 5000) + Gauss(t, 6.5, 2500)).ToArray(), null);
+            var peaks = new Integrator().DetectPeaks(signal);
+            peaks[0].NoiseResult = NoiseClassification.Normal;
+            peaks[0].RmsNoise = true;
+            peaks[1].NoiseResult = NoiseClassification.Normal;
+            peaks[1].RmsNoise = false;
+            using (var control = new ComponentChromatogramControl { Width = 800, Height = 400 })
+            {
+                control.Labeller.LabelSignalToNoise = true;
+                control.CreateChromatogramFromSignalAndPeaks(signal, new DoubleRange(0, 10), peaks, "/data/run1.raw", "A", "Full ms");
+
+                var labels = control.Chromatogram.Annotations.Single().Labels;
+                Assert.Equal(new[] { false, false, false, true }, labels[0].Formula);
+                Assert.Equal(new[] { false, false, false, false }, labels[1].Formula);
+            }
+        }
+
+        [Fact]
+        public void MarksPeakBaselinesWithoutAnAnnotationForLabels()
+        {
+            var times = Enumerable.Range(0, 200).Select(i => i * 0.05).ToArray();
+            var signal = new Signal(times, times.Select(t => 100 + Gauss(t, 4, 5000)).ToArray(), null);
+            var peaks = new Integrator().DetectPeaks(signal);
+            using (var control = new ComponentChromatogramControl { Width = 800, Height = 400 })
+            {
+                control.Labeller.SetPeakLabelsAndMarkers(control, null, 0, peaks);
+
+                Assert.Empty(control.Chromatogram.Annotations);
+                Assert.Single(control.Chromatogram.Markers, m => m.GroupName == "BaselineMarker");
+            }
+        }
+
+        [Fact]
         public void PlotsACentroidSpectrumWithItsHeading()
         {
             using (var control = new ComponentSpectrumControl { Width = 800, Height = 400 })
