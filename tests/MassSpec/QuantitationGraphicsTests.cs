@@ -219,6 +219,18 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void LabelsEveryTraceOfAnOverlayPlot()
+        {
+            using (var control = new ComponentSpectrumControl { Width = 800, Height = 400 })
+            {
+                control.CreatePlots(new[] { SpectrumScan(), SpectrumScan() }, new[] { "A", "B" });
+
+                Assert.True(control.Spectrum.PeakLabelBuilder.HasCustomLabels(0));
+                Assert.True(control.Spectrum.PeakLabelBuilder.HasCustomLabels(1));
+            }
+        }
+
+        [Fact]
         public void WritesTheSpectrumLabelsChosenInItsSettings()
         {
             var builder = new SpectrumPeakLabelBuilder();
