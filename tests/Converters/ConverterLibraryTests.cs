@@ -125,6 +125,21 @@ namespace Converters.Tests
     }
 
     [Fact]
+    public void DeleteSampleSetDeletesInTheProjectItIsGiven()
+    {
+      using (new ProjectStore())
+      {
+        var facade = new Empower3Convert();
+        object converter = ProjectStore.GetField(facade, "_gamlConverter");
+        BehindTheLicenceCheck(converter);
+        Assert.Throws<COMException>(() => facade.GetSampleSetNames("Other"));
+
+        ProjectStore.Call(converter, "DeleteSampleSet", ProjectStore.Database, ProjectStore.Project, "Caffeine_Run_1201");
+        Assert.Empty(facade.GetSampleSetNames(ProjectStore.Project));
+      }
+    }
+
+    [Fact]
     public void CreateGamlStartsTheWorkerAndReportsWhatItPrints()
     {
       using (var store = new ProjectStore())
