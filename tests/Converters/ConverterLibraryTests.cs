@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Brimerel.Converters;
 using Xunit;
 
@@ -136,6 +137,27 @@ namespace Converters.Tests
 
         ProjectStore.Call(converter, "DeleteSampleSet", ProjectStore.Database, ProjectStore.Project, "Caffeine_Run_1201");
         Assert.Empty(facade.GetSampleSetNames(ProjectStore.Project));
+      }
+    }
+
+    [Fact]
+    public void ModifiedDateTakesTheResultsOfEachInjection()
+    {
+      using (var store = new ProjectStore())
+      {
+        // a second injection whose first channel has the newest result
+        string file = store.PathOf("MillenniumToolkit.Store.xml");
+        XDocument document = XDocument.Load(file);
+        XElement injection = document.Descendants("Injection").Single();
+        injection.AddAfterSelf(XElement.Parse(injection.ToString().Replace("1301", "1302").Replace("1401", "1403")
+          .Replace("1402", "1404").Replace("1501", "1502").Replace("09:40:00", "10:05:00")));
+        document.Save(file);
+
+        var facade = new Empower3Convert();
+        object converter = ProjectStore.GetField(facade, "_gamlConverter");
+        BehindTheLicenceCheck(converter);
+        facade.GetSampleSetNames(ProjectStore.Project);
+        Assert.Equal(new DateTime(2021, 3, 4, 10, 5, 0), ProjectStore.Call(converter, "GetModifiedDate", "Caffeine_Run_1201"));
       }
     }
 
