@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Brimerel.Converters;
 using Xunit;
 
@@ -96,7 +97,7 @@ namespace Converters.Tests
         converter.ReadWorkList();
 
         Assert.Equal(1, converter.GetWorkListCount());
-        Assert.Equal("WRK=" + Environment.MachineName.Replace(" ", "_") + ";DB=;PRJ=Caffeine_Assay;SMP=Caffeine_Run_1201.gaml", converter.BuildGAMLName(0));
+        Assert.Equal("WRK=" + Environment.MachineName.Replace(" ", "_") + ";DB=ChromData;PRJ=Caffeine_Assay;SMP=Caffeine_Run_1201.gaml", converter.BuildGAMLName(0));
         Assert.Equal(new DateTime(2021, 3, 4, 9, 16, 10), converter.GetCreateDate(0));
         Assert.Equal(new DateTime(2021, 3, 4, 9, 40, 0), converter.GetLastModifiedDate(0));
         Assert.Equal("Worklist index is out of range.", Assert.Throws<COMException>(() => converter.BuildGAMLName(1)).Message);
@@ -121,6 +122,42 @@ namespace Converters.Tests
         Assert.Equal(new[] { ProjectStore.Project }, facade.GetProjectNames());
         Assert.Equal(new[] { "Caffeine_Run_1201" }, facade.GetSampleSetNames(ProjectStore.Project));
         Assert.Contains("Invalid project name", Assert.Throws<COMException>(() => facade.GetSampleSetNames("Other")).Message);
+      }
+    }
+
+    [Fact]
+    public void DeleteSampleSetDeletesInTheProjectItIsGiven()
+    {
+      using (new ProjectStore())
+      {
+        var facade = new Empower3Convert();
+        object converter = ProjectStore.GetField(facade, "_gamlConverter");
+        BehindTheLicenceCheck(converter);
+        Assert.Throws<COMException>(() => facade.GetSampleSetNames("Other"));
+
+        ProjectStore.Call(converter, "DeleteSampleSet", ProjectStore.Database, ProjectStore.Project, "Caffeine_Run_1201");
+        Assert.Empty(facade.GetSampleSetNames(ProjectStore.Project));
+      }
+    }
+
+    [Fact]
+    public void ModifiedDateTakesTheResultsOfEachInjection()
+    {
+      using (var store = new ProjectStore())
+      {
+        // a second injection whose first channel has the newest result
+        string file = store.PathOf("MillenniumToolkit.Store.xml");
+        XDocument document = XDocument.Load(file);
+        XElement injection = document.Descendants("Injection").Single();
+        injection.AddAfterSelf(XElement.Parse(injection.ToString().Replace("1301", "1302").Replace("1401", "1403")
+          .Replace("1402", "1404").Replace("1501", "1502").Replace("09:40:00", "10:05:00")));
+        document.Save(file);
+
+        var facade = new Empower3Convert();
+        object converter = ProjectStore.GetField(facade, "_gamlConverter");
+        BehindTheLicenceCheck(converter);
+        facade.GetSampleSetNames(ProjectStore.Project);
+        Assert.Equal(new DateTime(2021, 3, 4, 10, 5, 0), ProjectStore.Call(converter, "GetModifiedDate", "Caffeine_Run_1201"));
       }
     }
 

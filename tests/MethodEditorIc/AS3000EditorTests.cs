@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Mivotor.DDK.V2.AS3000.EditorPlugIn;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.Components;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Xunit;
 
 namespace MethodEditorIc.Tests
@@ -69,6 +70,49 @@ namespace MethodEditorIc.Tests
             Assert.Equal(new[] { "AS.Concentrate Position=LoadPosition, Count=3, Cycles=1" }, Steps(editing, "SamplePreparation"));
             Assert.Equal(new[] { "Wait Condition=AS.CycleTimeState, Run=Hold, Timeout=Infinite", "AS.Sampler_InjectValve.InjectPosition" }, Steps(editing, "Reinjection"));
             Assert.Equal(new[] { "AS.Home", "AS.BeginOverlap", "AS.ReleaseExclusiveAccess" }, Steps(editing, "Method"));
+        }
+
+        // 105 SetupPage: an existing method whose setup holds no wait-for-temperature step opens on the setup page,
+        // with the wait box cleared.
+        [Fact]
+        public void SetupPage_OpensAMethodWithoutTheWaitForTemperatureStep()
+        {
+            var editor = new MethodEditor(EditMode.Establish);
+            ISymbol device = SymbolTree.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(Editing).Assembly.Location), "SymbolTables", "AS-3000.xml"))).Single();
+            editor.AddPlugIn(new PlugIn(), "AS-3000", device);
+            editor.InitializePages();
+            editor.Method.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Setup).SymbolSteps.Add(editor.Method.CreateStep(device.Child("CycleTime"), null));
+            IPage setup = editor.WizardPages.First(page => page.Caption == "Sampler Setup");
+            editor.Enter(setup);
+            Assert.False(Control<CheckBox>(setup, "m_CheckBoxWait").Checked);
+        }
+
+        // 105 CustomNumericUpDown: a flush volume typed out of range is refused when the box is left, and the arrow
+        // that moves the value puts the text right.
+        [Fact]
+        public void FlushVolume_OutOfRangeText_IsRefused_AndTheArrowPutsItRight()
+        {
+            var box = new FlushVolumeBox { Minimum = 100, Maximum = 9999, Value = 100 };
+            Assert.NotEqual(System.IntPtr.Zero, box.Handle);
+            Assert.True(box.TypeAndLeave("20000"));
+            Assert.Equal("20000", box.Text);
+            box.DownButton();
+            Assert.Equal("9998", box.Text);
+        }
+
+        private sealed class FlushVolumeBox : CustomNumericUpDown
+        {
+            /// <summary>Types the text as the controller stand-in does and leaves the box (its text box loses the
+            /// focus, then the box validates); whether the validation refuses the text.</summary>
+            public bool TypeAndLeave(string text)
+            {
+                Text = text;
+                UserEdit = true;
+                OnTextBoxLostFocus(this, System.EventArgs.Empty);
+                var e = new System.ComponentModel.CancelEventArgs();
+                OnValidating(e);
+                return e.Cancel;
+            }
         }
 
         // J4: a preparation step added from the list gets the page's default parameters.
