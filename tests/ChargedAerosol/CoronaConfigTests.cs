@@ -74,7 +74,7 @@ namespace ChargedAerosol.Tests
             return (T)form.Controls.Find(name, true).Single();
         }
 
-        // J1, J2, J4: the detector type and the virtual data file chosen in the dialog are written back on OK,
+        // The detector type and the virtual data file chosen in the dialog are written back on OK,
         // and the report describes the new configuration.
         [Fact]
         public void Ok_WritesTheChosenTypeAndVirtualFile_IntoConfigurationAndReport()
@@ -100,7 +100,7 @@ namespace ChargedAerosol.Tests
             Assert.Contains("CAD_1", report);
         }
 
-        // J3: with the virtual mode off, browsing lists what the driver's polls report; the chosen hardware becomes
+        // With the virtual mode off, browsing lists what the driver's polls report; the chosen hardware becomes
         // the module address.
         [Fact]
         public void BrowseForHardware_TakesThePolledDetector_AsModuleAddress()

@@ -13,7 +13,7 @@ namespace ChargedAerosol.Tests
     [Collection("Corona controller")]
     public class CoronaDriverTests
     {
-        // J1, J2, J4, J7: started with its default configuration, the driver connects to its emulator; acquisition
+        // Started with its default configuration, the driver connects to its emulator; acquisition
         // on the CAD channel replays the demo file beside the driver into the channel, and acquisition off ends it.
         [Fact]
         public void Emulator_ReplaysTheDemoFile_IntoTheChannel()
@@ -29,7 +29,7 @@ namespace ChargedAerosol.Tests
             Assert.Contains("driver host ended (exit code 0)", output);
         }
 
-        // J3, J5: a relay command and a set point reach the emulated detector, whose answers set the relay's state
+        // A relay command and a set point reach the emulated detector, whose answers set the relay's state
         // and the nominal temperature.
         [Fact]
         public void RelayAndSetPoint_AreAnsweredByTheEmulator()
@@ -43,7 +43,7 @@ namespace ChargedAerosol.Tests
             Assert.Contains("Corona.FirmwareVersion = 11.22.33", output);
         }
 
-        // J6: the configuration dialog's requests: the virtual-mode files beside the driver, no USB detector found
+        // The configuration dialog's requests: the virtual-mode files beside the driver, no USB detector found
         // by the browse, and a firmware download, which this driver refuses.
         [Fact]
         public void DialogRequests_ListDemoFiles_BrowseFindsNoDetector_DownloadIsRefused()
@@ -70,7 +70,7 @@ namespace ChargedAerosol.Tests
             Assert.Contains("Corona: Connected.", after);
         }
 
-        // J2 (real link): a configured USB address takes the driver to the USB library, where no detector is
+        // Real link: a configured USB address takes the driver to the USB library, where no detector is
         // plugged in: connecting fails with the driver's USB error, and the DDK is told the link is lost.
         [Fact]
         public void ConfiguredUsbAddress_WithoutDetector_ConnectFails()

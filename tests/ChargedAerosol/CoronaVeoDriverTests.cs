@@ -7,7 +7,7 @@ namespace ChargedAerosol.Tests
     [Collection("Corona controller")]
     public class CoronaVeoDriverTests
     {
-        // J1, J2, J3, J4: the driver publishes the detector, the CAD channel and its diagnostic channels; connected
+        // The driver publishes the detector, the CAD channel and its diagnostic channels; connected
         // to its emulator it reads the detector's status, and acquisition replays the demo file into the channel.
         [Fact]
         public void Emulator_ReportsStatus_AndReplaysTheDemoFile()
@@ -23,7 +23,7 @@ namespace ChargedAerosol.Tests
             Assert.Contains("data CAD_1: NoMoreData", output);
         }
 
-        // J6: the firmware list names the *.run files beside the driver with the version their name carries.
+        // The firmware list names the *.run files beside the driver with the version their name carries.
         [Fact]
         public void FirmwareList_NamesRunFiles_WithTheirVersion()
         {

@@ -6,7 +6,7 @@ namespace ChargedAerosol.Tests
     // The FLD-3000 configuration model (026): defaults, XML round trip and the version upgrade.
     public class FLD3000ConfigurationTests
     {
-        // J3: a stored version-1 configuration goes through every upgrade step to the newest version: the debug
+        // A stored version-1 configuration goes through every upgrade step to the newest version: the debug
         // options, the dump directory and the 3D field are filled in from the defaults.
         [Fact]
         public void Upgrade_FromVersion1_ReachesTheNewestVersion()
@@ -26,7 +26,7 @@ namespace ChargedAerosol.Tests
             Assert.Equal("mV", upgraded.Driver.Signal3D.Unit);
         }
 
-        // J3 (error path): a version that no step knows ends the upgrade and keeps its version.
+        // Error path: a version that no step knows ends the upgrade and keeps its version.
         [Fact]
         public void Upgrade_OfAnUnknownVersion_StopsUnchanged()
         {
@@ -36,7 +36,7 @@ namespace ChargedAerosol.Tests
             Assert.Null(stored.Driver.DebugOption);
         }
 
-        // J1, J2, J4, J6: the defaults are written without namespaces as UTF-16 XML, read back whole, and
+        // The defaults are written without namespaces as UTF-16 XML, read back whole, and
         // elements this version does not know survive the round trip; the detector types have their names.
         [Fact]
         public void Defaults_SurviveTheXmlRoundTrip_WithUnknownElements()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ConsumablesMonitor.Tests
 {
-    // J7: the configuration library the IC configuration pages and the driver share.
+    // The configuration library the IC configuration pages and the driver share.
     public class ConfigLibraryTests
     {
         // Nodes are read by their path below Configuration/Driver; a missing node gives the default, writing

@@ -84,7 +84,7 @@ namespace ConsumablesMonitor.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        // J1, J5: in live mode the general page lists the modules the driver finds on USB; OK stores the chosen
+        // In live mode the general page lists the modules the driver finds on USB; OK stores the chosen
         // one with its address and firmware version, the name and the setting.
         [Fact]
         public void Dialog_ListsTheModulesOnUsb_AndOKStoresTheChoice()
@@ -118,7 +118,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J1: a module that is running (not idle) can't be reconfigured: OK stays disabled and the dialog returns
+        // A module that is running (not idle) can't be reconfigured: OK stays disabled and the dialog returns
         // unchanged.
         [Fact]
         public void Dialog_OfABusyModule_CantBeAccepted()
@@ -140,7 +140,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J2, J4: without a configuration the dialog does not open and the plug-in gives its default, a simulated
+        // Without a configuration the dialog does not open and the plug-in gives its default, a simulated
         // module; the connect column says so.
         [Fact]
         public void Configuration_DefaultsToASimulatedModule()
@@ -158,7 +158,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J3, J4: the host attaches the module to instruments; the report names the module and, when more than one
+        // The host attaches the module to instruments; the report names the module and, when more than one
         // instrument shares it, those instruments.
         [Fact]
         public void Report_NamesTheInstrumentsThatShareTheModule()
@@ -181,7 +181,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J6: the download dialog hands the firmware file to the driver, sends blocks while the driver answers OK,
+        // The download dialog hands the firmware file to the driver, sends blocks while the driver answers OK,
         // ends the download and reads the new firmware version back.
         [Fact]
         public void DownloadForm_SendsTheFirmwareAndReadsTheNewVersion()

@@ -51,7 +51,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J1, J6: the host initializes the driver, connecting opens the emulated firmware and reads its identity;
+        // The host initializes the driver, connecting opens the emulated firmware and reads its identity;
         // disconnecting closes it again.
         [Fact]
         public void Driver_ConnectsToItsEmulatedModule_AndDisconnects()
@@ -65,12 +65,12 @@ namespace ConsumablesMonitor.Tests
             Assert.Contains("CDM.FirmwareVersion = 1.2.3", output);
             Assert.Contains("CDM.RfidOption = 1 (Communicating_With_RFID)", output);
             Assert.Contains("CDM.CommunicationState = 0 (NotCommunicating)", output);
-            // J6: the polling asks the host for the instrument's queue state; the controller knows no such property, and
+            // The polling asks the host for the instrument's queue state; the controller knows no such property, and
             // the driver's error manager reports it in the audit trail
             Assert.Contains("audit [Error] CDM: Error property value name not found: Instrument1.System.QueueStartTime", output);
         }
 
-        // J1: the dialog stores the firmware version as the module reports it, e.g. "1.50" (no build part); the driver
+        // The dialog stores the firmware version as the module reports it, e.g. "1.50" (no build part); the driver
         // takes such a configuration and connects.
         [Fact]
         public void Driver_TakesAConfigurationWithATwoPartFirmwareVersion()
@@ -90,7 +90,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J2: the configuration dialog's requests: the idle module, no USB module to offer, and a firmware download
+        // The configuration dialog's requests: the idle module, no USB module to offer, and a firmware download
         // whose file is missing is refused with an audit message.
         [Fact]
         public void SendReceive_AnswersTheConfigurationDialog()
@@ -106,7 +106,7 @@ namespace ConsumablesMonitor.Tests
             Assert.Contains("send/receive: IsModuleIdle -> Yes", output);
         }
 
-        // J3: a scan reads the tags: the simulated consumables lie on the first tags and are sorted into the
+        // A scan reads the tags: the simulated consumables lie on the first tags and are sorted into the
         // consumables by their product type; a scan for one consumable leaves the second tag empty.
         [Fact]
         public void Scan_ReadsTheConsumablesOnTheTags()
@@ -126,7 +126,7 @@ namespace ConsumablesMonitor.Tests
             Assert.Contains("CDM.Tag_02_Detected = 0 (NotDetected)", output);
         }
 
-        // J3: the firmware clock is set on connecting and read back on request.
+        // The firmware clock is set on connecting and read back on request.
         [Fact]
         public void FirmwareDateTime_IsSetAndReadBack()
         {
@@ -157,7 +157,7 @@ namespace ConsumablesMonitor.Tests
             }
         }
 
-        // J4: the file puts both simulated consumables into one group of the instrument's pump; approving it names the
+        // The file puts both simulated consumables into one group of the instrument's pump; approving it names the
         // pump, gives the group the instrument's first flow path and hands that to the firmware, which reports it back.
         [Fact]
         public void ApproveFromFile_ApprovesTheInstrumentsConsumables()
@@ -172,7 +172,7 @@ namespace ConsumablesMonitor.Tests
             Assert.Contains("CDM.Device_Pump_1_FlowPaths = 1", output);
         }
 
-        // J5: with approved consumables the polling follows the instrument's pump (flow, pressure, motor) and column
+        // With approved consumables the polling follows the instrument's pump (flow, pressure, motor) and column
         // compartment, and marks the pump's flow path active only while it runs; the batch check warns of an
         // instrument without approval only.
         [Fact]
@@ -196,7 +196,7 @@ namespace ConsumablesMonitor.Tests
             Assert.DoesNotContain("are not approved", output);
         }
 
-        // J7: firmware dates count minutes from the module's base date; an analytical EGC expires two years after the
+        // Firmware dates count minutes from the module's base date; an analytical EGC expires two years after the
         // date in its number.
         [Fact]
         public void DateTimeHelper_ConvertsFirmwareDates()

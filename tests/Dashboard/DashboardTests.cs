@@ -206,7 +206,7 @@ namespace Dashboard.Tests
             "  chrom://localhost/Lab/Anions/Run_9 | Waiting for start | 20",
         };
 
-        // J1: after the logon the window shows the instruments and queues of the list, grouped by controller.
+        // After the logon the window shows the instruments and queues of the list, grouped by controller.
         [Fact]
         public void MainForm_ShowsTheInstrumentsAndQueuesOfTheList()
         {
@@ -222,7 +222,7 @@ namespace Dashboard.Tests
             }
         }
 
-        // J2: F5 reloads with the waiting form and shows what the list holds now; the poll reloads silently, and
+        // F5 reloads with the waiting form and shows what the list holds now; the poll reloads silently, and
         // an instrument whose controller stops answering shows as unknown.
         [Fact]
         public void Refresh_F5WithWaitingForm_AndSilentPoll_FollowTheList()
@@ -254,7 +254,6 @@ namespace Dashboard.Tests
             }
         }
 
-        // J3
         [Fact]
         public void DecodeState_GivesEachQueueStateItsText_AndUnknownForOthers()
         {
@@ -269,7 +268,7 @@ namespace Dashboard.Tests
             Assert.Equal("Unknown", decode.Invoke(null, new object[] { (SequenceQueueItemState)99 }));
         }
 
-        // J4: a refresh keeps the expanded groups and instruments.
+        // A refresh keeps the expanded groups and instruments.
         [Fact]
         public void Refresh_KeepsExpansions()
         {
@@ -298,7 +297,7 @@ namespace Dashboard.Tests
             }
         }
 
-        // J5: closing asks first; "No" keeps the window and its connections, "Yes" closes it and resets the
+        // Closing asks first; "No" keeps the window and its connections, "Yes" closes it and resets the
         // instrument access.
         [Fact]
         public void Closing_AsksFirst_AndDisconnectsOnYes()

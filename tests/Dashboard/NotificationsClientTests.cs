@@ -86,7 +86,7 @@ namespace Dashboard.Tests
         {
         }
 
-        // J1, J2, J3: the client connects with its caller and auth headers, raises DataChanged for each
+        // The client connects with its caller and auth headers, raises DataChanged for each
         // broadcast, and after the hub restarts reconnects by itself and receives again.
         [Fact]
         public void Client_ReceivesNotifications_AndReconnectsAfterTheHubRestarts()
@@ -119,7 +119,7 @@ namespace Dashboard.Tests
             }
         }
 
-        // J1: with a limit of 3 the first connection is tried three times, 0 s and 2 s apart, then it gives up.
+        // With a limit of 3 the first connection is tried three times, 0 s and 2 s apart, then it gives up.
         [Fact]
         public void StartMonitoring_WithoutHub_GivesUpAfterTheRetryLimit()
         {
@@ -130,7 +130,7 @@ namespace Dashboard.Tests
             Assert.InRange(clock.ElapsedMilliseconds, 1500, 20000);
         }
 
-        // J3: reconnect delays grow by the coefficient up to 100 s and stop after the limit.
+        // Reconnect delays grow by the coefficient up to 100 s and stop after the limit.
         [Fact]
         public void RetryPolicy_GrowsLinearly_CapsAt100s_AndStopsAfterTheLimit()
         {

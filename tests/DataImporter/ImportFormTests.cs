@@ -14,7 +14,7 @@ using Xunit;
 namespace DataImporter.Tests
 {
     /// <summary>
-    /// The import list (J2) and the folder search (J3) as the program runs them: the add-in manager of an add-in
+    /// The import list and the folder search as the program runs them: the add-in manager of an add-in
     /// folder holding the ".csv" plug-in, registered in the service locator as RunServer's process does.
     /// </summary>
     public class ImportFormTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace DataImporter.Tests
 {
     /// <summary>
-    /// The progress view (J4) of the importer as its start runs it: a state per task, and the offer to change
+    /// The progress view of the importer as its start runs it: a state per task, and the offer to change
     /// and import again only the failed tasks.
     /// </summary>
     public class ProgressDialogTests

@@ -40,7 +40,6 @@ namespace DataVault.Tests
             DataVaultManager.PumpFor(200);
         }
 
-        // J1, J2
         [Fact]
         public void AVaultCreatedInTheWizardIsListedWithItsSchema_TheLicenceRefusalIsShownAndLeavesGlpModeOff()
         {
@@ -72,7 +71,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J3
         [Fact]
         public void ADismountedVaultIsOfferedByItsDatabaseAndMounted()
         {
@@ -104,7 +102,7 @@ namespace DataVault.Tests
             }
         }
 
-        // J4; the audit of version-6 sources (issue 45)
+        // The audit of version-6 sources
         [Fact]
         public void AnAccessDatabaseOfVersion6IsMountedAsADataSourceAndListed()
         {
@@ -143,7 +141,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J5
         [Fact]
         public void DismountTakesTheSelectedVaultOffTheListAndItsDatabaseCanBeMountedAgain()
         {
@@ -163,7 +160,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J9
         [Fact]
         public void RenamingAVaultInTheListRenamesItButNotToANameInUse()
         {
@@ -189,7 +185,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J10
         [Fact]
         public void TheAuditTrailShowsEachManagementActionWithUserAndProgram()
         {
@@ -272,7 +267,7 @@ namespace DataVault.Tests
             }
         }
 
-        // J6. Mono has no service control manager, so the Upgrade button's stop of the instrument controller
+        // Mono has no service control manager, so the Upgrade button's stop of the instrument controller
         // service fails (System.ServiceProcess is not implemented); the upgrade behind it runs here.
         [Fact]
         public void AnOlderSchemaIsUpgradedToTheVersionChosenInTheSchemaDialog()
@@ -308,7 +303,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J7
         [Fact]
         public void AMultiUserVaultIsConfiguredWithItsHostAsTheFileServer()
         {
@@ -341,7 +335,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J8
         [Fact]
         public void TheServiceSettingsSetTheDataVaultServiceAccount()
         {
@@ -366,7 +359,6 @@ namespace DataVault.Tests
             }
         }
 
-        // J11
         [Fact]
         public void ALockedClientIsUnlockedWithThePasswordOfTheLoggedOnUser()
         {

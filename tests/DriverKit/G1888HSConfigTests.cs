@@ -61,7 +61,7 @@ namespace DriverKit.Tests
             return ((IConfigurationPlugin)dialog).ShowConfigurationDialog(new DriverExchange());
         }
 
-        // J1: the lists come from the driver; a stored value the driver does not offer becomes its first offer on OK.
+        // The lists come from the driver; a stored value the driver does not offer becomes its first offer on OK.
         [Fact]
         public void Dialog_FillsItsListsFromTheDriver_AndOKWritesTheChoicesBack()
         {
@@ -86,7 +86,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J2: the configuration comes back as it was set; a missing loop volume is added as 1 ml.
+        // The configuration comes back as it was set; a missing loop volume is added as 1 ml.
         [Fact]
         public void Configuration_RoundTrips_AndAddsAMissingLoopVolume()
         {
@@ -107,7 +107,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J3: the report leaves out the link settings in demo mode.
+        // The report leaves out the link settings in demo mode.
         [Fact]
         public void ConfigurationReport_ListsTheSettings_LinkOnlyOutOfDemoMode()
         {
@@ -126,7 +126,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J4: Test reaches the address the user typed, through the driver, on the sampler's port.
+        // Test reaches the address the user typed, through the driver, on the sampler's port.
         [Fact]
         public void TestButton_ConnectsToTheTypedAddressThroughTheDriver()
         {
@@ -155,7 +155,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J5: Help opens the dialog's help topic in the help viewer.
+        // Help opens the dialog's help topic in the help viewer.
         [Fact]
         public void HelpButton_OpensTheDialogsTopic()
         {

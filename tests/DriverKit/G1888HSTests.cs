@@ -28,7 +28,7 @@ namespace DriverKit.Tests
     }
 
     // The sampler driver (029) as the driver host runs it: created by its constructor, given its configuration,
-    // initialized with a DDK. The DDK is a test double here (the J1 test runs the real one, part 035): its symbols are mocks, and
+    // initialized with a DDK. The DDK is a test double here (the driver test runs the real one, part 035): its symbols are mocks, and
     // the audit messages of the driver's device are collected.
     internal sealed class SamplerHost
     {
@@ -198,7 +198,7 @@ namespace DriverKit.Tests
             return context.Object;
         }
 
-        // J1: under the DDK (part 035), as the controller starts it: the default configuration (embedded) starts the
+        // Under the DDK (part 035), as the controller starts it: the default configuration (embedded) starts the
         // sampler in demo mode under its configured name; setting Connected connects it to the demo sampler.
         [Fact]
         public void Init_WithTheDefaultConfiguration_PublishesTheSampler_WhichConnectsInDemoMode()
@@ -253,7 +253,7 @@ namespace DriverKit.Tests
             threeMl.DDK.Verify(d => d.CreateDouble(3000, 3000, 0));
         }
 
-        // J2: the lists the configuration dialog offers come from the driver.
+        // The lists the configuration dialog offers come from the driver.
         [Fact]
         public void OnSendReceive_AnswersTheDialogsLists()
         {
@@ -274,7 +274,7 @@ namespace DriverKit.Tests
             Assert.Equal("Failed to connect", ask("TestConnection#127.0.0.1"));
         }
 
-        // J3: the sampler's symbols, and a manual positioning command that reaches the sampler.
+        // The sampler's symbols, and a manual positioning command that reaches the sampler.
         [Fact]
         public void Sampler_HasItsPropertiesAndCommands_AndMovesTheCarouselByHand()
         {
@@ -305,7 +305,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J4: the method check of a program: an injection without the headspace method is refused.
+        // The method check of a program: an injection without the headspace method is refused.
         [Fact]
         public void Preflight_OfAProgramThatInjectsWithoutTheHeadspaceMethod_ReportsItIncomplete()
         {
@@ -334,7 +334,7 @@ namespace DriverKit.Tests
             Assert.Contains("The GC cycle time is too short for the headspace method.", audit);
         }
 
-        // J5: over the network the driver speaks the sampler's ASCII commands.
+        // Over the network the driver speaks the sampler's ASCII commands.
         [Fact]
         public void Connect_OverTheNetwork_SendsTheSamplersCommands_AndAResetByHand()
         {
@@ -363,7 +363,7 @@ namespace DriverKit.Tests
             }
         }
 
-        // J6: the demo mode answers like the sampler: identification, configuration and method, set and read back.
+        // The demo mode answers like the sampler: identification, configuration and method, set and read back.
         [Fact]
         public void DemoSampler_AnswersIdentification_AndKeepsWhatIsSet()
         {
@@ -382,7 +382,7 @@ namespace DriverKit.Tests
             Assert.StartsWith("CMHSCS ", demo.SendCmd("HSCMCS"));
         }
 
-        // J7: with two extractions a vial, a stop after the sample ends the run with that vial.
+        // With two extractions a vial, a stop after the sample ends the run with that vial.
         [Fact]
         public void DemoSampler_StopsAfterTheCurrentVial_WithTwoExtractionsAVial()
         {

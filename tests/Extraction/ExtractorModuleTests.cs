@@ -96,7 +96,7 @@ namespace Extraction.Tests
             Assert.DoesNotContain("crc check error", output);
         }
 
-        // J5 of the dialog: in live mode it lists the module found through the driver with its firmware version;
+        // In live mode it lists the module found through the driver with its firmware version;
         // switching to simulation and OK writes a simulated extractor.
         [Fact]
         public void Dialog_ListsTheModuleOnUsb_AndSwitchingToSimulationWritesIt()
@@ -129,7 +129,7 @@ namespace Extraction.Tests
             Assert.Equal("Demo", exchange.Driver.ConfigInfo.SerialNumber);
         }
 
-        // J6 of the dialog and J3 of the driver: the download form sends the file in 1 KB blocks through the driver
+        // The download form sends the file in 1 KB blocks through the driver
         // to the module, which restarts, and reads the firmware version again.
         [Fact]
         public void DownloadForm_SendsTheFirmwareInBlocks_AndRereadsTheVersion()

@@ -46,7 +46,7 @@ namespace Extraction.Tests
             return configuration.ToString();
         }
 
-        // J1 and J7 of the dialog: a name the driver can't use disables OK; OK writes what the driver then reads.
+        // A name the driver can't use disables OK; OK writes what the driver then reads.
         [Fact]
         public void Dialog_RefusesAnInvalidDeviceName_AndOKWritesWhatTheDriverReads()
         {
@@ -77,7 +77,7 @@ namespace Extraction.Tests
             Assert.True(exchange.Driver.SimulationMode);
         }
 
-        // J2 to J4 of the dialog: the stored XML, the report made from it and the connection text.
+        // The stored XML, the report made from it and the connection text.
         [Fact]
         public void ReportAndConnectInfo_ComeFromTheStoredConfiguration()
         {
@@ -96,7 +96,7 @@ namespace Extraction.Tests
             }
         }
 
-        // J2 of the driver: the modules on the bus (USB stand-in) are listed for the dialog; the saved one is kept even
+        // The modules on the bus (USB stand-in) are listed for the dialog; the saved one is kept even
         // though it can't be opened, another that can't be opened is left out.
         [Fact]
         public void OnSendReceive_ListsTheSavedModule_AndAnswersTheDialogsQuestions()
@@ -123,7 +123,7 @@ namespace Extraction.Tests
             Assert.Throws<ArgumentNullException>(() => driver.OnSendReceive(null, "IsModuleIdle", out response));
         }
 
-        // J3: a download that can't reach a module, or that was never started, answers Abort (the dialog stops on it).
+        // A download that can't reach a module, or that was never started, answers Abort (the dialog stops on it).
         [Fact]
         public void FirmwareDownload_WithoutAModule_Aborts()
         {
@@ -144,7 +144,7 @@ namespace Extraction.Tests
             }
         }
 
-        // J4: the module's error ids give the audit text and what the driver does; the leak bypass makes a leak a warning.
+        // The module's error ids give the audit text and what the driver does; the leak bypass makes a leak a warning.
         [Fact]
         public void DeviceError_GivesTextAndResponse_AndTheLeakBypassMakesALeakAWarning()
         {
@@ -164,7 +164,7 @@ namespace Extraction.Tests
             }
         }
 
-        // J7: calibration dates are minutes since 1990-01-01 12:00 UTC, shown in local time; none is shown as dashes.
+        // Calibration dates are minutes since 1990-01-01 12:00 UTC, shown in local time; none is shown as dashes.
         [Fact]
         public void CalibrationDates_CountMinutesFromTheProtocolsBase()
         {

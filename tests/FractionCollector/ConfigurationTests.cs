@@ -46,7 +46,7 @@ namespace FractionCollector.Tests
             return configuration.SelectSingleNode("//Parameter[@name='" + name + "']").InnerText;
         }
 
-        // J1: the ports come from the driver (the first, sorted, stands for a port that is not among them); OK writes the settings back.
+        // The ports come from the driver (the first, sorted, stands for a port that is not among them); OK writes the settings back.
         [Fact]
         public void Dialog_ListsThePortsOfTheDriver_AndOKWritesTheSettings()
         {
@@ -76,7 +76,7 @@ namespace FractionCollector.Tests
             Assert.Equal("/dev/ttyS0", ((IConfigurationDescriptors)plugin).ConnectInfo);
         }
 
-        // J2, J3: the report of the configuration; no port is reported in simulation.
+        // The report of the configuration; no port is reported in simulation.
         [Fact]
         public void Report_AndConnectInfo_FollowTheConfiguration()
         {

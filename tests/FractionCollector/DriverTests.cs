@@ -83,7 +83,7 @@ namespace FractionCollector.Tests
         private static readonly string[] s_FifoNames = { "Audit7_", "Command7_", "GetConfig7_", "Reply7_", "Preflight7_", "Port7_", "AsyncTasks7_" };
         private static string s_SymbolTable;
 
-        // J1, under the DDK runtime (035) as the controller starts the driver with its default configuration: the
+        // Under the DDK runtime (035) as the controller starts the driver with its default configuration: the
         // symbol table it posts (the editor tests edit it).
         internal static string SymbolTable()
         {
@@ -150,7 +150,7 @@ namespace FractionCollector.Tests
             Assert.Equal("true", device.SelectSingleNode("Property[@Name='TubePosition']/@Read-Only").Value);
         }
 
-        // J2, J3: connecting reads the firmware and the racks and sends the valve and the modes; the racks come from the collector.
+        // Connecting reads the firmware and the racks and sends the valve and the modes; the racks come from the collector.
         [Fact]
         public void Connect_TalksToTheCollector_AndTakesItsRacks()
         {
@@ -166,7 +166,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J2: a port where no collector answers: the connection fails.
+        // A port where no collector answers: the connection fails.
         [Fact]
         public void Connect_WithoutACollector_Fails()
         {
@@ -178,7 +178,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J4: the run's fraction collection moves the arm and switches the valve; a tube past the racks' last one is refused.
+        // The run's fraction collection moves the arm and switches the valve; a tube past the racks' last one is refused.
         [Fact]
         public void Collection_MovesToTheTubes_AndOpensTheValveOnlyOverATube()
         {
@@ -200,7 +200,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J4: a program's preflight checks the racks it sets: a used rack after an unused one is refused.
+        // A program's preflight checks the racks it sets: a used rack after an unused one is refused.
         [Fact]
         public void Preflight_RefusesARackAfterAnUnusedOne()
         {
@@ -225,7 +225,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J7: in simulation the driver connects and collects without a word on the line.
+        // In simulation the driver connects and collects without a word on the line.
         [Fact]
         public void Simulation_SendsNothing()
         {
@@ -240,7 +240,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J5: the configuration dialog's request; other requests get no answer.
+        // The configuration dialog's request; other requests get no answer.
         [Fact]
         public void SendReceive_ListsTheSerialPorts()
         {
@@ -254,7 +254,7 @@ namespace FractionCollector.Tests
             }
         }
 
-        // J6: a log that cannot be made is reported, and the driver starts all the same.
+        // A log that cannot be made is reported, and the driver starts all the same.
         [Fact]
         public void Logging_WithoutItsFolder_IsReported()
         {

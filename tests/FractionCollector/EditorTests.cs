@@ -55,7 +55,7 @@ namespace FractionCollector.Tests
             return ((ISupportConstraintError)((PropertyStepController)((PropertyStepComboBox)Box(path)).Controller).SymbolValue).ConstraintError.Message;
         }
 
-        // J1, J2: the rules wait until every rack is given; then a bottle after a 96-position rack is refused and the
+        // The rules wait until every rack is given; then a bottle after a 96-position rack is refused and the
         // racks after it are locked, and a second 96-position rack is taken.
         [Fact]
         public void RackRules_RefuseABadCombination()
@@ -86,7 +86,7 @@ namespace FractionCollector.Tests
             Assert.Equal(new[] { "Bottle", "Bottle", "Bottle", "Bottle", "Bottle" }, Enumerable.Range(2, 5).Select(i => Box("Rack" + i).Text));
         }
 
-        // J3: the saw-vertical collection cannot go on moving.
+        // The saw-vertical collection cannot go on moving.
         [Fact]
         public void Validation_RefusesSawVerticalWithContinue()
         {
@@ -97,7 +97,7 @@ namespace FractionCollector.Tests
             Assert.Null(m_Editor.Leave(m_Page));
         }
 
-        // J4: the wizard's finish drains first.
+        // The wizard's finish drains first.
         [Fact]
         public void WizardFinish_DrainsFirst()
         {
@@ -107,7 +107,7 @@ namespace FractionCollector.Tests
             Assert.Equal("Drain", first.SymbolValue.BindingValue);
         }
 
-        // J5: the page follows the fraction collection mode the editor keeps for the instrument's plug-ins.
+        // The page follows the fraction collection mode the editor keeps for the instrument's plug-ins.
         [Fact]
         public void Page_IsOffWhileNoFractionsAreCollected()
         {

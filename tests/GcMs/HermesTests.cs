@@ -31,7 +31,7 @@ namespace GcMs.Tests
             return new Editing(new HermesEditor(), "Brimerel.TraceII");
         }
 
-        // 083 J1, J3, J4: a page per configured module; leaving the session stores the pages' method as a blob with
+        // A page per configured module; leaving the session stores the pages' method as a blob with
         // its printable summary, and the detectors' acquisition as steps.
         [Fact]
         public void PagesOfTheConfiguredGc_LeavingStoresMethodAndSummary()
@@ -54,7 +54,7 @@ namespace GcMs.Tests
             Assert.Contains("GC.FID_Front.AcqOn", editing.Editor.Method.ToText());
         }
 
-        // 083 J2: entering the session shows the stored method on the pages.
+        // Entering the session shows the stored method on the pages.
         [Fact]
         public void EnteringShowsTheStoredMethod()
         {
@@ -69,7 +69,7 @@ namespace GcMs.Tests
             Assert.Equal(123, Named<DoubleTextBox>(editing.Page("FID (Front)").Control, "txtAirFlow").Value);
         }
 
-        // 055 J1: the configuration dialog's pages show a configuration and give it back.
+        // The configuration dialog's pages show a configuration and give it back.
         [Fact]
         public void ConfigurationDialogGivesBackTheConfiguration()
         {
@@ -89,7 +89,7 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J1: a PTV back inlet with backflush (an entry its inlet list offers) comes back as it went in.
+        // A PTV back inlet with backflush (an entry its inlet list offers) comes back as it went in.
         [Fact]
         public void ConfigurationDialogGivesBackAPtvInlet()
         {
@@ -123,7 +123,7 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J8: the column flow of 30 m x 0.25 mm at 100 °C with 100 kPa helium (Poiseuille, referred to 25 °C).
+        // The column flow of 30 m x 0.25 mm at 100 °C with 100 kPa helium (Poiseuille, referred to 25 °C).
         [Fact]
         public void ColumnFlowCalculatorComputesTheFlow()
         {
@@ -139,7 +139,7 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J8: the vapour of 1 µl methanol at 250 °C and 100 kPa gauge (ideal gas).
+        // The vapour of 1 µl methanol at 250 °C and 100 kPa gauge (ideal gas).
         [Fact]
         public void VaporVolumeCalculatorComputesTheVolume()
         {
@@ -155,7 +155,7 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J3: the live status shows the oven's setpoint and actual temperature.
+        // The live status shows the oven's setpoint and actual temperature.
         [Fact]
         public void TemperatureStatusShowsTheOven()
         {
@@ -173,7 +173,7 @@ namespace GcMs.Tests
             }
         }
 
-        // 055 J5: the leak check shows the GC's settings for the inlet and starts with the ones typed.
+        // The leak check shows the GC's settings for the inlet and starts with the ones typed.
         [Fact]
         public void LeakCheckStartsWithTheTypedSettings()
         {

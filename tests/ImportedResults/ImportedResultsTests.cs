@@ -91,7 +91,7 @@ namespace ImportedResults.Tests
             return peak;
         }
 
-        // J1: an injection's import writes the result sets it keeps (not a removed one) into their chromatograms.
+        // An injection's import writes the result sets it keeps (not a removed one) into their chromatograms.
         [Fact]
         public void AnInjectionsImportWritesTheResultSetsItKeepsIntoTheirChromatograms()
         {
@@ -118,7 +118,7 @@ namespace ImportedResults.Tests
             }
         }
 
-        // J2: a plug-in fills a new sequence in memory, writes its results, and the importer stores the sequence.
+        // A plug-in fills a new sequence in memory, writes its results, and the importer stores the sequence.
         [Fact]
         public void PeaksBaselinesAndCalibrationsWrittenIntoANewSequenceComeBackFromTheVault()
         {
@@ -159,7 +159,7 @@ namespace ImportedResults.Tests
             }
         }
 
-        // J3: names of values for the report language's definitions.
+        // Names of values for the report language's definitions.
         [Fact]
         public void BuildNameJoinsTheArgumentsBehindTheIdentifier()
         {

@@ -44,7 +44,7 @@ namespace IntegralSS.Tests
             }
         }
 
-        // J1, J2, J3, J8: the default configuration publishes the module; connected in demo mode, the simulated module
+        // The default configuration publishes the module; connected in demo mode, the simulated module
         // takes the loading pump's and the rotary valve's settings and the status polling reports them back.
         [Fact]
         public void DemoModule_PublishesItsSymbols_AndThePumpAndTheValveFollowTheirSettings()
@@ -82,7 +82,7 @@ namespace IntegralSS.Tests
             Assert.Contains("SamplePrep.VesselHeater.SetPoint = 40.0 ", output);
         }
 
-        // J4: a relay command with a duration switches the relay on (state 1) and back when the duration is over; the
+        // A relay command with a duration switches the relay on (state 1) and back when the duration is over; the
         // serial number command reaches the module.
         [Fact]
         public void Commands_SwitchARelayForItsDuration_AndWriteTheSerialNumber()
@@ -97,7 +97,7 @@ namespace IntegralSS.Tests
             Assert.Matches(@"  SamplePrep\.\w*Serial\w* = SN42 ", output);
         }
 
-        // J5: a calibration runs on the module and its result becomes the current calibration value.
+        // A calibration runs on the module and its result becomes the current calibration value.
         [Fact]
         public void LoadingPumpCalibration_StoresTheVolumePerStroke()
         {
@@ -110,7 +110,7 @@ namespace IntegralSS.Tests
             Assert.Contains("LoadingPumpCalibration.LoadPumpVolPerStrokeCurVal = 0.2000 mL/stroke", output);
         }
 
-        // J6 and 007's J1: the configuration library's hardware browse, over the controller's send/receive, lists the
+        // The configuration library's hardware browse, over the controller's send/receive, lists the
         // module that the driver's enumeration finds on USB.
         [Fact]
         public void HardwareBrowse_ListsTheModulesTheDriverFinds()
@@ -133,7 +133,7 @@ namespace IntegralSS.Tests
             Assert.Contains("<BrowseForHardware state=\"end\" /> -> <HardwareList />", output);
         }
 
-        // J2, J6 and 007's J2: the download dialog sends a firmware image over the driver's USB link to the module (the
+        // The download dialog sends a firmware image over the driver's USB link to the module (the
         // stand-in stubs/IntegralModule) in 1024-byte blocks and then reads the module's firmware version.
         [Fact]
         public void FirmwareDownload_SendsTheImageToTheModule_AndReadsItsVersion()
@@ -192,7 +192,7 @@ namespace IntegralSS.Tests
             });
         }
 
-        // J7 through the controller: a sample's preflight applies the block rules; without BeginSSSamplePrep it does not run.
+        // A sample's preflight applies the block rules; without BeginSSSamplePrep it does not run.
         [Fact]
         public void ASampleWithoutItsSamplePrepBlock_IsRefused()
         {
@@ -222,7 +222,7 @@ namespace IntegralSS.Tests
         }
     }
 
-    // 007's J3: the typed XML commands of the configuration library and the driver's copies understand each other.
+    // The typed XML commands of the configuration library and the driver's copies understand each other.
     public class XmlCommandTests
     {
         private static string Ask(string request)
@@ -266,7 +266,7 @@ namespace IntegralSS.Tests
     using Mivotor.Torrerix.Symbols;
     using Moq;
 
-    // J7: the driver's preflight of a program, on a DDK test double: a sample program must hold one sample-prep block
+    // The driver's preflight of a program, on a DDK test double: a sample program must hold one sample-prep block
     // and one stream selection; a manual run is not checked.
     public class PreflightTests
     {

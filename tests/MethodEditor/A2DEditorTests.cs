@@ -13,7 +13,7 @@ namespace MethodEditor.Tests
             return new Editing(new PlugIn(), "Brimerel.A2D", symbolTable ?? Editing.File("Brimerel.A2D.xml"));
         }
 
-        // J1: the converter's channel devices are the detector's channels; its channel page and time table go to the
+        // The converter's channel devices are the detector's channels; its channel page and time table go to the
         // wizard and the instrument-method view; without channel devices there is no channel page.
         [Fact]
         public void Initialize_RegistersTheChannels_AndAChannelPageOnlyForChannelDevices()
@@ -27,7 +27,7 @@ namespace MethodEditor.Tests
             Assert.Equal(new[] { "Time Table" }, bare.Editor.WizardPages.Select(page => page.Caption));
         }
 
-        // J2: the page edits each channel's rate and range and registers both injectors; a channel switched off while
+        // The page edits each channel's rate and range and registers both injectors; a channel switched off while
         // the page is shown loses its default steps when the page is left; the page follows the detector's selection.
         [Fact]
         public void ChannelPage_EditsEachChannel_AndDropsTheStepsOfAChannelSwitchedOff()

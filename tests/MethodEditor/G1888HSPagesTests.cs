@@ -14,7 +14,7 @@ namespace MethodEditor.Tests
             return new Editing(new PlugIn(), "Mivotor.Agilent.G1888.Sampler", SamplerDriver.SymbolTable());
         }
 
-        // J1: the main page edits the sampler's method values (also the temperatures' nominal values); a cycle time
+        // The main page edits the sampler's method values (also the temperatures' nominal values); a cycle time
         // not longer than the step times plus 0.5 min is an error on the cycle time that keeps the page from being left.
         [Fact]
         public void MainPage_BindsTheSamplerValues_AndRejectsACycleTimeShorterThanTheSteps()
@@ -54,7 +54,7 @@ namespace MethodEditor.Tests
             Assert.Null(editing.Editor.Leave(main));
         }
 
-        // J2 and its rules: multiple headspace extraction excludes the parameter increments, and the two increments
+        // Multiple headspace extraction excludes the parameter increments, and the two increments
         // exclude each other; each error sits on the values that break the rule and goes once they are mended.
         [Fact]
         public void AdvancedPage_FlagsIncrementsThatExtractionModeOrTheOtherIncrementExcludes()

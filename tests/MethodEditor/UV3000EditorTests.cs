@@ -15,7 +15,7 @@ namespace MethodEditor.Tests
             return new Editing(new PlugIn(), "UV3000", Editing.File("UV3000.xml"));
         }
 
-        // J1: the blocks of sample-processing level with a wavelength are the detector's channels (the first one
+        // The blocks of sample-processing level with a wavelength are the detector's channels (the first one
         // acquires in a new method), other such blocks acquire for the system; channel page and time table go to
         // the wizard and the view.
         [Fact]
@@ -32,7 +32,7 @@ namespace MethodEditor.Tests
             Assert.Contains("UV.UV_VIS_1.AcqOn", editing.Editor.Method.ToText());
         }
 
-        // J2: a second channel needs its values, and with it the wavelengths must all lie on one side of 450/451 nm;
+        // A second channel needs its values, and with it the wavelengths must all lie on one side of 450/451 nm;
         // taken over in the device views, the method gets the acquisition mode and an autozero at its start.
         [Fact]
         public void ChannelPage_ChecksTheChannelValues_AndSetsTheAcquisitionMode()
@@ -58,7 +58,7 @@ namespace MethodEditor.Tests
             Assert.Equal(editing.Device.Child("Autozero"), editing.Editor.Method.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Setup).SymbolSteps.First().Symbol);
         }
 
-        // J2: a channel switched off drops its time-table steps when the method is validated in the device views.
+        // A channel switched off drops its time-table steps when the method is validated in the device views.
         [Fact]
         public void ChannelPage_RemovesTheTimeTableStepsOfAChannelSwitchedOff()
         {

@@ -24,7 +24,7 @@ namespace MethodEditorGc.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        // J1, J3: the GC's devices become pages; the GC must be ready to inject, its auto injector is the injector, and
+        // The GC's devices become pages; the GC must be ready to inject, its auto injector is the injector, and
         // the fluidic setup shows the inlet and detector of the injector's analytical line, not the detector of line 2.
         [Fact]
         public void FluidicSetup_ShowsThePagesOfTheInjectorsLine()
@@ -36,7 +36,7 @@ namespace MethodEditorGc.Tests
                 editing.Editor.WizardPages.Select(page => page.Caption));
         }
 
-        // J2: the equilibration time and the oven's temperature program land in the method; a temperature above the
+        // The equilibration time and the oven's temperature program land in the method; a temperature above the
         // oven's range is refused.
         [Fact]
         public void OvenPage_WritesTheTemperatureProgram()
@@ -56,7 +56,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("150", ((IPropertyStep)ramp.SymbolSteps.Last(step => step.Symbol.Path == "GC.Temperature.Nominal")).SymbolValue.BindingValue);
         }
 
-        // J4, J9: the injector's three-button wash speed and two-button syringe speed write the values the page relates
+        // The injector's three-button wash speed and two-button syringe speed write the values the page relates
         // to their buttons (Fast 2 / Middle 1 / Slow 0, Fast 1 / Slow 0).
         [Fact]
         public void InjectorPage_RadioButtonsWriteTheirValues()
@@ -71,7 +71,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("Slow", editing.ValueOf("AOC1.SyringeSpeed"));
         }
 
-        // J5: a typed inlet temperature lands in the method.
+        // A typed inlet temperature lands in the method.
         [Fact]
         public void InletPage_WritesTheTemperature()
         {
@@ -83,7 +83,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("260", editing.ValueOf("INJ1.Temperature.Nominal"));
         }
 
-        // J6: once the method is edited, the detector in use acquires, with an autozero before every other stage; the
+        // Once the method is edited, the detector in use acquires, with an autozero before every other stage; the
         // hidden detector does neither.
         [Fact]
         public void DetectorPage_AutozeroesAndAcquires_WhenUsed()
@@ -101,7 +101,7 @@ namespace MethodEditorGc.Tests
             Assert.Null(editing.Step(SeparationMethodStage.Method, "TCD2.AcqOn"));
         }
 
-        // J7: a relay checked in the overview keeps its timed-events page, whose rows become State steps.
+        // A relay checked in the overview keeps its timed-events page, whose rows become State steps.
         [Fact]
         public void RelayOverview_ShowsTheCheckedRelay_WhoseEventsLandInTheRun()
         {
@@ -123,7 +123,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("On", ((IPropertyStep)at.SymbolSteps.Single()).SymbolValue.BindingValue);
         }
 
-        // J8: an auxiliary APC switched to flow control gets its flow.
+        // An auxiliary APC switched to flow control gets its flow.
         [Fact]
         public void AuxApcPage_SwitchesToFlowControl()
         {

@@ -22,7 +22,7 @@ namespace MethodEditorGc.Tests
             return new Editing(new PlugIn(), "Mivotor.Agilent.5890");
         }
 
-        // J1, J5: the GC's devices become the oven, inlet, detector, auxiliary and valve pages; the GC must be ready to
+        // The GC's devices become the oven, inlet, detector, auxiliary and valve pages; the GC must be ready to
         // inject, the channel is a detector.
         [Fact]
         public void Initialize_ClassifiesTheGcDevices_IntoPages()
@@ -33,7 +33,7 @@ namespace MethodEditorGc.Tests
             Assert.Same(editing.Device.Child("FID"), editing.Editor.System.DataAcquisition.Detectors.Single().Symbol);
         }
 
-        // J2: the oven's temperature program becomes steps of the run; a temperature out of range is refused.
+        // The oven's temperature program becomes steps of the run; a temperature out of range is refused.
         [Fact]
         public void OvenPage_WritesTheTemperatureProgram()
         {
@@ -52,7 +52,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("150", ((IPropertyStep)ramp.SymbolSteps.Last(step => step.Symbol.Path == "GC.Temperature.Nominal")).SymbolValue.BindingValue);
         }
 
-        // J2: the equilibration time is read as the number of its symbol: no number or an empty box keeps the page,
+        // The equilibration time is read as the number of its symbol: no number or an empty box keeps the page,
         // a number lands in the method.
         [Fact]
         public void OvenPage_TakesTheEquilibrationTimeOnlyAsANumber()
@@ -69,7 +69,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("2.5", editing.ValueOf("EquilibrationTime"));
         }
 
-        // J3: the inlet's flow mode shows the nominal it controls.
+        // The inlet's flow mode shows the nominal it controls.
         [Fact]
         public void InletPage_ShowsTheNominalOfTheFlowMode()
         {
@@ -83,7 +83,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("25", editing.ValueOf("FrontInlet.Pressure.Nominal"));
         }
 
-        // J4: a detector acquires with an autozero at the start; switched off, both leave the method.
+        // A detector acquires with an autozero at the start; switched off, both leave the method.
         [Fact]
         public void DetectorPage_KeepsTheAutozeroInLineWithTheAcquisition()
         {
@@ -97,7 +97,7 @@ namespace MethodEditorGc.Tests
             Assert.Null(editing.Step(SeparationMethodStage.Method, "FID.AcqOn"));
         }
 
-        // J5: a valve's timed events become its State steps at their times.
+        // A valve's timed events become its State steps at their times.
         [Fact]
         public void TimedEventsPage_WritesTheValveStates()
         {

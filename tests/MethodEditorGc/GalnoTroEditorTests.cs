@@ -19,7 +19,7 @@ namespace MethodEditorGc.Tests
             return parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(All(control)));
         }
 
-        // J1: each model gets its main and wash pages in the wizard and the sampler view; the device is an injector.
+        // Each model gets its main and wash pages in the wizard and the sampler view; the device is an injector.
         [Fact]
         public void Initialize_AddsTheMainAndWashPages_OfEachModel()
         {
@@ -33,7 +33,7 @@ namespace MethodEditorGc.Tests
             Assert.IsType<As2000MainPage>(new Editing(new GalnoTroPlugIn(), "Brimerel.Brimerel.AS2000").Page("Main page").Control);
         }
 
-        // J2: delays of (about) zero switch the cold-needle mode on, and the page then writes both delays into the
+        // Delays of (about) zero switch the cold-needle mode on, and the page then writes both delays into the
         // sample preparation.
         [Fact]
         public void SamplerMainPage_WritesTheColdNeedleDelays_IntoTheSamplePreparation()
@@ -50,7 +50,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("0.0", editing.ValueOf("PostInjDelayTime", SeparationMethodStage.SamplePreparation));
         }
 
-        // J3: the wash set chosen in a wash control is the one step the method gets for it, with the typed value.
+        // The wash set chosen in a wash control is the one step the method gets for it, with the typed value.
         [Fact]
         public void WashControl_WritesTheChosenWashSet()
         {
@@ -66,7 +66,7 @@ namespace MethodEditorGc.Tests
             Assert.Null(editing.Step(SeparationMethodStage.Default, "PreInjCleanCycA"));
         }
 
-        // J4: the AS2000 page's factory-made controls edit their properties; without the injector selected the page
+        // The AS2000 page's factory-made controls edit their properties; without the injector selected the page
         // and its component are off.
         [Fact]
         public void As2000MainPage_EditsItsProperties_WhileTheInjectorIsSelected()

@@ -12,7 +12,7 @@ namespace MethodEditorGc.Tests
     // Part 015: the editor of the G1310/G1311/G1312 pumps on their symbol-table files.
     public class PumpG13XXEditorTests
     {
-        // J1: the pump is registered (pump, its channels, ready for inject); general, options and gradient pages go to
+        // The pump is registered (pump, its channels, ready for inject); general, options and gradient pages go to
         // the wizard and the view, which opens on the gradient; the default gradient lands in the run's time table.
         [Fact]
         public void Initialize_RegistersThePump_AndItsPages()
@@ -27,7 +27,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("1.000", editing.ValueOf("Flow", SeparationMethodStage.Method));
         }
 
-        // J1: a gradient value out of its range keeps the gradient page from being left.
+        // A gradient value out of its range keeps the gradient page from being left.
         [Fact]
         public void GradientPage_RefusesACompositionOutOfRange()
         {
@@ -41,7 +41,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("40", editing.ValueOf("%B", SeparationMethodStage.Method));
         }
 
-        // J2: the LPG page binds the primary channel where the pump has one, and hides it where not.
+        // The LPG page binds the primary channel where the pump has one, and hides it where not.
         [Fact]
         public void LpgOptionsPage_BindsThePrimaryChannel_OnlyWhereThePumpHasIt()
         {
@@ -58,7 +58,7 @@ namespace MethodEditorGc.Tests
             Assert.False(isocratic.Page("Options").Control.Controls.Cast<Control>().Single(control => control is ComboBox && !(control is PropertyStepComboBox)).Visible);
         }
 
-        // J3: the G1312 gets the HPG page on the left and right pumps' settings.
+        // The G1312 gets the HPG page on the left and right pumps' settings.
         [Fact]
         public void HpgOptionsPage_EditsBothPumps()
         {

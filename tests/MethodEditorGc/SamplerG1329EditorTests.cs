@@ -9,7 +9,7 @@ namespace MethodEditorGc.Tests
     // Part 086: the editor of the G1329 autosampler on its symbol-table file.
     public class SamplerG1329EditorTests
     {
-        // J1, J3: the sampler is an injector and ready for inject; selected, its options page shows, deselected it hides
+        // The sampler is an injector and ready for inject; selected, its options page shows, deselected it hides
         // and the device's component is off.
         [Fact]
         public void Initialize_RegistersTheInjector_AndFollowsItsSelection()
@@ -25,7 +25,7 @@ namespace MethodEditorGc.Tests
             Assert.False(editing.Editor.DeviceModels.Single().Component.Enabled);
         }
 
-        // J2: with temperature control on, the nominal temperature must lie within the limits.
+        // With temperature control on, the nominal temperature must lie within the limits.
         [Fact]
         public void OptionsPage_RefusesANominalTemperatureOutsideTheLimits()
         {
@@ -44,7 +44,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("300", editing.ValueOf("DrawSpeed"));
         }
 
-        // J4: finishing the wizard injects at the start of the run, unless the sampler is not used.
+        // Finishing the wizard injects at the start of the run, unless the sampler is not used.
         [Fact]
         public void WizardFinish_AddsAnInjectStep_WhileTheSamplerIsUsed()
         {

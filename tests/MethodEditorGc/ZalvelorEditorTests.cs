@@ -14,7 +14,7 @@ namespace MethodEditorGc.Tests
             return new Editing(new ZALVELORPlugIn(), "Mivotor.GalleVan.ZALVELOR");
         }
 
-        // J1, J2, J4: the sampler, fluidic setup, oven and general pages come first; leaving the fluidic setup shows the
+        // The sampler, fluidic setup, oven and general pages come first; leaving the fluidic setup shows the
         // inlet, column and detector pages of the side the sampler injects on.
         [Fact]
         public void FluidicSetup_ShowsThePagesOfTheInjectorsSide()
@@ -27,7 +27,7 @@ namespace MethodEditorGc.Tests
             Assert.Same(editing.Device.Child("FID"), editing.Editor.System.DataAcquisition.Detectors.Single().Symbol);
         }
 
-        // J3, J7: values typed into the sampler and detector pages land in the method.
+        // Values typed into the sampler and detector pages land in the method.
         [Fact]
         public void SamplerAndDetectorPages_WriteTheirValues()
         {
@@ -42,7 +42,7 @@ namespace MethodEditorGc.Tests
             Assert.Equal("3", editing.ValueOf("FID.FlameThreshold"));
         }
 
-        // J5: the split mode enables the split flow or the split ratio.
+        // The split mode enables the split flow or the split ratio.
         [Fact]
         public void InletPage_EnablesTheSplitValueOfTheSplitMode()
         {

@@ -23,7 +23,7 @@ namespace MethodEditorIc.Tests
             return (T)page.Control.Controls.Find(name, true).Single();
         }
 
-        // J1: the sampler is an injector; its pages are enabled only while it is the selected one.
+        // The sampler is an injector; its pages are enabled only while it is the selected one.
         [Fact]
         public void Pages_FollowTheInjectorSelection()
         {
@@ -36,7 +36,7 @@ namespace MethodEditorIc.Tests
             Assert.False(editing.Page("Sample Preparation").Enabled);
         }
 
-        // J2, J3: the setup page's flush volume, valve position and tray temperature (off) and the wizard's finish write
+        // The setup page's flush volume, valve position and tray temperature (off) and the wizard's finish write
         // the setup (with its waits, the last one for the sample) and the injection.
         [Fact]
         public void WizardFinish_WritesTheSetupAndTheInjection()
@@ -60,7 +60,7 @@ namespace MethodEditorIc.Tests
             }, Steps(editing, "Reinjection"));
         }
 
-        // J3, J4: a concentrating sampler starts with a Concentrate preparation step, injects by its inject valve and
+        // A concentrating sampler starts with a Concentrate preparation step, injects by its inject valve and
         // homes and overlaps in the run.
         [Fact]
         public void Concentrate_PreparesInjectsAndOverlaps()
@@ -115,7 +115,7 @@ namespace MethodEditorIc.Tests
             }
         }
 
-        // J4: a preparation step added from the list gets the page's default parameters.
+        // A preparation step added from the list gets the page's default parameters.
         [Fact]
         public void PreparationPage_FillsTheDefaultParameters()
         {

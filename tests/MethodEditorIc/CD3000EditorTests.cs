@@ -8,7 +8,7 @@ namespace MethodEditorIc.Tests
     // Part 084: the conductivity detector's options page, made by the plug-in class the part lacked.
     public class CD3000EditorTests
     {
-        // J1: finishing the wizard (the configuration mode) writes the autozero into the run and the cell heater's
+        // Finishing the wizard (the configuration mode) writes the autozero into the run and the cell heater's
         // mode before its temperature in the instrument setup; the typed temperature lands in the method.
         [Fact]
         public void WizardFinish_WritesAutozero_AndTheCellHeaterMode()

@@ -13,7 +13,7 @@ namespace MethodEditorIc.Tests
             return new Editing(new PlugIn(), "DC-3000", "DC-3000.xml");
         }
 
-        // J1-J3: the heater page, the cube page (a DC5000CUBE below the module) and, for the DC3000SRS suppressor,
+        // The heater page, the cube page (a DC5000CUBE below the module) and, for the DC3000SRS suppressor,
         // its power-mode and options pages in the wizard and its options page in the suppressor view.
         [Fact]
         public void Initialize_CreatesTheHeaterCubeAndSuppressorPages()

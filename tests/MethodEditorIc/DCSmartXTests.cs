@@ -24,7 +24,7 @@ namespace MethodEditorIc.Tests
             return SmartXEditor.SettingsNodes(smartX).First(node => node.DisplayName == device).Children.First(node => node.DisplayName == name);
         }
 
-        // J1, J2, J5: a heater whose mode is On gets its setpoint, delta and a wait on its state, inside its exclusive
+        // A heater whose mode is On gets its setpoint, delta and a wait on its state, inside its exclusive
         // access; one that is Off only its mode; the cube its mode, the suppressor its power mode and current.
         [Fact]
         public void Startup_WritesTheHeaterCubeAndSuppressorSteps()
@@ -42,7 +42,7 @@ namespace MethodEditorIc.Tests
             }, steps);
         }
 
-        // J1: switching a heater's mode node to On enables its setpoint (the node's value raises PropertyChanged).
+        // Switching a heater's mode node to On enables its setpoint (the node's value raises PropertyChanged).
         [Fact]
         public void ModeValueOn_EnablesTheSetpoint()
         {
@@ -52,7 +52,7 @@ namespace MethodEditorIc.Tests
             Assert.Contains("DC.Column_TC.TemperatureSet = 30", editor.MethodText(editor.Startup));
         }
 
-        // J3, J4, J5: the heaters are held from Disconnect to End, the suppressor is switched off; a heater's setpoint is
+        // The heaters are held from Disconnect to End, the suppressor is switched off; a heater's setpoint is
         // written (in CoolDown) only once its "use" node is ticked again.
         [Fact]
         public void Shutdown_HoldsTheHeatersAndSetsTheTickedSetpoints()

@@ -19,7 +19,7 @@ namespace MethodEditorLc.Tests
             editor.System.PumpSubsystem.Pumps.Add(editor.System.PumpSubsystem.CreatePumpDescription(pump));
         }
 
-        // 096 J1: the limits and the nominal temperature (plain boxes) land in the method; a nominal value outside
+        // The limits and the nominal temperature (plain boxes) land in the method; a nominal value outside
         // the limits is refused; temperature control off disables the boxes.
         [Fact]
         public void FlmGeneralPage_EditsTheTemperatureWithinItsLimits()
@@ -37,7 +37,7 @@ namespace MethodEditorLc.Tests
             Assert.False(page.Control.Controls.Cast<Control>().Single(control => control.Name == "m_TextBoxNominal").Enabled);
         }
 
-        // 096 J2, J3: a column switched on in the grid lands in the method; a new method takes the only pump's
+        // A column switched on in the grid lands in the method; a new method takes the only pump's
         // pressure; the property list shows each column's values and marks a missing one.
         [Fact]
         public void FlmColumnPage_EditsTheColumns_AndListsTheirProperties()
@@ -54,7 +54,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal(Color.Red, length.SubItems[2].ForeColor);
         }
 
-        // 048 J1: with a post-column cooler its section edits the cooler's values and follows its switch.
+        // With a post-column cooler its section edits the cooler's values and follows its switch.
         [Fact]
         public void TccGeneralPage_EditsThePostColumnCooler()
         {
@@ -69,7 +69,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal("20", editing.ValueOf("Cooler_Temperature.Nominal"));
         }
 
-        // 048 J2: the column grid switches columns on and, on the first visit of a new method, takes the only pump.
+        // The column grid switches columns on and, on the first visit of a new method, takes the only pump.
         [Fact]
         public void TccColumnPage_EditsTheColumns()
         {

@@ -16,7 +16,7 @@ namespace MethodEditorLc.Tests
             return new Editing(new UV1000.PlugIn(), "UV1000", "UV1000.xml");
         }
 
-        // J1: the device is the detector's one channel, active in a new method; channel page and time table.
+        // The device is the detector's one channel, active in a new method; channel page and time table.
         [Fact]
         public void Initialize_RegistersTheDeviceAsItsActiveChannel()
         {
@@ -28,7 +28,7 @@ namespace MethodEditorLc.Tests
             Assert.Contains("UV.AcqOn", editing.Steps);
         }
 
-        // J2: the wavelength decides the lamp (above 380 nm the W lamp, below the D2 lamp); an empty cell of an
+        // The wavelength decides the lamp (above 380 nm the W lamp, below the D2 lamp); an empty cell of an
         // active channel is refused when the method is taken over.
         [Fact]
         public void ChannelPage_ChecksTheLampAgainstTheWavelength_AndEmptyCells()
@@ -48,7 +48,7 @@ namespace MethodEditorLc.Tests
             Assert.Contains("Range", editing.Editor.Validate(page, PageEventContext.Validate));
         }
 
-        // J3: in the device views an active channel puts an autozero first into the start-up; switched off, the
+        // In the device views an active channel puts an autozero first into the start-up; switched off, the
         // channel drops the autozero and its time-table steps.
         [Fact]
         public void ChannelPage_KeepsAutozeroAndTimeTableInStepWithTheChannel()
@@ -70,7 +70,7 @@ namespace MethodEditorLc.Tests
             Assert.DoesNotContain(start.SymbolSteps, step => step.Symbol.Name == "Autozero");
         }
 
-        // J4: a row of the time table becomes a wavelength step at its time.
+        // A row of the time table becomes a wavelength step at its time.
         [Fact]
         public void TimeTablePage_WritesItsRowsAsSteps()
         {
@@ -89,7 +89,7 @@ namespace MethodEditorLc.Tests
             return new Editing(new G1321.PlugIn(), "G1321", "G1321.xml");
         }
 
-        // J1: channels with both wavelengths are the detector's, the field channel is left out, other channels of
+        // Channels with both wavelengths are the detector's, the field channel is left out, other channels of
         // the sample-processing levels acquire for the system; one options page.
         [Fact]
         public void Initialize_SortsTheChannels()
@@ -100,7 +100,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal(new[] { "Options" }, editing.Editor.WizardPages.Select(page => page.Caption));
         }
 
-        // J2: in single scan mode only the first channel may acquire: entering the page switches the others off,
+        // In single scan mode only the first channel may acquire: entering the page switches the others off,
         // and one switched on again is refused.
         [Fact]
         public void ChannelsPage_AllowsOnlyTheFirstChannelInSingleScanMode()

@@ -16,7 +16,7 @@ namespace MethodEditorLc.Tests
             return new Editing(new ECD.PlugIn(), "Mivotor.ECD3000RS", table);
         }
 
-        // J1: the ECD channels are the detector's (the first acquires), the oven and other channels the system's;
+        // The ECD channels are the detector's (the first acquires), the oven and other channels the system's;
         // the mode chooses the channel page.
         [Fact]
         public void Initialize_RegistersTheChannels_AndThePageOfTheMode()
@@ -31,7 +31,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal("PulseModePage", Open("ECD3000RS_Pulse.xml").Page("Channels").Control.GetType().Name);
         }
 
-        // J2: DC mode: grid values and the oven land in the method; an active channel without all its values is
+        // DC mode: grid values and the oven land in the method; an active channel without all its values is
         // refused when the method is taken over.
         [Fact]
         public void ChannelsPage_NeedsTheValuesOfActiveChannels()
@@ -47,7 +47,7 @@ namespace MethodEditorLc.Tests
             Assert.Contains("Clean Potential", editing.Editor.Validate(page, PageEventContext.OK));
         }
 
-        // J3: pulse mode: the E1 pulse width must exceed the acquisition delay by 5 ms; acquisition on writes AcqOn.
+        // Pulse mode: the E1 pulse width must exceed the acquisition delay by 5 ms; acquisition on writes AcqOn.
         [Fact]
         public void PulseModePage_ChecksTheAcquisitionDelay()
         {
@@ -61,7 +61,7 @@ namespace MethodEditorLc.Tests
             Assert.Contains("ECD.ECD_1.AcqOn", editing.Steps);
         }
 
-        // J4: pulse mode: a time-table row breaking the same rule (with the value in force before it) is refused.
+        // Pulse mode: a time-table row breaking the same rule (with the value in force before it) is refused.
         [Fact]
         public void TimetablePage_ChecksItsRows()
         {
@@ -84,7 +84,7 @@ namespace MethodEditorLc.Tests
             return new Editing(new M10.PlugIn(), "Mivotor.Calvetix.M10Avp", "M10Avp.xml");
         }
 
-        // J1: the channels with a wavelength (or a 3D field) are the detector's: the first and the 3D field
+        // The channels with a wavelength (or a 3D field) are the detector's: the first and the 3D field
         // acquire; the others acquire for the system.
         [Fact]
         public void Initialize_RegistersTheChannels()
@@ -97,7 +97,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal(new[] { "Channel Settings" }, editing.Editor.WizardPages.Select(page => page.Caption));
         }
 
-        // J2: a channel's values land in the method; a wavelength outside the detector's range is refused; an
+        // A channel's values land in the method; a wavelength outside the detector's range is refused; an
         // active channel gets its autozero.
         [Fact]
         public void ChannelsPage_ChecksTheWavelengths()

@@ -17,7 +17,7 @@ namespace MethodEditorLc.Tests
             return new Editing(new Bravino.PlugIn(), "Mivotor.Waters.269x", "Waters269x.xml");
         }
 
-        // J1: each device of the module gets its pages; the pump is registered, the module is the injector.
+        // Each device of the module gets its pages; the pump is registered, the module is the injector.
         [Fact]
         public void Initialize_CreatesThePagesOfTheModulesDevices()
         {
@@ -27,7 +27,7 @@ namespace MethodEditorLc.Tests
             Assert.Same(editing.Device, editing.Editor.System.InjectorSubsystem.InjectorDevices.Single().Symbol);
         }
 
-        // J2: the pages work only while the module is the selected injector; selected, it waits to be ready once.
+        // The pages work only while the module is the selected injector; selected, it waits to be ready once.
         [Fact]
         public void InjectorSelection_EnablesThePages()
         {
@@ -39,7 +39,7 @@ namespace MethodEditorLc.Tests
             Assert.Same(editing.Device, editing.Editor.System.InjectorSubsystem.ReadyForInjectDevices.Single().Symbol);
         }
 
-        // J3: the pump page's solvent names and lists land in the method.
+        // The pump page's solvent names and lists land in the method.
         [Fact]
         public void PumpGeneralPage_EditsThePumpSettings()
         {
@@ -51,7 +51,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal("Continuous", editing.ValueOf("Pump.DegasserMode"));
         }
 
-        // J4: the gradient table becomes the pump's flow steps; an empty cell is refused unless the page is
+        // The gradient table becomes the pump's flow steps; an empty cell is refused unless the page is
         // entered for submitting the method.
         [Fact]
         public void PumpGradientPage_WritesTheGradient()
@@ -70,7 +70,7 @@ namespace MethodEditorLc.Tests
             Assert.Null(editing.Editor.Leave(page));
         }
 
-        // J5: the oven page edits the oven's temperature; without oven and heater it is hidden.
+        // The oven page edits the oven's temperature; without oven and heater it is hidden.
         [Fact]
         public void SampleHeaterOvenPage_EditsTheOven_OrHides()
         {
@@ -83,7 +83,7 @@ namespace MethodEditorLc.Tests
             Assert.Equal(new[] { "Sampler" }, without.Editor.WizardPages.Select(candidate => candidate.Caption));
         }
 
-        // J6: a module without a sampler is no injector: its pages open, disabled.
+        // A module without a sampler is no injector: its pages open, disabled.
         [Fact]
         public void Initialize_WithoutASampler_OpensThePagesDisabled()
         {

@@ -154,7 +154,6 @@ namespace Platform.Tests
             LogonData.DoLogoff();
         }
 
-        // J1
         [Fact]
         public void Navigator_HoldsTheModulesOfTheList_AndShowsTheEditorOfTheSelectedPlugin()
         {
@@ -175,7 +174,6 @@ namespace Platform.Tests
             }
         }
 
-        // J2
         [Fact]
         public void ModuleThatFailsToLoad_IsAnErrorNodeShowingTheException()
         {
@@ -226,7 +224,6 @@ namespace Platform.Tests
             }
         }
 
-        // J3
         [Fact]
         public void Closing_AsksThePluginToSaveItsChanges_AndACancelKeepsTheWindowOpen()
         {
@@ -249,7 +246,6 @@ namespace Platform.Tests
             Assert.False(plugin.Modified);
         }
 
-        // J4
         [Fact]
         public void LockedClient_UnlocksOnlyWithTheUsersPassword_AndLogOffClosesTheWindow()
         {
@@ -282,7 +278,6 @@ namespace Platform.Tests
             Assert.Null(LogonData.NextLogoffComment);
         }
 
-        // J5
         [Fact]
         public void ServiceMode_ReloadsTheModules_WithoutCreatingTheLoadedRootsAgain()
         {
@@ -302,7 +297,6 @@ namespace Platform.Tests
             }
         }
 
-        // J6
         [Fact]
         public void SystemMenuAbout_ShowsTheAboutBox_AndHelpOpensTheActivePluginsTopic()
         {
@@ -341,7 +335,6 @@ namespace Platform.Tests
             }
         }
 
-        // J7
         [Fact]
         public void DomainControllerIndicator_ShowsTheConnectionStatus()
         {
@@ -357,7 +350,6 @@ namespace Platform.Tests
             }
         }
 
-        // J8
         [Fact]
         public void WindowPositionAndSelectedNode_AreKeptInTheUsersProfile()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Platform.Tests
 {
-    // The programs lock the client after the policy's idle time (075 J4, 001 J11, 031 J9).
+    // The programs lock the client after the policy's idle time.
     [Collection("WinForms")]
     public class InactivityMonitorTests
     {

@@ -107,7 +107,7 @@ namespace PumpConfiguration.Tests
             return document.SelectSingleNode(xpath).InnerText;
         }
 
-        // J1, J2 (043): every model's dialog opens on its configuration, is accepted, gives back the configuration
+        // Every model's dialog opens on its configuration, is accepted, gives back the configuration
         // it was handed and reports the model
         [Fact]
         public void EveryModelDialog_OpensAcceptsAndReadsBack()
@@ -125,7 +125,7 @@ namespace PumpConfiguration.Tests
             }
         }
 
-        // J6 (043), J1 and J3 (010): limits and solvent names typed in the dialog are saved and read back
+        // Limits and solvent names typed in the dialog are saved and read back
         [Fact]
         public void EditedLimitsAndSolvents_AreSavedAndReadBack()
         {
@@ -148,7 +148,7 @@ namespace PumpConfiguration.Tests
             Assert.Contains("Solvent B: Acetonitrile", report);
         }
 
-        // J5 (043): the virtual-mode switch is written to the driver's "Demo Mode" parameter; off, the module
+        // The virtual-mode switch is written to the driver's "Demo Mode" parameter; off, the module
         // address is kept, on, it is cleared
         [Fact]
         public void VirtualModeSwitch_IsWrittenWhereTheDriverReadsIt()
@@ -169,7 +169,7 @@ namespace PumpConfiguration.Tests
             Assert.Equal(string.Empty, plugin.ConnectInfo);
         }
 
-        // J3 (043): a dual pump's flow units serve instruments; moving the pump to an instrument that neither unit
+        // A dual pump's flow units serve instruments; moving the pump to an instrument that neither unit
         // serves moves both units there, and the instrument text tells which side serves an instrument
         [Fact]
         public void SharedInstruments_MapFlowUnitsAndDescribeThem()

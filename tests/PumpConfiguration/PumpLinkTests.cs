@@ -43,7 +43,7 @@ namespace PumpConfiguration.Tests
             }
         }
 
-        // J1, J2 (037): the link connects to the pump by its serial number, a command gets its matching answer and
+        // The link connects to the pump by its serial number, a command gets its matching answer and
         // an unsolicited status frame tells that the firmware runs
         [Fact]
         public void Connect_SendsCommandLines_AndMatchesTheirAnswers()

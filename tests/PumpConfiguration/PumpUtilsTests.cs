@@ -50,7 +50,7 @@ namespace PumpConfiguration.Tests
             Assert.True(new ConfigurationParser(Configuration.Replace("SN0042", "")).IsDemoMode);
         }
 
-        // J5 (010): a port reference from the host's port list or from the configuration's "driver\port"
+        // A port reference from the host's port list or from the configuration's "driver\port"
         [Fact]
         public void PortInstance_FromListAndFromConfiguration_Match()
         {
@@ -64,7 +64,7 @@ namespace PumpConfiguration.Tests
             Assert.Equal("None", new PortInstance().PortGlobalIdentifier);
         }
 
-        // J1, J3 (010): the reports of a limits node and a solvents node
+        // The reports of a limits node and a solvents node
         [Fact]
         public void LimitsAndSolventsReports_ListTheNodes()
         {

@@ -40,7 +40,7 @@ namespace Robot.Tests
       return factory.GetService<IMachineDataService>().GetMachineObjectByName(name).Single();
     }
 
-    // J1: the kit checks over HTTP whether a robot answers and speaks its protocol version.
+    // The kit checks over HTTP whether a robot answers and speaks its protocol version.
     [Fact]
     public void RemoteServiceChecksTheRobotsProtocolVersion()
     {
@@ -59,7 +59,7 @@ namespace Robot.Tests
       Assert.Equal(ClientCheckResult.ServerOffline, remote.CheckAvailability("127.0.0.1", LoopbackRobot.FreePort(), null));
     }
 
-    // J2: machine objects are browsed and edited: found by name, created from a description with its
+    // Machine objects are browsed and edited: found by name, created from a description with its
     // defaults, renamed, copied and placed under a parent.
     [Fact]
     public void MachineObjectsAreBrowsedAndEdited()
@@ -86,7 +86,7 @@ namespace Robot.Tests
       Assert.Single(data.GetMachineObjects(MachineObjectReference.FromCapability("ITemperatureControl")));
     }
 
-    // J3: an activity runs in an activity session and returns its output; a client locks a robot arm.
+    // An activity runs in an activity session and returns its output; a client locks a robot arm.
     [Fact]
     public void ActivityRunsInASessionAndArmsAreLocked()
     {
@@ -109,7 +109,7 @@ namespace Robot.Tests
       }
     }
 
-    // J3: an activity's position in millimetres goes to the robot in millimetres.
+    // An activity's position in millimetres goes to the robot in millimetres.
     [Fact]
     public void ActivityPositionIsSentInItsUnit()
     {
@@ -119,7 +119,7 @@ namespace Robot.Tests
       Assert.Equal(50.0, ((Telbezo.Palplus.PalPlusApi.PalPlusWebservice.PositionParameterType)sent.Parameters.Items.Single()).Vector.x, 6);
     }
 
-    // J3: a second client does not take an arm that another client has locked.
+    // A second client does not take an arm that another client has locked.
     [Fact]
     public void LockedArmStaysWithItsClient()
     {
@@ -134,7 +134,7 @@ namespace Robot.Tests
       Assert.Equal(RobotResources.LeftHead, control.GetStateDescription().LockedResources);
     }
 
-    // J4: a data-logging subscription receives the robot's status packets, and the mediator writes
+    // A data-logging subscription receives the robot's status packets, and the mediator writes
     // temperature packets into the machine object and reports the change.
     [Fact]
     public void StatusPacketsReachSubscribersAndMachineObjects()
@@ -159,7 +159,7 @@ namespace Robot.Tests
       Assert.Equal(60.0, update.ModifiedMachineObject.GetQuantity("ActualTemperature").Value - 273.15, 6);
     }
 
-    // J4: the kit's own tasks run a continuation of a continuation once the first one has ended.
+    // The kit's own tasks run a continuation of a continuation once the first one has ended.
     [Fact]
     public void ContinuationOfAContinuationRuns()
     {
@@ -168,7 +168,7 @@ namespace Robot.Tests
       Assert.True(ran.WaitOne(5000));
     }
 
-    // J5: the event broker hands each client the messages of the event types it enabled.
+    // The event broker hands each client the messages of the event types it enabled.
     [Fact]
     public void EventBrokerDeliversEnabledEventTypes()
     {
@@ -185,7 +185,7 @@ namespace Robot.Tests
       Assert.Empty(broker.ReceiveMessages(Guid.Empty, () => false, -1));
     }
 
-    // J6: maintenance: system messages are kept once per id, settings are stored, no devices are missing.
+    // Maintenance: system messages are kept once per id, settings are stored, no devices are missing.
     [Fact]
     public void MaintenanceKeepsMessagesAndSettings()
     {
@@ -204,7 +204,7 @@ namespace Robot.Tests
       Assert.Empty(maintenance.GetMissingDevices());
     }
 
-    // J7: an offline configuration is written to a file and read back (plain and gzip).
+    // An offline configuration is written to a file and read back (plain and gzip).
     [Fact]
     public void OfflineConfigurationIsWrittenAndReadBack()
     {
@@ -238,7 +238,7 @@ namespace Robot.Tests
       }
     }
 
-    // J3: an activity result read back through the kit's serializer keeps its output values.
+    // An activity result read back through the kit's serializer keeps its output values.
     [Fact]
     public void ActivityResultKeepsItsOutputThroughTheSerializer()
     {
@@ -252,7 +252,7 @@ namespace Robot.Tests
       }
     }
 
-    // J2: teach points handed back to the object they came from are kept.
+    // Teach points handed back to the object they came from are kept.
     [Fact]
     public void TeachPointsSetAgainAreKept()
     {
@@ -262,7 +262,7 @@ namespace Robot.Tests
       Assert.Single(tray.GetTeachPoints(RobotResources.RightHead));
     }
 
-    // J7: an offline configuration without activity descriptions still brings its machine objects.
+    // An offline configuration without activity descriptions still brings its machine objects.
     [Fact]
     public void OfflineConfigurationWithoutActivitiesIsRead()
     {
@@ -274,7 +274,7 @@ namespace Robot.Tests
       Assert.Equal(6, Object(factory, "Tray 1").GetValue<int>("Rows"));
     }
 
-    // J8: the simulated remote service connects through its offline context and reports the state.
+    // The simulated remote service connects through its offline context and reports the state.
     [Fact]
     public void SimulatedRemoteServiceConnects()
     {
@@ -291,7 +291,7 @@ namespace Robot.Tests
       Assert.Empty(factory.GetService<IMachineLocalService>().GetClients());
     }
 
-    // J9: the routing host relays the robot's data logging to "soap" subscribers and serves the
+    // The routing host relays the robot's data logging to "soap" subscribers and serves the
     // events its eventing host, open on the loopback, has queued.
     [Fact]
     public void RouterRelaysDataLoggingAndEvents()
@@ -321,7 +321,7 @@ namespace Robot.Tests
       }
     }
 
-    // J10: API objects survive the kit's own XML serializer, and types are found by name.
+    // API objects survive the kit's own XML serializer, and types are found by name.
     [Fact]
     public void SerializerRoundTripsApiObjects()
     {
@@ -343,7 +343,7 @@ namespace Robot.Tests
       Assert.Equal(typeof(MachineObjectReference), TypeHelper.GetType(typeof(MachineObjectReference).FullName));
     }
 
-    // J10: an array and a dictionary with number keys survive the serializer.
+    // An array and a dictionary with number keys survive the serializer.
     [Fact]
     public void SerializerRoundTripsArraysAndNumberKeys()
     {

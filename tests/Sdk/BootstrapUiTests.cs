@@ -20,7 +20,7 @@ using IDataItem = Brimerel.Torrerix.Sdk.Interfaces.Data.IDataItem;
 
 namespace Sdk.Tests
 {
-    // The SDK's bootstrap (J1), its import and export engines (J4) and its dialogs (J16), each opened the way a
+    // The SDK's bootstrap, its import and export engines and its dialogs, each opened the way a
     // program of the SDK opens them: a CmSdkScope, then CmSdk's services, against the platform's stand-ins (a data
     // vault "Lab" of the data-vault service stand-in in a folder of the test, the user and licence servers).
     [Collection("Sdk")]
@@ -63,7 +63,7 @@ namespace Sdk.Tests
             return Path.Combine(Path.GetTempPath(), "Sdk.Tests." + Guid.NewGuid().ToString("N") + "." + name);
         }
 
-        // J1: the scope of a program of its own opens the product's service scope with the SDK's services (licence
+        // The scope of a program of its own opens the product's service scope with the SDK's services (licence
         // client, import add-ins, the add-ins' commands) and the program's, and closes it again.
         [Fact]
         public void AStandaloneScopeOpensTheServiceScopeWithTheSdkServicesAndTheProgramsOwn()
@@ -81,7 +81,7 @@ namespace Sdk.Tests
             Assert.Equal(ServiceLocatorStatus.NotScoped, ServiceLocator.ScopeStatus);
         }
 
-        // J1: inside a program that has its service scope (the console), the SDK opens none and leaves that one in force.
+        // Inside a program that has its service scope (the console), the SDK opens none and leaves that one in force.
         [Fact]
         public void InsideAProgramsServiceScopeTheSdkUsesThatScopeAndLeavesItInForce()
         {
@@ -97,7 +97,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J1: the licence client stays in force: a feature is enabled only when the licence server grants it, and the
+        // The licence client stays in force: a feature is enabled only when the licence server grants it, and the
         // server of the platform refuses.
         [Fact]
         public void AFeatureIsNotEnabledWhenTheLicenceServerRefusesIt()
@@ -109,7 +109,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J1: the SDK's log file of a relative name lies in the product's log folder; a full path stays.
+        // The SDK's log file of a relative name lies in the product's log folder; a full path stays.
         [Fact]
         public void TheSdkLogFileOfARelativeNameLiesInTheProductsLogFolder()
         {
@@ -121,7 +121,7 @@ namespace Sdk.Tests
             Assert.Equal(own, appender.File);
         }
 
-        // J4: a sequence exported to a .cmbx archive comes back, with its injections, in another folder.
+        // A sequence exported to a .cmbx archive comes back, with its injections, in another folder.
         [Fact]
         public void ASequenceExportedToAnArchiveIsImportedIntoAnotherFolder()
         {
@@ -142,7 +142,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J4: only an export with DeleteExportedItemAfter deletes the exported items.
+        // Only an export with DeleteExportedItemAfter deletes the exported items.
         [Fact]
         public void AnExportDeletesItsItemsOnlyWhenAskedTo()
         {
@@ -159,7 +159,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J4: an archive restored over an item of the same name gets a new name, unless the import overwrites.
+        // An archive restored over an item of the same name gets a new name, unless the import overwrites.
         [Fact]
         public void AnImportOverANameInUseMakesANewNameUnlessItOverwrites()
         {
@@ -178,7 +178,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J4: a foreign file is imported only into a vault or folder, and only by a plug-in that claims it.
+        // A foreign file is imported only into a vault or folder, and only by a plug-in that claims it.
         [Fact]
         public void AForeignFileNoPlugInClaimsOrAWrongDestinationFailsTheImport()
         {
@@ -199,7 +199,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J16: the object picker opens at its initial folder and picks the selected sequence.
+        // The object picker opens at its initial folder and picks the selected sequence.
         [Fact]
         public void TheObjectPickerOpensAtTheInitialFolderAndPicksTheSelectedSequence()
         {
@@ -232,7 +232,7 @@ namespace Sdk.Tests
             });
         }
 
-        // J16: a type the SDK has no item type for is refused as a filter; the picker's mode maps both ways.
+        // A type the SDK has no item type for is refused as a filter; the picker's mode maps both ways.
         [Fact]
         public void ThePickerRefusesAFilterOfNoItemTypeAndKeepsItsMode()
         {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Sdk.Tests
 {
-    // J8: instrument control through 070's instrument access over the instrument-controller stand-in (stubs/Servers:
+    // Instrument control through 070's instrument access over the instrument-controller stand-in (stubs/Servers:
     // the lab of a list file that INSTRUMENT_LIST points at, its instrument running the symbol table beside it).
     [Collection("Sdk")]
     public class InstrumentsTests : IDisposable

@@ -30,7 +30,7 @@ namespace Sdk.Tests
             return (IWorkflow)workflow;
         }
 
-        // J2: a sequence made in a folder holds its injections and values, in the vault as the platform reads it.
+        // A sequence made in a folder holds its injections and values, in the vault as the platform reads it.
         [Fact]
         public void ASequenceOfAFolderHoldsItsInjectionsAndTheirValuesInTheVault()
         {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Sdk.Tests
 {
-    // 070's queue (J9), logon and tokens (J14) and licence client (J15), opened through CmSdk as an SDK program
+    // 070's queue, logon and tokens and licence client, opened through CmSdk as an SDK program
     // does, over the platform's stand-ins (stubs/Servers: users.xml, the licence server that refuses, and the
     // instrument controllers of the list file that INSTRUMENT_LIST points at).
     [Collection("Sdk")]
@@ -59,7 +59,7 @@ namespace Sdk.Tests
             return CmSdk.GetLogon().AvailableRoles.Single(role => role.Name == name);
         }
 
-        // J9: a sequence added to an idle instrument's queue is in the controller's queue and in QueueItems.
+        // A sequence added to an idle instrument's queue is in the controller's queue and in QueueItems.
         [Fact]
         public void AddItem_QueuesTheSequenceOnTheController()
         {
@@ -123,7 +123,7 @@ namespace Sdk.Tests
             Assert.Throws<InvalidOperationException>(() => queue.ResetItemStateExtended(new Uri("chrom://localhost/Lab/Assay/Run_1"), null, false));
         }
 
-        // J14: a token made for another user runs an action as that user; once destroyed it is no longer known.
+        // A token made for another user runs an action as that user; once destroyed it is no longer known.
         [Fact]
         public void Token_RunsTheActionAsItsUser_UntilDestroyed()
         {
@@ -180,7 +180,7 @@ namespace Sdk.Tests
             Assert.Equal("Administrator", admin.DefaultLogonRole.Name);
         }
 
-        // J15: the licence server stand-in refuses: the licence client hands back a licence that grants nothing.
+        // The licence server stand-in refuses: the licence client hands back a licence that grants nothing.
         [Fact]
         public void ConsumeLicense_GrantsNothing_FromTheRefusingServer()
         {

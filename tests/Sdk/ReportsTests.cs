@@ -50,7 +50,7 @@ namespace Sdk.Tests
             return Path.Combine(Path.GetTempPath(), "Sdk.Tests." + Guid.NewGuid().ToString("N") + extension);
         }
 
-        // J3: a report template exports its sheets rendered for each injection.
+        // A report template exports its sheets rendered for each injection.
         [Fact]
         public void ReportTemplateExportsItsFormulasRenderedForEachInjectionToText()
         {
@@ -80,7 +80,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J3 rule: the sheets the caller's delegate names are the only ones reported, and a cell of a protected sheet
+        // The sheets the caller's delegate names are the only ones reported, and a cell of a protected sheet
         // can't be changed.
         [Fact]
         public void OnlyTheSheetsTheDelegateNamesAreExportedToPdf()
@@ -132,7 +132,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J13: formulas are evaluated against an injection; a failed formula is an error value whose numeric value
+        // Formulas are evaluated against an injection; a failed formula is an error value whose numeric value
         // raises the SDK's exception.
         [Fact]
         public void AFormulaIsEvaluatedAgainstTheInjectionAndItsErrorsBecomeSdkExceptions()
@@ -155,7 +155,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J13: an evaluation context names the channel and the peak (by index) a formula reads.
+        // An evaluation context names the channel and the peak (by index) a formula reads.
         [Fact]
         public void AnEvaluationContextPointsTheFormulaAtAPeakOfAChannel()
         {
@@ -194,7 +194,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J2: a signal's points, its chromatogram's injection and its export.
+        // A signal's points, its chromatogram's injection and its export.
         [Fact]
         public void ASignalFindsItsPointsByTimeAndExportsThem()
         {
@@ -225,7 +225,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J2: the spectra of a 3D field by time, one interpolated between its neighbours.
+        // The spectra of a 3D field by time, one interpolated between its neighbours.
         [Fact]
         public void ASpectralFieldInterpolatesBetweenTheSpectraAroundATime()
         {
@@ -254,7 +254,7 @@ namespace Sdk.Tests
             }
         }
     
-        // J3: a sequence freezes its report template into an electronic report, which exports its pages to PDF.
+        // A sequence freezes its report template into an electronic report, which exports its pages to PDF.
         [Fact]
         public void ASequenceFreezesItsReportIntoAnElectronicReportThatExportsToPdf()
         {
@@ -287,7 +287,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J2: the raw file an MS detector recorded, found by its URL: its scans by number.
+        // The raw file an MS detector recorded, found by its URL: its scans by number.
         [Fact]
         public void AnMsRawItemFoundByItsUrlGivesItsScansByNumber()
         {
@@ -313,7 +313,7 @@ namespace Sdk.Tests
             }
         }
 
-        // J2: a stored query finds the injections of a data vault that meet its rules.
+        // A stored query finds the injections of a data vault that meet its rules.
         [Fact]
         public void AQueryFindsTheInjectionsOfTheVaultThatMeetItsRules()
         {

@@ -19,7 +19,7 @@ using CmMethodType = Mivotor.Torrerix.InstrumentMethod.Interfaces.MethodType;
 namespace Sdk.Tests
 {
     /// <summary>
-    /// The instrument-method script (J6), its plug-in data blocks (J7) and the instrument symbol tree (J10): first as
+    /// The instrument-method script, its plug-in data blocks and the instrument symbol tree: first as
     /// an SDK client reaches them (an instrument method created in a vault of the data-vault stand-in for an
     /// instrument of the controller stand-in, which runs the AS-3000 symbol table), then the rules they rest on over
     /// 070's adapters of the client's method and symbol table (the controller stand-in's symbol tables).

@@ -14,7 +14,7 @@ namespace Shell.Tests
 {
     /// <summary>
     /// The main client's backup and restore, import of external data, vault status view and per-user window
-    /// settings (J5, J6, J11, J13), tried behind the licence check as its start creates the console after a
+    /// settings, tried behind the licence check as its start creates the console after a
     /// granted licence.
     /// </summary>
     [Collection("Shell")]

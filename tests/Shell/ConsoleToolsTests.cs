@@ -15,7 +15,7 @@ using Xunit;
 namespace Shell.Tests
 {
     /// <summary>
-    /// The main client's qualification, tools and message-bar jobs (J7, J8, J10), tried behind the licence check
+    /// The main client's qualification, tools and message-bar jobs, tried behind the licence check
     /// as its start creates the console after a granted licence.
     /// </summary>
     [Collection("Shell")]

@@ -67,7 +67,7 @@ namespace Transport.Tests
       }
     }
 
-    // J1: the manager finds formatter and transport by their names and connects through them.
+    // The manager finds formatter and transport by their names and connects through them.
     [Fact]
     public void ManagerChainsFormatterAndTransportByName()
     {
@@ -108,7 +108,7 @@ namespace Transport.Tests
       }
     }
 
-    // J2: a posted transaction goes through its states to success.
+    // A posted transaction goes through its states to success.
     [Fact]
     public void PostedTransactionGoesThroughItsStates()
     {
@@ -174,7 +174,7 @@ namespace Transport.Tests
       }
     }
 
-    // J3: requests travel as numbered text lines, answers come back as module status or failure.
+    // Requests travel as numbered text lines, answers come back as module status or failure.
     [Fact]
     public void RequestsTravelAsTextAndAnswersComeBack()
     {
@@ -199,7 +199,7 @@ namespace Transport.Tests
       }
     }
 
-    // J4: the USB transport writes its dump files and reports a module that went away.
+    // The USB transport writes its dump files and reports a module that went away.
     [Fact]
     public void UsbTransportDumpsAndNoticesALostModule()
     {
@@ -229,7 +229,7 @@ namespace Transport.Tests
       }
     }
 
-    // J5: the simulation answers from its default values and keeps what is set.
+    // The simulation answers from its default values and keeps what is set.
     [Fact]
     public void SimulationAnswersFromItsValues()
     {
@@ -264,7 +264,7 @@ namespace Transport.Tests
       1, 44, 1, 144, 2, 1
     };
 
-    // J5: while an acquisition runs, received data packages are recorded into a simulation file.
+    // While an acquisition runs, received data packages are recorded into a simulation file.
     [Fact]
     public void AcquisitionIsRecordedIntoASimulationFile()
     {
@@ -299,7 +299,7 @@ namespace Transport.Tests
       }
     }
 
-    // J6: a data package from the module arrives as an event with its data sets decoded.
+    // A data package from the module arrives as an event with its data sets decoded.
     [Fact]
     public void DataPackageArrivesWithItsDataSets()
     {

@@ -34,7 +34,7 @@ namespace Transport.Tests
       return Encoding.ASCII.GetString(buffer, 0, (int) read);
     }
 
-    // J1: a TCP link sends and receives.
+    // A TCP link sends and receives.
     [Fact]
     public void TcpLinkSendsAndReceives()
     {
@@ -128,7 +128,7 @@ namespace Transport.Tests
       }
     }
 
-    // J3: the search lists the attached USB modules of one product, from its own copy of the id.
+    // The search lists the attached USB modules of one product, from its own copy of the id.
     [Fact]
     public void SearchListsTheUsbModulesOfTheProduct()
     {
@@ -152,7 +152,7 @@ namespace Transport.Tests
       }
     }
 
-    // J5: the search asks the LAN by UDP for modules of its product.
+    // The search asks the LAN by UDP for modules of its product.
     [Fact]
     public void SearchAsksTheLanByUdp()
     {
@@ -200,7 +200,7 @@ namespace Transport.Tests
       return path;
     }
 
-    // J4: the firmware file gives its tags and its bytes with their addresses.
+    // The firmware file gives its tags and its bytes with their addresses.
     [Fact]
     public void FirmwareFileGivesItsTagsAndBytes()
     {

@@ -46,7 +46,7 @@ namespace Vanquish.Tests
             return Open(new Mivotor.DDK.V2.VTCC.SmartXPlugIn.PlugIn(), "Brimerel.Vanquish.TCC", device);
         }
 
-        // 019 J1, J2: valves and column check boxes in Startup, every zone's temperature (limits only above audit level
+        // Valves and column check boxes in Startup, every zone's temperature (limits only above audit level
         // Full) in Equilibration, then a wait until the thermostat is ready; an unchecked column writes 0.
         [Fact]
         public void Tcc_startup_sets_valves_columns_and_zone_temperatures_then_waits_until_ready()
@@ -65,7 +65,7 @@ namespace Vanquish.Tests
             }, Steps(editor, editor.Startup));
         }
 
-        // 019 J3: shutdown switches every zone off (Disable); the compartment's threshold waits in CoolDown, in standby
+        // Shutdown switches every zone off (Disable); the compartment's threshold waits in CoolDown, in standby
         // never below the standby's nominal temperature.
         [Fact]
         public void Tcc_shutdown_switches_the_zones_off_and_standby_waits_for_the_threshold()
@@ -87,7 +87,7 @@ namespace Vanquish.Tests
             Assert.Contains("CoolDown 0.00 min Wait ColumnComp.Compartment.Temperature.Value <= 40", Steps(editor, editor.Standby));
         }
 
-        // 019 J4: a module with index 1 makes every zone's name carry its module number; with automatic column
+        // A module with index 1 makes every zone's name carry its module number; with automatic column
         // selection only the current column is set.
         [Fact]
         public void Tcc_second_module_numbers_the_zones_and_auto_selection_sets_the_current_column()
@@ -106,7 +106,7 @@ namespace Vanquish.Tests
             return Open(new Mivotor.DDK.V2.VFLD.SmartXPlugIn.PlugIn(), "Brimerel.Vanquish.FLD", Device("Brimerel.Vanquish.FLD"), baseMethodSteps);
         }
 
-        // 023 J1: the detector takes part (startup, shutdown, standby) only when the base method uses one of its
+        // The detector takes part (startup, shutdown, standby) only when the base method uses one of its
         // channels: an emission channel or the 3D field, not the flow cell.
         [Fact]
         public void Fld_takes_part_only_when_the_base_method_uses_a_channel()
@@ -121,7 +121,7 @@ namespace Vanquish.Tests
             Assert.Contains("Equilibration 0.00 min FLD.FLD_FlowCell.TempCtrl = 1", Steps(scan, scan.Startup));
         }
 
-        // 023 J2, J3: the flow cell records and is heated, then the startup waits for its Ready (not once its
+        // The flow cell records and is heated, then the startup waits for its Ready (not once its
         // temperature control is left out); shutdown switches the temperature control off.
         [Fact]
         public void Fld_startup_heats_the_flow_cell_and_waits_for_it_shutdown_switches_it_off()
@@ -144,7 +144,7 @@ namespace Vanquish.Tests
             return Open(new Mivotor.DDK.V2.VAS.SmartXPlugIn.PlugIn(), "Brimerel.Vanquish.Autosampler", Device("Brimerel.Vanquish.Autosampler"), baseMethodSteps);
         }
 
-        // 093 J1: the sample temperature in the SampleChanger stage, acquisition of the analog channels.
+        // The sample temperature in the SampleChanger stage, acquisition of the analog channels.
         [Fact]
         public void Sampler_startup_sets_the_sample_temperature_and_records_the_analog_channel()
         {
@@ -158,7 +158,7 @@ namespace Vanquish.Tests
             }, Steps(editor, editor.Startup));
         }
 
-        // 093 J2, J3: the shared module is held through shutdown and standby; standby keeps the sample temperature; the
+        // The shared module is held through shutdown and standby; standby keeps the sample temperature; the
         // purge (wait, valve to Inject, delay in seconds for the minutes set) runs only for the sampler that injects.
         [Fact]
         public void Sampler_shutdown_holds_the_module_and_purges_the_injecting_sampler()
@@ -177,7 +177,7 @@ namespace Vanquish.Tests
             }, Steps(editor, editor.Shutdown));
         }
 
-        // 093 J2: standby holds the shared module as long as the standby's own device node is selected, whatever the
+        // Standby holds the shared module as long as the standby's own device node is selected, whatever the
         // shutdown's node is.
         [Fact]
         public void Sampler_standby_holds_the_module_by_its_own_selection()
