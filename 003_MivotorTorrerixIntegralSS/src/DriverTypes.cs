@@ -3,7 +3,7 @@ using System;
 namespace Mivotor.Torrerix.IntegralSS
 {
     // The command codes and indexes the device classes reach through Driver. Each IDSets member is
-    // the module's ControlCmd code for that value (Driver.2.cs), the one IEmulComm answers.
+    // the module's ControlCmd code for that value (Driver.ProtocolTypes.cs), the one IEmulComm answers.
     public partial class Driver
     {
         internal static class Constants
