@@ -251,7 +251,7 @@ namespace Mivotor.Torrerix.IntegralSS
             if (node != null)
             {
                 XmlNode element = doc.CreateNode(XmlNodeType.Element, "HardwareList", string.Empty);
-                XmlNode parent2 = doc.AppendChild(element);
+                XmlNode hardwareList = doc.AppendChild(element);
                 if (null != m_Enumerator)
                 {
                     string databuffer = string.Empty;
@@ -265,7 +265,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     if (!string.IsNullOrEmpty(address))
                     {
                         element = doc.CreateNode(XmlNodeType.Element, "Hardware", "");
-                        XmlNode newNode = parent2.AppendChild(element);
+                        XmlNode newNode = hardwareList.AppendChild(element);
                         element = doc.CreateNode(XmlNodeType.Element, "Address", "");
                         newNode.AppendChild(element).InnerText = address;
                         element = doc.CreateNode(XmlNodeType.Element, "SerialNumber", "");

@@ -56,7 +56,7 @@ namespace Mivotor.Torrerix.IntegralSS
         private void GetCalibrationData()
         {
             byte[] buffer = new byte[0x20];
-            float num2;
+            float calValue;
             DateTime now = DateTime.Now;
             // ToBinary packs the DateTime into 64 bits; on little-endian hardware bytes 4..7 are
             // its upper 32 bits, so lDate keeps only that high half and drops the low 32 bits of
@@ -76,7 +76,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         // heater, cooler and sensor results are taken whenever the read succeeds.
                         if (this.Driver.Comm.SendGetCmd(50, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
                                 // Bytes 4..7 still hold the upper half of the date word the unit
@@ -86,11 +86,11 @@ namespace Mivotor.Torrerix.IntegralSS
                                 {
                                     buffer[df] = 0;
                                 }
-                                DateTime time2 = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
-                                string message = String.Format("Loading pump cal value = {0}, date = {1}", num2, time2.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
+                                string message = String.Format("Loading pump cal value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x132, 0x133, 308, 10, num2, lDate);
+                            this.UpdateWellnessData(0x132, 0x133, 308, 10, calValue, lDate);
                             this.UpdateLoadPumpCalSymbol();
                         }
                         break;
@@ -98,18 +98,18 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.DILUTION_PUMP_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x3b, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
                                 for (int df = 0; df < 4; df++)
                                 {
                                     buffer[df] = 0;
                                 }
-                                DateTime time3 = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
-                                string message = String.Format("Dilution pump cal value = {0}, date = {1}", num2, time3.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary(BitConverter.ToInt64(buffer, 0));
+                                string message = String.Format("Dilution pump cal value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x13b, 0x13c, 0x13d, 11, num2, lDate);
+                            this.UpdateWellnessData(0x13b, 0x13c, 0x13d, 11, calValue, lDate);
                             this.UpdateDilutePumpCalSymbol();
                         }
                         break;
@@ -119,29 +119,29 @@ namespace Mivotor.Torrerix.IntegralSS
                         // read fails, the slope read is still tried, and the reverse.
                         if (this.Driver.Comm.SendGetCmd(0x47, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
                                 // Here the debug log builds a DateTime straight from the 32-bit
                                 // word at offset 4, not from a rebuilt 64-bit value as the pump
                                 // cases do.
-                                DateTime time4 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Vessel Heater offset value = {0}, date = {1}", num2, time4.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vessel Heater offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x147, 0x149, 0x14b, 6, num2, lDate);
+                            this.UpdateWellnessData(0x147, 0x149, 0x14b, 6, calValue, lDate);
                             this.UpdateVesselHeaterOffsetCalSymbol();
                         }
                         if (this.Driver.Comm.SendGetCmd(0x48, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time5 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Vessel Heater slope value = {0}, date = {1}", num2, time5.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vessel Heater slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x148, 330, 0x14c, 7, num2, lDate);
+                            this.UpdateWellnessData(0x148, 330, 0x14c, 7, calValue, lDate);
                             this.UpdateVesselHeaterSlopeCalSymbol();
                         }
                         break;
@@ -149,26 +149,26 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.VIAL_COOLER_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x52, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time6 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Vial Cooler offset value = {0}, date = {1}", num2, time6.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vial Cooler offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x152, 0x154, 0x156, 8, num2, lDate);
+                            this.UpdateWellnessData(0x152, 0x154, 0x156, 8, calValue, lDate);
                             this.UpdateVialCoolerOffsetCalSymbol();
                         }
                         if (this.Driver.Comm.SendGetCmd(0x53, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time7 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Vial Cooler slope value = {0}, date = {1}", num2, time7.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Vial Cooler slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x153, 0x155, 0x157, 9, num2, lDate);
+                            this.UpdateWellnessData(0x153, 0x155, 0x157, 9, calValue, lDate);
                             this.UpdateVialCoolerSlopeCalSymbol();
                         }
                         break;
@@ -176,14 +176,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.PRESSURE_SENSOR_GAIN_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x81, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time8 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Pressure slope value = {0}, date = {1}", num2, time8.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Pressure slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x181, 0x183, 0x185, 1, num2, lDate);
+                            this.UpdateWellnessData(0x181, 0x183, 0x185, 1, calValue, lDate);
                             this.UpdatePressuteTransSlopeCalSymbol();
                         }
                         break;
@@ -191,14 +191,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.PRESSURE_SENSOR_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x80, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time9 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Pressure offset value = {0}, date = {1}", num2, time9.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Pressure offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x180, 0x182, 0x184, 0, num2, lDate);
+                            this.UpdateWellnessData(0x180, 0x182, 0x184, 0, calValue, lDate);
                             this.UpdatePressuteTransOffsetCalSymbol();
                         }
                         break;
@@ -206,14 +206,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.FLOW_SENSOR1_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x5c, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time10 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("FlowSensor1 slope = {0}, date = {1}", num2, time10.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("FlowSensor1 slope = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x15c, 350, 0x160, 3, num2, lDate);
+                            this.UpdateWellnessData(0x15c, 350, 0x160, 3, calValue, lDate);
                             this.UpdateFlowSensorSlopeCalSymbol(0);
                         }
                         break;
@@ -221,14 +221,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.FLOW_SENSOR1_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x5b, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time11 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Flow Sensor 1 offset value = {0}, date = {1}", num2, time11.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Flow Sensor 1 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x15b, 0x15d, 0x15f, 2, num2, lDate);
+                            this.UpdateWellnessData(0x15b, 0x15d, 0x15f, 2, calValue, lDate);
                             this.UpdateFlowSensorOffsetCalSymbol(0);
                         }
                         break;
@@ -236,14 +236,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.FLOW_SENSOR2_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x65, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time12 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("FlowSensor2 slope = {0}, date = {1}", num2, time12.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("FlowSensor2 slope = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x165, 0x167, 0x169, 5, num2, lDate);
+                            this.UpdateWellnessData(0x165, 0x167, 0x169, 5, calValue, lDate);
                             this.UpdateFlowSensorSlopeCalSymbol(1);
                         }
                         break;
@@ -251,14 +251,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.FLOW_SENSOR2_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(100, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time13 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Flow Sensor 2 offset value = {0}, date = {1}", num2, time13.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Flow Sensor 2 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x164, 0x166, 0x168, 4, num2, lDate);
+                            this.UpdateWellnessData(0x164, 0x166, 0x168, 4, calValue, lDate);
                             this.UpdateFlowSensorOffsetCalSymbol(1);
                         }
                         break;
@@ -266,14 +266,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT1_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x8f, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time14 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 1 offset value = {0}, date = {1}", num2, time14.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 1 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x18f, 0x191, 0x193, 12, num2, lDate);
+                            this.UpdateWellnessData(0x18f, 0x191, 0x193, 12, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(0);
                         }
                         break;
@@ -281,14 +281,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT1_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x90, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time15 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 1 slope value = {0}, date = {1}", num2, time15.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 1 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(400, 0x192, 0x194, 13, num2, lDate);
+                            this.UpdateWellnessData(400, 0x192, 0x194, 13, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(0);
                         }
                         break;
@@ -296,14 +296,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT2_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(150, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time16 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 2 offset value = {0}, date = {1}", num2, time16.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 2 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x196, 0x198, 410, 14, num2, lDate);
+                            this.UpdateWellnessData(0x196, 0x198, 410, 14, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(1);
                         }
                         break;
@@ -311,14 +311,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT2_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x97, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time17 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 2 slope value = {0}, date = {1}", num2, time17.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 2 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x197, 0x199, 0x19b, 15, num2, lDate);
+                            this.UpdateWellnessData(0x197, 0x199, 0x19b, 15, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(1);
                         }
                         break;
@@ -326,14 +326,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT3_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x9d, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time18 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 3 offset value = {0}, date = {1}", num2, time18.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 3 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x19d, 0x19f, 0x1a1, 16, num2, lDate);
+                            this.UpdateWellnessData(0x19d, 0x19f, 0x1a1, 16, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(2);
                         }
                         break;
@@ -341,14 +341,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT3_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0x9e, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time19 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 3 slope value = {0}, date = {1}", num2, time19.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 3 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x19e, 0x1a0, 0x1a2, 0x11, num2, lDate);
+                            this.UpdateWellnessData(0x19e, 0x1a0, 0x1a2, 0x11, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(2);
                         }
                         break;
@@ -356,14 +356,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT4_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xa4, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time20 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 4 offset value = {0}, date = {1}", num2, time20.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 4 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(420, 0x1a6, 0x1a8, 0x12, num2, lDate);
+                            this.UpdateWellnessData(420, 0x1a6, 0x1a8, 0x12, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(3);
                         }
                         break;
@@ -371,14 +371,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ANALOG_INPUT4_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xa5, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time21 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Analog Input 4 slope value = {0}, date = {1}", num2, time21.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Analog Input 4 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1a5, 0x1a7, 0x1a9, 0x13, num2, lDate);
+                            this.UpdateWellnessData(0x1a5, 0x1a7, 0x1a9, 0x13, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(3);
                         }
                         break;
@@ -386,14 +386,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xc4, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time22 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Ambient temperature offset value = {0}, date = {1}", num2, time22.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Ambient temperature offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1c4, 0x1c6, 0x1c8, 20, num2, lDate);
+                            this.UpdateWellnessData(0x1c4, 0x1c6, 0x1c8, 20, calValue, lDate);
                             this.UpdateAmbientOffsetCalSymbol();
                         }
                         break;
@@ -401,14 +401,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xc5, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time23 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Ambient temperature slope value = {0}, date = {1}", num2, time23.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Ambient temperature slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1c5, 0x1c7, 0x1c9, 0x15, num2, lDate);
+                            this.UpdateWellnessData(0x1c5, 0x1c7, 0x1c9, 0x15, calValue, lDate);
                             this.UpdateAmbientSlopeCalSymbol();
                         }
                         break;
@@ -416,14 +416,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_OFFSET_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xca, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time24 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Enclosure temperature offset value = {0}, date = {1}", num2, time24.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Enclosure temperature offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1ca, 460, 0x1ce, 0x16, num2, lDate);
+                            this.UpdateWellnessData(0x1ca, 460, 0x1ce, 0x16, calValue, lDate);
                             this.UpdateEnclosureOffsetCalSymbol();
                         }
                         break;
@@ -431,14 +431,14 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_SLOPE_CALIB:
                         if (this.Driver.Comm.SendGetCmd(0xcb, buffer, m_CalibrationDataSize, 1))
                         {
-                            num2 = BitConverter.ToSingle(buffer, 0);
+                            calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
                             {
-                                DateTime time25 = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
-                                string message = String.Format("Enclosure temperature slope value = {0}, date = {1}", num2, time25.ToShortDateString());
+                                DateTime calDate = DateTime.FromBinary((long)BitConverter.ToUInt32(buffer, 4));
+                                string message = String.Format("Enclosure temperature slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1cb, 0x1cd, 0x1cf, 0x17, num2, lDate);
+                            this.UpdateWellnessData(0x1cb, 0x1cd, 0x1cf, 0x17, calValue, lDate);
                             this.UpdateEnclosureSlopeCalSymbol();
                         }
                         break;
@@ -450,9 +450,9 @@ namespace Mivotor.Torrerix.IntegralSS
                 this.Device.AuditMessage((AuditLevel)(-64), exception.StackTrace);
                 this.Driver.Comm.Disconnect();
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                this.Device.AuditMessage(AuditLevel.Normal, exception2.Message);
+                this.Device.AuditMessage(AuditLevel.Normal, exception.Message);
             }
         }
         /// <summary>
@@ -536,8 +536,8 @@ namespace Mivotor.Torrerix.IntegralSS
         /// </summary>
         private void AddError(ushort errorCode, ushort serverity)
         {
-            bool flag = false;
-            for (int i = 0; (i < this.m_VecInactiveErrors.Count) && !flag; i++)
+            bool reactivated = false;
+            for (int i = 0; (i < this.m_VecInactiveErrors.Count) && !reactivated; i++)
             {
                 ModuleErrorCount item = (ModuleErrorCount)this.m_VecInactiveErrors[i];
                 if (item.ErrorCode == errorCode)
@@ -546,10 +546,10 @@ namespace Mivotor.Torrerix.IntegralSS
                     item.ClearCount = 0;
                     this.m_VecActiveErrors.Add(item);
                     this.m_VecInactiveErrors.RemoveAt(i);
-                    flag = true;
+                    reactivated = true;
                 }
             }
-            if (!flag)
+            if (!reactivated)
             {
                 // Code 0 and codes at or above m_MaxErrorCode are logged as unknown. Otherwise
                 // code N takes message N-1, so the bound against the message table's length keeps

@@ -523,22 +523,22 @@ namespace Mivotor.Torrerix.IntegralSS
     /// Dispatches one queued command by its concrete type. Each "as" test is independent, so an
     /// object of an unknown type is dropped without being sent.
     /// </summary>
-    private void ExecuteQueue(object obj)
+    private void ExecuteQueue(object command)
     {
       #region Command Queue operation
-      QueueCmd_None cnone = obj as QueueCmd_None;
+      QueueCmd_None cnone = command as QueueCmd_None;
       if(cnone != null)
       {
         this.Driver.Comm.Send(cnone.ID);
       }
 
-      QueueCmd_Byte cbyte = obj as QueueCmd_Byte;
+      QueueCmd_Byte cbyte = command as QueueCmd_Byte;
       if(cbyte != null)
       {
         this.Driver.Comm.Send(cbyte.ID, cbyte.Value);
       }
 
-      QueueCmd_Word cword = obj as QueueCmd_Word;
+      QueueCmd_Word cword = command as QueueCmd_Word;
       if(cword != null)
       {
         if(363 == cword.ID)
@@ -563,7 +563,7 @@ namespace Mivotor.Torrerix.IntegralSS
         CheckEndOfCommand(cword.TimeStamp, cword.ID, cword.Value);
       }
 
-      QueueCmd_Int32 cdword = obj as QueueCmd_Int32;
+      QueueCmd_Int32 cdword = command as QueueCmd_Int32;
       if(cdword != null)
       {
         // IDs 3840 and 3842 never reach the instrument. They only change driver state, so they
@@ -597,7 +597,7 @@ namespace Mivotor.Torrerix.IntegralSS
         }
       }
 
-      QueueCmd_UInt32 cqword = obj as QueueCmd_UInt32;
+      QueueCmd_UInt32 cqword = command as QueueCmd_UInt32;
       if(cqword != null)
       {
         UpdateDeviceSymbol(cqword.ID, (float)cqword.Value);
@@ -606,7 +606,7 @@ namespace Mivotor.Torrerix.IntegralSS
         CheckEndOfCommand(cqword.TimeStamp, cqword.ID, (float)cqword.Value);
       }
 
-      QueueCmd_Float cfword = obj as QueueCmd_Float;
+      QueueCmd_Float cfword = command as QueueCmd_Float;
       if(cfword != null)
       {
         // A post-run delay is handled in the driver and is not sent. A set delay blocks the

@@ -611,9 +611,9 @@ namespace Mivotor.Torrerix.IntegralSS
             // The buffer holds 32 bytes, while the reply length comes from m_CalibrationDataSize.
             // The value and date fill the first eight bytes.
             byte[] value = new byte[32];
-            bool flag = Driver.Comm.SendGetCmd(cmdID, value, m_CalibrationDataSize);
+            bool replied = Driver.Comm.SendGetCmd(cmdID, value, m_CalibrationDataSize);
             // If the command fails, the stored calibration entry keeps its earlier contents.
-            if (flag)
+            if (replied)
             {
 
                 // Bytes 0 to 3 hold the float value and bytes 4 to 7 hold the packed date, both in

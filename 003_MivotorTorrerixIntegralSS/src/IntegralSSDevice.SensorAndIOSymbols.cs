@@ -344,16 +344,16 @@ namespace Mivotor.Torrerix.IntegralSS
                 ITypeInt TTLStateType = m_DDK.CreateInt(0, 1);
                 TTLStateType.AddNamedValue("0", 0);
                 TTLStateType.AddNamedValue("1", 1);
-                IIntProperty prop1;
+                IIntProperty ttlStateProperty;
                 for (int i = 0; i < 8; i++)
                 {
                     string strTranfer = "SS_OPC_TTL_In_" + (i + 1).ToString();//symbol name
                     string strProperty = string.Format(Properties.Resources.HID_OPCTTLState, (i + 1));//help string
                     //create the OPC property
-                    prop1 = m_CmDevice.CreateProperty(strTranfer, strProperty, TTLStateType);
-                    prop1.AuditLevel = AuditLevel.Both;
-                    prop1.Update(0);
-                    m_OPCTTLStateProperty[i] = prop1;
+                    ttlStateProperty = m_CmDevice.CreateProperty(strTranfer, strProperty, TTLStateType);
+                    ttlStateProperty.AuditLevel = AuditLevel.Both;
+                    ttlStateProperty.Update(0);
+                    m_OPCTTLStateProperty[i] = ttlStateProperty;
                 }
             }
         }

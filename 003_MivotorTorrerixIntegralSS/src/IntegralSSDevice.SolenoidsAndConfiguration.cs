@@ -44,7 +44,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 SetIntPropertyEventArgs iPropE = e as SetIntPropertyEventArgs;
                 // The value is cast to ushort without a range check, so a negative value wraps
                 // around instead of being rejected.
-                ushort param1 = (ushort)iPropE.NewValue.Value;
+                ushort newState = (ushort)iPropE.NewValue.Value;
                 // Each solenoid id from 1 to 10 maps to its own command code, starting at 426 and
                 // stepping by 2. For example, solenoid 4 gives 426 + 2*3 = 432. This table must
                 // stay in step with the one in OnPreflightSetProperty.
@@ -58,12 +58,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                426, param1);
+                                426, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                426, param1);
+                                426, newState);
                         }
                         break;
 
@@ -72,12 +72,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                428, param1);
+                                428, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                428, param1);
+                                428, newState);
                         }
                         break;
 
@@ -86,12 +86,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                430, param1);
+                                430, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                430, param1);
+                                430, newState);
                         }
                         break;
 
@@ -99,12 +99,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         if (!Driver.Main.SkipOSPCommand())                        {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                432, param1);
+                                432, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                432, param1);
+                                432, newState);
                         }
                         break;
 
@@ -113,12 +113,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                434, param1);
+                                434, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                434, param1);
+                                434, newState);
                         }
                         break;
 
@@ -127,12 +127,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                436, param1);
+                                436, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                436, param1);
+                                436, newState);
                         }
                         break;
 
@@ -141,12 +141,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                438, param1);
+                                438, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                438, param1);
+                                438, newState);
                         }
                         break;
 
@@ -155,12 +155,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                440, param1);
+                                440, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                440, param1);
+                                440, newState);
                         }
                         break;
 
@@ -169,12 +169,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                442, param1);
+                                442, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                442, param1);
+                                442, newState);
                         }
                         break;
 
@@ -183,12 +183,12 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             Driver.Main.QueueCmd(iPropE.RetentionTime,
                                 0,
-                                444, param1);
+                                444, newState);
                         }
                         else
                         {
                             Driver.Main.CheckEndOfCommand(iPropE.RetentionTime,
-                                444, param1);
+                                444, newState);
                         }
                         break;
 
