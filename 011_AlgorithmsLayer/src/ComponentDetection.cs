@@ -1640,14 +1640,14 @@ namespace AlgorithmsLayer
           if (split1.Length == 2)
           {
             string str = split1[1];
-            string str2 = str;
+            string numberText = str;
 
             // The " Da" unit suffix is removed before the value is parsed.
             if (str.Contains(" Da"))
             {
-              str2 = split1[1].Replace(" Da", "");
+              numberText = split1[1].Replace(" Da", "");
             }
-            DeamidationPeptideData.PeakWidthMs = Convert.ToDouble(str2);
+            DeamidationPeptideData.PeakWidthMs = Convert.ToDouble(numberText);
           }
         }
 
@@ -1879,13 +1879,13 @@ namespace AlgorithmsLayer
           if (split1.Length == 2)
           {
             string str = split1[1];
-            string str2 = str;
+            string numberText = str;
 
             if (str.Contains(" Da"))
             {
-              str2 = split1[1].Replace(" Da", "").TrimEnd('.');
+              numberText = split1[1].Replace(" Da", "").TrimEnd('.');
             }
-            DeamidationPeptideData.MassShift = Convert.ToDouble(str2);
+            DeamidationPeptideData.MassShift = Convert.ToDouble(numberText);
           }
         }
 
@@ -1898,13 +1898,13 @@ namespace AlgorithmsLayer
           if (split1.Length == 2)
           {
             string str = split1[1];
-            string str2 = str;
+            string numberText = str;
 
             if (str.Contains(" Da"))
             {
-              str2 = split1[1].Replace(" Da", "").TrimEnd('.');
+              numberText = split1[1].Replace(" Da", "").TrimEnd('.');
             }
-            DeamidationPeptideData.PeakWidthMs = Convert.ToDouble(str2);
+            DeamidationPeptideData.PeakWidthMs = Convert.ToDouble(numberText);
           }
         }
 

@@ -13,11 +13,11 @@ namespace AlgorithmsLayer
     {
         public virtual int Compare(IonSeries x, IonSeries y)
         {
-            int num;
+            int order;
             if (x != null && y != null)
             {
-                num = string.Compare(x.Series, y.Series);
-                if (num == 0)
+                order = string.Compare(x.Series, y.Series);
+                if (order == 0)
                 {
                     if (x.Number < y.Number)
                     {
@@ -25,7 +25,7 @@ namespace AlgorithmsLayer
                     }
                     return (x.Number > y.Number ? 1 : 0);
                 }
-                return num;
+                return order;
             }
             return 0;
         }

@@ -53,14 +53,14 @@ namespace AlgorithmsLayer
         {
             CMassAnalyzerDoc* massAnalyzerDocPtr = this.m_analyzerDoc;
             // Returns 0 when there is no native document.
-            uint num = 0;
+            uint messageId = 0;
             if (massAnalyzerDocPtr != null)
             {
-                num = NativeMethods.GetMessageID(massAnalyzerDocPtr);
+                messageId = NativeMethods.GetMessageID(massAnalyzerDocPtr);
             }
             // Keeps this instance reachable until the native call has finished with the pointer.
             GC.KeepAlive(this);
-            return num;
+            return messageId;
         }
         public unsafe void StopExecution()
         {

@@ -260,13 +260,13 @@ namespace AlgorithmsLayer
                                 nameMatch = proteinnames[0];
                             }
 
-                            foreach (SequenceEntry item2 in _listSequences)
+                            foreach (SequenceEntry candidate in _listSequences)
                             {
                                 // Exact match: an existing entry is reused when the hit's protein
                                 // name equals the entry name.
-                                if (item2.Name == nameMatch)
+                                if (candidate.Name == nameMatch)
                                 {
-                                    entry = item2;
+                                    entry = candidate;
                                     break;
                                 }
                             }
@@ -309,13 +309,13 @@ namespace AlgorithmsLayer
                     {
                         foreach (SequenceEntry item in _listSequences)
                         {
-                            foreach (ExternalIdentification item2 in _listIdentifications)
+                            foreach (ExternalIdentification identification in _listIdentifications)
                             {
                                 // A multi-protein name such as "A,B" starts with "A,", so it takes
                                 // the number of entry A.
-                                if (item2.Name == item.Name || item2.Name.StartsWith(item.Name + ","))
+                                if (identification.Name == item.Name || identification.Name.StartsWith(item.Name + ","))
                                 {
-                                    item2.ProteinNumber = item.ProteinNumber;
+                                    identification.ProteinNumber = item.ProteinNumber;
                                 }
                             }
                         }
@@ -325,9 +325,9 @@ namespace AlgorithmsLayer
                 {
                     if (!item.DecoyMatch)
                     {
-                        foreach (SequenceEntry item2 in _listSequences)
+                        foreach (SequenceEntry sequenceEntry in _listSequences)
                         {
-                            if (item2.ProteinNumber == item.ProteinNumber)
+                            if (sequenceEntry.ProteinNumber == item.ProteinNumber)
                             {
                                 // The flanking residues are included in the search so the peptide
                                 // is anchored where the search engine saw it. nOffset turns the
@@ -358,7 +358,7 @@ namespace AlgorithmsLayer
                                     nOffset = 1;
                                 }
                                 string peptidesearchstring = string.Format("{0}{1}{2}", pre, item.Peptide, post);
-                                int nFound = item2.Sequence.IndexOf(peptidesearchstring);
+                                int nFound = sequenceEntry.Sequence.IndexOf(peptidesearchstring);
                                 if (nFound < 0)
                                 {
                                     break;
@@ -367,7 +367,7 @@ namespace AlgorithmsLayer
 
                                 // Label format: protein number, first residue and start, last
                                 // residue and end, then the mass to five decimals followed by "m".
-                                item.PeptideId = string.Format("{0}:{1}{2}-{3}{4} = {5:F5}m", item2.ProteinNumber,
+                                item.PeptideId = string.Format("{0}:{1}{2}-{3}{4} = {5:F5}m", sequenceEntry.ProteinNumber,
                                     item.Peptide[0], nMatch, item.Peptide[nStart - 1], nMatch + nStart - 1, item.Mass);
                                 // The shift nMatch - 1 turns peptide positions into protein
                                 // positions; static modifications are again left out.
