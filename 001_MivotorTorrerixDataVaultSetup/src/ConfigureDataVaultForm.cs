@@ -510,16 +510,16 @@ namespace Mivotor.Torrerix.DataVaultSetup
           for (int index = 1; index < m_LoadBalancers.Count; index++)
           {
             bool onLine = false;
-            string item1 = m_LoadBalancers[index];
+            string serverName = m_LoadBalancers[index];
 
             IDataSourceHost host;
-            if (hosts.TryGetValue(item1, out host))
+            if (hosts.TryGetValue(serverName, out host))
             {
               int indexId = ids.IndexOf(host.Id);
               // Hosts without an id, or beyond the returned status list, are shown offline.
               onLine = 0 <= indexId && indexId < status.Count && status[indexId];
             }
-            CreateAndAddListViewItem(item1, false, onLine);
+            CreateAndAddListViewItem(serverName, false, onLine);
           }
         }
       }
