@@ -995,10 +995,10 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
                     var value = analyticalLine.Value;
                     if (value != null)
                     {
-                        var num = (int)value;
-                        if (num >= 1 && num <= 4)
+                        var lineNumber = (int)value;
+                        if (lineNumber >= 1 && lineNumber <= 4)
                         {
-                            result = num;
+                            result = lineNumber;
                         }
                     }
                 }

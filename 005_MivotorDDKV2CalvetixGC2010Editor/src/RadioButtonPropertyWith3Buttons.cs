@@ -183,16 +183,16 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             {
                 // Nothing is written when no button is checked.
                 // Third wins over lower if both report checked.
-                double num = this.m_RadioButtonValues[0];
+                double stepValue = this.m_RadioButtonValues[0];
                 if (this.IsThirdButtonSelected())
                 {
-                    num = this.m_RadioButtonValues[2];
+                    stepValue = this.m_RadioButtonValues[2];
                 }
                 else if (this.IsLowerButtonSelected())
                 {
-                    num = this.m_RadioButtonValues[1];
+                    stepValue = this.m_RadioButtonValues[1];
                 }
-                this.SetStepValue(num);
+                this.SetStepValue(stepValue);
             }
         }
 
@@ -254,13 +254,13 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
             // activity is unknown.
             if (((this.m_SymbolStep != null) && (this.m_SymbolStep.PropertySymbolValue != null)) && (((this.m_SymbolStep.Component == null) || !this.m_SymbolStep.Component.IsActive.HasValue) || this.m_SymbolStep.Component.IsActive.Value))
             {
-                INumericSymbolValue value2 = this.m_SymbolStep.PropertySymbolValue as INumericSymbolValue;
+                INumericSymbolValue numericValue = this.m_SymbolStep.PropertySymbolValue as INumericSymbolValue;
                 // A numeric value that already holds a number is set directly. Otherwise the
                 // number goes in as text in the current culture, so 1.5 under a German culture
                 // becomes "1,5".
-                if ((value2 != null) && value2.Value.HasValue)
+                if ((numericValue != null) && numericValue.Value.HasValue)
                 {
-                    value2.Value = new double?(value);
+                    numericValue.Value = new double?(value);
                 }
                 else
                 {
