@@ -71,7 +71,7 @@ namespace ConfigHelpers
                 if (m_SolventsNode != null)
                 {
                     int range = int.Parse(m_SolventsNode.SelectSingleNode("RangeNumber").InnerText, CultureInfo.InvariantCulture);
-                    int num = int.Parse(m_SolventsNode.SelectSingleNode("Number").InnerText, CultureInfo.InvariantCulture);   
+                    int solventCount = int.Parse(m_SolventsNode.SelectSingleNode("Number").InnerText, CultureInfo.InvariantCulture);   
 
                     nudNofSolvents.Minimum = 1;
                     // An explicit MaxNumberOfSolvents set before Load wins over the RangeNumber
@@ -85,7 +85,7 @@ namespace ConfigHelpers
                     }
                     // The XML count is clamped to the current maximum so a stored count above the
                     // range, or above an explicitly set maximum, cannot make the assignment throw.
-                    nudNofSolvents.Value = (num <= nudNofSolvents.Maximum) ? num : nudNofSolvents.Maximum;
+                    nudNofSolvents.Value = (solventCount <= nudNofSolvents.Maximum) ? solventCount : nudNofSolvents.Maximum;
 
                     // Letters A to F map to solvent channels 1 to 6; a channel past RangeNumber
                     // shows empty text, and its node is never read.
@@ -171,9 +171,9 @@ namespace ConfigHelpers
 
                 // The count is not clamped here; a count above six would ask for nodes after F,
                 // and the first missing node ends the report silently.
-                int num = Convert.ToInt32(solventsNode.SelectSingleNode("Number").InnerText);
+                int solventCount = Convert.ToInt32(solventsNode.SelectSingleNode("Number").InnerText);
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < solventCount; i++)
                 {
                     // Channel index 0 gives 'A', 1 gives 'B', and so on, matching the element
                     // names LoadSettings reads.
