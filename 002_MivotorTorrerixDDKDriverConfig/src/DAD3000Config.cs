@@ -929,7 +929,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 			foreach (XmlNode signalNode in bindingElements)
 			{
 				// show/hide elements as defined in node attribute. if flag is missing, don't hide.
-				XmlAttribute attrib = (XmlAttribute)signalNode.Attributes["hidden"];
+				XmlAttribute attrib = signalNode.Attributes["hidden"];
 				if (attrib != null && attrib.Value.Length > 0)
 				{
 					hidden = bool.Parse(attrib.Value);
@@ -993,19 +993,19 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
 			string name = propertyNode.Name;
 
-			XmlAttribute attrib = (XmlAttribute)propertyNode.Attributes["readonly"];
+			XmlAttribute attrib = propertyNode.Attributes["readonly"];
 			if (attrib != null && attrib.Value.Length > 0)
 			{
 				attrReadOnly = bool.Parse(attrib.Value);
 			}
 
-			attrib = (XmlAttribute)propertyNode.Attributes["description"];
+			attrib = propertyNode.Attributes["description"];
 			if (attrib != null && attrib.Value.Length > 0)
 			{
 				attrDescription = attrib.Value;
 			}
 
-			attrib = (XmlAttribute)propertyNode.Attributes["digits"];
+			attrib = propertyNode.Attributes["digits"];
 			if (attrib != null && attrib.Value.Length > 0)
 			{
 				// A digits value d becomes the numeric format "n" + d; e.g. digits="3" shows 1.5
