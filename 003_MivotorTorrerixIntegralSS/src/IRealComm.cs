@@ -625,14 +625,14 @@ namespace Mivotor.Torrerix.IntegralSS
             bool bSuccess = false;
 
             // The third & fourth byte contains length
-            responseDataSize = (uint)(m_CmdRecvBuf[(int)3] << 8);
+            responseDataSize = (uint)(m_CmdRecvBuf[3] << 8);
 
             // The length field is little-endian. Bytes 2 and 3 of 0x06, 0x00 give 6: the 2-byte
             // command plus 4 data bytes.
-            responseDataSize += m_CmdRecvBuf[(int)2];
+            responseDataSize += m_CmdRecvBuf[2];
 
             // The length byte count includes the command field which is two bytes 
-            uint responseSize = (uint)responseDataSize - sizeof(UInt16);
+            uint responseSize = responseDataSize - sizeof(UInt16);
 
             // Compute CRC
             crc32 = ComputeCRC(m_CmdRecvBuf, responseDataSize + (uint)m_PacketTrailerSize);
@@ -669,7 +669,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     string errorMessage = string.Empty;
                     // For an error frame, byte 4, the low command byte, carries the error code.
                     ShowErrorMessage((CommandError)m_CmdRecvBuf[4],
-                        (UInt16)subCmd,
+                        subCmd,
                         ref errorMessage
                         );
 

@@ -616,82 +616,82 @@ namespace Mivotor.Torrerix.IntegralSS
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                             // send the command 
-                            m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_1, (UInt16)data);
+                            m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_1, data);
                         }
                         else
-                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_1, (UInt16)data);
+                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_1, data);
                         break;
                     case 2:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_2, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_2, data);
                         }
                         else
-                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_2, (UInt16)data);
+                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_2, data);
                         break;
                     case 3:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_3, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_3, data);
                         }
                         else
-                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_3, (UInt16)data);
+                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_3, data);
                         break;
                     case 4:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_4, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_4, data);
                         }
                         else
-                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_4, (UInt16)data);
+                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_4, data);
                         break;
                     case 5:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_5, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_5, data);
                         }
                         else
-                          m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_5, (UInt16)data);
+                          m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_5, data);
                         break;
                     case 6:
                          if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_6, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_6, data);
                         }
                         else
-                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_6, (UInt16)data);
+                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_6, data);
                         break;
                     case 7:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_7, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_7, data);
                         }
                         else
-                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_7, (UInt16)data);
+                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_7, data);
                         break;
                     case 8:
                         if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_8, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_8, data);
                         }
                         else
-                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_8, (UInt16)data);
+                           m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_8, data);
                         break;
                     case 9:
                          if (!m_Driver.Main.SkipOSPCommand())
                         {
                              // send the command 
-                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_9, (UInt16)data);
+                             m_Driver.Main.QueueCmd(timeStamp, (UInt16)RequestCode.CmdResp, (UInt16)CmdCode.cmd_relay_9, data);
                         }
                         else
-                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_9, (UInt16)data);
+                            m_Driver.Main.CheckEndOfCommand(timeStamp, (UInt16)CmdCode.cmd_relay_9, data);
                         break;
                     default:
 						{

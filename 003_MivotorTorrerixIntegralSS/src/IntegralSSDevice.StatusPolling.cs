@@ -875,7 +875,7 @@ namespace Mivotor.Torrerix.IntegralSS
             // For mixer 1, use Speed to control
             if (Mixermotor1Enabled)
             {
-                utmp = (ushort)Driver.Cfg.GetMixerMotorSpeed();
+                utmp = Driver.Cfg.GetMixerMotorSpeed();
                 setValue = BitConverter.GetBytes(utmp);
                 Driver.Comm.SendGetCmd((ushort)Driver.IDSets.SetMixerMotorSpeed, setValue, 2, params_value, 2);
 
@@ -1034,7 +1034,7 @@ namespace Mivotor.Torrerix.IntegralSS
             for (int i = 0; i < 4; i++)
                 set_value[4+i] = temp[i];
 
-            Driver.Comm.SendGetCmd((ushort)cmdID, set_value, 8, params_value, 2);
+            Driver.Comm.SendGetCmd(cmdID, set_value, 8, params_value, 2);
         }
 
         private void SetAnalogInputSenseControl()
