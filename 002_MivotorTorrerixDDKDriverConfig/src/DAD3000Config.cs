@@ -379,15 +379,15 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 
 					// Select the filename from configuration
 					XmlNode fileNode = m_ConfigurationNode.SelectSingleNode("Driver/General/VirtualMode/FileName");
-					string temp = fileNode.InnerText;
+					string fileName = fileNode.InnerText;
 
-					if (temp.Length > 0)
+					if (fileName.Length > 0)
 					{
-						VirtualFile tmp = new VirtualFile(temp);
+						VirtualFile storedFile = new VirtualFile(fileName);
 						// If the filename matches one of the names in the ComboBox, we're cool
-						if (m_VirtualFileList.Count > 0 && m_VirtualFileList.Contains(tmp))
+						if (m_VirtualFileList.Count > 0 && m_VirtualFileList.Contains(storedFile))
 						{
-							int index = m_VirtualFileList.IndexOf(tmp);
+							int index = m_VirtualFileList.IndexOf(storedFile);
 							coBo_VirtualModeFile.SelectedIndex = index;
 							
 						}
@@ -397,16 +397,16 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 							// A stored file the device no longer lists is appended so it still
 							// shows; its index is remembered so CheckVirtualFileSelection can flag
 							// it and bu_OK_Click can tell it apart from a real file.
-							m_VirtualFileList.Add(tmp);
-							m_VirtualFileNotAvailable = m_VirtualFileList.IndexOf(tmp);
+							m_VirtualFileList.Add(storedFile);
+							m_VirtualFileNotAvailable = m_VirtualFileList.IndexOf(storedFile);
 							coBo_VirtualModeFile.SelectedIndex = m_VirtualFileNotAvailable;
 						}
 					}
 					else
 					{
 						// default to the demo file
-						VirtualFile tmp = new VirtualFile("demo.dad3000");
-						int index = m_VirtualFileList.IndexOf(tmp);
+						VirtualFile demoFile = new VirtualFile("demo.dad3000");
+						int index = m_VirtualFileList.IndexOf(demoFile);
 						coBo_VirtualModeFile.SelectedIndex = (index < 0 && m_VirtualFileList.Count > 0) ? 0 : index;
 						
 					}
@@ -1737,12 +1737,12 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 		/// <param name="e"></param>
 		private void bu_DownloadFirmware_Click(object sender, EventArgs e)
 		{
-			int tmp = coBo_FirmwareFile.SelectedIndex;
+			int selectedIndex = coBo_FirmwareFile.SelectedIndex;
 
 			// SelectedIndex refers to m_FirmwareFileList because the combo box is bound to it; the
 			// placeholder and error entries come from Items with no bound list, so firmware is
 			// offered only after a real list was bound.
-			if (MessageBox.Show(String.Format(Properties.Resources.DownloadFirmwareQuestion, m_CurrentFirmwareVersion, m_FirmwareFileList[tmp].Version),
+			if (MessageBox.Show(String.Format(Properties.Resources.DownloadFirmwareQuestion, m_CurrentFirmwareVersion, m_FirmwareFileList[selectedIndex].Version),
 						Properties.Resources.DownloadFirmwareQuestionCaption,
 						MessageBoxButtons.YesNo,
 						MessageBoxIcon.Question,
@@ -1754,7 +1754,7 @@ namespace Mivotor.Torrerix.DDK.DriverConfig
 				m_DialogState = DialogState.FirmwareDownload;
 				grBo_Firmware.Enabled = false;
 
-				m_DownloadFirmwareWorker.RunWorkerAsync(m_FirmwareFileList[tmp]);
+				m_DownloadFirmwareWorker.RunWorkerAsync(m_FirmwareFileList[selectedIndex]);
 
 				DialogResult = DialogResult.Cancel;
 				this.Close();
