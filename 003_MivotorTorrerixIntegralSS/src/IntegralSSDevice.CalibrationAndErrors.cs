@@ -447,7 +447,7 @@ namespace Mivotor.Torrerix.IntegralSS
             catch (SEHException exception)
             {
                 this.Device.AuditMessage(AuditLevel.Abort, exception.Message);
-                this.Device.AuditMessage((AuditLevel)(-64), exception.StackTrace);
+                this.Device.AuditMessage(AuditLevel.Debug, exception.StackTrace);
                 this.Driver.Comm.Disconnect();
             }
             catch (Exception exception)

@@ -537,9 +537,9 @@ namespace Mivotor.Torrerix.IntegralSS
                 string xPathExpression = "Configuration/Driver/Parameter[@name=\"Demo Mode\"]";
                 // A non-numeric value keeps the DemoModeRead default.
                 resMode = (DemoModeType)int.Parse(xmlDoc.SelectSingleNode(xPathExpression).InnerText);
-                // Any value other than default(DemoModeType) is forced to DemoModeRead, so only
+                // Any value other than DemoModeOff is forced to DemoModeRead, so only
                 // the default value or DemoModeRead can be returned.
-                if (resMode != default(DemoModeType))
+                if (resMode != DemoModeType.DemoModeOff)
                 {
                     resMode = DemoModeType.DemoModeRead;
                 }

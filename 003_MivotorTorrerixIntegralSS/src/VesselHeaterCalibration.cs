@@ -150,7 +150,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 // nothing is queued or stored.
                 if ((Driver.Main.IsCalibrationRunning))
                 {
-                    this.Driver.Main.AuditMessage(default(AuditLevel), Resources.MSG_Calib_Ignore_command);
+                    this.Driver.Main.AuditMessage(AuditLevel.Message, Resources.MSG_Calib_Ignore_command);
                     return;
                 }
 
