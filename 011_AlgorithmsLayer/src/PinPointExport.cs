@@ -1257,17 +1257,17 @@ namespace AlgorithmsLayer
                 // Replace removes every occurrence of the token, not only a trailing one. "GnAc2"
                 // with the token "Ac2" leaves "Gn". A base name that itself contains the token
                 // loses that part too.
-                string a = modification.Replace(acetyl, "");
-                string f = "";
+                string baseName = modification.Replace(acetyl, "");
+                string formula = "";
                 for (int i = 0; i < _listAlternateModifications.Count; ++i)
                 {
                     ModificationInfo m = _listAlternateModifications[i];
                     // The remaining text must equal an entry's Name exactly; AlternateName is not
                     // checked in this loop. A bracketed base such as "[Gn]" therefore finds
                     // nothing, while "Gn" finds the glycan entry.
-                    if (m.Name == a)
+                    if (m.Name == baseName)
                     {
-                        f = m.Formula;
+                        formula = m.Formula;
                         if (n > 0)
                         {
                             for(int j = n;j > 0; --j)
@@ -1275,7 +1275,7 @@ namespace AlgorithmsLayer
                                 // C2H2O is the formula of the Acetylation entry. It is combined
                                 // through AddFormulas once per counted group, so "GnAc2" gives
                                 // C8H13N1O5 with C2H2O added twice.
-                                f = AddFormulas(f, "C2H2O", false);
+                                formula = AddFormulas(formula, "C2H2O", false);
                             }
                         }
                         break;
@@ -1283,7 +1283,7 @@ namespace AlgorithmsLayer
                 }
                 // Returns "" when the base name is not in the table, the same value as for an
                 // unknown name.
-                return f;
+                return formula;
             }
 
             return "";
@@ -1850,12 +1850,12 @@ namespace AlgorithmsLayer
         /// </summary>
         private static int GetDigits(string text, ref int position)
         {
-            string d = "";
+            string digits = "";
             if (position < text.Length)
             {
                 while (char.IsDigit(text[position]))
                 {
-                    d += text[position];
+                    digits += text[position];
                     ++position;
                     if (position >= text.Length)
                     {
@@ -1863,12 +1863,12 @@ namespace AlgorithmsLayer
                     }
                 }
             }
-            if (d == string.Empty)
+            if (digits == string.Empty)
             {
                 return 1;
             }
             // Convert.ToInt32 throws OverflowException for a digit run above 2147483647.
-            return Convert.ToInt32(d);
+            return Convert.ToInt32(digits);
         }
 
         /// <summary>
