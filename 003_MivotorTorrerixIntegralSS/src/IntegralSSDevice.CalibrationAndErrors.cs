@@ -22,11 +22,11 @@ namespace Mivotor.Torrerix.IntegralSS
             }
             // 0x20 bytes is enough for the 2-byte mode word read here.
             byte[] buffer = new byte[0x20];
-            this.Driver.Comm.SendGetCmd(9, buffer, 2, 1);
+            this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetModuleOperatingMode, buffer, 2, 1);
             // The mode word is read from the first two bytes, little-endian as BitConverter reads
             // it on this platform.
             WellnessOperation result = (WellnessOperation)BitConverter.ToUInt16(buffer, 0);
-            this.Driver.Comm.SendGetCmd(10, buffer, 2, 1);
+            this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetModuleOperatingStatus, buffer, 2, 1);
             if (result != WellnessOperation.OPMODE_DIRECTCTRL)
             {
                 return;
@@ -74,7 +74,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.LOADING_PUMP_CALIB:
                         // The pump results are taken only once IsCalibrationDone is set, while the
                         // heater, cooler and sensor results are taken whenever the read succeeds.
-                        if (this.Driver.Comm.SendGetCmd(50, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLoadPumpCalVolPerStroke, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -90,13 +90,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Loading pump cal value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x132, 0x133, 308, 10, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetLoadPumpCalVolPerStroke, (ushort)ControlCmd.cmdSetLoadPumpPrevCalVolPerStroke, (ushort)ControlCmd.cmdSetLoadPumpFacCalVolPerStroke, 10, calValue, lDate);
                             this.UpdateLoadPumpCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.DILUTION_PUMP_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x3b, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetDilutePumpCalVolPerStroke, buffer, m_CalibrationDataSize, 1) && this.IsCalibrationDone)
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -109,7 +109,7 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Dilution pump cal value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x13b, 0x13c, 0x13d, 11, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetDilutePumpCalVolPerStroke, (ushort)ControlCmd.cmdSetDilutePumpPrevCalVolPerStroke, (ushort)ControlCmd.cmdSetDilutePumpFacCalVolPerStroke, 11, calValue, lDate);
                             this.UpdateDilutePumpCalSymbol();
                         }
                         break;
@@ -117,7 +117,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     case (uint)IntegralSPCommand.VESSEL_HEATER_CALIB:
                         // The offset and slope reads do not depend on each other. If the offset
                         // read fails, the slope read is still tried, and the reverse.
-                        if (this.Driver.Comm.SendGetCmd(0x47, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterCalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -129,10 +129,10 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Vessel Heater offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x147, 0x149, 0x14b, 6, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetVesselHeaterCalibOffset, (ushort)ControlCmd.cmdSetVesselHeaterPrevCalibOffset, (ushort)ControlCmd.cmdSetVesselHeaterFactoryCalibOffset, 6, calValue, lDate);
                             this.UpdateVesselHeaterOffsetCalSymbol();
                         }
-                        if (this.Driver.Comm.SendGetCmd(0x48, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterCalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -141,13 +141,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Vessel Heater slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x148, 330, 0x14c, 7, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetVesselHeaterCalibSlope, (ushort)ControlCmd.cmdSetVesselHeaterPrevCalibSlope, (ushort)ControlCmd.cmdSetVesselHeaterFactoryCalibSlope, 7, calValue, lDate);
                             this.UpdateVesselHeaterSlopeCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.VIAL_COOLER_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x52, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerCalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -156,10 +156,10 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Vial Cooler offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x152, 0x154, 0x156, 8, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetVialCoolerCalibOffset, (ushort)ControlCmd.cmdSetVialCoolerPrevCalibOffset, (ushort)ControlCmd.cmdSetVialCoolerFactoryCalibOffset, 8, calValue, lDate);
                             this.UpdateVialCoolerOffsetCalSymbol();
                         }
-                        if (this.Driver.Comm.SendGetCmd(0x53, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerCalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -168,13 +168,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Vial Cooler slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x153, 0x155, 0x157, 9, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetVialCoolerCalibSlope, (ushort)ControlCmd.cmdSetVialCoolerPrevCalibSlope, (ushort)ControlCmd.cmdSetVialCoolerFactoryCalibSlope, 9, calValue, lDate);
                             this.UpdateVialCoolerSlopeCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.PRESSURE_SENSOR_GAIN_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x81, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPressureTransducerType1CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -183,13 +183,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Pressure slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x181, 0x183, 0x185, 1, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetPressureTransducerType1CalibSlope, (ushort)ControlCmd.cmdSetPressureTransducerType1PrevCalibSlope, (ushort)ControlCmd.cmdSetPressureTransducerType1FactoryCalibSlope, 1, calValue, lDate);
                             this.UpdatePressuteTransSlopeCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.PRESSURE_SENSOR_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x80, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPressureTransducerType1CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -198,13 +198,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Pressure offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x180, 0x182, 0x184, 0, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetPressureTransducerType1CalibOffset, (ushort)ControlCmd.cmdSetPressureTransducerType1PrevCalibOffset, (ushort)ControlCmd.cmdSetPressureTransducerType1FactoryCalibOffset, 0, calValue, lDate);
                             this.UpdatePressuteTransOffsetCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.FLOW_SENSOR1_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x5c, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor1CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -213,13 +213,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("FlowSensor1 slope = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x15c, 350, 0x160, 3, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetFlowSensor1CalibSlope, (ushort)ControlCmd.cmdSetFlowSensor1PrevCalibSlope, (ushort)ControlCmd.cmdSetFlowSensor1FactoryCalibSlope, 3, calValue, lDate);
                             this.UpdateFlowSensorSlopeCalSymbol(0);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.FLOW_SENSOR1_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x5b, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor1CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -228,13 +228,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Flow Sensor 1 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x15b, 0x15d, 0x15f, 2, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetFlowSensor1CalibOffset, (ushort)ControlCmd.cmdSetFlowSensor1PrevCalibOffset, (ushort)ControlCmd.cmdSetFlowSensor1FactoryCalibOffset, 2, calValue, lDate);
                             this.UpdateFlowSensorOffsetCalSymbol(0);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.FLOW_SENSOR2_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x65, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor2CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -243,13 +243,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("FlowSensor2 slope = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x165, 0x167, 0x169, 5, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetFlowSensor2CalibSlope, (ushort)ControlCmd.cmdSetFlowSensor2PrevCalibSlope, (ushort)ControlCmd.cmdSetFlowSensor2FactoryCalibSlope, 5, calValue, lDate);
                             this.UpdateFlowSensorSlopeCalSymbol(1);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.FLOW_SENSOR2_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(100, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor2CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -258,13 +258,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Flow Sensor 2 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x164, 0x166, 0x168, 4, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetFlowSensor2CalibOffset, (ushort)ControlCmd.cmdSetFlowSensor2PrevCalibOffset, (ushort)ControlCmd.cmdSetFlowSensor2FactoryCalibOffset, 4, calValue, lDate);
                             this.UpdateFlowSensorOffsetCalSymbol(1);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT1_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x8f, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput1CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -273,13 +273,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 1 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x18f, 0x191, 0x193, 12, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput1CalibOffset, (ushort)ControlCmd.cmdSetAnalogInput1PrevCalibOffset, (ushort)ControlCmd.cmdSetAnalogInput1DefCalibOffset, 12, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(0);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT1_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x90, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput1CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -288,13 +288,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 1 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(400, 0x192, 0x194, 13, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput1CalibSlope, (ushort)ControlCmd.cmdSetAnalogInput1PrevCalibSlope, (ushort)ControlCmd.cmdSetAnalogInput1DefCalibSlope, 13, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(0);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT2_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(150, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput2CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -303,13 +303,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 2 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x196, 0x198, 410, 14, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput2CalibOffset, (ushort)ControlCmd.cmdSetAnalogInput2PrevCalibOffset, (ushort)ControlCmd.cmdSetAnalogInput2DefCalibOffset, 14, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(1);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT2_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x97, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput2CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -318,13 +318,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 2 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x197, 0x199, 0x19b, 15, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput2CalibSlope, (ushort)ControlCmd.cmdSetAnalogInput2PrevCalibSlope, (ushort)ControlCmd.cmdSetAnalogInput2DefCalibSlope, 15, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(1);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT3_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x9d, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput3CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -333,13 +333,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 3 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x19d, 0x19f, 0x1a1, 16, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput3CalibOffset, (ushort)ControlCmd.cmdSetAnalogInput3PrevCalibOffset, (ushort)ControlCmd.cmdSetAnalogInput3DefCalibOffset, 16, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(2);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT3_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0x9e, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput3CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -348,13 +348,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 3 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x19e, 0x1a0, 0x1a2, 0x11, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput3CalibSlope, (ushort)ControlCmd.cmdSetAnalogInput3PrevCalibSlope, (ushort)ControlCmd.cmdSetAnalogInput3DefCalibSlope, 0x11, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(2);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT4_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xa4, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput4CalibOffset, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -363,13 +363,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 4 offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(420, 0x1a6, 0x1a8, 0x12, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput4CalibOffset, (ushort)ControlCmd.cmdSetAnalogInput4PrevCalibOffset, (ushort)ControlCmd.cmdSetAnalogInput4DefCalibOffset, 0x12, calValue, lDate);
                             this.UpdateAnalogInputOffsetCalSymbol(3);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ANALOG_INPUT4_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xa5, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput4CalibSlope, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -378,13 +378,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Analog Input 4 slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1a5, 0x1a7, 0x1a9, 0x13, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAnalogInput4CalibSlope, (ushort)ControlCmd.cmdSetAnalogInput4PrevCalibSlope, (ushort)ControlCmd.cmdSetAnalogInput4DefCalibSlope, 0x13, calValue, lDate);
                             this.UpdateAnalogInputSlopeCalSymbol(3);
                         }
                         break;
 
                     case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xc4, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAmbientTempOffsetCalibration, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -393,13 +393,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Ambient temperature offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1c4, 0x1c6, 0x1c8, 20, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAmbientTempOffsetCalibration, (ushort)ControlCmd.cmdSetAmbientTempPrevOffsetCalibration, (ushort)ControlCmd.cmdSetAmbientTempFacOffsetCalibration, 20, calValue, lDate);
                             this.UpdateAmbientOffsetCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.AMBIENT_TEMPERATURE_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xc5, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAmbientTempSlopeCalibration, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -408,13 +408,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Ambient temperature slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1c5, 0x1c7, 0x1c9, 0x15, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetAmbientTempSlopeCalibration, (ushort)ControlCmd.cmdSetAmbientTempPrevSlopeCalibration, (ushort)ControlCmd.cmdSetAmbientTempFacSlopeCalibration, 0x15, calValue, lDate);
                             this.UpdateAmbientSlopeCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_OFFSET_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xca, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetEnclosureTempOffsetCalibration, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -423,13 +423,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Enclosure temperature offset value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1ca, 460, 0x1ce, 0x16, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetEnclosureTempOffsetCalibration, (ushort)ControlCmd.cmdSetEnclosureTempPrevOffsetCalibration, (ushort)ControlCmd.cmdSetEnclosureTempFacOffsetCalibration, 0x16, calValue, lDate);
                             this.UpdateEnclosureOffsetCalSymbol();
                         }
                         break;
 
                     case (uint)IntegralSPCommand.ENCLOSURE_TEMPERATURE_SLOPE_CALIB:
-                        if (this.Driver.Comm.SendGetCmd(0xcb, buffer, m_CalibrationDataSize, 1))
+                        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetEnclosureTempSlopeCalibration, buffer, m_CalibrationDataSize, 1))
                         {
                             calValue = BitConverter.ToSingle(buffer, 0);
                             if (this.DebugMode)
@@ -438,7 +438,7 @@ namespace Mivotor.Torrerix.IntegralSS
                                 string message = String.Format("Enclosure temperature slope value = {0}, date = {1}", calValue, calDate.ToShortDateString());
                                 AuditMessage(AuditLevel.Normal, message);
                             }
-                            this.UpdateWellnessData(0x1cb, 0x1cd, 0x1cf, 0x17, calValue, lDate);
+                            this.UpdateWellnessData((ushort)ControlCmd.cmdSetEnclosureTempSlopeCalibration, (ushort)ControlCmd.cmdSetEnclosureTempPrevSlopeCalibration, (ushort)ControlCmd.cmdSetEnclosureTempFacSlopeCalibration, 0x17, calValue, lDate);
                             this.UpdateEnclosureSlopeCalSymbol();
                         }
                         break;
