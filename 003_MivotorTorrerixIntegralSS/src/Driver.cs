@@ -475,13 +475,13 @@ namespace Mivotor.Torrerix.IntegralSS
             {
                 byte[] szBuffer = new byte[32];
 
-                comm.SendGetCmd((UInt16)1, szBuffer, 2);
+                comm.SendGetCmd((UInt16)ControlCmd.cmdGetMajorVersion, szBuffer, 2);
                 byte Ver_Major = szBuffer[0];
 
-                comm.SendGetCmd((UInt16)2, szBuffer, 2);
+                comm.SendGetCmd((UInt16)ControlCmd.cmdGetMinorVersion, szBuffer, 2);
                 byte ver_Minor = szBuffer[0];
 
-                comm.SendGetCmd((UInt16)3, szBuffer, 2);
+                comm.SendGetCmd((UInt16)ControlCmd.cmdGetBuildVersion, szBuffer, 2);
                 byte Ver_Build = szBuffer[0];
 
                 readBuffer = string.Format("{0}.{1}.{2}", Ver_Major, ver_Minor, Ver_Build);

@@ -494,7 +494,7 @@ namespace Mivotor.Torrerix.IntegralSS
         {
             byte[] buffer = new byte[400];
             this.TakeSnapshot();
-            if (this.Driver.Comm.SendGetCmd(0x200, buffer, 400))
+            if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetErrorStatus, buffer, 400))
             {
                 this.AddErrorsFromBuffer(buffer);
                 this.ReportError();

@@ -684,7 +684,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (LoadPumpEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(46, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1Mode, buf, 2))
         {
           UInt32 mode = BitConverter.ToUInt16(buf, 0);
           // The state is written only on a change, so polling does not raise an update for an
@@ -693,21 +693,21 @@ namespace Mivotor.Torrerix.IntegralSS
             PumpMode_1 = (Int32)mode;
         }
 
-        if (this.Driver.Comm.SendGetCmd(47, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1TotalVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalVolume_1)
             PumpTotalVolume_1 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(49, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1TotalStrokes, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalStrokes_1)
             PumpTotalStrokes_1 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(193, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLoadingPumpRemainVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpRemainVolume_1)
@@ -727,28 +727,28 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (DilutionPumpEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(55, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2Mode, buf, 2))
         {
           UInt32 mode = BitConverter.ToUInt16(buf, 0);
           if (mode != PumpMode_2)
             PumpMode_2 = (Int32)mode;
         }
 
-        if (this.Driver.Comm.SendGetCmd(56, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2TotalVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalVolume_2)
             PumpTotalVolume_2 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(58, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2TotalStrokes, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalStrokes_2)
             PumpTotalStrokes_2 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(195, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetDilutionPumpRemainVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpRemainVolume_2)
@@ -769,14 +769,14 @@ namespace Mivotor.Torrerix.IntegralSS
     {
       byte[] buf = new byte[32];
 
-      if (this.Driver.Comm.SendGetCmd(64, buf, 2))
+      if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLeakSensor1Fault, buf, 2))
       {
         int val = BitConverter.ToUInt16(buf, 0);
         if (val != LeakSensor_1)
           LeakSensor_1 = val;
       }
 
-      if (this.Driver.Comm.SendGetCmd(65, buf, 2))
+      if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLeakSensor2Fault, buf, 2))
       {
         int val = BitConverter.ToUInt16(buf, 0);
         if (val != LeakSensor_2)
@@ -791,7 +791,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (VesselHeaterEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(68, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterValue, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != VesselHeaterValue)
@@ -799,14 +799,14 @@ namespace Mivotor.Torrerix.IntegralSS
         }
 
 
-        if (this.Driver.Comm.SendGetCmd(69, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterStatus, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VesselHeaterStatus)
             VesselHeaterStatus = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(70, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterControl, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VesselHeaterControl)
@@ -816,7 +816,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (VialCoolerEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(79, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerValue, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != VialCoolerValue)
@@ -824,14 +824,14 @@ namespace Mivotor.Torrerix.IntegralSS
         }
 
 
-        if (this.Driver.Comm.SendGetCmd(80, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerStatus, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VialCoolerStatus)
             VialCoolerStatus = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(81, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerControl, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VialCoolerControl)
@@ -841,7 +841,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (RTD1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(140, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAmbientRTDTemp, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != RTDTemperature_1)
@@ -850,7 +850,7 @@ namespace Mivotor.Torrerix.IntegralSS
       }
       if (RTD2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(141, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetEnclosureRTDTemp, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != RTDTemperature_2)
@@ -866,7 +866,7 @@ namespace Mivotor.Torrerix.IntegralSS
       // flow sensor 1
       if (FlowSensor1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(88, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor1FlowRate, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != FlowSensorFlowRate_1)
@@ -875,7 +875,7 @@ namespace Mivotor.Torrerix.IntegralSS
       }
       if (FlowSensor2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(97, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor2FlowRate, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != FlowSensorFlowRate_2)
@@ -889,7 +889,7 @@ namespace Mivotor.Torrerix.IntegralSS
       byte[] buf = new byte[32];
       if (AnalogInput1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(142, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput1Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(0).Value)
@@ -899,7 +899,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(149, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput2Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(1).Value)
@@ -909,7 +909,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput3Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(156, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput3Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(2).Value)
@@ -919,7 +919,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput4Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(163, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput4Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(3).Value)
