@@ -140,7 +140,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     m_SetReadValueProperty.Update((double)Val);
                     // The reference is narrowed to float before it is queued. For example,
                     // 37.123456789 becomes about 37.12346.
-                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)538, Val);
+                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdAmbientTemperatureSlopeCalib, Val);
                     string sMessage = String.Format(format: Resources.MSG_CAL_CALIBRATION_START, "Ambient temperature slope");
                     // Marks the calibration as running, which makes later commands hit the guard
                     // above until the status changes.
@@ -149,7 +149,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 else if (args.Command == m_CmdOffsetCurCalib)
                 {
                     // starts ambient temperature offset calibration
-                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)537);
+                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdAmbientTemperatureOffsetCalib);
                     string sMessage = String.Format(format: Resources.MSG_CAL_CALIBRATION_START, "Ambient temperature offset");
                     Driver.Main.SetCalibrationStatus(sMessage, CID_START_AMBIENTOFFSET_CAL);
                 }

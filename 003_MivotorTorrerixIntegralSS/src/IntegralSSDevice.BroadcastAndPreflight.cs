@@ -189,7 +189,7 @@ namespace Mivotor.Torrerix.IntegralSS {
                 // left pending after a stop.
                 if (Mixermotor1Enabled) {
                     RetentionTime timeStamp = new RetentionTime(0);
-                    QueueCmd(timeStamp, 0, 375, 0);
+                    QueueCmd(timeStamp, 0, (ushort)ControlCmd.cmdSetMixerMotor1Mode, 0);
                 }
             }
         }

@@ -66,7 +66,7 @@ namespace Mivotor.Torrerix.IntegralSS
             {
                 if (m_CurrentSequencePreflight.RunningIndex == 0)
                 {
-                    QueueCmd(args.RetentionTime, 0, 0xF00, 0);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdBeginSP, 0);
                 }
             }
         }
@@ -80,7 +80,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     // The duration is narrowed from double to float for the device command.
                     float duration = (float)(args.ParameterValue(m_DelaySP.FindParameter("Duration")) as IDoubleParameterValue).Value.Value;
-                    QueueCmd(args.RetentionTime, 0, 0xF01, duration);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetDelayTime, duration);
                 }
                 else
                 {
@@ -102,17 +102,17 @@ namespace Mivotor.Torrerix.IntegralSS
                 // End sample prep phase
                 if (m_CurrentSequencePreflight.RunningIndex == 0)
                 {
-                    QueueCmd(args.RetentionTime, 0, 0xF02, 0);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdEndSP, 0);
                 }
                 // End non-critical phase that is performed while running run phase
                 else
                 {
-                    QueueCmd(args.RetentionTime, 0, 0xF02, 0);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdEndSP, 0);
                 }
             }
             else
             {
-                QueueCmd(args.RetentionTime, 0, 0xF02, 0);
+                QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdEndSP, 0);
             }
         }
         /// <summary>
@@ -143,11 +143,11 @@ namespace Mivotor.Torrerix.IntegralSS
                         }
                         if (args.Command == m_LoadingPumpCommand)
                         {
-                            QueueCmd(args.RetentionTime, 0, 0xF04, mode);
+                            QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdStartLoadingPumpDeliverVolume, mode);
                         }
                         else
                         {
-                            QueueCmd(args.RetentionTime, 0, 0xF05, mode);
+                            QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdStartDilutionPumpDeliverVolume, mode);
                         }
                     }
                 }
@@ -249,43 +249,43 @@ namespace Mivotor.Torrerix.IntegralSS
                         // position.
                         if (0 == newValue)
                         {
-                            QueueCmd(timeStamp, 1, 0x16B, StreamSelectionMode);
+                            QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, StreamSelectionMode);
                         }
                         else
                         {
                             // Streams 1-7 map to zero-based positions 0-6 on the first valve, e.g.
                             // stream 3 becomes position 2.
-                            QueueCmd(timeStamp, 1, 0x16B, (ushort)(newValue - 1));
+                            QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, (ushort)(newValue - 1));
                         }
                         // The second and third valves are parked only when the configured stream
                         // count shows that they exist.
                         if (m_MaxStreamPos > 8)
                         {
-                            QueueCmd(timeStamp, 1, 0x16E, StreamSelectionMode);
+                            QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition, StreamSelectionMode);
                         }
                         if (m_MaxStreamPos > 14)
                         {
-                            QueueCmd(timeStamp, 1, 0x171, StreamSelectionMode);
+                            QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition, StreamSelectionMode);
                         }
                     }
                     else if (7 < newValue && newValue < 15)
                     {
-                        QueueCmd(timeStamp, 1, 0x16B, StreamSelectionMode);
+                        QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, StreamSelectionMode);
                         // For streams 8-14, newValue % 8 gives 0-6, e.g. stream 14 becomes
                         // position 6.
-                        QueueCmd(timeStamp, 1, 0x16E, (ushort)(newValue % 8));
+                        QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition, (ushort)(newValue % 8));
                         if (m_MaxStreamPos > 14)
                         {
-                            QueueCmd(timeStamp, 1, 0x171, StreamSelectionMode);
+                            QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition, StreamSelectionMode);
                         }
                     }
                     else
                     {
                         // Any value of 15 or more lands here regardless of m_MaxStreamPos.
                         // newValue % 15 gives 0 for stream 15, 1 for 16, and so on.
-                        QueueCmd(timeStamp, 1, 0x16B, StreamSelectionMode);
-                        QueueCmd(timeStamp, 1, 0x16E, StreamSelectionMode);
-                        QueueCmd(timeStamp, 1, 0x171, (ushort)(newValue % 15));
+                        QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, StreamSelectionMode);
+                        QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition, StreamSelectionMode);
+                        QueueCmd(timeStamp, 1, (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition, (ushort)(newValue % 15));
                     }
                 }
             }
@@ -459,7 +459,7 @@ namespace Mivotor.Torrerix.IntegralSS
             // SerialNumber is decoded from all 33 bytes, so it includes the trailing zero byte
             // that is never sent.
             SerialNumber = Encoding.ASCII.GetString(serialNumberBytes);
-            QueueCmd(args.RetentionTime, 0, 0x100, serialNumberBytes, 32);
+            QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetSerialNumber, serialNumberBytes, 32);
             serialNumberBytes = null;
         }
         /// <summary>
@@ -476,7 +476,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x142, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetVesselHeaterMode, mode);
                     }
                     else
                     {
@@ -484,7 +484,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip VesselHeatererModeProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x142, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetVesselHeaterMode, mode);
                     }
                 }
                 else if (args.Property == m_VesselHeaterNominalProperty)
@@ -492,7 +492,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     float point = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x143, point);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetVesselHeaterTemp, point);
                     }
                     else
                     {
@@ -500,7 +500,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip VesselHeaterSetPointProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x143, point);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetVesselHeaterTemp, point);
                     }
                 }
             }
@@ -519,7 +519,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x14d, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetVialCoolerMode, mode);
                     }
                     else
                     {
@@ -527,7 +527,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip VialCoolerModeProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x14d, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetVialCoolerMode, mode);
                     }
                 }
                 else if (args.Property == m_VialCoolerNominalProperty)
@@ -535,7 +535,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     float point = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x14e, point);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetVialCoolerTemp, point);
                     }
                     else
                     {
@@ -543,7 +543,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip VialCoolerSetPointProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x14e, point);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetVialCoolerTemp, point);
                     }
                 }
             }
@@ -564,22 +564,22 @@ namespace Mivotor.Torrerix.IntegralSS
                 if (args.Property == m_FlowSensor1LLimitProperty)
                 {
                     float limit = FloatFromDoubleEventArgs(args);
-                    QueueCmd(args.RetentionTime, 0, 0x159, limit);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetFlowSensor1LowLimit, limit);
                 }
                 else if (args.Property == m_FlowSensor1HLimitProperty)
                 {
                     float limit = FloatFromDoubleEventArgs(args);
-                    QueueCmd(args.RetentionTime, 0, 0x15a, limit);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetFlowSensor1HighLimit, limit);
                 }
                 else if (args.Property == m_FlowSensor2LLimitProperty)
                 {
                     float limit = FloatFromDoubleEventArgs(args);
-                    QueueCmd(args.RetentionTime, 0, 0x162, limit);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetFlowSensor2LowLimit, limit);
                 }
                 else if (args.Property == m_FlowSensor2HLimitProperty)
                 {
                     float limit = FloatFromDoubleEventArgs(args);
-                    QueueCmd(args.RetentionTime, 0, 0x163, limit);
+                    QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetFlowSensor2HighLimit, limit);
                 }
             }
             catch (Exception exc)
@@ -601,11 +601,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x12e, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump1Mode, mode);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x12e, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump1Mode, mode);
                     }
                 }
                 else if (args.Property == m_Pump1FlowRateProperty)
@@ -613,11 +613,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float flowRate = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x130, flowRate);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump1FlowRate, flowRate);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x130, flowRate);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump1FlowRate, flowRate);
                     }
                 }
                 else if (args.Property == m_Pump1TotalVolumeProperty)
@@ -625,11 +625,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float volume = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x12f, volume);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump1TotalVolume, volume);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x12f, volume);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump1TotalVolume, volume);
                     }
                 }
                 else if (args.Property == m_Pump1TotalStrokeProperty)
@@ -637,11 +637,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float strokeVol = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x131, strokeVol);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump1TotalStrokes, strokeVol);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x131, strokeVol);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump1TotalStrokes, strokeVol);
                     }
                 }
                 else if (args.Property == m_Pump1DeliverVolumeProperty)
@@ -649,11 +649,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float deliverVol = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x1c2, deliverVol);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLoadingPumpDeliverVolume, deliverVol);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x1c2, deliverVol);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLoadingPumpDeliverVolume, deliverVol);
                     }
                 }
                 else if (args.Property == m_Pump1PercentageStrokeProperty)
@@ -661,11 +661,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 percentage = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x135, percentage);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLoadingPumpPercentageStroke, percentage);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x135, percentage);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLoadingPumpPercentageStroke, percentage);
                     }
                 }
                 else if (args.Property == m_Pump2ModeProperty)
@@ -673,11 +673,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x137, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump2Mode, mode);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x137, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump2Mode, mode);
                     }
                 }
                 else if (args.Property == m_Pump2FlowRateProperty)
@@ -685,11 +685,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float flowRate = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x139, flowRate);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump2FlowRate, flowRate);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x139, flowRate);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump2FlowRate, flowRate);
                     }
                 }
                 else if (args.Property == m_Pump2TotalVolumeProperty)
@@ -697,11 +697,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float volume = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x138, volume);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump2TotalVolume, volume);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x138, volume);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump2TotalVolume, volume);
                     }
                 }
                 else if (args.Property == m_Pump2TotalStrokeProperty)
@@ -709,11 +709,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float strokeVol = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x13a, strokeVol);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetPump2TotalStrokes, strokeVol);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x13a, strokeVol);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetPump2TotalStrokes, strokeVol);
                     }
                 }
                 else if (args.Property == m_Pump2DeliverVolumeProperty)
@@ -721,11 +721,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     float deliverVol = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x1c3, deliverVol);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetDilutionPumpDeliverVolume, deliverVol);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x1c3, deliverVol);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetDilutionPumpDeliverVolume, deliverVol);
                     }
                 }
                 else if (args.Property == m_Pump2PercentageStrokeProperty)
@@ -733,11 +733,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     ushort percentage = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x13e, percentage);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetDilutionPumpPercentageStroke, percentage);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x13e, percentage);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetDilutionPumpPercentageStroke, percentage);
                     }
                 }
             }
@@ -756,7 +756,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x177, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetMixerMotor1Mode, mode);
                     }
                     else
                     {
@@ -764,7 +764,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip MixerMotor1ModeProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x177, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetMixerMotor1Mode, mode);
                     }
                 }
                 else if (args.Property == m_MixerMotor1NominalProperty)
@@ -772,7 +772,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 speed = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x178, speed);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetMixerMotor1Speed, speed);
                     }
                     else
                     {
@@ -780,7 +780,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip MixerMotor1NominalProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x178, speed);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetMixerMotor1Speed, speed);
                     }
                 }
                 else if (args.Property == m_MixerMotor2ModeProperty)
@@ -788,7 +788,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     UInt16 mode = (UInt16)Int32FromIntEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x17b, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetMixerMotor2Mode, mode);
                     }
                     else
                     {
@@ -796,7 +796,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip DCVoltageControlModeProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x17b, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetMixerMotor2Mode, mode);
                     }
                 }
                 else if (args.Property == m_MixerMotor2NominalProperty)
@@ -806,7 +806,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     float speed = FloatFromDoubleEventArgs(args);
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x17c, speed);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetMixerMotor2Speed, speed);
                     }
                     else
                     {
@@ -814,7 +814,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip DCVoltageControlNominalProperty command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x17c, speed);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetMixerMotor2Speed, speed);
                     }
                 }
             }
@@ -839,11 +839,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x1d0, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve1Mode, mode);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x1d0, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve1Mode, mode);
                     }
                 }
                 else if (args.Property == m_RotaryValve2ModeProperty)
@@ -855,11 +855,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x1d1, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve2Mode, mode);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x1d1, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve2Mode, mode);
                     }
                 }
                 else if (args.Property == m_RotaryValve3ModeProperty)
@@ -871,11 +871,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x1d2, mode);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve3Mode, mode);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x1d2, mode);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve3Mode, mode);
                     }
                 }
                 else if (args.Property == m_RotaryValve1PositionProperty)
@@ -889,11 +889,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x16b, position);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, position);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x16b, position);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition, position);
                     }
                 }
                 else if (args.Property == m_RotaryValve2PositionProperty)
@@ -905,11 +905,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x16e, position);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition, position);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x16e, position);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition, position);
                     }
                 }
                 else if (args.Property == m_RotaryValve3PositionProperty)
@@ -921,11 +921,11 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x171, position);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition, position);
                     }
                     else
                     {
-                        CheckEndOfCommand(args.RetentionTime, 0x171, position);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition, position);
                     }
                 }
             }
@@ -946,7 +946,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x186, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED1Status, status);
                     }
                     else
                     {
@@ -954,14 +954,14 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED1 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x186, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED1Status, status);
                     }
                 }
                 else if (args.Property == m_LED2StatusProperty)
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x187, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED2Status, status);
                     }
                     else
                     {
@@ -969,7 +969,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED2 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x187, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED2Status, status);
                     }
 
                 }
@@ -977,7 +977,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x188, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED3Status, status);
                     }
                     else
                     {
@@ -985,7 +985,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED3 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x188, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED3Status, status);
                     }
 
                 }
@@ -993,7 +993,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x189, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED4Status, status);
                     }
                     else
                     {
@@ -1001,7 +1001,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED4 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x189, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED4Status, status);
                     }
 
                 }
@@ -1009,7 +1009,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x18a, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED5Status, status);
                     }
                     else
                     {
@@ -1017,7 +1017,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED5 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x18a, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED5Status, status);
                     }
 
                 }
@@ -1025,7 +1025,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 {
                     if (!SkipOSPCommand())
                     {
-                        QueueCmd(args.RetentionTime, 0, 0x18b, status);
+                        QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED6Status, status);
                     }
                     else
                     {
@@ -1033,7 +1033,7 @@ namespace Mivotor.Torrerix.IntegralSS
                         {
                             m_CmDevice.AuditMessage(AuditLevel.Message, "Skip Set StatusLED6 Property command");
                         }
-                        CheckEndOfCommand(args.RetentionTime, 0x18b, status);
+                        CheckEndOfCommand(args.RetentionTime, (ushort)ControlCmd.cmdSetLED6Status, status);
                     }
                 }
             }

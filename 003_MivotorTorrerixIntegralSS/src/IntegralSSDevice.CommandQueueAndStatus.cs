@@ -28,32 +28,32 @@ namespace Mivotor.Torrerix.IntegralSS
         if(args.Property == m_OPCLEDStatusProperty[0])
         {
           // Opc LED 1
-          QueueCmd(args.RetentionTime, 0, 390, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED1Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[1])
         {
           // Opc LED 2
-          QueueCmd(args.RetentionTime, 0, 391, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED2Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[2])
         {
           // Opc LED 3
-          QueueCmd(args.RetentionTime, 0, 392, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED3Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[3])
         {
           // Opc LED 4
-          QueueCmd(args.RetentionTime, 0, 393, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED4Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[4])
         {
           // Opc LED 5
-          QueueCmd(args.RetentionTime, 0, 394, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED5Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[5])
         {
           // Opc LED 6
-          QueueCmd(args.RetentionTime, 0, 395, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED6Status, value);
         }
       }
       catch(Exception exp)

@@ -159,7 +159,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     // The reference value is copied into the property before the command is
                     // queued, so the property shows what was sent.
                     m_SetReadValueProperty.Update((double)Val);
-                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)540, Val);
+                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdEnclosureTemperatureSlopeCalib, Val);
                     string sMessage = String.Format(format: Resources.MSG_CAL_CALIBRATION_START, "Enclosure temperature slope");
                     // Marks the calibration as running, which blocks further commands through the
                     // guard above.
@@ -168,7 +168,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 else if (args.Command == m_CmdOffsetCurCalib)
                 {
                     // starts enclosure temperature offset calibration
-                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)539);
+                    Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdEnclosureTemperatureOffsetCalib);
                     string sMessage = String.Format(format: Resources.MSG_CAL_CALIBRATION_START, "enclosure temperature offset");
                     Driver.Main.SetCalibrationStatus(sMessage, CID_START_ENCLOSUREOFFSET_CAL);
                 }

@@ -614,7 +614,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     {
                         // Loading pump data is queued under 306 and dilution under 315. The packet
                         // is sent at the command's retention time, not immediately.
-                        Driver.Main.QueueCmd(args.RetentionTime, 0, 306, calData, m_CalibrationDataSize);
+                        Driver.Main.QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLoadPumpCalVolPerStroke, calData, m_CalibrationDataSize);
 
                         // Step #3: Set Calibration Status
                         string displayStatus = string.Format(Properties.Resources.MSG_CAL_CALIBRATION_START, "Loading Pump");
@@ -624,7 +624,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     }
                     else
                     {
-                        Driver.Main.QueueCmd(args.RetentionTime, 0, 315, calData, m_CalibrationDataSize);
+                        Driver.Main.QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetDilutePumpCalVolPerStroke, calData, m_CalibrationDataSize);
 
                         // Step #3: Set Calibration Status
                         string displayStatus = string.Format(Properties.Resources.MSG_CAL_CALIBRATION_START, "Dilution Pump");

@@ -43,7 +43,7 @@ namespace Mivotor.Torrerix.IntegralSS
                     m_SetReadValueProperty.Update(SetReadValue);
                     // The slope command carries the entered reference value as its argument. The
                     // offset command below takes no value.
-                    Driver.Main.QueueCmd(args.RetentionTime, 0, 514, SetReadValue);
+                    Driver.Main.QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdPressure1SlopeCalibration, SetReadValue);
                     string msg = string.Format(Resources.MSG_CAL_CALIBRATION_START, "Pressure Slope");
                     // The status ID passed here tells later progress reporting which calibration
                     // was started, so it must match the command queued just above.
@@ -51,7 +51,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 }
                 else if (args.Command == m_CmdPTOffsetCurCalib) // Pressure Transducer Offset Cal
                 {
-                    Driver.Main.QueueCmd(args.RetentionTime, 0, 513);
+                    Driver.Main.QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdPressure1OffsetCalibration);
                     string msg = string.Format(Resources.MSG_CAL_CALIBRATION_START, "Pressure Offset");
                     Driver.Main.SetCalibrationStatus(msg, CID_START_PRESSUREOFFSET_CAL);
                 }

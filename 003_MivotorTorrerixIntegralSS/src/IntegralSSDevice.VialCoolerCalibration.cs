@@ -266,7 +266,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 // The device receives the values in the order SetPoint1, SetPoint2, Measured1,
                 // Measured2, which differs from the order the parameters are declared in. The
                 // length of 16 bytes matches the four 4-byte floats packed above.
-                Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)520, buffer, 16);
+                Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdVialCoolerTempCalibration, buffer, 16);
 
                 string statusStr = String.Format(Properties.Resources.MSG_CAL_CALIBRATION_START, "Vial Cooler");
                 // The status is set right after queuing, before the device has answered, so it

@@ -215,7 +215,7 @@ namespace Mivotor.Torrerix.IntegralSS
                 // SetMeasuredTemperature1, SetMeasuredTemperature2, so only the first 16 of the 32
                 // bytes are sent. Reordering the blocks above changes what the device reads at
                 // each offset.
-                Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)519, sendData, 16);                
+                Driver.Main.QueueCmd(args.RetentionTime, (ushort)0, (ushort)ControlCmd.cmdVesselHeaterTempCalibration, sendData, 16);                
 
                 var message = string.Format(Resources.MSG_CAL_CALIBRATION_START, "Vessel Heater");
                 // Marks the calibration as started only after the command is queued, so the
