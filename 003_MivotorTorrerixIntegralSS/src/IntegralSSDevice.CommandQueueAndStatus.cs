@@ -333,65 +333,65 @@ namespace Mivotor.Torrerix.IntegralSS
     {
       switch(code)
       {
-        case 302:
+        case (ushort)ControlCmd.cmdSetPump1Mode:
           PumpMode_1 = (UInt16)newValue;
           break;
-        case 304:
+        case (ushort)ControlCmd.cmdSetPump1FlowRate:
           PumpFlowRate_1 = newValue;
           break;
-        case 303:
+        case (ushort)ControlCmd.cmdSetPump1TotalVolume:
           PumpTotalVolume_1 = newValue;
           break;
-        case 305:
+        case (ushort)ControlCmd.cmdSetPump1TotalStrokes:
           PumpTotalStrokes_1 = newValue;
           break;
-        case 309:
+        case (ushort)ControlCmd.cmdSetLoadingPumpPercentageStroke:
           PumpPercentageStroke_1 = (UInt16)newValue;
           break;
-        case 311:
+        case (ushort)ControlCmd.cmdSetPump2Mode:
           PumpMode_2 = (UInt16)newValue;
           break;
-        case 313:
+        case (ushort)ControlCmd.cmdSetPump2FlowRate:
           PumpFlowRate_2 = newValue;
           break;
-        case 312:
+        case (ushort)ControlCmd.cmdSetPump2TotalVolume:
           PumpTotalVolume_2 = newValue;
           break;
-        case 314:
+        case (ushort)ControlCmd.cmdSetPump2TotalStrokes:
           PumpTotalStrokes_2 = newValue;
           break;
-        case 318:
+        case (ushort)ControlCmd.cmdSetDilutionPumpPercentageStroke:
           PumpPercentageStroke_2 = (UInt16)newValue;
           break;
-        case 375:
+        case (ushort)ControlCmd.cmdSetMixerMotor1Mode:
           MixerMotorMode_1 = (UInt16)newValue;
           break;
-        case 376:
+        case (ushort)ControlCmd.cmdSetMixerMotor1Speed:
           MixerMotorNominal_1 = (Int32)newValue;
           break;
 
-        case 379:
+        case (ushort)ControlCmd.cmdSetMixerMotor2Mode:
           MixerMotorMode_2 = (UInt16)newValue;
           break;
-        case 380:
+        case (ushort)ControlCmd.cmdSetMixerMotor2Speed:
           MixerMotorNominal_2 = newValue;
           break;
 
-        case 322:
+        case (ushort)ControlCmd.cmdSetVesselHeaterMode:
           VesselHeaterMode = (UInt16)newValue;
           break;
-        case 323:
+        case (ushort)ControlCmd.cmdSetVesselHeaterTemp:
           VesselHeaterSetPoint = newValue;
           break;
 
-        case 333:
+        case (ushort)ControlCmd.cmdSetVialCoolerMode:
           VialCoolerMode = (UInt16)newValue;
           break;
-        case 334:
+        case (ushort)ControlCmd.cmdSetVialCoolerTemp:
           VialCoolerSetPoint = newValue;
           break;
 
-        case 363:
+        case (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition:
           // For valve styles 2 and 4, the command value is zero-based and the shown position is
           // one-based. For example, value 0 shows as position 1.
           if(2 == m_RotaryValve1Style || 4 == m_RotaryValve1Style)
@@ -399,27 +399,27 @@ namespace Mivotor.Torrerix.IntegralSS
           else
             RotaryValvePosition_1 = (Int32)newValue;
           break;
-        case 366:
+        case (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition:
           if(2 == m_RotaryValve2Style || 4 == m_RotaryValve2Style)
             RotaryValvePosition_2 = (Int32)newValue + 1;
           else
             RotaryValvePosition_2 = (Int32)newValue;
           break;
-        case 369:
+        case (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition:
           if(2 == m_RotaryValve3Style || 4 == m_RotaryValve3Style)
             RotaryValvePosition_3 = (Int32)newValue + 1;
           else
             RotaryValvePosition_3 = (Int32)newValue;
           break;
-        case 450:
+        case (ushort)ControlCmd.cmdSetLoadingPumpDeliverVolume:
           PumpDeliverVolume_1 = newValue;
           break;
 
-        case 451:
+        case (ushort)ControlCmd.cmdSetDilutionPumpDeliverVolume:
           PumpDeliverVolume_2 = newValue;
           break;
 
-        case 464:
+        case (ushort)ControlCmd.cmdSetRotaryValve1Mode:
           // Mode value 3 is shown as mode 2. All other values pass through unchanged.
           if(newValue == 3)
             RotaryValveMode_1 = (UInt16)(newValue - 1.0);
@@ -427,93 +427,93 @@ namespace Mivotor.Torrerix.IntegralSS
             RotaryValveMode_1 = (UInt16)newValue;
           break;
 
-        case 465:
+        case (ushort)ControlCmd.cmdSetRotaryValve2Mode:
           if(newValue == 3)
             RotaryValveMode_2 = (UInt16)(newValue - 1.0);
           else
             RotaryValveMode_2 = (UInt16)newValue;
           break;
 
-        case 466:
+        case (ushort)ControlCmd.cmdSetRotaryValve3Mode:
           if(newValue == 3)
             RotaryValveMode_3 = (UInt16)(newValue - 1.0);
           else
             RotaryValveMode_3 = (UInt16)newValue;
           break;
 
-        case 426:
+        case (ushort)ControlCmd.cmdSetSolenoid1CommandedPos:
           Solenoid(0).Position = (Int32)newValue;
           break;
-        case 428:
+        case (ushort)ControlCmd.cmdSetSolenoid2CommandedPos:
           Solenoid(1).Position = (Int32)newValue;
           break;
-        case 430:
+        case (ushort)ControlCmd.cmdSetSolenoid3CommandedPos:
           Solenoid(2).Position = (Int32)newValue;
           break;
-        case 432:
+        case (ushort)ControlCmd.cmdSetSolenoid4CommandedPos:
           Solenoid(3).Position = (Int32)newValue;
           break;
-        case 434:
+        case (ushort)ControlCmd.cmdSetSolenoid5CommandedPos:
           Solenoid(4).Position = (Int32)newValue;
           break;
-        case 436:
+        case (ushort)ControlCmd.cmdSetSolenoid6CommandedPos:
           Solenoid(5).Position = (Int32)newValue;
           break;
-        case 438:
+        case (ushort)ControlCmd.cmdSetSolenoid7CommandedPos:
           Solenoid(6).Position = (Int32)newValue;
           break;
-        case 440:
+        case (ushort)ControlCmd.cmdSetSolenoid8CommandedPos:
           Solenoid(7).Position = (Int32)newValue;
           break;
-        case 442:
+        case (ushort)ControlCmd.cmdSetSolenoid9CommandedPos:
           Solenoid(8).Position = (Int32)newValue;
           break;
-        case 444:
+        case (ushort)ControlCmd.cmdSetSolenoid10CommandedPos:
           Solenoid(9).Position = (Int32)newValue;
           break;
-        case 293:
+        case (ushort)ControlCmd.cmdSetRelayOutput1:
           Relay(0).State = (Int32)newValue;
           break;
-        case 294:
+        case (ushort)ControlCmd.cmdSetRelayOutput2:
           Relay(1).State = (Int32)newValue;
           break;
-        case 295:
+        case (ushort)ControlCmd.cmdSetRelayOutput3:
           Relay(2).State = (Int32)newValue;
           break;
-        case 296:
+        case (ushort)ControlCmd.cmdSetRelayOutput4:
           Relay(3).State = (Int32)newValue;
           break;
-        case 297:
+        case (ushort)ControlCmd.cmdSetRelayOutput5:
           Relay(4).State = (Int32)newValue;
           break;
-        case 298:
+        case (ushort)ControlCmd.cmdSetRelayOutput6:
           Relay(5).State = (Int32)newValue;
           break;
-        case 299:
+        case (ushort)ControlCmd.cmdSetRelayOutput7:
           Relay(6).State = (Int32)newValue;
           break;
-        case 300:
+        case (ushort)ControlCmd.cmdSetRelayOutput8:
           Relay(7).State = (Int32)newValue;
           break;
-        case 301:
+        case (ushort)ControlCmd.cmdSetRelayOutput9:
           Relay(8).State = (Int32)newValue;
           break;
-        case 390:
+        case (ushort)ControlCmd.cmdSetLED1Status:
           m_LED1StatusProperty.Update((Int32)newValue);
           break;
-        case 391:
+        case (ushort)ControlCmd.cmdSetLED2Status:
           m_LED2StatusProperty.Update((Int32)newValue);
           break;
-        case 392:
+        case (ushort)ControlCmd.cmdSetLED3Status:
           m_LED3StatusProperty.Update((Int32)newValue);
           break;
-        case 393:
+        case (ushort)ControlCmd.cmdSetLED4Status:
           m_LED4StatusProperty.Update((Int32)newValue);
           break;
-        case 394:
+        case (ushort)ControlCmd.cmdSetLED5Status:
           m_LED5StatusProperty.Update((Int32)newValue);
           break;
-        case 395:
+        case (ushort)ControlCmd.cmdSetLED6Status:
           m_LED6StatusProperty.Update((Int32)newValue);
           break;
       }
