@@ -46,7 +46,7 @@ namespace Mivotor.Torrerix.IntegralSS {
                     // property step then measures its delay from this command.
                     timestampForFirstCommandOfNextSample = step.Retention;
                     if ("BeginSSSamplePrep"  == cmdStep.Command.Name) {
-                        lastCmdCode = 3840;
+                        lastCmdCode = (ushort)ControlCmd.cmdBeginSP;
                         WaitQueue.Enqueue(new QueueCmd_Int32(timestampForFirstCommandOfNextSample,
                                                 lastCmdCode, 0));
                         resMessage = string.Format($"Command Name:{cmdStep.Command.Name} ");
@@ -58,20 +58,20 @@ namespace Mivotor.Torrerix.IntegralSS {
                             // A missing Duration value becomes 0 through GetValueOrDefault. A
                             // value that is not a double parameter throws here.
                             duration = (float)(cmdStep.ParameterValue(param) as IDoubleParameterValue).Value.GetValueOrDefault();
-                            lastCmdCode = 3841;
+                            lastCmdCode = (ushort)ControlCmd.cmdSetDelayTime;
                             WaitQueue.Enqueue(new QueueCmd_Float(timestampForFirstCommandOfNextSample,
                                                 lastCmdCode, duration));
                             resMessage = string.Format($"Command Name:{cmdStep.Command.Name}, Value: {duration}");
                         }
                     }
                     else if ("StartLoadingPumpDeliverVolume" == cmdStep.Command.Name) {
-                        resMessage = EnqueueStartCommand(cmdStep, 3844, timestampForFirstCommandOfNextSample, m_LoadingPumpCommand);
+                        resMessage = EnqueueStartCommand(cmdStep, (ushort)ControlCmd.cmdStartLoadingPumpDeliverVolume, timestampForFirstCommandOfNextSample, m_LoadingPumpCommand);
                     }
                     else if ("StartDilutionPumpDeliverVolume" == cmdStep.Command.Name) {
-                        resMessage = EnqueueStartCommand(cmdStep, 3845, timestampForFirstCommandOfNextSample, m_DilutionPumpCommand);
+                        resMessage = EnqueueStartCommand(cmdStep, (ushort)ControlCmd.cmdStartDilutionPumpDeliverVolume, timestampForFirstCommandOfNextSample, m_DilutionPumpCommand);
                     }
                     else if ("EndSSSamplePrep" == cmdStep.Command.Name) {
-                        lastCmdCode = 3842;
+                        lastCmdCode = (ushort)ControlCmd.cmdEndSP;
                         WaitQueue.Enqueue(new QueueCmd_Int32(timestampForFirstCommandOfNextSample,
                                                 lastCmdCode, 0));
                         resMessage = string.Format($"Command Name:{cmdStep.Command.Name} ");
@@ -90,14 +90,14 @@ namespace Mivotor.Torrerix.IntegralSS {
                         IIntPropertyValue eProp = propertyValue as IIntPropertyValue;
                         int value = (int)eProp.Value;
                         // The gap from the previous queued command to this assignment becomes a
-                        // 3841 entry, the same code DelaySS queues, so the device waits out the
+                        // cmdSetDelayTime entry, the same code DelaySS queues, so the device waits out the
                         // method's timing. For example, a previous command at 0.5 min and this
                         // step at 2.0 min queue a 1.5 min delay before the property code.
                         float deltaTime = (float)(step.Retention.Minutes - timestampForFirstCommandOfNextSample.Minutes);
                         // A step at or before the previous timestamp adds no delay. Equal
                         // retention times are sent back to back.
                         if (deltaTime > 0.0f) {
-                            WaitQueue.Enqueue(new QueueCmd_Float(timestampForFirstCommandOfNextSample, 3841, deltaTime));
+                            WaitQueue.Enqueue(new QueueCmd_Float(timestampForFirstCommandOfNextSample, (ushort)ControlCmd.cmdSetDelayTime, deltaTime));
                         }
                         // Move the reference time forward only after the delay is computed, so the
                         // next gap is measured from this step and not from the start of the
@@ -125,7 +125,7 @@ namespace Mivotor.Torrerix.IntegralSS {
                         // 1.0 min to 1.25 min queues a 0.25 min delay first.
                         float deltaTime = (float)(step.Retention.Minutes - timestampForFirstCommandOfNextSample.Minutes);
                         if (deltaTime > 0.0f) {
-                            WaitQueue.Enqueue(new QueueCmd_Float(timestampForFirstCommandOfNextSample, 3841, deltaTime));
+                            WaitQueue.Enqueue(new QueueCmd_Float(timestampForFirstCommandOfNextSample, (ushort)ControlCmd.cmdSetDelayTime, deltaTime));
                         }
                         timestampForFirstCommandOfNextSample = step.Retention;
                         if (lastCmdCode > 0) {
