@@ -453,7 +453,7 @@ namespace Mivotor.DDK.V2.Calvetix.GC2010.EditorPlugin
 			if (m_Devices == null) return;
 
 			List<ISymbol> symDetectorChildren = new List<ISymbol>();
-			symDetectorChildren.AddRange((IEnumerable<ISymbol>) m_GcSystem.ChildrenOfType(SymbolType.Detector));
+			symDetectorChildren.AddRange(m_GcSystem.ChildrenOfType(SymbolType.Detector));
             // Detector-typed children of the GC system take precedence. Only when there are none
             // are plug-in devices with an Autozero child used, and those are stored with a null
             // channel.
