@@ -2,7 +2,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
 {
     using System;
 
-    // enum ConnectionState stands in ConnectionState.2.cs (the fuller copy, the one the code uses).
+    // enum ConnectionState stands in ConnectionState.cs.
 
     /// <summary>
     /// Carries both the state being left and the state being entered, so a handler can react to a
