@@ -224,7 +224,7 @@ namespace Telbezo.Palplus.PalPlusApi.Task
         [System.Security.SecuritySafeCritical]
         private int GetScheduledContinuations(ICollection<Task> newWork, Task task)
         {
-            int num = 0;
+            int scheduledCount = 0;
             // Works on a copy of the continuation list, so the collection can change while it is
             // scanned.
             foreach (Task childTask in task.ContinuationTasks.ToArray())
@@ -234,12 +234,12 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                 // already queued is not counted twice here.
                 if (status == TaskStatus.WaitingForActivation)
                 {
-                    num++;
+                    scheduledCount++;
                     newWork.Add(childTask);
                 }
             }
 
-            return num;
+            return scheduledCount;
         }
 
 
