@@ -96,9 +96,8 @@ namespace Telbezo.Palplus.PalPlusApi
                 return true;
             }
 
-			Guid emptyClientId = Guid.Empty;
 			// An empty client id only ever gets the default types.
-			if (emptyClientId.Equals(clientId))
+			if (Guid.Empty.Equals(clientId))
 			{
 				// only emit default event types!
 				return false;
@@ -108,8 +107,7 @@ namespace Telbezo.Palplus.PalPlusApi
             {
                 // A missing session shows up as an exception here, which is caught and turns into
                 // false.
-                var result = machineLocalService.GetClientSession(clientId).SupportedEventTypes.Contains(message.MessageType);
-                return result;
+                return machineLocalService.GetClientSession(clientId).SupportedEventTypes.Contains(message.MessageType);
             }
             catch(Exception ex) // unlikely
             {
