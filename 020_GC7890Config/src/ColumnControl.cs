@@ -89,29 +89,29 @@ namespace GC7890Config
         /// </summary>
         internal void UpdateEnabledProperties()
         {
-            bool flag = checkBoxColum1Installed.Checked;
-            labelColum1DeviceName.Enabled = flag;
-            textBoxColum1DeviceName.Enabled = flag;
+            bool installed = checkBoxColum1Installed.Checked;
+            labelColum1DeviceName.Enabled = installed;
+            textBoxColum1DeviceName.Enabled = installed;
 
-            flag = checkBoxColum2Installed.Checked;
-            labelColum2DeviceName.Enabled = flag;
-            textBoxColum2DeviceName.Enabled = flag;
+            installed = checkBoxColum2Installed.Checked;
+            labelColum2DeviceName.Enabled = installed;
+            textBoxColum2DeviceName.Enabled = installed;
 
-            flag = checkBoxColum3Installed.Checked;
-            labelColum3DeviceName.Enabled = flag;
-            textBoxColum3DeviceName.Enabled = flag;
+            installed = checkBoxColum3Installed.Checked;
+            labelColum3DeviceName.Enabled = installed;
+            textBoxColum3DeviceName.Enabled = installed;
 
-            flag = checkBoxColum4Installed.Checked;
-            labelColum4DeviceName.Enabled = flag;
-            textBoxColum4DeviceName.Enabled = flag;
+            installed = checkBoxColum4Installed.Checked;
+            labelColum4DeviceName.Enabled = installed;
+            textBoxColum4DeviceName.Enabled = installed;
 
-            flag = checkBoxColum5Installed.Checked;
-            labelColum5DeviceName.Enabled = flag;
-            textBoxColum5DeviceName.Enabled = flag;
+            installed = checkBoxColum5Installed.Checked;
+            labelColum5DeviceName.Enabled = installed;
+            textBoxColum5DeviceName.Enabled = installed;
 
-            flag = checkBoxColum6Installed.Checked;
-            labelColum6DeviceName.Enabled = flag;
-            textBoxColum6DeviceName.Enabled = flag;
+            installed = checkBoxColum6Installed.Checked;
+            labelColum6DeviceName.Enabled = installed;
+            textBoxColum6DeviceName.Enabled = installed;
         }
 
         private void OnDeviceNameValidating(object sender, CancelEventArgs e)
