@@ -166,9 +166,9 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Config
         public void FillGeneralPage()
         {
             //update the flag of whether current module is idle or not
-            m_SendReceive.SendReceive("IsModuleIdle", out string str);
+            m_SendReceive.SendReceive("IsModuleIdle", out string idleReply);
             // A null reply counts as idle, so a missing answer does not lock the page.
-            m_ModuleIdle = (str == null || str == CommonConstants.Yes);
+            m_ModuleIdle = (idleReply == null || idleReply == CommonConstants.Yes);
 
             DeviceName = m_ConfigManager.ModuleName;
             UsbAddress = m_ConfigManager.UsbAddress;
@@ -326,8 +326,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Config
         /// </summary>
         private void UpdateModuleStatus()
         {
-            m_SendReceive.SendReceive("IsModuleIdle", out string str);
-            m_ModuleIdle = (str == null || str == CommonConstants.Yes);
+            m_SendReceive.SendReceive("IsModuleIdle", out string idleReply);
+            m_ModuleIdle = (idleReply == null || idleReply == CommonConstants.Yes);
         }
 
         /// <summary>
@@ -426,8 +426,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Config
                 //USB address = "0x01100000,2.10"
                 //USB address, no module found: ","
                 //No USB address or error: ""
-                string str = "GetModuleUsbAddress" + CommonConstants.Delimiter + usbAddress;
-                m_SendReceive.SendReceive(str, out string usbAddresses);
+                string command = "GetModuleUsbAddress" + CommonConstants.Delimiter + usbAddress;
+                m_SendReceive.SendReceive(command, out string usbAddresses);
                 // An empty reply means the lookup failed outright, as opposed to "," which means
                 // the lookup succeeded but found nothing.
                 if (string.IsNullOrEmpty(usbAddresses))
@@ -583,9 +583,9 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Config
                 if (IsModuleIdle || UsbAddress.Equals(oneUsbAddress))
                 {
                     // fetch serialnumber, FW version and hardware options by sending usb address
-                    string str = "GetSerialNumber_FirmwareVersion_HardwareOptions" + CommonConstants.Delimiter + oneUsbAddress;
+                    string command = "GetSerialNumber_FirmwareVersion_HardwareOptions" + CommonConstants.Delimiter + oneUsbAddress;
 
-                    m_SendReceive.SendReceive(str, out string reply);
+                    m_SendReceive.SendReceive(command, out string reply);
 
                     //the response represents 3 information: Serial Number, Firmware Version, Hardware Options
                     //use "," to separate it. example: "74531293,1.32,0x27"
