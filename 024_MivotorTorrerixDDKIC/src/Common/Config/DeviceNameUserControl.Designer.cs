@@ -45,24 +45,24 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Config
 
     private void InitializeComponent()
     {
-      this.components = (IContainer) new System.ComponentModel.Container();
+      this.components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof (DeviceNameUserControl));
       this.m_TextBoxDeviceName = new TextBox();
       this.m_LabelDeviceName = new Label();
       this.m_ErrorProvider = new ErrorProvider(this.components);
       ((ISupportInitialize) this.m_ErrorProvider).BeginInit();
       this.SuspendLayout();
-      resources.ApplyResources((object) this.m_TextBoxDeviceName, "m_TextBoxDeviceName");
+      resources.ApplyResources(this.m_TextBoxDeviceName, "m_TextBoxDeviceName");
       this.m_TextBoxDeviceName.Name = "m_TextBoxDeviceName";
       this.m_TextBoxDeviceName.Validating += new CancelEventHandler(this.OnDeviceNameValidating);
       this.m_TextBoxDeviceName.Validated += new System.EventHandler(this.OnDeviceNameValidated);
-      resources.ApplyResources((object) this.m_LabelDeviceName, "m_LabelDeviceName");
+      resources.ApplyResources(this.m_LabelDeviceName, "m_LabelDeviceName");
       this.m_LabelDeviceName.Name = "m_LabelDeviceName";
-      this.m_ErrorProvider.ContainerControl = (ContainerControl) this;
-      resources.ApplyResources((object) this, "$this");
+      this.m_ErrorProvider.ContainerControl = this;
+      resources.ApplyResources(this, "$this");
       this.AutoScaleMode = AutoScaleMode.Font;
-      this.Controls.Add((Control) this.m_TextBoxDeviceName);
-      this.Controls.Add((Control) this.m_LabelDeviceName);
+      this.Controls.Add(this.m_TextBoxDeviceName);
+      this.Controls.Add(this.m_LabelDeviceName);
       this.Name = nameof (DeviceNameUserControl);
       ((ISupportInitialize) this.m_ErrorProvider).EndInit();
       this.ResumeLayout(false);
