@@ -114,8 +114,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM.Config
 
             // The trailing blank line separates this block from whatever the caller appends next.
             sb.AppendLine();
-            var result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         #endregion

@@ -61,8 +61,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM.Config
             get
             {
                 // Until Configuration is set, the default XML from resources is reported.
-                var result = m_Driver == null ? ConfigDriver.DefaultXmlText : m_Driver.XmlText;
-                return result;
+                return m_Driver == null ? ConfigDriver.DefaultXmlText : m_Driver.XmlText;
             }
             // Every assignment builds a new driver from the text. Changes made to the previous
             // instance are not carried over.
