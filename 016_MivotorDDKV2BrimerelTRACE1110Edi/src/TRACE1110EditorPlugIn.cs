@@ -492,7 +492,7 @@ namespace Mivotor.DDK.V2.BrimerelTRACE1110.EditorPlugIn
                 // This handler writes to the split ratio box while that box does not have focus.
                 // Because of that, SplitRatioControlTextChanged does not mark it as changed, and
                 // no recalculation runs back the other way.
-                m_SplitRatioControl.PropertyValueTextBox.Text = ((int)CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text))).ToString(System.Globalization.CultureInfo.CurrentCulture);
+                m_SplitRatioControl.PropertyValueTextBox.Text = CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text)).ToString(System.Globalization.CultureInfo.CurrentCulture);
 
                 m_SplitFlowChanged = false;
             }
@@ -524,7 +524,7 @@ namespace Mivotor.DDK.V2.BrimerelTRACE1110.EditorPlugIn
                 // checked before writing.
                 if ((m_SplitRatioControl != null) && (m_SplitFlow != null))
                 {
-                    m_SplitRatioControl.PropertyValueTextBox.Text = ((int)CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text))).ToString(System.Globalization.CultureInfo.CurrentCulture);
+                    m_SplitRatioControl.PropertyValueTextBox.Text = CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text)).ToString(System.Globalization.CultureInfo.CurrentCulture);
                 }
 
                 m_FlowChanged = false;
@@ -550,7 +550,7 @@ namespace Mivotor.DDK.V2.BrimerelTRACE1110.EditorPlugIn
 
             if (m_SplitRatioChanged)
             {
-                m_SplitFlow.PropertyValueTextBox.Text = ((int)CalculateSplitFlow(ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text), ConvertStringToInt(m_SplitRatioControl.PropertyValueTextBox.Text))).ToString(System.Globalization.CultureInfo.CurrentCulture);
+                m_SplitFlow.PropertyValueTextBox.Text = CalculateSplitFlow(ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text), ConvertStringToInt(m_SplitRatioControl.PropertyValueTextBox.Text)).ToString(System.Globalization.CultureInfo.CurrentCulture);
 
                 m_SplitRatioChanged = false;
             }
@@ -684,7 +684,7 @@ namespace Mivotor.DDK.V2.BrimerelTRACE1110.EditorPlugIn
                 {
                     // The ratio is recomputed on entry so that the shown value matches the stored
                     // split flow and flow before the user edits anything.
-                    m_SplitRatioControl.PropertyValueTextBox.Text = ((int)CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text))).ToString(System.Globalization.CultureInfo.CurrentCulture);
+                    m_SplitRatioControl.PropertyValueTextBox.Text = CalculateSplitRatio(ConvertStringToInt(m_SplitFlow.PropertyValueTextBox.Text), ConvertStringToDouble(m_Flow.PropertyValueTextBox.Text)).ToString(System.Globalization.CultureInfo.CurrentCulture);
                 }
             }
         }
