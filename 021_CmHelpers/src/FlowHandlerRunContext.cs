@@ -34,7 +34,7 @@ namespace CmHelpers
     {
       if (flowIdx == 1 || flowIdx == 2)
       {
-        return (object)m_customData[flowIdx - 1];
+        return m_customData[flowIdx - 1];
       }
       else
       {
