@@ -119,7 +119,7 @@ namespace Mivotor.DDK.V2.VTCC.SmartXPlugIn
         internal static IEnumerable<ISymbol> GetChannels(ISymbol deviceSymbol)
         {
             foreach (ISymbol symbol in deviceSymbol.ChildrenOfType(SymbolType.Channel))
-                if ((int)symbol.AuditLevel >= -32)
+                if (symbol.AuditLevel >= AuditLevel.Advanced)
                     yield return symbol;
         }
 
