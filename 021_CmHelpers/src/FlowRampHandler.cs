@@ -1012,14 +1012,14 @@ namespace CmHelpers
         {
             get
             {
-                bool b = true;
+                bool isocratic = true;
                 for (int i = 1; i < m_numberOfSolvents; i++)
                 {
-                    b &= (m_currentGradientRamp[i] == null ||
+                    isocratic &= (m_currentGradientRamp[i] == null ||
                         m_currentGradientRamp[i].Duration == 0 &&
                         m_currentGradientRamp[i].IsConstant);
                 }
-                return b;
+                return isocratic;
             }
         }
         /// <summary>
