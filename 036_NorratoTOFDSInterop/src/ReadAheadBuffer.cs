@@ -363,9 +363,9 @@ namespace Norrato.TOFDS.Interop
         private unsafe void ReadSpectrum(uint uiBlockId, uint numSamples, uint storedMassFactor, ref double dTIC, IntPtr pSampleValue, IntPtr pIntensity, IntPtr pUncertainty)
         {
             dTIC = 0.0;
-            double* numPtr = (double*)pSampleValue.ToPointer();
-            double* numPtr2 = (double*)pIntensity.ToPointer();
-            bool* flagPtr = (bool*)pUncertainty.ToPointer();
+            double* sampleValuePtr = (double*)pSampleValue.ToPointer();
+            double* intensityPtr = (double*)pIntensity.ToPointer();
+            bool* uncertaintyPtr = (bool*)pUncertainty.ToPointer();
             if (uiBlockId == 0x34304453u)
             {
                 this.PrepareRead(((int)numSamples) * 0x10);
@@ -373,47 +373,47 @@ namespace Norrato.TOFDS.Interop
                 if (0u < numSamples)
                 {
                     double dMassFactor = (double)storedMassFactor;
-                    uint len1 = numSamples;
+                    uint len = numSamples;
                     do
                     {
-                        *numPtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) / dMassFactor;
-                        numPtr++;
-                        double num11 = BitConverter.ToDouble(this.m_pBuffer, iBufferPos + 4);
-                        *numPtr2 = num11;
-                        dTIC += num11;
-                        numPtr2++;
-                        int num5 = (BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 12) == 1u) ? 1 : 0;
-                        *((sbyte*)flagPtr) = (sbyte)num5;
-                        flagPtr += 1;
+                        *sampleValuePtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) / dMassFactor;
+                        sampleValuePtr++;
+                        double intensity = BitConverter.ToDouble(this.m_pBuffer, iBufferPos + 4);
+                        *intensityPtr = intensity;
+                        dTIC += intensity;
+                        intensityPtr++;
+                        int uncertain = (BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 12) == 1u) ? 1 : 0;
+                        *((sbyte*)uncertaintyPtr) = (sbyte)uncertain;
+                        uncertaintyPtr += 1;
                         iBufferPos += 0x10;
-                        len1--;
+                        len--;
                     }
-                    while (len1 > 0);
+                    while (len > 0);
                 }
             }
             else if (uiBlockId == 0x33304453u)
             {
                 this.PrepareRead(((int)numSamples) * 12);
-                int num12 = this.m_iBufferPos;
+                int iBufferPos = this.m_iBufferPos;
                 if (0u < numSamples)
                 {
                     double dMassFactor = (double)storedMassFactor;
-                    uint len2 = numSamples;
+                    uint len = numSamples;
                     do
                     {
-                        *numPtr = BitConverter.ToUInt32(this.m_pBuffer, num12) / dMassFactor;
-                        numPtr++;
-                        double num10 = BitConverter.ToUInt32(this.m_pBuffer, num12 + 4);
-                        *numPtr2 = num10;
-                        dTIC += num10;
-                        numPtr2++;
-                        int num = (BitConverter.ToUInt32(this.m_pBuffer, num12 + 8) == 1u) ? 1 : 0;
-                        *((sbyte*)flagPtr) = (sbyte)num;
-                        flagPtr += 1;
-                        num12 += 12;
-                        len2--;
+                        *sampleValuePtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) / dMassFactor;
+                        sampleValuePtr++;
+                        double intensity = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 4);
+                        *intensityPtr = intensity;
+                        dTIC += intensity;
+                        intensityPtr++;
+                        int uncertain = (BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 8) == 1u) ? 1 : 0;
+                        *((sbyte*)uncertaintyPtr) = (sbyte)uncertain;
+                        uncertaintyPtr += 1;
+                        iBufferPos += 12;
+                        len--;
                     }
-                    while (len2 > 0);
+                    while (len > 0);
                 }
             }
             else
@@ -426,14 +426,14 @@ namespace Norrato.TOFDS.Interop
                     uint len = numSamples;
                     do
                     {
-                        *numPtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) / dMassFactor;
-                        numPtr++;
-                        double num9 = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 4);
-                        *numPtr2 = num9;
-                        dTIC += num9;
-                        numPtr2++;
-                        *((sbyte*)flagPtr) = 0;
-                        flagPtr += 1;
+                        *sampleValuePtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) / dMassFactor;
+                        sampleValuePtr++;
+                        double intensity = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 4);
+                        *intensityPtr = intensity;
+                        dTIC += intensity;
+                        intensityPtr++;
+                        *((sbyte*)uncertaintyPtr) = 0;
+                        uncertaintyPtr += 1;
                         iBufferPos += 8;
                         len--;
                     }
@@ -451,45 +451,45 @@ namespace Norrato.TOFDS.Interop
                 int iBufferPos = this.m_iBufferPos;
                 if (0u < numSamples)
                 {
-                    int num7;
-                    uint num8;
-                    num7 = iBufferPos + 4;
-                    for (num8 = numSamples; num8 > 0; num8--)
+                    int intensityPos;
+                    uint remaining;
+                    intensityPos = iBufferPos + 4;
+                    for (remaining = numSamples; remaining > 0; remaining--)
                     {
-                        dTIC = BitConverter.ToDouble(this.m_pBuffer, num7) + dTIC;
-                        num7 += 0x10;
+                        dTIC = BitConverter.ToDouble(this.m_pBuffer, intensityPos) + dTIC;
+                        intensityPos += 0x10;
                     }
                 }
             }
             else if (uiBlockId == 0x33304453u)
             {
                 this.PrepareRead(((int)numSamples) * 12);
-                int num9 = this.m_iBufferPos;
+                int iBufferPos = this.m_iBufferPos;
                 if (0u < numSamples)
                 {
-                    int num3;
-                    uint num4;
-                    num3 = num9 + 4;
-                    for (num4 = numSamples; num4 > 0u; --num4)
+                    int intensityPos;
+                    uint remaining;
+                    intensityPos = iBufferPos + 4;
+                    for (remaining = numSamples; remaining > 0u; --remaining)
                     {
-                        dTIC = BitConverter.ToUInt32(this.m_pBuffer, num3) + dTIC;
-                        num3 += 12;
+                        dTIC = BitConverter.ToUInt32(this.m_pBuffer, intensityPos) + dTIC;
+                        intensityPos += 12;
                     }
                 }
             }
             else
             {
                 this.PrepareRead(((int)numSamples) << 3);
-                int num5 = this.m_iBufferPos;
+                int iBufferPos = this.m_iBufferPos;
                 if (0u < numSamples)
                 {
-                    int num;
-                    uint num2;
-                    num = num5 + 4;
-                    for (num2 = numSamples; num2 > 0u; --num2)
+                    int intensityPos;
+                    uint remaining;
+                    intensityPos = iBufferPos + 4;
+                    for (remaining = numSamples; remaining > 0u; --remaining)
                     {
-                        dTIC = BitConverter.ToUInt32(this.m_pBuffer, num) + dTIC;
-                        num += 8;
+                        dTIC = BitConverter.ToUInt32(this.m_pBuffer, intensityPos) + dTIC;
+                        intensityPos += 8;
                     }
                 }
             }
@@ -498,19 +498,19 @@ namespace Norrato.TOFDS.Interop
         private unsafe void ReadProfile(uint uiBlockId, uint numProfiles, double dStartTime, IntPtr pProfileTimeStamp, IntPtr pProfileIntensity)
         {
             this.PrepareRead(((int)numProfiles) * 12);
-            double* numPtr = (double*)pProfileTimeStamp.ToPointer();
-            uint* numPtr2 = (uint*)pProfileIntensity.ToPointer();
+            double* timeStampPtr = (double*)pProfileTimeStamp.ToPointer();
+            uint* intensityPtr = (uint*)pProfileIntensity.ToPointer();
             int iBufferPos = this.m_iBufferPos;
             if (0u < numProfiles)
             {
                 uint len = numProfiles;
                 do
                 {
-                    double num4 = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) * this.RESOLUTION;
-                    *numPtr = ((long)(BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 4) + 62135596800UL) + num4) / 60.0 - dStartTime;
-                    numPtr++;
-                    *numPtr2 = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 8);
-                    numPtr2++;
+                    double subSeconds = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos) * this.RESOLUTION;
+                    *timeStampPtr = ((long)(BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 4) + 62135596800UL) + subSeconds) / 60.0 - dStartTime;
+                    timeStampPtr++;
+                    *intensityPtr = BitConverter.ToUInt32(this.m_pBuffer, iBufferPos + 8);
+                    intensityPtr++;
                     iBufferPos += 12;
                     len--;
                 }

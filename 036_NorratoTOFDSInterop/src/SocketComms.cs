@@ -566,9 +566,9 @@ namespace Norrato.TOFDS.Interop
 
 				} 
 			}
-			catch (Exception exception2)
+			catch (Exception ex)
 			{
-				Tracer.Info("ListenerThread exception " + exception2.Message + "\r\n" + exception2.StackTrace);
+				Tracer.Info("ListenerThread exception " + ex.Message + "\r\n" + ex.StackTrace);
 			}
 		}
 
@@ -811,10 +811,10 @@ namespace Norrato.TOFDS.Interop
                 this.m_evtReady.Set();
                 this.m_evtPending.Reset();
             }
-            catch (Exception exception2)
+            catch (Exception ex)
             {
-                Tracer.Info("ServerListen exception " + exception2.Message + " " + address.ToString());
-                Tracer.Info(exception2.StackTrace);
+                Tracer.Info("ServerListen exception " + ex.Message + " " + address.ToString());
+                Tracer.Info(ex.StackTrace);
                 if (socketResult != null) { socketResult.Close(); }
                 socketResult = null;
                 this.m_evtReady.Reset();
