@@ -134,7 +134,7 @@ namespace SCHEMATICDISPLAYLib
 					if (this.m_aEventSinkHelpers != null)
 					{
 						int count = this.m_aEventSinkHelpers.Count;
-						int num = 0;
+						int index = 0;
 						if (0 < count)
 						{
 							while (true)
@@ -142,10 +142,10 @@ namespace SCHEMATICDISPLAYLib
 								// Only the first sink whose delegate equals the handler is
 								// removed; adding the same handler twice creates two sinks and
 								// needs two removes.
-								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 								if (sinkHelper.m_MakeConnectionDelegate != null && sinkHelper.m_MakeConnectionDelegate.Equals(value))
 								{
-									this.m_aEventSinkHelpers.RemoveAt(num);
+									this.m_aEventSinkHelpers.RemoveAt(index);
 									this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 									// The count was taken before RemoveAt, so a value of 1 means
 									// the list is now empty, across all three events, since they
@@ -164,10 +164,10 @@ namespace SCHEMATICDISPLAYLib
 								}
 								else
 								{
-									num++;
+									index++;
 									// A handler that was never added, or is already removed, ends
 									// the search here without error.
-									if (num >= count)
+									if (index >= count)
 									{
 										break;
 									}
@@ -213,15 +213,15 @@ namespace SCHEMATICDISPLAYLib
 					if (this.m_aEventSinkHelpers != null)
 					{
 						int count = this.m_aEventSinkHelpers.Count;
-						int num = 0;
+						int index = 0;
 						if (0 < count)
 						{
 							while (true)
 							{
-								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 								if (sinkHelper.m_ComponentClickedDelegate != null && sinkHelper.m_ComponentClickedDelegate.Equals(value))
 								{
-									this.m_aEventSinkHelpers.RemoveAt(num);
+									this.m_aEventSinkHelpers.RemoveAt(index);
 									this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 									if (count <= 1)
 									{
@@ -234,8 +234,8 @@ namespace SCHEMATICDISPLAYLib
 								}
 								else
 								{
-									num++;
-									if (num >= count)
+									index++;
+									if (index >= count)
 									{
 										break;
 									}
@@ -281,15 +281,15 @@ namespace SCHEMATICDISPLAYLib
 					if (this.m_aEventSinkHelpers != null)
 					{
 						int count = this.m_aEventSinkHelpers.Count;
-						int num = 0;
+						int index = 0;
 						if (0 < count)
 						{
 							while (true)
 							{
-								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+								_DSchematicDisplayEvents_SinkHelper sinkHelper = (_DSchematicDisplayEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 								if (sinkHelper.m_MouseOverDelegate != null && sinkHelper.m_MouseOverDelegate.Equals(value))
 								{
-									this.m_aEventSinkHelpers.RemoveAt(num);
+									this.m_aEventSinkHelpers.RemoveAt(index);
 									this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 									if (count <= 1)
 									{
@@ -302,8 +302,8 @@ namespace SCHEMATICDISPLAYLib
 								}
 								else
 								{
-									num++;
-									if (num >= count)
+									index++;
+									if (index >= count)
 									{
 										break;
 									}
