@@ -42,10 +42,10 @@ namespace CrtImplementationDetails
     {
       // Missing inner or nested exceptions are shown as empty text, so formatting never throws on
       // null.
-      string str1 = this.InnerException != null ? this.InnerException.ToString() : string.Empty;
-      string str2 = this.NestedException != null ? this.NestedException.ToString() : string.Empty;
+      string innerText = this.InnerException != null ? this.InnerException.ToString() : string.Empty;
+      string nestedText = this.NestedException != null ? this.NestedException.ToString() : string.Empty;
       // The arguments fill the format as type, message, inner exception, nested exception.
-      return string.Format(formatString, (object) this.GetType(), this.Message != null ? (object) this.Message : (object) string.Empty, (object) (str1 ?? string.Empty), (object) (str2 ?? string.Empty));
+      return string.Format(formatString, (object) this.GetType(), this.Message != null ? (object) this.Message : (object) string.Empty, (object) (innerText ?? string.Empty), (object) (nestedText ?? string.Empty));
     }
 
     [SecurityCritical]

@@ -20,21 +20,21 @@ namespace CrtImplementationDetails
     [SecuritySafeCritical]
     internal void AddHandler(EventHandler handler)
     {
-      bool flag = false;
+      bool lockTaken = false;
       // Constrained regions and PrepareDelegate prepare the code ahead of time, so the lock
       // release and the handler call do not fail during shutdown.
       RuntimeHelpers.PrepareConstrainedRegions();
       try
       {
         RuntimeHelpers.PrepareConstrainedRegions();
-        Monitor.Enter(ModuleUninitializer.@lock, ref flag);
+        Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
         RuntimeHelpers.PrepareDelegate((Delegate) handler);
         this.Push((object) handler);
       }
       finally
       {
         // The lock is released only if Enter actually took it.
-        if (flag)
+        if (lockTaken)
           Monitor.Exit(ModuleUninitializer.@lock);
       }
     }
@@ -59,12 +59,12 @@ namespace CrtImplementationDetails
     [PrePrepareMethod]
     private void SingletonDomainUnload(object source, EventArgs arguments)
     {
-      bool flag = false;
+      bool lockTaken = false;
       RuntimeHelpers.PrepareConstrainedRegions();
       try
       {
         RuntimeHelpers.PrepareConstrainedRegions();
-        Monitor.Enter(ModuleUninitializer.@lock, ref flag);
+        Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
         // Stack enumeration yields handlers in reverse order of registration, last added first.
         IEnumerator enumerator = this.GetEnumerator();
         try
@@ -80,7 +80,7 @@ namespace CrtImplementationDetails
       }
       finally
       {
-        if (flag)
+        if (lockTaken)
           Monitor.Exit(ModuleUninitializer.@lock);
       }
     }
