@@ -88,7 +88,7 @@ namespace Agilent.G1888HS
         {
             string str = string.Empty;
             Byte[] Arr = new Byte[256];
-            int num = 0;
+            int bytesRead = 0;
 
             // The 10 ms timeout is what ends the loop: Read throws once no more data arrives, and
             // the catch returns the text gathered so far.
@@ -96,9 +96,9 @@ namespace Agilent.G1888HS
 
             try
             {
-                while ((num = m_Stream.Read(Arr, 0, Arr.Length)) > 0)
+                while ((bytesRead = m_Stream.Read(Arr, 0, Arr.Length)) > 0)
                 {
-                    str += Encoding.ASCII.GetString(Arr, 0, num);
+                    str += Encoding.ASCII.GetString(Arr, 0, bytesRead);
                     WaitMillisec(50);
                 }
             }
