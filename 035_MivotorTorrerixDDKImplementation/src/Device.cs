@@ -94,11 +94,11 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
             // A struct takes its owner's Index and is flagged as a struct. This means it never
             // creates the standard properties, even when the index is 0.
-            Device struct1 = new Device(Index, name, helpText, this, MyDDKImpl, true);
-            m_Structs.Add(struct1);
-            m_Symbols.Add(struct1);
+            Device newStruct = new Device(Index, name, helpText, this, MyDDKImpl, true);
+            m_Structs.Add(newStruct);
+            m_Symbols.Add(newStruct);
 
-            return struct1;
+            return newStruct;
         }
 
         public void SetOwner(IDevice owner)

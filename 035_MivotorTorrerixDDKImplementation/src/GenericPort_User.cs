@@ -159,12 +159,12 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     break;
                 case "OnAsyncError":
                     {
-                        System.Xml.XmlNode node2 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
-                        System.Xml.XmlNode node3 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
+                        System.Xml.XmlNode codeNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
+                        System.Xml.XmlNode messageNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
 
                         // The code is read as unsigned and cast to int, so 4294967295 becomes -1.
-                        int ErrorCode = (int)UInt32.Parse(node2.InnerText);
-                        string ErrorMessage = node3.InnerText;
+                        int ErrorCode = (int)UInt32.Parse(codeNode.InnerText);
+                        string ErrorMessage = messageNode.InnerText;
 
                         if (OnAsyncError != null)
                             OnAsyncError(this, ErrorCode, ErrorMessage);

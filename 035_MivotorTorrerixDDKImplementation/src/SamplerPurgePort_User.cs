@@ -58,14 +58,14 @@ namespace Mivotor.Torrerix.DDK.Implementation
             ConfigDoc.LoadXml(returnValue);
 
             System.Xml.XmlNode node = ConfigDoc.SelectSingleNode("/ExecuteCall/Result");
-            System.Xml.XmlNode node2 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
-            System.Xml.XmlNode node3 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
+            System.Xml.XmlNode codeNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
+            System.Xml.XmlNode messageNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
 
             bool result = bool.Parse(node.InnerText);
             // The code is read as an unsigned 32-bit value and cast to int, so values above
             // int.MaxValue come out negative, e.g. 4294967295 becomes -1.
-            errorCode = (int)UInt32.Parse(node2.InnerText);
-            errorMessage = node3.InnerText;
+            errorCode = (int)UInt32.Parse(codeNode.InnerText);
+            errorMessage = messageNode.InnerText;
 
             return result;
         }
@@ -270,12 +270,12 @@ namespace Mivotor.Torrerix.DDK.Implementation
                     }
                 case "OnPurgeError":
                     {
-                        System.Xml.XmlNode node2 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
-                        System.Xml.XmlNode node3 = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
+                        System.Xml.XmlNode codeNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Code");
+                        System.Xml.XmlNode messageNode = ConfigDoc.SelectSingleNode("/ExecuteCall/Exception/Message");
 
                         // The code is cast from unsigned to int in the same way as in IsReady.
-                        int ErrorCode = (int)UInt32.Parse(node2.InnerText);
-                        string ErrorMessage = node3.InnerText;
+                        int ErrorCode = (int)UInt32.Parse(codeNode.InnerText);
+                        string ErrorMessage = messageNode.InnerText;
 
                         PortErrorHandler errorHandler = OnPurgeError;
                         if (errorHandler != null)

@@ -64,12 +64,12 @@ namespace Mivotor.Torrerix.DDK.Implementation
       // check for # of actual bytes to determine if overflow
       uint CP_ACP = 0;    // CodePage : CP_ACP = 0 for default code page
       IntPtr IPTRNull = IntPtr.Zero;  // for unneeded parameter
-      bool flag;
+      bool usedDefaultChar;
       byte[] bytesNull = null;
       // Called with a null buffer and size 0, WideCharToMultiByte returns the number of bytes
       // needed in the system ANSI code page. That count can exceed the character count for
       // multibyte text, so the cap is checked again in bytes.
-      int count = (newValue != null) ? WideCharToMultiByte(CP_ACP, 0 /*dwFlag*/, newValue, newValue.Length, bytesNull, 0, IPTRNull, out flag) : 0;
+      int count = (newValue != null) ? WideCharToMultiByte(CP_ACP, 0 /*dwFlag*/, newValue, newValue.Length, bytesNull, 0, IPTRNull, out usedDefaultChar) : 0;
 
       if (count > DataType.Length )
       {
@@ -79,7 +79,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
         do 
         {
           newValue = newValue.Substring(0, newValue.Length - 1);
-          count = WideCharToMultiByte(CP_ACP, 0 /*dwFlag*/, newValue, newValue.Length, bytesNull, 0, IPTRNull, out flag);
+          count = WideCharToMultiByte(CP_ACP, 0 /*dwFlag*/, newValue, newValue.Length, bytesNull, 0, IPTRNull, out usedDefaultChar);
         } 
         while (count > DataType.Length);
 
