@@ -336,11 +336,11 @@ namespace Mivotor.CoronaVeo
                     string fileName = Cfg.DemoFilePath(Main.DemoFileName);
                     if (!string.IsNullOrEmpty(fileName))
                     {
-                        String str;
+                        String message;
                         if (File.Exists(fileName))
                         {
-                            str = String.Format(CultureInfo.CurrentCulture, Resources.overwriting_demo_file, fileName);
-                            Main.Device.AuditMessage(AuditLevel.Info, str);
+                            message = String.Format(CultureInfo.CurrentCulture, Resources.overwriting_demo_file, fileName);
+                            Main.Device.AuditMessage(AuditLevel.Info, message);
                         }
                         // FileMode.Create truncates an existing file, which is why the overwrite
                         // is audited just above.
@@ -349,8 +349,8 @@ namespace Mivotor.CoronaVeo
                         {
                             m_demoWriter = new System.IO.BinaryWriter(m_demoFile);
                         }
-                        str = String.Format(CultureInfo.CurrentCulture, Resources.writing_demo_file, fileName);
-                        Main.Device.AuditMessage(AuditLevel.Info, str);
+                        message = String.Format(CultureInfo.CurrentCulture, Resources.writing_demo_file, fileName);
+                        Main.Device.AuditMessage(AuditLevel.Info, message);
                     }
                 }
                 if (response.Contains(",SET,0"))
