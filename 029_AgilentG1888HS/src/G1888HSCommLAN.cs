@@ -38,7 +38,7 @@ namespace Agilent.G1888HS
             lock (this)
             {
                 byte[] Arr = Encoding.ASCII.GetBytes(cmd + "\r");
-                string str = string.Empty;
+                string response = string.Empty;
 
                 try
                 {
@@ -51,21 +51,21 @@ namespace Agilent.G1888HS
 
                     // Read after every call. Commands shorter than six characters are never
                     // written, so they only collect whatever the sampler has already sent.
-                    str = ReadFromDevice();
+                    response = ReadFromDevice();
                     // Up to three more reads after 300, 300 and 500 ms, about 1.2 s after the
                     // write in all. An empty command gets no retries.
-                    if (str.Length == 0 && cmd.Length > 0)
+                    if (response.Length == 0 && cmd.Length > 0)
                     {
                         WaitMillisec(300);
-                        str = ReadFromDevice();
-                        if (str.Length == 0)
+                        response = ReadFromDevice();
+                        if (response.Length == 0)
                         {
                             WaitMillisec(300);
-                            str = ReadFromDevice();
-                            if (str.Length == 0)
+                            response = ReadFromDevice();
+                            if (response.Length == 0)
                             {
                                 WaitMillisec(500);
-                                str = ReadFromDevice();
+                                response = ReadFromDevice();
                             }
                         }
                     }
@@ -73,20 +73,20 @@ namespace Agilent.G1888HS
                 catch { }
                 finally
                 {
-                    if (cmd.Length >= 6 && str.Length > 0)
+                    if (cmd.Length >= 6 && response.Length > 0)
                     {
                         // The last character of the reply is left out of the trace. The length
                         // check above keeps Substring from getting a negative length.
-                        Trace.WriteLine("<=Rsp== " + str.Substring(0, str.Length - 1));
+                        Trace.WriteLine("<=Rsp== " + response.Substring(0, response.Length - 1));
                     }
                 }
-                return str;
+                return response;
             }
         }
 
         private string ReadFromDevice()
         {
-            string str = string.Empty;
+            string response = string.Empty;
             Byte[] Arr = new Byte[256];
             int bytesRead = 0;
 
@@ -98,13 +98,13 @@ namespace Agilent.G1888HS
             {
                 while ((bytesRead = m_Stream.Read(Arr, 0, Arr.Length)) > 0)
                 {
-                    str += Encoding.ASCII.GetString(Arr, 0, bytesRead);
+                    response += Encoding.ASCII.GetString(Arr, 0, bytesRead);
                     WaitMillisec(50);
                 }
             }
             catch { }
 
-            return str;
+            return response;
         }
 
         private void WaitMillisec(double msec)
