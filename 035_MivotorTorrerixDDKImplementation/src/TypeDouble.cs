@@ -237,17 +237,17 @@ namespace Mivotor.Torrerix.DDK.Implementation
             if (values.Count > 0)
             {
                 string format = m_digits.ToString(CultureInfo.InvariantCulture);
-                string str = "";
+                string enumsText = "";
                 foreach (NamedDouble nv in values)
                 {
                     // One line per value, "value name\n"; unnamed legal values give "2.00 \n".
                     string part = nv.Value.ToString("F" + format,
                         CultureInfo.InvariantCulture) + " " + nv.Name + "\n";
-                    str += part;
+                    enumsText += part;
                 }
 
                 XmlAttribute defaultAttribute = doc.CreateAttribute("Enums");
-                defaultAttribute.InnerText = str;
+                defaultAttribute.InnerText = enumsText;
                 parentNode.Attributes.Append(defaultAttribute);
             }
         }
