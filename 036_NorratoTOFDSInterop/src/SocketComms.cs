@@ -495,18 +495,18 @@ namespace Norrato.TOFDS.Interop
 									try
 									{
 										// Read 8 characters to check for "TOFDS_01"
-										string						str		= "";
-										string						s			= "TOFDS_01";
+										string						received		= "";
+										string						marker			= "TOFDS_01";
 										byte[] buf = new byte[ 8 ];
-										while ( !m_evtClose.WaitOne(0) && str != s && ReadSocket(m_clientSocket, buf, 8-str.Length) )
+										while ( !m_evtClose.WaitOne(0) && received != marker && ReadSocket(m_clientSocket, buf, 8-received.Length) )
 										{
-											str += ASCIIEncoding.UTF8.GetString( buf, 0, 8-str.Length );
-											while ( str.Length > 0 && (str[0] != s[0] || !s.StartsWith(str)) )
-												str = str.Substring(1);
+											received += ASCIIEncoding.UTF8.GetString( buf, 0, 8-received.Length );
+											while ( received.Length > 0 && (received[0] != marker[0] || !marker.StartsWith(received)) )
+												received = received.Substring(1);
 										}
 
 										// Read message size
-										if ( !m_evtClose.WaitOne(0) && m_clientSocket.Connected && str == "TOFDS_01" && ReadSocket(m_clientSocket, buf, 4) )
+										if ( !m_evtClose.WaitOne(0) && m_clientSocket.Connected && received == "TOFDS_01" && ReadSocket(m_clientSocket, buf, 4) )
 										{
 											uint nBytes = BitConverter.ToUInt32(buf, 0);
 											buf = null;
