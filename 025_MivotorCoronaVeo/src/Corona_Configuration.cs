@@ -134,8 +134,7 @@ namespace Mivotor.CoronaVeo
                 document.LoadXml(XML);
 
                 XmlNode node = document.SelectSingleNode("Configuration/Driver/General/Connection/SerialNumber");
-                string index = node.InnerText;
-                return index;
+                return node.InnerText;
             }
         }
 
