@@ -410,17 +410,17 @@ namespace Norrato.TOFDS.Interop
 
 		#region Events
 		public event EventHandler Connected;
-		protected void raise_Connected(object value0, EventArgs value1)
+		protected void raise_Connected(object sender, EventArgs e)
 		{
 			if (Connected != null)
-				Connected(value0, value1);
+				Connected(sender, e);
 		}
 
 		public event EventHandler Disconnected;
-		protected void raise_Disconnected(object value0, EventArgs value1)
+		protected void raise_Disconnected(object sender, EventArgs e)
 		{
 			if (Disconnected != null)
-				Disconnected(value0, value1);
+				Disconnected(sender, e);
 		}
 		#endregion
 
