@@ -9,37 +9,37 @@ namespace GC7890Toolbox
         /// </summary>
         public static void ConvertToCode128(byte[] BinaryData, out byte[] Code128Data)
         {
-            byte num = (byte)(BinaryData.Length % 7);
-            int num2 = BinaryData.Length / 7 * 8 + (int)((num != 0) ? (num + 1) : 0);
+            byte tailLength = (byte)(BinaryData.Length % 7);
+            int num2 = BinaryData.Length / 7 * 8 + (int)((tailLength != 0) ? (tailLength + 1) : 0);
             Code128Data = new byte[num2];
-            int num3 = 0;
-            byte b = 0;
+            int outIndex = 0;
+            byte highBits = 0;
             for (int i = 0; i < BinaryData.Length; i++)
             {
-                byte b2 = BinaryData[i];
-                b = (byte)(b << 1);
-                if ((b2 & 0x80) != 0)
+                byte inputByte = BinaryData[i];
+                highBits = (byte)(highBits << 1);
+                if ((inputByte & 0x80) != 0)
                 {
-                    b = (byte)(b | 1u);
+                    highBits = (byte)(highBits | 1u);
                 }
 
-                Code128Data[num3] = (byte)(b2 & 0x7F);
+                Code128Data[outIndex] = (byte)(inputByte & 0x7F);
                 // After the 7th byte of a group the high-bit byte goes in the next slot, which the
                 // shared increment below then steps past.
                 if (i % 7 == 6)
                 {
-                    Code128Data[++num3] = b;
-                    b = 0;
+                    Code128Data[++outIndex] = highBits;
+                    highBits = 0;
                 }
 
-                num3++;
+                outIndex++;
             }
 
             // Shifts the collected high bits of a partial group up so the first byte's bit lands
             // in bit 6, matching a full group's layout.
-            if (num != 0)
+            if (tailLength != 0)
             {
-                Code128Data[num3] = (byte)(b << (8 - num - 1));
+                Code128Data[outIndex] = (byte)(highBits << (8 - tailLength - 1));
             }
         }
 
@@ -49,12 +49,12 @@ namespace GC7890Toolbox
         /// </summary>
         public static void ConvertFromCode128(byte[] Code128Data, out byte[] BinaryData)
         {
-            byte num = (byte)(Code128Data.Length % 8);
-            int num2 = Code128Data.Length / 8 * 7 + ((num != 0) ? (num - 1) : 0);
+            byte tailLength = (byte)(Code128Data.Length % 8);
+            int num2 = Code128Data.Length / 8 * 7 + ((tailLength != 0) ? (tailLength - 1) : 0);
             BinaryData = new byte[num2];
-            byte[] array = new byte[7];
+            byte[] lowBits = new byte[7];
             byte b = 0;
-            int num3 = 0;
+            int outIndex = 0;
             int i;
             for (i = 0; i < Code128Data.Length; i++)
             {
@@ -66,22 +66,22 @@ namespace GC7890Toolbox
                     b = (byte)(b << 1);
                     for (int j = 0; j < 7; j++)
                     {
-                        BinaryData[num3++] = (byte)(array[j] | (b & 0x80u));
+                        BinaryData[outIndex++] = (byte)(lowBits[j] | (b & 0x80u));
                         b = (byte)(b << 1);
                     }
                 }
                 else
                 {
-                    array[i % 8] = b;
+                    lowBits[i % 8] = b;
                 }
             }
 
             // The last byte read is taken as the high-bit byte of the partial group; when the
             // length is a multiple of 8 the loop below does not run.
             b = (byte)(b << 1);
-            for (int k = 0; k < num - 1; k++)
+            for (int k = 0; k < tailLength - 1; k++)
             {
-                BinaryData[num3++] = (byte)(array[k] | (b & 0x80u));
+                BinaryData[outIndex++] = (byte)(lowBits[k] | (b & 0x80u));
                 b = (byte)(b << 1);
             }
         }
