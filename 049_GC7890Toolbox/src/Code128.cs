@@ -10,8 +10,7 @@ namespace GC7890Toolbox
         public static void ConvertToCode128(byte[] BinaryData, out byte[] Code128Data)
         {
             byte tailLength = (byte)(BinaryData.Length % 7);
-            int num2 = BinaryData.Length / 7 * 8 + (int)((tailLength != 0) ? (tailLength + 1) : 0);
-            Code128Data = new byte[num2];
+            Code128Data = new byte[BinaryData.Length / 7 * 8 + ((tailLength != 0) ? (tailLength + 1) : 0)];
             int outIndex = 0;
             byte highBits = 0;
             for (int i = 0; i < BinaryData.Length; i++)
@@ -50,8 +49,7 @@ namespace GC7890Toolbox
         public static void ConvertFromCode128(byte[] Code128Data, out byte[] BinaryData)
         {
             byte tailLength = (byte)(Code128Data.Length % 8);
-            int num2 = Code128Data.Length / 8 * 7 + ((tailLength != 0) ? (tailLength - 1) : 0);
-            BinaryData = new byte[num2];
+            BinaryData = new byte[Code128Data.Length / 8 * 7 + ((tailLength != 0) ? (tailLength - 1) : 0)];
             byte[] lowBits = new byte[7];
             byte b = 0;
             int outIndex = 0;
