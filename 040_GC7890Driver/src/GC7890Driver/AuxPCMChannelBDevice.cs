@@ -231,15 +231,15 @@ namespace GC7890Driver
         /// </summary>
         public override bool CompareConfig(ConfigManager configManager)
         {
-            bool flag = base.CompareConfig(configManager);
+            bool confMatch = base.CompareConfig(configManager);
             AuxPCMConfig configItem = configManager.GetAuxPCMConfig().Find(config => Config.ExtendedConfiguration.Index == config.ExtendedConfiguration.Index);
             if (configItem == null || !configItem.ExtendedConfiguration.Installed)
             {
                 m_DdkDevicePointer.AuditMessage(AuditLevel.WARNING, Properties.Resources.ERR_DEVICE_NOT_INSTALLED);
-                flag = false;
+                confMatch = false;
             }
 
-            return flag;
+            return confMatch;
         }
 
         /// <summary>

@@ -20,10 +20,10 @@ namespace GC7890Driver
 
         public override bool CreateCmSymbols(IDevice ParentDevice)
         {
-            bool flag = base.CreateCmSymbols(ParentDevice);
+            bool created = base.CreateCmSymbols(ParentDevice);
             try
             {
-                if (flag)
+                if (created)
                 {
                     this.CreateMode();
                     // Type ID 2 marks this inlet as cool-on-column; the split/splitless inlet
@@ -34,9 +34,9 @@ namespace GC7890Driver
             catch (Exception exception)
             {
                 System.Diagnostics.Trace.WriteLine(exception.Message);
-                flag = false;
+                created = false;
             }
-            return flag;
+            return created;
         }
 
         private void CreateMode()

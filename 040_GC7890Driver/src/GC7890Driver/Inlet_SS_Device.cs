@@ -32,10 +32,10 @@ namespace GC7890Driver
         {
             // Base symbols must exist first; on failure none of the inlet-specific symbols are
             // created and false is returned.
-            bool flag = base.CreateCmSymbols(ParentDevice);
+            bool created = base.CreateCmSymbols(ParentDevice);
             try
             {
-                if (flag)
+                if (created)
                 {
                     // Gas saver must be created before its flow and time, because those two attach
                     // to its on/off callback right after they are built.
@@ -61,9 +61,9 @@ namespace GC7890Driver
                 // Any failure while building symbols is only traced; the method then reports false
                 // instead of throwing, leaving the device partly built.
                 System.Diagnostics.Trace.WriteLine(exception.Message);
-                flag = false;
+                created = false;
             }
-            return flag;
+            return created;
         }
 
         private void CreateGasSaver()
