@@ -165,10 +165,10 @@ namespace Brimerel.Converters
                             acquisitionMethodSetName = methodSetLine.ReportMethod;
                             _dbg.Trace4 ("[GetAcquisitionMethodSet] acquisitionMethodSetName: " + acquisitionMethodSetName);
 
-                            var num = k.ToString ();
+                            var lineNumber = k.ToString ();
                             // The parameter names are numbered from 1 in the order the lines are
                             // listed, for example "MethodSetLines_2".
-                            GamlParameters.Add (_parameters, "MethodSetLines_" + num, methodSetVal, _methodGroup, "MethodSet Lines_" + num);
+                            GamlParameters.Add (_parameters, "MethodSetLines_" + lineNumber, methodSetVal, _methodGroup, "MethodSet Lines_" + lineNumber);
 
                             k++;
                         }
