@@ -169,12 +169,12 @@ namespace ModuleCommunication
                     do
                     {
                         DataSet dataSet = null;
-                        StatusFieldAttribute obj = dataFieldAttribute[""];
+                        StatusFieldAttribute fieldAttribute = dataFieldAttribute[""];
                         // Record size is len times the element width. For example, 1024 Int32
                         // values take 4096 bytes.
-                        var len = obj.ArrayLength;
+                        var len = fieldAttribute.ArrayLength;
                         object[] objects = new object[len];//raw packetData
-                        ElementType packetDataElementType = obj.ElementType;
+                        ElementType packetDataElementType = fieldAttribute.ElementType;
                         switch (packetDataElementType)
                         {
                             case ElementType.Byte:
@@ -291,9 +291,9 @@ namespace ModuleCommunication
                             if (dataFieldAttribute == null) continue;
                             if (!dataFieldAttribute.ContainsKey(i.ToString())) continue;
                             if (dataFieldAttribute[i.ToString()] == null) continue;
-                            StatusFieldAttribute obj = dataFieldAttribute[i.ToString()];
-                            if (obj == null) continue;
-                            ElementType packetDataElementType = obj.ElementType;
+                            StatusFieldAttribute fieldAttribute = dataFieldAttribute[i.ToString()];
+                            if (fieldAttribute == null) continue;
+                            ElementType packetDataElementType = fieldAttribute.ElementType;
                             switch (packetDataElementType)
                             {
                                 case ElementType.Byte:
@@ -301,21 +301,21 @@ namespace ModuleCommunication
                                         // Widths are Byte 1, Int16 2, Int32 4, Int64 8 bytes. A
                                         // record's size is the sum of its fields. Unsupported
                                         // types consume nothing.
-                                        info[obj.Meaning] = data[index++];
+                                        info[fieldAttribute.Meaning] = data[index++];
                                         break;
                                     }
                                 case ElementType.Int16:
                                     {
                                         unionInt16.byte1 = data[index++];
                                         unionInt16.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt16.result;
+                                        info[fieldAttribute.Meaning] = unionInt16.result;
                                         break;
                                     }
                                 case ElementType.UInt16:
                                     {
                                         unionInt16.byte1 = data[index++];
                                         unionInt16.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt16.uresult;
+                                        info[fieldAttribute.Meaning] = unionInt16.uresult;
                                         break;
                                     }
                                 case ElementType.Int32:
@@ -324,7 +324,7 @@ namespace ModuleCommunication
                                         unionInt32.byte2 = data[index++];
                                         unionInt32.byte1 = data[index++];
                                         unionInt32.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt32.result;
+                                        info[fieldAttribute.Meaning] = unionInt32.result;
                                         break;
                                     }
                                 case ElementType.UInt32:
@@ -333,7 +333,7 @@ namespace ModuleCommunication
                                         unionInt32.byte2 = data[index++];
                                         unionInt32.byte1 = data[index++];
                                         unionInt32.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt32.uresult;
+                                        info[fieldAttribute.Meaning] = unionInt32.uresult;
                                         break;
                                     }
                                 case ElementType.Int64:
@@ -346,7 +346,7 @@ namespace ModuleCommunication
                                         unionInt64.byte2 = data[index++];
                                         unionInt64.byte1 = data[index++];
                                         unionInt64.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt64.result;
+                                        info[fieldAttribute.Meaning] = unionInt64.result;
                                         break;
                                     }
                                 case ElementType.UInt64:
@@ -359,7 +359,7 @@ namespace ModuleCommunication
                                         unionInt64.byte2 = data[index++];
                                         unionInt64.byte1 = data[index++];
                                         unionInt64.byte0 = data[index++];
-                                        info[obj.Meaning] = unionInt64.uresult;
+                                        info[fieldAttribute.Meaning] = unionInt64.uresult;
                                         break;
                                     }
                                 default:
