@@ -21,13 +21,13 @@ namespace Brimerel.Vanquish.Utils
             try
             {
                 var numberDigits = currentVersion.Split('.');
-                int i0 = numberDigits.Length > 0 ? RemoveNonDigitCharacters(numberDigits[0]) : Undefined;
-                int i1 = numberDigits.Length > 1 ? RemoveNonDigitCharacters(numberDigits[1]) : Undefined;
-                int i2 = numberDigits.Length > 2 ? RemoveNonDigitCharacters(numberDigits[2]) : Undefined;
-                int i3 = numberDigits.Length > 3 ? RemoveNonDigitCharacters(numberDigits[3]) : Undefined;
-                var version1 = new Version(i0, i1, i2, i3);
-                var version2 = new Version(minimumRequiredVersion);
-                bUpToDate = version1.CompareTo(version2) >= 0;
+                int major = numberDigits.Length > 0 ? RemoveNonDigitCharacters(numberDigits[0]) : Undefined;
+                int minor = numberDigits.Length > 1 ? RemoveNonDigitCharacters(numberDigits[1]) : Undefined;
+                int build = numberDigits.Length > 2 ? RemoveNonDigitCharacters(numberDigits[2]) : Undefined;
+                int revision = numberDigits.Length > 3 ? RemoveNonDigitCharacters(numberDigits[3]) : Undefined;
+                var current = new Version(major, minor, build, revision);
+                var required = new Version(minimumRequiredVersion);
+                bUpToDate = current.CompareTo(required) >= 0;
             }
             catch (Exception ex)
             {

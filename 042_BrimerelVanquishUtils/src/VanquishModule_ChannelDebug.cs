@@ -213,13 +213,13 @@ namespace Brimerel.Vanquish.Utils
             
             // Adjust the SIGNAL FACTOR Properties
             m_chl.SignalFactorProperty.AuditLevel = Common.ChameleonEditableNonAudited;
-            var typeDouble1 = m_chl.SignalFactorProperty.ValueType as ITypeDouble;
-            if (typeDouble1 != null)
+            var signalFactorType = m_chl.SignalFactorProperty.ValueType as ITypeDouble;
+            if (signalFactorType != null)
             {
                 // The editable signal factor is limited to 0.001 to 100000 with three decimals.
-                typeDouble1.Minimum = 0.001;
-                typeDouble1.Maximum = 100000;
-                typeDouble1.Digits = 3;
+                signalFactorType.Minimum = 0.001;
+                signalFactorType.Maximum = 100000;
+                signalFactorType.Digits = 3;
             }            
 
             // Adjust the ACQ RATE (for Aggregate PSD) -- Must modify MAX instead of DEFAULT, because the PERFOMANCE property has set this to 30 and the DEFAULT is now "outside bounds"
@@ -242,21 +242,21 @@ namespace Brimerel.Vanquish.Utils
 
             m_currentValue = null;
                         
-            var type2 = m_ddk.CreateDouble(-2147483647.0, 2147483646.0, 8);
-            type2.Unit = m_unit;
-            m_prop_Average = Channel.CreateProperty("AverageValue", Resources.HID_Average, type2);
+            var averageType = m_ddk.CreateDouble(-2147483647.0, 2147483646.0, 8);
+            averageType.Unit = m_unit;
+            m_prop_Average = Channel.CreateProperty("AverageValue", Resources.HID_Average, averageType);
 
             // Only these rates (Hz) are accepted. Each divides 100 exactly, which keeps the time
             // step factor whole.
-            var type3 = m_ddk.CreateInt(1, 20);
-            type3.NamedValuesOnly = true;
-            type3.AddNamedValue("", 1);
-            type3.AddNamedValue("", 2);
-            type3.AddNamedValue("", 5);
-            type3.AddNamedValue("", 10);
-            type3.AddNamedValue("", 20);
+            var rateType = m_ddk.CreateInt(1, 20);
+            rateType.NamedValuesOnly = true;
+            rateType.AddNamedValue("", 1);
+            rateType.AddNamedValue("", 2);
+            rateType.AddNamedValue("", 5);
+            rateType.AddNamedValue("", 10);
+            rateType.AddNamedValue("", 20);
             
-            m_prop_DCR = Channel.CreateProperty("Data_Collection_Rate", Resources.HID_DataCollectionRate, type3);
+            m_prop_DCR = Channel.CreateProperty("Data_Collection_Rate", Resources.HID_DataCollectionRate, rateType);
             m_prop_DCR.OnSetProperty += new SetPropertyEventHandler(m_prop_DCR_OnSetProperty);
             m_prop_DCR.AuditLevel = Common.ChameleonEditableNonAudited; // ConstraintController + IsEnabled only
             // Starts at 10 Hz, matching the time step factor of 10 set above.

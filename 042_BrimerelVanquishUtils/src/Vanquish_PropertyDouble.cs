@@ -202,8 +202,8 @@ namespace Brimerel.Vanquish.Utils
                 {
                     for (int i = 0; i < enumValues.Length;++ i )
                     {
-                        string name2 = (enumNames != null) ? enumNames[i] : string.Empty;
-                        m_MyDoubleType.AddNamedValue(name2, Convert.ToDouble(enumValues.GetValue(i)));
+                        string valueName = (enumNames != null) ? enumNames[i] : string.Empty;
+                        m_MyDoubleType.AddNamedValue(valueName, Convert.ToDouble(enumValues.GetValue(i)));
                     }
 
                 }

@@ -243,8 +243,8 @@ namespace Brimerel.Vanquish.Utils
                         // The unboxing cast needs int elements: either an int[] or an enum whose
                         // underlying type is int. Any other underlying type throws
                         // InvalidCastException.
-                        string name2 = (enumNames != null) ? enumNames[i] : string.Empty;
-                        m_MyIntType.AddNamedValue(name2, (int)enumValues.GetValue(i));
+                        string valueName = (enumNames != null) ? enumNames[i] : string.Empty;
+                        m_MyIntType.AddNamedValue(valueName, (int)enumValues.GetValue(i));
                     }
 
                 }
