@@ -43,7 +43,7 @@ namespace GC7890Driver
                 if (!CheckArgsFor_UpdateSymbolValue(GCStatusInformation))
                     return false;
 
-                newValue = (string)new PropertyReflector<string>().GetPropertyValueByReflection(
+                newValue = new PropertyReflector<string>().GetPropertyValueByReflection(
                                 m_sReflectionPropertyUpdateQualifier, GCStatusInformation);
             }
 
