@@ -54,7 +54,7 @@ namespace Brimerel.Converters
                     // Get(name, 0).
                     foreach (string item in timegroup.Fields.Value)
                     {
-                        fieldName = (string)item;
+                        fieldName = item;
                         GamlParameters.Add(parameters, fieldName, timegroup.Get(fieldName, 0), "Time Group");
                     }
                 }
@@ -98,7 +98,7 @@ namespace Brimerel.Converters
 
                 foreach (string item in sysSuitParameters.Fields.Value)
                 {
-                    parameterName = (string)item;
+                    parameterName = item;
 
                     // Pharmacopoeia and PlateCount add a decoded description in place of the raw
                     // value; every other suitability field is added as read.
@@ -218,7 +218,7 @@ namespace Brimerel.Converters
                 //Integration Parameters
                 foreach (string item in processMethod.IntegrationParameters.Fields.Value)
                 {
-                    parameterName = (string)item;
+                    parameterName = item;
                     parameterDescription = "Integration Parameter";
 
                     if (!Utils.IsKnownParameter(parameterName))
@@ -235,7 +235,7 @@ namespace Brimerel.Converters
                 {
                     foreach (string item in integEvent.Fields.Value)
                     {
-                        fieldName = (string)item;
+                        fieldName = item;
                         string itemName1 = "Integration Event_" + index.ToString();
 
                         // For the Type field the decoded event type is added first, then the raw

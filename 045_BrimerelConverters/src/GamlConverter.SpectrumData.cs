@@ -420,7 +420,7 @@ namespace Brimerel.Converters
             yData = new float[xValues.Length];
             for (int i = 0; i < xValues.Length; ++i)
             {
-                object[] spectraData = mtkChrom.GetSpectra(realStartZ, realEndZ, (float)xValues[i]);
+                object[] spectraData = mtkChrom.GetSpectra(realStartZ, realEndZ, xValues[i]);
 
                 float[] yDataSet = (float[])spectraData[1];
                 // The maximum starts at 0, so a spectrum with only negative or zero values gives
