@@ -330,7 +330,7 @@ namespace GC7890Driver
 
         protected override double GetValueInDriverUnits(IPropertyValue propertyValue)
         {
-            return (double)UnitConverter.ConvertValue((double)((IIntPropertyValue)propertyValue).Value, m_sSymbolUnit, m_sDriverUnit);
+            return UnitConverter.ConvertValue((double)((IIntPropertyValue)propertyValue).Value, m_sSymbolUnit, m_sDriverUnit);
         }
 
         /// <summary>
