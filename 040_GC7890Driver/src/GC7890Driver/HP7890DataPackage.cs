@@ -162,8 +162,7 @@ namespace GC7890Driver
                     }
                     catch
                     {
-                        Int32? tempInt = null;
-                        return tempInt;
+                        return null;
                     }
                 }
                 else
