@@ -12,8 +12,7 @@ namespace Fiona
         /// </summary>
         public int activate()
         {
-            int i = 0;
-            return i;
+            return 0;
         }
     }
 }
