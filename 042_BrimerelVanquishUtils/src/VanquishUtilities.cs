@@ -193,8 +193,7 @@ namespace Brimerel.Vanquish.Utils
                 {
                     try
                     {
-                        TimeSpan? retVal = GetTimeSpanFromString(param);
-                        return retVal;
+                        return GetTimeSpanFromString(param);
                     }
                     catch { return null; }
                 }
