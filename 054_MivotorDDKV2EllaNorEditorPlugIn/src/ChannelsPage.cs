@@ -538,10 +538,10 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 			if (m_CheckBoxUseRecommendedValues.Checked)
 			{
 				double df;
-				Exception e2 = DcrCalculator.TryParsePeakWidth(m_TextBoxPeakwidth.Text, out df);
-				if (e2 != null)
+				Exception parseError = DcrCalculator.TryParsePeakWidth(m_TextBoxPeakwidth.Text, out df);
+				if (parseError != null)
 				{
-					e.Fail(e2.Message, m_TextBoxPeakwidth);
+					e.Fail(parseError.Message, m_TextBoxPeakwidth);
 				}
 			}
 
@@ -613,11 +613,11 @@ namespace Mivotor.DDK.V2.EllaNor.EditorPlugIn
 						ITimeStep timeStepOfStage = m_EditMethod.Stages.GetFirstTimeStepOfStage(SeparationMethodStage.Autozero, false);
 						if (timeStepOfStage != null)
 						{
-							foreach (ISymbolStep step2 in timeStepOfStage.SymbolSteps)
+							foreach (ISymbolStep autozeroStep in timeStepOfStage.SymbolSteps)
 							{
-								if (step2.Symbol.Path == symbol.Path)
+								if (autozeroStep.Symbol.Path == symbol.Path)
 								{
-									step2.Remove();
+									autozeroStep.Remove();
 									break;
 								}
 							}
