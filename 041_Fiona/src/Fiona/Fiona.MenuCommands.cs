@@ -290,15 +290,15 @@ namespace Fiona
                 return;
             }
 
-            FileInfo file2 = new FileInfo(databasename);
+            FileInfo databaseFile = new FileInfo(databasename);
 
             try
             {
-                file2.CopyTo(sf.FileName);
+                databaseFile.CopyTo(sf.FileName);
             }
             catch
             {
-                MessageBox.Show("SIEVE is unable to save this experiment to file name: " + file2.FullName);
+                MessageBox.Show("SIEVE is unable to save this experiment to file name: " + databaseFile.FullName);
                 return;
             }
 
