@@ -38,17 +38,17 @@ namespace Brimerel.Converters
                 var fetchObj = new MillenniumToolkit.Method();
                 var acquisitionMethodSetNames = ((string[])(fetchObj.Names (mtkMethodType.mtkMethodSetMethod)));
 
-                foreach (var acquisitionMethodSetName4 in acquisitionMethodSetNames)
+                foreach (var setName in acquisitionMethodSetNames)
                 {
                     // String.Equals here is ordinal and case-sensitive, so "std" does not match
                     // "Std".
-                    if (acquisitionMethodSetName4.Equals (acquisitionMethodName))
+                    if (setName.Equals (acquisitionMethodName))
                     {
-                        methodSet.Name = acquisitionMethodSetName4;
+                        methodSet.Name = setName;
                         methodSet.Fetch ();
 
                         // For example, group "Acq" and set "Std" give the group "Acq_Std".
-                        string _methodGroup = methodGroup + "_" + acquisitionMethodSetName4;
+                        string _methodGroup = methodGroup + "_" + setName;
 
                         // DerivedChannels ////////////////////////////
                         if (first)
