@@ -948,13 +948,13 @@ namespace GC7890Driver
       if (IsUsed(pgmContext.RunContext, property))
       {
         List<IDevice> columnWithoutFlow = new List<IDevice>();
-        foreach (ColumnDevice device2 in columns)
+        foreach (ColumnDevice column in columns)
         {
           // A column is reported only when its flow is off now and the program does not set flow
           // or pressure for it.
-          if (device2.ActualFlowIsOff() && !device2.FlowOrPressureAreSet(pgmContext))
+          if (column.ActualFlowIsOff() && !column.FlowOrPressureAreSet(pgmContext))
           {
-            columnWithoutFlow.Add(device2.DdkDevicePointer);
+            columnWithoutFlow.Add(column.DdkDevicePointer);
           }
         }
 
@@ -977,11 +977,11 @@ namespace GC7890Driver
       if (value != null && value.Value == 1)
       {
         List<IDevice> columnWithoutFlow = new List<IDevice>();
-        foreach (ColumnDevice device2 in columns)
+        foreach (ColumnDevice column in columns)
         {
-          if (device2.ActualFlowIsOff() && !device2.FlowOrPressureAreSet(pgmContext))
+          if (column.ActualFlowIsOff() && !column.FlowOrPressureAreSet(pgmContext))
           {
-            columnWithoutFlow.Add(device2.DdkDevicePointer);
+            columnWithoutFlow.Add(column.DdkDevicePointer);
           }
         }
 
@@ -1617,11 +1617,11 @@ namespace GC7890Driver
       return Array.Exists(ConvertPgmSteps(pgmContext.ProgramSteps),
         delegate(IProgramStep step)
         {
-          IPropertyAssignmentStep s1 = step as IPropertyAssignmentStep;
-          IRampStep s2 = step as IRampStep;
+          IPropertyAssignmentStep assignment = step as IPropertyAssignmentStep;
+          IRampStep ramp = step as IRampStep;
           // A ramp counts as use through its start value's property. Ramps assume that the start
           // and end refer to the same property.
-          return s1 != null && s1.Property == property || s2 != null && s2.StartValue.Property == property;
+          return assignment != null && assignment.Property == property || ramp != null && ramp.StartValue.Property == property;
         });
     }
 
