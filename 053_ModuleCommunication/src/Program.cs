@@ -179,61 +179,61 @@ namespace ModuleCommunication
                         {
                             case ElementType.Byte:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
-                                        objects[count2] = data[index++];
+                                        objects[i] = data[index++];
                                     };
                                     break;
                                 }
                             case ElementType.Int16:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         // The first incoming byte is the high byte: big-endian on
                                         // the wire.
                                         unionInt16.byte1 = data[index++];
                                         unionInt16.byte0 = data[index++];
-                                        objects[count2] = unionInt16.result;
+                                        objects[i] = unionInt16.result;
                                     };
                                     break;
                                 }
                             case ElementType.UInt16:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         unionInt16.byte1 = data[index++];
                                         unionInt16.byte0 = data[index++];
-                                        objects[count2] = unionInt16.uresult;
+                                        objects[i] = unionInt16.uresult;
                                     };
                                     break;
                                 }
                             case ElementType.Int32:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         unionInt32.byte3 = data[index++];
                                         unionInt32.byte2 = data[index++];
                                         unionInt32.byte1 = data[index++];
                                         unionInt32.byte0 = data[index++];
-                                        objects[count2] = unionInt32.result;
+                                        objects[i] = unionInt32.result;
                                     };
                                     break;
                                 }
                             case ElementType.UInt32:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         unionInt32.byte3 = data[index++];
                                         unionInt32.byte2 = data[index++];
                                         unionInt32.byte1 = data[index++];
                                         unionInt32.byte0 = data[index++];
-                                        objects[count2] = unionInt32.uresult;
+                                        objects[i] = unionInt32.uresult;
                                     };
                                     break;
                                 }
                             case ElementType.Int64:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         unionInt64.byte7 = data[index++];
                                         unionInt64.byte6 = data[index++];
@@ -243,13 +243,13 @@ namespace ModuleCommunication
                                         unionInt64.byte2 = data[index++];
                                         unionInt64.byte1 = data[index++];
                                         unionInt64.byte0 = data[index++];
-                                        objects[count2] = unionInt64.result;
+                                        objects[i] = unionInt64.result;
                                     };
                                     break;
                                 }
                             case ElementType.UInt64:
                                 {
-                                    for (int count2 = 0; count2 < len; count2++)
+                                    for (int i = 0; i < len; i++)
                                     {
                                         unionInt64.byte7 = data[index++];
                                         unionInt64.byte6 = data[index++];
@@ -259,7 +259,7 @@ namespace ModuleCommunication
                                         unionInt64.byte2 = data[index++];
                                         unionInt64.byte1 = data[index++];
                                         unionInt64.byte0 = data[index++];
-                                        objects[count2] = unionInt64.uresult;
+                                        objects[i] = unionInt64.uresult;
                                     };
                                     break;
                                 }
