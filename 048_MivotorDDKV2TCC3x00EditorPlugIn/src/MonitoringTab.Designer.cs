@@ -137,13 +137,13 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
         {
             m_ColumnGrid.RowCount = m_Columns.Count;
 
-            m_ColumnGrid[0, 0].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.Column;
-            m_ColumnGrid[0, 0].HorizontalAlignment = Syncfusion.Windows.Forms.Grid.GridHorizontalAlignment.Center;
-            m_ColumnGrid[0, 1].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.Active;
-            m_ColumnGrid[0, 2].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.UsePressureFrom;
+            m_ColumnGrid[0, ColumnColumn].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.Column;
+            m_ColumnGrid[0, ColumnColumn].HorizontalAlignment = Syncfusion.Windows.Forms.Grid.GridHorizontalAlignment.Center;
+            m_ColumnGrid[0, ActiveColumn].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.Active;
+            m_ColumnGrid[0, SystemPressureColumn].Text = Mivotor.DDK.V2.TCC3x00.EditorPlugIn.Properties.Resources.UsePressureFrom;
 
             // Configure checkbox column
-            Syncfusion.Windows.Forms.Grid.GridStyleInfo csi = m_ColumnGrid.ColStyles[1];
+            Syncfusion.Windows.Forms.Grid.GridStyleInfo csi = m_ColumnGrid.ColStyles[ActiveColumn];
             csi.CellType = "CheckBox";
             csi.HorizontalAlignment = Syncfusion.Windows.Forms.Grid.GridHorizontalAlignment.Center;
             csi.CheckBoxOptions.IndetermValue = "";
@@ -153,7 +153,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             csi.CellValueType = typeof(string);
 
             // Configure pump combo box column
-            Syncfusion.Windows.Forms.Grid.GridStyleInfo psi = m_ColumnGrid.ColStyles[2];
+            Syncfusion.Windows.Forms.Grid.GridStyleInfo psi = m_ColumnGrid.ColStyles[SystemPressureColumn];
             psi.CellType = "ComboBox";
             psi.ShowButtons = Syncfusion.Windows.Forms.Grid.GridShowButtons.ShowOnCellHover;
             psi.DropDownStyle = (m_EditMethod.Mode == Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.EditMode.Create ? Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Editable : Syncfusion.Windows.Forms.Grid.GridDropDownStyle.Exclusive);
@@ -165,7 +165,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
             {
                 rIndex++;
 
-                Syncfusion.Windows.Forms.Grid.GridStyleInfo s = m_ColumnGrid[rIndex, 0];
+                Syncfusion.Windows.Forms.Grid.GridStyleInfo s = m_ColumnGrid[rIndex, ColumnColumn];
                 s.Text = sym.Name;
                 s.Font.Bold = false;
             }
@@ -186,7 +186,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
         {
             int rIndex = e.RowIndex - 1;
 
-            if (e.ColIndex == 1 && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
+            if (e.ColIndex == ActiveColumn && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
             {
                 Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
 
@@ -197,7 +197,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                 }
             }
 
-            if (e.ColIndex == 2 && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
+            if (e.ColIndex == SystemPressureColumn && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
             {
                 Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
 
@@ -213,7 +213,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
         {
             int rIndex = e.RowIndex - 1;
 
-            if (e.ColIndex == 1 && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
+            if (e.ColIndex == ActiveColumn && m_ActiveColumnStepLinks != null && rIndex >= 0 && rIndex < m_ActiveColumnStepLinks.Count)
             {
                 Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_ActiveColumnStepLinks[rIndex];
 
@@ -223,7 +223,7 @@ namespace Mivotor.DDK.V2.TCC3x00.EditorPlugIn
                 }
             }
 
-            if (e.ColIndex == 2 && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
+            if (e.ColIndex == SystemPressureColumn && m_SystemPressureStepLinks != null && rIndex >= 0 && rIndex < m_SystemPressureStepLinks.Count)
             {
                 Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.IStepLink step = m_SystemPressureStepLinks[rIndex];
 
