@@ -38,7 +38,7 @@ namespace GC7890Sequencer
         /// One flag per sample source slot; indexes 0 to MAX_SAMPLES - 1 match the
         /// StartRequest.SampleSource array.
         /// </summary>
-        private bool[] m_SampleSet = new bool[4];
+        private bool[] m_SampleSet = new bool[MAX_SAMPLES];
         private const int MAX_SAMPLES = 4;
         private StartRequest m_StartRequest;
         private bool m_isBlankRun;
