@@ -571,8 +571,8 @@ public class IdentMethodParamInfo
     {
         // The leading Int16 is the format version. Every later field is read only if that version
         // wrote it, so the order of the checks below has to match the writer in Save exactly.
-        short num = br.ReadInt16();
-        string text = string.Empty;
+        short version = br.ReadInt16();
+        string oldGroupName = string.Empty;
         DetectionType detector = null;
         IntegrationBaseLine peakBaseline = IntegrationBaseLine.Natural;
         double areaThresholdAbs = 0.0;
@@ -583,7 +583,7 @@ public class IdentMethodParamInfo
         m_sLibName = br.ReadString();
         // Versions above 3 store the full library location (Int32 loc, two bytes, Int16 nsc).
         // Older versions store only loc, so ftype, lib and nsc keep their defaults.
-        if (num > 3)
+        if (version > 3)
         {
             m_iLibPos.loc = br.ReadInt32();
             m_iLibPos.ftype = (sbyte)br.ReadByte();
@@ -596,7 +596,7 @@ public class IdentMethodParamInfo
         }
         // Before version 10 the retention time was a bare double. From version 10 on it is a
         // serialized RetentionTimeData.
-        if (num < 10)
+        if (version < 10)
         {
             m_dblRT = new RetentionTimeData(br.ReadDouble());
         }
@@ -617,86 +617,86 @@ public class IdentMethodParamInfo
         // The vertical bounds of the RT window exist from version 8 and the outer factors from
         // version 10. Older files leave them at zero here, and the factors may be copied from the
         // RI window further down.
-        if (num > 7)
+        if (version > 7)
         {
             m_RTWindow.Bottom = br.ReadDouble();
             m_RTWindow.Top = br.ReadDouble();
         }
-        if (num > 9)
+        if (version > 9)
         {
             m_RTWindow.OuterHorizontalFactor = br.ReadDouble();
             m_RTWindow.OuterVerticalFactor = br.ReadDouble();
         }
         m_nType = br.ReadInt32();
-        // Versions before 9 store a single group name string at this point. It is kept in text and
+        // Versions before 9 store a single group name string at this point. It is kept in oldGroupName and
         // becomes the one-element groupName when the integration settings are rebuilt below.
-        if (num < 9)
+        if (version < 9)
         {
-            text = br.ReadString();
+            oldGroupName = br.ReadString();
         }
         // The uncertainty type was added in version 2. Version 1 leaves it at 0.
-        if (num > 1)
+        if (version > 1)
         {
             m_nUncetaintyType = br.ReadInt32();
         }
         m_guidReference = new Guid(br.ReadBytes(16));
         m_dblTemplatePeakWidth = br.ReadDouble();
-        int num2 = br.ReadInt32();
+        int qualifierCount = br.ReadInt32();
         // A count of zero gives an empty qualifier array, not null. NumQualifiers and Save depend
         // on the array being non-null.
-        m_arrQualifiers = new QIon[num2];
-        int num3 = 0;
-        if (0 < num2)
+        m_arrQualifiers = new QIon[qualifierCount];
+        int qualifierIndex = 0;
+        if (0 < qualifierCount)
         {
             do
             {
-                m_arrQualifiers[num3] = new QIon();
-                m_arrQualifiers[num3].Mass = br.ReadDouble();
-                m_arrQualifiers[num3].tolMass = new Tolerance(br.ReadString());
-                m_arrQualifiers[num3].Ratio = br.ReadDouble();
-                m_arrQualifiers[num3].Uncertainty = br.ReadDouble();
-                num3++;
+                m_arrQualifiers[qualifierIndex] = new QIon();
+                m_arrQualifiers[qualifierIndex].Mass = br.ReadDouble();
+                m_arrQualifiers[qualifierIndex].tolMass = new Tolerance(br.ReadString());
+                m_arrQualifiers[qualifierIndex].Ratio = br.ReadDouble();
+                m_arrQualifiers[qualifierIndex].Uncertainty = br.ReadDouble();
+                qualifierIndex++;
             }
-            while (num3 < num2);
+            while (qualifierIndex < qualifierCount);
         }
         m_bFileSpectrum = br.ReadBoolean();
-        int num4 = br.ReadInt32();
-        m_arrSpectrum = new KeyValuePair<float, int>[num4];
-        int num5 = 0;
-        if (0 < num4)
+        int spectrumCount = br.ReadInt32();
+        m_arrSpectrum = new KeyValuePair<float, int>[spectrumCount];
+        int spectrumIndex = 0;
+        if (0 < spectrumCount)
         {
             do
             {
-                uint num6 = br.ReadUInt32();
+                uint packedPeak = br.ReadUInt32();
                 KeyValuePair<float, int> keyValuePair = default(KeyValuePair<float, int>);
                 // Each spectrum entry packs into one uint: the low 22 bits hold the m/z times 1000
                 // and the high 10 bits hold the intensity. For example 0x0640C350 gives 50000 /
                 // 1000 = 50.000 for the mass and 0x0640C350 >> 22 = 25 for the intensity.
-                keyValuePair = new KeyValuePair<float, int>((float)((double)(num6 & 0x3FFFFFu) / 1000.0), (int)(num6 >> 22));
-                m_arrSpectrum[num5] = keyValuePair;
-                num5++;
+                keyValuePair = new KeyValuePair<float, int>((float)((double)(packedPeak & 0x3FFFFFu) / 1000.0), (int)(packedPeak >> 22));
+                m_arrSpectrum[spectrumIndex] = keyValuePair;
+                spectrumIndex++;
             }
-            while (num5 < num4);
+            while (spectrumIndex < spectrumCount);
         }
-        int num7 = br.ReadInt32();
-        m_arrFileSpectrum = new KeyValuePair<float, int>[num7];
-        int num8 = 0;
-        if (0 < num7)
+        int fileSpectrumCount = br.ReadInt32();
+        m_arrFileSpectrum = new KeyValuePair<float, int>[fileSpectrumCount];
+        int fileSpectrumIndex = 0;
+        if (0 < fileSpectrumCount)
         {
             do
             {
-                uint num9 = br.ReadUInt32();
+                uint packedFilePeak = br.ReadUInt32();
                 KeyValuePair<float, int> keyValuePair = default(KeyValuePair<float, int>);
-                keyValuePair = new KeyValuePair<float, int>((float)((double)(num9 & 0x3FFFFFu) / 1000.0), (int)(num9 >> 22));
-                m_arrFileSpectrum[num8] = keyValuePair;
-                num8++;
+                keyValuePair = new KeyValuePair<float, int>((float)((double)(packedFilePeak & 0x3FFFFFu) / 1000.0), (int)(packedFilePeak >> 22));
+                m_arrFileSpectrum[fileSpectrumIndex] = keyValuePair;
+                fileSpectrumIndex++;
             }
-            while (num8 < num7);
+            while (fileSpectrumIndex < fileSpectrumCount);
         }
         // Versions before 9 stored the detector and threshold values inline rather than as a
         // RegionSettingsData. They are collected into locals here and assembled into the settings
         // object after the RI block.
-        if (num < 9)
+        if (version < 9)
         {
             detector = new DetectionType(string.Empty, null, double.MinValue, new Tolerance(0.5, 0.5), new DetectorBounds(0.0, 0.0));
             peakBaseline = IntegrationBaseLine.Natural;
@@ -706,29 +706,29 @@ public class IdentMethodParamInfo
             // Version 3 added the PDA name and baseline/threshold fields. Before version 6 only a
             // single detector parameter follows, and from version 6 the mass, tolerance and a
             // counted parameter list are stored.
-            if (num > 2)
+            if (version > 2)
             {
                 detector.PDA = br.ReadString();
-                if (num > 5)
+                if (version > 5)
                 {
                     detector.Mass = br.ReadDouble();
                     detector.MassTolerance.LoBound = br.ReadDouble();
                     detector.MassTolerance.HiBound = br.ReadDouble();
-                    // num7 is reused here as the detector parameter count. The file spectrum has
+                    // fileSpectrumCount is reused here as the detector parameter count. The file spectrum has
                     // already been fully read, so its earlier value is no longer needed.
-                    num7 = br.ReadInt32();
-                    if (num7 > 0)
+                    fileSpectrumCount = br.ReadInt32();
+                    if (fileSpectrumCount > 0)
                     {
-                        detector.Params = new double[num7];
-                        int num10 = 0;
-                        if (0 < num7)
+                        detector.Params = new double[fileSpectrumCount];
+                        int paramIndex = 0;
+                        if (0 < fileSpectrumCount)
                         {
                             do
                             {
-                                detector.Params[num10] = br.ReadDouble();
-                                num10++;
+                                detector.Params[paramIndex] = br.ReadDouble();
+                                paramIndex++;
                             }
-                            while (num10 < num7);
+                            while (paramIndex < fileSpectrumCount);
                         }
                     }
                 }
@@ -757,9 +757,9 @@ public class IdentMethodParamInfo
         m_RIWindow.Right = 0.0;
         m_RIWindow.Bottom = 0.0;
         m_RIWindow.Top = 0.0;
-        if (num > 4)
+        if (version > 4)
         {
-            if (num < 10)
+            if (version < 10)
             {
                 m_dblRI = new RetentionTimeData(br.ReadDouble());
             }
@@ -770,25 +770,25 @@ public class IdentMethodParamInfo
             m_bMatchByRT = br.ReadBoolean();
             m_RIWindow.Left = br.ReadDouble();
             m_RIWindow.Right = br.ReadDouble();
-            if (num > 7)
+            if (version > 7)
             {
                 m_RIWindow.Bottom = br.ReadDouble();
                 m_RIWindow.Top = br.ReadDouble();
             }
             // The quant-ion flag is stored after the RI window bounds and only from version 7.
             // Earlier files keep the default true.
-            if (num > 6)
+            if (version > 6)
             {
                 m_bQuantIon = br.ReadBoolean();
             }
         }
-        if (num > 8)
+        if (version > 8)
         {
             m_RIWindow.OuterHorizontalFactor = br.ReadDouble();
             double outerVerticalFactor = (m_RIWindow.OuterVerticalFactor = br.ReadDouble());
             // Versions 9 stored outer factors only for the RI window. They are applied to the RT
             // window as well, because RT factors appear in the file only from version 10.
-            if (num < 10)
+            if (version < 10)
             {
                 m_RTWindow.OuterHorizontalFactor = m_RIWindow.OuterHorizontalFactor;
                 m_RTWindow.OuterVerticalFactor = outerVerticalFactor;
@@ -801,8 +801,8 @@ public class IdentMethodParamInfo
             // earlier. An empty group name becomes null rather than an array holding one empty
             // string.
             m_integrationSettings = new RegionSettingsData(Guid.Empty);
-            string[] array = new string[1] { text };
-            string[] groupName = (string.IsNullOrEmpty(text) ? null : array);
+            string[] oneGroupName = new string[1] { oldGroupName };
+            string[] groupName = (string.IsNullOrEmpty(oldGroupName) ? null : oneGroupName);
             RegionSettingsData integrationSettings = m_integrationSettings;
             integrationSettings.groupName = groupName;
             integrationSettings.peakDetector = detector;
@@ -820,73 +820,73 @@ public class IdentMethodParamInfo
     /// </summary>
     public IdentMethodParamInfo(string sData)
     {
-        string[] array = sData.Split('\0');
-        Convert.ToInt16(array[0]);
-        m_paramType = (IdentificationParameterType)Convert.ToInt32(array[1]);
-        Guid paramid = new Guid(array[2]);
+        string[] fields = sData.Split('\0');
+        Convert.ToInt16(fields[0]);
+        m_paramType = (IdentificationParameterType)Convert.ToInt32(fields[1]);
+        Guid paramid = new Guid(fields[2]);
         m_paramid = paramid;
-        m_sLibName = array[3];
-        int.TryParse(array[4], out m_iLibPos.loc);
-        string s = array[5];
+        m_sLibName = fields[3];
+        int.TryParse(fields[4], out m_iLibPos.loc);
+        string s = fields[5];
         m_iLibPos.ftype = (sbyte)Convert.ToInt32(s);
-        string s2 = array[6];
+        string s2 = fields[6];
         m_iLibPos.lib = (sbyte)Convert.ToInt32(s2);
-        short.TryParse(array[7], out m_iLibPos.nsc);
-        double.TryParse(array[8], out var result);
-        RetentionTimeData retentionTimeData = new RetentionTimeData(result);
+        short.TryParse(fields[7], out m_iLibPos.nsc);
+        double.TryParse(fields[8], out var retentionTime);
+        RetentionTimeData retentionTimeData = new RetentionTimeData(retentionTime);
         m_dblRT = retentionTimeData;
-        m_strCompoundName = array[9];
+        m_strCompoundName = fields[9];
         QIon qIon = (m_targetIon = new QIon());
-        double.TryParse(array[10], out qIon.Mass);
-        string s3 = array[11];
+        double.TryParse(fields[10], out qIon.Mass);
+        string s3 = fields[11];
         QIon qIon2 = m_targetIon;
         qIon2.tolMass = new Tolerance(s3);
-        double.TryParse(array[12], out qIon2.Ratio);
-        double.TryParse(array[13], out m_targetIon.Uncertainty);
-        double.TryParse(array[14], out var result2);
-        double.TryParse(array[15], out var result3);
-        double.TryParse(array[16], out var result4);
-        double.TryParse(array[17], out var result5);
-        double.TryParse(array[18], out var result6);
-        double.TryParse(array[19], out var result7);
-        double.TryParse(array[20], out var result8);
-        double.TryParse(array[21], out var result9);
-        double.TryParse(array[22], out var result10);
-        double.TryParse(array[23], out var result11);
+        double.TryParse(fields[12], out qIon2.Ratio);
+        double.TryParse(fields[13], out m_targetIon.Uncertainty);
+        double.TryParse(fields[14], out var rtLeft);
+        double.TryParse(fields[15], out var rtRight);
+        double.TryParse(fields[16], out var rtBottom);
+        double.TryParse(fields[17], out var rtTop);
+        double.TryParse(fields[18], out var riLeft);
+        double.TryParse(fields[19], out var riRight);
+        double.TryParse(fields[20], out var riBottom);
+        double.TryParse(fields[21], out var riTop);
+        double.TryParse(fields[22], out var outerHorizontalFactor);
+        double.TryParse(fields[23], out var outerVerticalFactor);
         // The text form carries a single pair of outer factors (fields 22 and 23), and it is
         // applied to both windows. Fields 16/17 and 20/21 are passed as bottom/top in swapped
         // order relative to how they are written, so the RetentionWindow constructor's parameter
         // order matters here.
-        RetentionWindow retentionWindow = (m_RTWindow = new RetentionWindow(result2, result3, result5, result4, result10, result11));
-        RetentionWindow retentionWindow2 = (m_RIWindow = new RetentionWindow(result6, result7, result9, result8, result10, result11));
-        int.TryParse(array[24], out m_nType);
-        Guid guidReference = new Guid(array[25]);
+        RetentionWindow retentionWindow = (m_RTWindow = new RetentionWindow(rtLeft, rtRight, rtTop, rtBottom, outerHorizontalFactor, outerVerticalFactor));
+        RetentionWindow retentionWindow2 = (m_RIWindow = new RetentionWindow(riLeft, riRight, riTop, riBottom, outerHorizontalFactor, outerVerticalFactor));
+        int.TryParse(fields[24], out m_nType);
+        Guid guidReference = new Guid(fields[25]);
         m_guidReference = guidReference;
-        double.TryParse(array[26], out m_dblTemplatePeakWidth);
-        int result12 = 0;
-        int.TryParse(array[27], out result12);
-        // Qualifiers start at field 28 and take four fields each, so qualifier i begins at 28 +
+        double.TryParse(fields[26], out m_dblTemplatePeakWidth);
+        int qualifierCount = 0;
+        int.TryParse(fields[27], out qualifierCount);
+        // Qualifiers start at fieldIndex 28 and take four fields each, so qualifier i begins at 28 +
         // 4*i.
-        int num = 28;
-        m_arrQualifiers = new QIon[result12];
-        int num2 = 0;
-        if (0 < result12)
+        int fieldIndex = 28;
+        m_arrQualifiers = new QIon[qualifierCount];
+        int qualifierIndex = 0;
+        if (0 < qualifierCount)
         {
             do
             {
-                m_arrQualifiers[num2] = new QIon();
-                double.TryParse(array[num], out m_arrQualifiers[num2].Mass);
-                num++;
-                string s4 = array[num];
-                num++;
-                m_arrQualifiers[num2].tolMass = new Tolerance(s4);
-                double.TryParse(array[num], out m_arrQualifiers[num2].Ratio);
-                num++;
-                double.TryParse(array[num], out m_arrQualifiers[num2].Uncertainty);
-                num++;
-                num2++;
+                m_arrQualifiers[qualifierIndex] = new QIon();
+                double.TryParse(fields[fieldIndex], out m_arrQualifiers[qualifierIndex].Mass);
+                fieldIndex++;
+                string toleranceText = fields[fieldIndex];
+                fieldIndex++;
+                m_arrQualifiers[qualifierIndex].tolMass = new Tolerance(toleranceText);
+                double.TryParse(fields[fieldIndex], out m_arrQualifiers[qualifierIndex].Ratio);
+                fieldIndex++;
+                double.TryParse(fields[fieldIndex], out m_arrQualifiers[qualifierIndex].Uncertainty);
+                fieldIndex++;
+                qualifierIndex++;
             }
-            while (num2 < result12);
+            while (qualifierIndex < qualifierCount);
         }
         // The text form carries no spectra, RI, match flags or integration settings, so these are
         // reset to the same defaults the parameterless constructor uses.
@@ -965,20 +965,20 @@ public class IdentMethodParamInfo
         text = $"{text}{m_guidReference}\0";
         text = $"{text}{m_dblTemplatePeakWidth}\0";
         text = $"{text}{m_arrQualifiers.Length}\0";
-        int num = 0;
+        int qualifierIndex = 0;
         QIon[] arrQualifiers = m_arrQualifiers;
         if (0 < arrQualifiers.Length)
         {
             do
             {
-                text = $"{text}{getQMass(num)}\0";
-                text = $"{text}{getQTolerance(num)}\0";
-                text = $"{text}{getQRatio(num)}\0";
-                text = $"{text}{getQUncertainty(num)}\0";
-                num++;
+                text = $"{text}{getQMass(qualifierIndex)}\0";
+                text = $"{text}{getQTolerance(qualifierIndex)}\0";
+                text = $"{text}{getQRatio(qualifierIndex)}\0";
+                text = $"{text}{getQUncertainty(qualifierIndex)}\0";
+                qualifierIndex++;
                 arrQualifiers = m_arrQualifiers;
             }
-            while (num < arrQualifiers.Length);
+            while (qualifierIndex < arrQualifiers.Length);
         }
         return text;
     }
@@ -990,18 +990,18 @@ public class IdentMethodParamInfo
         bw.Write((short)11);
         bw.Write(m_paramid.ToByteArray());
         bw.Write((int)m_paramType);
-        string text;
+        string libName;
         // BinaryWriter.Write(string) throws on null, so a null library name is written as an empty
         // string.
         if (string.IsNullOrEmpty(m_sLibName))
         {
-            text = "";
+            libName = "";
         }
         else
         {
-            text = m_sLibName;
+            libName = m_sLibName;
         }
-        bw.Write(text);
+        bw.Write(libName);
         bw.Write(m_iLibPos.loc);
         bw.Write((byte)m_iLibPos.ftype);
         bw.Write((byte)m_iLibPos.lib);
@@ -1023,24 +1023,24 @@ public class IdentMethodParamInfo
         bw.Write(m_guidReference.ToByteArray());
         bw.Write(m_dblTemplatePeakWidth);
         bw.Write(m_arrQualifiers.Length);
-        int num = 0;
+        int qualifierIndex = 0;
         QIon[] arrQualifiers = m_arrQualifiers;
         if (0 < arrQualifiers.Length)
         {
             do
             {
-                bw.Write(getQMass(num));
-                bw.Write(getQTolerance(num).ToString());
-                bw.Write(getQRatio(num));
-                bw.Write(getQUncertainty(num));
-                num++;
+                bw.Write(getQMass(qualifierIndex));
+                bw.Write(getQTolerance(qualifierIndex).ToString());
+                bw.Write(getQRatio(qualifierIndex));
+                bw.Write(getQUncertainty(qualifierIndex));
+                qualifierIndex++;
                 arrQualifiers = m_arrQualifiers;
             }
-            while (num < arrQualifiers.Length);
+            while (qualifierIndex < arrQualifiers.Length);
         }
         bw.Write(m_bFileSpectrum);
         bw.Write(m_arrSpectrum.Length);
-        int num2 = 0;
+        int spectrumIndex = 0;
         KeyValuePair<float, int>[] arrSpectrum = m_arrSpectrum;
         if (0 < arrSpectrum.Length)
         {
@@ -1050,15 +1050,15 @@ public class IdentMethodParamInfo
                 // decimals and scaled by 1000, so it must stay below 4194.304 to fit in 22 bits.
                 // The intensity must fit in 10 bits (0..1023), because any higher bits are shifted
                 // out of the uint and lost.
-                uint value = ((uint)arrSpectrum[num2].Value << 22) | (uint)(int)(Math.Round(m_arrSpectrum[num2].Key, 3) * 1000.0);
+                uint value = ((uint)arrSpectrum[spectrumIndex].Value << 22) | (uint)(int)(Math.Round(m_arrSpectrum[spectrumIndex].Key, 3) * 1000.0);
                 bw.Write(value);
-                num2++;
+                spectrumIndex++;
                 arrSpectrum = m_arrSpectrum;
             }
-            while (num2 < arrSpectrum.Length);
+            while (spectrumIndex < arrSpectrum.Length);
         }
         bw.Write(m_arrFileSpectrum.Length);
-        int num3 = 0;
+        int fileSpectrumIndex = 0;
         KeyValuePair<float, int>[] arrFileSpectrum = m_arrFileSpectrum;
         if (0 < arrFileSpectrum.Length)
         {
@@ -1066,12 +1066,12 @@ public class IdentMethodParamInfo
             {
                 // The file spectrum uses the same 22/10-bit packing, with the same limits on mass
                 // and intensity, as the reference spectrum above.
-                uint value2 = ((uint)arrFileSpectrum[num3].Value << 22) | (uint)(int)(Math.Round(m_arrFileSpectrum[num3].Key, 3) * 1000.0);
+                uint value2 = ((uint)arrFileSpectrum[fileSpectrumIndex].Value << 22) | (uint)(int)(Math.Round(m_arrFileSpectrum[fileSpectrumIndex].Key, 3) * 1000.0);
                 bw.Write(value2);
-                num3++;
+                fileSpectrumIndex++;
                 arrFileSpectrum = m_arrFileSpectrum;
             }
-            while (num3 < arrFileSpectrum.Length);
+            while (fileSpectrumIndex < arrFileSpectrum.Length);
         }
         m_dblRI.Serialize(bw);
         bw.Write(m_bMatchByRT);
