@@ -86,65 +86,65 @@ namespace Mivotor.DDK.V2.ValtaNo.EditorPlugIn
 
 		private void m_plugIn_InjectModeChanged(object sender, string newMode)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool intStdEnabled = false;
+			bool solventFlushEnabled = false;
 			// The internal-standard check runs first, so a mode containing both "InternalStandard"
 			// and "SolventFlush" or "SolventWash" enables only the internal-standard section.
 			// Matching is a case-sensitive substring test, and a null mode throws here.
 			if (newMode.Contains("InternalStandard"))
 			{
-				flag = true;
+				intStdEnabled = true;
 			}
 			else if (newMode.Contains("SolventFlush") || newMode.Contains("SolventWash"))
 			{
-				flag2 = true;
+				solventFlushEnabled = true;
 			}
-			pRangeLabelIntStdAirGap.Enabled = flag;
-			pRangeLabelIntStdPosition.Enabled = flag;
-			pRangeLabelIntStdVolume.Enabled = flag;
-			pStepCoBoIntStdPosition.Enabled = flag;
+			pRangeLabelIntStdAirGap.Enabled = intStdEnabled;
+			pRangeLabelIntStdPosition.Enabled = intStdEnabled;
+			pRangeLabelIntStdVolume.Enabled = intStdEnabled;
+			pStepCoBoIntStdPosition.Enabled = intStdEnabled;
 			// Each step control has its own Enabled and its editor component's nullable Enabled
 			// set to the same value.
 			IStepLinkComponent editorComponent = (EditorComponent)pStepCoBoIntStdPosition.EditorComponent;
-			editorComponent.Enabled = (bool?)flag;
-			pStepTeBoIntStdAirGap.Enabled = flag;
+			editorComponent.Enabled = (bool?)intStdEnabled;
+			pStepTeBoIntStdAirGap.Enabled = intStdEnabled;
 			IStepLinkComponent editorComponent2 = (EditorComponent)pStepTeBoIntStdAirGap.EditorComponent;
-			editorComponent2.Enabled = (bool?)flag;
-			pStepTeBoIntStdVolume.Enabled = flag;
+			editorComponent2.Enabled = (bool?)intStdEnabled;
+			pStepTeBoIntStdVolume.Enabled = intStdEnabled;
 			IStepLinkComponent editorComponent3 = (EditorComponent)pStepTeBoIntStdVolume.EditorComponent;
-			editorComponent3.Enabled = (bool?)flag;
-			labelIntStdAirGap.Enabled = flag;
-			labelIntStdPosition.Enabled = flag;
-			labelIntStdVolume.Enabled = flag;
-			separatorLineInternalStandard.Enabled = flag;
-			pRangeLabelSolventFlushAirGap.Enabled = flag2;
-			pRangeLabelSolventFlushDepth.Enabled = flag2;
-			pRangeLabelSolventFlushPosition.Enabled = flag2;
-			pRangeLabelSolventFlushVolume.Enabled = flag2;
-			pStepCoBoSolventFlushPosition.Enabled = flag2;
+			editorComponent3.Enabled = (bool?)intStdEnabled;
+			labelIntStdAirGap.Enabled = intStdEnabled;
+			labelIntStdPosition.Enabled = intStdEnabled;
+			labelIntStdVolume.Enabled = intStdEnabled;
+			separatorLineInternalStandard.Enabled = intStdEnabled;
+			pRangeLabelSolventFlushAirGap.Enabled = solventFlushEnabled;
+			pRangeLabelSolventFlushDepth.Enabled = solventFlushEnabled;
+			pRangeLabelSolventFlushPosition.Enabled = solventFlushEnabled;
+			pRangeLabelSolventFlushVolume.Enabled = solventFlushEnabled;
+			pStepCoBoSolventFlushPosition.Enabled = solventFlushEnabled;
 			IStepLinkComponent editorComponent4 = (EditorComponent)pStepCoBoSolventFlushPosition.EditorComponent;
-			editorComponent4.Enabled = (bool?)flag2;
-			pStepTeBoSolventFlushAirGap.Enabled = flag2;
+			editorComponent4.Enabled = (bool?)solventFlushEnabled;
+			pStepTeBoSolventFlushAirGap.Enabled = solventFlushEnabled;
 			IStepLinkComponent editorComponent5 = (EditorComponent)pStepTeBoSolventFlushAirGap.EditorComponent;
-			editorComponent5.Enabled = (bool?)flag2;
-			pStepTeBoSolventFlushDepth.Enabled = flag2;
+			editorComponent5.Enabled = (bool?)solventFlushEnabled;
+			pStepTeBoSolventFlushDepth.Enabled = solventFlushEnabled;
 			IStepLinkComponent editorComponent6 = (EditorComponent)pStepTeBoSolventFlushDepth.EditorComponent;
-			editorComponent6.Enabled = (bool?)flag2;
-			pStepTeBoSolventFlushVolume.Enabled = flag2;
+			editorComponent6.Enabled = (bool?)solventFlushEnabled;
+			pStepTeBoSolventFlushVolume.Enabled = solventFlushEnabled;
 			IStepLinkComponent editorComponent7 = (EditorComponent)pStepTeBoSolventFlushVolume.EditorComponent;
-			editorComponent7.Enabled = (bool?)flag2;
-			labelSolventFlushAirGap.Enabled = flag2;
-			labelSolventFlushDepth.Enabled = flag2;
-			labelSolventFlushPosition.Enabled = flag2;
-			labelSolventFlushVolume.Enabled = flag2;
-			separatorLineSolventFlush.Enabled = flag2;
+			editorComponent7.Enabled = (bool?)solventFlushEnabled;
+			labelSolventFlushAirGap.Enabled = solventFlushEnabled;
+			labelSolventFlushDepth.Enabled = solventFlushEnabled;
+			labelSolventFlushPosition.Enabled = solventFlushEnabled;
+			labelSolventFlushVolume.Enabled = solventFlushEnabled;
+			separatorLineSolventFlush.Enabled = solventFlushEnabled;
 			// The page and its editor component are disabled together when no section applies.
 			IStepLinkComponent component = (EditorComponent)m_page.Component;
-			component.Enabled = (bool?)(flag || flag2);
-			m_page.Enabled = (flag || flag2);
+			component.Enabled = (bool?)(intStdEnabled || solventFlushEnabled);
+			m_page.Enabled = (intStdEnabled || solventFlushEnabled);
 			// In batch mode the page stays visible even when both sections are disabled; otherwise
 			// it is hidden unless one section applies.
-			m_page.Visible = (m_editMethod.Mode == EditMode.BatchMode || flag || flag2);
+			m_page.Visible = (m_editMethod.Mode == EditMode.BatchMode || intStdEnabled || solventFlushEnabled);
 		}
 
 		protected override void Dispose(bool disposing)
