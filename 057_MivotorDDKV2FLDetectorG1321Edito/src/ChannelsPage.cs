@@ -142,9 +142,9 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
 		/// </summary>
 		private Double? GetScanMode()
 		{
-			INumericSymbolValue num = m_ComboBoxScanMode.Controller.SymbolValue as INumericSymbolValue;
-			if (num != null)
-				return num.Value;
+			INumericSymbolValue scanMode = m_ComboBoxScanMode.Controller.SymbolValue as INumericSymbolValue;
+			if (scanMode != null)
+				return scanMode.Value;
 
 			return null;
 		}
