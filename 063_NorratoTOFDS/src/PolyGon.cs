@@ -110,7 +110,7 @@ namespace Norrato.TOFDS
         {
             int i, j;
             double dX;
-            bool flag;
+            bool inside;
             if ((this.m_Points == null) || (this.m_Points.Count < 3))
             {
                 return false;
@@ -126,7 +126,7 @@ namespace Norrato.TOFDS
                 this.CacheLines();
             }
             j = (this.m_Points.Count - 1);
-            flag = false;
+            inside = false;
             // Even-odd ray cast: each edge crossing to the left of the point flips the result.
             for (i = 0; i < this.m_Points.Count; i++)
             {
@@ -139,12 +139,12 @@ namespace Norrato.TOFDS
                     // when an odd number of these lie to its left.
                     if (((this.m_Gradient[i] * point.Y) + this.m_Constant[i]) < dX)
                     {
-                        flag = !flag;
+                        inside = !inside;
                     }
                 }
                 j = i;
             }
-            return flag;
+            return inside;
         }
 
         /// <summary>

@@ -197,10 +197,10 @@ namespace Norrato.TOFDS.GlobalObject
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // true comes from Dispose(); false swallows nothing, so errors reach the caller.
-            if (A_0 == true)
+            if (disposing == true)
             {
                 this.DisposeChartFlavour();
             }

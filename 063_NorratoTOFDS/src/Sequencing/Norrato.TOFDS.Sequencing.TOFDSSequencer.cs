@@ -273,7 +273,7 @@ namespace Norrato.TOFDS.Sequencing
 
 		#region Events
 		public event ProjectListChangedEventHandler ProjectListChanged;
-        protected void raise_ProjectListChanged(object value0, ProjectListChangedEventArgs value1) {
+        protected void raise_ProjectListChanged(object sender, ProjectListChangedEventArgs e) {
 			// The handler is copied to a local first so that a listener unsubscribing on another
 			// thread between the null check and the call cannot leave a null delegate to invoke.
 			ProjectListChangedEventHandler handler = ProjectListChanged;
@@ -282,56 +282,56 @@ namespace Norrato.TOFDS.Sequencing
 			if(handler != null) {
 				// Handlers run synchronously on the calling thread, in subscription order, and an
 				// exception from one handler stops the rest and propagates to the caller.
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
 		public event SampleStartedEventHandler SampleStarted;
-		protected void raise_SampleStarted(object value0, SampleStartedEventArgs value1) {
+		protected void raise_SampleStarted(object sender, SampleStartedEventArgs e) {
 			SampleStartedEventHandler handler = SampleStarted;
 			if(handler != null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
 		public event SampleCompletedEventHandler SampleCompleted;
-		protected void raise_SampleCompleted(object value0, SampleCompletedEventArgs value1) {
+		protected void raise_SampleCompleted(object sender, SampleCompletedEventArgs e) {
 			SampleCompletedEventHandler handler = SampleCompleted;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 		public event SampleMessageEventHandler SampleMessage;
-		protected void raise_SampleMessage (object value0, SampleMessageEventArgs value1)
+		protected void raise_SampleMessage (object sender, SampleMessageEventArgs e)
 		{
 			SampleMessageEventHandler handler = SampleMessage;
 			if (handler != null)
 			{
-				handler (value0, value1);
+				handler (sender, e);
 			}
 		}
 
 		public event SampleReportItemEventHandler SampleReportItem;
-		protected void raise_SampleReportItem(object value0, SampleReportItemEventArgs value1) {
+		protected void raise_SampleReportItem(object sender, SampleReportItemEventArgs e) {
 			SampleReportItemEventHandler handler = SampleReportItem;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
 		public event SampleStatusChangedEventHandler SampleStatusChanged;
-		protected void raise_SampleStatusChanged(object value0, SampleStatusChangedEventArgs value1) {
+		protected void raise_SampleStatusChanged(object sender, SampleStatusChangedEventArgs e) {
 			SampleStatusChangedEventHandler handler = SampleStatusChanged;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 		
 		public event QueryUserEventHandler SampleQueryUser;
-		protected void raise_SampleQueryUser(object value0, QueryUserEventArgs value1) {
+		protected void raise_SampleQueryUser(object sender, QueryUserEventArgs e) {
 			QueryUserEventHandler handler = SampleQueryUser;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
@@ -341,34 +341,34 @@ namespace Norrato.TOFDS.Sequencing
 		/// attached to.
 		/// </summary>
 		public event QueueStatusChangedEventHandler RunStarted;
-		protected void raise_RunStarted(object value0, QueueStatusChangedEventArgs value1) {
+		protected void raise_RunStarted(object sender, QueueStatusChangedEventArgs e) {
 			QueueStatusChangedEventHandler handler = RunStarted;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
 		public event QueueStatusChangedEventHandler RunStopped;
-		protected void raise_RunStopped(object value0, QueueStatusChangedEventArgs value1) {
+		protected void raise_RunStopped(object sender, QueueStatusChangedEventArgs e) {
 			QueueStatusChangedEventHandler handler = RunStopped;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 		
 		public event InstrumentConfigurationChangedEventHandler InstrumentConfigurationChanged;
-		protected void raise_InstrumentConfigurationChanged(object value0, InstrumentConfigurationChangedEventArgs value1) {
+		protected void raise_InstrumentConfigurationChanged(object sender, InstrumentConfigurationChangedEventArgs e) {
 			InstrumentConfigurationChangedEventHandler handler = InstrumentConfigurationChanged;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 	
 		public event InstrumentStatusChangedEventHandler InstrumentStatusChanged;
-		protected void raise_InstrumentStatusChanged(object value0, InstrumentStatusChangedEventArgs value1) {
+		protected void raise_InstrumentStatusChanged(object sender, InstrumentStatusChangedEventArgs e) {
 			InstrumentStatusChangedEventHandler handler = InstrumentStatusChanged;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 		
@@ -377,20 +377,20 @@ namespace Norrato.TOFDS.Sequencing
 		/// show.
 		/// </summary>
 		public event EventHandler ResultListChanged;
-		protected void raise_ResultListChanged(object value0, EventArgs value1) {
+		protected void raise_ResultListChanged(object sender, EventArgs e) {
 			EventHandler handler = ResultListChanged;
 			if(handler!=null) {
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
 		public event ArchiveEventHandler ArchiveProgressChanged;
-		protected void raise_ArchiveProgressChanged (object value0, ArchiveEventArgs value1)
+		protected void raise_ArchiveProgressChanged (object sender, ArchiveEventArgs e)
 		{
 			ArchiveEventHandler handler = ArchiveProgressChanged;
 			if (handler != null)
 			{
-				handler (value0, value1);
+				handler (sender, e);
 			}
 		}
 
@@ -399,22 +399,22 @@ namespace Norrato.TOFDS.Sequencing
 		/// any result themselves from the preceding progress events.
 		/// </summary>
 		public event EventHandler ArchiveProgressCompleted;
-		protected void raise_ArchiveProgressCompleted (object value0, EventArgs value1)
+		protected void raise_ArchiveProgressCompleted (object sender, EventArgs e)
 		{
 			EventHandler handler = ArchiveProgressCompleted;
 			if (handler != null)
 			{
-				handler (value0, value1);
+				handler (sender, e);
 			}
 		}
 
 		public event ValidationCompleteEventHandler ValidationComplete;
-		protected void raise_ValidationComplete(object value0, ValidationCompleteEventArgs value1)
+		protected void raise_ValidationComplete(object sender, ValidationCompleteEventArgs e)
 		{
 			ValidationCompleteEventHandler handler = ValidationComplete;
 			if (handler != null)
 			{
-				handler(value0, value1);
+				handler(sender, e);
 			}
 		}
 
