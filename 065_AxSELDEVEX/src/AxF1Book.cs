@@ -437,12 +437,12 @@ namespace AxSELDEVEX
 		}
 		
 		/// <remarks/>
-		public virtual void set_FormulaLocalRC(int nRow, int nCol, string param0) {
+		public virtual void set_FormulaLocalRC(int nRow, int nCol, string formula) {
             if ((this.ocx == null)) {
 				throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("set_FormulaLocalRC", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-			// param0 is the new formula text. A null value goes through unchanged.
-			this.ocx.set_FormulaLocalRC(nRow, nCol, param0);
+			// formula is the new formula text. A null value goes through unchanged.
+			this.ocx.set_FormulaLocalRC(nRow, nCol, formula);
 		}
 		
 		/// <remarks/>
@@ -457,12 +457,12 @@ namespace AxSELDEVEX
 		}
 		
 		/// <remarks/>
-		public virtual void set_FormulaLocalSRC(int nSheet, int nRow, int nCol, string param0) {
+		public virtual void set_FormulaLocalSRC(int nSheet, int nRow, int nCol, string formula) {
             if ((this.ocx == null)) {
 				throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("set_FormulaLocalSRC", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
 			// The argument order is sheet, row, column, then the new text.
-			this.ocx.set_FormulaLocalSRC(nSheet, nRow, nCol, param0);
+			this.ocx.set_FormulaLocalSRC(nSheet, nRow, nCol, formula);
 		}
 		
 		/// <remarks/>
@@ -477,12 +477,12 @@ namespace AxSELDEVEX
 		}
 		
 		/// <remarks/>
-		public virtual void set_DefinedNameLocal(string name, string param0) {
+		public virtual void set_DefinedNameLocal(string name, string definition) {
             if ((this.ocx == null)) {
 				throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("set_DefinedNameLocal", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-			// The first string is the name and param0 is its new definition.
-			this.ocx.set_DefinedNameLocal(name, param0);
+			// The first string is the name and definition its new definition.
+			this.ocx.set_DefinedNameLocal(name, definition);
 		}
 		
 		/// <remarks/>
