@@ -126,29 +126,29 @@ namespace Norrato.TOFDS.GlobalObject
       /// </summary>
       static public string GetUserConfigValue(string sSettingId)
       {
-         object obj = null;
+         object value = null;
          if (m_ucCurrentUser != null)
          {
             // A reload is done first if the file changed since the last load or save, so other
             // processes' edits are seen.
             m_ucCurrentUser.SyncData();
-            obj = m_ucCurrentUser.GetConfigValue(sSettingId);
+            value = m_ucCurrentUser.GetConfigValue(sSettingId);
          }
 
          // A stored value wins. The registered default is used only when there is no current user
          // or the item is unknown to it.
-         if (null != obj)
+         if (null != value)
          {
-            return obj.ToString();
+            return value.ToString();
          }
 
          if (m_UserConfigurableItems.ContainsKey(sSettingId))
          {
-            obj = m_UserConfigurableItems[sSettingId];
+            value = m_UserConfigurableItems[sSettingId];
          }
 
          // This returns an empty string when the setting is neither stored nor registered.
-         return (obj == null) ? string.Empty : obj.ToString();
+         return (value == null) ? string.Empty : value.ToString();
       } // GetUserConfigValue
 
       /// <summary>
