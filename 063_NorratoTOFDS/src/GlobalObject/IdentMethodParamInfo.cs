@@ -823,18 +823,14 @@ public class IdentMethodParamInfo
         string[] fields = sData.Split('\0');
         Convert.ToInt16(fields[0]);
         m_paramType = (IdentificationParameterType)Convert.ToInt32(fields[1]);
-        Guid paramid = new Guid(fields[2]);
-        m_paramid = paramid;
+        m_paramid = new Guid(fields[2]);
         m_sLibName = fields[3];
         int.TryParse(fields[4], out m_iLibPos.loc);
-        string s = fields[5];
-        m_iLibPos.ftype = (sbyte)Convert.ToInt32(s);
-        string s2 = fields[6];
-        m_iLibPos.lib = (sbyte)Convert.ToInt32(s2);
+        m_iLibPos.ftype = (sbyte)Convert.ToInt32(fields[5]);
+        m_iLibPos.lib = (sbyte)Convert.ToInt32(fields[6]);
         short.TryParse(fields[7], out m_iLibPos.nsc);
         double.TryParse(fields[8], out var retentionTime);
-        RetentionTimeData retentionTimeData = new RetentionTimeData(retentionTime);
-        m_dblRT = retentionTimeData;
+        m_dblRT = new RetentionTimeData(retentionTime);
         m_strCompoundName = fields[9];
         QIon qIon = (m_targetIon = new QIon());
         double.TryParse(fields[10], out qIon.Mass);
@@ -857,11 +853,10 @@ public class IdentMethodParamInfo
         // applied to both windows. Fields 16/17 and 20/21 are passed as bottom/top in swapped
         // order relative to how they are written, so the RetentionWindow constructor's parameter
         // order matters here.
-        RetentionWindow retentionWindow = (m_RTWindow = new RetentionWindow(rtLeft, rtRight, rtTop, rtBottom, outerHorizontalFactor, outerVerticalFactor));
-        RetentionWindow retentionWindow2 = (m_RIWindow = new RetentionWindow(riLeft, riRight, riTop, riBottom, outerHorizontalFactor, outerVerticalFactor));
+        m_RTWindow = new RetentionWindow(rtLeft, rtRight, rtTop, rtBottom, outerHorizontalFactor, outerVerticalFactor);
+        m_RIWindow = new RetentionWindow(riLeft, riRight, riTop, riBottom, outerHorizontalFactor, outerVerticalFactor);
         int.TryParse(fields[24], out m_nType);
-        Guid guidReference = new Guid(fields[25]);
-        m_guidReference = guidReference;
+        m_guidReference = new Guid(fields[25]);
         double.TryParse(fields[26], out m_dblTemplatePeakWidth);
         int qualifierCount = 0;
         int.TryParse(fields[27], out qualifierCount);
@@ -901,8 +896,7 @@ public class IdentMethodParamInfo
 
     public IdentMethodParamInfo()
     {
-        Guid guid = Guid.NewGuid();
-        m_paramid = guid;
+        m_paramid = Guid.NewGuid();
         m_paramType = IdentificationParameterType.IonRatio;
         m_sLibName = null;
         m_iLibPos.loc = 0;
@@ -912,11 +906,10 @@ public class IdentMethodParamInfo
         m_bQuantIon = true;
         m_CalibMethodParamKey = 0;
         m_strCompoundName = "";
-        QIon obj = new QIon()
+        m_targetIon = new QIon()
         {
             Ratio = 100.0
         };
-        m_targetIon = obj;
         m_RTWindow = RetentionWindow.Empty;
         m_RIWindow = RetentionWindow.Empty;
         m_nType = 0;
