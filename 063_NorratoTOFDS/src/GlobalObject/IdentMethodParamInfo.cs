@@ -834,9 +834,9 @@ public class IdentMethodParamInfo
         m_strCompoundName = fields[9];
         QIon qIon = (m_targetIon = new QIon());
         double.TryParse(fields[10], out qIon.Mass);
-        string s3 = fields[11];
+        string targetToleranceText = fields[11];
         QIon qIon2 = m_targetIon;
-        qIon2.tolMass = new Tolerance(s3);
+        qIon2.tolMass = new Tolerance(targetToleranceText);
         double.TryParse(fields[12], out qIon2.Ratio);
         double.TryParse(fields[13], out m_targetIon.Uncertainty);
         double.TryParse(fields[14], out var rtLeft);
