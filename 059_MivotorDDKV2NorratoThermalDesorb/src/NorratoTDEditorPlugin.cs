@@ -342,7 +342,7 @@ namespace Mivotor.DDK.V2.Norrato.ThermalDesorber.EditorPlugIn
             bool MethModeAdditional = pageType == "PropertyPageMethodModeAdditional";
             // If the device has no _MethodMode string property, or the mode is not listed below,
             // the general TD help topic is used.
-            IStringProperty methodMode = ((IDevice)device).Child("_MethodMode") as IStringProperty;
+            IStringProperty methodMode = device.Child("_MethodMode") as IStringProperty;
 
             if (methodMode != null)
             {
