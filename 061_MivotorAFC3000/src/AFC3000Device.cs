@@ -628,7 +628,7 @@ namespace Mivotor.AFC3000
 
       ITypeInt moveToRinsePosOnSeqEndType = m_Ddk.CreateInt(0, 1);
       moveToRinsePosOnSeqEndType.AddNamedValue("No", 0);
-      moveToRinsePosOnSeqEndType.AddNamedValue("Yes", (int)1);
+      moveToRinsePosOnSeqEndType.AddNamedValue("Yes", 1);
       m_SymbolMoveToRinsePosOnSeqEnd = m_Device.CreateProperty(MoveToRinsePosOnSeqEndProperty, Properties.Resources.Description_MoveToRinsePosOnSeqEnd, moveToRinsePosOnSeqEndType);
       m_SymbolMoveToRinsePosOnSeqEnd.AuditLevel = AuditLevel.Normal;
       m_SymbolMoveToRinsePosOnSeqEnd.Update(1);
@@ -1162,12 +1162,12 @@ namespace Mivotor.AFC3000
           // The rack symbols take the device's current setup rather than sending the client
           // values. Rack values are written to the device only in Device_OnTransferPreflightToRun.
           this.Driver.Comm.GetRacks(out tray1, out tray2, out tray3, out tray4, out tray5, out tray6);
-          m_SymbolRack1.Update((int)tray1);
-          m_SymbolRack2.Update((int)tray2);
-          m_SymbolRack3.Update((int)tray3);
-          m_SymbolRack4.Update((int)tray4);
-          m_SymbolRack5.Update((int)tray5);
-          m_SymbolRack6.Update((int)tray6);
+          m_SymbolRack1.Update(tray1);
+          m_SymbolRack2.Update(tray2);
+          m_SymbolRack3.Update(tray3);
+          m_SymbolRack4.Update(tray4);
+          m_SymbolRack5.Update(tray5);
+          m_SymbolRack6.Update(tray6);
 
           // In case we are in the recording sequence mode.
           if (null != m_RackLayoutBuilder)
