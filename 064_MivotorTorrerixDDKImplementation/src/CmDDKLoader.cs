@@ -271,7 +271,7 @@ namespace Mivotor.Torrerix.DDK.Implementation
 
 				foreach (XmlNode node in itemNode)
 				{
-					XmlNode n = m_allPluginsDoc.ImportNode(node, true) as XmlNode;
+					XmlNode n = m_allPluginsDoc.ImportNode(node, true);
 
 					// To "glue" the data to the driver path, we add a node with the info.
 					XmlNode ddkNode = m_allPluginsDoc.CreateElement("DDKPath");
