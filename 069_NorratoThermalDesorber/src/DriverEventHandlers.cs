@@ -58,7 +58,7 @@ namespace Norrato.ThermalDesorber.Handlers
             readyPropertyType.AddNamedValue("Unknown", -1);
             readyPropertyType.AddNamedValue("NotReady", 0);
             readyPropertyType.AddNamedValue("Ready", 1);
-            m_ReadyProperty = (IIntProperty)DDKDevice.CreateStandardProperty(StandardPropertyID.Ready, readyPropertyType);
+            m_ReadyProperty = DDKDevice.CreateStandardProperty(StandardPropertyID.Ready, readyPropertyType);
 
             //Set initial value
             m_ReadyProperty.Update(0);
@@ -97,7 +97,7 @@ namespace Norrato.ThermalDesorber.Handlers
 
             //Initialize a string to reflect the installed TD Module
             ITypeString tdModulePropType = Driver.DDK.CreateString(Driver.MainTDModule.Length);
-            IStringProperty tdModuleProp = (IStringProperty)DDKDevice.CreateStandardProperty(StandardPropertyID.ModuleName, tdModulePropType);
+            IStringProperty tdModuleProp = DDKDevice.CreateStandardProperty(StandardPropertyID.ModuleName, tdModulePropType);
             tdModuleProp.Update(Driver.MainTDModule);
         }
 
