@@ -908,18 +908,18 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 			// changes.
 			IsLineFrequency60 = config.IsLineFrequency60;
 
-			SetDetectorType((Location) Front, config.Detector[0].DetectorType);
+			SetDetectorType((Location) Front, config.Detector[Front].DetectorType);
 			// The makeup gas list for a position is filled by the detector type change handler. If
 			// that event did not fire, the list may still be empty, and SelectMakeupGas then does
 			// nothing.
-			MakeupGasType_Front = config.Detector[0].MakeupGasType;
-			ChannelName_Front = config.Detector[0].ChannelName;
-			SampleRate_Front = config.Detector[0].SampleRate;
+			MakeupGasType_Front = config.Detector[Front].MakeupGasType;
+			ChannelName_Front = config.Detector[Front].ChannelName;
+			SampleRate_Front = config.Detector[Front].SampleRate;
 
-			SetDetectorType((Location) Back, config.Detector[1].DetectorType);
-			MakeupGasType_Back = config.Detector[1].MakeupGasType;
-			ChannelName_Back = config.Detector[1].ChannelName;
-			SampleRate_Back = config.Detector[1].SampleRate;
+			SetDetectorType((Location) Back, config.Detector[Back].DetectorType);
+			MakeupGasType_Back = config.Detector[Back].MakeupGasType;
+			ChannelName_Back = config.Detector[Back].ChannelName;
+			SampleRate_Back = config.Detector[Back].SampleRate;
 
 			// Without a valve oven module both auxiliary positions are forced to no detector,
 			// whatever the config holds.
@@ -933,20 +933,20 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 			}
 			else
 			{
-				SetDetectorType((Location) AuxRight, config.Detector[2].DetectorType);
-				MakeupGasType_AuxRight = config.Detector[2].MakeupGasType;
+				SetDetectorType((Location) AuxRight, config.Detector[AuxRight].DetectorType);
+				MakeupGasType_AuxRight = config.Detector[AuxRight].MakeupGasType;
 
-				SetDetectorType((Location) AuxLeft, config.Detector[3].DetectorType);
-				MakeupGasType_AuxLeft = config.Detector[3].MakeupGasType;
+				SetDetectorType((Location) AuxLeft, config.Detector[AuxLeft].DetectorType);
+				MakeupGasType_AuxLeft = config.Detector[AuxLeft].MakeupGasType;
 			}
 
 			// Channel names and rates for the auxiliary positions are loaded even without the
 			// module. The panel is disabled below instead of being cleared.
-			ChannelName_AuxRight = config.Detector[2].ChannelName;
-			SampleRate_AuxRight = config.Detector[2].SampleRate;
+			ChannelName_AuxRight = config.Detector[AuxRight].ChannelName;
+			SampleRate_AuxRight = config.Detector[AuxRight].SampleRate;
 
-			ChannelName_AuxLeft = config.Detector[3].ChannelName;
-			SampleRate_AuxLeft = config.Detector[3].SampleRate;
+			ChannelName_AuxLeft = config.Detector[AuxLeft].ChannelName;
+			SampleRate_AuxLeft = config.Detector[AuxLeft].SampleRate;
 
 			pnlAuxDetectors.Enabled = config.HasValveOvenModule;
 
@@ -966,25 +966,25 @@ namespace Brimerel.GCMS.Hermes.Controls.Config
 		{
 			// All four positions are written back, including auxiliary ones that were forced to
 			// None when no valve oven module is fitted.
-			config.Detector[0].DetectorType = GetDetectorType((Location) Front);
-			config.Detector[0].MakeupGasType = MakeupGasType_Front;
-			config.Detector[0].ChannelName = ChannelName_Front;
-			config.Detector[0].SampleRate = SampleRate_Front;
+			config.Detector[Front].DetectorType = GetDetectorType((Location) Front);
+			config.Detector[Front].MakeupGasType = MakeupGasType_Front;
+			config.Detector[Front].ChannelName = ChannelName_Front;
+			config.Detector[Front].SampleRate = SampleRate_Front;
 
-			config.Detector[1].DetectorType = GetDetectorType((Location) Back);
-			config.Detector[1].MakeupGasType = MakeupGasType_Back;
-			config.Detector[1].ChannelName = ChannelName_Back;
-			config.Detector[1].SampleRate = SampleRate_Back;
+			config.Detector[Back].DetectorType = GetDetectorType((Location) Back);
+			config.Detector[Back].MakeupGasType = MakeupGasType_Back;
+			config.Detector[Back].ChannelName = ChannelName_Back;
+			config.Detector[Back].SampleRate = SampleRate_Back;
 
-			config.Detector[2].DetectorType = GetDetectorType((Location) AuxRight);
-			config.Detector[2].MakeupGasType = MakeupGasType_AuxRight;
-			config.Detector[2].ChannelName = ChannelName_AuxRight;
-			config.Detector[2].SampleRate = SampleRate_AuxRight;
+			config.Detector[AuxRight].DetectorType = GetDetectorType((Location) AuxRight);
+			config.Detector[AuxRight].MakeupGasType = MakeupGasType_AuxRight;
+			config.Detector[AuxRight].ChannelName = ChannelName_AuxRight;
+			config.Detector[AuxRight].SampleRate = SampleRate_AuxRight;
 
-			config.Detector[3].DetectorType = GetDetectorType((Location) AuxLeft);
-			config.Detector[3].MakeupGasType = MakeupGasType_AuxLeft;
-			config.Detector[3].ChannelName = ChannelName_AuxLeft;
-			config.Detector[3].SampleRate = SampleRate_AuxLeft;
+			config.Detector[AuxLeft].DetectorType = GetDetectorType((Location) AuxLeft);
+			config.Detector[AuxLeft].MakeupGasType = MakeupGasType_AuxLeft;
+			config.Detector[AuxLeft].ChannelName = ChannelName_AuxLeft;
+			config.Detector[AuxLeft].SampleRate = SampleRate_AuxLeft;
 
 			config.IsLineFrequency60 = IsLineFrequency60;
 		}
