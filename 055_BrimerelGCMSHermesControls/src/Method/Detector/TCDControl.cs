@@ -572,8 +572,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
         public override void SetConfig(HermesConfig config)
         {
             // キャリアガスタイプを、あらかじめ設定からロードして置いて、フィラメント温度などを自動設定できるようにしておく。
-            this.CarrierGasFront = config.Inlet[0].CarrierGasType;
-            this.CarrierGasBack = config.Inlet[1].CarrierGasType;
+            this.CarrierGasFront = config.Inlet[Front].CarrierGasType;
+            this.CarrierGasBack = config.Inlet[Back].CarrierGasType;
             this.m_carrierGasAux[0] = config.AuxCarrierGasType1;
             this.m_carrierGasAux[1] = config.AuxCarrierGasType2;
             this.m_carrierGasAux[2] = config.AuxCarrierGasType3;
@@ -586,11 +586,11 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Detector
             this.cboCarrierSource.Items.Clear();
             // Inlets of type None are not offered as a source; a method naming one falls back to
             // Combo when shown.
-            if (config.Inlet[0].InletType != InletType.None)
+            if (config.Inlet[Front].InletType != InletType.None)
             {
                 this.cboCarrierSource.Items.Add(new TCDCarrierSourceItem(TCDCarrierSource.FrontInlet));
             }
-            if (config.Inlet[1].InletType != InletType.None)
+            if (config.Inlet[Back].InletType != InletType.None)
             {
                 this.cboCarrierSource.Items.Add(new TCDCarrierSourceItem(TCDCarrierSource.BackInlet));
             }
