@@ -92,14 +92,14 @@ namespace Mivotor.Corona
         void CreateControlItems()
         {
             // NotReadyCauses 
-            ITypeString type3 = DDK.CreateString(257); // 256+1 chars
-            m_prop_NotReadyCauses = Device.CreateProperty("NotReadyCauses", Properties.Resources.hidNotReadyCauses, type3);
+            ITypeString notReadyCausesType = DDK.CreateString(257); // 256+1 chars
+            m_prop_NotReadyCauses = Device.CreateProperty("NotReadyCauses", Properties.Resources.hidNotReadyCauses, notReadyCausesType);
             // Not audited, because CalculateReady rewrites it after almost every reply.
             m_prop_NotReadyCauses.AuditLevel = AuditLevel.None; // no audit 
 
             // DemoFileName
-            ITypeString type11 = DDK.CreateString(129);
-            m_prop_demoFileName = Device.CreateProperty("DemoFileName", Properties.Resources.demo_file_name, type11);
+            ITypeString demoFileNameType = DDK.CreateString(129);
+            m_prop_demoFileName = Device.CreateProperty("DemoFileName", Properties.Resources.demo_file_name, demoFileNameType);
             m_prop_demoFileName.AuditLevel = AuditLevel.Expert;
             m_prop_demoFileName.OnSetProperty += new SetPropertyEventHandler(On_DemoFileName);
         }
@@ -259,35 +259,35 @@ namespace Mivotor.Corona
             Device.OnPreflightEnd += new PreflightEventHandler(On_PreflightEnd);
             Device.OnTransferPreflightToRun += new PreflightEventHandler(On_PreflightToRun);
 
-            ITypeDouble type1;
+            ITypeDouble dcrType;
             double[] dcrs;
             if (Driver.Cfg.IsCoronaUltra())
             {
                 // LegalValues limits the rate to the listed steps. The range grows with the model:
                 // up to 60 Hz for Corona and Corona plus, 100 Hz for Ultra and 200 Hz for Ultra
                 // RS.
-                type1 = DDK.CreateDouble(2, 100, 0);
+                dcrType = DDK.CreateDouble(2, 100, 0);
                 dcrs = new double[] { 2, 5, 10, 20, 30, 60, 100 };
             }
             else if (Driver.Cfg.IsCoronaUltraRS())
             {
-                type1 = DDK.CreateDouble(2, 200, 0);
+                dcrType = DDK.CreateDouble(2, 200, 0);
                 dcrs = new double[] { 2, 5, 10, 20, 30, 60, 100, 200 };
             }
             else
             {
-                type1 = DDK.CreateDouble(2, 60, 0);
+                dcrType = DDK.CreateDouble(2, 60, 0);
                 dcrs = new double[] { 2, 5, 10, 20, 30, 60 };
             }
-            type1.LegalValues = dcrs;
+            dcrType.LegalValues = dcrs;
             for (int i = 0; i < dcrs.GetLength(0); i++)
             {
-                type1.AddNamedValue("", (double)dcrs.GetValue(i));
+                dcrType.AddNamedValue("", (double)dcrs.GetValue(i));
             }
-            type1.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
+            dcrType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuHZ);
 
-            m_prop_DCR = Device.CreateProperty("Data_Collection_Rate", Properties.Resources.hidData_Collection_Rate, type1);
+            m_prop_DCR = Device.CreateProperty("Data_Collection_Rate", Properties.Resources.hidData_Collection_Rate, dcrType);
             // Starting rate of 10 Hz, until a DATA,SET reply with a known code replaces it.
             m_prop_DCR.Update(10.0);
             m_prop_DCR.AuditLevel = AuditLevel.Advanced;
@@ -297,10 +297,10 @@ namespace Mivotor.Corona
         void CreateInfoItems()
         {
             // ready property
-            ITypeInt type2 = DDK.CreateInt(0, 1);
-            type2.AddNamedValue("NotReady", 0);
-            type2.AddNamedValue("Ready", 1);
-            m_prop_ready = Device.CreateStandardProperty(StandardPropertyID.Ready, type2);
+            ITypeInt readyType = DDK.CreateInt(0, 1);
+            readyType.AddNamedValue("NotReady", 0);
+            readyType.AddNamedValue("Ready", 1);
+            m_prop_ready = Device.CreateStandardProperty(StandardPropertyID.Ready, readyType);
             // Starts ready. CalculateReady replaces this as soon as a reply is parsed.
             m_prop_ready.Update(1); // assume ready, until preflight / go-ready check fails
 
@@ -317,48 +317,48 @@ namespace Mivotor.Corona
             m_prop_SerialNumber.AuditLevel = AuditLevel.Advanced;
 
             // GasState
-            ITypeInt type4 = DDK.CreateInt(0, 1);
-            type4.AddNamedValue("Off", 0);
-            type4.AddNamedValue("On", 1);
-            m_prop_GasState = Device.CreateProperty("GasState", Properties.Resources.hidGasState, type4);
+            ITypeInt gasStateType = DDK.CreateInt(0, 1);
+            gasStateType.AddNamedValue("Off", 0);
+            gasStateType.AddNamedValue("On", 1);
+            m_prop_GasState = Device.CreateProperty("GasState", Properties.Resources.hidGasState, gasStateType);
             // user can turn gas on or off
             m_prop_GasState.OnSetProperty += new SetPropertyEventHandler(On_SetGasState);              
 
             // GasPressure
-            ITypeDouble type5 = DDK.CreateDouble(0.0, 1.0, 1);
-            type5.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
+            ITypeDouble gasPressureType = DDK.CreateDouble(0.0, 1.0, 1);
+            gasPressureType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuPSI);
-            m_prop_gasPressure = Device.CreateProperty("GasPressure", Properties.Resources.hidGasPressure, type5);
+            m_prop_gasPressure = Device.CreateProperty("GasPressure", Properties.Resources.hidGasPressure, gasPressureType);
             m_prop_gasPressure.AuditLevel = AuditLevel.Service;
 
             // TotalFlow
-            ITypeDouble type5b = DDK.CreateDouble(-1.0, 1.0, 2);
-            m_prop_totalFlow = Device.CreateProperty("TotalFlow", Properties.Resources.hidTotalFlow, type5b);
+            ITypeDouble totalFlowType = DDK.CreateDouble(-1.0, 1.0, 2);
+            m_prop_totalFlow = Device.CreateProperty("TotalFlow", Properties.Resources.hidTotalFlow, totalFlowType);
             m_prop_totalFlow.AuditLevel = AuditLevel.Service;
 
             // GasFlowRatio
-            ITypeDouble type5a = DDK.CreateDouble(-1.0, 1.0, 2);
-            m_prop_gasFlowRatio = Device.CreateProperty("GasFlowRatio", Properties.Resources.hidGasFlowRatio, type5a);
+            ITypeDouble gasFlowRatioType = DDK.CreateDouble(-1.0, 1.0, 2);
+            m_prop_gasFlowRatio = Device.CreateProperty("GasFlowRatio", Properties.Resources.hidGasFlowRatio, gasFlowRatioType);
             m_prop_gasFlowRatio.AuditLevel = AuditLevel.Service;
 
             // CoronaVoltage
-            ITypeDouble type6 = DDK.CreateDouble(-1.0, 1.0, 2);
-            type6.Unit = "kV";
-            m_prop_highVoltageAppliedVolts = Device.CreateProperty("CoronaVoltage", Properties.Resources.hidCoronaVoltage, type6);
+            ITypeDouble coronaVoltageType = DDK.CreateDouble(-1.0, 1.0, 2);
+            coronaVoltageType.Unit = "kV";
+            m_prop_highVoltageAppliedVolts = Device.CreateProperty("CoronaVoltage", Properties.Resources.hidCoronaVoltage, coronaVoltageType);
             m_prop_highVoltageAppliedVolts.AuditLevel = AuditLevel.Service;
 
             // CoronaCurrent
-            ITypeDouble type7 = DDK.CreateDouble(-1.0, 1.0, 2);
-            type7.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
+            ITypeDouble coronaCurrentType = DDK.CreateDouble(-1.0, 1.0, 2);
+            coronaCurrentType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuUA);
-            m_prop_highVoltageCurrent = Device.CreateProperty("CoronaCurrent", Properties.Resources.hidCoronaCurrent, type7);
+            m_prop_highVoltageCurrent = Device.CreateProperty("CoronaCurrent", Properties.Resources.hidCoronaCurrent, coronaCurrentType);
             m_prop_highVoltageCurrent.AuditLevel = AuditLevel.Service;
 
             // TrapVoltage
-            ITypeDouble type8 = DDK.CreateDouble(-1.0, 1.0, 2);
-            type8.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
+            ITypeDouble trapVoltageType = DDK.CreateDouble(-1.0, 1.0, 2);
+            trapVoltageType.Unit = Mivotor.Common.PhysicalUnits.GetNonLocalizedName(
                 Mivotor.Common.PhysicalUnits.Unit.cpuV);
-            m_prop_trapVoltage = Device.CreateProperty("TrapVoltage", Properties.Resources.hidTrapVoltage, type8);
+            m_prop_trapVoltage = Device.CreateProperty("TrapVoltage", Properties.Resources.hidTrapVoltage, trapVoltageType);
             m_prop_trapVoltage.AuditLevel = AuditLevel.Service;
 
             // LastErrorText
