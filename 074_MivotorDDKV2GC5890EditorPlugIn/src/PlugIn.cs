@@ -354,13 +354,13 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
                 {
                     continue;
                 }
-                var temp = device.Child("Temperature");
-                if (temp == null)
+                var child = device.Child("Temperature");
+                if (child == null)
                 {
-                    temp = device.Child("Pressure");
+                    child = device.Child("Pressure");
                 }
 
-                if (temp != null && temp is IStruct)
+                if (child != null && child is IStruct)
                 {
                     m_AuxDevices.Add(device);
                 }
