@@ -80,7 +80,7 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
 
             // A null result means the inlet has no flow mode; the flow and pressure controls are
             // then skipped.
-            ISymbol flowModeSym = (ISymbol)m_Inlet.Child("FlowMode");
+            ISymbol flowModeSym = m_Inlet.Child("FlowMode");
 
             if (flowModeSym != null)
             {
