@@ -253,13 +253,13 @@ namespace Brimerel.Chromeleon.ChromeleonDashboard
             // Perform copy and populate our datasource again
             if (newInstruments != null)
             {
-                foreach (var e1 in newInstruments)
+                foreach (var newInstrument in newInstruments)
                 {
-                    InstrumentItem item = new InstrumentItem(e1.InstrumentName, e1.InstrumentIPC, e1.InstrumentStatus, e1.QueueLength);
+                    InstrumentItem item = new InstrumentItem(newInstrument.InstrumentName, newInstrument.InstrumentIPC, newInstrument.InstrumentStatus, newInstrument.QueueLength);
 
-                    if (e1.QueueItems.Any())
+                    if (newInstrument.QueueItems.Any())
                     {
-                        foreach (var t in e1.QueueItems)
+                        foreach (var t in newInstrument.QueueItems)
                         {
                             item.QueueItems.Add(new QueueItem(t.SequenceName, t.SequenceState, t.NumberOfInjections));
                         }
@@ -267,7 +267,7 @@ namespace Brimerel.Chromeleon.ChromeleonDashboard
                         toggleFlag = true;
                     }
 
-                    this.dataList.Add(e1);
+                    this.dataList.Add(newInstrument);
                 }
             }
 
