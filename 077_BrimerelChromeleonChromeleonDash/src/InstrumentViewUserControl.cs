@@ -433,7 +433,7 @@ namespace Brimerel.Chromeleon.ChromeleonDashboard
         public void StoreExpansions()
         {
             ArrayList storage = new ArrayList();
-            foreach (Group gr in ((Group)this.instrumentGridGroupingControl.Table.TopLevelGroup).Groups)
+            foreach (Group gr in this.instrumentGridGroupingControl.Table.TopLevelGroup.Groups)
             {
                 if (gr.IsExpanded)
                 {
@@ -497,7 +497,7 @@ namespace Brimerel.Chromeleon.ChromeleonDashboard
                 if (savedExpansions.ContainsKey("Test"))
                 {
                     ArrayList storage = savedExpansions["Test"] as ArrayList;
-                    foreach (Group gr in ((Group)this.instrumentGridGroupingControl.Table.TopLevelGroup).Groups)
+                    foreach (Group gr in this.instrumentGridGroupingControl.Table.TopLevelGroup.Groups)
                     {
                         var id = gr.Name + "_" + gr.Category;
                         if (storage != null && storage.IndexOf(id) > -1)
