@@ -416,8 +416,7 @@ namespace Mivotor.AFC3000
         public static string GetRangeLabel(int minVal, int maxVal)
         {
             var rangeString = "[{0}...{1}]";
-            var idd = string.Format(rangeString, minVal, maxVal);
-            return idd;
+            return string.Format(rangeString, minVal, maxVal);
         }
 
     }

@@ -14,8 +14,7 @@ namespace Brimerel.galnovel.CommonDDK.V1.SendReceive
 		public static string ConcatenateType(Type type, string serialisedObject)
 		{
 			// Joins the type and the payload, for example "Ns.T, Asm‡<T>...</T>".
-			var s = type.AssemblyQualifiedName + SeparatorCharacter + serialisedObject;
-			return s;
+			return type.AssemblyQualifiedName + SeparatorCharacter + serialisedObject;
 		}
 
 		public static object ResolveTypeAndDeserialise(string concatenatedString, out Type serialisedType)
