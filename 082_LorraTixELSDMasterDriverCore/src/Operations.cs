@@ -605,8 +605,8 @@ namespace LorraTix.ELSD.Master.DriverCore
                     _symbolTable.Laser.Update(Convert.ToInt32(laserStatus));
                     var gasValve = _communicator.GetGasValveStatus();
                     _symbolTable.GasValve.Update(gasValve);
-                    var laserStatus1 = Convert.ToInt32(_communicator.GetGasValveStatus());
-                    _symbolTable.GasValve.Update(laserStatus1);
+                    var gasValveStatus = Convert.ToInt32(_communicator.GetGasValveStatus());
+                    _symbolTable.GasValve.Update(gasValveStatus);
                     var readyState = _communicator.GetReadyState();
                     // Device readiness is applied only while OverrideReady is NotReady, meaning no
                     // override is active, and only when the value has changed.

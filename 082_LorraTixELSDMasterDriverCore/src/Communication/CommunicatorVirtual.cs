@@ -434,14 +434,14 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
             {
                 while (!sr.EndOfStream)
                 {
-                    byte[] temp = new byte[9];
+                    byte[] packet = new byte[9];
 
                     for (var i = 0; i < 9; i++)
                     {
                         byte value = Convert.ToByte(sr.ReadLine());
-                        temp[i] = value;
+                        packet[i] = value;
                     }
-                    _dataAcquisitionFile.Enqueue(temp);
+                    _dataAcquisitionFile.Enqueue(packet);
                 }
                 sr.Close();
             }

@@ -12,11 +12,11 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
         /// </summary>
         public static T GetValueAndConvert<T>(int id, int position, List<byte[]> DataContainer)
         {
-            foreach (byte[] array in DataContainer)
+            foreach (byte[] packet in DataContainer)
             {
-                if (array[0] % 8 == id)
+                if (packet[0] % 8 == id)
                 {
-                    return (T)Convert.ChangeType(array[position], typeof(T));
+                    return (T)Convert.ChangeType(packet[position], typeof(T));
                 }
             }
             return default(T);

@@ -41,8 +41,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Communication
             //the counter of the SerialNumber, resulting with errors in the computed serial Number
             for (int i = 1; i < entireSerialNumberBlock.Length; i++)
             {
-                var list = entireSerialNumberBlock[i];
-                int value = list[0][0];
+                var block = entireSerialNumberBlock[i];
+                int value = block[0][0];
                 if (value != previousValue)
                 {
                     success = false;

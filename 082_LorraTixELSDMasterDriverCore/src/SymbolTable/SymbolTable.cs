@@ -66,9 +66,9 @@ namespace LorraTix.ELSD.Master.DriverCore.SymbolTable
         {
             // Service level keeps this hidden from routine users. The handler launches a debugger
             // only if none is attached yet.
-            var _ = _masterDevice.CreateCommand("StartDebbuger", "Activate this to lunch Debugger");
-            _.AuditLevel = AuditLevel.Service;
-            _.OnCommand += (args) =>
+            var startDebuggerCommand = _masterDevice.CreateCommand("StartDebbuger", "Activate this to lunch Debugger");
+            startDebuggerCommand.AuditLevel = AuditLevel.Service;
+            startDebuggerCommand.OnCommand += (args) =>
             {
                 if (!Debugger.IsAttached)
                 {
