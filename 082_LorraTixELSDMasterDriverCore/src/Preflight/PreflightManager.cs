@@ -134,7 +134,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 // full exception text, and then passed on to the error report.
                 traceLogger.LogMessage(AuditLevel.Error, PreflightMessages.PreflightError, Device, ex);
                 // log the full message from the error so it can be debugged later if needed
-                traceLogger.LogMessage(unchecked((AuditLevel)(-64)), PreflightMessages.PreflightErrorDetails + ex?.ToString(), Device, ex);
+                traceLogger.LogMessage(AuditLevel.Debug, PreflightMessages.PreflightErrorDetails + ex?.ToString(), Device, ex);
                 OnFatalError("OnTransferPreflightToRun", ex);
             }
             finally
@@ -208,7 +208,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
             {
                 traceLogger.LogMessage(AuditLevel.Error, PreflightMessages.PreflightError, Device, ex);
                 // log the full message from the error so it can be debugged later if needed
-                traceLogger.LogMessage(unchecked((AuditLevel)(-64)), PreflightMessages.PreflightErrorDetails + ex?.ToString(), Device, ex);
+                traceLogger.LogMessage(AuditLevel.Debug, PreflightMessages.PreflightErrorDetails + ex?.ToString(), Device, ex);
                 OnFatalError("OnPreflightEnd", ex);
             }
             finally
