@@ -597,7 +597,7 @@ namespace LorraTix.ELSD.Master.DriverCore
                     var gasPressure = _communicator.GetGasPressure();
                     // The device reading is converted into whatever unit the pressure symbol
                     // shows, so the displayed value follows the symbol's unit.
-                    var pressureUnit = (string)_symbolTable.PressureValue.DataType.Unit;
+                    var pressureUnit = _symbolTable.PressureValue.DataType.Unit;
                     var convertedGasPressure = Communication.Helpers.ConvertGasPressure(gasPressure, pressureUnit);
                     _symbolTable.PressureValue.Update(convertedGasPressure);
 
@@ -631,7 +631,7 @@ namespace LorraTix.ELSD.Master.DriverCore
                     _symbolTable.Calibration.Update(calibration);
                     var filter = _communicator.GetFilterWeight();
                     _symbolTable.Filter.Update(filter);
-                    var scale = (int)_communicator.GetFullScale();
+                    var scale = _communicator.GetFullScale();
                     // Same mapping as gain: a full scale of 0 shows 1, and any other value shows
                     // 0.
                     _symbolTable.Scale.Update(scale != 0 ? 0 : 1);
@@ -955,7 +955,7 @@ namespace LorraTix.ELSD.Master.DriverCore
             _symbolTable.Gain.Update(gain != 0 ? 0 : 1);
             var filter = _communicator.GetFilterWeight();
             _symbolTable.Filter.Update(filter);
-            var scale = (int)_communicator.GetFullScale();
+            var scale = _communicator.GetFullScale();
             _symbolTable.Scale.Update(scale != 0 ? 0 : 1);
 
             // Sets the model label shown to users. Any model without a case here shows "Unknown".
