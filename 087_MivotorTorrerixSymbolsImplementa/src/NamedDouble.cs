@@ -133,7 +133,7 @@ namespace Mivotor.Torrerix.Symbols.Implementation
         {
             get
             {
-                return (INamedDouble)base[index];
+                return base[index];
             }
         }
 
@@ -188,7 +188,7 @@ namespace Mivotor.Torrerix.Symbols.Implementation
 
         IEnumerator<INamedDouble> IEnumerable<INamedDouble>.GetEnumerator()
         {
-            return (IEnumerator<INamedDouble>)GetEnumerator();
+            return GetEnumerator();
         }
 
         #endregion

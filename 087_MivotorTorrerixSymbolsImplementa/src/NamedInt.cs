@@ -90,7 +90,7 @@ namespace Mivotor.Torrerix.Symbols.Implementation
 
         INamedInt INamedIntList.this[int index]
         {
-            get { return (INamedInt)base[index]; }
+            get { return base[index]; }
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Mivotor.Torrerix.Symbols.Implementation
 
         IEnumerator<INamedInt> IEnumerable<INamedInt>.GetEnumerator()
         {
-            return (IEnumerator<INamedInt>)GetEnumerator();
+            return GetEnumerator();
         }
 
         #endregion
