@@ -26,7 +26,7 @@ namespace SELDEVEX
             // The ComTypes FindConnectionPoint has no HRESULT return. If the component does not
             // expose this event interface, the call throws instead of handing back null.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref aEventsGuid, out pTmpConnectionPoint);
-            this.m_ConnectionPoint = (IConnectionPoint) pTmpConnectionPoint;
+            this.m_ConnectionPoint = pTmpConnectionPoint;
 
             // A new empty list is paired with each new connection point. Init runs only while no
             // connection point is held, so no live helper is lost here.
