@@ -95,8 +95,8 @@ namespace Brimerel.Vanquish.Communication
                 {
                     // The resource format gets the device version as {0} and the bundled version
                     // as {1}.
-                    string audit2 = string.Format(Resources.Warn_FirmwareVersionObsolete_F, deviceFirmware, m_firmwareCMInstallation);
-                    auditDevice.AuditMessage(AuditLevel.Warning, audit2);
+                    string warning = string.Format(Resources.Warn_FirmwareVersionObsolete_F, deviceFirmware, m_firmwareCMInstallation);
+                    auditDevice.AuditMessage(AuditLevel.Warning, warning);
                 }
             }
             catch

@@ -422,10 +422,10 @@ namespace Brimerel.Vanquish.Communication
                     Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, Properties.Resources.PendingCommands_never_finished);
                     foreach (object key in m_PendingCommands.Keys)
                     {
-                        VanquishCommPackage tmp = m_PendingCommands[key] as VanquishCommPackage;
-                        if (tmp != null)
+                        VanquishCommPackage pendingPackage = m_PendingCommands[key] as VanquishCommPackage;
+                        if (pendingPackage != null)
                         {
-                            Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + tmp.SendString);
+                            Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + pendingPackage.SendString);
                         }
                     }
                     m_PendingCommands.Clear();
@@ -590,10 +590,10 @@ namespace Brimerel.Vanquish.Communication
                             Driver.AuditMessage(AuditLevel.Error, Properties.Resources.Firmware_download_WaitingDriverIdle_Timeout);
                             foreach (object key in m_PendingCommands.Keys)
                             {
-                                VanquishCommPackage tmp = m_PendingCommands[key] as VanquishCommPackage;
-                                if (tmp != null)
+                                VanquishCommPackage pendingPackage = m_PendingCommands[key] as VanquishCommPackage;
+                                if (pendingPackage != null)
                                 {
-                                    Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + tmp.SendString);
+                                    Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + pendingPackage.SendString);
                                 }
                             }
                             m_fwDownloadStatus = EFirmwareDownloadStatus.CanSendCommands;
@@ -1134,9 +1134,9 @@ namespace Brimerel.Vanquish.Communication
                             int key = m_lastCmd.GetHashCode();
                             if (m_PendingCommands.ContainsKey(key))
                             {
-                                VanquishCommPackage tmp = m_PendingCommands[m_lastCmd.GetHashCode()] as VanquishCommPackage;
+                                VanquishCommPackage pendingPackage = m_PendingCommands[m_lastCmd.GetHashCode()] as VanquishCommPackage;
                                 Driver.AuditMessage(AuditLevel.Warning, Properties.Resources.PendingCommands_never_finished);
-                                Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + tmp.SendString);
+                                Driver.AuditMessage(AuditLevel.ErrorInternal_NoHardwareModification, "Still busy: " + pendingPackage.SendString);
                                 m_PendingCommands.Remove(key);
                             }
                             m_PendingCommands.Add(key, new VanquishCommPackage(m_lastCmd));
