@@ -1040,7 +1040,7 @@ namespace Brimerel.Vanquish.Communication
                     for (int idx = 0; idx < text.Length; ++idx)
                     {
                         var c = text[idx];
-                        sendBytes[idx] = (c <= 255) ? unchecked((byte)c) : unchecked((byte)(char)'?');
+                        sendBytes[idx] = (c <= 255) ? unchecked((byte)c) : unchecked((byte)'?');
                     }
                 }
 
