@@ -421,18 +421,18 @@ namespace Mivotor.Torrerix.ASE350Driver
             Command<MethodStruct> cmdMethod = command as Command<MethodStruct>;
             if (cmdMethod != null)
             {
-                // Method and calibration structures go out as a raw byte block of temp.Size bytes,
+                // Method and calibration structures go out as a raw byte block of their Size bytes,
                 // and no reply is expected.
-                MethodStruct temp = cmdMethod.Value;
-                this.Driver.Communication.SendCommand((UInt16)cmdMethod.CmdId, temp.ToBytes(), temp.Size, null, 0);
+                MethodStruct method = cmdMethod.Value;
+                this.Driver.Communication.SendCommand((UInt16)cmdMethod.CmdId, method.ToBytes(), method.Size, null, 0);
                 return;
             }
 
             Command<CalibrationStruct> cmdCalibStart = command as Command<CalibrationStruct>;
             if (cmdCalibStart != null)
             {
-                CalibrationStruct temp = cmdCalibStart.Value;
-                this.Driver.Communication.SendCommand((UInt16)cmdCalibStart.CmdId, temp.ToBytes(), temp.Size, null, 0);
+                CalibrationStruct calibration = cmdCalibStart.Value;
+                this.Driver.Communication.SendCommand((UInt16)cmdCalibStart.CmdId, calibration.ToBytes(), calibration.Size, null, 0);
                 return;
             }
         }

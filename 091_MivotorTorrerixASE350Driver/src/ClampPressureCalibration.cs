@@ -223,36 +223,36 @@ namespace Mivotor.Torrerix.ASE350Driver
             // send, before the next one overwrites it.
             byte[] Buffer = new byte[Define.BufferSize];
 
-            CalibrationStruct str = new CalibrationStruct();
+            CalibrationStruct calibration = new CalibrationStruct();
 
             // Each read is independent: a failed send leaves that pair of values unchanged while
             // the others still update.
             if (m_Driver.Communication.SendCommand(44, Buffer, 8))
             {
-                str = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
-                this.Slope = str.Value;
-                this.SlopeDate = ASE350Driver.GetDateString(str.date);
+                calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
+                this.Slope = calibration.Value;
+                this.SlopeDate = ASE350Driver.GetDateString(calibration.date);
             }
 
             if (m_Driver.Communication.SendCommand(45, Buffer, 8))
             {
-                str = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
-                this.FactorySlope = str.Value;
-                this.FactorySlopeDate = ASE350Driver.GetDateString(str.date);
+                calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
+                this.FactorySlope = calibration.Value;
+                this.FactorySlopeDate = ASE350Driver.GetDateString(calibration.date);
             }
 
             if (m_Driver.Communication.SendCommand(46, Buffer, 8))
             {
-                str = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
-                this.Offset = str.Value;
-                this.OffsetDate = ASE350Driver.GetDateString(str.date);
+                calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
+                this.Offset = calibration.Value;
+                this.OffsetDate = ASE350Driver.GetDateString(calibration.date);
             }
 
             if (m_Driver.Communication.SendCommand(47, Buffer, 8))
             {
-                str = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
-                this.FactoryOffset = str.Value;
-                this.FactoryOffsetDate = ASE350Driver.GetDateString(str.date);
+                calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
+                this.FactoryOffset = calibration.Value;
+                this.FactoryOffsetDate = ASE350Driver.GetDateString(calibration.date);
             }
         }
 

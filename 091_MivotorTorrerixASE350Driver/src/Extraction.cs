@@ -93,18 +93,18 @@ namespace Mivotor.Torrerix.ASE350Driver
             m_ExtractCommand = m_Device.CreateCommand(Define.Extract, Properties.HelpId.StartExtraction);
             m_ExtractCommand.AuditLevel = AuditLevel.Ignore;
             ITypeInt typeCell = m_DDK.CreateInt(Define.CellPositionLowLimit, Define.CellPositionHighLimit);
-            IIntParameter param0 = m_ExtractCommand.AddParameter(Define.Cell + Define.Position,
+            IIntParameter cellPositionParameter = m_ExtractCommand.AddParameter(Define.Cell + Define.Position,
                 Properties.HelpId.CellPosition, typeCell);
-            param0.Required = false;
-            param0.AuditLevel = AuditLevel.Ignore;
+            cellPositionParameter.Required = false;
+            cellPositionParameter.AuditLevel = AuditLevel.Ignore;
 
             // The command parameter always allows up to the with-insert limit. The
             // insert-dependent range is applied at preflight end.
             ITypeInt typeVial = m_DDK.CreateInt(Define.VialPositionLowLimit, Define.VialPositionHighLimitWithTrayInsert);
-            IIntParameter param1 = m_ExtractCommand.AddParameter(Define.Vial + Define.Position,
+            IIntParameter vialPositionParameter = m_ExtractCommand.AddParameter(Define.Vial + Define.Position,
                 Properties.HelpId.VialPosition, typeVial);
-            param1.Required = false;
-            param1.AuditLevel = AuditLevel.Ignore;
+            vialPositionParameter.Required = false;
+            vialPositionParameter.AuditLevel = AuditLevel.Ignore;
 
             m_AbortExtractionCommand = m_Device.CreateCommand(Define.Abort + Define.Extraction, Properties.HelpId.AbortExtraction);
             m_AbortExtractionCommand.AuditLevel = AuditLevel.Ignore;

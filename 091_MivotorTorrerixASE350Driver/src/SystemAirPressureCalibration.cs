@@ -119,17 +119,17 @@ namespace Mivotor.Torrerix.ASE350Driver
             // The buffer is reused by all four reads; each read overwrites it and is decoded only
             // when its own SendCommand returns true, so a failed read leaves that value and date
             // as they were.
-            byte[] temp = new byte[Define.BufferSize];
+            byte[] buffer = new byte[Define.BufferSize];
             CalibrationStruct slopeData = new CalibrationStruct();
 
             // Get the System Pressure Slope Calibration Value and  date from ASE350 and update ClientSetpoint
             if (m_Driver.Communication.SendCommand(
                 (ushort)CommandId.GetSystemAirPressureSlope,
-                temp, (uint)MessageLength.GetSystemAirPressureSlope))
+                buffer, (uint)MessageLength.GetSystemAirPressureSlope))
             {
                 // Live slope and its date come from one CalibrationStruct, so the value and date
                 // shown always come from the same read.
-                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(temp);
+                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(buffer);
                 this.Slope = slopeData.Value;
                 this.SlopeDate = ASE350Driver.GetDateString(slopeData.date);
             }
@@ -137,9 +137,9 @@ namespace Mivotor.Torrerix.ASE350Driver
             // Get the Factory System  Pressure Slope  and date from ASE350 and update ClientSetpoint
             if (m_Driver.Communication.SendCommand(
                 (ushort)CommandId.GetSystemAirPressureFactorySlope,
-                temp, (uint)MessageLength.GetSystemAirPressureFactorySlope))
+                buffer, (uint)MessageLength.GetSystemAirPressureFactorySlope))
             {
-                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(temp);
+                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(buffer);
                 this.FactorySlope = slopeData.Value;
                 this.FactorySlopeDate = ASE350Driver.GetDateString(slopeData.date);
             }
@@ -147,9 +147,9 @@ namespace Mivotor.Torrerix.ASE350Driver
             // Get the System pressure Offset and date from ASE350 and update ClientSetpoint
             if (m_Driver.Communication.SendCommand(
                 (ushort)CommandId.GetSystemAirPressureOffset,
-                temp, (uint)MessageLength.GetSystemAirPressureOffset))
+                buffer, (uint)MessageLength.GetSystemAirPressureOffset))
             {
-                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(temp);
+                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(buffer);
                 this.Offset = slopeData.Value;
                 this.OffsetDate = ASE350Driver.GetDateString(slopeData.date);
             }
@@ -157,9 +157,9 @@ namespace Mivotor.Torrerix.ASE350Driver
             // Get the Factory System Pressure Offset and date from ASE350 and update ClientSetpoint
             if (m_Driver.Communication.SendCommand(
                 (ushort)CommandId.GetSystemAirPressureFactoryOffset,
-                temp, (uint)MessageLength.GetSystemAirPressureFactoryOffset))
+                buffer, (uint)MessageLength.GetSystemAirPressureFactoryOffset))
             {
-                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(temp);
+                slopeData = ASE350Device.BytesToStruct<CalibrationStruct>(buffer);
                 this.FactoryOffset = slopeData.Value;
                 this.FactoryOffsetDate = ASE350Driver.GetDateString(slopeData.date);
             }
