@@ -86,25 +86,25 @@ namespace Mivotor.Torrerix.ASE350Driver
 			CalibrationStruct calib = new CalibrationStruct();
 			// Each of the four reads is independent. A failed send skips only that value and its
 			// date, and the remaining reads still run.
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureSlope, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureSlope, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				Slope = calib.Value;
 				SlopeDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureSlopeFactory, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureSlopeFactory, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				FactorySlope = calib.Value;
 				FactorySlopeDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureOffset, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureOffset, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				Offset = calib.Value;
 				OffsetDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureOffsetFactory, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellHeaterTemperatureOffsetFactory, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				FactoryOffset = calib.Value;
@@ -127,8 +127,8 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_SlopeProperty = m_Device.CreateProperty(m_DeviceName + Define.Slope, HelpId.CellHeaterSlope, td);
 			m_FactorySlopeProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + Define.Slope, HelpId.CellHeaterFactorySlope, td);
 
-			m_SlopeProperty.AuditLevel = unchecked((AuditLevel)(-48));
-			m_FactorySlopeProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_SlopeProperty.AuditLevel = AuditLevel.Expert;
+			m_FactorySlopeProperty.AuditLevel = AuditLevel.Expert;
 
 			// Placeholders shown until UpdateStatus reads real values. They are also kept while
 			// disconnected or in simulation mode.
@@ -146,8 +146,8 @@ namespace Mivotor.Torrerix.ASE350Driver
 			ITypeDouble td = m_DDK.CreateDouble(Define.OffsetLowLimit, Define.OffsetHighLimit, 1);
 			m_OffsetProperty = m_Device.CreateProperty(m_DeviceName + Define.Offset, HelpId.CellHeaterOffset, td);
 			m_FactoryOffsetProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + Define.Offset, HelpId.CellHeaterFactoryOffset, td);
-			m_OffsetProperty.AuditLevel = unchecked((AuditLevel)(-48));
-			m_FactoryOffsetProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_OffsetProperty.AuditLevel = AuditLevel.Expert;
+			m_FactoryOffsetProperty.AuditLevel = AuditLevel.Expert;
 			m_OffsetProperty.Update(Define.OffsetDefault);
 			m_FactoryOffsetProperty.Update(Define.OffsetDefault);
 		}
@@ -164,10 +164,10 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_SlopeDateProperty = m_Device.CreateProperty(m_DeviceName + szPropertyName, HelpId.CellHeaterSlopeDate, ts);
 			m_FactorySlopeDateProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + szPropertyName,
 				HelpId.CellHeaterFactorySlopeDate, ts);
-			m_SlopeDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_SlopeDateProperty.AuditLevel = AuditLevel.Expert;
 			// Dashes mark a date that has not yet been read from the instrument.
 			m_SlopeDateProperty.Update(Define.Dashes);
-			m_FactorySlopeDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_FactorySlopeDateProperty.AuditLevel = AuditLevel.Expert;
 			m_FactorySlopeDateProperty.Update(Define.Dashes);
 		}
 
@@ -182,9 +182,9 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_OffsetDateProperty = m_Device.CreateProperty(m_DeviceName + szPropertyName, HelpId.CellHeaterOffsetDate, ts);
 			m_FactoryOffsetDateProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + szPropertyName,
 				HelpId.CellHeaterFactoryOffsetDate, ts);
-			m_OffsetDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_OffsetDateProperty.AuditLevel = AuditLevel.Expert;
 			m_OffsetDateProperty.Update(Define.Dashes);
-			m_FactoryOffsetDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_FactoryOffsetDateProperty.AuditLevel = AuditLevel.Expert;
 			m_FactoryOffsetDateProperty.Update(Define.Dashes);
 		}
 
@@ -193,9 +193,9 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_SlopeCommand = m_Device.CreateCommand(Define.Calibrate + m_DeviceName + Define.Slope, HelpId.CalibrateCellHeaterSlope);
 			// Calibration commands use a different audit level from the read-only calibration
 			// properties.
-			m_SlopeCommand.AuditLevel = unchecked((AuditLevel)(-64));
+			m_SlopeCommand.AuditLevel = AuditLevel.Debug;
 			m_OffsetCommand = m_Device.CreateCommand(Define.Calibrate + m_DeviceName + Define.Offset, HelpId.CalibrateCellHeaterOffset);
-			m_OffsetCommand.AuditLevel = unchecked((AuditLevel)(-64));
+			m_OffsetCommand.AuditLevel = AuditLevel.Debug;
 		}
 
 		public override double Slope

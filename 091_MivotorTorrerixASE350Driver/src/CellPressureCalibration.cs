@@ -72,7 +72,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 			// This is the only property here that users can write. Writes arrive through
 			// OnSetProperty.
 			m_GaugedPressureProperty.Writeable = true;
-			m_GaugedPressureProperty.AuditLevel = unchecked((AuditLevel)(-64));
+			m_GaugedPressureProperty.AuditLevel = AuditLevel.Debug;
 			m_GaugedPressureProperty.Update(lowLimit);
 
 			CreateSlopeSymbols();
@@ -98,25 +98,25 @@ namespace Mivotor.Torrerix.ASE350Driver
 			// the next send.
 			byte[] ReadBuffer = new byte[Define.BufferSize];
 			CalibrationStruct calib = new CalibrationStruct();
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureSlope, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureSlope, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				Slope = calib.Value;
 				SlopeDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureSlopeFactory, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureSlopeFactory, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				FactorySlope = calib.Value;
 				FactorySlopeDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureOffset, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureOffset, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				Offset = calib.Value;
 				OffsetDate = ASE350Driver.GetDateString(calib.date);
 			}
-			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureOffsetFactory, ReadBuffer, 8u))
+			if (m_Driver.Communication.SendCommand((ushort)CommandId.GetCellPressureOffsetFactory, ReadBuffer, Define.CalibrationStructureSize))
 			{
 				calib = ASE350Device.BytesToStruct<CalibrationStruct>(ReadBuffer);
 				FactoryOffset = calib.Value;
@@ -141,8 +141,8 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_FactorySlopeProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + Define.Slope,
 				HelpId.CellPressureFactorySlope, td);
 
-			m_SlopeProperty.AuditLevel = unchecked((AuditLevel)(-48));
-			m_FactorySlopeProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_SlopeProperty.AuditLevel = AuditLevel.Expert;
+			m_FactorySlopeProperty.AuditLevel = AuditLevel.Expert;
 
 			m_SlopeProperty.Update(Define.CellPressureSlopeDefault);
 			m_FactorySlopeProperty.Update(Define.CellPressureSlopeDefault);
@@ -157,8 +157,8 @@ namespace Mivotor.Torrerix.ASE350Driver
 			ITypeDouble td = m_DDK.CreateDouble(Define.CellPressureOffsetLowLimit, Define.CellPressureOffsetHighLimit, 1);
 			m_OffsetProperty = m_Device.CreateProperty(m_DeviceName + Define.Offset, HelpId.CellPressureOffset, td);
 			m_FactoryOffsetProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + Define.Offset, HelpId.CellPressureFactoryOffset, td);
-			m_OffsetProperty.AuditLevel = unchecked((AuditLevel)(-48));
-			m_FactoryOffsetProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_OffsetProperty.AuditLevel = AuditLevel.Expert;
+			m_FactoryOffsetProperty.AuditLevel = AuditLevel.Expert;
 			m_OffsetProperty.Update(Define.CellPressureOffsetDefault);
 			m_FactoryOffsetProperty.Update(Define.CellPressureOffsetDefault);
 		}
@@ -173,9 +173,9 @@ namespace Mivotor.Torrerix.ASE350Driver
 			string szPropertyName = Define.Slope + Define.Date;
 			m_SlopeDateProperty = m_Device.CreateProperty(m_DeviceName + szPropertyName, HelpId.CellPressureSlopeDate, ts);
 			m_FactorySlopeDateProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + szPropertyName, HelpId.CellPressureFactorySlopeDate, ts);
-			m_SlopeDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_SlopeDateProperty.AuditLevel = AuditLevel.Expert;
 			m_SlopeDateProperty.Update(Define.Dashes);
-			m_FactorySlopeDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_FactorySlopeDateProperty.AuditLevel = AuditLevel.Expert;
 			m_FactorySlopeDateProperty.Update(Define.Dashes);
 		}
 
@@ -190,18 +190,18 @@ namespace Mivotor.Torrerix.ASE350Driver
 			m_OffsetDateProperty = m_Device.CreateProperty(m_DeviceName + szPropertyName, HelpId.CellPressureOffsetDate, ts);
 			m_FactoryOffsetDateProperty = m_Device.CreateProperty(m_DeviceName + Define.Factory + szPropertyName,
 				HelpId.CellPressureFactoryOffsetDate, ts);
-			m_OffsetDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_OffsetDateProperty.AuditLevel = AuditLevel.Expert;
 			m_OffsetDateProperty.Update(Define.Dashes);
-			m_FactoryOffsetDateProperty.AuditLevel = unchecked((AuditLevel)(-48));
+			m_FactoryOffsetDateProperty.AuditLevel = AuditLevel.Expert;
 			m_FactoryOffsetDateProperty.Update(Define.Dashes);
 		}
 
 		public override void CreateCommands()
 		{
 			m_SlopeCommand = m_Device.CreateCommand(Define.Calibrate + m_DeviceName + Define.Slope, HelpId.CalibrateCellPressureSlope);
-			m_SlopeCommand.AuditLevel = unchecked((AuditLevel)(-64));
+			m_SlopeCommand.AuditLevel = AuditLevel.Debug;
 			m_OffsetCommand = m_Device.CreateCommand(Define.Calibrate + m_DeviceName + Define.Offset, HelpId.CalibrateCellPressureOffset);
-			m_OffsetCommand.AuditLevel = unchecked((AuditLevel)(-64));
+			m_OffsetCommand.AuditLevel = AuditLevel.Debug;
 
 			// The gauged pressure is optional on the slope command only. When it is omitted, the
 			// handler falls back to the stored property value.
@@ -211,7 +211,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 			// PSI-based property type.
 			gauged.DataType.Unit = new UnitConversion().PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PSI);
 			gauged.Required = false;
-			gauged.AuditLevel = unchecked((AuditLevel)(-64));
+			gauged.AuditLevel = AuditLevel.Debug;
 		}
 
 		public override double Slope
@@ -333,7 +333,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 			{
 				string ErrorMessage = string.Format(CultureInfo.CurrentCulture,
 					"CellPressureCalibration: OnSetProperty: {0}", ex.Message);
-				m_MainDevice.AuditMessage((AuditLevel)2, ErrorMessage);
+				m_MainDevice.AuditMessage(AuditLevel.Error, ErrorMessage);
 			}
 		}
 

@@ -227,28 +227,28 @@ namespace Mivotor.Torrerix.ASE350Driver
 
             // Each read is independent: a failed send leaves that pair of values unchanged while
             // the others still update.
-            if (m_Driver.Communication.SendCommand(44, Buffer, 8))
+            if (m_Driver.Communication.SendCommand(44, Buffer, Define.CalibrationStructureSize))
             {
                 calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
                 this.Slope = calibration.Value;
                 this.SlopeDate = ASE350Driver.GetDateString(calibration.date);
             }
 
-            if (m_Driver.Communication.SendCommand(45, Buffer, 8))
+            if (m_Driver.Communication.SendCommand(45, Buffer, Define.CalibrationStructureSize))
             {
                 calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
                 this.FactorySlope = calibration.Value;
                 this.FactorySlopeDate = ASE350Driver.GetDateString(calibration.date);
             }
 
-            if (m_Driver.Communication.SendCommand(46, Buffer, 8))
+            if (m_Driver.Communication.SendCommand(46, Buffer, Define.CalibrationStructureSize))
             {
                 calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
                 this.Offset = calibration.Value;
                 this.OffsetDate = ASE350Driver.GetDateString(calibration.date);
             }
 
-            if (m_Driver.Communication.SendCommand(47, Buffer, 8))
+            if (m_Driver.Communication.SendCommand(47, Buffer, Define.CalibrationStructureSize))
             {
                 calibration = ASE350Device.BytesToStruct<CalibrationStruct>(Buffer);
                 this.FactoryOffset = calibration.Value;

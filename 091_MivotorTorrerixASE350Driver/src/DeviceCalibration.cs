@@ -90,7 +90,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 
             // Each of the four reads stands alone. A failed read leaves that value and its date
             // unchanged and does not stop the reads after it.
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealPressureSlope, result, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealPressureSlope, result, Define.CalibrationStructureSize))
             {
                 // Slope and date are both taken from this one reply, so a value and its date
                 // always come from the same read.
@@ -99,21 +99,21 @@ namespace Mivotor.Torrerix.ASE350Driver
                 SlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealFactoryPressureSlope, result, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealFactoryPressureSlope, result, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(result);
                 FactorySlope = calibrationStruct.Value;
                 FactorySlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealPressureOffset, result, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealPressureOffset, result, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(result);
                 Offset = calibrationStruct.Value;
                 OffsetDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealFactoryPressureOffset, result, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetAutoSealFactoryPressureOffset, result, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(result);
                 FactoryOffset = calibrationStruct.Value;

@@ -80,7 +80,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 
             // If a request fails, that value and its date keep their previous contents. A failed
             // read is not reported here.
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureSlope, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureSlope, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -88,7 +88,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 SlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureFactorySlope, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureFactorySlope, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -96,7 +96,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 FactorySlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
             
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureOffset, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureOffset, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -104,7 +104,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 OffsetDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureFactoryOffset, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetPlateHeaterTemperatureFactoryOffset, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 

@@ -92,7 +92,7 @@ namespace Mivotor.Torrerix.ASE350Driver
 
             // Each read is independent: one failed request leaves only its own value and date
             // unchanged.
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureSlope, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureSlope, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -100,7 +100,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 SlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureFactorySlope, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureFactorySlope, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -108,7 +108,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 FactorySlopeDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
             
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureOffset, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureOffset, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
@@ -116,7 +116,7 @@ namespace Mivotor.Torrerix.ASE350Driver
                 OffsetDate = ASE350Driver.GetDateString(calibrationStruct.date);
             }
 
-            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureFactoryOffset, receiveBuffer, 8u))
+            if (m_Driver.Communication.SendCommand((ushort)CommandId.GetSolventBottlePressureFactoryOffset, receiveBuffer, Define.CalibrationStructureSize))
             {
                 calibrationStruct = ASE350Device.BytesToStruct<CalibrationStruct>(receiveBuffer);
 
