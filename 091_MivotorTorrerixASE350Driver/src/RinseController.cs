@@ -435,7 +435,7 @@ namespace Mivotor.Torrerix.ASE350Driver
             get
             {
                 // A null value reads as 0, which means not completed.
-                return (int)(this.m_RinseCompletedProperty.Value ?? 0);
+                return this.m_RinseCompletedProperty.Value ?? 0;
             }
 
             set
@@ -474,7 +474,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return (int)(this.m_RinseSolventBRatioProperty.Value ?? 0);
+                return this.m_RinseSolventBRatioProperty.Value ?? 0;
             }
 
             set
@@ -488,7 +488,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return (int)(this.m_RinseSolventCRatioProperty.Value ?? 0);
+                return this.m_RinseSolventCRatioProperty.Value ?? 0;
             }
 
             set
@@ -502,7 +502,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-                return (int)(this.m_RinseStateProperty.Value ?? 0);
+                return this.m_RinseStateProperty.Value ?? 0;
             }
 
             // Audit the status change since the status value was fetched directly from hardware memory.
@@ -525,7 +525,7 @@ namespace Mivotor.Torrerix.ASE350Driver
         {
             get
             {
-               return (int)(this.m_RinseTotalVolumeProperty.Value ?? 0);
+               return this.m_RinseTotalVolumeProperty.Value ?? 0;
             }
 
             set
