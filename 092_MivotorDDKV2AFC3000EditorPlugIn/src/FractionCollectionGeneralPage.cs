@@ -378,7 +378,7 @@ namespace Mivotor.DDK.V2.AFC3000.EditorPlugIn
 					GetPrevCurrentNextComboBoxes(currentPosition, out previousComboBox, out currentComboBox, out nextComboBox);
 					// Despite its name, this holds the current rack's symbol value and may be
 					// null. It is used to set or clear the rack's constraint error.
-					var errorForCurrentRack = ((PropertyStepController)currentComboBox.Controller).SymbolValue;
+					var errorForCurrentRack = currentComboBox.Controller.SymbolValue;
 					var foundErrorForCurrentRack = false;
 					var errorMessage = string.Empty;
 
@@ -584,7 +584,7 @@ namespace Mivotor.DDK.V2.AFC3000.EditorPlugIn
 		private void EnableComboBoxAndResetErrorAndToolTip(PropertyStepComboBox comboBox)
 		{
 			comboBox.Enabled = true;
-			var supportConstraintError = ((PropertyStepController)comboBox.Controller).SymbolValue;
+			var supportConstraintError = comboBox.Controller.SymbolValue;
 			if (supportConstraintError != null)
 			{
 				supportConstraintError.ConstraintError.ResetError();
