@@ -93,7 +93,7 @@ namespace GalleVan.LC200Series.TELNELIX
       // Only 1, 2, 5 and 10 AU are accepted as range values.
       rtype.LegalValues=new int[] { 1 , 2 , 5 , 10 };
       m_range=m_MyCmDevice.CreateStandardProperty( StandardPropertyID.CellRange , rtype );
-      m_range.AuditLevel = unchecked((AuditLevel)(-64));
+      m_range.AuditLevel = AuditLevel.Debug;
       m_range.OnPreflightSetProperty+=new SetPropertyEventHandler(OnPreflightSetRange);
       m_range.OnSetProperty+=new SetPropertyEventHandler(OnSetRange);
       m_range.Writeable=true;
