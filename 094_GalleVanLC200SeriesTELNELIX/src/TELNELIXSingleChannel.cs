@@ -242,7 +242,7 @@ namespace GalleVan.LC200Series.TELNELIX
         /// </summary>
         internal void OnConnect()
         {
-            m_MyCmChannel.AverageProperty.Update((Int32)0);
+            m_MyCmChannel.AverageProperty.Update(0);
             m_MyCmChannel.MaxAutoStepProperty.Update(5.1);
             m_MyCmChannel.TimeStepFactorProperty.Update(10000);
             m_MyCmChannel.TimeStepDivisorProperty.Update(1000);
