@@ -92,8 +92,8 @@ namespace MasterSHSControlLib
                 {
                     // The count is taken before RemoveAt. A value of 1 therefore means the list
                     // has just become empty.
-                    int num = this.m_aEventSinkHelpers.Count;
-                    for (int i = 0; i < num; i++)
+                    int helperCount = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < helperCount; i++)
                     {
                         _IAlarmManagerEvents_SinkHelper helper = (_IAlarmManagerEvents_SinkHelper) this.m_aEventSinkHelpers[i];
                         // Delegate equality compares target and method. Only the first matching
@@ -105,7 +105,7 @@ namespace MasterSHSControlLib
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             // With no sinks left, the connection point is released and both fields
                             // are nulled. The next add then looks the point up again through Init.
-                            if (num <= 1)
+                            if (helperCount <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -195,15 +195,15 @@ namespace MasterSHSControlLib
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
-                    for (int i = 0; i < num; i++)
+                    int helperCount = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < helperCount; i++)
                     {
                         _ILogManagerEvents_SinkHelper helper = (_ILogManagerEvents_SinkHelper) this.m_aEventSinkHelpers[i];
                         if ((helper.m_logsVectorChangedDelegate != null) && helper.m_logsVectorChangedDelegate.Equals(handler))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                            if (num <= 1)
+                            if (helperCount <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -289,15 +289,15 @@ namespace MasterSHSControlLib
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
-                    for (int i = 0; i < num; i++)
+                    int helperCount = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < helperCount; i++)
                     {
                         _IParameterEvents_SinkHelper helper = (_IParameterEvents_SinkHelper) this.m_aEventSinkHelpers[i];
                         if ((helper.m_valueChangedDelegate != null) && helper.m_valueChangedDelegate.Equals(handler))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                            if (num <= 1)
+                            if (helperCount <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
