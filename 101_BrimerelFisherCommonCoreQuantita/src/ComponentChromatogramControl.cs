@@ -272,7 +272,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
 				_envelope.Clear();
 				ClearDetectedPeakAnnotation();
 
-				int num = 1;
+				int envelopeNumber = 1;
 				if (peaks != null)
 				{
 					// Each item is cast to Peak. An IPeakAccess that is not a Peak throws
@@ -281,12 +281,12 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
 					{
 						_peaks.Add(peak);
 						// Only fitted peaks that are not Gaussian get a shaded envelope; other
-						// peaks are still added to Peaks and labelled. num counts only the peaks
+						// peaks are still added to Peaks and labelled. envelopeNumber counts only the peaks
 						// that got an envelope, so envelope ids start at 1 and skip nothing.
 						if (peak.FittedPoints > 0 && peak.FittedFunction != PeakFunction.Gaussian)
 						{
-							CreatePeakEnvelopeShape(peak, signal, num, 0, overSample);
-							num++;
+							CreatePeakEnvelopeShape(peak, signal, envelopeNumber, 0, overSample);
+							envelopeNumber++;
 						}
 					}
 				}
@@ -559,12 +559,12 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
 				double[] times = signal.GetTime();
 				int[] scans = signal.GetScan();
 				PeaksPointArray points = scans == null ? PeaksPointArray.FromArrays(intensities, times) : PeaksPointArray.FromArrays(intensities, times, scans);
-				string text = filters[i];
-				if (text == null)
+				string rightTitle = filters[i];
+				if (rightTitle == null)
 				{
 					// A non-empty blank title still reserves the right-hand title line, which
 					// keeps the traces spaced evenly when a filter is missing.
-					text = "        "; // dummy to set up white line above trace
+					rightTitle = "        "; // dummy to set up white line above trace
 				}
 				// Peaks is refilled for every trace. After the loop it holds only the last trace's
 				// peaks, while _envelope keeps the markers of all traces.
@@ -594,7 +594,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
 				// compounds is indexed only when showTitlesAbove is true, so it may be null when
 				// titles are hidden. filters, however, is always indexed and must have at least
 				// numChros entries.
-				Chromatogram.AddTrace(points, traceCounter++, false, text, showTitlesAbove ? compounds[i] : string.Empty);				
+				Chromatogram.AddTrace(points, traceCounter++, false, rightTitle, showTitlesAbove ? compounds[i] : string.Empty);				
 			}
 		}
 
