@@ -423,17 +423,17 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			// has an array.
 			foreach (Consumable.ConsumableType value in Enum.GetValues(typeof(Consumable.ConsumableType)))
 			{
-				int num = Consumable.TypeCount[value];
-				if (num < 1)
+				int slotCount = Consumable.TypeCount[value];
+				if (slotCount < 1)
 				{
-					throw new InvalidOperationException("Consumable.CountPerType[" + value.ToString() + "] = " + num + " must be >= 1");
+					throw new InvalidOperationException("Consumable.CountPerType[" + value.ToString() + "] = " + slotCount + " must be >= 1");
 				}
-				Consumable[] array = new Consumable[num];
-				for (int i = 0; i < array.Length; i++)
+				Consumable[] consumables = new Consumable[slotCount];
+				for (int i = 0; i < consumables.Length; i++)
 				{
-					array[i] = new Consumable(m_Driver, this, m_DDK, m_Device, m_Instruments, m_Tags, value, i);
+					consumables[i] = new Consumable(m_Driver, this, m_DDK, m_Device, m_Instruments, m_Tags, value, i);
 				}
-				m_ConsumablesByType[value] = array;
+				m_ConsumablesByType[value] = consumables;
 			}
 			CreateCommands();
 			Command.AddSimulation(m_EmulatorHelper, m_Emulator);
@@ -549,8 +549,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				auditLevel = m_AuditLevelAbort;
 			}
 			// The message goes to the audit trail and the full exception to debug only.
-			string text = ((ex != null) ? ex.Message : string.Empty);
-			m_Device.AuditMessage(auditLevel, text);
+			string message = ((ex != null) ? ex.Message : string.Empty);
+			m_Device.AuditMessage(auditLevel, message);
 			if (ex != null)
 			{
 				m_Device.AuditMessage(AuditLevel.Debug, ex.ToString());
@@ -631,8 +631,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			m_DeviceProperty.Errors.ClearAll();
 			m_DevicePropertyCommand.Errors.ClearAll();
 			SetFirmwareDateTime();
-			string text = "Firmware Version " + DriverCommonSymbol.FirmwareVersion.Value + ", Firmware Serial Number " + DriverCommonSymbol.FirmwareSerialNumber.Value + ", RFID Module Version " + m_Symbol.RfidModuleVersion.Value + ", RFID Module Serial Number " + m_Symbol.RfidModuleSerialNumber.Value;
-			AuditMessage(AuditLevel.Debug, text);
+			string versions = "Firmware Version " + DriverCommonSymbol.FirmwareVersion.Value + ", Firmware Serial Number " + DriverCommonSymbol.FirmwareSerialNumber.Value + ", RFID Module Version " + m_Symbol.RfidModuleVersion.Value + ", RFID Module Serial Number " + m_Symbol.RfidModuleSerialNumber.Value;
+			AuditMessage(AuditLevel.Debug, versions);
 			if (IsSimulated)
 			{
 				SimulateSomeConsumablesUserDatIsNotRead();
@@ -651,15 +651,15 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		/// </summary>
 		private void SimulateSomeConsumablesUserDatIsNotRead()
 		{
-			IEnumerable<Consumable> enumerable = m_ConsumablesByType[Consumable.ConsumableType.Separator];
-			int num = 0;
-			foreach (Consumable item in enumerable)
+			IEnumerable<Consumable> separators = m_ConsumablesByType[Consumable.ConsumableType.Separator];
+			int count = 0;
+			foreach (Consumable item in separators)
 			{
 				int value = item.TagIndex.GetValueOrDefault();
 				RfidTag rfidTag = m_Tags[value];
 				rfidTag.SimulateConsumableIsUserDataRead(isUserDataRead: false);
-				num++;
-				if (num == 2)
+				count++;
+				if (count == 2)
 				{
 					break;
 				}
@@ -1356,8 +1356,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 					RfidReadyStates rfidReady = RfidReady;
 					while (rfidReady != RfidReadyStates.Ready)
 					{
-						string text = " - State RfidReady = " + GetRfidReadyStates(rfidReady);
-						Log.WriteLine(Name, "Waiting for RfidReady = 0. Current RfidReady = " + rfidReady.ToString("D") + " = " + text);
+						string readyStatesText = " - State RfidReady = " + GetRfidReadyStates(rfidReady);
+						Log.WriteLine(Name, "Waiting for RfidReady = 0. Current RfidReady = " + rfidReady.ToString("D") + " = " + readyStatesText);
 						Thread.Sleep(1000);
 						rfidReady = RfidReady;
 						if (!m_Driver.IsCommunicating && m_Driver.CommunicationState != DriverBase.CommunicationStatus.Connecting)
@@ -1977,33 +1977,33 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		/// </summary>
 		private void OnPropertyChangedFirmwareDateTimeUtc(ushort commandId)
 		{
-			string text = m_Symbol.FirmwareDateTimeUtc.Value;
-			if (string.IsNullOrEmpty(text))
+			string utcText = m_Symbol.FirmwareDateTimeUtc.Value;
+			if (string.IsNullOrEmpty(utcText))
 			{
-				text = Property.EmptyString;
+				utcText = Property.EmptyString;
 			}
 			else
 			{
-				text = text.Trim();
+				utcText = utcText.Trim();
 			}
-			string text2 = Property.EmptyString;
-			if (!string.IsNullOrEmpty(text))
+			string localText = Property.EmptyString;
+			if (!string.IsNullOrEmpty(utcText))
 			{
 				try
 				{
-					DateTimeOffset dateTimeOffset = DateTimeHelper.GetDateTimeUtc(text);
-					DateTimeOffset dateTimeOffset2 = dateTimeOffset.ToLocalTime();
-					text = dateTimeOffset.ToString(s_DateTimeFormat);
-					text2 = dateTimeOffset2.ToString(s_DateTimeFormat);
+					DateTimeOffset dateTimeOffset = DateTimeHelper.GetDateTimeUtc(utcText);
+					DateTimeOffset localDateTimeOffset = dateTimeOffset.ToLocalTime();
+					utcText = dateTimeOffset.ToString(s_DateTimeFormat);
+					localText = localDateTimeOffset.ToString(s_DateTimeFormat);
 				}
 				catch (Exception ex)
 				{
 					Log.WriteLine(Name, MethodName + " Error: " + ex.Message);
 				}
 			}
-			m_Symbol.FirmwareDateTimeUtc.Update(text);
-			m_Symbol.FirmwareDateTime.Update(text2);
-			AuditMessage(AuditLevel.Debug, "FirmwareDateTime = " + text + " UTC = " + text2);
+			m_Symbol.FirmwareDateTimeUtc.Update(utcText);
+			m_Symbol.FirmwareDateTime.Update(localText);
+			AuditMessage(AuditLevel.Debug, "FirmwareDateTime = " + utcText + " UTC = " + localText);
 		}
 
 		private void OnPropertyChangedRfidRegion(ushort commandId)
@@ -2035,23 +2035,23 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 
 		private void OnPropertyChangedRfidModuleVersion(ushort commandId)
 		{
-			string text = m_Symbol.RfidModuleVersion.Value;
-			if (!string.IsNullOrEmpty(text))
+			string version = m_Symbol.RfidModuleVersion.Value;
+			if (!string.IsNullOrEmpty(version))
 			{
-				text = text.Trim();
+				version = version.Trim();
 			}
-			m_Symbol.RfidModuleVersion.Update(text);
+			m_Symbol.RfidModuleVersion.Update(version);
 			Log.PropertyChanged(Name, m_Symbol.RfidModuleVersion);
 		}
 
 		private void OnPropertyChangedRfidModuleSerialNumber(ushort commandId)
 		{
-			string text = m_Symbol.RfidModuleSerialNumber.Value;
-			if (!string.IsNullOrEmpty(text))
+			string serialNumber = m_Symbol.RfidModuleSerialNumber.Value;
+			if (!string.IsNullOrEmpty(serialNumber))
 			{
-				text = text.Trim();
+				serialNumber = serialNumber.Trim();
 			}
-			m_Symbol.RfidModuleSerialNumber.Update(text);
+			m_Symbol.RfidModuleSerialNumber.Update(serialNumber);
 			Log.PropertyChanged(Name, m_Symbol.RfidModuleSerialNumber);
 		}
 
@@ -2117,11 +2117,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		/// </summary>
 		private void OnPropertyChangedTagsDataStale(ushort commandId)
 		{
-			uint num = TagsUserDataStale;
-			string binaryDisplayText = Property.GetBinaryDisplayText(num, RfidTags.Count);
+			uint staleMask = TagsUserDataStale;
+			string binaryDisplayText = Property.GetBinaryDisplayText(staleMask, RfidTags.Count);
 			m_Symbol.TagsUserDataStaleBinary.Update(binaryDisplayText);
-			Log.PropertyChangedBinary(Name, m_Symbol.TagsUserDataStale.Name, num, binaryDisplayText);
-			m_Tags.SetIsUserDataStale(num);
+			Log.PropertyChangedBinary(Name, m_Symbol.TagsUserDataStale.Name, staleMask, binaryDisplayText);
+			m_Tags.SetIsUserDataStale(staleMask);
 		}
 
 		/// <summary>
@@ -2132,11 +2132,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		{
 			if (TagsWriteStatus.HasValue && TagsReadStatus.HasValue)
 			{
-				uint num = (uint)TagsReadStatus.Value;
-				string binaryDisplayText = Property.GetBinaryDisplayText(num, 32);
+				uint readStatus = (uint)TagsReadStatus.Value;
+				string binaryDisplayText = Property.GetBinaryDisplayText(readStatus, 32);
 				m_Symbol.TagsReadStatusBinary.Update(binaryDisplayText);
-				Log.PropertyChangedBinary(Name, m_Symbol.TagsReadStatus.Name, num, binaryDisplayText);
-				m_Tags.SetTagsReadWriteStatus(num, (uint)TagsWriteStatus.Value);
+				Log.PropertyChangedBinary(Name, m_Symbol.TagsReadStatus.Name, readStatus, binaryDisplayText);
+				m_Tags.SetTagsReadWriteStatus(readStatus, (uint)TagsWriteStatus.Value);
 			}
 		}
 
@@ -2144,11 +2144,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		{
 			if (TagsWriteStatus.HasValue && TagsReadStatus.HasValue)
 			{
-				uint num = (uint)TagsWriteStatus.Value;
-				string binaryDisplayText = Property.GetBinaryDisplayText(num, 32);
+				uint writeStatus = (uint)TagsWriteStatus.Value;
+				string binaryDisplayText = Property.GetBinaryDisplayText(writeStatus, 32);
 				m_Symbol.TagsWriteStatusBinary.Update(binaryDisplayText);
-				Log.PropertyChangedBinary(Name, m_Symbol.TagsWriteStatus.Name, num, binaryDisplayText);
-				m_Tags.SetTagsReadWriteStatus((uint)TagsReadStatus.Value, num);
+				Log.PropertyChangedBinary(Name, m_Symbol.TagsWriteStatus.Name, writeStatus, binaryDisplayText);
+				m_Tags.SetTagsReadWriteStatus((uint)TagsReadStatus.Value, writeStatus);
 			}
 		}
 
@@ -2159,18 +2159,18 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		private void SimulateRfidReadWriteProgress(int totalSeconds)
 		{
 			ushort commandId = Command.RFID.Progress.Getter().CommandId;
-			int num = totalSeconds * 1000 / 300;
-			int num2 = RfidReadWriteProgressMax / num;
-			int num3 = 0;
+			int stepCount = totalSeconds * 1000 / 300;
+			int stepSize = RfidReadWriteProgressMax / stepCount;
+			int step = 0;
 			while (true)
 			{
-				num3++;
+				step++;
 				Thread.Sleep(300);
-				if (num3 >= num)
+				if (step >= stepCount)
 				{
 					break;
 				}
-				int value = num3 * num2;
+				int value = step * stepSize;
 				m_Symbol.RfidReadWriteProgress.Update(value);
 				OnPropertyChangedRfidReadWriteProgress(commandId);
 			}
@@ -2185,20 +2185,20 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		/// </summary>
 		private void OnPropertyChangedRfidReadWriteProgress(ushort commandId)
 		{
-			double num = RfidReadWriteProgress;
-			if (num > (double)RfidReadWriteProgressMax)
+			double progress = RfidReadWriteProgress;
+			if (progress > (double)RfidReadWriteProgressMax)
 			{
-				num = RfidReadWriteProgressMax;
+				progress = RfidReadWriteProgressMax;
 			}
 			// Values above the maximum are clamped, and only the exact maximum yields 100.
-			double num2 = ((num == (double)RfidReadWriteProgressMax) ? 100.0 : (num * 100.0 / (double)RfidReadWriteProgressMax));
-			double num3 = Math.Round(num2, 3, MidpointRounding.AwayFromZero);
-			if (num3 == 100.0 && num < (double)RfidReadWriteProgressMax)
+			double percent = ((progress == (double)RfidReadWriteProgressMax) ? 100.0 : (progress * 100.0 / (double)RfidReadWriteProgressMax));
+			double roundedPercent = Math.Round(percent, 3, MidpointRounding.AwayFromZero);
+			if (roundedPercent == 100.0 && progress < (double)RfidReadWriteProgressMax)
 			{
-				double num4 = Math.Pow(10.0, 3.0);
-				num3 = Math.Truncate(num2 * num4) / num4;
+				double scale = Math.Pow(10.0, 3.0);
+				roundedPercent = Math.Truncate(percent * scale) / scale;
 			}
-			RfidReadWriteProgressPercent = num3;
+			RfidReadWriteProgressPercent = roundedPercent;
 		}
 
 		private void SimulateScanningProgress()
@@ -2254,13 +2254,13 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			Log.PropertyChangedEnum(Name, m_Symbol.RfidReady, rfidReadyStates);
 			if (IsSimulated && rfidReady != RfidReadyStates.Ready && m_Driver.IsCommunicating)
 			{
-				int num = 0;
+				int secondsWaited = 0;
 				Thread.Sleep(1000);
 				while (RfidReadWriteProgressPercent < 100.0)
 				{
-					num++;
+					secondsWaited++;
 					Thread.Sleep(1000);
-					if (num > 10)
+					if (secondsWaited > 10)
 					{
 						break;
 					}
@@ -2382,27 +2382,27 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				IEnumerable<RfidTag> approvedTags = instrument.GetApprovedTags(true);
 				foreach (RfidTag item in approvedTags)
 				{
-					bool flag = false;
+					bool disapprove = false;
 					string auditMessage = null;
 					if (tagsWithConsumable.Contains(item))
 					{
 						if (!item.IsDetected)
 						{
-							flag = true;
+							disapprove = true;
 							auditMessage = string.Format(CultureInfo.CurrentCulture, Message.DueToConsumableNotDetected, item.ProductId, item.ProductSerialNumber);
 						}
 						else if (!item.IsTracked)
 						{
-							flag = true;
+							disapprove = true;
 							auditMessage = string.Format(CultureInfo.CurrentCulture, Message.DueToConsumableNotTracked, item.ProductId, item.ProductSerialNumber);
 						}
 					}
 					else
 					{
-						flag = true;
+						disapprove = true;
 						auditMessage = string.Format(CultureInfo.CurrentCulture, Message.DueToConsumableNotDetected, item.ProductId, item.ProductSerialNumber);
 					}
-					if (flag && !instrument.SetConsumablesApproved(false, true, auditMessage))
+					if (disapprove && !instrument.SetConsumablesApproved(false, true, auditMessage))
 					{
 						instrument.SetConsumablesDisapprovedAuditTrail(auditMessage);
 					}
@@ -2452,11 +2452,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				{
 					return;
 				}
-				Property.TryGetParameterString(args, "DateTimeUtcText", out var text);
-				if (!string.IsNullOrEmpty(text))
+				Property.TryGetParameterString(args, "DateTimeUtcText", out var dateTimeUtcText);
+				if (!string.IsNullOrEmpty(dateTimeUtcText))
 				{
-					DateTimeOffset dateTimeOffset = DateTimeHelper.GetDateTime(text);
-					Trace.WriteLine(Name, "Preflight command FirmwareDateTime = " + text + " UTC = " + dateTimeOffset.ToString(s_DateTimeFormat));
+					DateTimeOffset dateTimeOffset = DateTimeHelper.GetDateTime(dateTimeUtcText);
+					Trace.WriteLine(Name, "Preflight command FirmwareDateTime = " + dateTimeUtcText + " UTC = " + dateTimeOffset.ToString(s_DateTimeFormat));
 				}
 			}
 			catch (Exception ex)
@@ -2497,11 +2497,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				dateTimeUtcText = DateTimeHelper.GetDateTimeUtcText(dateTimeUtcText);
 			}
 			DateTimeOffset dateTimeOffset = DateTimeHelper.GetDateTime(dateTimeUtcText);
-			string text = "\"" + dateTimeUtcText + "\" UTC = " + dateTimeOffset.ToString(s_DateTimeFormat) + " local";
-			Log.SendCommand(Name, Log.POI + "Set FirmwareDateTime = " + text);
+			string dateTimeText = "\"" + dateTimeUtcText + "\" UTC = " + dateTimeOffset.ToString(s_DateTimeFormat) + " local";
+			Log.SendCommand(Name, Log.POI + "Set FirmwareDateTime = " + dateTimeText);
 			FirmwareString param = new FirmwareString(dateTimeUtcText);
 			m_Communication.AddCommand(Command.SystemHardware.FirmwareDateTimeUtc.CommandInfos.Setter(), param);
-			AuditMessage(AuditLevel.Debug, "Send command Set Firmware Date Time " + text);
+			AuditMessage(AuditLevel.Debug, "Send command Set Firmware Date Time " + dateTimeText);
 			Action task = delegate
 			{
 				Thread.Sleep(3000);
@@ -2598,7 +2598,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				}
 				try
 				{
-					int num = 0;
+					int waitedMs = 0;
 					bool isMonitoringStopped = false;
 					do
 					{
@@ -2611,9 +2611,9 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 							break;
 						}
 						Thread.Sleep(100);
-						num += 100;
+						waitedMs += 100;
 					}
-					while (num < 3000);
+					while (waitedMs < 3000);
 					if (!isMonitoringStopped)
 					{
 						throw new TimeoutException(ConfigError.WaitingToStopMonitoringDevicesTimedOut);
@@ -2643,8 +2643,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			{
 				foreach (RfidTag tag in m_Tags)
 				{
-					bool flag = tag.IsDetected && tag.HasConsumable;
-					tag.SendCommandTrackEnable(flag, null);
+					bool trackEnable = tag.IsDetected && tag.HasConsumable;
+					tag.SendCommandTrackEnable(trackEnable, null);
 				}
 			}
 			catch (Exception ex)
@@ -2769,14 +2769,14 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 					CDMEmulator.SetConsumablesNumber(value);
 				}
 				bool isRunningInjections = IsRunningInjections;
-				bool flag = false;
+				bool isMonitoringBaseline = false;
 				if (!isRunningInjections)
 				{
-					flag = m_Instruments.IsMonitoringBaseline;
+					isMonitoringBaseline = m_Instruments.IsMonitoringBaseline;
 				}
 				RfidReadyStates rfidReady = RfidReady;
-				string text = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
-				Log.SendCommand(Name, Log.POI + "Consumables Detect (Scan)" + (isRunningInjections ? ", while running injections" : string.Empty) + (flag ? ", while monitoring the baseline" : string.Empty) + text);
+				string readyStatesText = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
+				Log.SendCommand(Name, Log.POI + "Consumables Detect (Scan)" + (isRunningInjections ? ", while running injections" : string.Empty) + (isMonitoringBaseline ? ", while monitoring the baseline" : string.Empty) + readyStatesText);
 				m_Communication.AddCommand(Command.RFID.Scan.CommandInfos.Setter(), Command.RFID.ScanParam);
 				if (IsSimulated)
 				{
@@ -2809,14 +2809,14 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		private void SendCommandConsumablesReadUserData()
 		{
 			bool isRunningInjections = IsRunningInjections;
-			bool flag = false;
+			bool isMonitoringBaseline = false;
 			if (!isRunningInjections)
 			{
-				flag = m_Instruments.IsMonitoringBaseline;
+				isMonitoringBaseline = m_Instruments.IsMonitoringBaseline;
 			}
 			RfidReadyStates rfidReady = RfidReady;
-			string text = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
-			Log.SendCommand(Name, Log.POI + "Consumables Read User Data (ScanUserData)" + (isRunningInjections ? ", while running injections" : string.Empty) + (flag ? ", while monitoring the baseline" : string.Empty) + text, CallerMethodName);
+			string readyStatesText = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
+			Log.SendCommand(Name, Log.POI + "Consumables Read User Data (ScanUserData)" + (isRunningInjections ? ", while running injections" : string.Empty) + (isMonitoringBaseline ? ", while monitoring the baseline" : string.Empty) + readyStatesText, CallerMethodName);
 			m_Communication.AddCommand(Command.RFID.ScanUserData.CommandInfos.Setter(), Command.RFID.ScanParam);
 			if (IsSimulated)
 			{
@@ -2905,16 +2905,16 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		private void SendCommandConsumablesSaveUserData(bool isRequestedByUser = false)
 		{
 			bool isRunningInjections = IsRunningInjections;
-			bool flag = false;
+			bool isMonitoringBaseline = false;
 			if (!isRunningInjections)
 			{
-				flag = m_Instruments.IsMonitoringBaseline;
+				isMonitoringBaseline = m_Instruments.IsMonitoringBaseline;
 			}
 			RfidReadyStates rfidReady = RfidReady;
-			string text = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
-			string text2 = "Consumables Save User Data (SaveUserData) requested by the " + (isRequestedByUser ? "User" : "Driver") + (isRunningInjections ? ", while running injections" : string.Empty) + (flag ? ", while monitoring the baseline" : string.Empty) + text;
-			Log.SendCommand(Name, Log.POI + text2);
-			AuditMessage(AuditLevel.Debug, "Send command " + text2);
+			string readyStatesText = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
+			string message = "Consumables Save User Data (SaveUserData) requested by the " + (isRequestedByUser ? "User" : "Driver") + (isRunningInjections ? ", while running injections" : string.Empty) + (isMonitoringBaseline ? ", while monitoring the baseline" : string.Empty) + readyStatesText;
+			Log.SendCommand(Name, Log.POI + message);
+			AuditMessage(AuditLevel.Debug, "Send command " + message);
 			short param = Property.GetBoolNumber(true);
 			m_Communication.AddCommand(Command.RFID.SaveUserData.CommandInfos.Setter(), param);
 			if (!isRunningInjections)
@@ -2943,16 +2943,16 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		private void SendCommandConsumablesCheckTags()
 		{
 			bool isRunningInjections = IsRunningInjections;
-			bool flag = false;
+			bool isMonitoringBaseline = false;
 			if (!isRunningInjections)
 			{
-				flag = m_Instruments.IsMonitoringBaseline;
+				isMonitoringBaseline = m_Instruments.IsMonitoringBaseline;
 			}
 			RfidReadyStates rfidReady = RfidReady;
-			string text = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
-			string text2 = "Consumables Check Tags (CheckTags) requested by the User" + (isRunningInjections ? ", while running injections" : string.Empty) + (flag ? ", while monitoring the baseline" : string.Empty) + text;
-			Log.SendCommand(Name, text2);
-			AuditMessage(AuditLevel.Debug, "Send command " + text2);
+			string readyStatesText = ((rfidReady != 0) ? (" - State RfidReady = " + GetRfidReadyStates(rfidReady)) : string.Empty);
+			string message = "Consumables Check Tags (CheckTags) requested by the User" + (isRunningInjections ? ", while running injections" : string.Empty) + (isMonitoringBaseline ? ", while monitoring the baseline" : string.Empty) + readyStatesText;
+			Log.SendCommand(Name, message);
+			AuditMessage(AuditLevel.Debug, "Send command " + message);
 			int param = 1;
 			m_Communication.AddCommand(Command.RFID.CheckTags.CommandInfos.Setter(), param);
 		}
@@ -3053,20 +3053,20 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 		/// </summary>
 		private void ResetFlowPathsTriggers(Instrument instrument)
 		{
-			string text = null;
+			string triggers = null;
 			if (FlowPathsTriggerInjectionVolume != 0)
 			{
-				text = "FlowPathsTriggerInjectionVolume = " + FlowPathsTriggerInjectionVolume;
+				triggers = "FlowPathsTriggerInjectionVolume = " + FlowPathsTriggerInjectionVolume;
 				FlowPathsTriggerInjectionVolume = 0u;
 			}
 			if (FlowPathsTriggerStartMeasurements != 0)
 			{
-				text = (string.IsNullOrEmpty(text) ? string.Empty : (text + ", ")) + "FlowPathsTriggerStartMeasurements = " + FlowPathsTriggerStartMeasurements;
+				triggers = (string.IsNullOrEmpty(triggers) ? string.Empty : (triggers + ", ")) + "FlowPathsTriggerStartMeasurements = " + FlowPathsTriggerStartMeasurements;
 				FlowPathsTriggerStartMeasurements = 0u;
 			}
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(triggers))
 			{
-				AuditMessage(AuditLevel.Debug, "Warning: New injection started, but the firmware did not set to 0 flow paths triggers: " + text);
+				AuditMessage(AuditLevel.Debug, "Warning: New injection started, but the firmware did not set to 0 flow paths triggers: " + triggers);
 			}
 		}
 
@@ -3369,9 +3369,9 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			{
 				return;
 			}
-			string text = "SetTrigger - FlowPathsActive = " + Property.GetBinaryDisplayText(flowPathsActive, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine;
-			Log.WriteLine(Name, Log.POI + text);
-			m_Device.AuditMessage(AuditLevel.Debug, text);
+			string message = "SetTrigger - FlowPathsActive = " + Property.GetBinaryDisplayText(flowPathsActive, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine;
+			Log.WriteLine(Name, Log.POI + message);
+			m_Device.AuditMessage(AuditLevel.Debug, message);
 			m_Communication.AddCommand(Command.FlowPaths.Active.CommandInfos.Setter(), flowPathsActive);
 			FlowPathsActive = flowPathsActive;
 		}
@@ -3386,9 +3386,9 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			{
 				return;
 			}
-			string text = "SetTrigger - FlowPathsTriggerInjectionVolume = " + Property.GetBinaryDisplayText(flowPathsTriggerInjectionVolume, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine;
-			Log.WriteLine(Name, Log.POI + text);
-			m_Device.AuditMessage(AuditLevel.Debug, text);
+			string message = "SetTrigger - FlowPathsTriggerInjectionVolume = " + Property.GetBinaryDisplayText(flowPathsTriggerInjectionVolume, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine;
+			Log.WriteLine(Name, Log.POI + message);
+			m_Device.AuditMessage(AuditLevel.Debug, message);
 			m_Communication.AddCommand(Command.FlowPaths.TriggerInjectionVolume.CommandInfos.Setter(), flowPathsTriggerInjectionVolume);
 			FlowPathsTriggerInjectionVolume = flowPathsTriggerInjectionVolume;
 			if (IsSimulated)
@@ -3428,9 +3428,9 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			{
 				return;
 			}
-			string text = "SetTrigger - FlowPathsTriggerStartMeasurements = " + Property.GetBinaryDisplayText(flowPathsTriggerStartMeasurements, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine + m_CDs.GetPropertiesInfo() + Environment.NewLine + m_EGCs.GetPropertiesInfo() + Environment.NewLine;
-			Log.WriteLine(Name, Log.POI + text);
-			m_Device.AuditMessage(AuditLevel.Debug, text);
+			string message = "SetTrigger - FlowPathsTriggerStartMeasurements = " + Property.GetBinaryDisplayText(flowPathsTriggerStartMeasurements, 32) + Environment.NewLine + m_Instruments.GetPropertiesInfo() + Environment.NewLine + m_Pumps.GetPropertiesInfo() + Environment.NewLine + m_CDs.GetPropertiesInfo() + Environment.NewLine + m_EGCs.GetPropertiesInfo() + Environment.NewLine;
+			Log.WriteLine(Name, Log.POI + message);
+			m_Device.AuditMessage(AuditLevel.Debug, message);
 			m_Communication.AddCommand(Command.FlowPaths.TriggerStartMeasurements.CommandInfos.Setter(), flowPathsTriggerStartMeasurements);
 			FlowPathsTriggerStartMeasurements = flowPathsTriggerStartMeasurements;
 			if (IsSimulated)
@@ -3589,18 +3589,18 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				}
 				else
 				{
-					bool flag = false;
+					bool anyNotRead = false;
 					IEnumerable<RfidTag> approvedTags = item.GetApprovedTags();
 					StringBuilder stringBuilder = new StringBuilder();
 					foreach (RfidTag item2 in approvedTags)
 					{
 						if (!item2.IsUserDataRead)
 						{
-							flag = true;
+							anyNotRead = true;
 							stringBuilder.Append(((stringBuilder.Length != 0) ? ", " : string.Empty) + item2.ProductId + " / " + item2.ProductSerialNumber);
 						}
 					}
-					if (flag)
+					if (anyNotRead)
 					{
 						string arg = stringBuilder.ToString();
 						AuditMessage(AuditLevel.Warning, string.Format(CultureInfo.CurrentCulture, Message.CannotBeTrackConsumablesWithNotReadUserData, arg));
