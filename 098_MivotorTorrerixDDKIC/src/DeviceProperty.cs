@@ -143,12 +143,12 @@ namespace Mivotor.Torrerix.DDK.IC
             {
                 if (unitDefault == UnitConversion.PhysUnitEnum.NotDefined)
                 {
-                    var text2 = String.Format(
+                    var text = String.Format(
                         CultureInfo.CurrentCulture,
                         Resources.ErrorPropertyValue_NoUnit,
                         reqPropFullName);
 
-                    err.Set(reqPropFullName, text2);
+                    err.Set(reqPropFullName, text);
 
                     return false;
                 }

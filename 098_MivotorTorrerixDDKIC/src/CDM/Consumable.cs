@@ -302,11 +302,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             // for them.
             if (m_ConsumableType != ConsumableType.Concentrator)
             {
-                ITypeInt type1 = m_DDK.CreateInt(-2147483647, 2147483547);
-                type1.Unit = CmHelpers.UnitConversionEx.PhysUnitName(
+                ITypeInt volumeType = m_DDK.CreateInt(-2147483647, 2147483547);
+                volumeType.Unit = CmHelpers.UnitConversionEx.PhysUnitName(
                     CmHelpers.UnitConversion.PhysUnitEnum.Volume);
                 m_TotalEluentVolumeSeen = m_Structure.CreateProperty("TotalEluentVolumeSeen",
-                    CommonHelpId.TotalEluentVolumeSeen, type1);
+                    CommonHelpId.TotalEluentVolumeSeen, volumeType);
                 m_TotalEluentVolumeSeen.AuditLevel = AuditLevel.Debug | AuditLevel.NoStatAudit;
             }
 

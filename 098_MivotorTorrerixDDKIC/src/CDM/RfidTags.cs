@@ -186,8 +186,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             }
             XDocument docUI = null;
             // The layout file path always comes from the first instrument.
-            Instrument instrument1 = instruments[0];
-            string fileName = instrument1.GetConfigFullFileName(s_DocUIFileName);
+            Instrument firstInstrument = instruments[0];
+            string fileName = firstInstrument.GetConfigFullFileName(s_DocUIFileName);
             string dir = Path.GetDirectoryName(fileName);
             // read UI
             try

@@ -45,8 +45,8 @@ namespace Mivotor.Torrerix.DDK.IC.Common
       FirmwareErrorResponse firmwareErrorResponse = new FirmwareErrorResponse();
       // Little-endian on the usual platforms; the buffer must hold at least 2 + 4 × count bytes or
       // BitConverter throws.
-      ushort num = BitConverter.ToUInt16(data, 0);
-      for (int index = 0; index < (int) num; ++index)
+      ushort errorCount = BitConverter.ToUInt16(data, 0);
+      for (int index = 0; index < (int) errorCount; ++index)
         firmwareErrorResponse.Errors.Add(new FirmwareError(BitConverter.ToUInt16(data, FirmwareErrorResponse.m_CountSize + FirmwareErrorResponse.m_ErrorSize * index), BitConverter.ToUInt16(data, FirmwareErrorResponse.m_CountSize + 2 + FirmwareErrorResponse.m_ErrorSize * index)));
       return firmwareErrorResponse;
     }

@@ -23,22 +23,22 @@ namespace Mivotor.Torrerix.DDK.IC.Common
         return string.Empty;
       // With no zero byte the whole array is used, so a field that fills its buffer exactly is
       // still read in full.
-      int num = bytes.Length;
+      int length = bytes.Length;
       for (int index = 0; index < bytes.Length; ++index)
       {
         if ((int) bytes[index] == 0)
         {
-          num = index;
+          length = index;
           break;
         }
       }
       // ASCII decoding turns any byte above 127 into a question mark; only the bytes before the
       // first zero are decoded.
-      string str1 = Encoding.ASCII.GetString(bytes, 0, num);
+      string text = Encoding.ASCII.GetString(bytes, 0, length);
       // Trimming runs after the cut, so padding spaces before the terminator are removed while
       // anything after the zero is ignored.
-      string str2 = str1.Trim();
-      return str2;
+      string trimmed = text.Trim();
+      return trimmed;
     }
 
     /// <summary>
@@ -62,9 +62,9 @@ namespace Mivotor.Torrerix.DDK.IC.Common
           break;
         }
       }
-      string str1 = new string(chars, 0, length);
-      string str2 = str1.Trim();
-      return str2;
+      string text = new string(chars, 0, length);
+      string trimmed = text.Trim();
+      return trimmed;
     }
 
     /// <summary>
