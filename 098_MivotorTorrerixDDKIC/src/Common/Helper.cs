@@ -37,8 +37,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
       string text = Encoding.ASCII.GetString(bytes, 0, length);
       // Trimming runs after the cut, so padding spaces before the terminator are removed while
       // anything after the zero is ignored.
-      string trimmed = text.Trim();
-      return trimmed;
+      return text.Trim();
     }
 
     /// <summary>
@@ -63,8 +62,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
         }
       }
       string text = new string(chars, 0, length);
-      string trimmed = text.Trim();
-      return trimmed;
+      return text.Trim();
     }
 
     /// <summary>
