@@ -183,18 +183,18 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         /// DefaultWeeklyDates adds the per-week step.
         /// </summary>
         static readonly uint[] s_WeeklyDates = Enumerable.Repeat((int)DateOfFirstInstall - (int)((long)s_OneWeekOffset * RfidBlockDataConstants.TotalWeeks),
-                                                                    (int)RfidBlockDataConstants.TotalWeeks).Select(item => (uint)item).ToArray();
+                                                                    RfidBlockDataConstants.TotalWeeks).Select(item => (uint)item).ToArray();
 
         /// <summary>
         /// This gives ascending values ending at 14998.
         /// </summary>
-        public static readonly ushort[] WeeklyBackgroundPressure = Enumerable.Range(14999 - (int)RfidBlockDataConstants.TotalWeeks, (int)RfidBlockDataConstants.TotalWeeks).Select(item => (ushort)item).ToArray();
+        public static readonly ushort[] WeeklyBackgroundPressure = Enumerable.Range(14999 - RfidBlockDataConstants.TotalWeeks, RfidBlockDataConstants.TotalWeeks).Select(item => (ushort)item).ToArray();
 
 
         /// <summary>
         /// This gives values ending at 254. It needs TotalWeeks ≤ 255 or the casts wrap.
         /// </summary>
-        public static readonly byte[] WeeklyFlowRate = Enumerable.Range(255 - (int)RfidBlockDataConstants.TotalWeeks, (int)RfidBlockDataConstants.TotalWeeks).Select(item => (byte)item).ToArray();
+        public static readonly byte[] WeeklyFlowRate = Enumerable.Range(255 - RfidBlockDataConstants.TotalWeeks, RfidBlockDataConstants.TotalWeeks).Select(item => (byte)item).ToArray();
 
         public static uint[] DefaultWeeklyDates()
         {

@@ -152,10 +152,8 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             RfidAntennaTune.AuditLevel = InternalAuditLevel;
 
             // This is created through the device rather than Property.CreateBool so that it can
-            // carry its own names for the false and true states. The result is cast with "as", so
-            // if the returned property is not an IIntProperty this is null and the next line
-            // throws NullReferenceException.
-            RfidOption = device.CreateBooleanProperty("RfidOption", HelpId.RfidOption, "Not_Communicating_With_RFID", "Communicating_With_RFID") as IIntProperty;
+            // carry its own names for the false and true states.
+            RfidOption = device.CreateBooleanProperty("RfidOption", HelpId.RfidOption, "Not_Communicating_With_RFID", "Communicating_With_RFID");
             RfidOption.AuditLevel = InternalAuditLevel;
             // The RFID option starts as communicating, and RfidDisabled starts as false. Until
             // something updates them, the reader is reported as available.

@@ -339,7 +339,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
     /// The USB vendor and product ids, the product name and the 500 ms polling interval are fixed
     /// per driver type and passed to the base class. The abort audit level is Error.
     /// </summary>
-    public CDMDriver() : base(CDMDevice.Type, s_VIdPId, s_ProductName, s_PollingCommnadIntervalMS, (AuditLevel)AuditLevel.Error)
+    public CDMDriver() : base(CDMDevice.Type, s_VIdPId, s_ProductName, s_PollingCommnadIntervalMS, AuditLevel.Error)
     {
       Log.TaskBegin(Name);
       try

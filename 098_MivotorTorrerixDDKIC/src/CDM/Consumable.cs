@@ -1543,7 +1543,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             {
                 return;
             }
-            m_MinutesSinceDataStale.Update((int)value);
+            m_MinutesSinceDataStale.Update(value);
             Log.PropertyChanged(LogName, m_MinutesSinceDataStale, CallerMethodName);
         }
 
@@ -1705,54 +1705,54 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             }
             byte[] userData = tag.UserData;
 
-            UpdateInstalledDate(userData, (int)RfidBlockDataConstants.DateOfFirstInstall);
+            UpdateInstalledDate(userData, RfidBlockDataConstants.DateOfFirstInstall);
             if (m_ConsumableType == ConsumableType.Separator)
             {
                 UpdateInjectionsNumber(userData,
-                    (int) SeparatorRfidBlockDataOffsets.InjectionsNumber);
+                    SeparatorRfidBlockDataOffsets.InjectionsNumber);
                 UpdateInjectionsVolume(userData,
-                    (int)SeparatorRfidBlockDataOffsets.InjectionsVolume);
+                    SeparatorRfidBlockDataOffsets.InjectionsVolume);
                 UpdateMaxPressureSeen(userData,
-                    (int)SeparatorRfidBlockDataOffsets.MaxPressureSeen);
+                    SeparatorRfidBlockDataOffsets.MaxPressureSeen);
                 UpdateMaxFlowRateSeen(userData,
-                    (int)SeparatorRfidBlockDataOffsets.MaxFlowRateSeen);
+                    SeparatorRfidBlockDataOffsets.MaxFlowRateSeen);
                 UpdateMaxTemperatureSeen(userData,
-                    (int)SeparatorRfidBlockDataOffsets.MaxTemperatureSeen);
+                    SeparatorRfidBlockDataOffsets.MaxTemperatureSeen);
                 UpdateMaxPressureAllowed(userData,
-                    (int) SeparatorRfidBlockDataOffsets.MaxPressureAllowed);
+                    SeparatorRfidBlockDataOffsets.MaxPressureAllowed);
 
                 UpdateTotalEluentVolumeSeenAndColumnLength(userData,
-                    (int)SeparatorRfidBlockDataOffsets.ColumnLengthTotalEluentVolumeSeen);
+                    SeparatorRfidBlockDataOffsets.ColumnLengthTotalEluentVolumeSeen);
 
                 UpdateEluentTypesSeen(userData,
-                    (int) SeparatorRfidBlockDataOffsets.EluentTypesSeen);
+                    SeparatorRfidBlockDataOffsets.EluentTypesSeen);
                 UpdateParticleSize(userData,
-                    (int) SeparatorRfidBlockDataOffsets.ParticleSize);
+                    SeparatorRfidBlockDataOffsets.ParticleSize);
 
                 UpdateColumnId(userData,
-                    (int) SeparatorRfidBlockDataOffsets.ColumnId);
+                    SeparatorRfidBlockDataOffsets.ColumnId);
 
                 UpdateMaxTemperatureAllowed(userData,
-                    (int) SeparatorRfidBlockDataOffsets.MaxTemperatureAllowed);
+                    SeparatorRfidBlockDataOffsets.MaxTemperatureAllowed);
 
                 UpdateCapacity(userData,
-                    (int) SeparatorRfidBlockDataOffsets.Capacity);
+                    SeparatorRfidBlockDataOffsets.Capacity);
                 UpdateGuardColumnUsedProductId(userData,
-                    (int)SeparatorRfidBlockDataOffsets.GuardPairedWithProductId);
+                    SeparatorRfidBlockDataOffsets.GuardPairedWithProductId);
                 UpdateGuardColumnUsedSerialNumber(userData,
-                    (int) SeparatorRfidBlockDataOffsets.GuardPairedWithSerialNo);
+                    SeparatorRfidBlockDataOffsets.GuardPairedWithSerialNo);
 
                 // Retention times are 2-byte values in hundredths of a minute, read downward from
                 // the block 5 offset. The remaining ones are read from the block 6 offset.
                 for (int i = 0; i < RfidQarIndex.QarRetentionBlock6; i++)
                 {
                     UpdateQarRetentionTime(userData,
-                        (int) SeparatorRfidBlockDataOffsets.QarRetentionTimeBlock5 - 2 * i, i);
+                        SeparatorRfidBlockDataOffsets.QarRetentionTimeBlock5 - 2 * i, i);
                 }
                 for (int i = RfidQarIndex.QarRetentionBlock6; i < RfidBlockDataConstants.QarValueCount; i++)
                 {
                     UpdateQarRetentionTime(userData,
-                        (int) SeparatorRfidBlockDataOffsets.QarRetentionTimeBlock6 -
+                        SeparatorRfidBlockDataOffsets.QarRetentionTimeBlock6 -
                         2 * (i - RfidQarIndex.QarRetentionBlock6), i);
                 }
 
@@ -1760,44 +1760,44 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
                 // with asymmetry 1. The call order has to keep each pair matched to its tag
                 // layout.
                 UpdateQarEfficiencyPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyBlock6, 0);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyBlock6, 0);
                 UpdateQarEfficiencyPairCrossBlock(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyCrossBlock, 2);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyCrossBlock, 2);
                 UpdateQarEfficiencyPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyBlock7, 4);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyBlock7, 4);
                 UpdateQarEfficiencyPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyBlock7Cont, 6);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyBlock7Cont, 6);
                 UpdateQarEfficiencyPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyBlock8, 8);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyBlock8, 8);
                 UpdateQarEfficiencyAsymmetry(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarEfficiencyAsymmetry);
+                    SeparatorRfidBlockDataOffsets.QarEfficiencyAsymmetry);
 
                 // Asymmetry index 0 is set by the combined efficiency/asymmetry word above. These
                 // calls fill indexes 1..10.
                 UpdateQarAsymmetryPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetry3, 1);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetry3, 1);
                 UpdateQarAsymmetry(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetry4, 3);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetry4, 3);
                 UpdateQarAsymmetryCrossBlock(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetryCrossBlock5, 4);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetryCrossBlock5, 4);
                 UpdateQarAsymmetryPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetry6, 5);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetry6, 5);
                 UpdateQarAsymmetryPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetry7, 7);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetry7, 7);
                 UpdateQarAsymmetryPair(userData,
-                    (int) SeparatorRfidBlockDataOffsets.QarAsymmetry8, 9);
+                    SeparatorRfidBlockDataOffsets.QarAsymmetry8, 9);
 
 
                 //2-byte unsigned integer (combination 1)
                 for (int i = 0; i < RfidQarIndex.QarResolutionBlock9; i++)
                 {
                     UpdateQarResolution(userData,
-                        (int) SeparatorRfidBlockDataOffsets.QarResolution1 - 2 * i, i);
+                        SeparatorRfidBlockDataOffsets.QarResolution1 - 2 * i, i);
                 }
                 for (int i = RfidQarIndex.QarResolutionBlock9; i < RfidQarIndex.QarResolutionBlock10; i++)
                 {
                     UpdateQarResolution(userData,
-                        (int) SeparatorRfidBlockDataOffsets.QarResolution2 -
+                        SeparatorRfidBlockDataOffsets.QarResolution2 -
                         2 * (i - RfidQarIndex.QarResolutionBlock9), i);
                 }
                 // Resolutions 0..10 come from three blocks, each read in 2-byte steps downward
@@ -1805,17 +1805,17 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
                 for (int i = RfidQarIndex.QarResolutionBlock10; i < 11; i++)
                 {
                     UpdateQarResolution(userData,
-                        (int) SeparatorRfidBlockDataOffsets.QarResolution3 -
+                        SeparatorRfidBlockDataOffsets.QarResolution3 -
                         2 * (i - RfidQarIndex.QarResolutionBlock10), i);
                 }
 
                 //16-bit unsigned integer
-                UpdateQarPressure(userData, (int) SeparatorRfidBlockDataOffsets.QarPressure);
+                UpdateQarPressure(userData, SeparatorRfidBlockDataOffsets.QarPressure);
 
-                UpdateQarFlowRate(userData, (int) SeparatorRfidBlockDataOffsets.QarFlowRate);
+                UpdateQarFlowRate(userData, SeparatorRfidBlockDataOffsets.QarFlowRate);
 
                 UpdateWeeklyPressureDataAndFlowRate(userData,
-                    (int) SeparatorRfidBlockDataOffsets.WeeklyPressure);
+                    SeparatorRfidBlockDataOffsets.WeeklyPressure);
 
                 //Save Qar peak name
                 m_QarPeakNames.ForEach(item => item.Update(s_NotApplicable));
@@ -1831,40 +1831,40 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             if (m_ConsumableType == ConsumableType.Guard)
             {
                 UpdateInjectionsNumber(userData,
-                    (int) GuardRfidBlockDataOffsets.InjectionsNumber);
+                    GuardRfidBlockDataOffsets.InjectionsNumber);
                 UpdateInjectionsVolume(userData,
-                    (int)GuardRfidBlockDataOffsets.InjectionsVolume);
+                    GuardRfidBlockDataOffsets.InjectionsVolume);
                 UpdateMaxPressureSeen(userData,
-                    (int)GuardRfidBlockDataOffsets.MaxPressureSeen);
+                    GuardRfidBlockDataOffsets.MaxPressureSeen);
                 UpdateMaxFlowRateSeen(userData,
-                    (int)GuardRfidBlockDataOffsets.MaxFlowRateSeen);
+                    GuardRfidBlockDataOffsets.MaxFlowRateSeen);
                 UpdateMaxTemperatureSeen(userData,
-                    (int)GuardRfidBlockDataOffsets.MaxTemperatureSeen);
+                    GuardRfidBlockDataOffsets.MaxTemperatureSeen);
                 UpdateMaxPressureAllowed(userData,
-                    (int) GuardRfidBlockDataOffsets.MaxPressureAllowed);
+                    GuardRfidBlockDataOffsets.MaxPressureAllowed);
                 UpdateTotalEluentVolumeSeenAndColumnLength(userData,
-                    (int)GuardRfidBlockDataOffsets.ColumnLengthTotalEluentVolumeSeen);
+                    GuardRfidBlockDataOffsets.ColumnLengthTotalEluentVolumeSeen);
                 UpdateEluentTypesSeen(userData,
-                    (int) GuardRfidBlockDataOffsets.EluentTypesSeen);
+                    GuardRfidBlockDataOffsets.EluentTypesSeen);
                 UpdateParticleSize(userData,
-                    (int) GuardRfidBlockDataOffsets.ParticleSize);
+                    GuardRfidBlockDataOffsets.ParticleSize);
 
                 UpdateColumnId(userData,
-                    (int) GuardRfidBlockDataOffsets.ColumnId);
+                    GuardRfidBlockDataOffsets.ColumnId);
 
                 UpdateMaxTemperatureAllowed(userData,
-                    (int) GuardRfidBlockDataOffsets.MaxTemperatureAllowed);
+                    GuardRfidBlockDataOffsets.MaxTemperatureAllowed);
 
                 UpdateCapacity(userData,
-                    (int) GuardRfidBlockDataOffsets.Capacity);
+                    GuardRfidBlockDataOffsets.Capacity);
                 UpdateSeparatorColumnUsedProductId(userData,
-                    (int) GuardRfidBlockDataOffsets.SeparatorPairedWithProductId);
+                    GuardRfidBlockDataOffsets.SeparatorPairedWithProductId);
                 UpdateSeparatorColumnUsedSerialNumber(userData,
-                    (int) GuardRfidBlockDataOffsets.SeparatorPairedWithSerialNo);
+                    GuardRfidBlockDataOffsets.SeparatorPairedWithSerialNo);
                 UpdateTypicalBackpressure(userData,
-                    (int) GuardRfidBlockDataOffsets.TypicalBackpressure);
+                    GuardRfidBlockDataOffsets.TypicalBackpressure);
                 UpdateWeeklyPressureDataAndFlowRate(userData,
-                    (int) GuardRfidBlockDataOffsets.WeeklyPressure);
+                    GuardRfidBlockDataOffsets.WeeklyPressure);
             }
 
             if (m_ConsumableType == ConsumableType.Concentrator)
@@ -1928,13 +1928,13 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             if (ConductivityDetectorChannel.IsConductivityType(m_ConsumableType))
             {
                 UpdateInjectionsNumber(userData,
-                    (int)BriletecCrsRfidBlockDataOffsets.InjectionsNumber);
+                    BriletecCrsRfidBlockDataOffsets.InjectionsNumber);
                 UpdateTotalEluentVolumeSeen(userData,
-                    (int)BriletecCrsRfidBlockDataOffsets.TotalEluentVolumeSeen);
+                    BriletecCrsRfidBlockDataOffsets.TotalEluentVolumeSeen);
                 UpdateEluentTypesSeen(userData,
-                    (int)BriletecCrsRfidBlockDataOffsets.EluentTypesSeen);
+                    BriletecCrsRfidBlockDataOffsets.EluentTypesSeen);
 
-                int offset = (int)BriletecCrsRfidBlockDataOffsets.BackgroundConductivity;
+                int offset = BriletecCrsRfidBlockDataOffsets.BackgroundConductivity;
                 // This uses the same pairwise layout as the pump data, with 2 bytes of
                 // conductivity below each 4-byte date. It shares m_WeeklyData, so only one weekly
                 // series per consumable type is read into it.

@@ -788,7 +788,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				", IsTracked = " + IsTracked, CallerMethodName);
 
 			// Tracking is sent as a short: 1 for tracked, 0 for untracked.
-			var trackEnableValue = (short)Property.GetBoolNumber(isTracked);
+			var trackEnableValue = Property.GetBoolNumber(isTracked);
 			m_Communication.AddCommand(m_Command.Track.CommandInfos.Setter(), trackEnableValue);
 
 			if (isTracked)

@@ -172,14 +172,14 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             separatorBlockData.MaxPressureAllowed = s_MaxPressureAllowed;
             // The asymmetries stay below 0xFFF so they fit in 12 bits and do not spill into shared
             // nibbles.
-            separatorBlockData.QarAsymmetry = Enumerable.Range(0xFFF - (int)RfidBlockDataConstants.QarValueCount, (int)RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
+            separatorBlockData.QarAsymmetry = Enumerable.Range(0xFFF - RfidBlockDataConstants.QarValueCount, RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
             // The efficiencies stay below 0xFFFFF so each fits in 20 bits as the nibble-pair
             // writers require.
-            separatorBlockData.QarEfficiency = Enumerable.Range(0xFFFFF - (int)RfidBlockDataConstants.QarValueCount, (int)RfidBlockDataConstants.QarValueCount).Select(item => (uint)item).ToArray();
+            separatorBlockData.QarEfficiency = Enumerable.Range(0xFFFFF - RfidBlockDataConstants.QarValueCount, RfidBlockDataConstants.QarValueCount).Select(item => (uint)item).ToArray();
             separatorBlockData.QarFlowRate = s_QarFlowRate;
             separatorBlockData.QarPressure = s_QarPressure;
-            separatorBlockData.QarResolution = Enumerable.Range(10000 - (int)RfidBlockDataConstants.QarValueCount, (int)RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
-            separatorBlockData.QarRetentionTime = Enumerable.Range(9999 - (int)RfidBlockDataConstants.QarValueCount, (int)RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
+            separatorBlockData.QarResolution = Enumerable.Range(10000 - RfidBlockDataConstants.QarValueCount, RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
+            separatorBlockData.QarRetentionTime = Enumerable.Range(9999 - RfidBlockDataConstants.QarValueCount, RfidBlockDataConstants.QarValueCount).Select(item => (ushort)item).ToArray();
             separatorBlockData.DateOfFirstInstall = BlockDataHelper.DateOfFirstInstall;
             separatorBlockData.InjectionsNumber = s_InjectionsNumber;
             separatorBlockData.InjectionsVolume = s_InjectionsVolume;

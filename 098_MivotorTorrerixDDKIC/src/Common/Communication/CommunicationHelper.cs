@@ -111,7 +111,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common.Communication
             var cmdSize = (ushort)(2 + cmdDataSize);
             senderBuffer[2] = (byte)(cmdSize & 0xFF);
             senderBuffer[3] = (byte)(cmdSize >> 0x8);
-            var combined = CombineCmds((byte)cmd.SystemCmdId, (ushort)cmd.CmdId);
+            var combined = CombineCmds(cmd.SystemCmdId, cmd.CmdId);
             senderBuffer[4] = (byte)(combined & 0xFF);
             senderBuffer[5] = (byte)(combined >> 0x8);
             if (cmd.CmdData != null && cmd.CmdDataSize > 0)

@@ -146,7 +146,7 @@ namespace Mivotor.Torrerix.DDK.IC.CommonV2.Communication
     /// </summary>
     public long Read(byte[] buffer, uint size, ref uint bytes)
     {
-      byte[] readBuf = new byte[(int)Communication.MaxUsbBufferSize];
+      byte[] readBuf = new byte[Communication.MaxUsbBufferSize];
 
       uint totalbytes = 0;
 
