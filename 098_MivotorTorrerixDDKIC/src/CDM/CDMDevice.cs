@@ -421,19 +421,19 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 			m_Tags = new RfidTags(m_Instruments, this, m_Communication, m_DDK, m_Device, m_EmulatorHelper, m_Emulator, m_ConsumablesByType);
 			// Every consumable type needs at least one slot. ConsumablesUpdate assumes each type
 			// has an array.
-			foreach (Consumable.ConsumableType value in Enum.GetValues(typeof(Consumable.ConsumableType)))
+			foreach (Consumable.ConsumableType consumableType in Enum.GetValues(typeof(Consumable.ConsumableType)))
 			{
-				int slotCount = Consumable.TypeCount[value];
+				int slotCount = Consumable.TypeCount[consumableType];
 				if (slotCount < 1)
 				{
-					throw new InvalidOperationException("Consumable.CountPerType[" + value.ToString() + "] = " + slotCount + " must be >= 1");
+					throw new InvalidOperationException("Consumable.CountPerType[" + consumableType.ToString() + "] = " + slotCount + " must be >= 1");
 				}
 				Consumable[] consumables = new Consumable[slotCount];
 				for (int i = 0; i < consumables.Length; i++)
 				{
-					consumables[i] = new Consumable(m_Driver, this, m_DDK, m_Device, m_Instruments, m_Tags, value, i);
+					consumables[i] = new Consumable(m_Driver, this, m_DDK, m_Device, m_Instruments, m_Tags, consumableType, i);
 				}
-				m_ConsumablesByType[value] = consumables;
+				m_ConsumablesByType[consumableType] = consumables;
 			}
 			CreateCommands();
 			Command.AddSimulation(m_EmulatorHelper, m_Emulator);

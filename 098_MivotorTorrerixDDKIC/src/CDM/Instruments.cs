@@ -390,10 +390,10 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         {
             // 32-digit binary text of the mask, also stored in the binary property when the value
             // changes.
-            string text = Property.GetBinaryDisplayText(value, 32);
+            string binaryDisplayText = Property.GetBinaryDisplayText(value, 32);
             string info = "Set FlowPathsApproved = " +
                           value.ToString(CultureInfo.InvariantCulture) +
-                          (string.IsNullOrEmpty(text) ? string.Empty : " = " + text);
+                          (string.IsNullOrEmpty(binaryDisplayText) ? string.Empty : " = " + binaryDisplayText);
             Log.WriteLine("Instruments", Log.POI + info, CallerMethodName);
 
             // The command is always queued, even when the value equals the current one; only the
@@ -409,11 +409,11 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
                 // Values above int.MaxValue become negative in the int property through the
                 // unchecked cast, while the bit pattern is kept.
                 m_FlowPathsApproved.Update((int)value);
-                m_FlowPathsApprovedBinary.Update(text);
+                m_FlowPathsApprovedBinary.Update(binaryDisplayText);
                 Log.PropertyChangedBinary("Instruments",
                                           m_FlowPathsApproved.Name,
                                           value,
-                                          text);
+                                          binaryDisplayText);
             }
         }
         #endregion

@@ -89,13 +89,13 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         #region Private Methods
         private void OnPropertyChangedFlowPaths(ushort commandId)
         {
-            string text = FlowPathsBinary;
+            string binaryDisplayText = FlowPathsBinary;
             // Refreshed from the current value each time the status command reports a change.
-            m_FlowPathsBinary.Update(text);
+            m_FlowPathsBinary.Update(binaryDisplayText);
             Log.PropertyChangedBinary(LogName,
                                       m_FlowPaths.Name,
                                       FlowPaths,
-                                      text);
+                                      binaryDisplayText);
         }
         #endregion
 
@@ -105,12 +105,12 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         #region SendCommandSetFlowPaths
         public void SendCommandSetFlowPaths(uint value)
         {
-            string text = Property.GetBinaryDisplayText(value, 32);
+            string binaryDisplayText = Property.GetBinaryDisplayText(value, 32);
             Log.SendCommand(LogName,
                             "SetFlowPaths " +
                             value.ToString(CultureInfo.InvariantCulture) +
                             " = " +
-                            text,
+                            binaryDisplayText,
                             null);
             // Only the command is queued; the local property follows once the status command
             // reports the new value.

@@ -138,12 +138,12 @@ namespace Mivotor.Torrerix.DDK.IC.Common
         }
         else
         {
-          string str = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Error.UnknownError, new object[1]
+          string message = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Error.UnknownError, new object[1]
           {
             (object) firmwareError.Code
           });
           // Unknown codes take their level from the firmware severity field instead.
-          this.m_ActiveErrors.Add(firmwareError.Code, new DriverError(str, ErrorManager.ConvertToDriverErrorLevel((FirmwareErrorLevel) firmwareError.Severity)));
+          this.m_ActiveErrors.Add(firmwareError.Code, new DriverError(message, ErrorManager.ConvertToDriverErrorLevel((FirmwareErrorLevel) firmwareError.Severity)));
         }
       }
     }
@@ -174,11 +174,11 @@ namespace Mivotor.Torrerix.DDK.IC.Common
             // The error is kept after it clears, but only for one more cycle: the next snapshot
             // drops it unless it is reported again.
             driverError.RepeatCount = 0U;
-            string text = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Error.ErrorCleared, new object[1]
+            string message = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Error.ErrorCleared, new object[1]
             {
               (object) driverError.Message
             });
-            this.m_Context.Audit(AuditLevel.Normal, text);
+            this.m_Context.Audit(AuditLevel.Normal, message);
           }
         }
       }
