@@ -172,8 +172,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 
         public ConsumableGroup GetItem(string name)
         {
-            ConsumableGroup result = this.FirstOrDefault(item => item.Name == name);
-            return result;
+            return this.FirstOrDefault(item => item.Name == name);
         }
     }
 }

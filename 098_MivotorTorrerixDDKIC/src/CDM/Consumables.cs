@@ -15,8 +15,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             var query = this[consumableType];
             // Returns null when nothing matches; with duplicate serial numbers the first in the
             // group's order wins.
-            var result = query.FirstOrDefault(item => item.ProductSerialNumber == serialNumber);
-            return result;
+            return query.FirstOrDefault(item => item.ProductSerialNumber == serialNumber);
         }
 
     }

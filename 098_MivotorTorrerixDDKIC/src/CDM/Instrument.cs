@@ -194,16 +194,13 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
         {
             get
             {
-                string result = GetConfigFullFileName("CDMConsumablesGroups.xml");
-                return result;
+                return GetConfigFullFileName("CDMConsumablesGroups.xml");
             }
         }
 
         public string GetConfigFullFileName(string fileName)
         {
-            string name = Name;
-            string result = InstrumentData.GetFullFileName(name, fileName);
-            return result;
+            return InstrumentData.GetFullFileName(Name, fileName);
         }
 
         public string ConsumablesGroupsXML
@@ -432,8 +429,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
             {
                 // Only this instrument's half of the shared word. The bits stay in place and are
                 // not shifted down, so instrument 2's values start at bit 16.
-                uint result = m_Driver.FlowPathsApproved & m_FlowPathsMaskSet;
-                return result;
+                return m_Driver.FlowPathsApproved & m_FlowPathsMaskSet;
             }
         }
 

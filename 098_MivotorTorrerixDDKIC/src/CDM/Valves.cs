@@ -77,8 +77,7 @@ namespace Mivotor.Torrerix.DDK.IC.CDM
 				if (Count == 0)
 					return true;
 
-				bool iS = this.All(valve => valve.Position == valve.PositionActive);
-				return iS;
+				return this.All(valve => valve.Position == valve.PositionActive);
 			}
 		}
 

@@ -340,8 +340,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
 
             // Missing or empty parts parse as 0, so a text with only the year gives month 0 and
             // day 0. The constructor then throws ArgumentOutOfRangeException.
-            DateTimeOffset result = new DateTimeOffset(year, month, day, hour, minute, second, TimeSpan.Zero);
-            return result;
+            return new DateTimeOffset(year, month, day, hour, minute, second, TimeSpan.Zero);
         }
 
         /// <summary>
@@ -403,8 +402,7 @@ namespace Mivotor.Torrerix.DDK.IC.Common
         /// <returns>Returns total number of days from 1899-12-30 to current system time.</returns>
         public static uint GetOneWiredTodayDate()
         {
-            uint result = GetOleAutomationDate(DateTime.Now);
-            return result;
+            return GetOleAutomationDate(DateTime.Now);
         }
 
         /// <summary>
