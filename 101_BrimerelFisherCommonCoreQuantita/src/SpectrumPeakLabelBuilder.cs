@@ -434,8 +434,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             var testCharge = charge[i];
             tempStringBuilder.Length = 0;
             tempStringBuilder.AppendFormat("z={0:F0}", testCharge);
-            TextLabelData tempLabel = new TextLabelData(tempStringBuilder.ToString());
-            return tempLabel;
+            return new TextLabelData(tempStringBuilder.ToString());
         }
 
         /// <summary>
@@ -461,8 +460,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             var testNoise = noise[i];
             tempStringBuilder.Length = 0;
             tempStringBuilder.AppendFormat("N={0:F0}", testNoise);
-            TextLabelData tempLabel = new TextLabelData(tempStringBuilder.ToString());
-            return tempLabel;
+            return new TextLabelData(tempStringBuilder.ToString());
         }
 
         /// <summary>
@@ -488,8 +486,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             var testBaseline = baselines[i];
             tempStringBuilder.Length = 0;
             tempStringBuilder.AppendFormat("B={0:F0}", testBaseline);
-            TextLabelData tempLabel = new TextLabelData(tempStringBuilder.ToString());
-            return tempLabel;
+            return new TextLabelData(tempStringBuilder.ToString());
         }
 
         /// <summary>
@@ -522,8 +519,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             double width = 1000.0 * mass / resolution;
             tempStringBuilder.Length = 0;
             tempStringBuilder.AppendFormat("W=" + sLabelFormat + " mmu", width);
-            TextLabelData tempLabel = new TextLabelData(tempStringBuilder.ToString());
-            return tempLabel;
+            return new TextLabelData(tempStringBuilder.ToString());
         }
 
         /// <summary>
@@ -546,8 +542,7 @@ namespace BrimerelFisher.CommonCore.QuantitationGraphics
             var testResolution = resolution;
             tempStringBuilder.Length = 0;
             tempStringBuilder.AppendFormat("R={0:F0}", testResolution);
-            TextLabelData tempLabel = new TextLabelData(tempStringBuilder.ToString());
-            return tempLabel;
+            return new TextLabelData(tempStringBuilder.ToString());
         }
 
         /// <summary>
