@@ -1244,13 +1244,13 @@ namespace Mivotor.DAD3000
 
 		private void On_PreflightDarkCurrentOptions(SetPropertyEventArgs e)
 		{
-			int? num = Int32FromIntEventArgs(e);
-			if (num.HasValue)
+			int? option = Int32FromIntEventArgs(e);
+			if (option.HasValue)
 			{
 				ITypeInt typeInt = m_prop_DarkCurrentOptions.ValueType as ITypeInt;
 				// Preflight only reports an option outside LegalValues; it does not block the
 				// value.
-				if (Array.IndexOf<int>(typeInt.LegalValues, num.Value) < 0)
+				if (Array.IndexOf<int>(typeInt.LegalValues, option.Value) < 0)
 				{
 					Device.AuditMessage(AuditLevel.Error, Mivotor.DAD3000.Properties.Resources.err_InvalidTestOption);
 				}
@@ -1321,11 +1321,11 @@ namespace Mivotor.DAD3000
 
 		private void On_PreflightIntensityOptions(SetPropertyEventArgs e)
 		{
-			int? num = Int32FromIntEventArgs(e);
-			if (num.HasValue)
+			int? option = Int32FromIntEventArgs(e);
+			if (option.HasValue)
 			{
 				ITypeInt typeInt = m_prop_IntensityOptions.ValueType as ITypeInt;
-				if (Array.IndexOf<int>(typeInt.LegalValues, num.Value) < 0)
+				if (Array.IndexOf<int>(typeInt.LegalValues, option.Value) < 0)
 				{
 					Device.AuditMessage(AuditLevel.Error, Mivotor.DAD3000.Properties.Resources.err_InvalidTestOption);
 				}
@@ -1406,11 +1406,11 @@ namespace Mivotor.DAD3000
 
 		private void On_PreflightHolmiumOxideOptions(SetPropertyEventArgs e)
 		{
-			int? num = Int32FromIntEventArgs(e);
-			if (num.HasValue)
+			int? option = Int32FromIntEventArgs(e);
+			if (option.HasValue)
 			{
 				ITypeInt typeInt = m_prop_HoValidationOptions.ValueType as ITypeInt;
-				if (Array.IndexOf<int>(typeInt.LegalValues, num.Value) < 0)
+				if (Array.IndexOf<int>(typeInt.LegalValues, option.Value) < 0)
 				{
 					Device.AuditMessage(AuditLevel.Error, Mivotor.DAD3000.Properties.Resources.err_InvalidTestOption);
 				}

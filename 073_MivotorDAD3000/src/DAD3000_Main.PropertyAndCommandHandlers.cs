@@ -409,14 +409,14 @@ namespace Mivotor.DAD3000
             // are sent, so anything after a second '=' is dropped.
             if (cmdLine.Contains("="))
             {
-                string[] array = cmdLine.Split('=');
-                TaskSend(array[0], array[1]);
+                string[] parts = cmdLine.Split('=');
+                TaskSend(parts[0], parts[1]);
             }
             else if (cmdLine.EndsWith("?"))
             {
                 // A trailing '?' turns the command into a query on the text before the first '?'.
-                string[] array = cmdLine.Split('?');
-                TaskSend(array[0], "?");
+                string[] parts = cmdLine.Split('?');
+                TaskSend(parts[0], "?");
             }
             else
             {

@@ -862,8 +862,8 @@ namespace Mivotor.DAD3000
                     #endregion
 
                     // check deviation limits
-                    SEBDevice.CheckState result3 = this.CheckCellDeviation(factor_Ratio * 100);
-                    m_prop_calibrationProgress.Update((int)result3);
+                    SEBDevice.CheckState deviationState = this.CheckCellDeviation(factor_Ratio * 100);
+                    m_prop_calibrationProgress.Update((int)deviationState);
 
                     if (b1 < -1 || b1 > 1)
                     {
@@ -871,7 +871,7 @@ namespace Mivotor.DAD3000
                         error = string.Format(error, b1, -1, 1);
                         m_dev.AuditMessage(AuditLevel.AL_fatal, error);
                     }
-                    else if (result3 != SEBDevice.CheckState.Error)
+                    else if (deviationState != SEBDevice.CheckState.Error)
                     {
                         // save calibration
                         int limit = (int)Math.Round(measured[high] / 0.000001);
@@ -982,10 +982,10 @@ namespace Mivotor.DAD3000
                         adjustFactorRatio *= (100 + cf) / 100;
 
                         // check deviation limits
-                        SEBDevice.CheckState result3 = this.CheckCellDeviation(adjustFactorRatio * 100);
-                        m_prop_calibrationProgress.Update((int)result3);
+                        SEBDevice.CheckState deviationState = this.CheckCellDeviation(adjustFactorRatio * 100);
+                        m_prop_calibrationProgress.Update((int)deviationState);
 
-                        if (result3 == SEBDevice.CheckState.Error)
+                        if (deviationState == SEBDevice.CheckState.Error)
                         {
                             return;
                         }
@@ -1004,10 +1004,10 @@ namespace Mivotor.DAD3000
                         double adjustFactorRatio = (100 + cf) / 100;
 
                         // check deviation limits
-                        SEBDevice.CheckState result3 = this.CheckCellDeviation(adjustFactorRatio * 100);
-                        m_prop_calibrationProgress.Update((int)result3);
+                        SEBDevice.CheckState deviationState = this.CheckCellDeviation(adjustFactorRatio * 100);
+                        m_prop_calibrationProgress.Update((int)deviationState);
 
-                        if (result3 == SEBDevice.CheckState.Error)
+                        if (deviationState == SEBDevice.CheckState.Error)
                         {
                             return;
                         }
