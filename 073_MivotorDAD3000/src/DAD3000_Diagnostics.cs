@@ -1475,7 +1475,7 @@ namespace Mivotor.DAD3000
 			{
 				throw new ArgumentException(Mivotor.DAD3000.Properties.Resources.ae_internalError_expressionHasUndefinedValue);
 			}
-			return (string)ad.NewValue;
+			return ad.NewValue;
 		}
 
 

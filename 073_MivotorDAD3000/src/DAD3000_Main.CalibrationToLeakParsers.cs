@@ -197,7 +197,7 @@ namespace Mivotor.DAD3000
             // format error.
             if (vn < 0 || vn > 200)  // not too precise problem only observed so far at 200
                 throw new System.FormatException();
-            m_prop_DataRate.Update((int?)v);
+            m_prop_DataRate.Update(v);
         }
 
         internal void Parse_DataScale(string newValue) {

@@ -299,7 +299,7 @@ namespace Mivotor.DAD3000
             tfVchannel.Unit = uc.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.AbsorbanceUnit);
             // Only these six resolutions can be set, because EnforceLegalValues is on. A value
             // inside the range but not in the list, such as 0.2, is rejected.
-            var areVL = new double[] { (double)0.01, (double)0.05, (double)0.1, (double)0.5, (double)1.0, (double)5.0 };
+            var areVL = new double[] { 0.01, 0.05, 0.1, 0.5, 1.0, 5.0 };
             tfVchannel.LegalValues = areVL;
             tfVchannel.EnforceLegalValues = true;
             // Resolution is given in absorbance units.

@@ -198,7 +198,7 @@ namespace Mivotor.DAD3000
 			DateTime now = DateTime.UtcNow;
 			DateTime epochZero = new DateTime(1970, 1, 1);
 			// Days truncates, so a partial day is not counted.
-			return (int)now.Subtract(epochZero).Days;
+			return now.Subtract(epochZero).Days;
 		}
 
 		/// Returns the number of days since the JAVA epoch (1970-01-01) for an
@@ -216,7 +216,7 @@ namespace Mivotor.DAD3000
 				DateTime given = new DateTime(year, month, day);
 				DateTime epochZero = new DateTime(1970, 1, 1);
 				// For example, "2008-03-15" gives 13953.
-				return (int)(given - epochZero).Days;
+				return (given - epochZero).Days;
 			}
 
 			return 0;

@@ -246,7 +246,7 @@ namespace Mivotor.DAD3000
 			if (!evtArgs.NewValue.HasValue)
 				throw new ArgumentException(Resources.ae_internalError_expressionHasUndefinedValue);
 
-			return (int)evtArgs.NewValue.Value;
+			return evtArgs.NewValue.Value;
 		}
 		// end of property handlers
 

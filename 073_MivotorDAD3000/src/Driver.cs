@@ -1664,7 +1664,7 @@ namespace Mivotor.DAD3000
                         }
                     }
                 }
-                m_3dfield.m_lastTimestampMs = (Int32)timeStampMs.Value;
+                m_3dfield.m_lastTimestampMs = timeStampMs.Value;
 
                 int endOfDataTimestampMs = timeStampMs.Value;
                 m_3dfield.Device.UpdateData(

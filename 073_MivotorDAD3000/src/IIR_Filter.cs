@@ -213,7 +213,7 @@ namespace Mivotor.DAD3000
                     for (int i = 0; i < 10; i++)
                         m_iir_xa[i] = xIn;
                     for (int i = 0; i < 10; i++)
-                        m_iir_ya[i] = (double)xIn.Data;
+                        m_iir_ya[i] = xIn.Data;
                 }
                 m_iir_xa[10] = xIn;
 

@@ -28,7 +28,7 @@ namespace Mivotor.DAD3000
             m_ddk = ddk;
 
             // Create the channel the user can inspect in the audit trail etc.
-            ITypeDouble t = (ITypeDouble)m_ddk.CreateDouble(0.0, 1500.0, 3);
+            ITypeDouble t = m_ddk.CreateDouble(0.0, 1500.0, 3);
             UnitConversion uc = new UnitConversion();
             t.Unit = uc.PhysUnitName(UnitConversion.PhysUnitEnum.PHYSUNIT_conductivity);
             m_channel = m_ddk.CreateChannel(deviceName, helpText, t);
@@ -55,7 +55,7 @@ namespace Mivotor.DAD3000
             type.AddNamedValue("5", 5);
             type.AddNamedValue("10", 10);
             type.AddNamedValue("20", 20);
-            m_prop_responseTime = m_channel.CreateProperty("CondResponseTime", Mivotor.DAD3000.Properties.Resources.hidResponseTime, type) as IIntProperty;
+            m_prop_responseTime = m_channel.CreateProperty("CondResponseTime", Mivotor.DAD3000.Properties.Resources.hidResponseTime, type);
             // Default response time is 1 s until the device reports its own value through
             // InitializeResponseTime.
             m_prop_responseTime.Update(1);

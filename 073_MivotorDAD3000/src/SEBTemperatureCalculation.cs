@@ -246,7 +246,7 @@ namespace Mivotor.DAD3000
             string unit_Rm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_KiloOhm);
 
             string msg = Resources.OutputTempInitializationValues;
-            msg = string.Format(msg, m_type, NominalResistance_kOhm, unit_Rm, BFactor, (double?)m_aPrime, (double?)m_bPrime);
+            msg = string.Format(msg, m_type, NominalResistance_kOhm, unit_Rm, BFactor, m_aPrime, m_bPrime);
             m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
 
             InitializeCoefficients();
