@@ -457,22 +457,22 @@ namespace Brimerel.Torrerix.Sdk.Data
 		/// </summary>
 		protected override IEnumerable<string> OnGetPrivilegeIds(PrivilegedOperation operation)
 		{
-			var list = new List<string>(base.OnGetPrivilegeIds(operation));
+			var privilegeIds = new List<string>(base.OnGetPrivilegeIds(operation));
 			switch (operation)
 			{
 				case PrivilegedOperation.Delete:
 					{
-						list.Add("DeleteEWorkflow");
+						privilegeIds.Add("DeleteEWorkflow");
 						break;
 					}
 				case PrivilegedOperation.Rename:
 					{
-						list.Add("RenameEWorkflow");
+						privilegeIds.Add("RenameEWorkflow");
 						break;
 					}
 				case PrivilegedOperation.Modify:
 					{
-						list.Add("ModifyEWorkflow");
+						privilegeIds.Add("ModifyEWorkflow");
 						break;
 					}
 				default:
@@ -480,7 +480,7 @@ namespace Brimerel.Torrerix.Sdk.Data
 						break;
 					}
 			}
-			return list;
+			return privilegeIds;
 		}
 	}
 }

@@ -80,7 +80,7 @@ namespace Brimerel.Torrerix.Sdk.UserInterface
     {
       var adapteeSequence = m_Sequence.GetAdaptee();
       // A separate collection is built for printing, not the one handed to the form.
-      var list = new BatchReportInjectionCollection(adapteeSequence, false);
+      var injections = new BatchReportInjectionCollection(adapteeSequence, false);
 
       var reportDefinition = Adaptee.SelectedReportDefinition;
       if (reportDefinition != null)
@@ -106,7 +106,7 @@ namespace Brimerel.Torrerix.Sdk.UserInterface
               adapteeSequence.LockRecursive();
 
               // create electronic report
-              var electronicReport = engine.Print(reportDefinition, list, channelName,
+              var electronicReport = engine.Print(reportDefinition, injections, channelName,
                                     printSettings, BatchMode.Off, null, BatchPrintEngine.EngineOptions.None);
               if (electronicReport != null)
               {
@@ -125,7 +125,7 @@ namespace Brimerel.Torrerix.Sdk.UserInterface
           }
           else
           {
-            engine.Print(reportDefinition, list, channelName,
+            engine.Print(reportDefinition, injections, channelName,
                                 printSettings, BatchMode.Off, null, BatchPrintEngine.EngineOptions.None);
           }
         }

@@ -132,16 +132,16 @@ namespace Brimerel.Torrerix.Sdk.Data.Collections
         // The new type is the global field's type definition selected by its MappingName.
         var newFieldType = globalCustomField.TypeDefinitionCollection[globalCustomField.MappingName];
         // Only injections that carry the field are updated; the others are skipped.
-        var list = new List<ICustomField>();
+        var customFields = new List<ICustomField>();
         foreach (var inj in this)
         {
           if (inj.CustomFields.Contains(name))
           {
-            list.Add(inj.CustomFields[name]);
+            customFields.Add(inj.CustomFields[name]);
           }
         }
 
-        TypeExtensions.UpdateType(name, newFieldType, customFieldDefinition, list, result);
+        TypeExtensions.UpdateType(name, newFieldType, customFieldDefinition, customFields, result);
       }
       return result;
     }

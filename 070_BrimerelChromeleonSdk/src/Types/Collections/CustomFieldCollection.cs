@@ -56,19 +56,19 @@ namespace Brimerel.Torrerix.Sdk.Types.Collections
 
                 // Positional access needs the value collection to also be an IList; any other
                 // collection is treated as an internal error.
-                var list = FieldValueCollectionAdaptee as IList<ICustomFieldValue>;
-                if (list == null)
+                var fieldValues = FieldValueCollectionAdaptee as IList<ICustomFieldValue>;
+                if (fieldValues == null)
                 {
                     throw new SdkException(ImplResources.InternalError);
                 }
 
                 // Bounds are checked first so the caller gets ArgumentOutOfRangeException.
-                if (index < 0 || index >= list.Count)
+                if (index < 0 || index >= fieldValues.Count)
                 {
                     throw new ArgumentOutOfRangeException();
                 }
 
-                var fieldValue = list[index];
+                var fieldValue = fieldValues[index];
                 // Reusing the cached adapter matters because GetAdapter subscribes each new
                 // adapter. Creating one per access would stack subscriptions and raise duplicate
                 // list events.

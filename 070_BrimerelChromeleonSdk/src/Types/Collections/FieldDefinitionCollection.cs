@@ -422,15 +422,15 @@ namespace Brimerel.Torrerix.Sdk.Types.Collections
 
                 // If the adaptee is not an IList<IField>, SdkException is thrown after the
                 // external indexes are gathered but before any event is raised.
-                IList<IField> list = FieldCollectionAdaptee as IList<IField>;
-                if (list == null)
+                IList<IField> fields = FieldCollectionAdaptee as IList<IField>;
+                if (fields == null)
                 {
                     throw new SdkException(ImplResources.InternalError);
                 }
                 // Taken before removal, so ItemDeleted reports the position the field occupied.
-                int index2 = list.IndexOf(field);
+                int fieldIndex = fields.IndexOf(field);
 
-                OnListChanging(new ListChangingEventArgs(ListChangingType.ItemDeleting, index2));
+                OnListChanging(new ListChangingEventArgs(ListChangingType.ItemDeleting, fieldIndex));
                 if (toNotify != null)
                 {
                     RaiseCustomFieldCollectionChanging(ListChangingType.ItemDeleting, toNotify);
@@ -444,7 +444,7 @@ namespace Brimerel.Torrerix.Sdk.Types.Collections
                 if (result)
                 {
                     CachedAdapters.Remove(name);
-                    OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index2));
+                    OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, fieldIndex));
                     if (toNotify != null)
                     {
                         RaiseCustomFieldCollectionChanged(ListChangedType.ItemDeleted, toNotify);

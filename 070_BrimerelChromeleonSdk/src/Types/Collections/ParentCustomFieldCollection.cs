@@ -228,12 +228,12 @@ namespace Brimerel.Torrerix.Sdk.Types.Collections
             IField field = FieldCollectionAdaptee.FirstOrDefault(cf => string.Equals(cf.ShortName, name));
             if (field != null)
             {
-                IList<IField> list = FieldCollectionAdaptee as IList<IField>;
-                if (list == null)
+                IList<IField> fields = FieldCollectionAdaptee as IList<IField>;
+                if (fields == null)
                 {
                     throw new SdkException(ImplResources.InternalError);
                 }
-                int index = list.IndexOf(field);
+                int index = fields.IndexOf(field);
 
                 OnListChanging(new ListChangingEventArgs(ListChangingType.ItemDeleting, index));
 
