@@ -21,9 +21,7 @@ namespace Mivotor.DAD3000
       // ResponseTime
       ITypeDouble typDouble = this.DDK.CreateDouble(0.0, 20.0, 3);
       typDouble.Unit = unit.PhysUnitName(PhysUnitEnum.Millisecond);
-      // WvlToNm sits between 5.0 and 20.0, so the list stays in ascending order only while that
-      // constant falls in that range.
-      double[] lv = { 0.0, 0.025, 0.05, 0.1, 0.2, 0.5, 1.0, 2.0, 5.0, WvlToNm, 20.0 };
+      double[] lv = { 0.0, 0.025, 0.05, 0.1, 0.2, 0.5, 1.0, 2.0, 5.0, 10.0, 20.0 };
       typDouble.LegalValues = lv;
       m_prop_responseTime = Device.CreateProperty("ResponseTime", Resources.hidResponseTime, typDouble);
       // 1.0 is one of the legal values, so the initial response time is accepted.
@@ -119,30 +117,30 @@ namespace Mivotor.DAD3000
       ITypeDouble typDoubleDataRate;
       double[] typDataRateValues;
       // Three device classes get three rate ranges: the RS variant allows up to 200 Hz, a 100 Hz
-      // capable one stops at the HolmToNm limit, and all others stop at 20 Hz.
+      // capable one stops at 100 Hz, and all others stop at 20 Hz.
       if (this.Driver.Cfg.IsRS())
       {
         // Zero decimals, so rates are whole hertz from 1 up to the top of the list below.
         typDoubleDataRate = DDK.CreateDouble(1, 200.0, 0);
-        typDataRateValues = new double[] { 200.0, HolmToNm, 50.0, 25.0, 20.0, WvlToNm, 5.0, 2.0, 1.0 };
+        typDataRateValues = new double[] { 200.0, 100.0, 50.0, 25.0, 20.0, 10.0, 5.0, 2.0, 1.0 };
       }
       else if (this.Driver.Cfg.Allows100Hz())
       {
-        typDoubleDataRate = DDK.CreateDouble(1, HolmToNm, 0);
-        typDataRateValues = new double[] { HolmToNm, 50.0, 25.0, 20.0, WvlToNm, 5.0, 2.0, 1.0 };
+        typDoubleDataRate = DDK.CreateDouble(1, 100.0, 0);
+        typDataRateValues = new double[] { 100.0, 50.0, 25.0, 20.0, 10.0, 5.0, 2.0, 1.0 };
       }
       else
       {
         typDoubleDataRate = DDK.CreateDouble(1, 20, 0);
-        typDataRateValues = new double[] { 20.0, WvlToNm, 5.0, 2.0, 1.0 };
+        typDataRateValues = new double[] { 20.0, 10.0, 5.0, 2.0, 1.0 };
       }
       typDoubleDataRate.Unit = unit.PhysUnitName(PhysUnitEnum.Hertz);
       typDoubleDataRate.LegalValues = typDataRateValues;
 
       m_prop_DataRate = Device.CreateProperty("Data_Collection_Rate", Resources.hidData_Collection_Rate, typDoubleDataRate);
-      // WvlToNm is used here as the power-up default rate and is also a member of every legal rate
-      // list, so the initial value passes the preflight check.
-      m_prop_DataRate.Update(WvlToNm); // update the data rate property with 10 so it is initialized (power-up default)
+      // 10 Hz is the power-up default rate and is also a member of every legal rate list, so the
+      // initial value passes the preflight check.
+      m_prop_DataRate.Update(10.0); // update the data rate property with 10 so it is initialized (power-up default)
       m_prop_DataRate.AuditLevel = AuditLevel.Error;
       m_prop_DataRate.OnPreflightSetProperty += m_prop_DataRate_OnPreflightSetProperty;
       m_prop_DataRate.OnSetProperty += On_SetDataRate;

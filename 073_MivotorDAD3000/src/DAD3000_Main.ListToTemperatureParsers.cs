@@ -868,13 +868,12 @@ namespace Mivotor.DAD3000
             {
                 throw new FormatException();
             }
-            // Raw values are in tenths and limited to -550 to 1250, so after dividing by WvlToNm a
-            // raw 253 would be shown as 25.3 if that divisor is ten.
+            // Raw values are in tenths and limited to -550 to 1250, so a raw 253 is shown as 25.3.
             if (value.Value < -550 || value.Value > 1250)
             {
                 throw new FormatException();
             }
-            m_prop_AdcTemp.Update((double?)value / WvlToNm);
+            m_prop_AdcTemp.Update((double?)value / 10.0);
         }
 
         // Ambient Temp
@@ -894,7 +893,7 @@ namespace Mivotor.DAD3000
             {
                 throw new FormatException();
             }
-            m_prop_AmbientTemp.Update((double?)value / WvlToNm);
+            m_prop_AmbientTemp.Update((double?)value / 10.0);
         }
 
         internal void Parse_Temp_AutoDiff(string response)
@@ -981,14 +980,14 @@ namespace Mivotor.DAD3000
             {
                 throw new FormatException();
             }
-            // The upper limit reuses MAX_WAVELENGTH and the lower limit is -100, unlike the -550
-            // to 1250 range of the other temperatures.
-            if (value.Value < -100 || value.Value > MAX_WAVELENGTH)
+            // The upper limit is 800 and the lower limit is -100, unlike the -550 to 1250 range of
+            // the other temperatures.
+            if (value.Value < -100 || value.Value > 800)
             {
                 throw new FormatException();
             }
 
-            m_prop_LamphouseTemp.Update((double?)value / WvlToNm);
+            m_prop_LamphouseTemp.Update((double?)value / 10.0);
         }
         internal void Parse_Temp_Supply(string newValue)
         {
@@ -1007,7 +1006,7 @@ namespace Mivotor.DAD3000
                 throw new FormatException();
             }
 
-            m_prop_SupplyTemp.Update((double?)value / WvlToNm);
+            m_prop_SupplyTemp.Update((double?)value / 10.0);
         }
         internal void Parse_Temp_System(string newValue)
         {
@@ -1026,7 +1025,7 @@ namespace Mivotor.DAD3000
                 throw new FormatException();
             }
 
-            m_prop_SystemTemp.Update((double?)value / WvlToNm);
+            m_prop_SystemTemp.Update((double?)value / 10.0);
         }
 
         //String format: '<PulseTotalCount>, <PulsePerMicrosec>, <ControlSingalWidth>'

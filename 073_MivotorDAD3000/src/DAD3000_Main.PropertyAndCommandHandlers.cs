@@ -74,9 +74,9 @@ namespace Mivotor.DAD3000
 
                     if (m_prop_UVLampOnTime.Value.HasValue)
                     {
-                        // The UV lamp on-time is multiplied by 60 before it is compared with
-                        // WvlToNm. A result below that gives a warning about short lamp on-time.
-                        if (m_prop_UVLampOnTime.Value.Value * 60 < WvlToNm)
+                        // The UV lamp on-time is multiplied by 60 before it is compared with 10. A
+                        // result below that gives a warning about short lamp on-time.
+                        if (m_prop_UVLampOnTime.Value.Value * 60 < 10.0)
                         {
                             Device.AuditMessage(AuditLevel.Warning, Resources.shortLampOnTimeWvlVal);
                         }

@@ -31,12 +31,12 @@ namespace Mivotor.DAD3000
                 }
                 // The raw value must lie between 100 and 700 inclusive, so a value outside that
                 // range is rejected even if it parses as an integer. The check runs on raw units,
-                // before the division by WvlToNm.
+                // before the division by ten.
                 if (temperature.Value < 100 || temperature.Value > 700)
                 {
                     throw new System.FormatException();
                 }
-                m_prop_LamphouseTempNominal.Update(temperature / WvlToNm);
+                m_prop_LamphouseTempNominal.Update(temperature / 10.0);
             }
 
             // The flag is validated only after the nominal value has already been updated. A bad

@@ -686,9 +686,9 @@ namespace Mivotor.DAD3000
             double convertme = arg.NewValue.Value;
             // The value is rounded away from zero to the given number of decimals before scaling,
             // and the cast then truncates. For example, 254.55 with 1 decimal becomes 254.6, which
-            // is scaled by WvlToNm^1 and then cast to int.
+            // is scaled by 10^1 and then cast to int.
             convertme = Math.Round( convertme, decimals, MidpointRounding.AwayFromZero );
-            convertme = convertme * Math.Pow( WvlToNm, decimals );
+            convertme = convertme * Math.Pow( 10.0, decimals );
             return (int)convertme;
         }
 
@@ -1076,10 +1076,10 @@ namespace Mivotor.DAD3000
                     }
                     if (m_prop_UVLampOnTime.Value.HasValue)
                     {
-                        // UVLampOnTime is scaled by 60 and compared against WvlToNm, so a lamp-on
-                        // time whose scaled value is below that constant raises the short-warm-up
-                        // warning before wavelength calibration.
-                        if ((m_prop_UVLampOnTime.Value.Value * 60.0) < WvlToNm)
+                        // UVLampOnTime is scaled by 60 and compared against 10, so a lamp-on time
+                        // whose scaled value is below 10 raises the short-warm-up warning before
+                        // wavelength calibration.
+                        if ((m_prop_UVLampOnTime.Value.Value * 60.0) < 10.0)
                             Device.AuditMessage( AuditLevel.Warning, Resources.shortLampOnTimeWvlCal );
                     }
                 }
