@@ -329,20 +329,17 @@ namespace Mivotor.DAD3000 {
 
         internal double? PreflightMinimumWavelength(IRunContext rc) {
             PreflightTracker pt = new PreflightTracker(rc);
-            double? wlmin = pt.CurrentValue(Device.MinimumWavelengthProperty);
-            return wlmin;
+            return pt.CurrentValue(Device.MinimumWavelengthProperty);
         }
 
         internal double? PreflightMaximumWavelength(IRunContext rc) {
             PreflightTracker pt = new PreflightTracker(rc);
-            double? wlmax = pt.CurrentValue(Device.MaximumWavelengthProperty);
-            return wlmax;
+            return pt.CurrentValue(Device.MaximumWavelengthProperty);
         }
 
         internal double? PreflightReferenceWavelength(IRunContext rc) {
             PreflightTracker pt = new PreflightTracker(rc);
-            double? reference = pt.CurrentValue(Device.ReferenceWavelengthProperty);
-            return reference;
+            return pt.CurrentValue(Device.ReferenceWavelengthProperty);
         }
 
         internal bool isAcqRunning() {

@@ -256,9 +256,7 @@ namespace Mivotor.DAD3000
             doc.LoadXml(XML);
             XmlNode node = doc.SelectSingleNode("Configuration/Driver/General/Connection/Address");
             // A missing Address element gives null; an empty element gives an empty string.
-            string address = node == null ? null : node.InnerText;
-
-            return address;
+            return node == null ? null : node.InnerText;
          }
       }
 
@@ -277,8 +275,7 @@ namespace Mivotor.DAD3000
             XmlNode node = doc.SelectSingleNode("Configuration/Driver/General/VirtualMode/State");
 
             // Only the exact state "read" selects emulation.
-            bool isVirtual = (node.InnerText == "read");
-            return isVirtual;
+            return (node.InnerText == "read");
          }
       }
 
