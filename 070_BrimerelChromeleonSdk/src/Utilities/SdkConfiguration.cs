@@ -121,8 +121,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
     {
       var specialPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
       var configPath = Path.Combine(specialPath, ConfigurationPath);
-      var fullConfigPath = Path.Combine(configPath, ConfigurationFileName);
-      return fullConfigPath;
+      return Path.Combine(configPath, ConfigurationFileName);
     }
 
     private static SdkConfiguration CreateOrLoad()
