@@ -736,84 +736,84 @@ namespace Mivotor.DAD3000
             m_WavelengthValidationInProgress = true;
 
             CalculateReady();
-            // The same pattern is used for each of slots 1 to 7. If a reference (226) is set, it
-            // is logged and its result (227) is reset to 0 and logged. Otherwise the result is set
+            // The same pattern is used for each of slots 1 to 7. If a theoretical peak is set, it
+            // is logged and its measured peak is reset to 0 and logged. Otherwise the result is set
             // to null so an unused slot shows no value.
-            if (m_prop_226_1.Value != null)
+            if (m_prop_WavelengthPeak1Theoretical.Value != null)
             {
-                m_prop_226_1.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_1.Update(0.0);
-                m_prop_227_1.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak1Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak1Measured.Update(0.0);
+                m_prop_WavelengthPeak1Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_1.Update(null);
+                m_prop_WavelengthPeak1Measured.Update(null);
             }
 
-            if (m_prop_226_2.Value != null)
+            if (m_prop_WavelengthPeak2Theoretical.Value != null)
             {
-                m_prop_226_2.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_2.Update(0.0);
-                m_prop_227_2.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak2Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak2Measured.Update(0.0);
+                m_prop_WavelengthPeak2Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_2.Update(null);
+                m_prop_WavelengthPeak2Measured.Update(null);
             }
 
-            if (m_prop_226_3.Value != null)
+            if (m_prop_WavelengthPeak3Theoretical.Value != null)
             {
-                m_prop_226_3.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_3.Update(0.0);
-                m_prop_227_3.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak3Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak3Measured.Update(0.0);
+                m_prop_WavelengthPeak3Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_3.Update(null);
+                m_prop_WavelengthPeak3Measured.Update(null);
             }
 
-            if (m_prop_226_4.Value != null)
+            if (m_prop_WavelengthPeak4Theoretical.Value != null)
             {
-                m_prop_226_4.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_4.Update(0.0);
-                m_prop_227_4.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak4Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak4Measured.Update(0.0);
+                m_prop_WavelengthPeak4Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_4.Update(null);
+                m_prop_WavelengthPeak4Measured.Update(null);
             }
 
-            if (m_prop_226_5.Value != null)
+            if (m_prop_WavelengthPeak5Theoretical.Value != null)
             {
-                m_prop_226_5.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_5.Update(0.0);
-                m_prop_227_5.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak5Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak5Measured.Update(0.0);
+                m_prop_WavelengthPeak5Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_5.Update(null);
+                m_prop_WavelengthPeak5Measured.Update(null);
             }
 
-            if (m_prop_226_6.Value != null)
+            if (m_prop_WavelengthPeak6Theoretical.Value != null)
             {
-                m_prop_226_6.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_6.Update(0.0);
-                m_prop_227_6.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak6Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak6Measured.Update(0.0);
+                m_prop_WavelengthPeak6Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_6.Update(null);
+                m_prop_WavelengthPeak6Measured.Update(null);
             }
 
-            if (m_prop_226_7.Value != null)
+            if (m_prop_WavelengthPeak7Theoretical.Value != null)
             {
-                m_prop_226_7.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_7.Update(0.0);
-                m_prop_227_7.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak7Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak7Measured.Update(0.0);
+                m_prop_WavelengthPeak7Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_7.Update(null);
+                m_prop_WavelengthPeak7Measured.Update(null);
             }
         }
         internal void On_WavelengthValidation(CommandEventArgs e)

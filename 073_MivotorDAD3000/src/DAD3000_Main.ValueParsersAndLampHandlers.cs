@@ -33,67 +33,67 @@ namespace Mivotor.DAD3000
             // "-" and "*" mark a field without a value, which clears the property to undefined.
             if (( parsed[0] == "-" ) || ( parsed[0] == "*" ))
             {
-                m_prop_226_1.Update( null );
+                m_prop_WavelengthPeak1Theoretical.Update( null );
             }
             else
             {
                 // If HolmToNm is integral, the division is an integer division and drops the
                 // remainder.
-                m_prop_226_1.Update( ParseInt32( parsed[0] ) / HolmToNm );
+                m_prop_WavelengthPeak1Theoretical.Update( ParseInt32( parsed[0] ) / HolmToNm );
             }
 
             if (( parsed[1] == "-" ) || ( parsed[1] == "*" ))
             {
-                m_prop_226_2.Update( null );
+                m_prop_WavelengthPeak2Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_2.Update( ParseInt32( parsed[1] ) / HolmToNm );
+                m_prop_WavelengthPeak2Theoretical.Update( ParseInt32( parsed[1] ) / HolmToNm );
             }
 
             if (( parsed[2] == "-" ) || ( parsed[2] == "*" ))
             {
-                m_prop_226_3.Update( null );
+                m_prop_WavelengthPeak3Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_3.Update( ParseInt32( parsed[2] ) / HolmToNm );
+                m_prop_WavelengthPeak3Theoretical.Update( ParseInt32( parsed[2] ) / HolmToNm );
             }
 
             if (( parsed[3] == "-" ) || ( parsed[3] == "*" ))
             {
-                m_prop_226_4.Update( null );
+                m_prop_WavelengthPeak4Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_4.Update( ParseInt32( parsed[3] ) / HolmToNm );
+                m_prop_WavelengthPeak4Theoretical.Update( ParseInt32( parsed[3] ) / HolmToNm );
             }
 
             if (( parsed[4] == "-" ) || ( parsed[4] == "*" ))
             {
-                m_prop_226_5.Update( null );
+                m_prop_WavelengthPeak5Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_5.Update( ParseInt32( parsed[4] ) / HolmToNm );
+                m_prop_WavelengthPeak5Theoretical.Update( ParseInt32( parsed[4] ) / HolmToNm );
             }
 
             if (( parsed[5] == "-" ) || ( parsed[5] == "*" ))
             {
-                m_prop_226_6.Update( null );
+                m_prop_WavelengthPeak6Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_6.Update( ParseInt32( parsed[5] ) / HolmToNm );
+                m_prop_WavelengthPeak6Theoretical.Update( ParseInt32( parsed[5] ) / HolmToNm );
             }
 
             if (( parsed[6] == "-" ) || ( parsed[6] == "*" ))
             {
-                m_prop_226_7.Update( null );
+                m_prop_WavelengthPeak7Theoretical.Update( null );
             }
             else
             {
-                m_prop_226_7.Update( ParseInt32( parsed[6] ) / HolmToNm );
+                m_prop_WavelengthPeak7Theoretical.Update( ParseInt32( parsed[6] ) / HolmToNm );
             }
         }
 
@@ -107,65 +107,65 @@ namespace Mivotor.DAD3000
             string[] parsed = response.Split( ',' );
             if (( parsed[0] == "-" ) || ( parsed[0] == "*" ))
             {
-                m_prop_227_1.Update( null );
+                m_prop_WavelengthPeak1Measured.Update( null );
             }
             else
             {
-                m_prop_227_1.Update( ParseInt32( parsed[0] ) / HolmToNm );
+                m_prop_WavelengthPeak1Measured.Update( ParseInt32( parsed[0] ) / HolmToNm );
             }
 
             if (( parsed[1] == "-" ) || ( parsed[1] == "*" ))
             {
-                m_prop_227_2.Update( null );
+                m_prop_WavelengthPeak2Measured.Update( null );
             }
             else
             {
-                m_prop_227_2.Update( ParseInt32( parsed[1] ) / HolmToNm );
+                m_prop_WavelengthPeak2Measured.Update( ParseInt32( parsed[1] ) / HolmToNm );
             }
 
             if (( parsed[2] == "-" ) || ( parsed[2] == "*" ))
             {
-                m_prop_227_3.Update( null );
+                m_prop_WavelengthPeak3Measured.Update( null );
             }
             else
             {
-                m_prop_227_3.Update( ParseInt32( parsed[2] ) / HolmToNm );
+                m_prop_WavelengthPeak3Measured.Update( ParseInt32( parsed[2] ) / HolmToNm );
             }
 
             if (( parsed[3] == "-" ) || ( parsed[3] == "*" ))
             {
-                m_prop_227_4.Update( null );
+                m_prop_WavelengthPeak4Measured.Update( null );
             }
             else
             {
-                m_prop_227_4.Update( ParseInt32( parsed[3] ) / HolmToNm );
+                m_prop_WavelengthPeak4Measured.Update( ParseInt32( parsed[3] ) / HolmToNm );
             }
 
             if (( parsed[4] == "-" ) || ( parsed[4] == "*" ))
             {
-                m_prop_227_5.Update( null );
+                m_prop_WavelengthPeak5Measured.Update( null );
             }
             else
             {
-                m_prop_227_5.Update( ParseInt32( parsed[4] ) / HolmToNm );
+                m_prop_WavelengthPeak5Measured.Update( ParseInt32( parsed[4] ) / HolmToNm );
             }
 
             if (( parsed[5] == "-" ) || ( parsed[5] == "*" ))
             {
-                m_prop_227_6.Update( null );
+                m_prop_WavelengthPeak6Measured.Update( null );
             }
             else
             {
-                m_prop_227_6.Update( ParseInt32( parsed[5] ) / HolmToNm );
+                m_prop_WavelengthPeak6Measured.Update( ParseInt32( parsed[5] ) / HolmToNm );
             }
 
             if (( parsed[6] == "-" ) || ( parsed[6] == "*" ))
             {
-                m_prop_227_7.Update( null );
+                m_prop_WavelengthPeak7Measured.Update( null );
             }
             else
             {
-                m_prop_227_7.Update( ParseInt32( parsed[6] ) / HolmToNm );
+                m_prop_WavelengthPeak7Measured.Update( ParseInt32( parsed[6] ) / HolmToNm );
             }
         }
 

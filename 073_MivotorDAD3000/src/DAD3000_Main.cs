@@ -112,36 +112,36 @@ namespace Mivotor.DAD3000
             fwNominalValue.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             ITypeDouble FwMeasuredValue = DDK.CreateDouble(190.0, 800.0, 2);
             FwMeasuredValue.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
-            m_prop_226_1 = Device.CreateProperty("WavelengthPeak1Theoretical", Properties.Resources.hidGrating_Val_Nom_1, fwNominalValue);
+            m_prop_WavelengthPeak1Theoretical = Device.CreateProperty("WavelengthPeak1Theoretical", Properties.Resources.hidGrating_Val_Nom_1, fwNominalValue);
             // The peak result properties are audited as Major, matching the validation command
             // that fills them, while Peak itself stays Remarkable.
-            m_prop_226_1.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_2 = Device.CreateProperty("WavelengthPeak2Theoretical", Properties.Resources.hidGrating_Val_Nom_2, fwNominalValue);
-            m_prop_226_2.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_3 = Device.CreateProperty("WavelengthPeak3Theoretical", Properties.Resources.hidGrating_Val_Nom_3, fwNominalValue);
-            m_prop_226_3.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_4 = Device.CreateProperty("WavelengthPeak4Theoretical", Properties.Resources.hidGrating_Val_Nom_4, fwNominalValue);
-            m_prop_226_4.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_5 = Device.CreateProperty("WavelengthPeak5Theoretical", Properties.Resources.hidGrating_Val_Nom_5, fwNominalValue);
-            m_prop_226_5.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_6 = Device.CreateProperty("WavelengthPeak6Theoretical", Properties.Resources.hidGrating_Val_Nom_6, fwNominalValue);
-            m_prop_226_6.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_226_7 = Device.CreateProperty("WavelengthPeak7Theoretical", Properties.Resources.hidGrating_Val_Nom_7, fwNominalValue);
-            m_prop_226_7.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_1 = Device.CreateProperty("WavelengthPeak1Measured", Properties.Resources.hidGrating_Val_Measm_1, FwMeasuredValue);
-            m_prop_227_1.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_2 = Device.CreateProperty("WavelengthPeak2Measured", Properties.Resources.hidGrating_Val_Measm_2, FwMeasuredValue);
-            m_prop_227_2.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_3 = Device.CreateProperty("WavelengthPeak3Measured", Properties.Resources.hidGrating_Val_Measm_3, FwMeasuredValue);
-            m_prop_227_3.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_4 = Device.CreateProperty("WavelengthPeak4Measured", Properties.Resources.hidGrating_Val_Measm_4, FwMeasuredValue);
-            m_prop_227_4.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_5 = Device.CreateProperty("WavelengthPeak5Measured", Properties.Resources.hidGrating_Val_Measm_5, FwMeasuredValue);
-            m_prop_227_5.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_6 = Device.CreateProperty("WavelengthPeak6Measured", Properties.Resources.hidGrating_Val_Measm_6, FwMeasuredValue);
-            m_prop_227_6.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
-            m_prop_227_7 = Device.CreateProperty("WavelengthPeak7Measured", Properties.Resources.hidGrating_Val_Measm_7, FwMeasuredValue);
-            m_prop_227_7.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak1Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak2Theoretical = Device.CreateProperty("WavelengthPeak2Theoretical", Properties.Resources.hidGrating_Val_Nom_2, fwNominalValue);
+            m_prop_WavelengthPeak2Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak3Theoretical = Device.CreateProperty("WavelengthPeak3Theoretical", Properties.Resources.hidGrating_Val_Nom_3, fwNominalValue);
+            m_prop_WavelengthPeak3Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak4Theoretical = Device.CreateProperty("WavelengthPeak4Theoretical", Properties.Resources.hidGrating_Val_Nom_4, fwNominalValue);
+            m_prop_WavelengthPeak4Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak5Theoretical = Device.CreateProperty("WavelengthPeak5Theoretical", Properties.Resources.hidGrating_Val_Nom_5, fwNominalValue);
+            m_prop_WavelengthPeak5Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak6Theoretical = Device.CreateProperty("WavelengthPeak6Theoretical", Properties.Resources.hidGrating_Val_Nom_6, fwNominalValue);
+            m_prop_WavelengthPeak6Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak7Theoretical = Device.CreateProperty("WavelengthPeak7Theoretical", Properties.Resources.hidGrating_Val_Nom_7, fwNominalValue);
+            m_prop_WavelengthPeak7Theoretical.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak1Measured = Device.CreateProperty("WavelengthPeak1Measured", Properties.Resources.hidGrating_Val_Measm_1, FwMeasuredValue);
+            m_prop_WavelengthPeak1Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak2Measured = Device.CreateProperty("WavelengthPeak2Measured", Properties.Resources.hidGrating_Val_Measm_2, FwMeasuredValue);
+            m_prop_WavelengthPeak2Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak3Measured = Device.CreateProperty("WavelengthPeak3Measured", Properties.Resources.hidGrating_Val_Measm_3, FwMeasuredValue);
+            m_prop_WavelengthPeak3Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak4Measured = Device.CreateProperty("WavelengthPeak4Measured", Properties.Resources.hidGrating_Val_Measm_4, FwMeasuredValue);
+            m_prop_WavelengthPeak4Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak5Measured = Device.CreateProperty("WavelengthPeak5Measured", Properties.Resources.hidGrating_Val_Measm_5, FwMeasuredValue);
+            m_prop_WavelengthPeak5Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak6Measured = Device.CreateProperty("WavelengthPeak6Measured", Properties.Resources.hidGrating_Val_Measm_6, FwMeasuredValue);
+            m_prop_WavelengthPeak6Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
+            m_prop_WavelengthPeak7Measured = Device.CreateProperty("WavelengthPeak7Measured", Properties.Resources.hidGrating_Val_Measm_7, FwMeasuredValue);
+            m_prop_WavelengthPeak7Measured.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Major;
         }
 
         /// <summary>

@@ -567,13 +567,13 @@ namespace Mivotor.DAD3000
 
             // A null value in these properties disables the matching holmium line. Disabled lines
             // are skipped in the window setup, the diff check, the fit and the storage below.
-            hoAbs[0].realWvl = Driver.Main.m_prop_226_1.Value;
-            hoAbs[1].realWvl = Driver.Main.m_prop_226_2.Value;
-            hoAbs[2].realWvl = Driver.Main.m_prop_226_3.Value;
-            hoAbs[3].realWvl = Driver.Main.m_prop_226_4.Value;
-            hoAbs[4].realWvl = Driver.Main.m_prop_226_5.Value;
-            hoAbs[5].realWvl = Driver.Main.m_prop_226_6.Value;
-            hoAbs[6].realWvl = Driver.Main.m_prop_226_7.Value;
+            hoAbs[0].realWvl = Driver.Main.m_prop_WavelengthPeak1Theoretical.Value;
+            hoAbs[1].realWvl = Driver.Main.m_prop_WavelengthPeak2Theoretical.Value;
+            hoAbs[2].realWvl = Driver.Main.m_prop_WavelengthPeak3Theoretical.Value;
+            hoAbs[3].realWvl = Driver.Main.m_prop_WavelengthPeak4Theoretical.Value;
+            hoAbs[4].realWvl = Driver.Main.m_prop_WavelengthPeak5Theoretical.Value;
+            hoAbs[5].realWvl = Driver.Main.m_prop_WavelengthPeak6Theoretical.Value;
+            hoAbs[6].realWvl = Driver.Main.m_prop_WavelengthPeak7Theoretical.Value;
             
             //we need to recalculate the indizes.
             //rough calibration is ok, steps are known by 0.5 nm, range +-1 nm should be OK
@@ -689,49 +689,49 @@ namespace Mivotor.DAD3000
             }
 
             // store calculated values in properties
-            if (Driver.Main.m_prop_226_1.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak1Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_1.LogValue();
+                Driver.Main.m_prop_WavelengthPeak1Theoretical.LogValue();
                 // The measured line wavelength is stored only for lines whose expected value is
                 // set.
-                Driver.Main.m_prop_227_1.Update(hoAbs[0].realWvl + hoAbs[0].diff);
-                Driver.Main.m_prop_227_1.LogValue();
+                Driver.Main.m_prop_WavelengthPeak1Measured.Update(hoAbs[0].realWvl + hoAbs[0].diff);
+                Driver.Main.m_prop_WavelengthPeak1Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_2.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak2Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_2.LogValue();
-                Driver.Main.m_prop_227_2.Update( hoAbs[1].realWvl + hoAbs[1].diff);
-                Driver.Main.m_prop_227_2.LogValue();
+                Driver.Main.m_prop_WavelengthPeak2Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak2Measured.Update( hoAbs[1].realWvl + hoAbs[1].diff);
+                Driver.Main.m_prop_WavelengthPeak2Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_3.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak3Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_3.LogValue();
-                Driver.Main.m_prop_227_3.Update(hoAbs[2].realWvl + hoAbs[2].diff);
-                Driver.Main.m_prop_227_3.LogValue();
+                Driver.Main.m_prop_WavelengthPeak3Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak3Measured.Update(hoAbs[2].realWvl + hoAbs[2].diff);
+                Driver.Main.m_prop_WavelengthPeak3Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_4.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak4Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_4.LogValue();
-                Driver.Main.m_prop_227_4.Update(hoAbs[3].realWvl + hoAbs[3].diff);
-                Driver.Main.m_prop_227_4.LogValue();
+                Driver.Main.m_prop_WavelengthPeak4Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak4Measured.Update(hoAbs[3].realWvl + hoAbs[3].diff);
+                Driver.Main.m_prop_WavelengthPeak4Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_5.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak5Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_5.LogValue();
-                Driver.Main.m_prop_227_5.Update(hoAbs[4].realWvl + hoAbs[4].diff);
-                Driver.Main.m_prop_227_5.LogValue();
+                Driver.Main.m_prop_WavelengthPeak5Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak5Measured.Update(hoAbs[4].realWvl + hoAbs[4].diff);
+                Driver.Main.m_prop_WavelengthPeak5Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_6.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak6Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_6.LogValue();
-                Driver.Main.m_prop_227_6.Update(hoAbs[5].realWvl + hoAbs[5].diff);
-                Driver.Main.m_prop_227_6.LogValue();
+                Driver.Main.m_prop_WavelengthPeak6Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak6Measured.Update(hoAbs[5].realWvl + hoAbs[5].diff);
+                Driver.Main.m_prop_WavelengthPeak6Measured.LogValue();
             }
-            if (Driver.Main.m_prop_226_7.Value.HasValue)
+            if (Driver.Main.m_prop_WavelengthPeak7Theoretical.Value.HasValue)
             {
-                Driver.Main.m_prop_226_7.LogValue();
-                Driver.Main.m_prop_227_7.Update(hoAbs[6].realWvl + hoAbs[6].diff);
-                Driver.Main.m_prop_227_7.LogValue();
+                Driver.Main.m_prop_WavelengthPeak7Theoretical.LogValue();
+                Driver.Main.m_prop_WavelengthPeak7Measured.Update(hoAbs[6].realWvl + hoAbs[6].diff);
+                Driver.Main.m_prop_WavelengthPeak7Measured.LogValue();
             }
         
             for(i = 0; i < N_ABSMAX; i++)
