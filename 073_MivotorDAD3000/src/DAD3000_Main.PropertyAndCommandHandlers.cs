@@ -192,19 +192,19 @@ namespace Mivotor.DAD3000
         {
             TaskSend("StrayLightCorrection", Int32FromIntEventArgs(e));
         }
-        private void On_90(SetPropertyEventArgs e)
+        private void On_SetOut1(SetPropertyEventArgs e)
         {
             TaskSend("Out1", Int32FromIntEventArgs(e));
         }
-        private void On_91(SetPropertyEventArgs e)
+        private void On_SetOut2(SetPropertyEventArgs e)
         {
             TaskSend("Out2", Int32FromIntEventArgs(e));
         }
-        private void On_92(SetPropertyEventArgs e)
+        private void On_SetOut3(SetPropertyEventArgs e)
         {
             TaskSend("Out3", Int32FromIntEventArgs(e));
         }
-        private void On_93(SetPropertyEventArgs e)
+        private void On_SetOut4(SetPropertyEventArgs e)
         {
             TaskSend("Out4", Int32FromIntEventArgs(e));
         }
