@@ -46,8 +46,8 @@ namespace Mivotor.DAD3000
             RunContextVariables runContextVars = rc.CustomData as RunContextVariables;
 
             // store minimum and maximum wavelength values
-            double minWavelength = 800.0;
-            double maxWavelength = 190.0;
+            double minWavelength = MAX_WAVELENGTH;
+            double maxWavelength = MIN_WAVELENGTH;
             // currentWvls and currentRefWvls are read by the same index as currentWvlsEnabled and
             // must be at least as long.
             uint index = 0;

@@ -73,7 +73,7 @@ namespace Mivotor.DAD3000
             m_cmd_FindPeak.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
             // Both FindPeak variants accept 190.0 to 800.0 nm in steps of one decimal, the same
             // window used for every wavelength and reference property in this file.
-            ITypeDouble wavelengthPeak = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthPeak = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthPeak.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             IParameter findPeakFindAtParam = m_cmd_FindPeak.AddParameter("At", Properties.Resources.hidAt, wavelengthPeak);
             findPeakFindAtParam.Required = true;
@@ -83,13 +83,13 @@ namespace Mivotor.DAD3000
             m_cmd_FWFindPeak.OnCommand += On_FWFindPeak;
             m_cmd_FWFindPeak.OnPreflightCommand += On_PreflightFWFindPeak;
             m_cmd_FWFindPeak.ImmediateNotReady = true;
-            ITypeDouble fwWavelengthPeak = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble fwWavelengthPeak = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             fwWavelengthPeak.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             IParameter fwFindPeakFindAtParam = m_cmd_FWFindPeak.AddParameter("At", Properties.Resources.hidAt, fwWavelengthPeak);
             fwFindPeakFindAtParam.Required = true;
             // The found peak is reported with two decimals, one more than the one-decimal "At"
             // input it answers. For example, a search at 486.0 nm can report 486.07 nm.
-            ITypeDouble fwPeak = DDK.CreateDouble(190.0, 800.0, 2);
+            ITypeDouble fwPeak = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 2);
             fwPeak.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_Peak = Device.CreateProperty("Peak", Properties.Resources.hidPeak, fwPeak);
             m_prop_Peak.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
@@ -108,9 +108,9 @@ namespace Mivotor.DAD3000
             // A single type instance is shared by all seven theoretical peak properties, and
             // FwMeasuredValue likewise by all seven measured ones. Changing its range, precision
             // or unit changes all seven at once.
-            ITypeDouble fwNominalValue = DDK.CreateDouble(190.0, 800.0, 2);
+            ITypeDouble fwNominalValue = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 2);
             fwNominalValue.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
-            ITypeDouble FwMeasuredValue = DDK.CreateDouble(190.0, 800.0, 2);
+            ITypeDouble FwMeasuredValue = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 2);
             FwMeasuredValue.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthPeak1Theoretical = Device.CreateProperty("WavelengthPeak1Theoretical", Properties.Resources.hidGrating_Val_Nom_1, fwNominalValue);
             // The peak result properties are audited as Major, matching the validation command
@@ -186,69 +186,69 @@ namespace Mivotor.DAD3000
             cmdStringStringParam.Required = true;
             // Channels A to H each get their own type instance, so a range can be changed for one
             // channel without touching the rest.
-            ITypeDouble wavelengthA = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthA = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthA.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthA = Device.CreateProperty("Wavelength_A", Properties.Resources.hidWavelength_A, wavelengthA);
             m_prop_WavelengthA.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthB = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthB = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthB.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthB = Device.CreateProperty("Wavelength_B", Properties.Resources.hidWavelength_B, wavelengthB);
             m_prop_WavelengthB.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthC = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthC = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthC.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthC = Device.CreateProperty("Wavelength_C", Properties.Resources.hidWavelength_C, wavelengthC);
             m_prop_WavelengthC.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthD = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthD = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthD.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthD = Device.CreateProperty("Wavelength_D", Properties.Resources.hidWavelength_D, wavelengthD);
             m_prop_WavelengthD.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthE = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthE = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthE.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthE = Device.CreateProperty("Wavelength_E", Properties.Resources.hidWavelength_E, wavelengthE);
             m_prop_WavelengthE.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthF = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthF = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthF.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthF = Device.CreateProperty("Wavelength_F", Properties.Resources.hidWavelength_F, wavelengthF);
             m_prop_WavelengthF.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthG = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthG = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthG.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthG = Device.CreateProperty("Wavelength_G", Properties.Resources.hidWavelength_G, wavelengthG);
             m_prop_WavelengthG.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble wavelengthH = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble wavelengthH = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             wavelengthH.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_WavelengthH = Device.CreateProperty("Wavelength_H", Properties.Resources.hidWavelength_H, wavelengthH);
             m_prop_WavelengthH.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
             // Reference wavelengths use the same 190 to 800 nm one-decimal type as the measurement
             // wavelengths, so a reference can be set to any wavelength a channel can.
-            ITypeDouble referenceA = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceA = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceA.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceA = Device.CreateProperty("Reference_A", Properties.Resources.hidReference_A, referenceA);
             m_prop_ReferenceA.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceB = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceB = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceB.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceB = Device.CreateProperty("Reference_B", Properties.Resources.hidReference_B, referenceB);
             m_prop_ReferenceB.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceC = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceC = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceC.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceC = Device.CreateProperty("Reference_C", Properties.Resources.hidReference_C, referenceC);
             m_prop_ReferenceC.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceD = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceD = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceD.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceD = Device.CreateProperty("Reference_D", Properties.Resources.hidReference_D, referenceD);
             m_prop_ReferenceD.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceE = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceE = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceE.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceE = Device.CreateProperty("Reference_E", Properties.Resources.hidReference_E, referenceE);
             m_prop_ReferenceE.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceF = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceF = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceF.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceF = Device.CreateProperty("Reference_F", Properties.Resources.hidReference_F, referenceF);
             m_prop_ReferenceF.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceG = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceG = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceG.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceG = Device.CreateProperty("Reference_G", Properties.Resources.hidReference_G, referenceG);
             m_prop_ReferenceG.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
-            ITypeDouble referenceH = DDK.CreateDouble(190.0, 800.0, 1);
+            ITypeDouble referenceH = DDK.CreateDouble(MIN_WAVELENGTH, MAX_WAVELENGTH, 1);
             referenceH.Unit = UC.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.Nm);
             m_prop_ReferenceH = Device.CreateProperty("Reference_H", Properties.Resources.hidReference_H, referenceH);
             m_prop_ReferenceH.AuditLevel = Mivotor.Torrerix.Symbols.AuditLevel.Remarkable;
