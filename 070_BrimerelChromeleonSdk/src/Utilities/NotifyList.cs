@@ -94,7 +94,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
         // Names match case-insensitively. If the name is already registered to another item, the
         // first item stays; events from the newer item then find no entry and are not
         // re-announced.
-        if( NotifyHelpers.FirstOrDefault( helper1 => string.Equals(propName, helper1.PropertyName, StringComparison.InvariantCultureIgnoreCase)) == null)
+        if( NotifyHelpers.FirstOrDefault( candidate => string.Equals(propName, candidate.PropertyName, StringComparison.InvariantCultureIgnoreCase)) == null)
         {
           var notifHelper = new NotifyHelper
           {
@@ -128,7 +128,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
 
         // The entry is chosen by name alone, so it is removed even when it was registered for a
         // different item.
-        var toBeRemoved = NotifyHelpers.FirstOrDefault( helper1 => string.Equals( propName, helper1.PropertyName, StringComparison.InvariantCultureIgnoreCase ) );
+        var toBeRemoved = NotifyHelpers.FirstOrDefault( candidate => string.Equals( propName, candidate.PropertyName, StringComparison.InvariantCultureIgnoreCase ) );
         if( toBeRemoved != null )
         {
           NotifyHelpers.Remove( toBeRemoved );
@@ -159,7 +159,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
         helper.ListChanging += OnListChanging;
         helper.ListChanged += OnListChanged;
 
-        if( NotifyHelpers.FirstOrDefault(helper1 => string.Equals(propName,helper1.PropertyName,StringComparison.InvariantCultureIgnoreCase)) == null)
+        if( NotifyHelpers.FirstOrDefault(candidate => string.Equals(propName,candidate.PropertyName,StringComparison.InvariantCultureIgnoreCase)) == null)
         {
           var notifHelper = new NotifyHelper
           {
@@ -193,7 +193,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
         helper.ListChanged -= OnListChanged;
 
         // Removal again goes by name only, not by item.
-        var toBeRemoved = NotifyHelpers.FirstOrDefault( helper1 => string.Equals( propName, helper1.PropertyName, StringComparison.InvariantCultureIgnoreCase ) );
+        var toBeRemoved = NotifyHelpers.FirstOrDefault( candidate => string.Equals( propName, candidate.PropertyName, StringComparison.InvariantCultureIgnoreCase ) );
         if( toBeRemoved != null )
         {
           NotifyHelpers.Remove( toBeRemoved );
@@ -227,7 +227,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
     /// </summary>
     private void OnListChanged(object sender, ListChangedEventArgs e)
     {
-      var helper = NotifyHelpers.FirstOrDefault( helper1 => helper1.Item == sender );
+      var helper = NotifyHelpers.FirstOrDefault( candidate => candidate.Item == sender );
       if( helper != null )
       {
         NotifyPropertyChanged( helper.PropertyName );
@@ -236,7 +236,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
 
     private void OnListChanging(object sender, ListChangingEventArgs e)
     {
-      var helper = NotifyHelpers.FirstOrDefault( helper1 => helper1.Item == sender );
+      var helper = NotifyHelpers.FirstOrDefault( candidate => candidate.Item == sender );
       if( helper != null )
       {
         NotifyPropertyChanging( helper.PropertyName );
@@ -245,7 +245,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
 
     private void OnChildPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      var helper = NotifyHelpers.FirstOrDefault( helper1 => helper1.Item == sender );
+      var helper = NotifyHelpers.FirstOrDefault( candidate => candidate.Item == sender );
       if( helper != null )
       {
         NotifyPropertyChanged( helper.PropertyName );
@@ -254,7 +254,7 @@ namespace Brimerel.Torrerix.Sdk.Utilities
 
     private void OnChildPropertyChanging(object sender, PropertyChangingEventArgs e)
     {
-      var helper = NotifyHelpers.FirstOrDefault( helper1 => helper1.Item == sender );
+      var helper = NotifyHelpers.FirstOrDefault( candidate => candidate.Item == sender );
       if( helper != null )
       {
         NotifyPropertyChanging( helper.PropertyName );

@@ -217,7 +217,7 @@ namespace Brimerel.Torrerix.Sdk.Instruments.Collections
                         var uri = item.SequenceUri;
                         // FirstOrDefault means two entries with the same URI both reuse the first
                         // matching previous wrapper.
-                        var queueItem = previousItems.FirstOrDefault(item1 => UriHelper.IsUriMatch(item1.SequenceUri, uri));
+                        var queueItem = previousItems.FirstOrDefault(previousItem => UriHelper.IsUriMatch(previousItem.SequenceUri, uri));
                         itemList.Add(queueItem ?? GetSdkWrapper(item));
                     }
                     m_AdapterList.AddMany(itemList);
