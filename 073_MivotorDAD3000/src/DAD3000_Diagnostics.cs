@@ -430,27 +430,27 @@ namespace Mivotor.DAD3000
 						throw new FormatException();
 					if (results.Length != 3)
 						throw new FormatException();
-					int val2;
-					if (int.TryParse(results[0], out val2))
+					int intensity;
+					if (int.TryParse(results[0], out intensity))
 					{
 						// The device reports min, max, avg in that order, while the property
 						// columns are Min, Avg, Max; hence results[1] goes to column 2 and
 						// results[2] to column 1.
-						m_prop_IntensityMeas[step, 0].Update(val2);
+						m_prop_IntensityMeas[step, 0].Update(intensity);
 						m_prop_IntensityMeas[step, 0].LogValue();
 					}
 					else
 						throw new FormatException();
-					if (int.TryParse(results[1], out val2))
+					if (int.TryParse(results[1], out intensity))
 					{
-						m_prop_IntensityMeas[step, 2].Update(val2);
+						m_prop_IntensityMeas[step, 2].Update(intensity);
 						m_prop_IntensityMeas[step, 2].LogValue();
 					}
 					else
 						throw new FormatException();
-					if (int.TryParse(results[2], out val2))
+					if (int.TryParse(results[2], out intensity))
 					{
-						m_prop_IntensityMeas[step, 1].Update(val2);
+						m_prop_IntensityMeas[step, 1].Update(intensity);
 						m_prop_IntensityMeas[step, 1].LogValue();
 					}
 					else
@@ -481,34 +481,34 @@ namespace Mivotor.DAD3000
 						throw new FormatException();
 					if (results.Length != 1)
 						throw new FormatException();
-					int val3;
-					if (!int.TryParse(results[0], out val3))
+					int hoResult;
+					if (!int.TryParse(results[0], out hoResult))
 						throw new FormatException();
 					// Steps 0..7 fill m_prop_HoMeasWavelength; the device sends hundredths of a
 					// nanometre, so 36145 becomes 361.45 nm.
 					if (step < 8)
 					{
-						double val4 = (double)val3 / 100.0;
-						m_prop_HoMeasWavelength[step].Update(val4);
+						double wavelength = (double)hoResult / 100.0;
+						m_prop_HoMeasWavelength[step].Update(wavelength);
 						m_prop_HoMeasWavelength[step].LogValue();
 					}
 					else if (step == 8)
 					{
-						double val4 = (double)val3 / 100.0;
-						m_prop_HoMeasDaDeviation.Update(val4);
+						double deviation = (double)hoResult / 100.0;
+						m_prop_HoMeasDaDeviation.Update(deviation);
 						m_prop_HoMeasDaDeviation.LogValue();
 					}
 					else if (step == 9)
 					{
 						// Transmission steps arrive in tenths of a percent, so 873 becomes 87.3 %.
-						double val4 = (double)val3 / 10.0;
-						m_prop_HoMeasTrans200.Update(val4);
+						double transmission = (double)hoResult / 10.0;
+						m_prop_HoMeasTrans200.Update(transmission);
 						m_prop_HoMeasTrans200.LogValue();
 					}
 					else if (step == 10)
 					{
-						double val5 = (double)val3 / 10.0;
-						m_prop_HoMeasTrans500.Update(val5);
+						double transmission = (double)hoResult / 10.0;
+						m_prop_HoMeasTrans500.Update(transmission);
 						m_prop_HoMeasTrans500.LogValue();
 					}
 					if (m_prop_HoValidationResult.Value != 4)
@@ -532,12 +532,12 @@ namespace Mivotor.DAD3000
 				case DiagnosticModes.Slit:
 					if (step != 0 || results.Length != 1)
 						throw new FormatException();
-					int val6;
+					int slitChanges;
 					// An unparsable slit count is ignored here rather than rejected, yet the
 					// pass/fail state and failure bit are still applied.
-					if (int.TryParse(results[0], out val6))
+					if (int.TryParse(results[0], out slitChanges))
 					{
-						m_prop_SlitStateChanges.Update(val6);
+						m_prop_SlitStateChanges.Update(slitChanges);
 						m_prop_SlitStateChanges.LogValue();
 					}
 					if (m_prop_SlitResult.Value != 4)
