@@ -552,14 +552,14 @@ namespace Mivotor.DAD3000
                 // present.
                 if (VersionStrToInt(newValue) < 300)  //must update
                 {
-                    string message8 = string.Format(CultureInfo.CurrentCulture, Resources.must_update_firmware, newValue, "00.00.03");
+                    string mustUpdateMessage = string.Format(CultureInfo.CurrentCulture, Resources.must_update_firmware, newValue, "00.00.03");
 
-                    Device.AuditMessage(AuditLevel.Abort, message8);
+                    Device.AuditMessage(AuditLevel.Abort, mustUpdateMessage);
                 } else if (VersionStrToInt(newValue) < intLatestVersion) //should update
                   {
-                    string message7 = string.Format(CultureInfo.CurrentCulture, Resources.should_update_firmware, newValue, latestVersion);
+                    string shouldUpdateMessage = string.Format(CultureInfo.CurrentCulture, Resources.should_update_firmware, newValue, latestVersion);
 
-                    Device.AuditMessage(AuditLevel.Warning, message7);
+                    Device.AuditMessage(AuditLevel.Warning, shouldUpdateMessage);
                 }
             }
             m_prop_FWVersion.Update(newValue);

@@ -86,8 +86,8 @@ namespace Mivotor.DAD3000
 			m_prop_SerialNo_Optics = Device.CreateProperty("SerialNo_Optics", Resources.hidSerialNo_Optics, ts);
 			m_prop_SerialNo_Optics.AuditLevel = AuditLevel.Driver;
 
-			var ti1 = DDK.CreateInt(0, 7);
-			m_prop_HardwareRevision = Device.CreateProperty("HardwareRevision", Resources.hidHardwareRevision, ti1);
+			var hardwareRevisionType = DDK.CreateInt(0, 7);
+			m_prop_HardwareRevision = Device.CreateProperty("HardwareRevision", Resources.hidHardwareRevision, hardwareRevisionType);
 			m_prop_HardwareRevision.AuditLevel = AuditLevel.Driver;
 
             var tsErrorText = DDK.CreateString(256);

@@ -431,13 +431,13 @@ namespace Mivotor.DAD3000
                 int gainIndex = cond_gain_index.Value & 0xFFFF;
 
                 double conductivityGainCorrected;
-                string warning1 = string.Empty;
-                double? conductivity = m_condCalculation.CalculateConductivity(cond, gainIndex, temperatureK, out conductivityGainCorrected, out error, out warning1);
+                string conductivityWarning = string.Empty;
+                double? conductivity = m_condCalculation.CalculateConductivity(cond, gainIndex, temperatureK, out conductivityGainCorrected, out error, out conductivityWarning);
 
                 if (conductivity.HasValue)
                 {
                     m_condCalculation.SaveConductivity(conductivityGainCorrected, conductivity.Value, temperatureK);
-                    m_condCalculation.SaveWarningMessage(warning1);
+                    m_condCalculation.SaveWarningMessage(conductivityWarning);
 
                     // The conductivity value is multiplied by 1e6 and rounded for the display. For
                     // example, 0.0001234 becomes 123.

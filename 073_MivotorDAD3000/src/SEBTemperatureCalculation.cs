@@ -213,8 +213,8 @@ namespace Mivotor.DAD3000
             // audit message
             string unit_Rm_KOhm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_KiloOhm);
             string unit_Rm_Ohm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_Ohm);
-            string unit2 = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
-            string msg = string.Format(Resources.OutputRm, m_type, RMeasurementInKiloOhm, unit_Rm_KOhm, deviation, unit2, m_Rm_Ohm, unit_Rm_Ohm);
+            string unit_Kelvin = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
+            string msg = string.Format(Resources.OutputRm, m_type, RMeasurementInKiloOhm, unit_Rm_KOhm, deviation, unit_Kelvin, m_Rm_Ohm, unit_Rm_Ohm);
             m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
         }
 
