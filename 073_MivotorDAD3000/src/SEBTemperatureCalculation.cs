@@ -213,8 +213,8 @@ namespace Mivotor.DAD3000
             // audit message
             string unit_Rm_KOhm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_KiloOhm);
             string unit_Rm_Ohm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_Ohm);
-            string unit2 = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
-            string msg = string.Format(Resources.OutputRm, m_type, RMeasurementInKiloOhm, unit_Rm_KOhm, deviation, unit2, m_Rm_Ohm, unit_Rm_Ohm);
+            string unit_Kelvin = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Temperature_Kelvin);
+            string msg = string.Format(Resources.OutputRm, m_type, RMeasurementInKiloOhm, unit_Rm_KOhm, deviation, unit_Kelvin, m_Rm_Ohm, unit_Rm_Ohm);
             m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
         }
 
@@ -246,7 +246,7 @@ namespace Mivotor.DAD3000
             string unit_Rm = m_unitConv.PhysUnitName(CmHelpers.UnitConversion.PhysUnitEnum.PhysUnit_Resistance_KiloOhm);
 
             string msg = Resources.OutputTempInitializationValues;
-            msg = string.Format(msg, m_type, NominalResistance_kOhm, unit_Rm, BFactor, (double?)m_aPrime, (double?)m_bPrime);
+            msg = string.Format(msg, m_type, NominalResistance_kOhm, unit_Rm, BFactor, m_aPrime, m_bPrime);
             m_dev.AuditMessage(Mivotor.Torrerix.Symbols.AuditLevel.Exta, msg);
 
             InitializeCoefficients();

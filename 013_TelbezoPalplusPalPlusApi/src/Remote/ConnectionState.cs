@@ -1,76 +1,29 @@
 namespace Telbezo.Palplus.PalPlusApi.Remote
 {
-    using System;
-
-    // enum ConnectionState stands in ConnectionState.2.cs (the fuller copy, the one the code uses).
-
     /// <summary>
-    /// Carries both the state being left and the state being entered, so a handler can react to a
-    /// specific transition such as Connecting to Connected.
+    /// Provides information how PalPlusApi is connected to a robot.
     /// </summary>
-    public class ConnectionStateEventArgs : EventArgs
+    public enum ConnectionState
     {
-        private readonly ConnectionState previousState;
-
-        private readonly ConnectionState state;
-
-        public ConnectionStateEventArgs(ConnectionState previousState, ConnectionState state)
-        {
-            this.previousState = previousState;
-            this.state = state;
-        }
-
-        public ConnectionState PreviousState
-        {
-            get { return this.previousState; }
-        }
-
-        public ConnectionState State
-        {
-            get { return this.state; }
-        }
-    }
-
-    /// <summary>
-    /// Reports connection progress as a completed count out of a total, with a status text that is
-    /// never null.
-    /// </summary>
-    public class ConnectionProgressEventArgs : EventArgs
-    {
-        private readonly string statusText;
-
-        private readonly int completed;
-
-        private readonly int totalTasks;
-
-        public ConnectionProgressEventArgs(string statusText, int completed, int totalTasks)
-        {
-            // Only completed > totalTasks is rejected; negative counts and a total of zero pass,
-            // so a handler computing a fraction must guard against dividing by zero.
-            if (completed > totalTasks)
-            {
-                throw new ArgumentException("completed tasks is greater than the total number of tasks");
-            }
-
-            // A null status text is stored as an empty string, so handlers need no null check.
-            this.statusText = statusText ?? string.Empty;
-            this.completed = completed;
-            this.totalTasks = totalTasks;
-        }
-
-        public string StatusText
-        {
-            get { return this.statusText; }
-        }
-
-        public int TotalTasks
-        {
-            get { return this.totalTasks; }
-        }
-
-        public int Completed
-        {
-            get { return this.completed; }
-        }
+        /// <summary>
+        /// PalPlusApi is not connected to a robot or solution manager.
+        /// </summary>
+        Disconnected,
+        /// <summary>
+        /// PalPlusApi re-establishes the connection to robot.
+        /// </summary>
+        Reconnecting,
+        /// <summary>
+        /// PalPlusApi is connected to a robot.
+        /// </summary>
+        Connected,
+        /// <summary>
+        /// PalPlusApi is connected to a Pal internal service used for simulating communication.
+        /// </summary>
+        InternalConnected,
+        /// <summary>
+        /// PalPlusApi is in active offline mode.
+        /// </summary>
+        Offline
     }
 }

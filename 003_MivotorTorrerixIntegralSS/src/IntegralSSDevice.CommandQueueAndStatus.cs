@@ -28,32 +28,32 @@ namespace Mivotor.Torrerix.IntegralSS
         if(args.Property == m_OPCLEDStatusProperty[0])
         {
           // Opc LED 1
-          QueueCmd(args.RetentionTime, 0, 390, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED1Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[1])
         {
           // Opc LED 2
-          QueueCmd(args.RetentionTime, 0, 391, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED2Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[2])
         {
           // Opc LED 3
-          QueueCmd(args.RetentionTime, 0, 392, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED3Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[3])
         {
           // Opc LED 4
-          QueueCmd(args.RetentionTime, 0, 393, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED4Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[4])
         {
           // Opc LED 5
-          QueueCmd(args.RetentionTime, 0, 394, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED5Status, value);
         }
         else if(args.Property == m_OPCLEDStatusProperty[5])
         {
           // Opc LED 6
-          QueueCmd(args.RetentionTime, 0, 395, value);
+          QueueCmd(args.RetentionTime, 0, (ushort)ControlCmd.cmdSetLED6Status, value);
         }
       }
       catch(Exception exp)
@@ -333,65 +333,65 @@ namespace Mivotor.Torrerix.IntegralSS
     {
       switch(code)
       {
-        case 302:
+        case (ushort)ControlCmd.cmdSetPump1Mode:
           PumpMode_1 = (UInt16)newValue;
           break;
-        case 304:
+        case (ushort)ControlCmd.cmdSetPump1FlowRate:
           PumpFlowRate_1 = newValue;
           break;
-        case 303:
+        case (ushort)ControlCmd.cmdSetPump1TotalVolume:
           PumpTotalVolume_1 = newValue;
           break;
-        case 305:
+        case (ushort)ControlCmd.cmdSetPump1TotalStrokes:
           PumpTotalStrokes_1 = newValue;
           break;
-        case 309:
+        case (ushort)ControlCmd.cmdSetLoadingPumpPercentageStroke:
           PumpPercentageStroke_1 = (UInt16)newValue;
           break;
-        case 311:
+        case (ushort)ControlCmd.cmdSetPump2Mode:
           PumpMode_2 = (UInt16)newValue;
           break;
-        case 313:
+        case (ushort)ControlCmd.cmdSetPump2FlowRate:
           PumpFlowRate_2 = newValue;
           break;
-        case 312:
+        case (ushort)ControlCmd.cmdSetPump2TotalVolume:
           PumpTotalVolume_2 = newValue;
           break;
-        case 314:
+        case (ushort)ControlCmd.cmdSetPump2TotalStrokes:
           PumpTotalStrokes_2 = newValue;
           break;
-        case 318:
+        case (ushort)ControlCmd.cmdSetDilutionPumpPercentageStroke:
           PumpPercentageStroke_2 = (UInt16)newValue;
           break;
-        case 375:
+        case (ushort)ControlCmd.cmdSetMixerMotor1Mode:
           MixerMotorMode_1 = (UInt16)newValue;
           break;
-        case 376:
+        case (ushort)ControlCmd.cmdSetMixerMotor1Speed:
           MixerMotorNominal_1 = (Int32)newValue;
           break;
 
-        case 379:
+        case (ushort)ControlCmd.cmdSetMixerMotor2Mode:
           MixerMotorMode_2 = (UInt16)newValue;
           break;
-        case 380:
+        case (ushort)ControlCmd.cmdSetMixerMotor2Speed:
           MixerMotorNominal_2 = newValue;
           break;
 
-        case 322:
+        case (ushort)ControlCmd.cmdSetVesselHeaterMode:
           VesselHeaterMode = (UInt16)newValue;
           break;
-        case 323:
+        case (ushort)ControlCmd.cmdSetVesselHeaterTemp:
           VesselHeaterSetPoint = newValue;
           break;
 
-        case 333:
+        case (ushort)ControlCmd.cmdSetVialCoolerMode:
           VialCoolerMode = (UInt16)newValue;
           break;
-        case 334:
+        case (ushort)ControlCmd.cmdSetVialCoolerTemp:
           VialCoolerSetPoint = newValue;
           break;
 
-        case 363:
+        case (ushort)ControlCmd.cmdSetRotaryValve1CmdPosition:
           // For valve styles 2 and 4, the command value is zero-based and the shown position is
           // one-based. For example, value 0 shows as position 1.
           if(2 == m_RotaryValve1Style || 4 == m_RotaryValve1Style)
@@ -399,27 +399,27 @@ namespace Mivotor.Torrerix.IntegralSS
           else
             RotaryValvePosition_1 = (Int32)newValue;
           break;
-        case 366:
+        case (ushort)ControlCmd.cmdSetRotaryValve2CmdPosition:
           if(2 == m_RotaryValve2Style || 4 == m_RotaryValve2Style)
             RotaryValvePosition_2 = (Int32)newValue + 1;
           else
             RotaryValvePosition_2 = (Int32)newValue;
           break;
-        case 369:
+        case (ushort)ControlCmd.cmdSetRotaryValve3CmdPosition:
           if(2 == m_RotaryValve3Style || 4 == m_RotaryValve3Style)
             RotaryValvePosition_3 = (Int32)newValue + 1;
           else
             RotaryValvePosition_3 = (Int32)newValue;
           break;
-        case 450:
+        case (ushort)ControlCmd.cmdSetLoadingPumpDeliverVolume:
           PumpDeliverVolume_1 = newValue;
           break;
 
-        case 451:
+        case (ushort)ControlCmd.cmdSetDilutionPumpDeliverVolume:
           PumpDeliverVolume_2 = newValue;
           break;
 
-        case 464:
+        case (ushort)ControlCmd.cmdSetRotaryValve1Mode:
           // Mode value 3 is shown as mode 2. All other values pass through unchanged.
           if(newValue == 3)
             RotaryValveMode_1 = (UInt16)(newValue - 1.0);
@@ -427,93 +427,93 @@ namespace Mivotor.Torrerix.IntegralSS
             RotaryValveMode_1 = (UInt16)newValue;
           break;
 
-        case 465:
+        case (ushort)ControlCmd.cmdSetRotaryValve2Mode:
           if(newValue == 3)
             RotaryValveMode_2 = (UInt16)(newValue - 1.0);
           else
             RotaryValveMode_2 = (UInt16)newValue;
           break;
 
-        case 466:
+        case (ushort)ControlCmd.cmdSetRotaryValve3Mode:
           if(newValue == 3)
             RotaryValveMode_3 = (UInt16)(newValue - 1.0);
           else
             RotaryValveMode_3 = (UInt16)newValue;
           break;
 
-        case 426:
+        case (ushort)ControlCmd.cmdSetSolenoid1CommandedPos:
           Solenoid(0).Position = (Int32)newValue;
           break;
-        case 428:
+        case (ushort)ControlCmd.cmdSetSolenoid2CommandedPos:
           Solenoid(1).Position = (Int32)newValue;
           break;
-        case 430:
+        case (ushort)ControlCmd.cmdSetSolenoid3CommandedPos:
           Solenoid(2).Position = (Int32)newValue;
           break;
-        case 432:
+        case (ushort)ControlCmd.cmdSetSolenoid4CommandedPos:
           Solenoid(3).Position = (Int32)newValue;
           break;
-        case 434:
+        case (ushort)ControlCmd.cmdSetSolenoid5CommandedPos:
           Solenoid(4).Position = (Int32)newValue;
           break;
-        case 436:
+        case (ushort)ControlCmd.cmdSetSolenoid6CommandedPos:
           Solenoid(5).Position = (Int32)newValue;
           break;
-        case 438:
+        case (ushort)ControlCmd.cmdSetSolenoid7CommandedPos:
           Solenoid(6).Position = (Int32)newValue;
           break;
-        case 440:
+        case (ushort)ControlCmd.cmdSetSolenoid8CommandedPos:
           Solenoid(7).Position = (Int32)newValue;
           break;
-        case 442:
+        case (ushort)ControlCmd.cmdSetSolenoid9CommandedPos:
           Solenoid(8).Position = (Int32)newValue;
           break;
-        case 444:
+        case (ushort)ControlCmd.cmdSetSolenoid10CommandedPos:
           Solenoid(9).Position = (Int32)newValue;
           break;
-        case 293:
+        case (ushort)ControlCmd.cmdSetRelayOutput1:
           Relay(0).State = (Int32)newValue;
           break;
-        case 294:
+        case (ushort)ControlCmd.cmdSetRelayOutput2:
           Relay(1).State = (Int32)newValue;
           break;
-        case 295:
+        case (ushort)ControlCmd.cmdSetRelayOutput3:
           Relay(2).State = (Int32)newValue;
           break;
-        case 296:
+        case (ushort)ControlCmd.cmdSetRelayOutput4:
           Relay(3).State = (Int32)newValue;
           break;
-        case 297:
+        case (ushort)ControlCmd.cmdSetRelayOutput5:
           Relay(4).State = (Int32)newValue;
           break;
-        case 298:
+        case (ushort)ControlCmd.cmdSetRelayOutput6:
           Relay(5).State = (Int32)newValue;
           break;
-        case 299:
+        case (ushort)ControlCmd.cmdSetRelayOutput7:
           Relay(6).State = (Int32)newValue;
           break;
-        case 300:
+        case (ushort)ControlCmd.cmdSetRelayOutput8:
           Relay(7).State = (Int32)newValue;
           break;
-        case 301:
+        case (ushort)ControlCmd.cmdSetRelayOutput9:
           Relay(8).State = (Int32)newValue;
           break;
-        case 390:
+        case (ushort)ControlCmd.cmdSetLED1Status:
           m_LED1StatusProperty.Update((Int32)newValue);
           break;
-        case 391:
+        case (ushort)ControlCmd.cmdSetLED2Status:
           m_LED2StatusProperty.Update((Int32)newValue);
           break;
-        case 392:
+        case (ushort)ControlCmd.cmdSetLED3Status:
           m_LED3StatusProperty.Update((Int32)newValue);
           break;
-        case 393:
+        case (ushort)ControlCmd.cmdSetLED4Status:
           m_LED4StatusProperty.Update((Int32)newValue);
           break;
-        case 394:
+        case (ushort)ControlCmd.cmdSetLED5Status:
           m_LED5StatusProperty.Update((Int32)newValue);
           break;
-        case 395:
+        case (ushort)ControlCmd.cmdSetLED6Status:
           m_LED6StatusProperty.Update((Int32)newValue);
           break;
       }
@@ -523,22 +523,22 @@ namespace Mivotor.Torrerix.IntegralSS
     /// Dispatches one queued command by its concrete type. Each "as" test is independent, so an
     /// object of an unknown type is dropped without being sent.
     /// </summary>
-    private void ExecuteQueue(object obj)
+    private void ExecuteQueue(object command)
     {
       #region Command Queue operation
-      QueueCmd_None cnone = obj as QueueCmd_None;
+      QueueCmd_None cnone = command as QueueCmd_None;
       if(cnone != null)
       {
         this.Driver.Comm.Send(cnone.ID);
       }
 
-      QueueCmd_Byte cbyte = obj as QueueCmd_Byte;
+      QueueCmd_Byte cbyte = command as QueueCmd_Byte;
       if(cbyte != null)
       {
         this.Driver.Comm.Send(cbyte.ID, cbyte.Value);
       }
 
-      QueueCmd_Word cword = obj as QueueCmd_Word;
+      QueueCmd_Word cword = command as QueueCmd_Word;
       if(cword != null)
       {
         if(363 == cword.ID)
@@ -563,7 +563,7 @@ namespace Mivotor.Torrerix.IntegralSS
         CheckEndOfCommand(cword.TimeStamp, cword.ID, cword.Value);
       }
 
-      QueueCmd_Int32 cdword = obj as QueueCmd_Int32;
+      QueueCmd_Int32 cdword = command as QueueCmd_Int32;
       if(cdword != null)
       {
         // IDs 3840 and 3842 never reach the instrument. They only change driver state, so they
@@ -597,7 +597,7 @@ namespace Mivotor.Torrerix.IntegralSS
         }
       }
 
-      QueueCmd_UInt32 cqword = obj as QueueCmd_UInt32;
+      QueueCmd_UInt32 cqword = command as QueueCmd_UInt32;
       if(cqword != null)
       {
         UpdateDeviceSymbol(cqword.ID, (float)cqword.Value);
@@ -606,7 +606,7 @@ namespace Mivotor.Torrerix.IntegralSS
         CheckEndOfCommand(cqword.TimeStamp, cqword.ID, (float)cqword.Value);
       }
 
-      QueueCmd_Float cfword = obj as QueueCmd_Float;
+      QueueCmd_Float cfword = command as QueueCmd_Float;
       if(cfword != null)
       {
         // A post-run delay is handled in the driver and is not sent. A set delay blocks the
@@ -684,7 +684,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (LoadPumpEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(46, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1Mode, buf, 2))
         {
           UInt32 mode = BitConverter.ToUInt16(buf, 0);
           // The state is written only on a change, so polling does not raise an update for an
@@ -693,21 +693,21 @@ namespace Mivotor.Torrerix.IntegralSS
             PumpMode_1 = (Int32)mode;
         }
 
-        if (this.Driver.Comm.SendGetCmd(47, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1TotalVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalVolume_1)
             PumpTotalVolume_1 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(49, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump1TotalStrokes, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalStrokes_1)
             PumpTotalStrokes_1 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(193, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLoadingPumpRemainVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpRemainVolume_1)
@@ -727,28 +727,28 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (DilutionPumpEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(55, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2Mode, buf, 2))
         {
           UInt32 mode = BitConverter.ToUInt16(buf, 0);
           if (mode != PumpMode_2)
             PumpMode_2 = (Int32)mode;
         }
 
-        if (this.Driver.Comm.SendGetCmd(56, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2TotalVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalVolume_2)
             PumpTotalVolume_2 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(58, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetPump2TotalStrokes, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpTotalStrokes_2)
             PumpTotalStrokes_2 = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(195, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetDilutionPumpRemainVolume, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != PumpRemainVolume_2)
@@ -769,14 +769,14 @@ namespace Mivotor.Torrerix.IntegralSS
     {
       byte[] buf = new byte[32];
 
-      if (this.Driver.Comm.SendGetCmd(64, buf, 2))
+      if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLeakSensor1Fault, buf, 2))
       {
         int val = BitConverter.ToUInt16(buf, 0);
         if (val != LeakSensor_1)
           LeakSensor_1 = val;
       }
 
-      if (this.Driver.Comm.SendGetCmd(65, buf, 2))
+      if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetLeakSensor2Fault, buf, 2))
       {
         int val = BitConverter.ToUInt16(buf, 0);
         if (val != LeakSensor_2)
@@ -791,7 +791,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (VesselHeaterEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(68, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterValue, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != VesselHeaterValue)
@@ -799,14 +799,14 @@ namespace Mivotor.Torrerix.IntegralSS
         }
 
 
-        if (this.Driver.Comm.SendGetCmd(69, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterStatus, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VesselHeaterStatus)
             VesselHeaterStatus = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(70, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVesselHeaterControl, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VesselHeaterControl)
@@ -816,7 +816,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (VialCoolerEnabled)
       {
-        if (this.Driver.Comm.SendGetCmd(79, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerValue, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != VialCoolerValue)
@@ -824,14 +824,14 @@ namespace Mivotor.Torrerix.IntegralSS
         }
 
 
-        if (this.Driver.Comm.SendGetCmd(80, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerStatus, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VialCoolerStatus)
             VialCoolerStatus = val;
         }
 
-        if (this.Driver.Comm.SendGetCmd(81, buf, 2))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetVialCoolerControl, buf, 2))
         {
           int val = BitConverter.ToUInt16(buf, 0);
           if (val != VialCoolerControl)
@@ -841,7 +841,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (RTD1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(140, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAmbientRTDTemp, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != RTDTemperature_1)
@@ -850,7 +850,7 @@ namespace Mivotor.Torrerix.IntegralSS
       }
       if (RTD2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(141, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetEnclosureRTDTemp, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != RTDTemperature_2)
@@ -866,7 +866,7 @@ namespace Mivotor.Torrerix.IntegralSS
       // flow sensor 1
       if (FlowSensor1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(88, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor1FlowRate, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != FlowSensorFlowRate_1)
@@ -875,7 +875,7 @@ namespace Mivotor.Torrerix.IntegralSS
       }
       if (FlowSensor2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(97, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetFlowSensor2FlowRate, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != FlowSensorFlowRate_2)
@@ -889,7 +889,7 @@ namespace Mivotor.Torrerix.IntegralSS
       byte[] buf = new byte[32];
       if (AnalogInput1Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(142, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput1Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(0).Value)
@@ -899,7 +899,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput2Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(149, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput2Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(1).Value)
@@ -909,7 +909,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput3Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(156, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput3Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(2).Value)
@@ -919,7 +919,7 @@ namespace Mivotor.Torrerix.IntegralSS
 
       if (AnalogInput4Enabled)
       {
-        if (this.Driver.Comm.SendGetCmd(163, buf, 4))
+        if (this.Driver.Comm.SendGetCmd((ushort)ControlCmd.cmdGetAnalogInput4Volt, buf, 4))
         {
           float val = BitConverter.ToSingle(buf, 0);
           if (val != AnalogInput(3).Value)

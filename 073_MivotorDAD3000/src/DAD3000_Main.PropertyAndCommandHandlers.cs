@@ -74,9 +74,9 @@ namespace Mivotor.DAD3000
 
                     if (m_prop_UVLampOnTime.Value.HasValue)
                     {
-                        // The UV lamp on-time is multiplied by 60 before it is compared with
-                        // WvlToNm. A result below that gives a warning about short lamp on-time.
-                        if (m_prop_UVLampOnTime.Value.Value * 60 < WvlToNm)
+                        // The UV lamp on-time is multiplied by 60 before it is compared with 10. A
+                        // result below that gives a warning about short lamp on-time.
+                        if (m_prop_UVLampOnTime.Value.Value * 60 < 10.0)
                         {
                             Device.AuditMessage(AuditLevel.Warning, Resources.shortLampOnTimeWvlVal);
                         }
@@ -192,19 +192,19 @@ namespace Mivotor.DAD3000
         {
             TaskSend("StrayLightCorrection", Int32FromIntEventArgs(e));
         }
-        private void On_90(SetPropertyEventArgs e)
+        private void On_SetOut1(SetPropertyEventArgs e)
         {
             TaskSend("Out1", Int32FromIntEventArgs(e));
         }
-        private void On_91(SetPropertyEventArgs e)
+        private void On_SetOut2(SetPropertyEventArgs e)
         {
             TaskSend("Out2", Int32FromIntEventArgs(e));
         }
-        private void On_92(SetPropertyEventArgs e)
+        private void On_SetOut3(SetPropertyEventArgs e)
         {
             TaskSend("Out3", Int32FromIntEventArgs(e));
         }
-        private void On_93(SetPropertyEventArgs e)
+        private void On_SetOut4(SetPropertyEventArgs e)
         {
             TaskSend("Out4", Int32FromIntEventArgs(e));
         }
@@ -409,14 +409,14 @@ namespace Mivotor.DAD3000
             // are sent, so anything after a second '=' is dropped.
             if (cmdLine.Contains("="))
             {
-                string[] array = cmdLine.Split('=');
-                TaskSend(array[0], array[1]);
+                string[] parts = cmdLine.Split('=');
+                TaskSend(parts[0], parts[1]);
             }
             else if (cmdLine.EndsWith("?"))
             {
                 // A trailing '?' turns the command into a query on the text before the first '?'.
-                string[] array = cmdLine.Split('?');
-                TaskSend(array[0], "?");
+                string[] parts = cmdLine.Split('?');
+                TaskSend(parts[0], "?");
             }
             else
             {
@@ -736,84 +736,84 @@ namespace Mivotor.DAD3000
             m_WavelengthValidationInProgress = true;
 
             CalculateReady();
-            // The same pattern is used for each of slots 1 to 7. If a reference (226) is set, it
-            // is logged and its result (227) is reset to 0 and logged. Otherwise the result is set
+            // The same pattern is used for each of slots 1 to 7. If a theoretical peak is set, it
+            // is logged and its measured peak is reset to 0 and logged. Otherwise the result is set
             // to null so an unused slot shows no value.
-            if (m_prop_226_1.Value != null)
+            if (m_prop_WavelengthPeak1Theoretical.Value != null)
             {
-                m_prop_226_1.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_1.Update(0.0);
-                m_prop_227_1.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak1Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak1Measured.Update(0.0);
+                m_prop_WavelengthPeak1Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_1.Update(null);
+                m_prop_WavelengthPeak1Measured.Update(null);
             }
 
-            if (m_prop_226_2.Value != null)
+            if (m_prop_WavelengthPeak2Theoretical.Value != null)
             {
-                m_prop_226_2.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_2.Update(0.0);
-                m_prop_227_2.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak2Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak2Measured.Update(0.0);
+                m_prop_WavelengthPeak2Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_2.Update(null);
+                m_prop_WavelengthPeak2Measured.Update(null);
             }
 
-            if (m_prop_226_3.Value != null)
+            if (m_prop_WavelengthPeak3Theoretical.Value != null)
             {
-                m_prop_226_3.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_3.Update(0.0);
-                m_prop_227_3.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak3Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak3Measured.Update(0.0);
+                m_prop_WavelengthPeak3Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_3.Update(null);
+                m_prop_WavelengthPeak3Measured.Update(null);
             }
 
-            if (m_prop_226_4.Value != null)
+            if (m_prop_WavelengthPeak4Theoretical.Value != null)
             {
-                m_prop_226_4.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_4.Update(0.0);
-                m_prop_227_4.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak4Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak4Measured.Update(0.0);
+                m_prop_WavelengthPeak4Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_4.Update(null);
+                m_prop_WavelengthPeak4Measured.Update(null);
             }
 
-            if (m_prop_226_5.Value != null)
+            if (m_prop_WavelengthPeak5Theoretical.Value != null)
             {
-                m_prop_226_5.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_5.Update(0.0);
-                m_prop_227_5.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak5Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak5Measured.Update(0.0);
+                m_prop_WavelengthPeak5Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_5.Update(null);
+                m_prop_WavelengthPeak5Measured.Update(null);
             }
 
-            if (m_prop_226_6.Value != null)
+            if (m_prop_WavelengthPeak6Theoretical.Value != null)
             {
-                m_prop_226_6.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_6.Update(0.0);
-                m_prop_227_6.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak6Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak6Measured.Update(0.0);
+                m_prop_WavelengthPeak6Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_6.Update(null);
+                m_prop_WavelengthPeak6Measured.Update(null);
             }
 
-            if (m_prop_226_7.Value != null)
+            if (m_prop_WavelengthPeak7Theoretical.Value != null)
             {
-                m_prop_226_7.LogValue(); // Update Ref and Skip-Reference info in audit trail
-                m_prop_227_7.Update(0.0);
-                m_prop_227_7.LogValue(); // Update results info in audit trail
+                m_prop_WavelengthPeak7Theoretical.LogValue(); // Update Ref and Skip-Reference info in audit trail
+                m_prop_WavelengthPeak7Measured.Update(0.0);
+                m_prop_WavelengthPeak7Measured.LogValue(); // Update results info in audit trail
             }
             else
             {
-                m_prop_227_7.Update(null);
+                m_prop_WavelengthPeak7Measured.Update(null);
             }
         }
         internal void On_WavelengthValidation(CommandEventArgs e)
