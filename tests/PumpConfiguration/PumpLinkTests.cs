@@ -73,7 +73,8 @@ namespace PumpConfiguration.Tests
                 var query = new Pump4000ComPackage("Version");
                 link.Send(query);
                 link.Send(new Pump4000ComPackage("Flow", "1.5"));
-                for (int i = 0; i < 50 && link.ConnectedWithInstance != ConnectedWith.Firmware; i++)
+                bool answered(string id) { lock (driver.Responses) return driver.Responses.Exists(p => p.ID == id); }
+                for (int i = 0; i < 50 && (link.ConnectedWithInstance != ConnectedWith.Firmware || !answered("Version") || !answered("Flow")); i++)
                     Thread.Sleep(100);
 
                 Assert.Equal(ConnectedWith.Firmware, link.ConnectedWithInstance);
