@@ -4152,6 +4152,7 @@ namespace Norrato.TOFDS {
 								} else {
 									MemoryStream MS = new MemoryStream(message, param, iNew);
 									param += iNew;
+									BF.Binder = new ParameterTypeBinder(arrPI[i].ParameterType);
 									arrParams[i] = BF.Deserialize(MS);
 									MS.Dispose();
 								}
@@ -4279,6 +4280,60 @@ namespace Norrato.TOFDS {
 					if (bLockAcquired) {
 						m_csWrite.ReleaseMutex();
 					}
+				}
+			}
+
+			/// <summary>
+			/// Limits the types that an argument may be reconstituted as: plain values and collections, the TOF-DS
+			/// types, and the types its parameter names or types derived from them.
+			/// </summary>
+			private sealed class ParameterTypeBinder : System.Runtime.Serialization.SerializationBinder {
+				private readonly Type m_typeExpected;
+
+				public ParameterTypeBinder(Type t) {
+					m_typeExpected = t;
+				}
+
+				public override Type BindToType(string assemblyName, string typeName) {
+					Type type = Type.GetType(typeName + ", " + assemblyName, false);
+					if (type == null || !IsAllowed(type)) {
+						throw new System.Runtime.Serialization.SerializationException("Type not permitted: " + typeName);
+					}
+					return type;
+				}
+
+				private bool IsAllowed(Type type) {
+					if (type.HasElementType) {
+						return IsAllowed(type.GetElementType());
+					}
+					if (type.IsGenericType) {
+						foreach (Type arg in type.GetGenericArguments()) {
+							if (!IsAllowed(arg)) {
+								return false;
+							}
+						}
+					}
+					if (type.IsPrimitive || type.IsEnum || type == typeof(object) || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) ||
+						type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(Version) || type.Namespace == "System.Collections.Generic") {
+						return true;
+					}
+					Assembly asm = type.Assembly;
+					return asm == typeof(SpectralData).Assembly || asm == typeof(VolatileData).Assembly ||
+						asm == typeof(SocketComms).Assembly || asm == typeof(DetectionType).Assembly || IsNamed(m_typeExpected, type);
+				}
+
+				private static bool IsNamed(Type expected, Type type) {
+					if (expected.HasElementType) {
+						return IsNamed(expected.GetElementType(), type);
+					}
+					if (expected.IsGenericType) {
+						foreach (Type arg in expected.GetGenericArguments()) {
+							if (IsNamed(arg, type)) {
+								return true;
+							}
+						}
+					}
+					return expected != typeof(object) && expected.IsAssignableFrom(type);
 				}
 			}
 
