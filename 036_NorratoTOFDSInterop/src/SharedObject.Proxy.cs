@@ -139,7 +139,7 @@ namespace Norrato.TOFDS.Interop
             }
         }
 
-        /// <summary>Calls sMethodName on the remote instance (connecting on first use) and returns its result;
+        /// <summary>Calls the public method sMethodName on the remote instance (connecting on first use) and returns its result;
         /// ref/out arguments are updated in arrObj.</summary>
         protected object ProxyMethod(string sMethodName, bool bAsync, params object[] arrObj)
         {

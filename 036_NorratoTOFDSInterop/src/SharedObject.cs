@@ -158,7 +158,7 @@ namespace Norrato.TOFDS.Interop
 				{
 					int iParamsLen;
 					int iIdx = iFullLen + 20;
-					MethodInfo mi = m_typeActual.GetMethod(sMethod,BindingFlags.Instance|BindingFlags.NonPublic|BindingFlags.Public);
+					MethodInfo mi = m_typeActual.GetMethod(sMethod,BindingFlags.Instance|BindingFlags.Public);
 					object[] arrParams = new object[mi.GetParameters().Length];
 					for (int x = 0; x < mi.GetParameters().Length; x++)
 					{
