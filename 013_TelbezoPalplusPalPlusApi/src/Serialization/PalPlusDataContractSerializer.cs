@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
@@ -136,7 +137,7 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 					return null;
 				}
 				case DATACONTRACT: {
-					if(itemType == null)
+					if(itemType == null || !itemType.IsDefined(typeof(DataContractAttribute), true))
 						throw new XmlException(string.Format("Cannot find Datacontract Type [{0}] !", typeAttribute));
 
 					var obj = CreateDataContractObject(itemType);
@@ -205,7 +206,7 @@ namespace Telbezo.Palplus.PalPlusApi.Serialization {
 				case IXMLSERIALIZABLE: {
 					if(typeAttribute == null)
 						throw new XmlException("Value Type Attribute missing");
-					if(itemType == null)
+					if(itemType == null || !typeof(IXmlSerializable).IsAssignableFrom(itemType))
 						throw new XmlException("Cannot find Type " + typeAttribute);
 
 					var obj = CreateDataContractObject(itemType);
