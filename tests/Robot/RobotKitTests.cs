@@ -119,6 +119,16 @@ namespace Robot.Tests
       Assert.Equal(50.0, ((Telbezo.Palplus.PalPlusApi.PalPlusWebservice.PositionParameterType)sent.Parameters.Items.Single()).Vector.x, 6);
     }
 
+    // A status message's position argument goes to the robot in SI with its display unit.
+    [Fact]
+    public void StatusMessagePositionIsSent()
+    {
+      var sent = XmlObjectFactory.CreateStatusMessage(new StatusMessage(Guid.Empty, null, "moving to {0}", new Telbezo.Palplus.Base.Mathematics.Vector(50, 0, 0, "mm")));
+      var vector = (Telbezo.Palplus.PalPlusApi.PalPlusWebservice.VectorType)sent.Items.Single();
+      Assert.Equal(0.05, vector.Value.x, 6);
+      Assert.Equal("mm", vector.displayUnit);
+    }
+
     // A second client does not take an arm that another client has locked.
     [Fact]
     public void LockedArmStaysWithItsClient()

@@ -343,6 +343,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                     var vector = (Telbezo.Palplus.Base.Mathematics.Vector)arg;
 
                     var wsVector = new VectorType();
+                    wsVector.Value = new Vector();
                     wsVector.Value.x = vector.X;
                     wsVector.Value.y = vector.Y;
                     wsVector.Value.z = vector.Z;

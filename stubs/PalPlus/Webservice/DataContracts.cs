@@ -65,7 +65,7 @@ namespace Telbezo.Palplus.PalPlusApi.PalPlusWebservice {
     [XmlType(Namespace="http://telbezo.ch/pal3/api/v1/")]
     public partial class VectorType {
         [XmlElement]
-        public Vector Value = new Vector();
+        public Vector Value;
         [XmlAttribute]
         public string displayUnit;
         [XmlAttribute]
