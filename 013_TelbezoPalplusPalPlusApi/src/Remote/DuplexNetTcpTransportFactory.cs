@@ -37,6 +37,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
                  HostNameComparisonMode = HostNameComparisonMode.StrongWildcard,
                  MaxBufferPoolSize = int.MaxValue,
                  MaxReceivedMessageSize = int.MaxValue,
+                 MaxBufferSize = int.MaxValue,
                  ReaderQuotas =
                      {
                          MaxDepth = 64,
