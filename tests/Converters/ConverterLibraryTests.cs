@@ -175,6 +175,20 @@ namespace Converters.Tests
     }
 
     [Fact]
+    public void CreateGamlPassesAPasswordEndingInABackslashAsOneArgument()
+    {
+      using (var store = new ProjectStore())
+      {
+        var facade = new Empower3Convert();
+        // as Login stores it; the worker program's own licence refusal shows that it got all nine arguments
+        ProjectStore.SetField(ProjectStore.GetField(facade, "_gamlConverter"), "_password", "manager\\");
+        string gaml = store.PathOf("Caffeine_Run.gaml");
+        var failure = Assert.Throws<COMException>(() => facade.CreateGaml(ProjectStore.Database, ProjectStore.Project, "Caffeine_Run_1201", gaml));
+        Assert.Equal("Conversion Failed.\nConverter is not licensed", failure.Message.TrimEnd());
+      }
+    }
+
+    [Fact]
     public void UtilsLabelsParametersAndCodes()
     {
       Assert.True(Utils.IsKnownParameter("SampleSetName"));

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using MillenniumToolkit;
 using Brimerel.Millennium.Common.Interfaces;
@@ -200,15 +201,16 @@ namespace Brimerel.Converters
       var assemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       // The export runs in a separate executable placed next to this assembly. All nine values,
       // including the password and the two flags as "True" or "False", are passed as quoted
-      // command-line arguments in this fixed order.
+      // command-line arguments in this fixed order; all but the id list are escaped by
+      // QuoteArgument, so a quote or a trailing backslash in them arrives unchanged.
       var startInfo = new ProcessStartInfo
       {
         FileName = Path.Combine(assemblyLocation, "gcvtEmpower3App.exe"),
         CreateNoWindow = true,  
         WindowStyle = ProcessWindowStyle.Hidden,  
-        Arguments = string.Format("\"{0}\" \"{1}\" \"{2}\" \"{3}\" \"{4}\" \"{5}\" \"{6}\" \"{7}\" \"{8}\"",
-        _idList, databaseName, _userName, _password, projectName, sampleSetNameAndId, gamlFileName,
-        _createDbExportFile, _failOnExportError),
+        Arguments = string.Format("\"{0}\" {1} {2} {3} {4} {5} {6} {7} {8}",
+        _idList, QuoteArgument(databaseName), QuoteArgument(_userName), QuoteArgument(_password), QuoteArgument(projectName),
+        QuoteArgument(sampleSetNameAndId), QuoteArgument(gamlFileName), QuoteArgument(_createDbExportFile), QuoteArgument(_failOnExportError)),
         UseShellExecute = false,
         RedirectStandardOutput = true,
         RedirectStandardError = true
@@ -291,6 +293,14 @@ namespace Brimerel.Converters
     #endregion
 
     #region Private methods
+    // One command-line argument in quotes, read back unchanged by the Windows rules: backslashes
+    // before a quote or at the end are doubled and each quote is escaped.
+    private static string QuoteArgument(object value)
+    {
+      string text = Regex.Replace(Convert.ToString(value), @"(\\*)""", @"$1$1\""");
+      return "\"" + Regex.Replace(text, @"(\\+)\z", "$1$1") + "\"";
+    }
+
     private void DoLogin()
     {
       if (_mtkProject == null)
