@@ -359,12 +359,12 @@ namespace Brimerel.Converters
                                 // process y once
                                 if (fglYValue == 0)
                                 {
-                                    // xaxis
+                                    // xaxis: wavelength for PDA, mass for MS
                                     bmiXaxisRt = fglTraceArray.XData.AddNew();
                                     bmiXaxisRt.ValueOrder = GamlValueOrder.Order2;
                                     bmiXaxisRt.Values = ConvertFloatsToDoubles(xWaveData);
-                                    bmiXaxisRt.Label = "nm";
-                                    bmiXaxisRt.Units = GamlUnits.nm;
+                                    bmiXaxisRt.Label = (mtkChannelType == mtkChannelType.mtkChannel3dPDA) ? "nm" : "m/z";
+                                    bmiXaxisRt.Units = (mtkChannelType == mtkChannelType.mtkChannel3dPDA) ? GamlUnits.nm : GamlUnits.UnitMasschargeratio;
                                 }
                             }
 

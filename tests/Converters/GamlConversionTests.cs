@@ -110,6 +110,29 @@ namespace Converters.Tests
     }
 
     [Fact]
+    public void TheSpectraOfAnMsChannelHaveAMassAxis()
+    {
+      using (var store = new ProjectStore())
+      {
+        string storeFile = store.PathOf("MillenniumToolkit.Store.xml");
+        XDocument project = XDocument.Load(storeFile);
+        XElement channel = project.Descendants("Channel").Single(c => c.Elements("Field").Any(f => (string)f == "2996 PDA"));
+        channel.Elements("Field").Single(f => (string)f.Attribute("Name") == "ChannelType").Value = "4";
+        channel.Element("Spectra").SetAttributeValue("Wavelengths", "100 150 200 250 300 350");
+        project.Save(storeFile);
+
+        string gamlFile = store.PathOf("Caffeine_Run.gaml");
+        object converter = LoggedInConverter();
+        ProjectStore.Call(converter, "DoCreateGamlFile", ProjectStore.Database, ProjectStore.Project, "Caffeine_Run", "1201", gamlFile, null);
+        ProjectStore.Call(converter, "DoLogout");
+
+        Trace spectra = Gamlio.ReadAll(gamlFile).Experiments[0].Traces.Single(t => t.Technique == GamlTechType.MS);
+        Assert.Equal(GamlUnits.UnitMasschargeratio, spectra.TraceArrays[0].XData[0].Units);
+        Assert.Equal("m/z", spectra.TraceArrays[0].XData[0].Label);
+      }
+    }
+
+    [Fact]
     public void ExportsTheConvertedResultsOrElseTheSampleSetToABackupFile()
     {
       using (var store = new ProjectStore())
