@@ -69,6 +69,39 @@ namespace Sdk.Tests
             }
         }
 
+        // Locking a folder asks for the privilege to lock it, and unlocking it for the privilege to unlock it.
+        [Fact]
+        public void LockingAFolderAsksForTheLockPrivilegeAndUnlockingItForTheUnlockPrivilege()
+        {
+            using (var sdk = new SdkSession())
+            {
+                var vault = (CmData.IItemContainer)((Brimerel.Torrerix.Sdk.Data.IDataItemAdapter)sdk.Vault).Adaptee;
+                var folder = new PrivilegeRecordingFolder((CmData.IFolder)vault.CreateItem(CmData.ItemTypeId.Folder, "Assay"));
+
+                folder.IsReadOnly = true;
+                folder.IsReadOnly = false;
+
+                Assert.Equal(new[] { "LockFolder", "UnlockFolder" }, folder.AskedPrivileges);
+                Assert.False(folder.IsReadOnly);
+            }
+        }
+
+        private sealed class PrivilegeRecordingFolder : Brimerel.Torrerix.Sdk.Data.Folder
+        {
+            public readonly List<string> AskedPrivileges = new List<string>();
+
+            public PrivilegeRecordingFolder(CmData.IFolder adaptee) : base(adaptee)
+            {
+            }
+
+            protected override IEnumerable<string> OnGetPrivilegeIds(Brimerel.Torrerix.Sdk.Data.PrivilegedOperation operation)
+            {
+                List<string> privilegeIds = base.OnGetPrivilegeIds(operation).ToList();
+                AskedPrivileges.AddRange(privilegeIds);
+                return privilegeIds;
+            }
+        }
+
         // A single injection is locked once, with the comment of its lock, and unlocked once; one without a sequence
         // can't be locked.
         [Fact]

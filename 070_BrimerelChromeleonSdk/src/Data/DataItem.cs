@@ -766,7 +766,8 @@ namespace Brimerel.Torrerix.Sdk.Data
       {
         // The IsReadOnly flag provides a process-internal lock, which is not relevant
         // for security checks. Let the framework privilege check guard access to the share.
-        PrivilegedOperation privOp = IsReadOnly ? PrivilegedOperation.LockReadOnly : PrivilegedOperation.UnlockReadOnly;
+        // IsReadOnly still holds the old value here: a read-only item is being unlocked.
+        PrivilegedOperation privOp = IsReadOnly ? PrivilegedOperation.UnlockReadOnly : PrivilegedOperation.LockReadOnly;
         privilegeIds = OnGetPrivilegeIds(privOp);
       }
       else if (!SkipModifyPrivilegeChecks.Contains(info))
