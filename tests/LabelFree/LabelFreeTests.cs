@@ -515,6 +515,25 @@ namespace LabelFree.Tests
             Assert.Same(Field<Experiment>(window, "config"), Field<FilteredPropertyGrid>(window, "propertyGridParams").SelectedObject);
         }
 
+        // Update stores the parameters of the edited copy that the parameter grids show, and makes it the experiment.
+        [Fact]
+        public void ParameterUpdateStoresTheEditedCopyOfTheExperiment()
+        {
+            Fiona.Fiona window = WindowOnExperiment("LF11");
+            var copy = new Experiment();
+            copy.loadFromXml(Field<Experiment>(window, "config").toXML());
+            copy.MaxRTShift = 3.5;
+            SetField(window, "configcopy", copy);
+
+            Call(window, "OnParamUpdate", null, EventArgs.Empty);
+
+            var stored = new Experiment();
+            stored.loadFromXml(new PopulateFrame(Field<DbConnection>(window, "_dbconn")).getSIEVEParameters());
+            Assert.Equal(3.5, stored.MaxRTShift);
+            Assert.Equal(4, stored.Rawfiles.Count);
+            Assert.Same(copy, Field<Experiment>(window, "config"));
+        }
+
         [Fact]
         public void PeakDetectionParametersAreSavedAndLoaded()
         {

@@ -722,9 +722,9 @@ namespace Fiona
             // Each pair of raw files is compared. A matching hash code marks the same object, so a
             // file is not reported as a duplicate of itself. Two distinct files sharing an ID
             // abort the save before anything is written.
-            foreach (Rawfile first in config.Rawfiles)
+            foreach (Rawfile first in configcopy.Rawfiles)
             {
-                foreach (Rawfile second in config.Rawfiles)
+                foreach (Rawfile second in configcopy.Rawfiles)
                 {
                     if (first.GetHashCode() != second.GetHashCode() && first.ID == second.ID)
                     {
@@ -735,9 +735,9 @@ namespace Fiona
                 }
             }
 
-            // The parameters are written from config before config is replaced by configcopy. The
+            // The parameters are written from the edited configcopy, which then replaces config. The
             // raw file table is then rebuilt from the new config.
-            pf.setSIEVEParameters(config.toXML());
+            pf.setSIEVEParameters(configcopy.toXML());
             config = configcopy;
             pf.deleteAllRawFilesFromDatabase();
 
