@@ -59,14 +59,15 @@ namespace GC7890Config
             comboBoxSecondValveLocation.ValueMember = "GUI_GCSide";
             comboBoxSecondValveLocation.DataBindings.Add("SelectedValue", m_SecondValve_BS, "GCSide");
             
+            // The gas sampling binding sources get their data after the label and combo box
+            // bindings are in place, so the first CurrentItemChanged already sees fully bound
+            // controls, and before the grid's, which positions them.
+            m_FirstValve_BS.DataSource = m_GasSamplingLocationList;
+            m_SecondValve_BS.DataSource = m_GasSamplingLocationList;
+
             // Setting the grid's data source raises DataBindingComplete, which fills the per-row
             // type lists and positions the two gas sampling binding sources.
             dataGridView1.DataSource = m_BindingSource;
-
-            // The gas sampling binding sources get their data last, after all bindings are in
-            // place, so the first CurrentItemChanged already sees fully bound controls.
-            m_FirstValve_BS.DataSource = m_GasSamplingLocationList;
-            m_SecondValve_BS.DataSource = m_GasSamplingLocationList;
         }
 
         private List<ValveAdaptor> BuildAdaptorList(List<ValveConfig> configList)

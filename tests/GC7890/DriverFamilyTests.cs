@@ -98,6 +98,53 @@ namespace GC7890.Tests
             Assert.Contains("Max Pressure: 100 psi", report);
         }
 
+        /// <summary>The host side of the dialog: the driver answers its default configuration version.</summary>
+        private sealed class DialogExchange : IConfigDriverExchange, IConfigSendReceive
+        {
+            public System.Windows.Forms.IWin32Window ParentWindow { get { return null; } }
+            public bool DebugMode { get { return false; } }
+            public void SendReceive(string send, out string receive) { receive = send == "DefaultConfigVersion" ? ConfigManager.DefaultConfigVersion.ToString() : string.Empty; }
+        }
+
+        // The valve page's gas sampling labels name the injection valve first, the other valve second.
+        [Fact]
+        public void ValvePage_ShowsTheInjectionValveFirst()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(RetrieveConfiguration());
+            ConfigManager.DecodeDriverConfig(ref doc);
+            XmlNode valves = doc.SelectSingleNode("//WorkingConfiguration/ValveList");
+            string[] types = { "SWITCH", "GAS_SAMPLING", "SWITCH" };
+            for (int i = 0; i < types.Length; i++)
+            {
+                XmlElement valve = doc.CreateElement("Device");
+                valve.SetAttribute("name", "Valve");
+                valve.SetAttribute("type", "default");
+                valve.InnerXml = "<Extended><Parameter name=\"DeviceName\">Valve" + (i + 1) + "</Parameter><Parameter name=\"Index\">" + i
+                    + "</Parameter><Parameter name=\"Installed\">true</Parameter><Parameter name=\"Type\">" + types[i]
+                    + "</Parameter><Parameter name=\"GCSide\">0</Parameter></Extended><Fixed />";
+                valves.AppendChild(valve);
+            }
+            ConfigManager.EncodeDriverConfig(ref doc);
+            string[] shown = null;
+            using (var gui = new GC7890Config.GC7890ConfigGui())
+            {
+                IConfigurationPlugin plugin = gui;
+                ((IConfigurationPluginSharedInstruments)plugin).InstrumentConfiguration = new OneInstrument();
+                plugin.Configuration = doc.OuterXml;
+                gui.Shown += (sender, e) =>
+                {
+                    shown = new[] { "labelFirstValve", "labelSecondValve" }.Select(label =>
+                        ((GC7890Config.GasSamplingLocationAdaptor)gui.Controls.Find(label, true).Single().DataBindings["Text"].BindingManagerBase.Current).DeviceName).ToArray();
+                    gui.Close();
+                };
+
+                plugin.ShowConfigurationDialog(new DialogExchange());
+            }
+
+            Assert.Equal(new[] { "Valve2", "Valve1" }, shown.Select(name => name.Substring(0, 6)));
+        }
+
         [Fact]
         public void AnOlderConfiguration_IsTooOldAndTheUpdaterAddsWhatItLacks()
         {
