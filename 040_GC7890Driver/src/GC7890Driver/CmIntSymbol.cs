@@ -167,10 +167,10 @@ namespace GC7890Driver
 		/// <param name="newValue"></param>
 		internal void InitialUpdate(int? newValue)
 		{
-			// The property is updated before m_dDoubleValue, so the stored value is current before
-			// any property callbacks run.
-			m_IntProperty.Update(newValue);
+			// m_dDoubleValue is set before the property is updated, so the stored value is current
+			// before any property callbacks run.
 			m_dDoubleValue = newValue;
+			m_IntProperty.Update(newValue);
 		}
         
         public override void CustomizeSymbol(AuditLevel level)
