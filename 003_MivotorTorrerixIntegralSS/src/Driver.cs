@@ -338,10 +338,10 @@ namespace Mivotor.Torrerix.IntegralSS
 
                 UInt16 number;
                 // Bit 0x4000 of the streams word, not of the options word, gates the temperature
-                // sensor field.
+                // sensor field; it is the pressure transducer's bit, so its type is read.
                 if ((stream & 0x4000) > 0)
                 {
-                    comm.SendGetCmd((UInt16)106, buffer, 2);
+                    comm.SendGetCmd((UInt16)ControlCmd.cmdGetPressureTransducerType, buffer, 2);
                     number = BitConverter.ToUInt16(buffer, 0);
                     hardwareOptions += number.ToString();
                 }
@@ -351,7 +351,8 @@ namespace Mivotor.Torrerix.IntegralSS
                 // CPI
                 hardwareOptions += "#";
 
-                // The CPI field issues the same request, 106, as the temperature sensor field.
+                // The CPI field reads rotary valve 1's type (106), whose bit 0x2 of the options
+                // word gates it.
                 if ((options & 0x2) > 0)
                 {
                     comm.SendGetCmd((UInt16)106, buffer, 2);

@@ -3,7 +3,8 @@
 //   0x01, 0x5A, length (2 bytes, little-endian: command and data), command (2 bytes: sub-command in the low 12 bits,
 //   system command in the high 4), data, CRC-32 (reflected 0xEDB88320, little-endian) over all bytes before it.
 // Control commands (system command 1) read and write the module's values: a set code is its get code + 0x100, an
-// actual position reads its commanded position; the options (0x301, 0x302) report every part installed. Any other
+// actual position reads its commanded position; the options (0x301, 0x302) report every part installed, and the
+// sample-prep module's pressure transducer is of type 1 (0x07E). Any other
 // command (one with data, or one whose value the module does not keep) is done and answered without data. Download
 // commands (system command 3) take a firmware image: 1 starts it, 2 adds a 1024-byte block, 3 ends it (status 1
 // when an image arrived). Usage: IntegralModule.exe <port> [<serial number> [extractor]]
@@ -53,6 +54,8 @@ namespace Stubs.IntegralModule
             s_Values[0x301] = BitConverter.GetBytes(uint.MaxValue);
             s_Values[0x302] = BitConverter.GetBytes(uint.MaxValue);
             s_Extractor = args.Length > 2 && args[2] == "extractor";
+            if (!s_Extractor)
+                s_Values[0x07E] = BitConverter.GetBytes((short)1);
             if (s_Extractor)
             {
                 foreach (int state in new[] { 0x009, 0x035, 0x03D, 0x052 })

@@ -174,6 +174,22 @@ namespace IntegralSS.Tests
             });
         }
 
+        // The hardware options of a module on USB: with the pressure transducer's bit among the streams, the field
+        // after the streams holds the transducer's type.
+        [Fact]
+        public void HardwareOptions_OfAUsbModule_HoldThePressureTransducersType()
+        {
+            WithTheModule(module =>
+            {
+                string answer;
+                using (var driver = new Driver())
+                    driver.OnSendReceive(null, new CommandHardwareOptions(false, "SN0042").GetXmlText(), out answer);
+
+                string[] fields = CommandHardwareOptionsResponse.Create(answer).HardwareOptions.Split('#');
+                Assert.Equal(new[] { "4294967295", "4294967295", "1" }, new[] { fields[0], fields[1], fields[2] });
+            });
+        }
+
         // On USB the module stand-in answers the driver's commands: the loading pump's deliver-volume start is done.
         [Fact]
         public void UsbModule_StartsTheLoadingPumpsDeliverVolume()
