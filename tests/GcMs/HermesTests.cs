@@ -207,6 +207,34 @@ namespace GcMs.Tests
             }
         }
 
+        // The diagnostics' readings page lists the main unit's readings when the GC gives no inlet or detector types.
+        [Fact]
+        public void DiagnosticsReadings_WithoutInletAndDetectorTypes_ListTheMainUnit()
+        {
+            using (var dialog = new DiagnosticsDlg(new GcDiagnostics()))
+            {
+                dialog.Show();
+                Named<TabControl>(dialog, "tabControl").SelectedIndex = 3;
+                string[] names = Named<ListView>(dialog, "listViewMain").Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+                Assert.Contains("Atmospheric Pressure", names);
+                Assert.Equal("Temperature", names.Last());
+            }
+        }
+
+        // the GC's side of the diagnostics: main unit readings only
+        private sealed class GcDiagnostics : IDiagnosticsControl
+        {
+            public Diagnostics GetDiagnostics()
+            {
+                return new Diagnostics { AmbientPressure = Pressure.FromKPA(101), ElectronicsTemperature = Temperature.FromCelsius(40) };
+            }
+
+            public RunLogEntry[] GetRunLog()
+            {
+                return null;
+            }
+        }
+
         // the GC's side of the leak check
         private sealed class LeakCheck : ILeakCheckControl
         {

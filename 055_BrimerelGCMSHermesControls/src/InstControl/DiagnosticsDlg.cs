@@ -651,9 +651,9 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 
 			for (int i = 0; i < 2; i++)
 			{
-				// Unlike the firmware and hardware pages, this loop does not check InletType or
-				// DetectorType for null before indexing into them.
-				if (m_diagnostics.InletType[i] != (int) InletType.None)
+				// As on the firmware and hardware pages, a missing InletType or DetectorType array
+				// lists no manifold temperature.
+				if (m_diagnostics.InletType != null && m_diagnostics.InletType[i] != (int) InletType.None)
 				{
 					AddListItem(InletLabelManifoldTemperature[i], Resources.Diagnostics_Temperature,
 						m_diagnostics.InletManifoldTemperature[i].Celsius);
@@ -662,7 +662,7 @@ namespace Brimerel.GCMS.Hermes.Controls.InstControl
 
 			for (int i = 0; i < 4; i++)
 			{
-				if (m_diagnostics.DetectorType[i] != DetectorType.None)
+				if (m_diagnostics.DetectorType != null && m_diagnostics.DetectorType[i] != DetectorType.None)
 				{
 					AddListItem(DetLabelManifoldTemperature[i], Resources.Diagnostics_Temperature,
 						m_diagnostics.DetectorManifoldTemperature[i].Celsius);
