@@ -61,8 +61,9 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
 
 		private void RegisterSystemComponents(IEditorPlugIn plugIn)
 		{
-			// Detection channels go to the detector, FL field channels nowhere, and all other
-			// channels to data acquisition. Symbols at or below audit level -32 are skipped.
+			// Detection and FL field channels go to the detector (the FL field channel is also kept
+			// for the options page), and all other channels to data acquisition. Symbols at or
+			// below audit level -32 are skipped.
 			IEnumerable<ISymbol> systemChildren = plugIn.Symbol.ChildrenOfType(SymbolType.System);
 			foreach (ISymbol symbol in systemChildren)
 			{
@@ -73,7 +74,11 @@ namespace Mivotor.DDK.V2.FLDetectorG1321.EditorPlugIn
 				{
 					m_DetectorComponent.Detector.Channels.Add(symbol);
 				}
-				else if (!IsFlFieldChannel(symbol))
+				else if (IsFlFieldChannel(symbol))
+				{
+					m_FlFieldChannel = m_DetectorComponent.Detector.Channels.Add(symbol);
+				}
+				else
 				{
 					plugIn.System.DataAcquisition.Channels.Add(symbol);
 				}

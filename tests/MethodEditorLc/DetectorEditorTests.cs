@@ -89,13 +89,13 @@ namespace MethodEditorLc.Tests
             return new Editing(new G1321.PlugIn(), "G1321", "G1321.xml");
         }
 
-        // Channels with both wavelengths are the detector's, the field channel is left out, other channels of
-        // the sample-processing levels acquire for the system; one options page.
+        // Channels with both wavelengths and the field channel are the detector's, other channels of the
+        // sample-processing levels acquire for the system; one options page.
         [Fact]
         public void Initialize_SortsTheChannels()
         {
             var editing = Open();
-            Assert.Equal(new[] { "Emission_A", "Emission_B" }, editing.Editor.System.DataAcquisition.Detectors.Single().Channels.Select(channel => channel.Name));
+            Assert.Equal(new[] { "Emission_A", "Emission_B", "FL_Field" }, editing.Editor.System.DataAcquisition.Detectors.Single().Channels.Select(channel => channel.Name));
             Assert.Equal(new[] { "Pressure" }, editing.Editor.System.DataAcquisition.Channels.Select(channel => channel.Name));
             Assert.Equal(new[] { "Options" }, editing.Editor.WizardPages.Select(page => page.Caption));
         }
