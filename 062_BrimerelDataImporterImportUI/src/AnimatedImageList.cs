@@ -115,6 +115,13 @@ namespace Brimerel.DataImporter.ImportUI
         {
             try
             {
+                // The list and the tree view are changed on the tree view's thread only.
+                if (m_TreeView != null && m_TreeView.InvokeRequired)
+                {
+                    EventHandler worker = OnFrameChanged;
+                    m_TreeView.BeginInvoke(worker, sender, e);
+                    return;
+                }
                 var image = sender as Image;
                 if (image != null)
                 {
