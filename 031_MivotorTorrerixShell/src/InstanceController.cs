@@ -414,9 +414,12 @@ namespace Mivotor.Torrerix.Shell
                         ? LogonData.LogonUserData.LogonRole.Id.ToString()
                         : string.Empty;
 
-                    // Any difference in user, org unit or role locks this console; the shown code
-                    // compares the strings for equality only, not by rank.
-                    if (userName != loggedOnUserName || orgUnit != loggedOnUserOrgUnit || role != loggedOnUserRole)
+                    // Only a stronger logon locks this console: user, org unit and role are compared
+                    // in this order, ordinally, so of two consoles only the weaker one is locked.
+                    int rank = string.CompareOrdinal(userName, loggedOnUserName);
+                    if (rank == 0) rank = string.CompareOrdinal(orgUnit, loggedOnUserOrgUnit);
+                    if (rank == 0) rank = string.CompareOrdinal(role, loggedOnUserRole);
+                    if (rank > 0)
                     {
                         //Lock computer
                         LockClient(false);
@@ -1254,7 +1257,7 @@ namespace Mivotor.Torrerix.Shell
 
         #region Client locking
 
-        /// <summary>Writes a command line to lock existing sessions having a lower role or user ID.</summary>
+        /// <summary>Writes a command line to lock existing sessions having a lower user ID, org unit or role (in this order).</summary>
         private static void LockOtherSessions()
         {
             if (ShellApplication.MultiInstances && LogonData.GlobalPoliciesOfComputer.LockOtherSessions)

@@ -81,7 +81,7 @@ namespace Shell.Tests
         }
 
         [Fact]
-        public void AHandedOnCommandLineIsIgnoredWithoutAValidLicenceAndALockRequestOfAnotherUserLocks()
+        public void AHandedOnCommandLineIsIgnoredWithoutAValidLicenceAndOnlyALockRequestOfAStrongerLogonLocks()
         {
             using (var shell = new Shell())
             {
@@ -96,7 +96,8 @@ namespace Shell.Tests
                 // the running console opens a handed-on item only while its licence is valid: the licence server refuses
                 Assert.Equal("chrom://localhost/Lab", shell.SelectedUrl);
 
-                // what a console logged on as another user sends to the others: this one locks
+                // what a console logged on as another user sends to the others: one of a weaker logon (user IDs
+                // compared ordinally, "aaron" before "admin") leaves this one open, one of a stronger logon locks it
                 bool locked = false;
                 shell.WhenShown("UnlockClientForm", dialog =>
                 {
@@ -105,7 +106,11 @@ namespace Shell.Tests
                     Shell.Find<Button>(dialog, "buttonUnlock").PerformClick();
                 });
                 string lockId = (string)Shell.Controller.GetType().GetField("LockClientsCommandLineId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-                send.Invoke(null, new object[] { new[] { lockId, Guid.NewGuid().ToString(), string.Empty, string.Empty }, console });
+                send.Invoke(null, new object[] { new[] { lockId, "aaron", string.Empty, string.Empty }, console });
+                Shell.PumpFor(1000);
+                shell.ThrowDriveErrors();
+                Assert.False(locked);
+                send.Invoke(null, new object[] { new[] { lockId, "operator", string.Empty, string.Empty }, console });
                 Shell.PumpFor(1000);
                 shell.ThrowDriveErrors();
                 Assert.True(locked);
