@@ -1668,9 +1668,9 @@ internal partial class Module1
 					catch (OutOfMemoryException)
 					{
 						// When the large growth runs out of memory, this retries once with a
-						// smaller growth. If that also fails, the outer catch leaves the list
-						// unchanged.
-						IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 8)));
+						// smaller growth of four entries (16 bytes). If that also fails, the outer
+						// catch leaves the list unchanged.
+						IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 16)));
 						end = (delegate*<void>*)((byte*)block.ToPointer() + byteCount);
 						begin = (delegate*<void>*)block.ToPointer();
 						*__pexit_list_size = *__pexit_list_size + 4;
