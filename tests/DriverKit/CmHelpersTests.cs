@@ -251,6 +251,21 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void RequestFifo_StaysSignaledWhileRequestsRemain()
+        {
+            var fifo = new RequestFifo();
+            fifo.InitializeStorage(false);
+            fifo.Add(new Request(request => { }, null, "first"));
+            fifo.Add(new Request(request => { }, null, "second"));
+
+            // a consumer that takes one request and waits again finds the second one
+            Assert.NotNull(fifo.GetNext());
+            Assert.True(fifo.ItemAvailableEvent.WaitOne(0));
+            Assert.NotNull(fifo.GetNext());
+            Assert.False(fifo.ItemAvailableEvent.WaitOne(0));
+        }
+
+        [Fact]
         public void SmoothingSpline_KeepsALineAndDampsNoise()
         {
             const int knots = 21;

@@ -240,9 +240,13 @@ namespace CmHelpers.CommunicationUtils
                 T item = m_ItemList.First.Value;
                 m_ItemList.RemoveFirst();
 
-                // Reset even when items remain. Callers keep calling GetNext until null, and only
-                // a later add sets the event again.
-                RequestReadyEvent.Reset();
+                // Reset only when the list became empty, so a consumer that waits again finds the
+                // items that remain. After a timed item it is reset, as TimedRequestFifo's timer
+                // signals the next one when it is due.
+                if (m_ItemList.Count == 0 || item is ITimedRequest)
+                {
+                    RequestReadyEvent.Reset();
+                }
 
                 return item;
             }
