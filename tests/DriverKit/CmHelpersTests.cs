@@ -67,6 +67,14 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void UnitConversion_ConvertsFlowRampsToTheirBaseUnit()
+        {
+            // 3600 ml/min² is 1 ml/s², i.e. 1e-6 m³/s²
+            Assert.Equal(1e-6, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_MilliLiterPerMin2, PhysUnitEnum.PhysUnit_Meter3PerSec2, 3600.0), 12);
+            Assert.Equal(1e-9, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_MicroLiterAltPerMin2, PhysUnitEnum.PhysUnit_Meter3PerSec2, 3600.0), 15);
+        }
+
+        [Fact]
         public void UnitConversion_RefusesUnitsOfDifferentDimensions()
         {
             Assert.True(UnitConversionEx.PhysUnitIsConvertible(PhysUnitEnum.PhysUnit_Psi, PhysUnitEnum.PhysUnit_MegaPascal));
