@@ -259,6 +259,15 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void TimedRequest_IsDueAfterTheOffsetItIsGiven()
+        {
+            // day 1, 00:00:00.100 is an offset of 100 ms from now
+            var request = new TimedRequest(r => { }, null, null, new DateTime(1, 1, 1, 0, 0, 0, 100), TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, true);
+            Thread.Sleep(300);
+            Assert.True(request.IsTimeOrCanceled());
+        }
+
+        [Fact]
         public void RequestFifo_StaysSignaledWhileRequestsRemain()
         {
             var fifo = new RequestFifo();

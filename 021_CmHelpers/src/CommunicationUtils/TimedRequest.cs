@@ -81,9 +81,10 @@ namespace CmHelpers.CommunicationUtils
             m_ComputedExecutionTime = ExecutionTime = (startImmediately ? DateTime.Now : DateTime.Now.Add(period));
             if (time != null)
             {
-                // Adds day, hour, minute, second and millisecond of the given time as an offset.
-                // Example: 0 days 00:00:05.000 shifts the start by 5 s.
-                ExecutionTime = ExecutionTime.Add(new TimeSpan(time.Value.Day, time.Value.Hour, time.Value.Minute, time.Value.Second, time.Value.Millisecond));
+                // Adds day, hour, minute, second and millisecond of the given time as an offset;
+                // the first day of a month counts as no day. Example: day 1, 00:00:05.000 shifts
+                // the start by 5 s.
+                ExecutionTime = ExecutionTime.Add(new TimeSpan(time.Value.Day - 1, time.Value.Hour, time.Value.Minute, time.Value.Second, time.Value.Millisecond));
                 // The schedule base becomes the shifted ExecutionTime.
                 m_ComputedExecutionTime = ExecutionTime;
             }
