@@ -311,7 +311,7 @@ namespace CmHelpers
 			new UnitConversion.physUnitDescST("J", CmHelpers.Properties.Resources.PhysUnit_Joule, PhysUnitEnum.PhysUnit_Joule, PhysUnitEnum.PhysUnit_Joule, 1),
 			new UnitConversion.physUnitDescST("kJ", CmHelpers.Properties.Resources.PhysUnit_KiloJoule, PhysUnitEnum.PhysUnit_KiloJoule, PhysUnitEnum.PhysUnit_Joule, 1000),
 			new UnitConversion.physUnitDescST("MJ", CmHelpers.Properties.Resources.PhysUnit_MegaJoule, PhysUnitEnum.PhysUnit_MegaJoule, PhysUnitEnum.PhysUnit_Joule, 1000 * 1000),
-			new UnitConversion.physUnitDescST("rps", CmHelpers.Properties.Resources.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerMin, 60),
+			new UnitConversion.physUnitDescST("rps", CmHelpers.Properties.Resources.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_Hertz, 1),
 			new UnitConversion.physUnitDescST("°C/hour", CmHelpers.Properties.Resources.PhysUnit_DegreesPerHour, PhysUnitEnum.PhysUnit_DegreesPerHour, PhysUnitEnum.PhysUnit_KelvinPerMinute, 1.0 / 60),
 			new UnitConversion.physUnitDescST("°C/s", CmHelpers.Properties.Resources.PhysUnit_DegreesPerSec, PhysUnitEnum.PhysUnit_DegreesPerSec, PhysUnitEnum.PhysUnit_KelvinPerMinute, 60),
 			new UnitConversion.physUnitDescST("µS/hour", CmHelpers.Properties.Resources.PhysUnit_Micro_S_PerHour, PhysUnitEnum.PhysUnit_Micro_S_PerHour, PhysUnitEnum.PhysUnit_Micro_S_PerHour, 1.0),

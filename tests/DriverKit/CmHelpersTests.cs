@@ -75,6 +75,13 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void UnitConversion_ConvertsRevolutionsPerSecondToPerMinute()
+        {
+            Assert.True(UnitConversionEx.PhysUnitIsConvertible(PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerMin));
+            Assert.Equal(60.0, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerMin, 1.0), 3);
+        }
+
+        [Fact]
         public void UnitConversion_RefusesUnitsOfDifferentDimensions()
         {
             Assert.True(UnitConversionEx.PhysUnitIsConvertible(PhysUnitEnum.PhysUnit_Psi, PhysUnitEnum.PhysUnit_MegaPascal));
