@@ -433,8 +433,8 @@ namespace Brimerel.GamlIO.Library
             WriteCoordinates(trace);
 
             // Every trace type except TraceXyxy shares one x axis element. It is opened by the
-            // first trace array and closed by the WriteEndElement below, after all y data, so the
-            // y data nests inside it.
+            // first trace array, when that array has x data, and closed by the WriteEndElement
+            // below, after all y data, so the y data nests inside it.
             if (trace.TraceArrays != null && (trace.TraceArrays.Count > 0))
             {
                 var firstTraceArray = true;
@@ -446,7 +446,7 @@ namespace Brimerel.GamlIO.Library
                     firstTraceArray = false;
                 }
                 // For TraceXyxy, WriteTraceArray closes its own x element after each array.
-                if (trace.Type != GamlTraceType.TraceXyxy)
+                if (trace.Type != GamlTraceType.TraceXyxy && trace.TraceArrays[0].XData?.Count > 0)
                 {
                     _xmlWriter.WriteEndElement();
                 }
@@ -543,10 +543,8 @@ namespace Brimerel.GamlIO.Library
                 _xmlWriter.WriteEndElement();
             }
 
-            // Closes the per-array x element opened above. This assumes that element was actually
-            // opened; if XData was empty or its Data was null, the end call pops a parent element
-            // instead.
-            if (traceType == GamlTraceType.TraceXyxy)
+            // Closes the per-array x element opened above, when the array had x data.
+            if (traceType == GamlTraceType.TraceXyxy && traceArray.XData?.Count > 0)
             {
                 _xmlWriter.WriteEndElement();
             }

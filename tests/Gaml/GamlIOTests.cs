@@ -122,6 +122,25 @@ namespace Gaml.Tests
     }
 
     [Fact]
+    public void TracesWithoutXDataAreWrittenBalanced()
+    {
+      var gaml = SmallGaml();
+      Experiment experiment = gaml.Experiments[0];
+      Trace noX = experiment.Traces.AddNew();
+      noX.Name = "no x";
+      noX.TraceArrays.AddNew().YData.Values = new double[] { 1, 2 };
+      Trace xyxyNoX = experiment.Traces.AddNew();
+      xyxyNoX.Name = "ms no x";
+      xyxyNoX.Technique = GamlTechType.TechMs;
+      xyxyNoX.TraceArrays.AddNew().YData.Values = new double[] { 3 };
+      string path = Path.Combine(_dir, "alt.gaml");
+      Assert.True(Gamlio.SaveToFile(gaml, path));
+
+      Experiment back = Gamlio.ReadAll(path).Experiments[0];
+      Assert.Equal(new[] { "UV 254", "no x", "ms no x" }, back.Traces.Select(t => t.Name));
+    }
+
+    [Fact]
     public void GamlGoesThroughTheClipboard()
     {
       Assert.True(Gamlio.SaveToClipboard(SmallGaml()));
