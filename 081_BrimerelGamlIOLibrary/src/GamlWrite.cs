@@ -512,9 +512,9 @@ namespace Brimerel.GamlIO.Library
                     {
                         if (isFirstXData)
                         {
-                            // Only the first x dataset is written as XData; any further ones
-                            // become AltXData elements that are siblings, not children, so each
-                            // element is closed by the surrounding code.
+                            // Only the first x dataset is written as XData, left open for the y
+                            // data; any further ones become AltXData children of it, each closed
+                            // after its own values.
                             WriteNewAxisStart(xdata.Data, GamlDataObjType.XData);
                             WriteData(xdata.Data);
                         }
@@ -522,6 +522,7 @@ namespace Brimerel.GamlIO.Library
                         {
                             WriteNewAxisStart(xdata.Data, GamlDataObjType.AltXData);
                             WriteData(xdata.Data);
+                            _xmlWriter.WriteEndElement();
                         }
                         isFirstXData = false;
                     }

@@ -122,10 +122,11 @@ namespace Gaml.Tests
     }
 
     [Fact]
-    public void TracesWithoutXDataAreWrittenBalanced()
+    public void TracesWithAnAlternateXAxisOrWithoutXDataAreWrittenBalanced()
     {
       var gaml = SmallGaml();
       Experiment experiment = gaml.Experiments[0];
+      experiment.Traces[0].TraceArrays[0].XData.AddNew().Values = new double[] { 0, 30, 60, 90, 120, 150 };
       Trace noX = experiment.Traces.AddNew();
       noX.Name = "no x";
       noX.TraceArrays.AddNew().YData.Values = new double[] { 1, 2 };
@@ -138,6 +139,9 @@ namespace Gaml.Tests
 
       Experiment back = Gamlio.ReadAll(path).Experiments[0];
       Assert.Equal(new[] { "UV 254", "no x", "ms no x" }, back.Traces.Select(t => t.Name));
+      TraceArray traceArray = back.Traces[0].TraceArrays[0];
+      Assert.Equal(new double[] { 0, 30, 60, 90, 120, 150 }, traceArray.XData[1].Values);
+      Assert.Equal(new double[] { 0, 2, 10, 4, 1, 0 }, traceArray.YData.Values);
     }
 
     [Fact]
