@@ -1651,10 +1651,21 @@ namespace Brimerel.GamlIO.Library
 					string checkIntegrity;
 					FindIntegrityFieldsInGaml(filePath, out gamlElementLocation, out integrityValueLocation, out finalIndex, out checkIntegrity);
 
-					// The hash is taken over the file as it stands, with the old integrity value
-					// still in place. Only the 40 hex characters are rewritten at
-					// integrityValueLocation, so the length of the file does not change.
-					var shaBytes = ShaHash.GetShaHash(filePath, gamlElementLocation);
+					// The hash is taken as TestIntegrity takes it: over a copy with the old integrity
+					// value zeroed and anything after "</gaml>" cut off. Only the 40 hex characters are
+					// rewritten at integrityValueLocation, so the length of the file does not change.
+					var shaFileName = Path.GetTempFileName();
+					File.Copy(filePath, shaFileName, true);
+					using (var shaFs = new FileStream(shaFileName, FileMode.Open, FileAccess.Write))
+					{
+						var emptySha = Encoding.UTF8.GetBytes(new string('0', (int) IntegrityValueSha1Size));
+						shaFs.Seek(integrityValueLocation, SeekOrigin.Begin);
+						shaFs.Write(emptySha, 0, emptySha.Length);
+						if (finalIndex > 0)
+							shaFs.SetLength(finalIndex);
+					}
+					var shaBytes = ShaHash.GetShaHash(shaFileName, gamlElementLocation);
+					File.Delete(shaFileName);
 						var sha =  BitConverter.ToString(shaBytes).Replace("-", "").ToLower();
 
 						if (!string.IsNullOrWhiteSpace(sha))

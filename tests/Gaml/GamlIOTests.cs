@@ -122,6 +122,19 @@ namespace Gaml.Tests
     }
 
     [Fact]
+    public void AnUpdatedIntegrityValueOfAChangedFileIsAccepted()
+    {
+      string path = Saved("run.gaml");
+      File.WriteAllText(path, File.ReadAllText(path).Replace("Run 1", "Run 2"));
+      Utils.UpdateIntegrityValue(path);
+      Assert.True(Gamlio.TestGamlIntegrity(path));
+
+      File.AppendAllText(path, "\n");
+      Utils.UpdateIntegrityValue(path);
+      Assert.True(Gamlio.TestGamlIntegrity(path));
+    }
+
+    [Fact]
     public void TracesWithAnAlternateXAxisOrWithoutXDataAreWrittenBalanced()
     {
       var gaml = SmallGaml();
