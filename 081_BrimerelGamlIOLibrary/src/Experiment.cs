@@ -78,9 +78,6 @@ namespace Brimerel.GamlIO.Library
                 if (value != null)
                 {
                     _traces = value;
-                    // Assigning traces also marks the collect date as set, though the date itself
-                    // is untouched.
-                    _collectDateSet = true;
                 }
             }
         }

@@ -158,6 +158,17 @@ namespace Gaml.Tests
     }
 
     [Fact]
+    public void AnExperimentGivenOnlyItsTracesIsSavedWithoutACollectDate()
+    {
+      var gaml = new Brimerel.GamlIO.Library.Gaml();
+      gaml.AddNewExperiment().Traces = SmallGaml().Experiments[0].Traces;
+      string path = Path.Combine(_dir, "nodate.gaml");
+      Assert.True(Gamlio.SaveToFile(gaml, path));
+
+      Assert.False(Gamlio.ReadAll(path).Experiments[0].CollectDateSet);
+    }
+
+    [Fact]
     public void GamlGoesThroughTheClipboard()
     {
       Assert.True(Gamlio.SaveToClipboard(SmallGaml()));
