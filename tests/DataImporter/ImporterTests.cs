@@ -210,6 +210,57 @@ namespace DataImporter.Tests
             }
         }
 
+        [Fact]
+        public void AnEWorkflowIsNamedUniquelyInTheDataVaultItGoesTo()
+        {
+            using (var importer = new Importer())
+            {
+                importer.Open();
+                ItemCache.GetItem<IItemContainer>(new Uri("chrom://localhost/Lab")).CreateItem(ItemTypeId.Procedure, "Assay");
+                var plugin = new ItemPlugin { Make = () => new Procedure("Assay") };
+                using (var scope = new CacheTransactionScope())
+                {
+                    Assert.Equal(new Uri("chrom://localhost/Lab/Assay_1"), plugin.Import(new WorkflowTask(new Uri("chrom://localhost/Lab/Sub"), "Assay")).Single().Uri);
+                    scope.Complete();
+                }
+            }
+        }
+
+        /// <summary>A plug-in whose import gives the item that <see cref="Make"/> makes.</summary>
+        private sealed class ItemPlugin : ImportPluginBase
+        {
+            public Func<IDataItem> Make;
+            public bool OwnTransaction;
+
+            public override bool RequiresTransactionWrapper
+            {
+                get { return !OwnTransaction; }
+            }
+
+            protected override IDataItem Import(IEnumerable<string> sources, IParentItem parent, out bool requiresLock)
+            {
+                requiresLock = false;
+                return Make();
+            }
+        }
+
+        /// <summary>A task (of an eWorkflow's kind) that names the item it makes <c>name</c>.</summary>
+        private sealed class WorkflowTask : WorkflowImportTask
+        {
+            public WorkflowTask(Uri destination, string name)
+            {
+                m_Destination = destination;
+                Name = name;
+            }
+
+            public override string Name { get; set; }
+
+            public override IImportPluginInfo Plugin
+            {
+                get { return null; }
+            }
+        }
+
         private sealed class WorkerRun
         {
             public ServiceBackgroundWorker Worker;

@@ -95,7 +95,7 @@ namespace Brimerel.DataImporter
                     {
 
                         CheckName(procedure, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultProcedureName,
-                                ItemTypeId.Procedure, parent);
+                                ItemTypeId.Procedure, (IParentItem)parent.DataSource);
 
 
                         if (procedure.Parent == null)
@@ -220,8 +220,7 @@ namespace Brimerel.DataImporter
             string givenName = preferredName ?? defaultName;
             string sanitisedName = DataItemArgumentTester.SanitiseItemName(givenName, typeId,
                 Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_NameSeparator);
-            // The unique name is always checked against sequences, whatever typeId is passed.
-            string validName = ImportHelper.GetValidName(ItemTypeId.Sequence, parent, sanitisedName);
+            string validName = ImportHelper.GetValidName(typeId, parent, sanitisedName);
 
             if (givenName != validName)
             {
