@@ -226,6 +226,18 @@ namespace DataImporter.Tests
             }
         }
 
+        [Fact]
+        public void APluginWithItsOwnTransactionLeavesTheServerFlagOffWhenItsImportFails()
+        {
+            using (var importer = new Importer())
+            {
+                importer.Open();
+                var plugin = new ItemPlugin { OwnTransaction = true, Make = () => new Sequence() };
+                Assert.ThrowsAny<Exception>(() => plugin.Import(new WorkflowTask(new Uri("chrom://localhost/Lab"), "")));
+                Assert.False(ItemCache.IsServer);
+            }
+        }
+
         /// <summary>A plug-in whose import gives the item that <see cref="Make"/> makes.</summary>
         private sealed class ItemPlugin : ImportPluginBase
         {

@@ -68,21 +68,27 @@ namespace Brimerel.DataImporter
                     else
                     {
                         ItemCache.IsServer = true;
-                        using (CacheTransactionScope scope = new CacheTransactionScope())
+                        try
                         {
-                            CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
-                                ItemTypeId.Sequence, parent);
-
-                            if (sequence.Parent == null)
+                            using (CacheTransactionScope scope = new CacheTransactionScope())
                             {
-                                sequence.Parent = parent;
+                                CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
+                                    ItemTypeId.Sequence, parent);
+
+                                if (sequence.Parent == null)
+                                {
+                                    sequence.Parent = parent;
+                                }
+
+                                AttachImportLogFile(sequence);
+
+                                scope.Complete();
                             }
-
-                            AttachImportLogFile(sequence);
-
-                            scope.Complete();
                         }
-                        ItemCache.IsServer = false;
+                        finally
+                        {
+                            ItemCache.IsServer = false;
+                        }
                     }
                 }
 
