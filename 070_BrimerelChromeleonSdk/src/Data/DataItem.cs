@@ -246,10 +246,10 @@ namespace Brimerel.Torrerix.Sdk.Data
       {
         if (Adaptee != null)
         {
-          Adaptee.Reload();
           var itemKey = new ItemKey(Adaptee.Id, Adaptee.VersionTransactionNumber);
+          Adaptee.Reload();
           // This drops the cached wrapper entry, using the id and version transaction number as
-          // read after the reload.
+          // read before the reload.
           Factory.ItemCache.RemoveCachedItem(itemKey);
         }
       });
