@@ -53,20 +53,22 @@ namespace Brimerel.Torrerix.Sdk.Data
     {
       get
       {
+        ChildCollection children = null;
         DataItemImplExtensions.PerformAction(() =>
         {
           // Get a new Adapter instance and wrap it
           // ReSharper disable once InvertIf
-          if (m_ChildrenAdapter == null || !m_ChildrenAdapter.IsAlive)
+          if (m_ChildrenAdapter == null || (children = m_ChildrenAdapter.Target) == null)
           {
             // Held weakly, so an unused collection can be collected; the next read then builds and
-            // hooks a fresh one.
-            m_ChildrenAdapter = new Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollection>(new ChildCollection(Adaptee.Children, Adaptee));
-            HookChildListNotification(m_ChildrenAdapter.Target, () => Children);
-            HookUpChildCollectionObserver(m_ChildrenAdapter.Target);
+            // hooks a fresh one. The local holds it strongly until it is hooked and returned.
+            children = new ChildCollection(Adaptee.Children, Adaptee);
+            m_ChildrenAdapter = new Brimerel.Torrerix.Sdk.Common.WeakReference<ChildCollection>(children);
+            HookChildListNotification(children, () => Children);
+            HookUpChildCollectionObserver(children);
           }
         });
-        return m_ChildrenAdapter.Target;
+        return children;
       }
     }
     #endregion
