@@ -52,6 +52,14 @@ namespace LightScattering.Tests
             return Assignment.ConvertProgramStepToAssignment(step.Object);
         }
 
+        private static Assignment Command(string name)
+        {
+            var step = new Mock<ICommandStep>();
+            step.Setup(s => s.Command).Returns(Symbol<ICommand>(name, SymbolType.Command, Device));
+            step.Setup(s => s.Retention).Returns(new RetentionTime(0));
+            return Assignment.ConvertProgramStepToAssignment(step.Object);
+        }
+
         private static StatusResults Status(DriverEnabled laser)
         {
             return new StatusResults(40, 50, 45, 60, laser, DriverEnabled.On, AcquisitionState.Idle, 1, 0, "", 120);
@@ -86,6 +94,17 @@ namespace LightScattering.Tests
 
             PreflightMessage check = checks.GasValveCannotBeTurnedOffDuringManualAcqusition(new[] { GasValve(0) }, "GasValve", false, acquiring).Single();
             Assert.Equal(AuditLevel.Error, check.AuditLevel);
+        }
+
+        // A command is an error only while the device acquires: not before the acquisition starts, nor on an idle device.
+        [Fact]
+        public void ACommandIsReportedOnlyDuringAcquisition()
+        {
+            var checks = new DataAcquisitionChecks("ELSD");
+
+            Assert.Empty(checks.NoAssignmentsDuringAcquisition(new[] { Command("Calibration"), AcquisitionOn() }));
+            Assert.Empty(checks.NoAssignmentsDuringAcquisition(new[] { Command("Calibration") }, Status(DriverEnabled.On)));
+            Assert.Single(checks.NoAssignmentsDuringAcquisition(new[] { AcquisitionOn(), Command("Calibration") }));
         }
     }
 }

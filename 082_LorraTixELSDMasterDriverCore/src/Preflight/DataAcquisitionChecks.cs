@@ -23,8 +23,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
         public PreflightMessage[] NoAssignmentsDuringAcquisition(Assignment[] steps, StatusResults statusResults = null)
         {
             var messages = new List<PreflightMessage>();
-            // Without status results the starting state is null. Non-command assignments are then
-            // not reported until an AcqOn step sets the state.
+            // Without status results the starting state is null. Assignments are then not reported
+            // until an AcqOn step sets the state.
             AcquisitionState? acquisitonState = statusResults == null ? default(AcquisitionState?) : statusResults.AcquisitionState;
             // Steps for other devices are ignored. The filter is evaluated lazily when the foreach
             // runs, and steps must not be null.
@@ -46,7 +46,7 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                     {
                         acquisitonState = AcquisitionState.Idle;
                     }
-                    else
+                    else if (acquisitonState != null && acquisitonState != AcquisitionState.Idle)
                     {
                         var check = CheckForAssignmentDuringAcquisition(acquisitonState, commandAssignment);
                         if (check != null)
