@@ -106,5 +106,25 @@ namespace LightScattering.Tests
             Assert.Empty(checks.NoAssignmentsDuringAcquisition(new[] { Command("Calibration") }, Status(DriverEnabled.On)));
             Assert.Single(checks.NoAssignmentsDuringAcquisition(new[] { AcquisitionOn(), Command("Calibration") }));
         }
+
+        // The end of preflight of a manual run checks on the status kept on its run context, and fails with no error.
+        [Fact]
+        public void TheManualCheckAtTheEndOfPreflightUsesTheKeptStatus()
+        {
+            var device = new Mock<IDevice>();
+            device.Setup(d => d.Name).Returns("ELSD");
+            var symbols = new Mock<LorraTix.ELSD.Master.DriverCore.OperationsInterfaces.ISymbolTable> { DefaultValue = DefaultValue.Mock };
+            symbols.Setup(s => s.SignalChannel).Returns(Signal);
+            var manager = new PreflightManager { Device = device.Object, DDK = Mock.Of<Mivotor.Torrerix.DDK.IDDK>(), SymbolTable = symbols.Object, StatusResults = Status(DriverEnabled.On) };
+            var context = new Mock<IRunContext>();
+            context.SetupProperty(c => c.CustomData);
+            context.Setup(c => c.IsManual).Returns(true);
+            context.Setup(c => c.ProgramSteps).Returns(Mock.Of<IProgramSteps>(p => p.GetEnumerator() == Enumerable.Empty<IProgramStep>().GetEnumerator()));
+
+            manager.OnPreflightBegin(new PreflightEventArgs(context.Object));
+            manager.OnPreflightEnd(new PreflightEventArgs(context.Object));
+
+            device.Verify(d => d.AuditMessage(AuditLevel.Error, It.IsAny<string>()), Times.Never());
+        }
     }
 }

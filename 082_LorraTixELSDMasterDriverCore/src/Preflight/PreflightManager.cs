@@ -188,7 +188,8 @@ namespace LorraTix.ELSD.Master.DriverCore.Preflight
                 }
                 else if (args.RunContext.IsManual && !args.RunContext.IsPreExecCheck)
                 {
-                    RunManualCheck(assignments, false, currentDeviceState);
+                    // The manual check reads the status stored on the run context above.
+                    RunManualCheck(assignments, false, args.RunContext.CustomData as StatusResults);
                 }
                 else if (args.RunContext.IsEmergency)
                 {
