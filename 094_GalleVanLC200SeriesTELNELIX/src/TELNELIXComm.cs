@@ -36,6 +36,7 @@ namespace GalleVan.LC200Series.TELNELIX
         private StreamWriter m_demoWriteFile;
         private Mutex m_writeMutex = new Mutex();
         private Mutex m_readPackageMutex = new Mutex();
+        private object m_checkQueueLock = new object();
         #endregion
 
         public TELNELIXComm (string portName , TELNELIXDriver driver, DataPackageCallback[] callback)
@@ -70,16 +71,22 @@ namespace GalleVan.LC200Series.TELNELIX
 
         /// <summary>
         /// Runs on a thread-pool thread every 250 ms and drains the whole queue. Each command
-        /// blocks until its reply or timeout, and its callback runs on this thread. Overlapping
-        /// ticks are serialized by m_writeMutex.
+        /// blocks until its reply or timeout, and its callback runs on this thread. A tick that
+        /// overlaps one still draining leaves the queue to it, so commands go out in their order.
         /// </summary>
         private void OnCheckQueue (object source, ElapsedEventArgs e)
         {
             ReadWithoutEvent();
-            while (m_commandQueue.Count > 0) {
-				TELNELIXCommand nextCommand = m_commandQueue.Dequeue() as TELNELIXCommand;
-                TELNELIXCommandResponse pelResp = WriteCommand (nextCommand);
-                nextCommand.Callback.Invoke (pelResp, nextCommand);
+            if (!Monitor.TryEnter (m_checkQueueLock))
+                return;
+            try {
+                while (m_commandQueue.Count > 0) {
+                    TELNELIXCommand nextCommand = m_commandQueue.Dequeue() as TELNELIXCommand;
+                    TELNELIXCommandResponse pelResp = WriteCommand (nextCommand);
+                    nextCommand.Callback.Invoke (pelResp, nextCommand);
+                }
+            } finally {
+                Monitor.Exit (m_checkQueueLock);
             }
         }
 

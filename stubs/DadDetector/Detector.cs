@@ -49,6 +49,9 @@ namespace DadDetector
 
     public string Firmware { get; set; }
 
+    /// <summary>How long each answer takes, in milliseconds (0: at once).</summary>
+    public int ReplyDelay { get; set; }
+
     /// <summary>The range set by RAnn.</summary>
     public int Range { get; private set; }
 
@@ -113,6 +116,7 @@ namespace DadDetector
         received(command);
       }
 
+      Thread.Sleep(this.ReplyDelay);
       this.Write(reply + "\r");
     }
 

@@ -60,6 +60,20 @@ namespace SingleDrivers.Tests
             }
         }
 
+        // Commands queued while the detector is slow to answer go out one at a time, in the order they were given.
+        [Fact]
+        public void CommandsQueuedWhileAnAnswerIsSlowGoOutInTheirOrder()
+        {
+            using (Detector detector = new Detector { ReplyDelay = 400 })
+            {
+                int[] ranges = { 2, 3, 4, 5, 6, 7, 8, 9, 10, 1 };
+                Controller.Run(DriverID, new[] { "Demo Mode=false", "Port=" + detector.PortName },
+                    new[] { "set UV.Connected 1", "wait 4000" }.Concat(ranges.Select(range => "set UV.Range " + range)).Concat(new[] { "wait 6000" }).ToArray());
+
+                Assert.Equal(ranges.Select(range => "RA" + range.ToString("00")), detector.Commands.Where(command => command.StartsWith("RA")));
+            }
+        }
+
         [Fact]
         public void APortThatIsNoSerialLineIsNotConnected()
         {
