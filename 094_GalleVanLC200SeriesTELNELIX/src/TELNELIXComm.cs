@@ -114,8 +114,8 @@ namespace GalleVan.LC200Series.TELNELIX
                             } else {
                                 dumpT (true, "Received line "+readLine, null);
                                 // anticipated answer for previous command
-                                m_responsePending =  false;
                                 m_currentResponse = readLine;
+                                m_responsePending =  false;
                             }
                         } else  if (readLine.Length >0) {
                             // answer package 
