@@ -221,6 +221,32 @@ namespace GcMs.Tests
             }
         }
 
+        // 055: a flow ramp's rate is held to the rate range (to 999.9 ml/min²), not to the flow range (to 100 ml/min).
+        [Fact]
+        public void FlowRampRateAboveTheFlowRangeIsTaken()
+        {
+            var program = new SSLMethod { CarrierMode = CarrierMode.FlowRamp };
+            program.FlowRamps.Add(new VolumeFlowRamp(new VolumeFlowRate(), VolumeFlow.FromMilPerMinute(1), System.TimeSpan.Zero));
+            program.FlowRamps.Add(new VolumeFlowRamp(VolumeFlowRate.FromMilPerMinutePerMinute(10), VolumeFlow.FromMilPerMinute(5), System.TimeSpan.Zero));
+            var boxes = new Timer { Interval = 100, Enabled = true };
+            boxes.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm").ToList().ForEach(form => form.Close());
+            using (var form = new Form())
+            {
+                var carrier = new Brimerel.GCMS.Hermes.Controls.Method.Inlet.CarrierControl();
+                form.Controls.Add(carrier);
+                form.Show();
+                carrier.ShowCarrierProgram(program);
+                DataGridView grid = Named<DataGridView>(carrier, "dgvFlowRamps");
+                grid.CurrentCell = grid[0, 1];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "150";
+                grid.EndEdit();
+                carrier.CommitCarrierProgram(program);
+                boxes.Dispose();
+                Assert.Equal(150, program.FlowRamps[1].Rate.MilPerMinutePerMinute);
+            }
+        }
+
         // the GC's side of the diagnostics: main unit readings only
         private sealed class GcDiagnostics : IDiagnosticsControl
         {

@@ -14,6 +14,8 @@ namespace Brimerel.GCMS.Hermes.DeviceInfo
     {
         public static readonly VolumeFlow CarrierFlowIncrease_Default = VolumeFlow.FromMilPerMinute(0.5);
         public static readonly VolumeFlowRate CarrierFlowRate_Default = VolumeFlowRate.FromMilPerMinutePerMinute(1);
+        public static readonly VolumeFlowRate CarrierFlowRate_Max = VolumeFlowRate.FromMilPerMinutePerMinute(999.9);
+        public static readonly VolumeFlowRate CarrierFlowRate_Min = VolumeFlowRate.FromMilPerMinutePerMinute(0);
         public static readonly VolumeFlow CarrierFlow_Default = VolumeFlow.FromMilPerMinute(1.2);
         public static readonly VolumeFlow CarrierFlow_Max = VolumeFlow.FromMilPerMinute(100);
         public static readonly VolumeFlow CarrierFlow_Min = VolumeFlow.FromMilPerMinute(0);

@@ -264,8 +264,8 @@ namespace Brimerel.GCMS.Hermes.Controls.Method.Inlet
 			{
 				case ColumnIndex.Rate:
 					valid = this.ValidateValue(value,
-						DeviceInfo.Carrier.CarrierFlow_Min,
-						DeviceInfo.Carrier.CarrierFlow_Max,
+						DeviceInfo.Carrier.CarrierFlowRate_Min.PerMinute,
+						DeviceInfo.Carrier.CarrierFlowRate_Max.PerMinute,
 						Resources.Error_CarrierFlowRate);
 					break;
 				case ColumnIndex.FinalValue:
