@@ -85,8 +85,9 @@ namespace ModuleCommunication
         }
 
         /// <summary>
-        /// Exceptions during forwarding are swallowed. The executed signal is set only if the
-        /// transaction reached an executed state.
+        /// An exception during forwarding fails the transaction: the manager reports and releases it
+        /// as a failed reply, and the executed signal is set. Otherwise the signal is set only if
+        /// the transaction reached an executed state.
         /// </summary>
         internal override void ExecuteTransaction()
         {
@@ -101,6 +102,15 @@ namespace ModuleCommunication
             }
             catch (Exception)
             {
+                CommunicationManager comManager = CommunicationInstance as CommunicationManager;
+                if (comManager != null && !IsExecuted())
+                {
+                    comManager.MessageReceived(new CommunicationEvent(Communication.TransactionFailed, Name, this, MessageId));
+                }
+                if (!IsExecuted())
+                {
+                    TransactionStateChanged(ModuleCommunication.TransactionStatus.ExecutionFailed);
+                }
             }
             finally
             {

@@ -174,6 +174,26 @@ namespace Transport.Tests
       }
     }
 
+    // A transaction whose forwarding throws (the simulation takes no status without a name) ends as failed
+    // at once, and the next transaction still runs.
+    [Fact]
+    public void TransactionWhoseForwardingThrowsFails()
+    {
+      var manager = new CommunicationManager("SimulationFormatter", null, new Dictionary<string, object>());
+      try
+      {
+        Send(manager, new TransactionConnect());
+        Assert.Equal(TransactionStatus.ExecutionFailed, Send(manager, new SetModuleStatusTransaction(null, new ModuleStatusVersion("2.0"))).TransactionStatus);
+        var next = new CommandTransaction("Lamp");
+        next.SimulationBehaviour = new SimulationBehaviour(TimeSpan.FromMilliseconds(1), TimeSpan.FromMilliseconds(10), null);
+        Assert.Equal(TransactionStatus.ExecutionSuccess, Send(manager, next).TransactionStatus);
+      }
+      finally
+      {
+        manager.DestroyCommunicationInstance();
+      }
+    }
+
     // Requests travel as numbered text lines, answers come back as module status or failure.
     [Fact]
     public void RequestsTravelAsTextAndAnswersComeBack()
