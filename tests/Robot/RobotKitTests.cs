@@ -59,6 +59,18 @@ namespace Robot.Tests
       Assert.Equal(ClientCheckResult.ServerOffline, remote.CheckAvailability("127.0.0.1", LoopbackRobot.FreePort(), null));
     }
 
+    // With the mirror loaded but no robot connected, a save that the robot never stores leaves the mirror as it was.
+    [Fact]
+    public void FailedSaveLeavesTheMirrorAsItWas()
+    {
+      var factory = PalPlusMachineServiceFactory.CreateRemote(TransportProtocol.Http, Guid.NewGuid(), new RemoteSettings());
+      Assert.True(factory.GetService<IMachineRemoteService>().PreConnect(new FilePalPlusDataProvider(Configuration)));
+      var tray = Object(Simulated(), "Tray 1");
+      tray.SetValue("Rows", 7);
+      Assert.ThrowsAny<Exception>(() => factory.GetService<IMachineDataService>().SaveMachineObject(tray));
+      Assert.Equal(6, Object(factory, "Tray 1").GetValue<int>("Rows"));
+    }
+
     // Machine objects are browsed and edited: found by name, created from a description with its
     // defaults, renamed, copied and placed under a parent.
     [Fact]

@@ -1118,15 +1118,15 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
 			{
 				throw new ArgumentNullException("machineObjectData");
 			}
-			// The mirror is written before the robot. If the robot save throws, the mirror already
-			// holds the new data.
+			// The robot is written first, and the mirror only after the remote call returned. A
+			// failed remote save leaves the mirror untouched.
+			//Save to the robot
+			_remoteConfigurationDataService.SaveMachineObject(machineObjectData);
 			if (UseConfigurationMirroring)
 			{
 				//Save to the mirror
 				_configurationMirrorObjectCache.SaveMachineObject(machineObjectData);
 			}
-			//Save to the robot
-			_remoteConfigurationDataService.SaveMachineObject(machineObjectData);
 		}
 
 	    /// <inheritdoc />
