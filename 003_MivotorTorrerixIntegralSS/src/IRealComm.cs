@@ -410,7 +410,11 @@ namespace Mivotor.Torrerix.IntegralSS
                         m_GotAFrameEvent.Reset();
                     }
                     SendCmd(subCmd, cmdData, sizeCmdData, sysCmd);
-                    result = ReceiveRsp(subCmd, rspData, sizeRspData);
+                    // The reader copies a reply into m_CmdRecvBuf only under this lock.
+                    lock (m_CmdRecvBuf)
+                    {
+                        result = ReceiveRsp(subCmd, rspData, sizeRspData);
+                    }
                     // Any completed exchange, even one that returned false, resets the count of
                     // successive failures.
                     m_TotalFailNumber = 0;
@@ -833,6 +837,11 @@ namespace Mivotor.Torrerix.IntegralSS
             /// check fits both.
             /// </summary>
             readonly byte[] m_Buffer = new byte[m_PacketResponseDataMaxsize];
+            /// <summary>
+            /// The frame is put together here and copied into m_CmdRecvBuf only when it is the
+            /// awaited reply, so a later frame cannot change the reply while the sender reads it.
+            /// </summary>
+            readonly byte[] m_Frame = new byte[m_PacketResponseDataMaxsize];
 
             public ReceiveTask(IRealComm comm)
             {
@@ -867,7 +876,7 @@ namespace Mivotor.Torrerix.IntegralSS
                             }
                             if (1 == readNumber && m_Buffer[0] == 1)
                             {
-                                m_Comm.m_CmdRecvBuf[0] = m_Buffer[0];
+                                m_Frame[0] = m_Buffer[0];
                                 readNumber = 0;
                                 m_Comm.UsbComm.Read(m_Buffer, 3, ref readNumber);
                                 // The sync byte 0x5A and the two length bytes are read together. A
@@ -875,13 +884,13 @@ namespace Mivotor.Torrerix.IntegralSS
                                 // search for a start byte begins again.
                                 if (3 == readNumber && m_Buffer[0] == 0x5A)
                                 {
-                                    m_Comm.m_CmdRecvBuf[1] = m_Buffer[0];
-                                    m_Comm.m_CmdRecvBuf[2] = m_Buffer[1];
-                                    m_Comm.m_CmdRecvBuf[3] = m_Buffer[2];
+                                    m_Frame[1] = m_Buffer[0];
+                                    m_Frame[2] = m_Buffer[1];
+                                    m_Frame[3] = m_Buffer[2];
                                     // The rest of the frame is the length bytes plus the 4-byte
                                     // CRC. For length 6 that is 10 more bytes, stored from offset
                                     // 4, and the frame ends at byte 13. The extra 4 accounts for
-                                    // the prefix already placed in m_CmdRecvBuf.
+                                    // the prefix already placed in m_Frame.
                                     int frameLength = ((m_Buffer[2] << 8) | m_Buffer[1]) + m_PacketTrailerSize;
                                     if (frameLength > m_Buffer.Length || frameLength + 4 > m_Comm.m_CmdRecvBuf.Length)
                                     {
@@ -898,18 +907,22 @@ namespace Mivotor.Torrerix.IntegralSS
                                     {
                                         for (int i = 0; i < numReadFrame; i++)
                                         {
-                                            m_Comm.m_CmdRecvBuf[4 + i] = m_Buffer[i];
+                                            m_Frame[4 + i] = m_Buffer[i];
                                         }
 
                                         // Indicate reception of valid packet
-                                        UInt16 command = (UInt16)((m_Comm.m_CmdRecvBuf[5] & 0x0F) << 8);
-                                        command += (UInt16)m_Comm.m_CmdRecvBuf[4];
+                                        UInt16 command = (UInt16)((m_Frame[5] & 0x0F) << 8);
+                                        command += (UInt16)m_Frame[4];
 
-                                        byte sysCmd = m_Comm.SysCommand(m_Comm.m_CmdRecvBuf[5]);
+                                        byte sysCmd = m_Comm.SysCommand(m_Frame[5]);
 
                                         // if Error command or command response then SetObject ResponseValid
                                         if ((byte)SysCommandType.Error == sysCmd || m_Comm.LastSendCommand == command)
                                         {
+                                            lock (m_Comm.m_CmdRecvBuf)
+                                            {
+                                                Array.Copy(m_Frame, m_Comm.m_CmdRecvBuf, 4 + numReadFrame);
+                                            }
                                             if (m_Comm.m_GotAFrameEvent != null)
                                             {
                                                 m_Comm.m_GotAFrameEvent.Set();

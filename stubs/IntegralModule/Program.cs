@@ -7,7 +7,9 @@
 // sample-prep module's pressure transducer is of type 1 (0x07E). Any other
 // command (one with data, or one whose value the module does not keep) is done and answered without data. Download
 // commands (system command 3) take a firmware image: 1 starts it, 2 adds a 1024-byte block, 3 ends it (status 1
-// when an image arrived). Usage: IntegralModule.exe <port> [<serial number> [extractor]]
+// when an image arrived). Usage: IntegralModule.exe <port> [<serial number> [extractor|chatty]]
+// Started with "chatty", the module follows each reply at once with a frame of its own (sub-command 0x7FF, 2000
+// data bytes), which the driver is to pass over.
 // The extraction module (the ASE 350 of driver 091) speaks the same protocol and is played by this stand-in too,
 // started with "extractor": USB_DEVICES="ASE 350/<serial number>=127.0.0.1:<port>". It is idle (extraction, method
 // and rinse state 1), its heaters are at their set points, a calibration (0x00C-0x019) keeps it in calibration mode
@@ -30,6 +32,7 @@ namespace Stubs.IntegralModule
         private static readonly uint[] s_CrcTable = new uint[256];
         private static MemoryStream s_Image;
         private static bool s_Extractor;
+        private static bool s_Chatty;
         private static volatile bool s_Abort;
         private static Thread s_Run;
 
@@ -54,6 +57,7 @@ namespace Stubs.IntegralModule
             s_Values[0x301] = BitConverter.GetBytes(uint.MaxValue);
             s_Values[0x302] = BitConverter.GetBytes(uint.MaxValue);
             s_Extractor = args.Length > 2 && args[2] == "extractor";
+            s_Chatty = args.Length > 2 && args[2] == "chatty";
             if (!s_Extractor)
                 s_Values[0x07E] = BitConverter.GetBytes((short)1);
             if (s_Extractor)
@@ -104,6 +108,12 @@ namespace Stubs.IntegralModule
                         lock (s_Values)
                             answer = Answer(command >> 12, command & 0xFFF, data);
                         byte[] reply = Frame(command, answer);
+                        if (s_Chatty)
+                        {
+                            byte[] own = Frame(0x7FF, new byte[2000]);
+                            Array.Resize(ref reply, reply.Length + own.Length);
+                            Array.Copy(own, 0, reply, reply.Length - own.Length, own.Length);
+                        }
                         stream.Write(reply, 0, reply.Length);
                     }
                 }

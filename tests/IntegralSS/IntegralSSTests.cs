@@ -22,9 +22,9 @@ namespace IntegralSS.Tests
 
         // starts the module stand-in (stubs/IntegralModule) as SN0042, which the driver finds on USB, runs the test
         // with it and ends it
-        private static void WithTheModule(Action<Process> test)
+        private static void WithTheModule(Action<Process> test, string mode = "")
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Controller.Bin, "IntegralModule.exe") + "\" 0 SN0042")
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Controller.Bin, "IntegralModule.exe") + "\" 0 SN0042" + mode)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -188,6 +188,21 @@ namespace IntegralSS.Tests
                 string[] fields = CommandHardwareOptionsResponse.Create(answer).HardwareOptions.Split('#');
                 Assert.Equal(new[] { "4294967295", "4294967295", "1" }, new[] { fields[0], fields[1], fields[2] });
             });
+        }
+
+        // A module that follows each reply at once with a frame of its own: the driver still reads each reply whole.
+        [Fact]
+        public void HardwareOptions_AreRead_WhenAnotherFrameFollowsEachReply()
+        {
+            WithTheModule(module =>
+            {
+                string answer;
+                using (var driver = new Driver())
+                    driver.OnSendReceive(null, new CommandHardwareOptions(false, "SN0042").GetXmlText(), out answer);
+
+                string[] fields = CommandHardwareOptionsResponse.Create(answer).HardwareOptions.Split('#');
+                Assert.Equal(new[] { "4294967295", "4294967295", "1" }, new[] { fields[0], fields[1], fields[2] });
+            }, " chatty");
         }
 
         // On USB the module stand-in answers the driver's commands: the loading pump's deliver-volume start is done.
