@@ -1724,11 +1724,11 @@ namespace Norrato.TOFDS
 					{
 						if (sName.EndsWith(" read i"))
 						{
-							sRet = m_data[sBase].sValue;
+							sRet = m_data[sBase].sCurrent;
 						}
 						else
 						{
-							sRet = m_data[sBase].sCurrent;
+							sRet = m_data[sBase].sActual;
 						}
 						if (m_data[sBase].cType == (sbyte)'f')
 						{

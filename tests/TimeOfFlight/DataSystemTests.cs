@@ -48,6 +48,21 @@ namespace TimeOfFlight.Tests
         }
 
         [Fact]
+        public void Readings_taken_over_from_a_master_list_read_back_under_their_names()
+        {
+            var master = new TOFParameterList();
+            master.Append("lens", "100");
+            master.Append("lens read u", "99");
+            master.Append("lens read i", "2");
+            master.Append("oven read t", "150");
+            var tpl = new TOFParameterList();
+            tpl.UpdateFrom(master);
+            Assert.Equal("99", tpl.ReadString("lens read u", ""));
+            Assert.Equal("2", tpl.ReadString("lens read i", ""));
+            Assert.Equal("150", tpl.ReadString("oven read t", ""));
+        }
+
+        [Fact]
         public void Polynomial_fits_go_through_the_origin_and_weigh_every_term()
         {
             double[] x = { 1, 2, 3, 4, 5, 6 };
