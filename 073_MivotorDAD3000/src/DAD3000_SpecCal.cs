@@ -200,9 +200,9 @@ namespace Mivotor.DAD3000
                     string msg = String.Format("Intensity check failed (D2_1={0:d} Dark={1:d} Ho={2:d} D2_2={3:d})",
                         D2_1max, Darkmax, Homax, D2_2max);
                     Driver.Main.Device.AuditMessage(AuditLevel.Debug, msg);
-                    Driver.Main.Device.AuditMessage(AuditLevel.InfoMaint, Resources.MSG_340_SPECCAL_INTERNAL_ERROR);
-                    return false;
                 }
+                Driver.Main.Device.AuditMessage(AuditLevel.InfoMaint, Resources.MSG_340_SPECCAL_INTERNAL_ERROR);
+                return false;
             }
             // Dark subtraction happens in place, so running this twice on the same data subtracts
             // dark twice. The spectra must be refilled before each calibration call. Non-positive
