@@ -44,17 +44,12 @@ namespace Mivotor.DDK.V2.DC.SmartXPlugIn
             IEditSmartXMethod method = args.Method;
             ITimeStep timeStep = args.Stage.TimeSteps[0];
 
-            // Names containing "Cube", such as "Cube1_TC", add no steps, so cube tasks only
-            // register their stage.
-            if (!m_DeviceName.Contains("Cube"))
-            {
-                string name = m_DeviceName + "." + Symbol.AcquireExclusiveAccess;
-                method.AddCommandStep(timeStep, m_DeviceSymbol.Child(name) as ICommand);
+            string name = m_DeviceName + "." + Symbol.AcquireExclusiveAccess;
+            method.AddCommandStep(timeStep, m_DeviceSymbol.Child(name) as ICommand);
 
-                timeStep = args.Method.GetStartupStage(SmartStartupStage.Complete).TimeSteps[0];
-                name = m_DeviceName + "." + Symbol.ReleaseExclusiveAccess;
-                method.AddCommandStep(timeStep, m_DeviceSymbol.Child(name) as ICommand);
-            }
+            timeStep = args.Method.GetStartupStage(SmartStartupStage.Complete).TimeSteps[0];
+            name = m_DeviceName + "." + Symbol.ReleaseExclusiveAccess;
+            method.AddCommandStep(timeStep, m_DeviceSymbol.Child(name) as ICommand);
         }
 
         public void OnDefineStages(SmartXDefineStageArgs args)

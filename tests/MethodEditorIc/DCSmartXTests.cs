@@ -42,6 +42,19 @@ namespace MethodEditorIc.Tests
             }, steps);
         }
 
+        // A cube heater whose mode is On is held from SetupEventsAndMetadata to Complete, as the DC heaters are.
+        [Fact]
+        public void Startup_HoldsACubeHeaterThatIsOn()
+        {
+            ISymbol device = SymbolTree.Load(File.ReadAllText(Path.Combine("SymbolTables", "DC-3000.xml"))).Single();
+            SymbolTree.SetValue(device.Child("IC_Cube.Cube1_TC.Mode"), "1");
+            var editor = new SmartXEditor();
+            editor.AddPlugIn(new Mivotor.DDK.V2.DC.SmartXPlugIn.PlugIn(), "DC-3000", device);
+            string method = editor.MethodText(editor.Startup);
+            Assert.Contains("SetupEventsAndMetadata   0.00 min  DC.IC_Cube.Cube1_TC.AcquireExclusiveAccess", method);
+            Assert.Contains("Complete           0.00 min  DC.IC_Cube.Cube1_TC.ReleaseExclusiveAccess", method);
+        }
+
         // Switching a heater's mode node to On enables its setpoint (the node's value raises PropertyChanged).
         [Fact]
         public void ModeValueOn_EnablesTheSetpoint()
