@@ -123,10 +123,10 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn {
             set {
                 // A page with no controls must stay hidden whatever the wizard asks.
                 if (!m_DeactivatePage) {
-                    ActivateDeactivatePage(value);
                     // m_Page is set only in Initialize, so this setter may run before it.
                     // ActivateDeactivatePage reads m_Page without checking it.
                     if(m_Page != null) {
+                        ActivateDeactivatePage(value);
                         m_Page.Visible = value;
                     }
                 }

@@ -5,6 +5,7 @@ using Mivotor.DDK.V2.GC5890.EditorPlugIn;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.GcComponents;
 using Mivotor.Torrerix.DDK.V2.InstrumentMethodEditor.InternalComponents.Grid.GcRampGrid;
+using Mivotor.Torrerix.DDK.V2.Symbols.Client;
 using Xunit;
 
 namespace MethodEditorGc.Tests
@@ -95,6 +96,14 @@ namespace MethodEditorGc.Tests
             All(editing.Page("FID").Control).OfType<DataAcquisitionControl>().Single().IsChannelActive = false;
             Assert.Null(editing.Step(SeparationMethodStage.Startup, "FID.Autozero"));
             Assert.Null(editing.Step(SeparationMethodStage.Method, "FID.AcqOn"));
+        }
+
+        // The wizard may show or hide a page before the page's host is given to it: nothing may throw.
+        [Fact]
+        public void Pages_TakeTheWizardStateBeforeTheirHostPage()
+        {
+            ISymbol gc = Open().Device;
+            new AuxDevicePage((IDevice)gc.Child("AuxPressure")).ShowPageInWizard = true;
         }
 
         // A valve's timed events become its State steps at their times.
