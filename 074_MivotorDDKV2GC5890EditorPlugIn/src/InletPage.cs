@@ -201,9 +201,11 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn
                     return;
 
                 // Wizard mode uses always checkbox state to show/hide pages
-                ActivateDeactivatePage(value);
                 if (m_Page != null)
+                {
+                    ActivateDeactivatePage(value);
                     m_Page.Visible = value;
+                }
             }
         }
 
