@@ -329,8 +329,8 @@ namespace Mivotor.DDK.V2.GC5890.EditorPlugIn {
             set {
                 // A page with no controls stays hidden whatever the wizard asks.
                 if (!m_DeactivatePageInWizard) {
-                    ActivateDeactivatePage(value);
                     if (m_Page != null) {
+                        ActivateDeactivatePage(value);
                         m_Page.Enabled = value;
                         m_Page.Visible = value;
                     }

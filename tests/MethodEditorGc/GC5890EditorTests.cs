@@ -105,6 +105,7 @@ namespace MethodEditorGc.Tests
             ISymbol gc = Open().Device;
             new AuxDevicePage((IDevice)gc.Child("AuxPressure")).ShowPageInWizard = true;
             new InletPage((IDevice)gc.Child("FrontInlet")).ShowPageInWizard = true;
+            new DetectorPage((IDevice)gc.Child("FID"), null).ShowPageInWizard = true;
         }
 
         // A valve's timed events become its State steps at their times.
