@@ -433,8 +433,8 @@ namespace Brimerel.GamlIO.Library
             WriteCoordinates(trace);
 
             // Every trace type except TraceXyxy shares one x axis element. It is opened by the
-            // first trace array and closed by the WriteEndElement below, after all y data, so the
-            // y data nests inside it.
+            // first trace array, when that array has x data, and closed by the WriteEndElement
+            // below, after all y data, so the y data nests inside it.
             if (trace.TraceArrays != null && (trace.TraceArrays.Count > 0))
             {
                 var firstTraceArray = true;
@@ -446,7 +446,7 @@ namespace Brimerel.GamlIO.Library
                     firstTraceArray = false;
                 }
                 // For TraceXyxy, WriteTraceArray closes its own x element after each array.
-                if (trace.Type != GamlTraceType.TraceXyxy)
+                if (trace.Type != GamlTraceType.TraceXyxy && trace.TraceArrays[0].XData?.Count > 0)
                 {
                     _xmlWriter.WriteEndElement();
                 }
@@ -512,9 +512,9 @@ namespace Brimerel.GamlIO.Library
                     {
                         if (isFirstXData)
                         {
-                            // Only the first x dataset is written as XData; any further ones
-                            // become AltXData elements that are siblings, not children, so each
-                            // element is closed by the surrounding code.
+                            // Only the first x dataset is written as XData, left open for the y
+                            // data; any further ones become AltXData children of it, each closed
+                            // after its own values.
                             WriteNewAxisStart(xdata.Data, GamlDataObjType.XData);
                             WriteData(xdata.Data);
                         }
@@ -522,6 +522,7 @@ namespace Brimerel.GamlIO.Library
                         {
                             WriteNewAxisStart(xdata.Data, GamlDataObjType.AltXData);
                             WriteData(xdata.Data);
+                            _xmlWriter.WriteEndElement();
                         }
                         isFirstXData = false;
                     }
@@ -543,10 +544,8 @@ namespace Brimerel.GamlIO.Library
                 _xmlWriter.WriteEndElement();
             }
 
-            // Closes the per-array x element opened above. This assumes that element was actually
-            // opened; if XData was empty or its Data was null, the end call pops a parent element
-            // instead.
-            if (traceType == GamlTraceType.TraceXyxy)
+            // Closes the per-array x element opened above, when the array had x data.
+            if (traceType == GamlTraceType.TraceXyxy && traceArray.XData?.Count > 0)
             {
                 _xmlWriter.WriteEndElement();
             }

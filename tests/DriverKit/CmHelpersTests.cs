@@ -67,6 +67,21 @@ namespace DriverKit.Tests
         }
 
         [Fact]
+        public void UnitConversion_ConvertsFlowRampsToTheirBaseUnit()
+        {
+            // 3600 ml/min² is 1 ml/s², i.e. 1e-6 m³/s²
+            Assert.Equal(1e-6, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_MilliLiterPerMin2, PhysUnitEnum.PhysUnit_Meter3PerSec2, 3600.0), 12);
+            Assert.Equal(1e-9, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_MicroLiterAltPerMin2, PhysUnitEnum.PhysUnit_Meter3PerSec2, 3600.0), 15);
+        }
+
+        [Fact]
+        public void UnitConversion_ConvertsRevolutionsPerSecondToPerMinute()
+        {
+            Assert.True(UnitConversionEx.PhysUnitIsConvertible(PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerMin));
+            Assert.Equal(60.0, UnitConversionEx.PhysUnitConvert(PhysUnitEnum.PhysUnit_RevolutionsPerSec, PhysUnitEnum.PhysUnit_RevolutionsPerMin, 1.0), 3);
+        }
+
+        [Fact]
         public void UnitConversion_RefusesUnitsOfDifferentDimensions()
         {
             Assert.True(UnitConversionEx.PhysUnitIsConvertible(PhysUnitEnum.PhysUnit_Psi, PhysUnitEnum.PhysUnit_MegaPascal));
@@ -248,6 +263,30 @@ namespace DriverKit.Tests
             {
                 dispatcher.Stop();
             }
+        }
+
+        [Fact]
+        public void TimedRequest_IsDueAfterTheOffsetItIsGiven()
+        {
+            // day 1, 00:00:00.100 is an offset of 100 ms from now
+            var request = new TimedRequest(r => { }, null, null, new DateTime(1, 1, 1, 0, 0, 0, 100), TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, true);
+            Thread.Sleep(300);
+            Assert.True(request.IsTimeOrCanceled());
+        }
+
+        [Fact]
+        public void RequestFifo_StaysSignaledWhileRequestsRemain()
+        {
+            var fifo = new RequestFifo();
+            fifo.InitializeStorage(false);
+            fifo.Add(new Request(request => { }, null, "first"));
+            fifo.Add(new Request(request => { }, null, "second"));
+
+            // a consumer that takes one request and waits again finds the second one
+            Assert.NotNull(fifo.GetNext());
+            Assert.True(fifo.ItemAvailableEvent.WaitOne(0));
+            Assert.NotNull(fifo.GetNext());
+            Assert.False(fifo.ItemAvailableEvent.WaitOne(0));
         }
 
         [Fact]

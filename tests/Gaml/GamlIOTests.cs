@@ -122,6 +122,53 @@ namespace Gaml.Tests
     }
 
     [Fact]
+    public void AnUpdatedIntegrityValueOfAChangedFileIsAccepted()
+    {
+      string path = Saved("run.gaml");
+      File.WriteAllText(path, File.ReadAllText(path).Replace("Run 1", "Run 2"));
+      Utils.UpdateIntegrityValue(path);
+      Assert.True(Gamlio.TestGamlIntegrity(path));
+
+      File.AppendAllText(path, "\n");
+      Utils.UpdateIntegrityValue(path);
+      Assert.True(Gamlio.TestGamlIntegrity(path));
+    }
+
+    [Fact]
+    public void TracesWithAnAlternateXAxisOrWithoutXDataAreWrittenBalanced()
+    {
+      var gaml = SmallGaml();
+      Experiment experiment = gaml.Experiments[0];
+      experiment.Traces[0].TraceArrays[0].XData.AddNew().Values = new double[] { 0, 30, 60, 90, 120, 150 };
+      Trace noX = experiment.Traces.AddNew();
+      noX.Name = "no x";
+      noX.TraceArrays.AddNew().YData.Values = new double[] { 1, 2 };
+      Trace xyxyNoX = experiment.Traces.AddNew();
+      xyxyNoX.Name = "ms no x";
+      xyxyNoX.Technique = GamlTechType.TechMs;
+      xyxyNoX.TraceArrays.AddNew().YData.Values = new double[] { 3 };
+      string path = Path.Combine(_dir, "alt.gaml");
+      Assert.True(Gamlio.SaveToFile(gaml, path));
+
+      Experiment back = Gamlio.ReadAll(path).Experiments[0];
+      Assert.Equal(new[] { "UV 254", "no x", "ms no x" }, back.Traces.Select(t => t.Name));
+      TraceArray traceArray = back.Traces[0].TraceArrays[0];
+      Assert.Equal(new double[] { 0, 30, 60, 90, 120, 150 }, traceArray.XData[1].Values);
+      Assert.Equal(new double[] { 0, 2, 10, 4, 1, 0 }, traceArray.YData.Values);
+    }
+
+    [Fact]
+    public void AnExperimentGivenOnlyItsTracesIsSavedWithoutACollectDate()
+    {
+      var gaml = new Brimerel.GamlIO.Library.Gaml();
+      gaml.AddNewExperiment().Traces = SmallGaml().Experiments[0].Traces;
+      string path = Path.Combine(_dir, "nodate.gaml");
+      Assert.True(Gamlio.SaveToFile(gaml, path));
+
+      Assert.False(Gamlio.ReadAll(path).Experiments[0].CollectDateSet);
+    }
+
+    [Fact]
     public void GamlGoesThroughTheClipboard()
     {
       Assert.True(Gamlio.SaveToClipboard(SmallGaml()));

@@ -52,6 +52,14 @@ namespace LightScattering.Tests
             return Assignment.ConvertProgramStepToAssignment(step.Object);
         }
 
+        private static Assignment Command(string name)
+        {
+            var step = new Mock<ICommandStep>();
+            step.Setup(s => s.Command).Returns(Symbol<ICommand>(name, SymbolType.Command, Device));
+            step.Setup(s => s.Retention).Returns(new RetentionTime(0));
+            return Assignment.ConvertProgramStepToAssignment(step.Object);
+        }
+
         private static StatusResults Status(DriverEnabled laser)
         {
             return new StatusResults(40, 50, 45, 60, laser, DriverEnabled.On, AcquisitionState.Idle, 1, 0, "", 120);
@@ -86,6 +94,37 @@ namespace LightScattering.Tests
 
             PreflightMessage check = checks.GasValveCannotBeTurnedOffDuringManualAcqusition(new[] { GasValve(0) }, "GasValve", false, acquiring).Single();
             Assert.Equal(AuditLevel.Error, check.AuditLevel);
+        }
+
+        // A command is an error only while the device acquires: not before the acquisition starts, nor on an idle device.
+        [Fact]
+        public void ACommandIsReportedOnlyDuringAcquisition()
+        {
+            var checks = new DataAcquisitionChecks("ELSD");
+
+            Assert.Empty(checks.NoAssignmentsDuringAcquisition(new[] { Command("Calibration"), AcquisitionOn() }));
+            Assert.Empty(checks.NoAssignmentsDuringAcquisition(new[] { Command("Calibration") }, Status(DriverEnabled.On)));
+            Assert.Single(checks.NoAssignmentsDuringAcquisition(new[] { AcquisitionOn(), Command("Calibration") }));
+        }
+
+        // The end of preflight of a manual run checks on the status kept on its run context, and fails with no error.
+        [Fact]
+        public void TheManualCheckAtTheEndOfPreflightUsesTheKeptStatus()
+        {
+            var device = new Mock<IDevice>();
+            device.Setup(d => d.Name).Returns("ELSD");
+            var symbols = new Mock<LorraTix.ELSD.Master.DriverCore.OperationsInterfaces.ISymbolTable> { DefaultValue = DefaultValue.Mock };
+            symbols.Setup(s => s.SignalChannel).Returns(Signal);
+            var manager = new PreflightManager { Device = device.Object, DDK = Mock.Of<Mivotor.Torrerix.DDK.IDDK>(), SymbolTable = symbols.Object, StatusResults = Status(DriverEnabled.On) };
+            var context = new Mock<IRunContext>();
+            context.SetupProperty(c => c.CustomData);
+            context.Setup(c => c.IsManual).Returns(true);
+            context.Setup(c => c.ProgramSteps).Returns(Mock.Of<IProgramSteps>(p => p.GetEnumerator() == Enumerable.Empty<IProgramStep>().GetEnumerator()));
+
+            manager.OnPreflightBegin(new PreflightEventArgs(context.Object));
+            manager.OnPreflightEnd(new PreflightEventArgs(context.Object));
+
+            device.Verify(d => d.AuditMessage(AuditLevel.Error, It.IsAny<string>()), Times.Never());
         }
     }
 }

@@ -68,21 +68,27 @@ namespace Brimerel.DataImporter
                     else
                     {
                         ItemCache.IsServer = true;
-                        using (CacheTransactionScope scope = new CacheTransactionScope())
+                        try
                         {
-                            CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
-                                ItemTypeId.Sequence, parent);
-
-                            if (sequence.Parent == null)
+                            using (CacheTransactionScope scope = new CacheTransactionScope())
                             {
-                                sequence.Parent = parent;
+                                CheckName(sequence, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultSequenceName,
+                                    ItemTypeId.Sequence, parent);
+
+                                if (sequence.Parent == null)
+                                {
+                                    sequence.Parent = parent;
+                                }
+
+                                AttachImportLogFile(sequence);
+
+                                scope.Complete();
                             }
-
-                            AttachImportLogFile(sequence);
-
-                            scope.Complete();
                         }
-                        ItemCache.IsServer = false;
+                        finally
+                        {
+                            ItemCache.IsServer = false;
+                        }
                     }
                 }
 
@@ -95,7 +101,7 @@ namespace Brimerel.DataImporter
                     {
 
                         CheckName(procedure, m_ImportTask.Name, Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_DefaultProcedureName,
-                                ItemTypeId.Procedure, parent);
+                                ItemTypeId.Procedure, (IParentItem)parent.DataSource);
 
 
                         if (procedure.Parent == null)
@@ -220,8 +226,7 @@ namespace Brimerel.DataImporter
             string givenName = preferredName ?? defaultName;
             string sanitisedName = DataItemArgumentTester.SanitiseItemName(givenName, typeId,
                 Brimerel.DataImport.Utilities.Properties.Resources.ImportPluginBase_NameSeparator);
-            // The unique name is always checked against sequences, whatever typeId is passed.
-            string validName = ImportHelper.GetValidName(ItemTypeId.Sequence, parent, sanitisedName);
+            string validName = ImportHelper.GetValidName(typeId, parent, sanitisedName);
 
             if (givenName != validName)
             {
