@@ -54,21 +54,23 @@ namespace Brimerel.TriPlusII.Controls
         protected void SetSelectedIndex(ref Brimerel.GCMS.Controls.ColoredComboBox comboBox, string value)
         {
             // Starts at -1 so the first item makes it 0. If nothing matches, the loop ends on the
-            // last item, so that item is selected. It stays -1 only when the list is empty, and
-            // the selection is then left unchanged.
+            // last item, and the first item (none) is selected instead. It stays -1 only when the
+            // list is empty, and the selection is then left unchanged.
             int selectedIndex = -1;
+            bool found = false;
             foreach (var item in comboBox.Items)
             {
                 selectedIndex++;
                 if (string.Compare(item.Text, value, true) == 0)
                 {
+                    found = true;
                     break;
                 }
             }
 
             if (selectedIndex >= 0)
             {
-                comboBox.SelectedIndex = selectedIndex;
+                comboBox.SelectedIndex = found ? selectedIndex : 0;
             }
             
         }
@@ -76,21 +78,23 @@ namespace Brimerel.TriPlusII.Controls
         protected void SetSelectedIndexByAddress(ref Brimerel.GCMS.Controls.ColoredComboBox comboBox, Module module)
         {
             // Same scan as the text version, but it compares the Address of each item's Tag,
-            // ignoring case. With no match the last item is selected. Every Tag must be a Module,
-            // or the cast throws.
+            // ignoring case. With no match the first item (none) is selected. Every Tag must be a
+            // Module, or the cast throws.
             int selectedIndex = -1;
+            bool found = false;
             foreach (var item in comboBox.Items)
             {
                 selectedIndex++;
                 if (string.Compare(((Module)item.Tag).Address, module.Address, true) == 0)
                 {
+                    found = true;
                     break;
                 }
             }
 
             if (selectedIndex >= 0)
             {
-                comboBox.SelectedIndex = selectedIndex;
+                comboBox.SelectedIndex = found ? selectedIndex : 0;
             }
             
         }

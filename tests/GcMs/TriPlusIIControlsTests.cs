@@ -91,5 +91,22 @@ namespace GcMs.Tests
             data.PreWashData.WashStation.Name = "Wash 2";
             Assert.True(page.ValidateData(false, ref message));
         }
+
+        private class ModulePage : MethodBaseCtrl
+        {
+            public Brimerel.GCMS.Controls.ColoredComboBox Box = new Brimerel.GCMS.Controls.ColoredComboBox();
+
+            public void Select(string value) { SetSelectedIndex(ref Box, value); }
+        }
+
+        [Fact]
+        public void ANameThatNoEntryShowsSelectsNoneAndNotTheLastModule()
+        {
+            var page = new ModulePage();
+            MethodConfigurationUtility.SetupCombobox(ref page.Box, new InjectorModule(), null,
+                new Module[] { new InjectorModule { Name = "Liquid 1" }, new InjectorModule { Name = "Liquid 2" } });
+            page.Select("Liquid 3");
+            Assert.Equal(0, page.Box.SelectedIndex);
+        }
     }
 }
