@@ -190,6 +190,24 @@ namespace Robot.Tests
       Assert.True(ran.WaitOne(5000));
     }
 
+    // A long-lived parent keeps no linked source alive once nothing else holds it.
+    [Fact]
+    public void ParentDoesNotKeepLinkedSourcesAlive()
+    {
+      var parent = new Telbezo.Palplus.PalPlusApi.Task.CancellationTokenSource();
+      var linked = LinkedSource(parent);
+      GC.Collect();
+      GC.WaitForPendingFinalizers();
+      GC.Collect();
+      Assert.False(linked.IsAlive);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static WeakReference LinkedSource(Telbezo.Palplus.PalPlusApi.Task.CancellationTokenSource parent)
+    {
+      return new WeakReference(Telbezo.Palplus.PalPlusApi.Task.CancellationTokenSource.CreateLinkedTokenSource(parent.Token));
+    }
+
     // The event broker hands each client the messages of the event types it enabled.
     [Fact]
     public void EventBrokerDeliversEnabledEventTypes()

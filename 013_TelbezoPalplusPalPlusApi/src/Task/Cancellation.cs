@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Telbezo.Palplus.PalPlusApi.Task
@@ -68,9 +69,9 @@ namespace Telbezo.Palplus.PalPlusApi.Task
         private bool cancelRequested;
 
         /// <summary>
-        /// Sources to be canceled together with this one.
+        /// Sources to be canceled together with this one, held weakly so that they can be collected.
         /// </summary>
-        private readonly List<CancellationTokenSource> linkedSources = new List<CancellationTokenSource>();
+        private readonly List<WeakReference> linkedSources = new List<WeakReference>();
 
         #endregion
 
@@ -106,7 +107,8 @@ namespace Telbezo.Palplus.PalPlusApi.Task
                 {
                     if (t.Source.IsCancellationRequested)
                         retVal.Cancel();
-                    t.Source.linkedSources.Add(retVal);
+                    t.Source.linkedSources.RemoveAll(w => !w.IsAlive);
+                    t.Source.linkedSources.Add(new WeakReference(retVal));
                 }
             }
             return retVal;
@@ -129,10 +131,10 @@ namespace Telbezo.Palplus.PalPlusApi.Task
         /// </summary>
         public void Cancel()
         {
-            // The flag is set before the linked sources, and the cascade is recursive; the list is
-            // never pruned, so linked sources stay referenced by their parent.
+            // The flag is set before the linked sources, and the cascade is recursive; linked sources
+            // are held weakly and pruned when a new one is linked, so the parent does not keep them.
             cancelRequested = true;
-            foreach (var s in linkedSources) s.Cancel();
+            foreach (var w in linkedSources) { var s = (CancellationTokenSource)w.Target; if (s != null) s.Cancel(); }
         }
 
         /// <summary>
