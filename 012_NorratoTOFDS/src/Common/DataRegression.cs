@@ -386,9 +386,10 @@ namespace Norrato.TOFDS.Common
                     double a = a3 / 3.0;
                     if (D > 0)
                     {
-                        // For a single real root, only the shift -a3/3 is returned; the Cardano
-                        // term is not added.
-                        arrResult = new double[] { -a };
+                        // For a single real root, Cardano's formula adds the real cube roots of q +
+                        // sqrt(D) and q - sqrt(D), signs kept, to the shift -a3/3.
+                        double s = q + Math.Sqrt(D), t = q - Math.Sqrt(D);
+                        arrResult = new double[] { -a + (s < 0 ? -Math.Pow(-s, 1.0 / 3.0) : Math.Pow(s, 1.0 / 3.0)) + (t < 0 ? -Math.Pow(-t, 1.0 / 3.0) : Math.Pow(t, 1.0 / 3.0)) };
                     }
                     else if (D == 0)
                     {
