@@ -308,18 +308,19 @@ namespace Norrato.TOFDS.Common
                 }
                 // xa and ya stay 0 through the origin, so the sums below become sum(w*x*y) /
                 // sum(w*x^2) and the intercept stays 0.
-                double xa = 0, ya = 0, xy = 0, x2 = 0;
+                double xa = 0, ya = 0, xy = 0, x2 = 0, w = 0;
                 if (!bThroughOrigin)
                 {
-                    //calculate the means of x and y
+                    //calculate the weighted means of x and y
                     for (int i = 0; i < arrX.Length; i++)
                     {
-                        xa += arrX[i];
-                        ya += arrY[i];
+                        xa += arrW[i] * arrX[i];
+                        ya += arrW[i] * arrY[i];
+                        w += arrW[i];
                     }
-                    // The means are unweighted, although the sums that follow are weighted.
-                    xa /= arrX.Length;
-                    ya /= arrY.Length;
+                    // The means are weighted like the sums that follow.
+                    xa /= w;
+                    ya /= w;
                 }
                 for (int i = 0; i < arrX.Length; i++)
                 {
