@@ -2154,9 +2154,12 @@ namespace AlgorithmsLayer
       if (sequence != null)
       {
         // Sequence text with no header gets an empty description, so Descriptions[0] exists
-        // alongside Sequences[0].
+        // alongside Sequences[0], and counts as one entry.
         if ((database.Descriptions.Count == 0) && (database.Sequences.Count == 0))
+        {
           database.Descriptions.Add("");
+          count++;
+        }
 
         database.Sequences.Add(sequence);
       }

@@ -79,6 +79,16 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void DigestsSequencesStreamWithoutHeader()
+        {
+            using (var detection = new ComponentDetection())
+            {
+                var parameters = new DigestParameters { SequencesStream = "MKWVTFISLLFLFSSAYSR\r\nGVFRRDTHK", CleavageSites = "KR", CleavageNoSites = "P", MissedCleavagesSites = 0, MinimumLength = 4, MaximumMass = 4000 };
+                Assert.Equal(new[] { "WVTFISLLFLFSSAYSR", "GVFR", "DTHK" }, detection.DigestSequences(parameters).Select(p => p.Sequence));
+            }
+        }
+
+        [Fact]
         public void ReadsFastaAndPeffDatabases()
         {
             using (var run = new SampleRun())
