@@ -1291,8 +1291,8 @@ namespace AlgorithmsLayer
 
         /// <summary>
         /// Shifts an m/z value by a modification mass spread over the charge: 500.0 with 42.010565
-        /// at charge 2 gives 521.0052825. The division uses the signed charge, so at charge -2 the
-        /// same modification gives 478.9947175. A zero modification returns the mass unchanged.
+        /// at charge 2 gives 521.0052825. The division uses the charge magnitude, so at charge -2 the
+        /// same modification also gives 521.0052825. A zero modification returns the mass unchanged.
         /// </summary>
         public double CalculateIsotopeMass(double mass, double modification, int charge, int isotopeNumber)
         {
@@ -1306,7 +1306,7 @@ namespace AlgorithmsLayer
                 }
                 // A charge of 0 here gives an infinite result under double arithmetic rather than
                 // an exception.
-                return  modification / (double)charge + mass;
+                return  modification / Math.Abs(charge) + mass;
             }
             return mass;
         }
@@ -1327,8 +1327,8 @@ namespace AlgorithmsLayer
                     // For negative charges every modification becomes an offset of Mass /
                     // |charge|, whatever its formula. A 79.966331 modification at charge -2 raises
                     // each peak by 39.9831655. The sign of the offset follows the modification
-                    // mass, not the charge, unlike CalculateIsotopeMass, which divides by the
-                    // signed charge.
+                    // mass, not the charge, as in CalculateIsotopeMass, which also divides by the
+                    // charge magnitude.
                     if (charge < 0)
                     {
                         modsMass +=  mod.Mass / Math.Abs(charge);

@@ -209,6 +209,13 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void RaisesIsotopeMassByModificationAtNegativeCharge()
+        {
+            using (var export = new PinPointExport())
+                Assert.Equal(521.0052825, export.CalculateIsotopeMass(500.0, 42.010565, -2, 0), 6);
+        }
+
+        [Fact]
         public void ExportsTargetsWithIsotopeMassesOfParsedPeptides()
         {
             using (var export = new PinPointExport())
