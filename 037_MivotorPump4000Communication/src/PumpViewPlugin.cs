@@ -31,7 +31,7 @@ namespace Mivotor.Pump4000Communication
                 return;
 
 #pragma warning disable SYSLIB0017
-            IPAddress localaddr = Dns.GetHostEntry(string.Empty).AddressList[0];
+            IPAddress localaddr = IPAddress.Any;
             m_listener = new TcpListener(localaddr, m_pvpoffset); 
 #pragma warning restore SYSLIB0017
             if (m_listener != null)

@@ -20,10 +20,12 @@ namespace PumpConfiguration.Tests
         private sealed class Driver : IPump4000_DriverCallbacks
         {
             public readonly List<Pump4000ComPackage> Responses = new List<Pump4000ComPackage>();
+            public readonly List<string> PumpViewCommands = new List<string>();
+            public string AdditionalDebugInfo = "true";
 
             public ConfigurationParser Configuration
             {
-                get { return new ConfigurationParser("<Configuration><Driver><Parameter name=\"Additional Debug Info\">true</Parameter><Communication><Parameter name=\"Address\">SN0042</Parameter></Communication></Driver></Configuration>"); }
+                get { return new ConfigurationParser("<Configuration><Driver><Parameter name=\"Additional Debug Info\">" + AdditionalDebugInfo + "</Parameter><Communication><Parameter name=\"Address\">SN0042</Parameter></Communication></Driver></Configuration>"); }
             }
 
             public string USBAddress { get { return Configuration.USBAddress; } }
@@ -31,7 +33,7 @@ namespace PumpConfiguration.Tests
             public void TriggerNoMoreData() { }
             public void TriggerForceDisconnect() { }
             public void TriggerProcessSendQueue() { }
-            public void PumpViewCommand(string cmd) { }
+            public void PumpViewCommand(string cmd) { lock (PumpViewCommands) PumpViewCommands.Add(cmd); }
             public void AuditMessage(AuditLevel level, string message) { }
             public void OpenHexFile(string filename, MScanSRecHexFile srec, out string product, out string version) { product = version = null; }
             public void DumpWithTime(string line, params object[] args) { }
@@ -127,6 +129,43 @@ namespace PumpConfiguration.Tests
                 Assert.Equal(ECommunicationResults.Ok, answer.Result);
                 Assert.EndsWith("~Valve=,,7", answer.SendString);
                 Assert.Equal("7", answer.Value);
+            }
+            finally
+            {
+                link.Disconnect();
+                listener.Stop();
+                Environment.SetEnvironmentVariable("USB_DEVICES", null);
+            }
+        }
+
+        // a PumpView client on this machine reaches the monitoring listener through loopback and its command
+        // line is passed to the driver
+        [Fact]
+        public void PumpViewClientOnLoopback_Connects_AndItsCommandReachesTheDriver()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() => { using (TcpClient client = listener.AcceptTcpClient()) client.GetStream().Read(new byte[1], 0, 1); }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("USB_DEVICES", "PUMP-3000RS/SN0042=127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var driver = new Driver { AdditionalDebugInfo = "false" };
+            var link = new Pump4000_Comm_Real(port);
+            try
+            {
+                link.Attach(driver);
+                link.Connect();
+                using (var pumpView = new TcpClient())
+                {
+                    pumpView.Connect(IPAddress.Loopback, port);
+                    pumpView.GetStream().Write(Encoding.ASCII.GetBytes("Flow=1.5\n"), 0, 9);
+                    for (int i = 0; i < 50 && driver.PumpViewCommands.Count == 0; i++)
+                        Thread.Sleep(100);
+                }
+                lock (driver.PumpViewCommands)
+                    Assert.Contains("Flow=1.5", driver.PumpViewCommands);
             }
             finally
             {
