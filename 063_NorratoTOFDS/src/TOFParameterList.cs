@@ -955,6 +955,10 @@ namespace Norrato.TOFDS
 			{
 				do
 				{
+					if (sTemplate.IndexOf('}', sTemplate.IndexOf('{')) < 0)
+					{
+						break;
+					}
 					sRet += sTemplate.Substring(0, sTemplate.IndexOf('{'));
 					sLeft = sTemplate.Substring(sTemplate.IndexOf('{'));
 					sTemplate = sLeft.Substring(sLeft.IndexOf('}') + 1);

@@ -1,0 +1,19 @@
+using System.Threading.Tasks;
+using Norrato.TOFDS;
+using Xunit;
+
+namespace TimeOfFlight.Tests
+{
+    public class ParameterListTemplateTests
+    {
+        [Fact]
+        public void A_template_with_an_unclosed_brace_keeps_the_rest_as_text()
+        {
+            var tpl = new TOFParameterList();
+            tpl.Append("lens", "100");
+            var replace = Task.Run(() => tpl.ReplaceMacros("lens", "{value} V {unit"));
+            Assert.True(replace.Wait(5000), "ReplaceMacros did not return");
+            Assert.Equal("100 V {unit", replace.Result);
+        }
+    }
+}
