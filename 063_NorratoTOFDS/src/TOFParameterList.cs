@@ -509,6 +509,10 @@ namespace Norrato.TOFDS
 					{
 						sKey = sKey.Substring(0, sKey.Length - 3);
 					}
+					if (!tplMaster.m_data.ContainsKey(sKey) && !temp.ContainsKey(sKey))
+					{
+						sKey = li.sName;
+					}
 
 					if (tplMaster.m_data.ContainsKey(sKey) && !m_data.ContainsKey(sKey))
 					{

@@ -15,5 +15,18 @@ namespace TimeOfFlight.Tests
             Assert.True(replace.Wait(5000), "ReplaceMacros did not return");
             Assert.Equal("100 V {unit", replace.Result);
         }
+
+        [Fact]
+        public void Assigning_keeps_a_limit_entry_whose_parameter_neither_list_holds()
+        {
+            var master = new TOFParameterList();
+            master.Append("lens", "7");
+            var tpl = new TOFParameterList();
+            tpl.Append("lens", "5");
+            tpl.Append("oven max", "200");
+            tpl.AssignFrom(master);
+            Assert.Equal("7", tpl.ReadString("lens", ""));
+            Assert.Equal("200", tpl.ReadString("oven max", ""));
+        }
     }
 }
