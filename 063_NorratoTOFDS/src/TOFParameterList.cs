@@ -1128,9 +1128,10 @@ namespace Norrato.TOFDS
 				m_dataLock.WaitOne();
 				gotMutex = true;
 				li = m_data[ParamName(iPos)];
-				iLen = li.sValue.Length + TOFParameterList.ListItem.HEADERLEN;
+				iLen = (li.cType == (sbyte)'a' ? 4 : li.sValue.Length) + TOFParameterList.ListItem.HEADERLEN;
 				//Round up to multiple of int32
 				iLen = 4 - (iLen % 4) + iLen;
+				iLen += (li.cType == (sbyte)'a' && li.arrValue != null) ? li.arrValue.Length : 0;
 				iRet = iLen;
 			}
 			catch (Exception excp)

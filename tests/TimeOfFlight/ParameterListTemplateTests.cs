@@ -28,5 +28,13 @@ namespace TimeOfFlight.Tests
             Assert.Equal("7", tpl.ReadString("lens", ""));
             Assert.Equal("200", tpl.ReadString("oven max", ""));
         }
+
+        [Fact]
+        public void The_byte_size_of_a_byte_array_parameter_is_the_length_it_serializes_to()
+        {
+            var tpl = new TOFParameterList();
+            tpl.Append("table", new byte[] { 1, 2, 3, 4, 5 });
+            Assert.Equal(tpl.ToByteArray(0).Length, tpl.ByteSize(0));
+        }
     }
 }
