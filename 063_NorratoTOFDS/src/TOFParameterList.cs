@@ -1818,6 +1818,7 @@ namespace Norrato.TOFDS
 			{
 				exRet = excp;
 				Debug.WriteLine("Exception:TOFParameterList:Decode:" + exRet.Message);
+				throw exRet;
 			}
 			finally
 			{
