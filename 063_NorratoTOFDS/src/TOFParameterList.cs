@@ -1871,11 +1871,11 @@ namespace Norrato.TOFDS
 							break;
 
 						case (sbyte)'f':
-							if (!float.TryParse(sTemp, out fValue))
+							if (!float.TryParse(sTemp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue))
 							{
 								fValue = 0.0F;
 							}
-							sValue = fValue.ToString("0.######");
+							sValue = fValue.ToString("0.######", System.Globalization.CultureInfo.InvariantCulture);
 							iLen += sValue.Length;
 							break;
 
@@ -1979,11 +1979,11 @@ namespace Norrato.TOFDS
 						break;
 
 					case (sbyte)'f':
-						if (!float.TryParse(sTemp, out fValue))
+						if (!float.TryParse(sTemp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue))
 						{
 							fValue = 0.0F;
 						}
-						sValue = fValue.ToString("0.######");
+						sValue = fValue.ToString("0.######", System.Globalization.CultureInfo.InvariantCulture);
 						iLen += sValue.Length;
 						break;
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using Norrato.TOFDS;
 using Xunit;
 
@@ -14,6 +16,26 @@ namespace TimeOfFlight.Tests
             byte[] cut = new byte[20];
             Array.Copy(tpl.ToByteArray(), cut, cut.Length);
             Assert.ThrowsAny<ArgumentException>(() => new TOFParameterList().DecodeByteArray(cut, cut.Length));
+        }
+
+        [Fact]
+        public void Float_parameters_keep_their_value_through_the_byte_array_under_a_comma_culture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var tpl = new TOFParameterList();
+                tpl.Append("mass", 1.5);
+                byte[] buffer = tpl.ToByteArray();
+                var copy = new TOFParameterList();
+                copy.DecodeByteArray(buffer, buffer.Length);
+                Assert.Equal(1.5, copy.ReadDouble("mass", 0));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
