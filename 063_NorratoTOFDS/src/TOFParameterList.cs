@@ -2172,7 +2172,7 @@ namespace Norrato.TOFDS
 					li = tli;
 					sRet += li.sName + "=" + li.sValue + "\r\n";
 					double sdTemp;
-					if (double.TryParse(li.sScale, out sdTemp) && sdTemp != 1.0)
+					if (double.TryParse(li.sScale, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sdTemp) && sdTemp != 1.0)
 					{
 						sRet += li.sName + " scale=" + li.sScale + "\r\n";
 					}
@@ -2213,7 +2213,7 @@ namespace Norrato.TOFDS
 					{
 						sRet += li.sName + "=" + li.sValue + "\r\n";
 						double sdTemp;
-						if (double.TryParse(li.sScale, out sdTemp) && sdTemp != 1.0)
+						if (double.TryParse(li.sScale, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sdTemp) && sdTemp != 1.0)
 						{
 							sRet += li.sName + " scale=" + li.sScale + "\r\n";
 						}

@@ -37,5 +37,22 @@ namespace TimeOfFlight.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void A_scale_of_a_thousandth_is_kept_in_the_method_string_under_a_comma_culture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var tpl = new TOFParameterList();
+                tpl.Append("flow", 2.0, 0.001);
+                Assert.Contains("flow scale=0.001", tpl.ToMethodString());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
