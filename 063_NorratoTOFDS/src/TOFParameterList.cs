@@ -509,6 +509,10 @@ namespace Norrato.TOFDS
 					{
 						sKey = sKey.Substring(0, sKey.Length - 3);
 					}
+					if (!tplMaster.m_data.ContainsKey(sKey) && !temp.ContainsKey(sKey))
+					{
+						sKey = li.sName;
+					}
 
 					if (tplMaster.m_data.ContainsKey(sKey) && !m_data.ContainsKey(sKey))
 					{
@@ -955,6 +959,10 @@ namespace Norrato.TOFDS
 			{
 				do
 				{
+					if (sTemplate.IndexOf('}', sTemplate.IndexOf('{')) < 0)
+					{
+						break;
+					}
 					sRet += sTemplate.Substring(0, sTemplate.IndexOf('{'));
 					sLeft = sTemplate.Substring(sTemplate.IndexOf('{'));
 					sTemplate = sLeft.Substring(sLeft.IndexOf('}') + 1);
@@ -1120,9 +1128,10 @@ namespace Norrato.TOFDS
 				m_dataLock.WaitOne();
 				gotMutex = true;
 				li = m_data[ParamName(iPos)];
-				iLen = li.sValue.Length + TOFParameterList.ListItem.HEADERLEN;
+				iLen = (li.cType == (sbyte)'a' ? 4 : li.sValue.Length) + TOFParameterList.ListItem.HEADERLEN;
 				//Round up to multiple of int32
 				iLen = 4 - (iLen % 4) + iLen;
+				iLen += (li.cType == (sbyte)'a' && li.arrValue != null) ? li.arrValue.Length : 0;
 				iRet = iLen;
 			}
 			catch (Exception excp)
@@ -1809,6 +1818,7 @@ namespace Norrato.TOFDS
 			{
 				exRet = excp;
 				Debug.WriteLine("Exception:TOFParameterList:Decode:" + exRet.Message);
+				throw exRet;
 			}
 			finally
 			{
@@ -1861,11 +1871,11 @@ namespace Norrato.TOFDS
 							break;
 
 						case (sbyte)'f':
-							if (!float.TryParse(sTemp, out fValue))
+							if (!float.TryParse(sTemp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue))
 							{
 								fValue = 0.0F;
 							}
-							sValue = fValue.ToString("0.######");
+							sValue = fValue.ToString("0.######", System.Globalization.CultureInfo.InvariantCulture);
 							iLen += sValue.Length;
 							break;
 
@@ -1969,11 +1979,11 @@ namespace Norrato.TOFDS
 						break;
 
 					case (sbyte)'f':
-						if (!float.TryParse(sTemp, out fValue))
+						if (!float.TryParse(sTemp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue))
 						{
 							fValue = 0.0F;
 						}
-						sValue = fValue.ToString("0.######");
+						sValue = fValue.ToString("0.######", System.Globalization.CultureInfo.InvariantCulture);
 						iLen += sValue.Length;
 						break;
 
@@ -2162,7 +2172,7 @@ namespace Norrato.TOFDS
 					li = tli;
 					sRet += li.sName + "=" + li.sValue + "\r\n";
 					double sdTemp;
-					if (double.TryParse(li.sScale, out sdTemp) && sdTemp != 1.0)
+					if (double.TryParse(li.sScale, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sdTemp) && sdTemp != 1.0)
 					{
 						sRet += li.sName + " scale=" + li.sScale + "\r\n";
 					}
@@ -2203,7 +2213,7 @@ namespace Norrato.TOFDS
 					{
 						sRet += li.sName + "=" + li.sValue + "\r\n";
 						double sdTemp;
-						if (double.TryParse(li.sScale, out sdTemp) && sdTemp != 1.0)
+						if (double.TryParse(li.sScale, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sdTemp) && sdTemp != 1.0)
 						{
 							sRet += li.sName + " scale=" + li.sScale + "\r\n";
 						}

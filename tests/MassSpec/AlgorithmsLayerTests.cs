@@ -79,6 +79,16 @@ namespace MassSpec.Tests
         }
 
         [Fact]
+        public void DigestsSequencesStreamWithoutHeader()
+        {
+            using (var detection = new ComponentDetection())
+            {
+                var parameters = new DigestParameters { SequencesStream = "MKWVTFISLLFLFSSAYSR\r\nGVFRRDTHK", CleavageSites = "KR", CleavageNoSites = "P", MissedCleavagesSites = 0, MinimumLength = 4, MaximumMass = 4000 };
+                Assert.Equal(new[] { "WVTFISLLFLFSSAYSR", "GVFR", "DTHK" }, detection.DigestSequences(parameters).Select(p => p.Sequence));
+            }
+        }
+
+        [Fact]
         public void ReadsFastaAndPeffDatabases()
         {
             using (var run = new SampleRun())
@@ -196,6 +206,13 @@ namespace MassSpec.Tests
                 Assert.True(comet.ReadCometResults(0, 0.01));
                 Assert.Equal(new[] { "1:P3-E9", "2:L3-R12" }, comet.ListIdentifications.OrderBy(hit => hit.IdNumber).Select(hit => hit.PeptideId.Split(' ')[0]));
             }
+        }
+
+        [Fact]
+        public void RaisesIsotopeMassByModificationAtNegativeCharge()
+        {
+            using (var export = new PinPointExport())
+                Assert.Equal(521.0052825, export.CalculateIsotopeMass(500.0, 42.010565, -2, 0), 6);
         }
 
         [Fact]

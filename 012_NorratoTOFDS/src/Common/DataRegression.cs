@@ -308,18 +308,19 @@ namespace Norrato.TOFDS.Common
                 }
                 // xa and ya stay 0 through the origin, so the sums below become sum(w*x*y) /
                 // sum(w*x^2) and the intercept stays 0.
-                double xa = 0, ya = 0, xy = 0, x2 = 0;
+                double xa = 0, ya = 0, xy = 0, x2 = 0, w = 0;
                 if (!bThroughOrigin)
                 {
-                    //calculate the means of x and y
+                    //calculate the weighted means of x and y
                     for (int i = 0; i < arrX.Length; i++)
                     {
-                        xa += arrX[i];
-                        ya += arrY[i];
+                        xa += arrW[i] * arrX[i];
+                        ya += arrW[i] * arrY[i];
+                        w += arrW[i];
                     }
-                    // The means are unweighted, although the sums that follow are weighted.
-                    xa /= arrX.Length;
-                    ya /= arrY.Length;
+                    // The means are weighted like the sums that follow.
+                    xa /= w;
+                    ya /= w;
                 }
                 for (int i = 0; i < arrX.Length; i++)
                 {
@@ -386,9 +387,10 @@ namespace Norrato.TOFDS.Common
                     double a = a3 / 3.0;
                     if (D > 0)
                     {
-                        // For a single real root, only the shift -a3/3 is returned; the Cardano
-                        // term is not added.
-                        arrResult = new double[] { -a };
+                        // For a single real root, Cardano's formula adds the real cube roots of q +
+                        // sqrt(D) and q - sqrt(D), signs kept, to the shift -a3/3.
+                        double s = q + Math.Sqrt(D), t = q - Math.Sqrt(D);
+                        arrResult = new double[] { -a + (s < 0 ? -Math.Pow(-s, 1.0 / 3.0) : Math.Pow(s, 1.0 / 3.0)) + (t < 0 ? -Math.Pow(-t, 1.0 / 3.0) : Math.Pow(t, 1.0 / 3.0)) };
                     }
                     else if (D == 0)
                     {
